@@ -1,0 +1,9 @@
+namespace FASTER.Application.Common
+{
+    public enum IgnitionStatus
+    {
+        NotAvailable = 3,
+        Off = 2,
+        On = 1
+    }
+}

@@ -1,0 +1,16 @@
+namespace FASTER.Application.Common
+{
+    using System;
+
+    /// <summary>
+    /// Values 1–4 are declared out of order, and 0 is not a defined type.
+    /// </summary>
+    [Serializable]
+    public enum MessageType
+    {
+        CancelRequest = 3,
+        Release = 2,
+        Reserve = 1,
+        UpdateRequest = 4
+    }
+}

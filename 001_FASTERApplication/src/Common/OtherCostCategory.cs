@@ -1,0 +1,13 @@
+namespace FASTER.Application.Common
+{
+    /// <summary>
+    /// Values run from Parts 1 to Other 4; 0 is not a defined category.
+    /// </summary>
+    public enum OtherCostCategory
+    {
+        Labor = 2,
+        Other = 4,
+        Parts = 1,
+        Sublet = 3
+    }
+}

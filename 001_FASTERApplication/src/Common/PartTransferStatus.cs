@@ -1,0 +1,16 @@
+namespace FASTER.Application.Common
+{
+    using System;
+
+    /// <summary>
+    /// Values run from InProgress 1 to Returned 4; 0 is not a defined status.
+    /// </summary>
+    [Serializable]
+    public enum PartTransferStatus
+    {
+        Accepted = 2,
+        InProgress = 1,
+        Rejected = 3,
+        Returned = 4
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace FASTER.Application.Common
+{
+    [Serializable()]
+    public enum SnapshotFrom
+    {
+        Manually = 1,
+        Scheduler = 2
+    }
+}

@@ -1,0 +1,37 @@
+namespace FASTER.Application.Security
+{
+    public enum VendorPerm
+    {
+
+        /// <summary>
+        /// Vendor codes number in order from 90001; add new ones at the end to keep existing
+        /// values.
+        /// </summary>
+        VendorCreate = 90001,
+        VendorIdentificationView,
+        VendorIdentificationEdit,
+
+        VendorNotesView,
+        VendorNotesEdit,
+        VendorNotesDelete,
+
+        VendorNotesOthersEdit,
+        VendorNotesOthersDelete,
+
+        VendorContactsView,
+        VendorContactsEdit,
+        VendorContactsDelete,
+
+        VendorPurchaseOrdersView,
+        VendorPurchaseOrdersEdit,
+        VendorPurchaseOrdersDelete,
+
+        VendorAddressesView,
+        VendorAddressesEdit,
+        VendorAddressesDelete,
+
+        VendorAttachmentsView,
+        VendorAttachmentsEdit,
+        VendorAttachmentsDelete
+    }
+}

@@ -1,0 +1,97 @@
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using System.Security;
+using Csla;
+using Csla.Data;
+using FASTER.Application.Common;
+
+namespace FASTER.Application.TableLookup
+{
+    /// <summary>
+    /// IXLATODateCycleList (read only list).<br />
+    /// This is a generated base class of <see cref="IXLATODateCycleInfoList"/> business object.
+    /// </summary>
+    [Serializable]
+    public class IXLATODateCycleInfoList : ReadOnlyListBase<IXLATODateCycleInfoList, IXLATODateCycleInfo>
+    {
+        #region ObjectAuthorizationRules
+
+        /// <summary>
+        /// Checks if the current user can get this object.
+        /// </summary>
+        /// <returns><c>true</c> if the user can get this object; otherwise, <c>false</c>.</returns>
+        public static bool CanGetObject()
+        {
+            // Always true, so GetInfoList never throws SecurityException while this stays as it
+            // is.
+            return true;
+        }
+
+        #endregion
+
+        #region Factory Methods
+
+        /// <summary>
+        /// Factory method. Loads a <see cref="IXLATODateCycleInfoList"/> collection.
+        /// </summary>
+        /// <returns>A reference to the fetched <see cref="IXLATODateCycleInfoList"/> collection.</returns>
+        public static IXLATODateCycleInfoList GetInfoList()
+        {
+            if (!CanGetObject())
+                throw new SecurityException(String.Format(ExceptionResources.ObjectViewNotAllowed, "IXLATODateCycleInfoList"));
+
+            // Unlike most lists here, this one uses DataPortal directly rather than
+            // DataPortalCache, so every call queries the database.
+            return DataPortal.Fetch<IXLATODateCycleInfoList>();
+        }
+
+
+        #endregion
+
+        #region Constructors
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="IXLATODateCycleInfoList"/> class.
+        /// </summary>
+        private IXLATODateCycleInfoList()
+        {
+        }
+
+        #endregion
+
+        #region Data Access
+
+        /// <summary>
+        /// Called by Csla.DataPortal to load the collection.
+        /// </summary>
+        private void DataPortal_Fetch()
+        {
+            // Turned off so adding each row does not raise a ListChanged event per item during the
+            // load.
+            this.RaiseListChangedEvents = false;
+            // The list must be writable for Add to succeed; it is made read-only again once
+            // loading ends.
+            this.IsReadOnly = false;
+            using (var cm = AcmeConnectionManager.GetMultiTennantManager())
+            using (var cmd = cm.CreateCommand(CommandType.StoredProcedure, "faster.IXLATODateCycleGet"))
+            {
+                // The procedure is called with neither ID nor description, and every row it
+                // returns becomes one item.
+                using (NullableDataReader dr = new NullableDataReader(cmd.ExecuteReader()))
+                {
+                    while (dr.Read())
+                    {
+                        this.Add(new IXLATODateCycleInfo(dr));
+                    }
+                }
+            }
+            // Restored in reverse order so callers see a read-only list before change events
+            // resume.
+            this.IsReadOnly = true;
+            this.RaiseListChangedEvents = true;
+        }
+       
+        #endregion
+    }
+}

@@ -1,0 +1,8 @@
+using Csla;
+
+namespace FASTER.Application.TableLookup
+{
+    public partial class TLMergeReasonInfoList
+    {
+    }
+}

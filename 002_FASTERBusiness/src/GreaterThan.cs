@@ -1,0 +1,34 @@
+using System;
+using System.Collections.Generic;
+using Csla.Core;
+using Csla.Reflection;
+using Csla.Rules;
+using Csla.Rules.CommonRules;
+
+namespace FASTER.Business
+{
+    /// <summary>
+    /// The comparison is left to CommonBusinessRule, and Limit is also added to the rule URI. For
+    /// example, with Limit = 0 the message reads "X must be greater than 0."
+    /// </summary>
+    public class GreaterThan<T> : CommonBusinessRule where T : IComparable
+    {
+        public T Limit { get; private set; }
+
+        public string Format { get; set; }
+
+        public GreaterThan(IPropertyInfo primaryProperty, T limit) : base(primaryProperty)
+        {
+            Limit = limit;
+            // The limit is part of the rule URI, so two instances with different limits on the
+            // same property count as separate rules.
+            RuleUri.AddQueryParameter("limit", limit.ToString());
+            InputProperties = new List<IPropertyInfo> { primaryProperty };
+        }
+
+        protected override string GetMessage()
+        {
+            return "{0} must be greater than {1}.";
+        }
+    }
+}

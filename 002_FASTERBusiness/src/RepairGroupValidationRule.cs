@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using Csla.Core;
+using Csla.Rules;
+using FASTER.Application.Common;
+using FASTER.Application.TableLookup;
+
+namespace FASTER.Business
+{
+    /// <summary>
+    ///     Repair group validation rule
+    /// </summary>
+    /// <seealso cref="Csla.Rules.BusinessRule" />
+    [Serializable]
+    public class RepairGroupValidationRule : BusinessRule
+    {
+        #region Public Methods and Operators
+
+        /// <summary>
+        ///     Initializes a new instance of the <see cref="RepairGroupValidationRule" /> class.
+        /// </summary>
+        /// <param name="primaryProperty">The primary property.</param>
+        /// <param name="priority">The priority.</param>
+        public RepairGroupValidationRule(IPropertyInfo primaryProperty, int priority) : base(primaryProperty)
+        {
+            // Execute reads this single input by index 0.
+            InputProperties = new List<IPropertyInfo> {primaryProperty};
+            Priority = priority;
+        }
+
+        #endregion
+
+        #region Methods
+
+        /// <summary>
+        ///     Executes the specified context.
+        /// </summary>
+        /// <param name="context">The context.</param>
+        protected override void Execute(IRuleContext context)
+        {
+            // No input values means nothing to check, and no result is added.
+            if (context != null && context.InputPropertyValues.Count > 0)
+            {
+                // Get parameter values
+                string code = Convert.ToString(context.InputPropertyValues[InputProperties[0]]);
+
+                if (!string.IsNullOrWhiteSpace(code))
+                {
+                    // Built before the lookup so every error path names the same field and code.
+                    string parameterValue = string.Format(StringResources.KeyValueDisplayMessage,
+                        StringResources.RepairGroupCodeDisplayText, code);
+                    try
+                    {
+                        // Get value from database
+                        TLRepairGroupInfo repairGroupInfo = TLRepairGroupInfo.GetInfo(code, null);
+                        // A record with an ID of 0 or less counts as not found.
+                        if (repairGroupInfo != null && repairGroupInfo.RepairGroupID > 0)
+                        {
+                            // Check for obsolete
+                            if (repairGroupInfo.IsObsolete)
+                            {
+                                context.AddErrorResult(string.Format(StringResources.IsObsoleteMessage,
+                                    parameterValue));
+                            }
+                        }
+                        else
+                        {
+                            context.AddErrorResult(string.Format(StringResources.DoesNotExistMessage,
+                                parameterValue));
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        // A failed lookup is logged and reported as the code not existing.
+                        Logger.Error(ex);
+                        context.AddErrorResult(string.Format(StringResources.DoesNotExistMessage,
+                            parameterValue));
+                    }
+                }
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using Csla.Core;
+using Csla.Rules;
+using FASTER.Application.Common;
+using FASTER.Application.TableLookup;
+
+namespace FASTER.Business
+{
+    /// <summary>
+    ///     Repair reason validation rule
+    /// </summary>
+    /// <seealso cref="Csla.Rules.BusinessRule" />
+    [Serializable]
+    public class RepairReasonValidationRule : BusinessRule
+    {
+        #region Public Methods and Operators
+
+        /// <summary>
+        ///     Initializes a new instance of the <see cref="RepairReasonValidationRule" /> class.
+        /// </summary>
+        /// <param name="primaryProperty">The primary property.</param>
+        /// <param name="priority">The priority.</param>
+        public RepairReasonValidationRule(IPropertyInfo primaryProperty, int priority) : base(primaryProperty)
+        {
+            // Execute reads this single input by index 0.
+            InputProperties = new List<IPropertyInfo> {primaryProperty};
+            Priority = priority;
+        }
+
+        #endregion
+
+        #region Methods
+
+        /// <summary>
+        ///     Executes the specified context.
+        /// </summary>
+        /// <param name="context">The context.</param>
+        protected override void Execute(IRuleContext context)
+        {
+            if (context != null && context.InputPropertyValues.Count > 0)
+            {
+                // Get parameter values
+                string code = Convert.ToString(context.InputPropertyValues[InputProperties[0]]);
+
+                // A blank code passes; requiring a value is left to other rules.
+                if (!string.IsNullOrWhiteSpace(code))
+                {
+                    // Built before the lookup so the same text appears in both the obsolete and
+                    // the does-not-exist message.
+                    string parameterValue = string.Format(StringResources.KeyValueDisplayMessage,
+                        StringResources.RepairReasonDisplayText, code);
+                    try
+                    {
+                        // Get value from database
+                        TLRepairReasonInfo repairReasonInfo =
+                            TLRepairReasonInfo.GetInfo(code);
+                        // A record with an ID of 0 or less counts as not found.
+                        if (repairReasonInfo != null && repairReasonInfo.RepairReasonID > 0)
+                        {
+                            // Check for obsolete
+                            if (repairReasonInfo.IsObsolete)
+                            {
+                                context.AddErrorResult(string.Format(StringResources.IsObsoleteMessage,
+                                    parameterValue));
+                            }
+                        }
+                        else
+                        {
+                            context.AddErrorResult(string.Format(StringResources.DoesNotExistMessage,
+                                parameterValue));
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        // A failed lookup is logged and reported as the code not existing.
+                        Logger.Error(ex);
+                        context.AddErrorResult(string.Format(StringResources.DoesNotExistMessage,
+                            parameterValue));
+                    }
+                }
+            }
+        }
+
+        #endregion
+    }
+}
