@@ -9,7 +9,7 @@ using System.Security.Permissions;
 
 using FASTER.Application.Common;
 
-namespace FASTER.Application
+namespace FASTER.Application.FieldConfiguration
 
 {
     /// <summary>

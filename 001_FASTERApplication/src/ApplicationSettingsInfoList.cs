@@ -7,7 +7,7 @@ using System.Security.Cryptography;
 using FASTER.Application.Common;
 
 
-namespace FASTER.Application
+namespace FASTER.Application.FieldConfiguration
 {
     /// <summary>
     /// Read-only list of the settings in one domain, with no caching.

@@ -6,7 +6,7 @@ using System.Data;
 using System.Security.Cryptography;
 using FASTER.Application.Common;
 
-namespace FASTER.Application
+namespace FASTER.Application.FieldConfiguration
 {
     /// <summary>
     /// ApplicationSettingsList

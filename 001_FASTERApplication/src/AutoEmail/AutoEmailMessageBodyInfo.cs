@@ -6,12 +6,9 @@ using System.Data.SqlClient;
 using System.Text;
 using Csla.Security;
 using FASTER.Application.Common;
-using FASTER.Application.FileMaintenance.App;
-using FASTER.Application.FileMaintenance.LookUp.LookUps;
 using System.Security.Principal;
 using Csla.Validation;
 using System.ComponentModel.DataAnnotations;
-using FASTER.Framework.CslaEnhancer;
 using System.Collections.Generic;
 using System.Linq.Expressions;
 
@@ -489,7 +486,7 @@ namespace FASTER.Application.AutoEmail
 
                     cmd.Parameters.Add(ctx.CreateParameter("@p_DocumentID", criteria));
 
-                    using (var dr = new NullableDataReader(cmd.ExecuteReader(isSequentialAccess: true)))
+                    using (var dr = new NullableDataReader(cmd.ExecuteReader(CommandBehavior.SequentialAccess)))
                     {
                         // Only the first row is used. No row raises DataPortalException.
                         if (dr.Read())
@@ -549,7 +546,7 @@ namespace FASTER.Application.AutoEmail
                     if (criteria.PendingRepairID > 0)
                         cmd.Parameters.Add(ctx.CreateParameter("@p_PendingRepairID", criteria.PendingRepairID));
 
-                    using (var dr = new NullableDataReader(cmd.ExecuteReader(isSequentialAccess: true)))
+                    using (var dr = new NullableDataReader(cmd.ExecuteReader(CommandBehavior.SequentialAccess)))
                     {
                         // Only the first row is read. An empty result raises DataPortalException
                         // instead of returning a blank object.

@@ -6,8 +6,6 @@ using Csla.Rules;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
 using System.IO;
-using FASTER.Application.Location;
-using Quartz.Util;
 
 namespace FASTER.Application.AutoEmail
 {

@@ -6,7 +6,6 @@ using System.Web.Hosting;
 
 using Csla;
 
-using FASTER.Application.FleetManagement;
 using FASTER.Host.View;
 
 namespace FASTER.Application.Common

@@ -7,7 +7,6 @@ using System.Web;
 using System.IO;
 using System.Net.NetworkInformation;
 using System.Web.UI;
-using FASTER.Application.Common.ApplicationSettings;
 
 namespace FASTER.Application.Common
 { 

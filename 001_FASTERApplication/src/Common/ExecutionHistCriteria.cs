@@ -5,8 +5,6 @@ using System.ComponentModel.DataAnnotations.Schema;
 using System.Data.SqlTypes;
 using System.Security.Principal;
 
-using FASTER.MotorPool.Common;
-using FASTER.MotorPool.Common.Model;
 using Csla.Data;
 using Csla.Core;
 using Csla.Rules;

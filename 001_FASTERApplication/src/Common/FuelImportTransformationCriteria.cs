@@ -9,8 +9,6 @@ using Csla.Data;
 using Csla.Core;
 using Csla.Rules;
 
-using FASTER.MotorPool.Common;
-using FASTER.MotorPool.Common.Model;
 
 namespace FASTER.Application.Common
 {

@@ -5,7 +5,6 @@ using System.Data.SqlClient;
 using System.Security;
 using Csla;
 using Csla.Data;
-using FASTER.Application.Properties;
 
 namespace FASTER.Application.Common
 {   

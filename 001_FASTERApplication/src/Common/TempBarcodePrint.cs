@@ -7,9 +7,7 @@ using System.Text;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
-using FASTER.Application.EmergencyWork;
 using FASTER.Application.FieldConfiguration;
-using FASTER.Application.PurchasingVendorMaintenance;
 
 using Telerik.Web.UI;
 

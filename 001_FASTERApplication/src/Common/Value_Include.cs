@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Security;
 using Csla;
-using FASTER.Application.Properties;
 
 namespace FASTER.Application.Common
 {

@@ -5,7 +5,6 @@ using System.Security;
 using Csla;
 
 using FASTER.Application.Common;
-using FASTER.MotorPool.Common.Business;
 
 namespace FASTER.Application.Security
 {

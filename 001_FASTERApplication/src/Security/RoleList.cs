@@ -6,7 +6,6 @@ using Csla.Data;
 
 using FASTER.Application.Common;
 
-using FASTER.MotorPool.Common;
 
 namespace FASTER.Application.Security
 {

@@ -234,6 +234,21 @@ namespace FASTER.Application.Security
     }
 
     /// <summary>
+    /// This method returns the full name of a user already authenticated elsewhere
+    /// (directory login), found by username alone.
+    /// </summary>
+    public static string GetIdentityName(string username)
+    {
+      Logout();
+
+      ZENNOTIAIdentity identity = ZENNOTIAIdentity.GetIdentityByName(username);
+      if (identity.IsAuthenticated)
+        Csla.ApplicationContext.User = new ZENNOTIAPrincipal(identity);
+
+      return identity.Name;
+    }
+
+    /// <summary>
     /// This method authenticates the request to the webservice.  If the username and password
     /// match, the given identity will be appended to the current authenticated use of the
     /// application.

@@ -128,7 +128,7 @@ namespace FASTER.Application.TableLookup
         {
             // Connection and command are both disposed when the block ends, including when the
             // reader throws.
-            using (var cm = AcmeConnectionManager.GetMultiTennantManager())
+            using (var cm = ZennotiaConnectionManager.GetMultiTennantManager())
             using (var cmd = cm.CreateCommand(CommandType.StoredProcedure, "faster.IXLATOClaimStatusGet"))
             {
                 // The procedure is filtered by ID here; the list class calls the same procedure

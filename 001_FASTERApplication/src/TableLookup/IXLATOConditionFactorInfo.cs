@@ -127,7 +127,7 @@ namespace FASTER.Application.TableLookup
         {
             // Connection and command are both disposed when the block ends, including when the
             // reader throws.
-            using (var cm = AcmeConnectionManager.GetMultiTennantManager())
+            using (var cm = ZennotiaConnectionManager.GetMultiTennantManager())
             using (var cmd = cm.CreateCommand(CommandType.StoredProcedure, "faster.IXLATOConditionFactorGet"))
             {
                 // The lookup matches on the factor value; how the procedure compares decimal

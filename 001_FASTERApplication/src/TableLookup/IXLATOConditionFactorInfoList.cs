@@ -72,7 +72,7 @@ namespace FASTER.Application.TableLookup
             // The list must be writable for Add to succeed; it is made read-only again once
             // loading ends.
             this.IsReadOnly = false;
-            using (var cm = AcmeConnectionManager.GetMultiTennantManager())
+            using (var cm = ZennotiaConnectionManager.GetMultiTennantManager())
             using (var cmd = cm.CreateCommand(CommandType.StoredProcedure, "faster.IXLATOConditionFactorGet"))
             {
                 // The procedure is called with no factor parameter, and every row it returns

@@ -143,7 +143,7 @@ namespace FASTER.Application.TableLookup
         {
             // Connection and command are both disposed when the block ends, including when the
             // reader throws.
-            using (var cm = AcmeConnectionManager.GetMultiTennantManager())
+            using (var cm = ZennotiaConnectionManager.GetMultiTennantManager())
             using (var cmd = cm.CreateCommand(CommandType.StoredProcedure, "faster.IXLATODateCycleGet"))
             {
                 // Only the ID parameter is sent; the description parameter is left for the
@@ -168,7 +168,7 @@ namespace FASTER.Application.TableLookup
         private void DataPortal_Fetch(string criteria)
         {
             // Same procedure as the ID lookup, told apart only by which parameter is supplied.
-            using (var cm = AcmeConnectionManager.GetMultiTennantManager())
+            using (var cm = ZennotiaConnectionManager.GetMultiTennantManager())
             using (var cmd = cm.CreateCommand(CommandType.StoredProcedure, "faster.IXLATODateCycleGet"))
             {
                 // Only the description parameter is sent; whether the match is exact or

@@ -73,7 +73,7 @@ namespace FASTER.Application.TableLookup
             // The list must be writable for Add to succeed; it is made read-only again once
             // loading ends.
             this.IsReadOnly = false;
-            using (var cm = AcmeConnectionManager.GetMultiTennantManager())
+            using (var cm = ZennotiaConnectionManager.GetMultiTennantManager())
             using (var cmd = cm.CreateCommand(CommandType.StoredProcedure, "faster.IXLATODateCycleGet"))
             {
                 // The procedure is called with neither ID nor description, and every row it

@@ -72,7 +72,7 @@ namespace FASTER.Application.TableLookup
             // The list must be writable for Add to succeed; it is made read-only again once
             // loading ends.
             this.IsReadOnly = false;
-            using (var cm = AcmeConnectionManager.GetMultiTennantManager())
+            using (var cm = ZennotiaConnectionManager.GetMultiTennantManager())
             using (var cmd = cm.CreateCommand(CommandType.StoredProcedure, "faster.IXLATODisbursementGet"))
             {
                 // The procedure is called with no ID parameter, and every row it returns becomes

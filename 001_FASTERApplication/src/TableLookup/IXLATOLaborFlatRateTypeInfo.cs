@@ -8,7 +8,6 @@ using Csla.Validation;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
 using Csla.Serialization;
-using FASTER.Application.BusinessRules;
 
 
 namespace FASTER.Application.TableLookup

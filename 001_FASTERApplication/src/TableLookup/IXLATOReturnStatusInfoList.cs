@@ -13,7 +13,6 @@ using Csla.Data;
 using Csla.Rules;
 using Csla.Serialization;
 using FASTER.Application.Common;
-using SystemMsgLevel = FASTER.Application.Common.SystemMsgLevel;
 
 namespace FASTER.Application.TableLookup
 {

@@ -17,7 +17,6 @@ using Csla.Data;
 using Csla.Rules;
 using Csla.Serialization;
 using FASTER.Application.Common;
-using FASTER.Application.Common.Resender;
 
 namespace FASTER.Application.TableLookup
 {

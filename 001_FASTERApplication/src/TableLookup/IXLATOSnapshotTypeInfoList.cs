@@ -5,7 +5,6 @@ using System.Security;
 using System.Data.SqlClient;
 using System.Data;
 using System.Xml.Serialization;
-using FASTER.Application.Common.Serialization;
 using CslaEx = FASTER.Application.Common;
 
 namespace FASTER.Application.TableLookup

@@ -7,7 +7,6 @@ using System.Security;
 using FASTER.Application.Common;
 using CslaEx = FASTER.Application.Common;
 using System.Xml.Serialization;
-using FASTER.Application.Common.Serialization;
 
 
 namespace FASTER.Application.TableLookup

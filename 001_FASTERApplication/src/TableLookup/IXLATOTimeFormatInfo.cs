@@ -9,7 +9,6 @@ using FASTER.Application.Common;
 using CslaEx = FASTER.Application.Common;
 using Csla.Serialization;
 using System.Xml.Serialization;
-using FASTER.Application.Common.Serialization;
 
 namespace FASTER.Application.TableLookup
 {

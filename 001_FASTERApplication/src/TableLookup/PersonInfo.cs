@@ -11,8 +11,6 @@ using FASTER.Host.View;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using FASTER.MotorPool.Business.Info;
-using FASTER.MotorPool.Common;
 
 namespace FASTER.Application.TableLookup
 {

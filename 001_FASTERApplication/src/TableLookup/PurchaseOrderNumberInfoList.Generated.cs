@@ -4,7 +4,6 @@ using Csla;
 using System.Data;
 using Csla.Data;
 using FASTER.Application.Common;
-using FASTER.Application.SecurityLibrary;
 
 
 

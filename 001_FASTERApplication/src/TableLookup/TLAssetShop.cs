@@ -5,7 +5,6 @@ using System.Security;
 using Csla;
 using Csla.Data;
 using FASTER.Application.Common;
-using FASTER.Application.Properties;
 using FASTER.Application.Security;
 using FASTER.Application.TableLookup;
 

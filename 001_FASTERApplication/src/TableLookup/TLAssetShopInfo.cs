@@ -3,8 +3,6 @@ using Csla.Validation;
 using System;
 using System.Text;
 using FASTER.Application.Security;
-using FASTER.Application.AssetMaint;
-using FASTER.Application.AssetMaint.PM;
 using System.ComponentModel;
 using FASTER.Application.Common;
 using System.Data.SqlClient;

@@ -145,7 +145,7 @@ namespace FASTER.Application.TableLookup
 				{
 					cmd.Parameters.Add(cm.CreateParameter("@p_DiversityCodeID", criteria));
 
-					using (NullableDataReader dr = new NullableDataReader(cmd.ExecuteReader(isCloseConnection: true)))
+					using (NullableDataReader dr = new NullableDataReader(cmd.ExecuteReader(CommandBehavior.CloseConnection)))
 					{
 						if (dr.Read())
 						{

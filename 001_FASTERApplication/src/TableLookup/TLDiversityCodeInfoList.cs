@@ -76,7 +76,7 @@ namespace FASTER.Application.TableLookup
 			{
 				using (CommandWrapper cmd = cm.CreateCommand(CommandType.StoredProcedure, "faster.TLDiversityCodeGet"))
 				{
-					using (NullableDataReader dr = new NullableDataReader(cmd.ExecuteReader(isCloseConnection: true)))
+					using (NullableDataReader dr = new NullableDataReader(cmd.ExecuteReader(CommandBehavior.CloseConnection)))
 					{
 						// No rows give an empty list, not an error.
 						while (dr.Read())
@@ -103,7 +103,7 @@ namespace FASTER.Application.TableLookup
 			{
 				using (CommandWrapper cmd = cm.CreateCommand(CommandType.StoredProcedure, "faster.TLDiversityCodeGet"))
 				{
-					using (NullableDataReader dr = new NullableDataReader(cmd.ExecuteReader(isCloseConnection: true)))
+					using (NullableDataReader dr = new NullableDataReader(cmd.ExecuteReader(CommandBehavior.CloseConnection)))
 					{
 						while (dr.Read())
 						{

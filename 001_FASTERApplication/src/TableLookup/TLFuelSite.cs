@@ -3,7 +3,6 @@ using System.Data;
 using Csla;
 using Csla.Data;
 using FASTER.Application.Common;
-using FASTER.Application.GLAccount;
 
 namespace FASTER.Application.TableLookup
 {

@@ -4,7 +4,6 @@ using Csla;
 using Csla.Data;
 using FASTER.Application.Common;
 using Csla.Core;
-using FASTER.Application.GLAccount;
 
 namespace FASTER.Application.TableLookup
 {

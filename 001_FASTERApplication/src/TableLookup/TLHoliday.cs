@@ -5,7 +5,6 @@ using System.Security;
 using Csla;
 using Csla.Data;
 using FASTER.Application.Common;
-using Microsoft.Reporting.WebForms;
 
 namespace FASTER.Application.TableLookup
 {

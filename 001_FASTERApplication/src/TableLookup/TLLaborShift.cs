@@ -1,6 +1,5 @@
 using System;
 using System.Net.Http;
-using System.Net.Http.Formatting;
 using System.Security;
 using System.Text;
 using System.Data;

@@ -4,7 +4,6 @@ using System.Security;
 using Csla;
 using Csla.Data;
 using Csla.Serialization;
-using FASTER.Application.Business;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
 

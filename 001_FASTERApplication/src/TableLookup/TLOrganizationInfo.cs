@@ -9,7 +9,6 @@ using System.Linq.Expressions;
 using System.Security;
 using Csla.Data;
 using System.Runtime.Remoting.Channels;
-using FASTER.Application.TrainingCardRequest;
 
 #region Generator Information
 //

@@ -8,9 +8,6 @@ using System.Data;
 
 using FASTER.Application.Common;
 using FASTER.Application.Security;
-using FASTER.Application.Management;
-using FASTER.Application.Personnel;
-using FASTER.Application.Inventory;
 
 
 namespace FASTER.Application.TableLookup

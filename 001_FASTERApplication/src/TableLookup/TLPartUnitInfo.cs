@@ -8,8 +8,6 @@ using System.Data.SqlClient;
 using System.Data;
 
 using FASTER.Application.Security;
-using FASTER.Application.Management;
-using FASTER.Application.Personnel;
 
 namespace FASTER.Application.TableLookup
 {

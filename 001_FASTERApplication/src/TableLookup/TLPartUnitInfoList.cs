@@ -4,9 +4,7 @@ using Csla;
 using System.Data.SqlClient;
 using System.Data;
 using FASTER.Application.Security;
-using FASTER.Application.Management;
 using FASTER.Application.Common;
-using FASTER.Application.Personnel;
 
 namespace FASTER.Application.TableLookup
 {

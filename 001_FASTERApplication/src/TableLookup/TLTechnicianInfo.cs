@@ -8,7 +8,6 @@ using Csla.Data;
 using FASTER.Application.Security;
 
 using FASTER.Application.Common;
-using FASTER.Application.TableRecord;
 
 
 namespace FASTER.Application.TableLookup

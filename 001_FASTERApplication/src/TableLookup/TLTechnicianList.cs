@@ -6,7 +6,6 @@ using System.Security.Permissions;
 using Csla;
 
 using FASTER.Application.Common;
-using FASTER.Application.PP;
 
 namespace FASTER.Application.TableLookup
 {

@@ -4,7 +4,6 @@ using Csla;
 using Csla.Data;
 using System.Data;
 using FASTER.Application.Common;
-using FASTER.Application.SecurityLibrary;
 
 
 

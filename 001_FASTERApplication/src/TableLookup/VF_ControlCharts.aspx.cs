@@ -8,8 +8,6 @@ using System.Web.UI.WebControls.WebParts;
 using Telerik.Web.UI;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
-using FASTER.Application.Maintenance;
-using FASTER.Application.Common.BaseEntity;
 
 
 

@@ -32,7 +32,7 @@ namespace FASTER.Business.Asset
             try
             {
                 string repairGroup = Repair.GetRepairGroupComponentAction(repairID,
-                    out pmType, out maintShopID, out assetID, out documentID, out saEquipmentChange);
+                    ref pmType, ref maintShopID, ref assetID, ref documentID, ref saEquipmentChange);
                 if (repairGroup.Equals("PM"))
                 {
                     // The hierarchy applies only when the setting is on and pmType is not a
@@ -207,7 +207,7 @@ namespace FASTER.Business.Asset
             try
             {                
                 string repairGroup = Repair.GetRepair(repairID,
-                    out pmType, out assetID, out documentID, out maintShopID, out saEquipmentChange);
+                    ref pmType, ref assetID, ref documentID, ref maintShopID, ref saEquipmentChange);
                 Logger.Info($"UpdatePm:repairGroup:{repairGroup},documentID:{documentID}");
                 // An asset ID of 0 means the repair has no asset, so nothing is updated.
                 if (repairGroup.Equals("PM") && assetID != 0)

@@ -20,6 +20,7 @@ using FASTER.Business.Accounting;
 using FASTER.Business.Helper;
 using FASTER.Business.Inventory;
 using FASTER.Business.Vendor;
+using MeterValidationError = FASTER.Business.Maintenance.MeterValidationError;
 
 using static FASTER.Application.Common.Function;
 using static FASTER.Application.Common.StringResources;

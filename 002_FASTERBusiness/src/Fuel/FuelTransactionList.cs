@@ -7,22 +7,6 @@ using CommandWrapper = FASTER.Application.Common.CommandWrapper;
 
 namespace FASTER.Business.Fuel
 {
-    public class MeterValidationError
-    {
-        public MeterValidationError(int meterID, string errorMessage)
-        {
-            _meterID = meterID;
-            _errorMessage = errorMessage;
-        }
-
-        public int MeterID => _meterID;
-
-        public string ErrorMessage => _errorMessage;
-
-        private readonly int _meterID;
-        private readonly string _errorMessage = string.Empty;
-    } // class MeterValidationError
-
     [Serializable()]
     public class FuelTransactionList : Csla.BusinessListBase<FuelTransactionList, FuelTransaction>
     {

@@ -558,7 +558,7 @@ namespace FASTER.Business.Import
                     {
                         // The part-level markup is copied as it stands, with no division by 100,
                         // unlike the imported value above.
-                        if (partPriceSettingInfo.MarkupBy == (int)MarkupByType.Part)
+                        if (partPriceSettingInfo.MarkupBy == (int)PartMarkupBy.Part)
                         {
                             directChargePartsIssue.Markup = partPriceSettingInfo.Markup;
                         }

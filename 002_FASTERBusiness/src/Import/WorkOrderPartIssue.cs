@@ -575,7 +575,7 @@ namespace FASTER.Business.Import
                         // With no imported markup, the markup comes from the part's price setting
                         // or from the storeroom default. Only the storeroom path also sets the
                         // outsourced flag.
-                        if (partPriceSetting.MarkupBy == (int)PartMarkupType.Part)
+                        if (partPriceSetting.MarkupBy == (int)PartMarkupBy.Part)
                         {
                             parIssue.Markup = (partPriceSetting.Markup);
                         }
@@ -619,29 +619,29 @@ namespace FASTER.Business.Import
                             // The expiry date counts from the issue date, not from the work order
                             // date. Only one cycle type matches, so only one branch sets
                             // ExpireDate.
-                            if (parIssue.IssueWarranty.WarrantyDateCycle.DateCycleID.Equals((int)WarrantyDateCycleType.Month))
+                            if (parIssue.IssueWarranty.WarrantyDateCycle.DateCycleID.Equals((int)WarrantyCycle.Months))
                             {
                                 parIssue.IssueWarranty.WarrantyDateCycle.ExpireDate = IssueDate.AddMonths(Convert.ToInt32(partWarrantyInfo.WarrantyDateCycleLength));
                             }
 
-                            if (parIssue.IssueWarranty.WarrantyDateCycle.DateCycleID.Equals((int)WarrantyDateCycleType.Day))
+                            if (parIssue.IssueWarranty.WarrantyDateCycle.DateCycleID.Equals((int)WarrantyCycle.Days))
                             {
                                 parIssue.IssueWarranty.WarrantyDateCycle.ExpireDate = IssueDate.AddDays(Convert.ToInt32(partWarrantyInfo.WarrantyDateCycleLength));
                             }
 
-                            if (parIssue.IssueWarranty.WarrantyDateCycle.DateCycleID.Equals((int)WarrantyDateCycleType.Year))
+                            if (parIssue.IssueWarranty.WarrantyDateCycle.DateCycleID.Equals((int)WarrantyCycle.Years))
                             {
                                 parIssue.IssueWarranty.WarrantyDateCycle.ExpireDate = IssueDate.AddYears(Convert.ToInt32(partWarrantyInfo.WarrantyDateCycleLength));
                             }
 
-                            if (parIssue.IssueWarranty.WarrantyDateCycle.DateCycleID.Equals((int)WarrantyDateCycleType.Week))
+                            if (parIssue.IssueWarranty.WarrantyDateCycle.DateCycleID.Equals((int)WarrantyCycle.Weeks))
                             {
                                 // A week cycle is expressed in days, so a length of 3 weeks gives
                                 // IssueDate plus 21 days.
                                 parIssue.IssueWarranty.WarrantyDateCycle.ExpireDate = IssueDate.AddDays(Convert.ToInt32(partWarrantyInfo.WarrantyDateCycleLength)*7);
                             }
 
-                            if (parIssue.IssueWarranty.WarrantyDateCycle.DateCycleID.Equals((int)WarrantyDateCycleType.Indefinite))
+                            if (parIssue.IssueWarranty.WarrantyDateCycle.DateCycleID.Equals((int)WarrantyCycle.Indefinite))
                             {
                                 // An indefinite cycle ignores its length and expires one year
                                 // after the issue date.

@@ -714,7 +714,7 @@ namespace FASTER.Business.Maintenance {
         /// </summary>
         private void UpdateRepair(int repairID) {
             Repair repair = Repair.GetRepair(repairID);
-            repair.RepairStatusID = (int)ODCM.RepairStatus.Requested;
+            repair.RepairStatusID = (int)RepairStatus.Requested;
             repair.EnableDeadlockRetry = EnableDeadlockRetry;
             repair.Save();
         }
@@ -910,7 +910,7 @@ namespace FASTER.Business.Maintenance {
                 if (IsExternalHours == false) {
                     // A ChargeOvertime value that matches none of the three shift types leaves
                     // Hours and OvertimeHours as they were.
-                    if (ChargeOvertime == (Int32)LaborShiftType.StandardHours) {
+                    if (ChargeOvertime == (Int32)ChargeOvertimeOptions.BasedOnShift) {
                         // In a shift that charges overtime, time inside the shift counts as
                         // regular hours and the remainder as overtime. For example, 10 elapsed
                         // hours with 8 inside the shift gives Hours 8 and OvertimeHours 2.
@@ -925,11 +925,11 @@ namespace FASTER.Business.Maintenance {
                             LoadProperty(OvertimeHoursProperty, BussinessInfoHelper.CalculateHours(TransactionDate, LaborEndDateTime) - Convert.ToDecimal(standardHours));
                         }
                     }
-                    else if (ChargeOvertime == (Int32)LaborShiftType.OvertimeHours) {
+                    else if (ChargeOvertime == (Int32)ChargeOvertimeOptions.AllHoursAsOvertime) {
                         LoadProperty(HoursProperty, Convert.ToDecimal(0));
                         LoadProperty(OvertimeHoursProperty, BussinessInfoHelper.CalculateHours(TransactionDate, LaborEndDateTime));
                     }
-                    else if (ChargeOvertime == (Int32)LaborShiftType.AllHoursAsStandard) {
+                    else if (ChargeOvertime == (Int32)ChargeOvertimeOptions.NoHoursAsOvertime) {
                         LoadProperty(HoursProperty, BussinessInfoHelper.CalculateHours(TransactionDate, LaborEndDateTime));
                         LoadProperty(OvertimeHoursProperty, Convert.ToDecimal(0));
                     }

@@ -972,13 +972,13 @@ namespace FASTER.Business.Part
             // NA.
             if (orderTotalQty > 0 && receivedTotalQty == 0)
             {
-                LoadProperty<int>(OrderDeliveryStatusIDProperty, (int)(GlobalCommonLib.OrderDeliveryStatus.Pending));
+                LoadProperty<int>(OrderDeliveryStatusIDProperty, (int)(FASTER.Application.Common.OrderDeliveryStatus.OnOrder));
                 return;
             }
 
             if (orderTotalQty > 0  && receivedTotalQty < orderTotalQty && receivedTotalQty > 0)
             {
-                LoadProperty<int>(OrderDeliveryStatusIDProperty, (int)(GlobalCommonLib.OrderDeliveryStatus.Partial));
+                LoadProperty<int>(OrderDeliveryStatusIDProperty, (int)(FASTER.Application.Common.OrderDeliveryStatus.PartiallyReceived));
                 return;
             }
 
@@ -986,13 +986,13 @@ namespace FASTER.Business.Part
             // the status keeps its earlier value.
             if (orderTotalQty == receivedTotalQty && orderTotalQty>0)
             {
-                LoadProperty<int>(OrderDeliveryStatusIDProperty, (int)(GlobalCommonLib.OrderDeliveryStatus.Completed));
+                LoadProperty<int>(OrderDeliveryStatusIDProperty, (int)(FASTER.Application.Common.OrderDeliveryStatus.Received));
                 return;
             }
 
             if (orderTotalQty == 0 && receivedTotalQty == 0)
             {
-                LoadProperty<int>(OrderDeliveryStatusIDProperty, (int)(GlobalCommonLib.OrderDeliveryStatus.NA));
+                LoadProperty<int>(OrderDeliveryStatusIDProperty, (int)(FASTER.Application.Common.OrderDeliveryStatus.NoItemsOrdered));
                 return;
             }
         }

@@ -182,7 +182,7 @@ namespace FASTER.BusinessInfo.Accounting
                     Logger.Info($"{nameof(ActiveElementInfoListProperty)} Child Loaded");
                     // ReadProperty is used here so the load does not go through authorization
                     // checks.
-                    LoadProperty(ActiveElementInfoListProperty, ActiveElementInfoList.GetInfoList(ReadProperty(ActiveIDProperty)));
+                    LoadProperty(ActiveElementInfoListProperty, ActiveElementInfoList.GetInfoList(ReadProperty(ActiveIDProperty), null));
                 }
                 return GetProperty<ActiveElementInfoList>(ActiveElementInfoListProperty);
             }

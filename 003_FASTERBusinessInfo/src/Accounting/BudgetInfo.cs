@@ -5,7 +5,6 @@ using System.Security;
 using Csla;
 using FASTER.Application.Common;
 using FASTER.Data.Caching;
-using FASTER.Logger;
 
 namespace FASTER.BusinessInfo.Accounting
 {

@@ -10,7 +10,6 @@ using Csla;
 using Csla.Core;
 using Csla.Data;
 using FASTER.Application.Common;
-using FASTER.Logger;
 
 namespace FASTER.BusinessInfo.Accounting
 {

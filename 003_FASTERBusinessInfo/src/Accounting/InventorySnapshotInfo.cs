@@ -10,7 +10,6 @@ using Csla.Core;
 using Csla.Data;
 using FASTER.Application.Common;
 using FASTER.Application.TableLookup;
-using FASTER.Logger;
 
 namespace FASTER.BusinessInfo.Accounting
 {

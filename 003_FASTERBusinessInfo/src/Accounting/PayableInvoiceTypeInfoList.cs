@@ -3,7 +3,6 @@ using Csla;
 using System.Data;
 using System.Data.SqlClient;
 using FASTER.Application.Common;
-using FASTER.Application.Exceptions;
 
 namespace FASTER.BusinessInfo.Accounting
 {

@@ -8,7 +8,6 @@ using Csla.Serialization;
 
 using FASTER.Data.Caching;
 using FASTER.Application.Common;
-using FASTER.Application.Data;
 using FASTER.Application.Security;
 
 namespace FASTER.BusinessInfo.Asset

@@ -729,7 +729,7 @@ namespace FASTER.BusinessInfo.Asset
 
                             break;
 
-                        case Fields.ContactRoleId:
+                        case Fields.ContactRoleID:
                             // The extra opening parenthesis is closed by the parameter branch or
                             // by the PersonID check below. The two branches need a matching number
                             // of parentheses.
@@ -943,7 +943,7 @@ namespace FASTER.BusinessInfo.Asset
 
                             break;
 
-                        case Fields.ContactRoleId:
+                        case Fields.ContactRoleID:
                             if (fieldValueList[index].Trim() != string.Empty)
                             {
                                 cmd.Parameters.Add(ctx.CreateParameter(string.Format("@p_ContactRoleID{0}", index), Convert.ToInt32(fieldValueList[index])));

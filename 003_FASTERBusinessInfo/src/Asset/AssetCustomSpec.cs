@@ -3,7 +3,6 @@ using System.Text;
 using FASTER.Application.Common;
 using System.Security;
 using System.Security.Permissions;
-using FASTER.Application.AuthorizationDLL;
 using Csla;
 
 namespace FASTER.BusinessInfo.Asset

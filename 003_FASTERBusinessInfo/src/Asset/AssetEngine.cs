@@ -3,10 +3,8 @@ using System.Text;
 using FASTER.Application.Common;
 using System.Security;
 using System.Security.Permissions;
-using FASTER.Application.AuthorizationDLL;
 using Csla;
 using System.Linq.Expressions;
-using FASTER.Application.Business;
 
 namespace FASTER.BusinessInfo.Asset
 

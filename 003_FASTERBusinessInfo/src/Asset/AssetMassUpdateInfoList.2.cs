@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Web;
-using FASTER.BusinessInfo.WorkOrder;
 using FASTER.Application.Common;
 
 

@@ -6,7 +6,6 @@ using System.Data.SqlClient;
 using System.Data.SqlTypes;
 using Csla;
 using FASTER.Application.Common;
-using FASTER.BusinessInfo.Contact;
 
 namespace FASTER.BusinessInfo.Asset
 {
@@ -90,19 +89,19 @@ namespace FASTER.BusinessInfo.Asset
           #region PM/SA X
           // When only the cycle type is chosen it is sent as its own parameter; the cycle length
           // cases below can send the same name with the same index.
-          case (int)Fields.PmCycleType:
+          case (int)Fields.PMCycleType:
               if (fieldValueList[i].Trim() != String.Empty)
               {
                 cmd.Parameters.Add(ctx.CreateParameter(String.Format("@p_PMCycleType{0}", i), Convert.ToInt32(fieldValueList[i])));
               }
               break;
-            case (int)Fields.SaCycleType:
+            case (int)Fields.SACycleType:
               if (fieldValueList[i].Trim() != String.Empty)
               {
                 cmd.Parameters.Add(ctx.CreateParameter(String.Format("@p_SACycleType{0}", i), Convert.ToInt32(fieldValueList[i])));
               }
               break;
-            case (int)Fields.PmCycleLength:
+            case (int)Fields.PMCycleLength:
               if (fieldValueList[i].Trim() != String.Empty)
               {
                 cmd.Parameters.Add(ctx.CreateParameter(String.Format("@p_PMCycleLength{0}", i), Convert.ToInt32(fieldValueList[i])));
@@ -115,7 +114,7 @@ namespace FASTER.BusinessInfo.Asset
                 cmd.Parameters.Add(ctx.CreateParameter(String.Format("@p_PMCycleType{0}", i), Convert.ToInt32(pmSaCycleTypeIDList[i])));
               }
               break;
-            case (int)Fields.SaCycleLength:
+            case (int)Fields.SACycleLength:
               if (fieldValueList[i].Trim() != String.Empty)
               {
                 cmd.Parameters.Add(ctx.CreateParameter(String.Format("@p_SACycleLength{0}", i), Convert.ToInt32(fieldValueList[i])));
@@ -532,7 +531,7 @@ namespace FASTER.BusinessInfo.Asset
                         cmd.Parameters.Add(ctx.CreateParameter(String.Format("@p_StateID{0}", i), Convert.ToInt32(fieldValueList[i])));
                     }
                     break;
-            case (int)Fields.ZipCode:
+            case (int)Fields.ZIPCode:
                     cmd.Parameters.Add(ctx.CreateParameter(String.Format("@p_ZIPCode{0}", i), fieldValueList[i]));
                     break;
             case (int)Fields.FuelNumber:

@@ -120,7 +120,7 @@ namespace FASTER.BusinessInfo.Asset
             {
                 using (CommandWrapper cmdExecute = cmManager.CreateCommand(System.Data.CommandType.Text, this.GetSearchQuery(assetMassUpdateSearchCriteria, maxRecords)))
                 {
-                    this.SetParameters(cmManager, cmdExecute, assetMassUpdateSearchCriteria.AdvanceSearchFieldIDList, assetMassUpdateSearchCriteria.AdvanceSearchFieldValueList
+                    SetParameters(cmManager, cmdExecute, assetMassUpdateSearchCriteria.AdvanceSearchFieldIDList, assetMassUpdateSearchCriteria.AdvanceSearchFieldValueList
                                         , assetMassUpdateSearchCriteria.PmSaCycleTypeIDList, assetMassUpdateSearchCriteria.PmSaCycleTypeList, assetMassUpdateSearchCriteria.MeterTypeIDList);
 
                     using (NullableDataReader dataReader = new NullableDataReader(cmdExecute.ExecuteReader(true)))
@@ -173,7 +173,7 @@ namespace FASTER.BusinessInfo.Asset
             // GetParameters appends the search conditions directly after the FROM and JOIN
             // clauses, so it has to produce text that can follow them. SetParameters then has to
             // bind the parameters those conditions refer to.
-            searchQuery.Append(this.GetParameters(assetMassUpdateSearchCriteria, out recordCountConditionStatement));
+            searchQuery.Append(GetParameters(assetMassUpdateSearchCriteria, out recordCountConditionStatement));
 
             // The temp table is filled before this, so @@ROWCOUNT here is the full match count; it
             // must run directly after that SELECT INTO, since any statement placed between would

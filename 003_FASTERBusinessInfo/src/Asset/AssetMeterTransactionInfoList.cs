@@ -6,11 +6,7 @@ using System.Data.SqlClient;
 using Csla;
 
 using FASTER.Application;
-using FASTER.Application.BusinessList;
-using FASTER.Application.BusinessLogic;
-using FASTER.Application.Business;
 using FASTER.Application.Common;
-using FASTER.Application.Linq;
 
 namespace FASTER.BusinessInfo.Asset
 {

@@ -3,7 +3,6 @@ using System.Security;
 using Csla;
 using Csla.Serialization;
 using FASTER.Application.Common;
-using FASTER.Logger;
 using System.Data;
 
 namespace FASTER.BusinessInfo.Asset

@@ -5,7 +5,6 @@ using System.Security;
 using Csla;
 
 using FASTER.Application.Common;
-using FASTER.Application.Common.Validation;
 
 namespace FASTER.BusinessInfo.Asset
 {

@@ -239,7 +239,7 @@ namespace FASTER.BusinessInfo.Asset
         /// isFromPartList selects the smaller column set a part-list result provides; reading the
         /// full set from it would fail on missing columns.
         /// </summary>
-        internal AssetSearchInfo(NullableDataReader dr, bool isFromPartList)
+        internal AssetSearchInfo(NullableDataReader dr, bool isFromPartList = false)
         {
             if (isFromPartList)
                 FetchCommonFields(dr);

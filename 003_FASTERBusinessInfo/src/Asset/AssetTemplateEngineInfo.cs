@@ -4,7 +4,6 @@ using Csla;
 using Csla.Data;
 
 using FASTER.Application.Common;
-using FASTER.Application.DataObject;
 
 
 namespace FASTER.BusinessInfo.Asset

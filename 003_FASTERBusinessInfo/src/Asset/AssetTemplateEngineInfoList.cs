@@ -3,7 +3,6 @@ using System.Security;
 using Csla;
 
 using FASTER.Application.Common;
-using FASTER.Application.DataObject;
 
 
 namespace FASTER.BusinessInfo.Asset

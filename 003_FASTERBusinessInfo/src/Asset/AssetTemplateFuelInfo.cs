@@ -5,7 +5,6 @@ using Csla.Serialization;
 using Csla.Data;
 
 using FASTER.Application.Common;
-using FASTER.Application.DataObject;
 
 
 namespace FASTER.BusinessInfo.Asset

@@ -6,7 +6,6 @@ using System.Data;
 using FASTER.Application;
 using FASTER.Application.Common;
 using FASTER.BusinessInfo;
-using FASTER.BusinessInfo.Resources;
 using Csla;
 using Csla.Data;
 using Csla.Validation;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Security;
 using Csla;
 using Csla.Security;
-using FASTER.BusinessInfo.Application;
 using FASTER.Application.Common;
 
 

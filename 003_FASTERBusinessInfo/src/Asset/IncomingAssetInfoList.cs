@@ -6,9 +6,7 @@ using Csla;
 using Csla.Data;
 
 using FASTER.Application.Common;
-using FASTER.Application.Data;
 using FASTER.Application.Security;
-using FASTER.Logger;
 
 namespace FASTER.BusinessInfo.Asset
 {

@@ -4,11 +4,7 @@ using Csla;
 using Csla.Data;
 
 using FASTER.Application.Common;
-using FASTER.Application.ErrorMessage;
-using FASTER.Application.Logger;
 using FASTER.Application.Security;
-using FASTER.BusinessInfo.Common;
-using FASTER.BusinessInfo.Organization;
 
 namespace FASTER.BusinessInfo.Asset
 {

@@ -5,10 +5,7 @@ using Csla.Data;
 
 using FASTER.Application.Common;
 using FASTER.Application.Security;
-using FASTER.Application.Logger;
 using FASTER.Data.Caching;
-using FASTER.BusinessInfo.Common;
-using FASTER.BusinessInfo.Organization;
 
 namespace FASTER.BusinessInfo.Asset
 {

@@ -7,8 +7,6 @@ using System.Data;
 
 using FASTER.Application.Common;
 
-using UndoableFieldPair = FASTER.Application.Common.UndoableFieldPair;
-using FASTER.Logger.Log;
 using FASTER.Data.Caching;
 
 

@@ -5,7 +5,6 @@ using System.Data;
 using System.Security;
 using System.Xml.Schema;
 using FASTER.Application.Common;
-using FASTER.Logger.Log;
 
 
 

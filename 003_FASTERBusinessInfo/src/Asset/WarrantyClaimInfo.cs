@@ -5,8 +5,6 @@ using System.Security;
 using System.Security.Principal;
 using System.Web.UI;
 using FASTER.Application.Common;
-using ZennotiaCompanyPolicies = FASTER.Application.TableLookup.CompanyPolicies;
-using CompanyPolicyValues = FASTER.Application.TableLookup.CompanyPolicyValues;
 using Csla;
 
 namespace FASTER.BusinessInfo.Asset

@@ -6,8 +6,6 @@ using System.Security.Principal;
 using System.Web.UI;
 using System.Collections.Generic;
 using FASTER.Application.Common;
-using ZennotiaCompanyPolicies = FASTER.Application.TableLookup.CompanyPolicies;
-using CompanyPolicyValues = FASTER.Application.TableLookup.CompanyPolicyValues;
 using Csla;
 
 namespace FASTER.BusinessInfo.Asset

@@ -4,7 +4,6 @@ using System.Security.Principal;
 using SqlDbType = System.Data.SqlDbType;
 using CskaDataPortal = Csla.DataPortal;
 using FASTER.Application.Common;
-using CompanyPolicyValues = FASTER.Application.TableLookup.CompanyPolicyValues;
 using Csla;
 
 

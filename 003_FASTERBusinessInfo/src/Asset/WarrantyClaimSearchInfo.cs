@@ -2,7 +2,6 @@ using System;
 
 using FASTER.Application.Common;
 using Csla;
-using FASTER.Application.Csla;
 
 namespace FASTER.BusinessInfo.Asset
 {

@@ -5,7 +5,6 @@ using FASTER.Application.Common;
 using FASTER.Application.Security;
 using Csla;
 using Csla.Data;
-using FASTER.Application.Csla;
 
 namespace FASTER.BusinessInfo.Asset
 {

@@ -10,7 +10,6 @@ using System.Security;
 
 
 using FASTER.Application.Common;
-using FASTER.Application.Common.Lingo;
 
 namespace FASTER.BusinessInfo.CustomerPortal
 {

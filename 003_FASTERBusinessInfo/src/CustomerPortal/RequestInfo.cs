@@ -33,7 +33,7 @@ namespace FASTER.BusinessInfo.CustomerPortal
         /// </summary>
         /// <param name="rdr">The data reader.</param>
         /// <param name="bindChildList">if loading child collection.</param>
-        internal RequestInfo(NullableDataReader rdr, bool bindChildList)
+        internal RequestInfo(NullableDataReader rdr, bool bindChildList = false)
         {
             // Used when a row is already positioned in a reader, so no fetch of its own is made.
             // bindChildList decides whether the child lists are fetched for this row.

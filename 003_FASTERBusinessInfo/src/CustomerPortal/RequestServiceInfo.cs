@@ -8,9 +8,7 @@ using Csla.Core;
 using System.Security;
 
 using FASTER.Application.Common;
-using FASTER.Application.Common.Lingo;
 using FASTER.Data.Caching;
-using FASTER.Logger;
 
 namespace FASTER.BusinessInfo.CustomerPortal
 {

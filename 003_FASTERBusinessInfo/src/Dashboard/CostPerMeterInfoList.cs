@@ -9,7 +9,6 @@ namespace FASTER.BusinessInfo.Dashboard
     using Csla;
     using Csla.Serialization;
     using FASTER.Application.Common;
-    using FASTER.Logger;
 
     /// <summary>
     /// Read-only list of cost-per-meter rows for the dashboard, one CostPerMeterInfo per row

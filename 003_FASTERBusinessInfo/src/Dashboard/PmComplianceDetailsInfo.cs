@@ -6,7 +6,6 @@ namespace FASTER.BusinessInfo.Dashboard
     using Csla;
     using Csla.Serialization;
     using FASTER.Application.Common;
-    using FASTER.Logger;
 
     /// <summary>
     /// One row of PM compliance for a single PM task, read from Dashboard.PmComplianceDetails.

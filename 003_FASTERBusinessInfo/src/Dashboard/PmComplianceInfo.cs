@@ -6,7 +6,6 @@ namespace FASTER.BusinessInfo.Dashboard
     using Csla;
     using Csla.Serialization;
     using FASTER.Application.Common;
-    using FASTER.Logger;
 
     /// <summary>
     /// One department's PM compliance percentage, read from Dashboard.PmCompliance.

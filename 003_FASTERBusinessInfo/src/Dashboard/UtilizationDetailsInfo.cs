@@ -13,7 +13,6 @@ namespace FASTER.BusinessInfo.Dashboard
     using Csla;
     using Csla.Serialization;
     using FASTER.Application.Common;
-    using FASTER.Logger;
 
     /// <summary>
     /// One asset's utilization row from Dashboard.UtilizationDetails, a drill-down of a class in

@@ -13,7 +13,6 @@ namespace FASTER.BusinessInfo.Dashboard
     using Csla;
     using Csla.Serialization;
     using FASTER.Application.Common;
-    using FASTER.Logger;
 
     /// <summary>
     /// Utilization summarized for one equipment class, read from Dashboard.Utilization.

@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using Csla;
 using Csla.Data;
 using System.Security;
-using FASTER.Logger;
 using FASTER.Application.Common;
 
 namespace FASTER.BusinessInfo.Fuel

@@ -350,7 +350,7 @@ namespace FASTER.BusinessInfo.Helper
         /// </summary>
         public static bool IsValidVendorPurchaseOrder(int vendorID, int purchaseOrderID)
         {
-            var list = PurchaseOrderNumberInfoList.GetCurrentInfoList(vendorId: vendorID, viewDate: Function.GetCurrentLocalDate()).
+            var list = PurchaseOrderNumberInfoList.GetCurrentInfoList(vendorID: vendorID, filteringDate: Function.GetCurrentLocalDate(), havingBudgetLineItemAccountNumber: false, availableAmount: null, havingAvailablePurchaseOrders: null).
                 Where(purchaseOrderNumberInfo => purchaseOrderNumberInfo.PurchaseOrderID == purchaseOrderID).
                 Select(purchaseOrderNumberInfo => purchaseOrderNumberInfo.PurchaseOrderID);
             if (list.Count() > 0)
@@ -383,7 +383,7 @@ namespace FASTER.BusinessInfo.Helper
 
         public static bool IsValidVendorCreditCard(int vendorID, int creditCardID)
         {
-            var list = CreditCardVendorInfoList.GetInfoList(vendorId: vendorID, viewDate: Function.GetCurrentLocalDate()).
+            var list = CreditCardVendorInfoList.GetInfoList(vendorID: vendorID, filterDate: Function.GetCurrentLocalDate(), isObsolete: null).
                Where(creditCardVendorInfo => creditCardVendorInfo.CreditCardID == creditCardID).
                Select(creditCardVendorInfo => creditCardVendorInfo.CreditCardID);
             if (list.Count() > 0)
@@ -403,7 +403,7 @@ namespace FASTER.BusinessInfo.Helper
 
             try
             {
-                fuelImportConfigurationInfo = FuelImportConfigurationInfo.GetInfo(vendorID: vendorID);
+                fuelImportConfigurationInfo = FuelImportConfigurationInfo.GetInfo(null, vendorID: vendorID);
             }
             catch (Exception ex)
             {
@@ -438,9 +438,9 @@ namespace FASTER.BusinessInfo.Helper
 
             try
             {
-                if (VendorPaymentCategoryInfo.IsExists(vendorID: vendorID, invoiceCategoryID: (int)InvoiceCategory.PurchaseOrder))
+                if (VendorPaymentCategoryInfo.IsExists(vendorID: vendorID, paymentCategoryID: (int)InvoiceCategory.PurchaseOrder))
                 {
-                    vendorPayemntCategoryInfo = VendorPaymentCategoryInfo.GetInfo(vendorID: vendorID, invoiceCategoryID: (int)InvoiceCategory.PurchaseOrder);
+                    vendorPayemntCategoryInfo = VendorPaymentCategoryInfo.GetInfo(vendorID: vendorID, paymentCategoryID: (int)InvoiceCategory.PurchaseOrder);
                 }
             }
             catch (Exception ex)
@@ -571,7 +571,7 @@ namespace FASTER.BusinessInfo.Helper
             decimal otherChargeTax = decimal.Zero;
             decimal totalCost = decimal.Zero;
 
-            AverageCostInfo averageCost = AverageCostInfo.GetInfo(receiveLineItemTransactionId: recieveLineItemTransactionID);
+            AverageCostInfo averageCost = AverageCostInfo.GetInfo(transactionID: recieveLineItemTransactionID);
             if (averageCost.TotalQty != 0)
             {
                 totalCost = (averageCost.UnitCost + (averageCost.TaxCost) / averageCost.TotalQty + (averageCost.Shipping) / averageCost.TotalQty);
@@ -713,11 +713,11 @@ namespace FASTER.BusinessInfo.Helper
 
             try
             {
-                return LaborInfoList.GetTotalLaborHours(assetID: assetID, repairGroupID: tlRepairGroupComponentActionInfo.RepairGroupID, repairComponentID: tlRepairGroupComponentActionInfo.RepairComponentID, repairActionID: tlRepairGroupComponentActionInfo.RepairActionID, match: match, numberofRepairstoInclude: numberofRepairstoInclude);
+                return LaborInfoList.GetTotalLaborHours(assetID: assetID, repairGroupID: tlRepairGroupComponentActionInfo.RepairGroupID, repairComponentID: tlRepairGroupComponentActionInfo.RepairComponentID, repairActionID: tlRepairGroupComponentActionInfo.RepairActionID, averageLaborTimeGrouping: match, numberOfRepairsToInclude: numberofRepairstoInclude);
             }
             catch (Exception exception)
             {
-                FasterExceptionHandler.Instance.HandleException(exception: exception, resourceString: ExceptionResources.LaborInfoListGet, label: null, status: null);
+                FasterExceptionHandler.Instance.HandleException(ex: exception, message: ExceptionResources.LaborInfoListGet, exceptionLabelTop: null, exceptionLabelBottom: null);
             }
             return new List<decimal>();
         }

@@ -88,7 +88,7 @@ namespace FASTER.BusinessInfo.Integration
                 // Contains check is case-sensitive, and a null name with SSIS type would throw.
                 filteredList = IntegrationInfoList.GetInfoList()
                     .Where(x => string.IsNullOrWhiteSpace(x.SerialKey).Equals(false)
-                           || (x.IntegrationApplicationType == IntegrationApplicationType.Ssis.ToString()
+                           || (x.IntegrationApplicationType == IntegrationApplicationType.SSIS.ToString()
                            && x.IntegrationName.Contains(StringResources.FuelImport))
                            || x.IntegrationApplicationTypeID.Equals(8)
                            || x.IntegrationApplicationTypeID.Equals(9)

@@ -8,7 +8,6 @@ using System.Data;
 using System.Data.SqlClient;
 using FASTER.Application.Common;
 using FASTER.Application.TableLookup;
-using FASTER.BusinessInfo.TableLookup;
 
 namespace FASTER.BusinessInfo.Inventory
 {

@@ -2,7 +2,6 @@ using System;
 using Csla;
 using System.Security;
 using FASTER.Application.Common;
-using FASTER.Application.Common.FastMaster;
 using Csla.Data;
 using System.Data;
 

@@ -2,7 +2,6 @@ using System;
 using Csla;
 using Csla.Data;
 using FASTER.Application.Common;
-using FASTER.Logger;
 using System.Security;
 using System.Linq.Expressions;
 using System.Data;

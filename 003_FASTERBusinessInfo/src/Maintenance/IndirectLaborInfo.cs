@@ -11,7 +11,6 @@ namespace FASTER.BusinessInfo.Maintenance
     using System.Security;
     using FASTER.Application.Common;
     using FASTER.Application.Security;
-    using static FASTER.Application.Common.Common;
 
     [Serializable]
     public class IndirectLaborInfo : ReadOnlyBase<IndirectLaborInfo>

@@ -2,7 +2,6 @@ using System;
 using Csla;
 using System.Data;
 using System.Security;
-using FASTER.Application.Common.FastMaster;
 using FASTER.Application.Common;
 
 namespace FASTER.BusinessInfo.Maintenance

@@ -1106,6 +1106,14 @@ namespace FASTER.BusinessInfo.Maintenance
         }
 
         /// <summary>
+        /// Which subset of fields a reader row loads; Web selects the web-service constructor.
+        /// </summary>
+        public enum ChildLevel
+        {
+            Web
+        }
+
+        /// <summary>
         /// Factory Method to call GetRepairGroupComponentActionID
         /// </summary>
         /// <param name="repairGroupCode"></param>

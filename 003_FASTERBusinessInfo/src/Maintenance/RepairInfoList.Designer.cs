@@ -888,7 +888,7 @@ namespace FASTER.BusinessInfo.Maintenance {
           {
             while (dr.Read())
             {
-              this.Add(new RepairInfo(dr, FASTER.BusinessInfo.Maintenance.RepairInfo.ChildLevel.Web));
+              this.Add(new RepairInfo(dr, (int)FASTER.BusinessInfo.Maintenance.RepairInfo.ChildLevel.Web));
             }
           }
         }

@@ -7,8 +7,6 @@ using FASTER.Application.Common;
 using FASTER.Application.TableLookup;
 using Csla;
 using Csla.Data;
-using Permissions = FASTER.Application.Common.CslaPermissionSet;
-using CslaPermissionSet = FASTER.Application.Common.CslaPermissionSet;
 #endregion
 
 namespace FASTER.BusinessInfo.Maintenance

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using FASTER.Application.Common;
-using FASTER.BusinessInfo.Common;
 using Csla;
 using Csla.Data;
 using System.Data;

@@ -1,6 +1,5 @@
 using System;
 using FASTER.Application.Common;
-using FASTER.BusinessInfo.Common;
 using Csla;
 using Csla.Data;
 

@@ -1,5 +1,4 @@
 using FASTER.Application.Common;
-using FASTER.BusinessInfo.Common;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.Data;

@@ -22,7 +22,7 @@ namespace FASTER.BusinessInfo.Part
         /// Pass true only when the result set includes an IsFuelInventoryItem column; if it is
         /// false the flag keeps its default of false.
         /// </summary>
-        public PartMassUpdateInfo(NullableDataReader dr,bool loadFuelItemFlag)
+        public PartMassUpdateInfo(NullableDataReader dr,bool loadFuelItemFlag = false)
         {
             if(loadFuelItemFlag)
             {

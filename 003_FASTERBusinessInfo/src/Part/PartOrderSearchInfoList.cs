@@ -440,7 +440,7 @@ namespace FASTER.BusinessInfo.Part
             if (partOrderSearchCriteria.IsPartiallyReceivedOrOnOrder)
             {
                 querystring.Append(string.Format(@" WHERE ([Inventory].[Order].[OrderDeliveryStatusID] in({0},{1}))"
-                    , (int)LineItemDeliveryStatus.PartiallyDelivered, (int)LineItemDeliveryStatus.Ordered));
+                    , (int)OrderDeliveryStatus.PartiallyReceived, (int)OrderDeliveryStatus.OnOrder));
                 paramList2 = paramList2 + querystring.ToString();
                 isBoolean = false;
             }

@@ -214,7 +214,7 @@ namespace FASTER.BusinessInfo.Part
                     while (dr.Read())
                     {
                         // The isInventoryTransaction flag is set only on this fetch path.
-                        var item = new ReceiveLineItemInfo(dr, isInventoryTransaction: true);
+                        var item = new ReceiveLineItemInfo(dr, isWebApi: true);
                         Add(item);
                     }
                 }

@@ -333,7 +333,7 @@ namespace FASTER.BusinessInfo.Part
                 {
                     cwrapper.Parameters.Add(cmd.CreateParameter("@p_PartID", inTransactionCriteria.PartID));
                     // Restricts the lookup to In movements, whatever the caller passes.
-                    cwrapper.Parameters.Add(cmd.CreateParameter("@p_InOutStatus", (int)PurchasedInOutType.In));
+                    cwrapper.Parameters.Add(cmd.CreateParameter("@p_InOutStatus", (int)InventoryTransactionStatus.IN));
                     cwrapper.Parameters.Add(cmd.CreateParameter("@p_CostingMethod", inTransactionCriteria.CostingMethod));
 
                     using (NullableDataReader dr = new NullableDataReader(cwrapper.ExecuteReader(true)))
@@ -357,7 +357,7 @@ namespace FASTER.BusinessInfo.Part
                 using (CommandWrapper cwrapper = cmd.CreateCommand(System.Data.CommandType.StoredProcedure, "Inventory.TransactionGet"))
                 {
                     cwrapper.Parameters.Add(cmd.CreateParameter("@p_PartID", inTransactionCriteria.PartID));
-                    cwrapper.Parameters.Add(cmd.CreateParameter("@p_InOutStatus", (int)PurchasedInOutType.In));
+                    cwrapper.Parameters.Add(cmd.CreateParameter("@p_InOutStatus", (int)InventoryTransactionStatus.IN));
                     // The costing method is fixed to MethodB regardless of the part, so this
                     // lookup only finds receipts recorded under that method.
                     cwrapper.Parameters.Add(cmd.CreateParameter("@p_CostingMethod", (int)CostingMethodType.MethodB));
@@ -381,7 +381,7 @@ namespace FASTER.BusinessInfo.Part
                 using (CommandWrapper cwrapper = cmd.CreateCommand(System.Data.CommandType.StoredProcedure, "Inventory.TransactionGet"))
                 {
                     cwrapper.Parameters.Add(cmd.CreateParameter("@p_PartID", criteria.PartID));
-                    cwrapper.Parameters.Add(cmd.CreateParameter("@p_InOutStatus", (int)PurchasedInOutType.In));
+                    cwrapper.Parameters.Add(cmd.CreateParameter("@p_InOutStatus", (int)InventoryTransactionStatus.IN));
                     // Costing method is fixed to MethodB here as well, matching the other
                     // last-receipt lookups and InTransactionIsExistsCommand.
                     cwrapper.Parameters.Add(cmd.CreateParameter("@p_CostingMethod", (int)CostingMethodType.MethodB));
@@ -394,7 +394,7 @@ namespace FASTER.BusinessInfo.Part
                     // Only the moving average adjustment type is passed through as a filter; any
                     // other value, including the default 0 from the single-argument constructor,
                     // falls back to the costing method setting check below.
-                    if (criteria.InventoryTransactionType == (int)InventoryTransactionTypeNames.PartLocationMomentAverageAdjustment)
+                    if (criteria.InventoryTransactionType == (int)InventoryTransactionType.MovingAverage)
                         cwrapper.Parameters.Add(cmd.CreateParameter("@p_InventoryTransactionTypeID", criteria.InventoryTransactionType));
                     else
                     {
@@ -404,7 +404,7 @@ namespace FASTER.BusinessInfo.Part
                         // application setting on every fetch, and Convert.ToInt32 throws if the
                         // setting's value is not numeric.
                         if (Convert.ToInt32(Application.FieldConfiguration.ApplicationSettingsInfo.GetInfo(ApplicationSetting.PartDefaultCostingMethod).Value) != (int)CostingMethodType.MethodC)
-                            cwrapper.Parameters.Add(cmd.CreateParameter("@p_InventoryTransactionTypeID", (int)InventoryTransactionTypeNames.PartReceived));
+                            cwrapper.Parameters.Add(cmd.CreateParameter("@p_InventoryTransactionTypeID", (int)InventoryTransactionType.PartReceive_Add));
                     }
 
                     using (NullableDataReader dr = new NullableDataReader(cwrapper.ExecuteReader(true)))
@@ -425,7 +425,7 @@ namespace FASTER.BusinessInfo.Part
                 using (CommandWrapper cwrapper = cmd.CreateCommand(System.Data.CommandType.StoredProcedure, "Inventory.ReceiveInTransactionGet"))
                 {
                     cwrapper.Parameters.Add(cmd.CreateParameter("@p_PartID", receiveInTransactionCriteria.PartID));
-                    cwrapper.Parameters.Add(cmd.CreateParameter("@p_InOutStatus", (int)PurchasedInOutType.In));
+                    cwrapper.Parameters.Add(cmd.CreateParameter("@p_InOutStatus", (int)InventoryTransactionStatus.IN));
                     cwrapper.Parameters.Add(cmd.CreateParameter("@p_CostingMethod", receiveInTransactionCriteria.CostingMethod));
                     cwrapper.Parameters.Add(cmd.CreateParameter("@p_InventoryTransactionTypeID", receiveInTransactionCriteria.InventoryTransactionTypeID));
 
@@ -898,7 +898,7 @@ namespace FASTER.BusinessInfo.Part
                     using (CommandWrapper cwrapper = cmd.CreateCommand(System.Data.CommandType.StoredProcedure, "Inventory.TransactionGet"))
                     {
                         cwrapper.Parameters.Add(cmd.CreateParameter("@p_PartID", this._partID));
-                        cwrapper.Parameters.Add(cmd.CreateParameter("@p_InOutStatus", (int)PurchasedInOutType.In));
+                        cwrapper.Parameters.Add(cmd.CreateParameter("@p_InOutStatus", (int)InventoryTransactionStatus.IN));
                         // Uses the same filters as the last-receipt lookup with IsQtyLeft false,
                         // so this answers whether that lookup would find a row, without throwing
                         // when none exists.

@@ -4,7 +4,6 @@ using System.Security;
 using System.Collections.Generic;
 using Csla;
 using FASTER.Application.Common;
-using FASTER.BusinessInfo.Permissions;
 using FASTER.Data.Caching;
 
 namespace FASTER.BusinessInfo.Parts
@@ -325,7 +324,7 @@ namespace FASTER.BusinessInfo.Parts
 
                             // Canceled requests are excluded unless canceled is the status asked
                             // for; otherwise the non-canceled flag would hide every matching row.
-                            if (statusInfo.RequestPartStatusID != (int)Application.Parts.PartRequestStatus.Canceled)
+                            if (statusInfo.RequestPartStatusID != (int)RequestPartStatus.Canceled)
                             {
                                 cm.Parameters.Add(zennotia.CreateParameter("@p_IsNonCanceledRequests", true));
                             }

@@ -4,7 +4,6 @@ using System.Web.UI;
 using System.Data;
 using Csla;
 using Csla.Data;
-using FASTER.Application.Common.Authorization;
 using FASTER.Application.Common;
 
 namespace FASTER.BusinessInfo.Reports

@@ -6,7 +6,6 @@ using System.Text;
 using Csla;
 using Csla.Data;
 using FASTER.Application.Common;
-using FASTER.Application.Common.Authorization;
 
 namespace FASTER.BusinessInfo.Reports
 {

@@ -4,7 +4,6 @@ namespace FASTER.BusinessInfo.Services
     using Csla;
     using Csla.Data;
     using FASTER.Application.Common;
-    using FASTER.Data.Contracts.Data.Services;
 
     /// <summary>
     /// Asset-log row for one vendor and asset organisation, read from WebService.AssetLogGet. The

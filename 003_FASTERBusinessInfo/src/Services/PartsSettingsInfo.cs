@@ -4,7 +4,6 @@ namespace FASTER.BusinessInfo.Services
     using Csla;
     using Csla.Data;
     using FASTER.Application.Common;
-    using FASTER.Data.Contracts.Data.Services;
 
     /// <summary>
     /// Import settings for one vendor security ID, read from WebService.PartsSettingsGet. Each flag

@@ -4,7 +4,6 @@ namespace FASTER.BusinessInfo.Services
     using Csla;
     using Csla.Data;
     using FASTER.Application.Common;
-    using FASTER.Data.Contracts.Data.Services;
 
     /// <summary>
     /// One web-service transaction, looked up by its GUID string through

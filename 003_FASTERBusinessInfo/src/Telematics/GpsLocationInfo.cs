@@ -3,9 +3,7 @@ namespace FASTER.BusinessInfo.Telematics
     using System;
     using Csla;
     using FASTER.Application.Common;
-    using FASTER.Data.Contracts.Data.Telematics;
     using Csla.Data;
-    using FASTER.Application.Cache;
 
     /// <summary>
     /// One GPS fix for an asset. GetInfo loads it from asset.GpsLocationGet, or GpsLocationInfoList

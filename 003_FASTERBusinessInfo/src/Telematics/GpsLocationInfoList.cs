@@ -3,9 +3,7 @@ namespace FASTER.BusinessInfo.Telematics
     using System;
     using Csla;
     using FASTER.Application.Common;
-    using FASTER.Data.Contracts.Data.Telematics;
     using Csla.Data;
-    using FASTER.Application.Cache;
 
     /// <summary>
     /// Read-only list of GPS fixes, all from asset.GpsLocationGet. Which parameters are sent

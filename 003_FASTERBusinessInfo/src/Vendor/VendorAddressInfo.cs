@@ -3,7 +3,6 @@ using System.Linq;
 using System.Text;
 using Csla;
 using FASTER.Application.Common;
-using FASTER.Logger;
 
 namespace FASTER.BusinessInfo.Vendor
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using Csla;
 using FASTER.Application.Common;
-using FASTER.Logger;
 using FASTER.Data.Caching;
 
 namespace FASTER.BusinessInfo.Vendor

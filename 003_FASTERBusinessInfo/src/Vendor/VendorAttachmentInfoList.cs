@@ -3,7 +3,6 @@ using Csla;
 using FASTER.Application.Common;
 using System.Security;
 using Csla.Data;
-using FASTER.Logger;
 
 namespace FASTER.BusinessInfo.Vendor
 {

@@ -1,6 +1,5 @@
 using Csla;
 using FASTER.Application.Common;
-using FASTER.Logger;
 using System;
 
 namespace FASTER.BusinessInfo.Vendor

@@ -4,9 +4,7 @@ using Csla;
 using System.Security;
 using System.Data;
 using FASTER.Application.Common;
-using FASTER.Application.Localization;
 using System.Data.Common;
-using FASTER.Application.Data.Caching;
 
 namespace FASTER.BusinessInfo.Vendor
 {

@@ -5,7 +5,6 @@ using System.Data;
 using Csla;
 
 using FASTER.Application.Common;
-using FASTER.Application.Common.Base;
 
 namespace FASTER.BusinessInfo.Vendor
 {

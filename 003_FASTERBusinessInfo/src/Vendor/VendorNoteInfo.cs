@@ -3,11 +3,9 @@ using System.Reflection;
 using System.Security;
 using Csla;
 using FASTER.Application.Common;
-using FASTER.Application.Range;
 using FASTER.Application.TableLookup;
 using System.Data;
 using System.Runtime.Versioning;
-using FASTER.Application.Context;
 using FASTER.Data.Caching;
 
 namespace FASTER.BusinessInfo.Vendor

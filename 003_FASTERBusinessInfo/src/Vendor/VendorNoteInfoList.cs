@@ -3,8 +3,6 @@ using System.Runtime.Versioning;
 using System.Data;
 using Csla;
 using FASTER.Application.Common;
-using FASTER.Application.Range;
-using FASTER.Application.Context;
 using System.Security;
 
 namespace FASTER.BusinessInfo.Vendor

@@ -3,12 +3,10 @@ using System.Reflection;
 using System.Security;
 using Csla;
 using FASTER.Application.Common;
-using FASTER.Application.Range;
 using FASTER.Application.TableLookup;
 using System.Data;
 using System.Runtime.Versioning;
 using System.Linq.Expressions;
-using FASTER.Application.Context;
 
 namespace FASTER.BusinessInfo.Vendor
 {

@@ -10,7 +10,6 @@ namespace FASTER.BusinessInfo.Vendor
     /// VendorSearchInfoList (read only object).<br/>
     /// This is a generated <see cref="VendorSearchInfoList"/> BusinessInfo.
     /// </summary>
-    [Serializable()]
     public partial class VendorSearchInfoList : ReadOnlyListBase<VendorSearchInfoList, VendorSearchInfo>
     {
         /// <summary>

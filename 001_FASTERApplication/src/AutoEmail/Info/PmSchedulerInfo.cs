@@ -355,8 +355,8 @@ namespace FASTER.Application.AutoEmail.Info
         {
             List<DateTime> occurrenceDates = new List<DateTime>();
             int incrementDayofWeek = 0;
-            RecurrenceTypes recurrenceType = (RecurrenceTypes)ReadProperty(RecurrenceTypeIDProperty);
-            if (recurrenceType == RecurrenceTypes.Day)
+            RecurrenceType recurrenceType = (RecurrenceType)ReadProperty(RecurrenceTypeIDProperty);
+            if (recurrenceType == RecurrenceType.Daily)
             {
                 bool IsWeekDay = Convert.ToBoolean(ReadProperty(DayTypeProperty));
                 if (IsWeekDay)

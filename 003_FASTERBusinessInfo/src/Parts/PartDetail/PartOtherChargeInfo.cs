@@ -5,7 +5,6 @@ using Csla;
 using Csla.Security;
 using FASTER.Application.Common;
 using FASTER.Application.TableLookup;
-using FASTER.BusinessInfo.Permissions;
 
 namespace FASTER.BusinessInfo.Parts.PartDetail
 {

@@ -5,7 +5,6 @@ using System.Security;
 using Csla;
 using Csla.Data;
 using FASTER.Application.Common;
-using FASTER.BusinessInfo.Permissions;
 using FASTER.Data.Caching;
 
 namespace FASTER.BusinessInfo.Parts.PartDetail

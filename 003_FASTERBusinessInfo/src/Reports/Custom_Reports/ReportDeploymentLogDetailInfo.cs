@@ -7,7 +7,6 @@ using System.Security;
 using System.Data;
 using System.Data.SqlClient;
 using FASTER.Application.Common;
-using FASTER.BusinessInfo.TableLookup;
 
 namespace FASTER.BusinessInfo.Reports.Custom_Reports
 {
