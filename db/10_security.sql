@@ -807,7 +807,119 @@ INSERT INTO Permission (PermissionID, PermissionCode, FriendlyName) VALUES
     (20086, 'AssetUtilizationEdit', 'Asset Utilization Edit'),
     (20087, 'AssetUtilizationDelete', 'Asset Utilization Delete'),
     (20088, 'AssetUtilizationManage', 'Asset Utilization Manage'),
+    (20089, 'AcquisitionPlanningAdd', 'Acquisition Planning Add'),
+    (20090, 'Add', 'Add'),
+    (20091, 'ADD_PM', 'ADD PM'),
+    (20092, 'AddIncomingAsset', 'Add Incoming Asset'),
+    (20093, 'AddTire', 'Add Tire'),
+    (20094, 'Admin', 'Admin'),
+    (20095, 'AS_UTILIZATION_WRITE', 'AS UTILIZATION WRITE'),
+    (20096, 'Asset_CanDelete', 'Asset Can Delete'),
+    (20097, 'Asset_CanEdit', 'Asset Can Edit'),
+    (20098, 'Asset_CanView', 'Asset Can View'),
+    (20099, 'AssetAcquireManagement_Delete', 'Asset Acquire Management Delete'),
+    (20100, 'AssetAcquireManagement_Read', 'Asset Acquire Management Read'),
+    (20101, 'AssetAcquireManagement_Write', 'Asset Acquire Management Write'),
+    (20102, 'AssetAdmin', 'Asset Admin'),
+    (20103, 'AssetBill_Add', 'Asset Bill Add'),
+    (20104, 'AssetBill_Delete', 'Asset Bill Delete'),
+    (20105, 'AssetBill_View', 'Asset Bill View'),
+    (20106, 'AssetCycleDelete', 'Asset Cycle Delete'),
+    (20107, 'AssetCycleEdit', 'Asset Cycle Edit'),
+    (20108, 'AssetCycleView', 'Asset Cycle View'),
+    (20109, 'AssetDelete', 'Asset Delete'),
+    (20110, 'AssetDisposeDelete', 'Asset Dispose Delete'),
+    (20111, 'AssetDisposeEdit', 'Asset Dispose Edit'),
+    (20112, 'AssetDisposeView', 'Asset Dispose View'),
+    (20113, 'AssetEdit', 'Asset Edit'),
+    (20114, 'AssetEngineAdd', 'Asset Engine Add'),
+    (20115, 'AssetEngineDelete', 'Asset Engine Delete'),
+    (20116, 'AssetEngineIdleHoursAdd', 'Asset Engine Idle Hours Add'),
+    (20117, 'AssetEngineView', 'Asset Engine View'),
+    (20118, 'AssetFuelDelete', 'Asset Fuel Delete'),
+    (20119, 'AssetFuelEdit', 'Asset Fuel Edit'),
+    (20120, 'AssetFuelNew', 'Asset Fuel New'),
+    (20121, 'AssetKeyChangeWrite', 'Asset Key Change Write'),
+    (20122, 'AssetMantenanceDelete', 'Asset Mantenance Delete'),
+    (20123, 'AssetMantenanceEdit', 'Asset Mantenance Edit'),
+    (20124, 'AssetMantenanceView', 'Asset Mantenance View'),
+    (20125, 'AssetMaximumMeterLimitOverride', 'Asset Maximum Meter Limit Override'),
+    (20126, 'AssetMeter_Add', 'Asset Meter Add'),
+    (20127, 'AssetMeter_Full', 'Asset Meter Full'),
+    (20128, 'AssetMeterTransactionAdd', 'Asset Meter Transaction Add'),
+    (20129, 'AssetMeterTransactionDelete', 'Asset Meter Transaction Delete'),
+    (20130, 'AssetMeterTransactionsImport', 'Asset Meter Transactions Import'),
+    (20131, 'AssetMeterTransactionView', 'Asset Meter Transaction View'),
+    (20132, 'AssetNoteAdd', 'Asset Note Add'),
+    (20133, 'AssetPmRead', 'Asset Pm Read'),
+    (20134, 'AssetPmUpdate', 'Asset Pm Update'),
+    (20135, 'AssetPmWrite', 'Asset Pm Write'),
+    (20136, 'AssetPreventative', 'Asset Preventative'),
+    (20137, 'AssetReassignByNumber', 'Asset Reassign By Number'),
+    (20138, 'AssetSummaryView', 'Asset Summary View'),
+    (20139, 'AssetUpdate', 'Asset Update'),
+    (20140, 'AssetView', 'Asset View'),
+    (20141, 'AssetView_200_30', 'Asset View 200 30'),
+    (20142, 'AssetWarrantyAdd', 'Asset Warranty Add'),
+    (20143, 'AssetWarrantyClaimNote_Add', 'Asset Warranty Claim Note Add'),
+    (20144, 'AssetWarrantyDateCycleDelete', 'Asset Warranty Date Cycle Delete'),
+    (20145, 'AssetWarrantyDateCycleEmployee', 'Asset Warranty Date Cycle Employee'),
+    (20146, 'AssetWarrantyDateCycleView', 'Asset Warranty Date Cycle View'),
+    (20147, 'AssetWarrantyMeterCycleAdd', 'Asset Warranty Meter Cycle Add'),
+    (20148, 'AssetWarrantyMeterCycleDelete', 'Asset Warranty Meter Cycle Delete'),
+    (20149, 'AssetWarrantyMeterCycleGet', 'Asset Warranty Meter Cycle Get'),
+    (20150, 'CanAssetDelete', 'Can Asset Delete'),
+    (20151, 'CanAssetEdit', 'Can Asset Edit'),
+    (20152, 'CanAssetView', 'Can Asset View'),
+    (20153, 'Delete', 'Delete'),
+    (20154, 'DELETE_PM', 'DELETE PM'),
+    (20155, 'DeleteAssetReplace', 'Delete Asset Replace'),
+    (20156, 'DeleteIncomingAsset', 'Delete Incoming Asset'),
+    (20157, 'DeleteTire', 'Delete Tire'),
+    (20158, 'Edit', 'Edit'),
+    (20159, 'Get', 'Get'),
+    (20160, 'GET_PM', 'GET PM'),
+    (20161, 'GetAsset', 'Get Asset'),
+    (20162, 'GetAssetIncoming', 'Get Asset Incoming'),
+    (20163, 'Maintenance', 'Maintenance'),
+    (20164, 'ModifyAssetReplace', 'Modify Asset Replace'),
+    (20165, 'PmAdd', 'Pm Add'),
+    (20166, 'PmMeterCycleAdd', 'Pm Meter Cycle Add'),
+    (20167, 'PmMeterCycleRemove', 'Pm Meter Cycle Remove'),
+    (20168, 'PmMeterCycleView', 'Pm Meter Cycle View'),
+    (20169, 'ReadTire', 'Read Tire'),
+    (20170, 'Sch_Modi', 'Sch Modi'),
+    (20171, 'TAssetOdometer_SelectAssetWithinOrganization', 'T Asset Odometer Select Asset Within Organization'),
+    (20172, 'Transmission_Delete', 'Transmission Delete'),
+    (20173, 'Transmission_Edit', 'Transmission Edit'),
+    (20174, 'Transmission_View', 'Transmission View'),
+    (20175, 'Vehicle', 'Vehicle'),
+    (20176, 'View', 'View'),
+    (20177, 'ViewAssetReplace', 'View Asset Replace'),
+    (20178, 'ViewIncomingAsset', 'View Incoming Asset'),
+    (20179, 'WarrantyClaimAttachmentLookup', 'Warranty Claim Attachment Lookup'),
+    (20180, 'WOLab', 'WO Lab'),
     (30001, 'PartCreate', 'Part Create'),
+    (30002, 'AddCostingMethod', 'Add Costing Method'),
+    (30003, 'AddPartSubstitute', 'Add Part Substitute'),
+    (30004, 'DeletePartRequestNote', 'Delete Part Request Note'),
+    (30005, 'DeletePartSubstitute', 'Delete Part Substitute'),
+    (30006, 'ItemRequestNote', 'Item Request Note'),
+    (30007, 'MergedPartDetail_Add', 'Merged Part Detail Add'),
+    (30008, 'PartAddObject', 'Part Add Object'),
+    (30009, 'PartAttachmentCreate', 'Part Attachment Create'),
+    (30010, 'PartGetObject', 'Part Get Object'),
+    (30011, 'PartListObjectAdd', 'Part List Object Add'),
+    (30012, 'PartListObjectDelete', 'Part List Object Delete'),
+    (30013, 'PartListObjectView', 'Part List Object View'),
+    (30014, 'PartMergeEdit', 'Part Merge Edit'),
+    (30015, 'PartPriceOverride', 'Part Price Override'),
+    (30016, 'PartPriceView', 'Part Price View'),
+    (30017, 'PartRemoveObject', 'Part Remove Object'),
+    (30018, 'PartStockSettingsGet', 'Part Stock Settings Get'),
+    (30019, 'VendorPartUpdate', 'Vendor Part Update'),
+    (30020, 'ViewCostingMethod', 'View Costing Method'),
+    (30021, 'ViewPartSubstitute', 'View Part Substitute'),
     (40001, 'MaintenanceWorkOrderCreate', 'Maintenance Work Order Create'),
     (40002, 'MaintenanceWorkOrderDisableDowntime', 'Maintenance Work Order Disable Downtime'),
     (40003, 'MaintenanceWorkOrderOverrideMeter', 'Maintenance Work Order Override Meter'),
@@ -912,6 +1024,45 @@ INSERT INTO Permission (PermissionID, PermissionCode, FriendlyName) VALUES
     (40110, 'MaintenancePlannedIndirectLaborView', 'Maintenance Planned Indirect Labor View'),
     (40111, 'MaintenancePlannedIndirectLaborDelete', 'Maintenance Planned Indirect Labor Delete'),
     (40112, 'RepairTimeStandardEdit', 'Repair Time Standard Edit'),
+    (40113, 'Alert', 'Alert'),
+    (40114, 'AlertCodeMappingView', 'Alert Code Mapping View'),
+    (40115, 'AlertGet', 'Alert Get'),
+    (40116, 'AlertLookupAdd', 'Alert Lookup Add'),
+    (40117, 'AlertLookupRead', 'Alert Lookup Read'),
+    (40118, 'AlertMappingDelete', 'Alert Mapping Delete'),
+    (40119, 'AlertMappingEdit', 'Alert Mapping Edit'),
+    (40120, 'AlertMappingGet', 'Alert Mapping Get'),
+    (40121, 'AlertNotificationMessageView', 'Alert Notification Message View'),
+    (40122, 'AlertProperties', 'Alert Properties'),
+    (40123, 'EditRepairRules', 'Edit Repair Rules'),
+    (40124, 'GetAlertLookupInfo', 'Get Alert Lookup Info'),
+    (40125, 'GetAlertLookupList', 'Get Alert Lookup List'),
+    (40126, 'IndirectLabor_Add', 'Indirect Labor Add'),
+    (40127, 'IndirectLabor_Delete', 'Indirect Labor Delete'),
+    (40128, 'IndirectLabor_View', 'Indirect Labor View'),
+    (40129, 'IndirectLaborGet', 'Indirect Labor Get'),
+    (40130, 'IndirectRepairDelete', 'Indirect Repair Delete'),
+    (40131, 'IndirectRepairEdit', 'Indirect Repair Edit'),
+    (40132, 'IndirectRepairView', 'Indirect Repair View'),
+    (40133, 'MaintAlertNotificationMessageDelete', 'Maint Alert Notification Message Delete'),
+    (40134, 'MaintAlertNotificationMessageEdit', 'Maint Alert Notification Message Edit'),
+    (40135, 'MaintAlertNotificationMessageView', 'Maint Alert Notification Message View'),
+    (40136, 'MaintDelete', 'Maint Delete'),
+    (40137, 'MaintEdit', 'Maint Edit'),
+    (40138, 'MaintenanceAlertWrite', 'Maintenance Alert Write'),
+    (40139, 'MaintReferenceAlertNew', 'Maint Reference Alert New'),
+    (40140, 'MaintReferenceAlertView', 'Maint Reference Alert View'),
+    (40141, 'MaintView', 'Maint View'),
+    (40142, 'PartAdd', 'Part Add'),
+    (40143, 'PartGet', 'Part Get'),
+    (40144, 'PlannedIndirectLaborInquire', 'Planned Indirect Labor Inquire'),
+    (40145, 'ReturnAndReceivePerm', 'Return And Receive Perm'),
+    (40146, 'ServicePlannerCreate', 'Service Planner Create'),
+    (40147, 'ServicePlannerView', 'Service Planner View'),
+    (40148, 'ViewRepairRules', 'View Repair Rules'),
+    (40149, 'WorkOrderAttachment', 'Work Order Attachment'),
+    (40150, 'WorkOrderAttachmentView', 'Work Order Attachment View'),
+    (40151, 'WorkOrderAttachmentViewEdit', 'Work Order Attachment View Edit'),
     (50001, 'FuelTransactionImport', 'Fuel Transaction Import'),
     (50002, 'FuelTransactionCreate', 'Fuel Transaction Create'),
     (50003, 'FuelTransactionView', 'Fuel Transaction View'),
@@ -921,6 +1072,13 @@ INSERT INTO Permission (PermissionID, PermissionCode, FriendlyName) VALUES
     (50007, 'MergeFuelSiteDispenserMapping', 'Merge Fuel Site Dispenser Mapping'),
     (50008, 'FuelFileRecordsParse', 'Fuel File Records Parse'),
     (50009, 'ImportSiteDispenserMappings', 'Import Site Dispenser Mappings'),
+    (50010, 'FuelCardTransactionReplacementAdd', 'Fuel Card Transaction Replacement Add'),
+    (50011, 'FuelClassify_Edit', 'Fuel Classify Edit'),
+    (50012, 'FuelImportConfiguration', 'Fuel Import Configuration'),
+    (50013, 'FuelManage', 'Fuel Manage'),
+    (50014, 'FuelTransactionChange', 'Fuel Transaction Change'),
+    (50015, 'Layout', 'Layout'),
+    (50016, 'TransactionGet', 'Transaction Get'),
     (60001, 'AccountingCreate', 'Accounting Create'),
     (60002, 'AccountingView', 'Accounting View'),
     (60003, 'AccountingBudgetCreate', 'Accounting Budget Create'),
@@ -955,6 +1113,28 @@ INSERT INTO Permission (PermissionID, PermissionCode, FriendlyName) VALUES
     (60044, 'AccountingCloseoutVehicleEquivalencyUnitScheduleView', 'Accounting Closeout Vehicle Equivalency Unit Schedule View'),
     (60045, 'AccountingCloseoutVehicleEquivalencyUnitScheduleEdit', 'Accounting Closeout Vehicle Equivalency Unit Schedule Edit'),
     (60046, 'AccountingBillingStatementDelete', 'Accounting Billing Statement Delete'),
+    (60047, 'Account', 'Account'),
+    (60048, 'AccountChargeTypeGet', 'Account Charge Type Get'),
+    (60049, 'AccountRevisionAdd', 'Account Revision Add'),
+    (60050, 'AdjustmentGet', 'Adjustment Get'),
+    (60051, 'AdjustmentNew', 'Adjustment New'),
+    (60052, 'AdjustmentView', 'Adjustment View'),
+    (60053, 'BillingView', 'Billing View'),
+    (60054, 'BillPricebookActiveEdit', 'Bill Pricebook Active Edit'),
+    (60055, 'ChargeFetch', 'Charge Fetch'),
+    (60056, 'ChargePercentGet', 'Charge Percent Get'),
+    (60057, 'CreditDelete', 'Credit Delete'),
+    (60058, 'CreditRead', 'Credit Read'),
+    (60059, 'CreditWrite', 'Credit Write'),
+    (60060, 'GeneralLedger', 'General Ledger'),
+    (60061, 'New_CreditCardAccount', 'New Credit Card Account'),
+    (60062, 'PoolVehicleChargeView', 'Pool Vehicle Charge View'),
+    (60063, 'ReceivablesDelete', 'Receivables Delete'),
+    (60064, 'ReceivablesInquiry', 'Receivables Inquiry'),
+    (60065, 'ReceivablesManagement', 'Receivables Management'),
+    (60066, 'Remove_CreditCardAccount', 'Remove Credit Card Account'),
+    (60067, 'StatementView', 'Statement View'),
+    (60068, 'UseAccountingStatementProcess', 'Use Accounting Statement Process'),
     (70001, 'ReportAccountingView', 'Report Accounting View'),
     (70002, 'ReportAssetView', 'Report Asset View'),
     (70003, 'ReportFuelView', 'Report Fuel View'),
@@ -1007,6 +1187,12 @@ INSERT INTO Permission (PermissionID, PermissionCode, FriendlyName) VALUES
     (80066, 'SetupAddOnRegisterEdit', 'Setup Add On Register Edit'),
     (80067, 'SetupApplyToUserMappings', 'Setup Apply To User Mappings'),
     (80068, 'SetupMigrationImport', 'Setup Migration Import'),
+    (80069, 'Can_Add_Integration_Setup', 'Can Add Integration Setup'),
+    (80070, 'Can_Edit_Integration_Setup', 'Can Edit Integration Setup'),
+    (80071, 'EIManager', 'EI Manager'),
+    (80072, 'ImportExportModuleSetup', 'Import Export Module Setup'),
+    (80073, 'PortalConfiguration', 'Portal Configuration'),
+    (80074, 'VendorSecurity', 'Vendor Security'),
     (90001, 'VendorCreate', 'Vendor Create'),
     (90002, 'VendorIdentificationView', 'Vendor Identification View'),
     (90003, 'VendorIdentificationEdit', 'Vendor Identification Edit'),
@@ -1027,6 +1213,7 @@ INSERT INTO Permission (PermissionID, PermissionCode, FriendlyName) VALUES
     (90018, 'VendorAttachmentsView', 'Vendor Attachments View'),
     (90019, 'VendorAttachmentsEdit', 'Vendor Attachments Edit'),
     (90020, 'VendorAttachmentsDelete', 'Vendor Attachments Delete'),
+    (90021, 'AllowPurchaseOrderAccountDelete', 'Allow Purchase Order Account Delete'),
     (100001, 'DashboardAssetAvailabilityView', 'Dashboard Asset Availability View'),
     (100002, 'DashboardAssetAvailabilityEdit', 'Dashboard Asset Availability Edit'),
     (100003, 'DashboardShopTurnAroundView', 'Dashboard Shop Turn Around View'),
@@ -1053,12 +1240,15 @@ INSERT INTO Permission (PermissionID, PermissionCode, FriendlyName) VALUES
     (100024, 'DashboardAverageAgeOfAssetEdit', 'Dashboard Average Age Of Asset Edit'),
     (100025, 'DashboardCreateView', 'Dashboard Create View'),
     (100026, 'DashboardSaveChartAsImage', 'Dashboard Save Chart As Image'),
+    (100027, 'KpiSettings', 'Kpi Settings'),
     (110001, 'IntegrationExecute', 'Integration Execute'),
     (110002, 'IntegrationSchedule', 'Integration Schedule'),
     (110003, 'IntegrationLogView', 'Integration Log View'),
     (110004, 'IntegrationSetup', 'Integration Setup'),
     (110005, 'IntegrationDocumentationView', 'Integration Documentation View'),
     (110006, 'WebApiCuAssetsAccess', 'Web Api Cu Assets Access'),
+    (110007, 'SeeCuSystemFullSerialNumber', 'See Cu System Full Serial Number'),
+    (110008, 'ViewCUUsage', 'View CU Usage'),
     (120001, 'ApiAddOnAssetAlertsAccess', 'Api Add On Asset Alerts Access'),
     (120002, 'ApiAddOnAssetBirthCertificatesAccess', 'Api Add On Asset Birth Certificates Access'),
     (120003, 'ApiAddOnAssetLocationsAccess', 'Api Add On Asset Locations Access'),
@@ -1104,3 +1294,114 @@ INSERT INTO UserMaintShop (UserID, MaintShop, RoleID, IsDefault) VALUES (1, 'MAI
 INSERT INTO UserFuelSite (UserID, VendorFuelSiteID, RoleID, IsDefault) VALUES (1, 1, 1, 1);
 INSERT INTO UserDomain (UserID, DomainID, RoleID, IsDefault)
 SELECT 1, DomainID, 1, CASE WHEN DomainID = 1 THEN 1 ELSE 0 END FROM Domain;
+
+-- ---------------------------------------------------------------------------------------------
+-- Apply to users (ApplyToUser, UserInfoList.GetApplyToUserInfoList)
+-- ---------------------------------------------------------------------------------------------
+
+USE security;
+
+DELIMITER //
+
+-- The users named in p_UserIDs (a comma-separated list of IDs), with the columns of User_Get.
+CREATE PROCEDURE ApplyToUsersGet(IN p_UserIDs VARCHAR(4000))
+BEGIN
+    SELECT u.UserID, u.UserName, u.Password, u.UserDesc, u.PasswordQuestion, u.PasswordAnswer,
+           u.IsDisabled, u.IsSystemUser, u.IsOnline, u.IsLockedOut,
+           u.LastLoginDate, u.LastPasswordChangeDate, u.CreateDate, u.LastLockOutDate,
+           u.FailedPasswordAttemptCount, u.FailedPasswordAnswerAttemptCount,
+           u.CreatedUserID, u.ModifiedUserID, u.ModifiedDate, u.PersonID,
+           u.HasLoginAfterUpgrade, u.ShowReportBuilderInstructions, u.IsWebApiUser, u.IsAuthProviderUserJustCreated,
+           p.FirstName, p.MiddleInitial, p.LastName, p.PrimaryPhone, p.AlternatePhone, p.Email, p.PersonAddress,
+           p.TimeZoneID, p.IsActiveDirectoryPerson, tz.KeyName, tz.DisplayName
+      FROM security.Users u
+      LEFT JOIN faster.Person p ON p.PersonID = u.PersonID
+      LEFT JOIN faster.IXLATOTimeZone tz ON tz.TimeZoneID = p.TimeZoneID
+     WHERE FIND_IN_SET(u.UserID, REPLACE(p_UserIDs, ' ', '')) > 0
+     ORDER BY u.UserName;
+END //
+
+-- Gives every user in p_UserIDs the domain, organization, storeroom, shop and fuel-site rows of
+-- the lists (JSON arrays of {key, RoleID, IsDefault}, the table-valued parameters): a row the user
+-- has gets the list's role and flag, a missing one is added; a default row takes the default
+-- from the user's other rows of that kind. The users are stamped as modified (the rows affected).
+CREATE PROCEDURE ApplyToUserInsert(
+    IN p_UserIDs VARCHAR(4000), IN p_ApplyToUserDomainList LONGTEXT, IN p_ApplyToUserOrganizationList LONGTEXT,
+    IN p_ApplyToUserStoreroomList LONGTEXT, IN p_ApplyToUserMaintShopList LONGTEXT, IN p_ApplyToUserFuelSiteList LONGTEXT)
+BEGIN
+    DECLARE v_UserIDs VARCHAR(4000) DEFAULT REPLACE(COALESCE(p_UserIDs, ''), ' ', '');
+
+    -- Domains
+    UPDATE security.UserDomain ud
+       SET ud.IsDefault = 0
+     WHERE FIND_IN_SET(ud.UserID, v_UserIDs) > 0
+       AND EXISTS (SELECT 1 FROM JSON_TABLE(COALESCE(p_ApplyToUserDomainList, '[]'), '$[*]'
+                   COLUMNS (IsDefault BOOLEAN PATH '$.IsDefault')) j WHERE j.IsDefault = 1);
+    INSERT INTO security.UserDomain (UserID, DomainID, RoleID, IsDefault)
+    SELECT u.UserID, j.DomainID, j.RoleID, COALESCE(j.IsDefault, 0)
+      FROM security.Users u
+     CROSS JOIN JSON_TABLE(COALESCE(p_ApplyToUserDomainList, '[]'), '$[*]'
+           COLUMNS (DomainID INT PATH '$.DomainID', RoleID INT PATH '$.RoleID', IsDefault BOOLEAN PATH '$.IsDefault')) j
+     WHERE FIND_IN_SET(u.UserID, v_UserIDs) > 0
+    ON DUPLICATE KEY UPDATE RoleID = VALUES(RoleID), IsDefault = VALUES(IsDefault);
+
+    -- Organizations
+    UPDATE security.UserOrganization uo
+       SET uo.IsDefault = 0
+     WHERE FIND_IN_SET(uo.UserID, v_UserIDs) > 0
+       AND EXISTS (SELECT 1 FROM JSON_TABLE(COALESCE(p_ApplyToUserOrganizationList, '[]'), '$[*]'
+                   COLUMNS (IsDefault BOOLEAN PATH '$.IsDefault')) j WHERE j.IsDefault = 1);
+    INSERT INTO security.UserOrganization (UserID, Organization, RoleID, IsDefault)
+    SELECT u.UserID, j.Organization, j.RoleID, COALESCE(j.IsDefault, 0)
+      FROM security.Users u
+     CROSS JOIN JSON_TABLE(COALESCE(p_ApplyToUserOrganizationList, '[]'), '$[*]'
+           COLUMNS (Organization VARCHAR(50) PATH '$.Organization', RoleID INT PATH '$.RoleID', IsDefault BOOLEAN PATH '$.IsDefault')) j
+     WHERE FIND_IN_SET(u.UserID, v_UserIDs) > 0
+    ON DUPLICATE KEY UPDATE RoleID = VALUES(RoleID), IsDefault = VALUES(IsDefault);
+
+    -- Storerooms
+    UPDATE security.UserStoreroom us
+       SET us.IsDefault = 0
+     WHERE FIND_IN_SET(us.UserID, v_UserIDs) > 0
+       AND EXISTS (SELECT 1 FROM JSON_TABLE(COALESCE(p_ApplyToUserStoreroomList, '[]'), '$[*]'
+                   COLUMNS (IsDefault BOOLEAN PATH '$.IsDefault')) j WHERE j.IsDefault = 1);
+    INSERT INTO security.UserStoreroom (UserID, Storeroom, RoleID, IsDefault)
+    SELECT u.UserID, j.Storeroom, j.RoleID, COALESCE(j.IsDefault, 0)
+      FROM security.Users u
+     CROSS JOIN JSON_TABLE(COALESCE(p_ApplyToUserStoreroomList, '[]'), '$[*]'
+           COLUMNS (Storeroom VARCHAR(50) PATH '$.Storeroom', RoleID INT PATH '$.RoleID', IsDefault BOOLEAN PATH '$.IsDefault')) j
+     WHERE FIND_IN_SET(u.UserID, v_UserIDs) > 0
+    ON DUPLICATE KEY UPDATE RoleID = VALUES(RoleID), IsDefault = VALUES(IsDefault);
+
+    -- Maintenance shops
+    UPDATE security.UserMaintShop um
+       SET um.IsDefault = 0
+     WHERE FIND_IN_SET(um.UserID, v_UserIDs) > 0
+       AND EXISTS (SELECT 1 FROM JSON_TABLE(COALESCE(p_ApplyToUserMaintShopList, '[]'), '$[*]'
+                   COLUMNS (IsDefault BOOLEAN PATH '$.IsDefault')) j WHERE j.IsDefault = 1);
+    INSERT INTO security.UserMaintShop (UserID, MaintShop, RoleID, IsDefault)
+    SELECT u.UserID, j.MaintShop, j.RoleID, COALESCE(j.IsDefault, 0)
+      FROM security.Users u
+     CROSS JOIN JSON_TABLE(COALESCE(p_ApplyToUserMaintShopList, '[]'), '$[*]'
+           COLUMNS (MaintShop VARCHAR(50) PATH '$.MaintShop', RoleID INT PATH '$.RoleID', IsDefault BOOLEAN PATH '$.IsDefault')) j
+     WHERE FIND_IN_SET(u.UserID, v_UserIDs) > 0
+    ON DUPLICATE KEY UPDATE RoleID = VALUES(RoleID), IsDefault = VALUES(IsDefault);
+
+    -- Fuel sites
+    UPDATE security.UserFuelSite uf
+       SET uf.IsDefault = 0
+     WHERE FIND_IN_SET(uf.UserID, v_UserIDs) > 0
+       AND EXISTS (SELECT 1 FROM JSON_TABLE(COALESCE(p_ApplyToUserFuelSiteList, '[]'), '$[*]'
+                   COLUMNS (IsDefault BOOLEAN PATH '$.IsDefault')) j WHERE j.IsDefault = 1);
+    INSERT INTO security.UserFuelSite (UserID, VendorFuelSiteID, RoleID, IsDefault)
+    SELECT u.UserID, j.VendorFuelSiteID, j.RoleID, COALESCE(j.IsDefault, 0)
+      FROM security.Users u
+     CROSS JOIN JSON_TABLE(COALESCE(p_ApplyToUserFuelSiteList, '[]'), '$[*]'
+           COLUMNS (VendorFuelSiteID INT PATH '$.VendorFuelSiteID', RoleID INT PATH '$.RoleID', IsDefault BOOLEAN PATH '$.IsDefault')) j
+     WHERE FIND_IN_SET(u.UserID, v_UserIDs) > 0
+    ON DUPLICATE KEY UPDATE RoleID = VALUES(RoleID), IsDefault = VALUES(IsDefault);
+
+    UPDATE security.Users SET ModifiedDate = NOW() WHERE FIND_IN_SET(UserID, v_UserIDs) > 0;
+END //
+
+DELIMITER ;

@@ -177,4 +177,166 @@ INSERT INTO ApplicationSettings (ApplicationSettingID, Setting, Value, FriendlyN
     (135, 'PowerBIWorkspaceID', '', 'Power BI Workspace ID', 8),
     (136, 'HistoricalDataToBeConsideredForAddOnBICharts', '0', 'Historical Data To Be Considered For Add On BI Charts', 8),
     (137, 'AddOnReportDevelopmentFolderPath', '', 'Add On Report Development Folder Path', 8),
-    (138, 'ShowEmailNotificationPopupInTws', 'False', 'Show Email Notification Popup In Tws', 8);
+    (138, 'ShowEmailNotificationPopupInTws', 'False', 'Show Email Notification Popup In Tws', 8),
+    (139, 'Account', '', 'Account', 8),
+    (140, 'AlertRepairMaintenanceShop', '', 'Alert Repair Maintenance Shop', 8),
+    (141, 'AlertRepairStatus', '', 'Alert Repair Status', 8),
+    (142, 'AllowHierarchicalPMRepair', 'False', 'Allow Hierarchical PM Repair', 8),
+    (143, 'ApplicationURL', 'noreply@localhost', 'Application URL', 8),
+    (144, 'BudgetNumber', '', 'Budget Number', 8),
+    (145, 'BudgetYear', '', 'Budget Year', 8),
+    (146, 'CostingMethodType', '1', 'Costing Method Type', 8),
+    (147, 'DefaultRequestReturnToEngnieering', '0', 'Default Request Return To Engnieering', 8),
+    (148, 'ENABLEWorkOrderDirectChargeIndividualAdjustments', 'False', 'ENABLE Work Order Direct Charge Individual Adjustments', 8),
+    (149, 'EnableSmsAlertNotificationFACA', '0', 'Enable Sms Alert Notification FACA', 8),
+    (150, 'FuelValidateEmployeeNumber', 'False', 'Fuel Validate Employee Number', 8),
+    (151, 'IndirectLaborRepairReasonID', '0', 'Indirect Labor Repair Reason ID', 8),
+    (152, 'MaintenanceScheduleJobStoredProcedureTimeoutInSeconds', '300', 'Maintenance Schedule Job Stored Procedure Timeout In Seconds', 8),
+    (153, 'MaxLengthErrorLogSave', '4000', 'Max Length Error Log Save', 8),
+    (154, 'NoReplyEmail', 'noreply@localhost', 'No Reply Email', 8),
+    (155, 'Organization', '', 'Organization', 8),
+    (156, 'OverrideFinancialAccountValidation', 'False', 'Override Financial Account Validation', 8),
+    (157, 'PartCostingMethodID', '1', 'Part Costing Method ID', 8),
+    (158, 'PartDefaultCostingMethod', '1', 'Part Default Costing Method', 8),
+    (159, 'SqlServerRootLocal', '', 'Sql Server Root Local', 8),
+    (160, 'UseAlertFromBaseUnitSupplier', 'False', 'Use Alert From Base Unit Supplier', 8);
+
+-- ---------------------------------------------------------------------------------------------
+-- Customer details (CustomerDetails, CustomerDetailsInfo, CustomerDetailsSettings) and the
+-- configuration change log (ConfigurationChangeLog). The customer-detail procedures take their
+-- parameters without the p_ prefix, as the code sends them (@Setting, @Value, @ModifiedUserID);
+-- columns are therefore always qualified.
+-- ---------------------------------------------------------------------------------------------
+
+USE faster;
+
+CREATE TABLE CustomerDetails (
+    CustomerDetailsID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    Setting VARCHAR(100) NOT NULL,
+    Value VARCHAR(4000) NULL,
+    ModifiedUserID INT NOT NULL DEFAULT 0,
+    CreatedDate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+    ModifiedDate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+    UNIQUE KEY UX_CustomerDetails_Setting (Setting)
+);
+
+CREATE TABLE ConfigurationChangeLog (
+    ConfigurationChangeLogID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    SettingName VARCHAR(255) NOT NULL,
+    SettingOriginalValue VARCHAR(4000) NULL,
+    SettingNewValue VARCHAR(4000) NULL,
+    ChangedDate DATETIME NOT NULL,
+    ChangedUserID INT NOT NULL
+);
+
+DELIMITER //
+
+CREATE PROCEDURE CustomerDetailsGet(IN Setting VARCHAR(100))
+BEGIN
+    SELECT cd.Setting, cd.Value FROM faster.CustomerDetails cd WHERE cd.Setting = Setting;
+END //
+
+CREATE PROCEDURE CustomerDetailsBySettingGet(IN Setting VARCHAR(100))
+BEGIN
+    SELECT cd.Setting, cd.Value, cd.ModifiedUserID, cd.CreatedDate, cd.ModifiedDate
+      FROM faster.CustomerDetails cd WHERE cd.Setting = Setting;
+END //
+
+CREATE PROCEDURE CustomerDetailsUpdate(IN Value VARCHAR(4000), IN ModifiedUserID INT, IN Setting VARCHAR(100))
+BEGIN
+    UPDATE faster.CustomerDetails cd
+       SET cd.Value = Value, cd.ModifiedUserID = COALESCE(ModifiedUserID, 0), cd.ModifiedDate = UTC_TIMESTAMP()
+     WHERE cd.Setting = Setting;
+END //
+
+CREATE PROCEDURE ConfigurationChangeLogInsert(
+    IN p_SettingName VARCHAR(255), IN p_SettingOriginalValue VARCHAR(4000), IN p_SettingNewValue VARCHAR(4000),
+    IN p_ChangedDate DATETIME, IN p_ChangedUserID INT, OUT p_ConfigurationChangeLogID INT)
+BEGIN
+    INSERT INTO faster.ConfigurationChangeLog (SettingName, SettingOriginalValue, SettingNewValue, ChangedDate, ChangedUserID)
+    VALUES (p_SettingName, p_SettingOriginalValue, p_SettingNewValue, COALESCE(p_ChangedDate, UTC_TIMESTAMP()), COALESCE(p_ChangedUserID, 0));
+    SET p_ConfigurationChangeLogID = LAST_INSERT_ID();
+END //
+
+DELIMITER ;
+
+-- The settings the code reads by name (billing and statements read the go-live date).
+INSERT INTO CustomerDetails (Setting, Value) VALUES
+    ('Go Live DB Created Date', '2000-01-01'),
+    ('MotorPool Application Name', 'MotorPool');
+
+-- ---------------------------------------------------------------------------------------------
+-- Integration settings field mapping (ApplicationSettingsFieldMapping*, read by the fuel and
+-- meter imports): the settings an integration takes, one row per configuration key, and the
+-- value entered for each.
+-- ---------------------------------------------------------------------------------------------
+
+USE integration;
+
+CREATE TABLE ApplicationSettingsFieldMapping (
+    ApplicationSettingsFieldMappingID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    IntegrationID INT NOT NULL,
+    ConfigurationKeyID INT NOT NULL,
+    KeyName VARCHAR(100) NOT NULL,
+    DisplayValueName VARCHAR(255) NULL,
+    FieldTypeID INT NOT NULL DEFAULT 1,
+    DefaultKeyField VARCHAR(255) NULL,
+    DefaultKeyValue VARCHAR(255) NULL,
+    BusinessObjectName VARCHAR(255) NULL,
+    IsEnable BOOLEAN NOT NULL DEFAULT 1,
+    IsHidden BOOLEAN NOT NULL DEFAULT 0,
+    IsEncrypted BOOLEAN NOT NULL DEFAULT 0,
+    UNIQUE KEY UX_ApplicationSettingsFieldMapping (IntegrationID, ConfigurationKeyID)
+);
+
+CREATE TABLE ApplicationSettingsFieldMappingValues (
+    ApplicationSettingsFieldMappingValuesID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    ApplicationSettingsFieldMappingID INT NOT NULL,
+    Value VARCHAR(4000) NULL,
+    UNIQUE KEY UX_ApplicationSettingsFieldMappingValues (ApplicationSettingsFieldMappingID)
+);
+
+DELIMITER //
+
+-- The mappings of an integration with their values (a mapping without a value has none).
+CREATE PROCEDURE ApplicationSettingsFieldMappingGet(IN p_IntegrationID INT)
+BEGIN
+    SELECT m.ApplicationSettingsFieldMappingID, m.ConfigurationKeyID, m.FieldTypeID, m.IntegrationID,
+           m.DefaultKeyField, m.DefaultKeyValue, m.BusinessObjectName, m.IsEnable, m.IsHidden, m.IsEncrypted,
+           m.DisplayValueName, m.KeyName, v.ApplicationSettingsFieldMappingValuesID, v.Value
+      FROM integration.ApplicationSettingsFieldMapping m
+      LEFT JOIN integration.ApplicationSettingsFieldMappingValues v
+        ON v.ApplicationSettingsFieldMappingID = m.ApplicationSettingsFieldMappingID
+     WHERE m.IntegrationID = p_IntegrationID
+     ORDER BY m.ApplicationSettingsFieldMappingID;
+END //
+
+-- The values entered for an integration, optionally for one mapping.
+CREATE PROCEDURE ApplicationSettingsFieldMappingValuesGet(IN p_IntegrationID INT, IN p_ApplicationSettingsFieldMappingID INT)
+BEGIN
+    SELECT v.ApplicationSettingsFieldMappingValuesID, m.IntegrationID, m.ConfigurationKeyID,
+           v.ApplicationSettingsFieldMappingID, v.Value
+      FROM integration.ApplicationSettingsFieldMappingValues v
+      JOIN integration.ApplicationSettingsFieldMapping m
+        ON m.ApplicationSettingsFieldMappingID = v.ApplicationSettingsFieldMappingID
+     WHERE m.IntegrationID = p_IntegrationID
+       AND (p_ApplicationSettingsFieldMappingID IS NULL OR v.ApplicationSettingsFieldMappingID = p_ApplicationSettingsFieldMappingID)
+     ORDER BY v.ApplicationSettingsFieldMappingID;
+END //
+
+-- Sets the value of a mapping (adds it when the mapping has none yet).
+CREATE PROCEDURE ApplicationSettingsFieldMappingValuesUpdate(IN p_ApplicationSettingsFieldMappingID INT, IN p_Value VARCHAR(4000))
+BEGIN
+    INSERT INTO integration.ApplicationSettingsFieldMappingValues (ApplicationSettingsFieldMappingID, Value)
+    SELECT m.ApplicationSettingsFieldMappingID, p_Value
+      FROM integration.ApplicationSettingsFieldMapping m
+     WHERE m.ApplicationSettingsFieldMappingID = p_ApplicationSettingsFieldMappingID
+    ON DUPLICATE KEY UPDATE Value = VALUES(Value);
+END //
+
+DELIMITER ;
+
+-- The fuel import integration (1): the file settings it reads (keys = CFI_ApplicationSettings).
+INSERT INTO ApplicationSettingsFieldMapping (ApplicationSettingsFieldMappingID, IntegrationID, ConfigurationKeyID, KeyName, DisplayValueName, FieldTypeID) VALUES
+    (1, 1, 1, 'FileLocation', 'File Location', 1),
+    (2, 1, 23, 'FileNamePrefix', 'File Name Prefix', 1);

@@ -83,7 +83,7 @@ namespace FASTER.Business
                                 // error was added, so the budget ID can still be set.
                                 try
                                 {
-                                    int accountID = AccountInfo.GetInfo(accountNumber, true).AccountID;
+                                    int accountID = FASTER.BusinessInfo.Accounting.AccountInfo.GetInfo(accountNumber, true).AccountID;
                                     if (budgetYearInfo.BudgetYearID > 0 && accountID > 0)
                                     {
                                         try

@@ -5,9 +5,7 @@ using System.Collections.Generic;
 using FASTER.Application;
 using FASTER.Application.Common;
 using FASTER.Application.TableLookup;
-using FASTER.Application.Utilities;
 using FASTER.BusinessInfo;
-using FASTER.BusinessInfo.Common;
 using FASTER.BusinessInfo.Vendor;
 
 namespace FASTER.Business
@@ -91,7 +89,7 @@ namespace FASTER.Business
                                     return;
                                 }
 
-                                var poAccountInfo = PurchaseOrderAccountInfo.GetInfoByPurchaseOrderID(item.PurchaseOrderID);
+                                var poAccountInfo = PurchaseOrderAccountInfo.GetInfoByPurchaseOrderID(item.PurchaseOrderID, null);
                                 // A missing account record is not an error; only a found account
                                 // with BudgetID 0 blocks the ID.
                                 if (poAccountInfo != null && poAccountInfo.BudgetID == 0)

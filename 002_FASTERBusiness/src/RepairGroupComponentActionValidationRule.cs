@@ -102,7 +102,7 @@ namespace FASTER.Business
                                         TLRepairGroupComponentActionInfo repairGroupComponentActionInfo =
                                             TLRepairGroupComponentActionInfo.GetInfo(
                                             repairGroupComponentInfo.RepairGroupComponentID,
-                                            repairActionInfo.RepairActionID);
+                                            repairActionInfo.RepairActionID, null);
 
                                         if (repairGroupComponentActionInfo != null)
                                         {

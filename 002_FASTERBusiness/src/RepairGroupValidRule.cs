@@ -38,7 +38,7 @@ namespace FASTER.Business
                 // An empty code adds no result, and any earlier ID output is left as it was.
                 if (!string.IsNullOrEmpty(groupCode))
                 {
-                    var repairGroupInfo = TLRepairGroupInfo.GetInfo(groupCode); // Don't check for repair type here
+                    var repairGroupInfo = TLRepairGroupInfo.GetInfo(groupCode, null); // Don't check for repair type here
                     // A record with ID 0 or less is treated the same as a missing one.
                     if (repairGroupInfo != null && repairGroupInfo.RepairGroupID > 0)
                     {

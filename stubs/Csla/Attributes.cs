@@ -48,6 +48,18 @@ namespace Csla
         public TransactionIsolationLevel TransactionIsolationLevel { get; private set; }
 
         public int TimeoutInSeconds { get; private set; }
+
+        public TransactionIsolationLevel ConflictResolution
+        {
+            get { return TransactionIsolationLevel; }
+            set { TransactionIsolationLevel = value; }
+        }
+
+        public int Timeout
+        {
+            get { return TimeoutInSeconds; }
+            set { TimeoutInSeconds = value; }
+        }
     }
 
     /// <summary>The marked data portal method always runs in the caller's process.</summary>

@@ -14,9 +14,9 @@ namespace Csla
     {
         #region Register properties
 
-        protected static PropertyInfo<P> RegisterProperty<P>(Type objectType, PropertyInfo<P> info)
+        protected static PropertyInfo<P> RegisterProperty<P>(Type type, PropertyInfo<P> info)
         {
-            return Register(objectType, info);
+            return Register(type, info);
         }
 
         protected static PropertyInfo<P> RegisterProperty<P>(PropertyInfo<P> info)

@@ -40,10 +40,11 @@ namespace Csla
         private static object Create(Type objectType, object[] args)
         {
             var obj = NewObject(objectType);
-            Run("DataPortal.Create", obj, "DataPortal_Create", args, true);
+            // Marked new first, so a create method that loads an existing row may mark it old.
             var bb = obj as Core.BusinessBase;
             if (bb != null)
                 bb.MarkNewInternal();
+            Run("DataPortal.Create", obj, "DataPortal_Create", args, true);
             return obj;
         }
 
@@ -170,10 +171,11 @@ namespace Csla
         {
             var obj = NewObject(objectType);
             MarkAsChild(obj);
-            Run("ChildDataPortal.Create", obj, "Child_Create", parameters ?? new object[0], false);
+            // Marked new first, so a Child_Create that loads an existing row may mark it old.
             var bb = obj as Core.BusinessBase;
             if (bb != null)
                 bb.MarkNewInternal();
+            Run("ChildDataPortal.Create", obj, "Child_Create", parameters ?? new object[0], false);
             return obj;
         }
 

@@ -8,10 +8,18 @@ namespace Csla
 {
     /// <summary>Read-only business object: registered properties loaded by the data portal.</summary>
     [Serializable]
-    public abstract class ReadOnlyBase<T> : ManagedObjectBase, IReadOnlyObject, ICloneable
+    public abstract class ReadOnlyBase<T> : ManagedObjectBase, IReadOnlyObject, ICloneable, System.ComponentModel.INotifyPropertyChanged
         where T : ReadOnlyBase<T>
     {
         private Rules.BusinessRules _businessRules;
+
+        [field: NonSerialized]
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+
+        protected virtual void OnPropertyChanged(IPropertyInfo propertyInfo)
+        {
+            PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(propertyInfo.Name));
+        }
 
         protected ReadOnlyBase()
         {

@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using Csla;
-using Csla.Rules;
+using CommonRules = Csla.Rules.CommonRules;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
 using System.IO;

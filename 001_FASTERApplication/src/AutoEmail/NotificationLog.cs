@@ -354,7 +354,7 @@ namespace FASTER.Application.AutoEmail {
 
             this.LoadProperty(AssetIDProperty, rdr.GetInt32("AssetID"));
             this.LoadProperty(AssetNumberProperty, rdr.GetString("AssetNumber"));
-            this.LoadProperty(ContactIDProperty, Convert.ToInt32(rdr["PersonID"]));
+            this.LoadProperty(ContactIDProperty, Convert.ToInt32(rdr["ContactID"]));
             this.LoadProperty(DateProperty, rdr.GetDateTime("Date"));
             this.LoadProperty(FromProperty, rdr.GetString("From"));
             this.LoadProperty(ToProperty, rdr.GetString("To"));

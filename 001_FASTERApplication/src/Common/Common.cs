@@ -34,7 +34,9 @@ namespace FASTER.Application.Common
         A = 1,
         C = 2,
         D = 3,
-        I = 4
+        I = 4,
+        Active = 5,
+        Closed = 6
     }
     /// <summary>
     /// This attribute applies to AccountActivity; the enum has no summary comment.
@@ -80,7 +82,12 @@ namespace FASTER.Application.Common
         /// <summary>
         /// Enum value for DirectCharge
         /// </summary>
-        DirectCharge = 3
+        DirectCharge = 3,
+        AdjustToWorkOrder = 4,
+        FuelTransaction = 5,
+        MaintenanceAdjustment = 6,
+        PartsIssue = 7,
+        WorkOrderWithIssueTransactionType = 8
 
     }
 
@@ -108,7 +115,11 @@ namespace FASTER.Application.Common
         /// <summary>
         /// Enum value for ManuallyPopulated.
         /// </summary>
-        ManuallyPopulated = 4
+        ManuallyPopulated = 4,
+        BaseUnit = 5,
+        Manufacturer = 6,
+        Supplier = 7,
+        Universal = 8
     }
 
     /// <summary>
@@ -281,12 +292,36 @@ namespace FASTER.Application.Common
         HistoricalDataToBeConsideredForAddOnBICharts = 135,
         AddOnReportDevelopmentFolderPath= 136,
         ShowEmailNotificationPopupInTws = 137,
+        Account = 138,
+        AlertRepairMaintenanceShop = 139,
+        AlertRepairStatus = 140,
+        AllowHierarchicalPMRepair = 141,
+        ApplicationURL = 142,
+        BudgetNumber = 143,
+        BudgetYear = 144,
+        CostingMethodType = 145,
+        DefaultRequestReturnToEngnieering = 146,
+        ENABLEWorkOrderDirectChargeIndividualAdjustments = 147,
+        EnableSmsAlertNotificationFACA = 148,
+        FuelValidateEmployeeNumber = 149,
+        IndirectLaborRepairReasonID = 150,
+        MaintenanceScheduleJobStoredProcedureTimeoutInSeconds = 151,
+        MaxLengthErrorLogSave = 152,
+        NoReplyEmail = 153,
+        Organization = 154,
+        OverrideFinancialAccountValidation = 155,
+        PartCostingMethodID = 156,
+        PartDefaultCostingMethod = 157,
+        SqlServerRootLocal = 158,
+        UseAlertFromBaseUnitSupplier = 159,
     }
 
     public enum AssetAPIValidations
     {
         NoValidations = 0,
         AssetNumber = 1,
+        None = NoValidations,
+        AssetGet = 2,
 
     }
     /// <summary>
@@ -300,7 +335,18 @@ namespace FASTER.Application.Common
         Sublet = 3,
         OtherCost = 4,
         Fuel = 5,
-        ReturnCore = 6
+        ReturnCore = 6,
+        PartsIssues = PartIssue,
+        Disbursement = 7,
+        Licensing = 8,
+        Oil = 9,
+        Other = 10,
+        Part = 11,
+        PartIssueCost = 12,
+        Parts = 13,
+        Road_Service = 14,
+        Tax = 15,
+        WorkOrder = 16
     }
     /// <summary>
     /// To identify category type for asset history.
@@ -313,6 +359,10 @@ namespace FASTER.Application.Common
         Oil = 3,
         ServiceParts = 4,
         ServiceLabor = 5,
+        DieselFuel = 6,
+        Labor = 7,
+        OtherFluid = 8,
+        Part = 9,
     }
 
     /// <summary>
@@ -327,7 +377,12 @@ namespace FASTER.Application.Common
         /// </summary>
         A = 1,
         C = 2,
-        D = 3
+        D = 3,
+        Active = 4,
+        Closed = 5,
+        Deleted = 6,
+        Disposed = 7,
+        Void = 8
     }
     /// <summary>
     /// Enum for Asset Under Warranty
@@ -350,7 +405,11 @@ namespace FASTER.Application.Common
         /// <summary>
         /// Under MeterWarranty.
         /// </summary>
-        MeterCycle
+        MeterCycle,
+        NotUnderWarranty = NoCycle,
+        DateCycleAndMeterCycleUnderWarranty = AllCycle,
+        DateCycleUnderWarranty = DateCycle,
+        MeterCycleUnderWarranty = MeterCycle
     }
 
     public enum AuthenticationErrorModes
@@ -430,7 +489,8 @@ namespace FASTER.Application.Common
     public enum BudgetStatus
     {
         Active = 1,
-        InActive = 2
+        InActive = 2,
+        Approved = 3
     }
 
     /// <summary>
@@ -462,7 +522,22 @@ namespace FASTER.Application.Common
         SFTPPort = 90,
         SFtpDownloadPath = 91,
         SFTPServer = 87,
-        SSHHostKeyFingerprint=92
+        SSHHostKeyFingerprint=92,
+        CFIDays = 93,
+        CFIFileEvent = 94,
+        CFI_Processing_File_Path = 95,
+        NetworkLocation = 96,
+        NetworkPassword = 97,
+        NetworkPath = 98,
+        NetworkPortNumber = 99,
+        NetworkUser = 100,
+        Processed_File_Path = 101,
+        SFTPFingerPrintKey = 102,
+        SFTPPortNumber = 103,
+        SFTPServerPath = 104,
+        SFTPSevrverName = 105,
+        SFTPUserName = 106,
+        VendorInterval = 107
     }
 
     /// <summary>
@@ -473,7 +548,10 @@ namespace FASTER.Application.Common
         None = 0,
         NetworkLocationPath = 1,
         FTP = 2,
-        SFTP = 3
+        SFTP = 3,
+        NetworkPath = NetworkLocationPath,
+        FTP_SFTP = 4,
+        SharedFolder = 5
     }
 
     /// <summary>
@@ -519,7 +597,13 @@ namespace FASTER.Application.Common
         ParamThreeOnly = 3,
         ParamFourOnly = 4,
         ParamBoth = 5,
-        Change = 6
+        Change = 6,
+        None = NoChange,
+        Unchanged = NoChange,
+        NotChanged = NoChange,
+        NoChanged = NoChange,
+        NoChanges = NoChange,
+        NoChenged = NoChange
     }
 
     /// <summary>
@@ -631,7 +715,17 @@ namespace FASTER.Application.Common
     {
         FIFO = 1,
         LIFO = 2,
-        Average = 3
+        Average = 3,
+        BASIC = FIFO,
+        FIFOLIFO = FIFO,
+        FirstInFirstOut = FIFO,
+        MovingAverage = Average,
+        AverageCosting = Average,
+        MethodB = 4,
+        MethodC = 5,
+        PerpetualAverageCosting = 6,
+        SpecificUnitCost = 7,
+        StandardCost = 8
     }
 
     /// <summary>
@@ -690,7 +784,8 @@ namespace FASTER.Application.Common
 
     public enum DataTransformationType
     {
-        LeadingZeros = 1
+        LeadingZeros = 1,
+        Default = 2
     }
 
     /// <summary>
@@ -774,7 +869,8 @@ namespace FASTER.Application.Common
         /// <summary>
         /// Enum Value for Finished
         /// </summary>
-        F = 5
+        F = 5,
+        Closed = 6
     }
 
     /// <summary>

@@ -8,6 +8,9 @@ namespace FASTER.Application.Common
         FTP = 2,
         FTPS = 4,
         Network_Location = 1,
-        SFTP = 3
+        SFTP = 3,
+        FTPServer = 5,
+        Mobile = 6,
+        SFTPServer = 7
     }
 }

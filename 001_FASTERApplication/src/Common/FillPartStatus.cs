@@ -10,6 +10,8 @@ namespace FASTER.Application.Common
     {
         Filled = 1,
         Issued = 2,
-        UnFilled = 3
+        UnFilled = 3,
+        New = 4,
+        Partial = 5
     }
 }

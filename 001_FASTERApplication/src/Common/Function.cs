@@ -67,7 +67,7 @@ namespace FASTER.Application.Common
         /// Fails on zero or negative counts and, when onlyOneRow is set, on any count other than
         /// one; for example, 2 rows with onlyOneRow gives the log text "2/1 rows affected".
         /// </summary>
-        public static void CheckRowsAffected(int rowsAffected, bool onlyOneRow, string message, object businessObject)
+        public static void CheckRowsAffected(this int rowsAffected, bool onlyOneRow, string message, object businessObject)
         {
             if ((onlyOneRow && rowsAffected != 1) || rowsAffected < 1)
             {
@@ -106,7 +106,7 @@ namespace FASTER.Application.Common
         /// field values, so a change in a child changes the checksum too. A field never set counts
         /// as the property's default value.
         /// </summary>
-        public static uint GetChecksum(FieldDataManager fieldManager)
+        public static uint GetChecksum(this FieldDataManager fieldManager)
         {
             var text = new StringBuilder();
             AppendFieldManager(text, fieldManager, 0);

@@ -13,6 +13,12 @@ namespace FASTER.Application.Common
         [EnumMember(Value = "Fuel Type 2")]
         FuelType2 = 2,
         [EnumMember(Value = "Fuel Type 3")]
-        FuelType3 = 3
+        FuelType3 = 3,
+        [EnumMember(Value = "Fuel Type 1")] Fuel1 = FuelType1,
+        [EnumMember(Value = "Fuel Type 2")] Fuel2 = FuelType2,
+        [EnumMember(Value = "Fuel Type 3")] Fuel3 = FuelType3,
+        [EnumMember(Value = "Fuel Type 1")] Qty1 = FuelType1,
+        [EnumMember(Value = "Fuel Type 2")] Qty2 = FuelType2,
+        [EnumMember(Value = "Fuel Type 3")] Qty3 = FuelType3
     }
 }

@@ -17,6 +17,14 @@ namespace FASTER.Application.Common
         Stopped = 10,
         Success = 1,
         SuccessWithErrors = 2,
-        SuccessWithWarnings = 9
+        SuccessWithWarnings = 9,
+        Completed = Success,
+        CompletedWithErrors = SuccessWithErrors,
+        Completed_With_Error = SuccessWithErrors,
+        Failed = Failure,
+        In_Progress = InProgress,
+        PartialSuccess = SuccessWithErrors,
+        Processing = InProgress,
+        Unknown = 11
     }
 }

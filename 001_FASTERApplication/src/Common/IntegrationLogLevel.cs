@@ -12,6 +12,9 @@ namespace FASTER.Application.Common
         Debug = 4,
         Error = 2,
         Information = 1,
-        Warning = 3
+        Warning = 3,
+        Info = Information,
+        Verbose = Debug,
+        Low = 5
     }
 }

@@ -9,6 +9,15 @@ namespace FASTER.Application.Common
     public enum IntegrationLogMessageType
     {
         Detail = 2,
-        Summary = 1
+        Summary = 1,
+        CustomMessage = 3,
+        DontSaveFile = 4,
+        Error = 5,
+        Import = 6,
+        Log = 7,
+        Nothing = 8,
+        Process = 9,
+        Request = 10,
+        Technical = 11
     }
 }

@@ -14,6 +14,21 @@ namespace FASTER.Application.Common
         IN = 1,
         OUT = 2,
         Shipped = 4,
-        WaitingToBeShipped = 3
+        WaitingToBeShipped = 3,
+        In = IN,
+        Out = OUT,
+        Issue = OUT,
+        WaitingForReturnShip = WaitingToBeShipped,
+        Active = 8,
+        Complete = 9,
+        Modified = 10,
+        Open = 11,
+        PartReturned = 12,
+        PendingOnVendor = 13,
+        PostedToPartsFill = 14,
+        PostedToWo = 15,
+        Remove = 16,
+        ReturnBin = 17,
+        Completed = Complete
     }
 }

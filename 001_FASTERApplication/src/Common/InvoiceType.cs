@@ -9,6 +9,7 @@ namespace FASTER.Application.Common
     public enum InvoiceType
     {
         Credit = 1,
-        Receipt = 0
+        Receipt = 0,
+        Final = 2
     }
 }

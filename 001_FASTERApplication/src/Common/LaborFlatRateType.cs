@@ -9,6 +9,7 @@ namespace FASTER.Application.Common
     public enum LaborFlatRateType
     {
         Dollar = 1,
-        Hour = 2
+        Hour = 2,
+        RateInAmount = Dollar
     }
 }

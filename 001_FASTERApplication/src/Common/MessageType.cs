@@ -11,6 +11,10 @@ namespace FASTER.Application.Common
         CancelRequest = 3,
         Release = 2,
         Reserve = 1,
-        UpdateRequest = 4
+        UpdateRequest = 4,
+        None = 0,
+        Fill = 5,
+        OutSourced = 6,
+        Remove = 7
     }
 }

@@ -19,6 +19,8 @@ namespace FASTER.Application.Common
         NotSet = 0,
         OrgUtilization = 10,
         Portal =9,
-        TWS = 6
+        TWS = 6,
+        Work_Order = WorkOrder,
+        Manual = 11
     }
 }

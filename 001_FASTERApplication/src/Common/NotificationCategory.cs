@@ -10,6 +10,10 @@ namespace FASTER.Application.Common
     {Alerts = 2,
         Appointment = 4,
         PMSA = 1,
-        ServiceComplete = 3
+        ServiceComplete = 3,
+        Asset = 5,
+        Maintenance = 6,
+        ServicePlanner = 7,
+        ServiceProvider = 8
      }
 }

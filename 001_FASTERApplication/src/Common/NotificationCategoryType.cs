@@ -7,6 +7,10 @@ namespace FASTER.Application.Common
     {
         All=3,
         Email=1,
-        Text=2
+        Text=2,
+        BothNotifications = All,
+        EMailNotification = Email,
+        TextNotification = Text,
+        SMS = Text
     }
 }

@@ -6,6 +6,8 @@ namespace FASTER.Application.Common
     public enum Occurrence
     {
         Recurring = 1,
-        Single = 0
+        Single = 0,
+        OneTime = 2,
+        ReOccurring = 3
     }
 }

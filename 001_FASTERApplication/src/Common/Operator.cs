@@ -16,6 +16,7 @@ namespace FASTER.Application.Common
         LessThan = 5,
         LessThanOrEqualTo = 7,
         NotEqualTo = 3,
-        StartsWith = 12
+        StartsWith = 12,
+        fixedLengthStartingPosition = 13
     }
 }

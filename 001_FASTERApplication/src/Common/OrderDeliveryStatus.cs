@@ -11,6 +11,7 @@ namespace FASTER.Application.Common
         NoItemsOrdered = 4,
         OnOrder = 1,
         PartiallyReceived = 3,
-        Received = 2
+        Received = 2,
+        Delivered = Received
     }
 }

@@ -10,6 +10,10 @@ namespace FASTER.Application.Common
     {
         Closed = 2,
         ClosedPaid = 3,
-        Open = 1
+        Open = 1,
+        Outsourced = 4,
+        PartiallyReceive = 5,
+        PartiallyReceived = 6,
+        Received = 7
     }
 }

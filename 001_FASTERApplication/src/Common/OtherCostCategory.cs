@@ -8,6 +8,11 @@ namespace FASTER.Application.Common
         Labor = 2,
         Other = 4,
         Parts = 1,
-        Sublet = 3
+        Sublet = 3,
+        Issue = 5,
+        POS = 6,
+        PartsAndMisc = 7,
+        PartsIssue = 8,
+        WorkOrder = 9
     }
 }

@@ -6,6 +6,7 @@ namespace FASTER.Application.Common
     public enum OtherCostType
     {
         Cost = 1,
-        Percentage = 2
+        Percentage = 2,
+        Markup = 3
     }
 }

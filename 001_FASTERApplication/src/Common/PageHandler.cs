@@ -14,6 +14,7 @@ using System.Web.UI.WebControls;
 using FASTER.Application.FieldConfiguration;
 using FASTER.Application.Resources;
 using FASTER.Application.Security;
+using FASTER.Application.Grid.BusinessEntities;
 using FASTER.Host.View;
 using Csla;
 using Telerik.Web.UI;

@@ -9,6 +9,7 @@ namespace FASTER.Application.Common
     public enum PartIssueStatus
     {
         DirectCharge = 2,
-        WorkOrder = 1
+        WorkOrder = 1,
+        Issued = 3
     }
 }

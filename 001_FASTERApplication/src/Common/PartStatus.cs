@@ -10,6 +10,11 @@ namespace FASTER.Application.Common
     {
         A = 1,
         C = 2,
-        D = 3
+        D = 3,
+        ACTIVE = 4,
+        Active = 5,
+        OBSOLETE = 6,
+        Closed = 7,
+        Deleted = 8
     }
 }

@@ -11,6 +11,10 @@ namespace FASTER.Application.Common
         Accepted = 2,
         InProgress = 1,
         Rejected = 3,
-        Returned = 4
+        Returned = 4,
+        NonStocked = 5,
+        Ordered = 6,
+        Requested = 7,
+        Stocked = 8
     }
 }

@@ -10,6 +10,9 @@ namespace FASTER.Application.Common
     {
         CreditCard = 3,
         ExistingPurchaseOrder = 1,
-        NewPurchaseOrder = 2
+        NewPurchaseOrder = 2,
+        PurchaseOrder = 4,
+        SendFromVendor = 5,
+        SendToVendor = 6
     }
 }

@@ -7,6 +7,8 @@ namespace FASTER.Application.Common
     {
         AllPendingRepairs = 1,
         PendingRepairsNotOnCalendar = 2,
-        PendingRepairsOnCalendar = 3
+        PendingRepairsOnCalendar = 3,
+        Scheduled = PendingRepairsOnCalendar,
+        Unscheduled = PendingRepairsNotOnCalendar
     }
 }

@@ -7,6 +7,7 @@ namespace FASTER.Application.Common
     {
         EmployeeNumber = 1,
         NoValidations = 0,
-        VendorEmployeeNumber = 2
+        VendorEmployeeNumber = 2,
+        None = NoValidations
     }
 }

@@ -10,6 +10,8 @@ namespace FASTER.Application.Common
     {
         Asset = 1,
         Class = 3,
-        YearMakeModel = 2
+        YearMakeModel = 2,
+        MakeModel = 4,
+        Model = 5
     }
 }

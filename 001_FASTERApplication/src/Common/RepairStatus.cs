@@ -11,6 +11,12 @@ namespace FASTER.Application.Common
         Complete = 3,
         Open = 1,
         Pending = 4,
-        Working = 2
+        Working = 2,
+        Closed = 5,
+        Completed = 6,
+        InProcess = 7,
+        Obsolete = 8,
+        Requested = 9,
+        Scheduled = 10
     }
 }

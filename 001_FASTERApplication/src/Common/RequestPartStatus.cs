@@ -17,6 +17,13 @@ namespace FASTER.Application.Common
         PartsVendorIssued = 7,
         Requested = 1,
         Reserved = 5,
-        ReturnRequested=10
+        ReturnRequested=10,
+        Cancelled = Canceled,
+        ChangedToPartiallyWaitingToBeShipped = 11,
+        ChangedToWaitingToBeShipped = 12,
+        Filled = 13,
+        NoStatus = 14,
+        PartiallyFilled = 15,
+        Planned = 16
     }
 }

@@ -10,6 +10,8 @@ namespace FASTER.Application.Common
     public enum ReturnStatus
     {
         Shipped = 2,
-        WaitingToBeShipped = 1
+        WaitingToBeShipped = 1,
+        ReturnNotShipped = WaitingToBeShipped,
+        ReturnedShipped = Shipped
     }
 }

@@ -74,6 +74,24 @@ namespace FASTER.Application.Common {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Fuel issue deleted: transaction {0}, statement {1}, number {2}, fuel {3}, site {4}, quantity {5}, unit cost {6}, tax {7}, markup {8}, part {9}..
+        /// </summary>
+        public static string AdjustmentReasonFuelIssueDeleted {
+            get {
+                return ResourceManager.GetString("AdjustmentReasonFuelIssueDeleted", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Fuel issue edited: transaction {0}, statement {1}, number {2}, fuel {3}, site {4}, quantity {5}, unit cost {6}, tax {7}, markup {8}, part {9}..
+        /// </summary>
+        public static string AdjustmentReasonFuelIssueEdited {
+            get {
+                return ResourceManager.GetString("AdjustmentReasonFuelIssueEdited", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Adjustment reason fuel receipt deleted: {0}, {1}, {2}, {3}, {4}..
         /// </summary>
         public static string AdjustmentReasonFuelReceiptDeleted {

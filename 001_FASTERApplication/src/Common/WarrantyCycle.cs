@@ -12,6 +12,7 @@ namespace FASTER.Application.Common
         Days,
         Years,
         Weeks,
-        AnnualDate
+        AnnualDate,
+        Indefinite = 1006
     }
 }

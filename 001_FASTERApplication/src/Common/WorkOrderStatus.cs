@@ -22,6 +22,9 @@ namespace FASTER.Application.Common
 
         C = 7,
 
-        D = 8
+        D = 8,
+        Cancelled = 9,
+        Closed = 10,
+        Completed = 11
     }
 }

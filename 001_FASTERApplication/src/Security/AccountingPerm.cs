@@ -52,6 +52,32 @@ namespace FASTER.Application.Security
         AccountingCloseoutVehicleEquivalencyUnitScheduleView = 60044,
         AccountingCloseoutVehicleEquivalencyUnitScheduleEdit = 60045,
 
-        AccountingBillingStatementDelete = 60046
+        AccountingBillingStatementDelete = 60046,
+
+        /// <summary>
+        /// Codes the business objects of parts 002 and 003 check; each has its own value, on from 60047.
+        /// </summary>
+        Account = 60047,
+        AccountChargeTypeGet = 60048,
+        AccountRevisionAdd = 60049,
+        AdjustmentGet = 60050,
+        AdjustmentNew = 60051,
+        AdjustmentView = 60052,
+        BillingView = 60053,
+        BillPricebookActiveEdit = 60054,
+        ChargeFetch = 60055,
+        ChargePercentGet = 60056,
+        CreditDelete = 60057,
+        CreditRead = 60058,
+        CreditWrite = 60059,
+        GeneralLedger = 60060,
+        New_CreditCardAccount = 60061,
+        PoolVehicleChargeView = 60062,
+        ReceivablesDelete = 60063,
+        ReceivablesInquiry = 60064,
+        ReceivablesManagement = 60065,
+        Remove_CreditCardAccount = 60066,
+        StatementView = 60067,
+        UseAccountingStatementProcess = 60068
     }
 }

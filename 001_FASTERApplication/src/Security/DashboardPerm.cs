@@ -32,6 +32,11 @@ namespace FASTER.Application.Security
         DashboardAverageAgeOfAssetEdit,
 
         DashboardCreateView,
-        DashboardSaveChartAsImage
+        DashboardSaveChartAsImage,
+
+        /// <summary>
+        /// Codes the business objects of parts 002 and 003 check; each has its own value, on from 100027.
+        /// </summary>
+        KpiSettings = 100027
     }
 }

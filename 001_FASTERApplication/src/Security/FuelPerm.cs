@@ -13,6 +13,17 @@ namespace FASTER.Application.Security
         FuelMeterReadingOverride,
         MergeFuelSiteDispenserMapping,
         FuelFileRecordsParse,
-        ImportSiteDispenserMappings
+        ImportSiteDispenserMappings,
+
+        /// <summary>
+        /// Codes the business objects of parts 002 and 003 check; each has its own value, on from 50010.
+        /// </summary>
+        FuelCardTransactionReplacementAdd = 50010,
+        FuelClassify_Edit = 50011,
+        FuelImportConfiguration = 50012,
+        FuelManage = 50013,
+        FuelTransactionChange = 50014,
+        Layout = 50015,
+        TransactionGet = 50016
     }
 }

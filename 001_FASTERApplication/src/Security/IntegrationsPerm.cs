@@ -10,6 +10,12 @@ namespace FASTER.Application.Security
         IntegrationLogView,
         IntegrationSetup,
         IntegrationDocumentationView,
-        WebApiCuAssetsAccess
+        WebApiCuAssetsAccess,
+
+        /// <summary>
+        /// Codes the business objects of parts 002 and 003 check; each has its own value, on from 110007.
+        /// </summary>
+        SeeCuSystemFullSerialNumber = 110007,
+        ViewCUUsage = 110008
     }
 }

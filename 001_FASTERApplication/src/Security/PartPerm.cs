@@ -101,7 +101,32 @@ namespace FASTER.Application.Security
         PartAdjustPrice = 3073,
         PartItemRequestNoteEdit = 3074,
         PartItemRequestNoteDelete = 3075,
-        PartRequestUnassignUser = 3076
+        PartRequestUnassignUser = 3076,
+
+        /// <summary>
+        /// Codes the business objects of parts 002 and 003 check; each has its own value, on from 30002
+        /// (after PartCreate, inside the Inventory block 30000 to 39999).
+        /// </summary>
+        AddCostingMethod = 30002,
+        AddPartSubstitute = 30003,
+        DeletePartRequestNote = 30004,
+        DeletePartSubstitute = 30005,
+        ItemRequestNote = 30006,
+        MergedPartDetail_Add = 30007,
+        PartAddObject = 30008,
+        PartAttachmentCreate = 30009,
+        PartGetObject = 30010,
+        PartListObjectAdd = 30011,
+        PartListObjectDelete = 30012,
+        PartListObjectView = 30013,
+        PartMergeEdit = 30014,
+        PartPriceOverride = 30015,
+        PartPriceView = 30016,
+        PartRemoveObject = 30017,
+        PartStockSettingsGet = 30018,
+        VendorPartUpdate = 30019,
+        ViewCostingMethod = 30020,
+        ViewPartSubstitute = 30021
         
     }
 }

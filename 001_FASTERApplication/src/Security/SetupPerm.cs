@@ -46,6 +46,16 @@ namespace FASTER.Application.Security
         SetupAddOnView,
         SetupAddOnRegisterEdit,
         SetupApplyToUserMappings,
-        SetupMigrationImport
+        SetupMigrationImport,
+
+        /// <summary>
+        /// Codes the business objects of parts 002 and 003 check; each has its own value, on from 80069.
+        /// </summary>
+        Can_Add_Integration_Setup = 80069,
+        Can_Edit_Integration_Setup = 80070,
+        EIManager = 80071,
+        ImportExportModuleSetup = 80072,
+        PortalConfiguration = 80073,
+        VendorSecurity = 80074
     }
 }

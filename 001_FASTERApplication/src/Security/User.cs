@@ -13,7 +13,6 @@ using Csla;
 using Csla.Data;
 using FASTER.Application.Common;
 using FASTER.Application.FieldConfiguration;
-using MembershipProvider = FASTER.MembershipProvider;
 
 namespace FASTER.Application.Security
 {
@@ -1689,7 +1688,7 @@ namespace FASTER.Application.Security
                     // Decrypt if client secret is encrypted.
                     if (!string.IsNullOrWhiteSpace(authenticationProviderM2MClientSecret))
                     {
-                        authenticationProviderM2MClientSecret = Convert.ToString(((MembershipProvider.ZENNOTIAMembershipProvider)System.Web.Security.Membership.Provider).UnEncodePassword(authenticationProviderM2MClientSecret));
+                        authenticationProviderM2MClientSecret = Convert.ToString(((FASTER.MembershipProvider.ZENNOTIAMembershipProvider)System.Web.Security.Membership.Provider).UnEncodePassword(authenticationProviderM2MClientSecret));
                     }
 
                     Logger.Verbose($"{StringResources.AuthenticationProviderPrefix}_{string.Format(StringResources.CreateAuthenticationProviderGetHttpClientStartedMessage, userOperationEndPoints.ToString())}");

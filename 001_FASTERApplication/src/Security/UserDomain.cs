@@ -16,42 +16,42 @@ namespace FASTER.Application.Security
 	{
 		#region Business Methods
 
-		private static readonly PropertyInfo<int> UserIDProperty = RegisterProperty<int>(p => UserID, "ID");
+		private static readonly PropertyInfo<int> UserIDProperty = RegisterProperty<int>(p => p.UserID, "ID");
 		public int UserID
 		{
 			get { return GetProperty(UserIDProperty); }
 			set { SetProperty(UserIDProperty, value); }
 		}		
 		
-		private static readonly PropertyInfo<int> DomainIDProperty = RegisterProperty<int>(p => DomainID, "Domain ID");
+		private static readonly PropertyInfo<int> DomainIDProperty = RegisterProperty<int>(p => p.DomainID, "Domain ID");
 		public int DomainID
 		{
 			get { return GetProperty(DomainIDProperty); }
 			set { SetProperty(DomainIDProperty, value); }
 		}
 
-		private static readonly PropertyInfo<int> RoleIDProperty = RegisterProperty<int>(p => RoleID, "Role ID");
+		private static readonly PropertyInfo<int> RoleIDProperty = RegisterProperty<int>(p => p.RoleID, "Role ID");
 		public int RoleID
 		{
 			get { return GetProperty(RoleIDProperty); }
 			set { SetProperty(RoleIDProperty, value); }
 		}
 
-		private static readonly PropertyInfo<bool> IsDefaultProperty = RegisterProperty<bool>(p => IsDefault, "Default Flag");
+		private static readonly PropertyInfo<bool> IsDefaultProperty = RegisterProperty<bool>(p => p.IsDefault, "Default Flag");
 		public bool IsDefault
 		{
 			get { return GetProperty(IsDefaultProperty); }
 			set { SetProperty(IsDefaultProperty, value); }
 		}
 
-		private static readonly PropertyInfo<string> RoleNameProperty = RegisterProperty<string>(p => RoleName, "Role Name");
+		private static readonly PropertyInfo<string> RoleNameProperty = RegisterProperty<string>(p => p.RoleName, "Role Name");
 		public string RoleName
 		{
 			get { return GetProperty(RoleNameProperty); }
 			set { SetProperty(RoleNameProperty, value); }
 		}
 
-		private static readonly PropertyInfo<string> DomainNameProperty = RegisterProperty<string>(p => DomainName, "Domain Name");
+		private static readonly PropertyInfo<string> DomainNameProperty = RegisterProperty<string>(p => p.DomainName, "Domain Name");
 		public string DomainName
 		{
 			get { return GetProperty(DomainNameProperty); }

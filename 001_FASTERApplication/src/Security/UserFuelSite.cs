@@ -16,49 +16,49 @@ namespace FASTER.Application.Security
 	{
 		#region Business Methods
 
-		private static readonly PropertyInfo<int> UserIDProperty = RegisterProperty<int>(p => UserID, "ID");
+		private static readonly PropertyInfo<int> UserIDProperty = RegisterProperty<int>(p => p.UserID, "ID");
 		public int UserID
 		{
 			get { return GetProperty(UserIDProperty); }
 			set { SetProperty(UserIDProperty, value); }
 		}		
 		
-		private static readonly PropertyInfo<int> VendorFuelSiteIDProperty = RegisterProperty<int>(p => VendorFuelSiteID, "Vendor Fuel Site ID");
+		private static readonly PropertyInfo<int> VendorFuelSiteIDProperty = RegisterProperty<int>(p => p.VendorFuelSiteID, "Vendor Fuel Site ID");
 		public int VendorFuelSiteID
 		{
 			get { return GetProperty(VendorFuelSiteIDProperty); }
 			set { SetProperty(VendorFuelSiteIDProperty, value); }
 		}
 
-		private static readonly PropertyInfo<int> RoleIDProperty = RegisterProperty<int>(p => RoleID, "Role ID");
+		private static readonly PropertyInfo<int> RoleIDProperty = RegisterProperty<int>(p => p.RoleID, "Role ID");
 		public int RoleID
 		{
 			get { return GetProperty(RoleIDProperty); }
 			set { SetProperty(RoleIDProperty, value); }
 		}
 
-		private static readonly PropertyInfo<bool> IsDefaultProperty = RegisterProperty<bool>(p => IsDefault, "Default Flag");
+		private static readonly PropertyInfo<bool> IsDefaultProperty = RegisterProperty<bool>(p => p.IsDefault, "Default Flag");
 		public bool IsDefault
 		{
 			get { return GetProperty(IsDefaultProperty); }
 			set { SetProperty(IsDefaultProperty, value); }
 		}
 
-		private static readonly PropertyInfo<string> RoleNameProperty = RegisterProperty<string>(p => RoleName, "Role Name");
+		private static readonly PropertyInfo<string> RoleNameProperty = RegisterProperty<string>(p => p.RoleName, "Role Name");
 		public string RoleName
 		{
 			get { return GetProperty(RoleNameProperty); }
 			set { SetProperty(RoleNameProperty, value); }
 		}
 
-		private static readonly PropertyInfo<string> FuelSiteDescProperty = RegisterProperty<string>(p => FuelSiteDesc, "Fuel Site Ddescription");
+		private static readonly PropertyInfo<string> FuelSiteDescProperty = RegisterProperty<string>(p => p.FuelSiteDesc, "Fuel Site Ddescription");
 		public string FuelSiteDesc
 		{
 			get { return GetProperty(FuelSiteDescProperty); }
 			set { SetProperty(FuelSiteDescProperty, value); }
 		}
 
-		private static readonly PropertyInfo<string> FuelSiteProperty = RegisterProperty<string>(p => FuelSite, "Fuel Site");
+		private static readonly PropertyInfo<string> FuelSiteProperty = RegisterProperty<string>(p => p.FuelSite, "Fuel Site");
 		public string FuelSite
 		{
 			get { return GetProperty(FuelSiteProperty); }

@@ -364,6 +364,16 @@ namespace FASTER.Application.Security
         {
             return Csla.DataPortal.Fetch<UserInfo>(username);
         }
+
+        /// <summary>
+        /// The user linked to the criteria's person (faster.PersonUserGet); the first link is
+        /// taken. A person with no user goes on as user id 0, which the fetch reports as not found.
+        /// </summary>
+        public static UserInfo GetUserInfo(PersonInfoList.PersonCriteria criteria)
+        {
+            var link = System.Linq.Enumerable.FirstOrDefault(PersonUserInfoList.GetInfoList(personID: criteria.PersonID));
+            return GetUserInfo(link != null ? link.UserID : 0);
+        }
         #endregion
 
         #region Constructor

@@ -32,6 +32,11 @@ namespace FASTER.Application.Security
 
         VendorAttachmentsView,
         VendorAttachmentsEdit,
-        VendorAttachmentsDelete
+        VendorAttachmentsDelete,
+
+        /// <summary>
+        /// Codes the business objects of parts 002 and 003 check; each has its own value, on from 90021.
+        /// </summary>
+        AllowPurchaseOrderAccountDelete = 90021
     }
 }

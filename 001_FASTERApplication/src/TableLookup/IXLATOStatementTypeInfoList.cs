@@ -6,6 +6,7 @@ using System.Data.SqlClient;
 using System.Data;
 using System.Xml.Serialization;
 using CslaEx = FASTER.Application.Common;
+using FASTER.Application.Common;
 
 namespace FASTER.Application.TableLookup
 {

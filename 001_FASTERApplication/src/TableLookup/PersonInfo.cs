@@ -539,7 +539,7 @@ namespace FASTER.Application.TableLookup
 
             {
 
-                UserInfo user = UserInfo.GetUserInfo(new PersonCriteria() { PersonID = personID });
+                Security.UserInfo user = Security.UserInfo.GetUserInfo(new PersonInfoList.PersonCriteria() { PersonID = personID });
 
                 retVal = user.UserName;
 

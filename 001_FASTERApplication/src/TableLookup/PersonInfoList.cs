@@ -118,6 +118,16 @@ namespace FASTER.Application.TableLookup
                 set { _email = value; }
             }
 
+            private int? _personID;
+            /// <summary>
+            /// Gets or sets the person id, for lookups of one person's user.
+            /// </summary>
+            public int? PersonID
+            {
+                get { return _personID; }
+                set { _personID = value; }
+            }
+
             /// <summary>
             /// Creates criteria for a call to the <see cref="PersonInfoList.GetInfoList(PersonCriteria)"/> method.
             /// </summary>

@@ -107,7 +107,7 @@ namespace FASTER.Application.TableLookup
 		/// </summary>
 		/// <returns>A <see cref="PurchaseOrderNumberInfoList"/>
 		/// collection.</returns>
-		public static PurchaseOrderNumberInfoList GetCurrentInfoList(int vendorID, DateTime? filteringDate, bool havingBudgetLineItemAccountNumber, decimal? availableAmount, bool? havingAvailablePurchaseOrders)
+		public static PurchaseOrderNumberInfoList GetCurrentInfoList(int vendorID, DateTime? filteringDate = null, bool havingBudgetLineItemAccountNumber = false, decimal? availableAmount = null, bool? havingAvailablePurchaseOrders = null)
 		{
 			if (!PurchaseOrderNumberInfoList.CanGetObject())
 				throw new System.Security.SecurityException(string.Format(Common.ExceptionResources.ObjectViewNotAllowed, "PurchaseOrderNumberInfoList"));

@@ -9,7 +9,6 @@ namespace FASTER.Application.TableLookup
     /// TLCustomSpecCategory (editable root object).<br/>
     /// This is a generated base class of <see cref="TLCustomSpecCategory"/> business object.
     /// </summary>
-    [Serializable]
     public partial class TLCustomSpecCategory : BusinessBase<TLCustomSpecCategory>
     {
         #region Properties

@@ -4,7 +4,6 @@ using System.Data;
 using Csla;
 using Csla.Data;
 using FASTER.Application.Common;
-using FASTER.Logger;
 using System.Web;
 
 namespace FASTER.Application.TableLookup

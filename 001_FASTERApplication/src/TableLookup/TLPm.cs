@@ -7,7 +7,7 @@ using System.Data.Common;
 using System.Security.Principal;
 using Csla;
 using Csla.Data;
-using Csla.Rules;
+using CommonRules = Csla.Rules.CommonRules;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
 

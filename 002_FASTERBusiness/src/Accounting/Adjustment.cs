@@ -5,11 +5,9 @@ using Csla.Rules.CommonRules;
 using Csla.Rules;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
-using FASTER.Logger;
 using System.Web;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using Newtonsoft.Json;
 
 namespace FASTER.Business.Accounting
 {

@@ -5,7 +5,6 @@ using Csla;
 using Csla.Data;
 using System.Data;
 using FASTER.Application.Common;
-using FASTER.Application.Common.Interfaces;
 using FASTER.Application.Security;
 
 namespace FASTER.Business.Accounting
@@ -93,12 +92,12 @@ namespace FASTER.Business.Accounting
 		#region Factory Methods
 		public static bool CanGetObject()
 		{
-			return AccountingPermission.Check(AccountingPerm.BeginFyMeterReadingsView);
+			return AccountingPermission.Check(AccountingPerm.AccountingBeginFYMeterReadingsView);
 		}
 
 		public static bool CanAddObject()
 		{
-			return AccountingPermission.Check(AccountingPerm.BeginFyMeterReadingsAdd);
+			return AccountingPermission.Check(AccountingPerm.AccountingBeginFYMeterReadingsAdd);
 		}
 
 		public static BeginFYMeterReadings NewBeginFYMeterReadings()

@@ -7,7 +7,6 @@ using Csla.Rules.CommonRules;
 using Csla.Security;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
-using FASTER.Application.Common.QueryUtilities;
 
 namespace FASTER.Business.Accounting
 {
@@ -154,17 +153,17 @@ namespace FASTER.Business.Accounting
 
         public static bool CanAddObject()
         {
-            return AccountingPermission.Check(AccountingPerm.Create);
+            return AccountingPermission.Check(AccountingPerm.AccountingCreate);
         }
 
         public static bool CanGetObject()
         {
-            return AccountingPermission.Check(AccountingPerm.Get);
+            return AccountingPermission.Check(AccountingPerm.AccountingCreditCardView);
         }
 
         public static bool CanDeleteObject()
         {
-            return AccountingPermission.Check(AccountingPerm.Delete);
+            return AccountingPermission.Check(AccountingPerm.AccountingCreditCardDelete);
         }
 
         /// <summary>
@@ -172,7 +171,7 @@ namespace FASTER.Business.Accounting
         /// </summary>
         public static bool CanEditObject()
         {
-            return AccountingPermission.Check(AccountingPerm.Create);
+            return AccountingPermission.Check(AccountingPerm.AccountingCreate);
         }
 
         #endregion

@@ -5,7 +5,6 @@ using Csla.Data;
 using Csla.Security;
 using FASTER.Application.Common;
 using System.Collections.Generic;
-using FASTER.Application.Common.QueryUtilities;
 
 namespace FASTER.Business.Accounting
 {

@@ -7,7 +7,6 @@ using System.Security.Principal;
 using System.Reflection;
 using Csla;
 using FASTER.Application.Common;
-using FASTER.Application.Core;
 using FASTER.Business.Vendor;
 namespace FASTER.Business.Accounting
 {

@@ -6,7 +6,6 @@ using Csla.Data;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
 using FASTER.BusinessInfo.Accounting;
-using FASTER.Application.MsgConfiguration;
 using System.Security;
 namespace FASTER.Business.Accounting
 {

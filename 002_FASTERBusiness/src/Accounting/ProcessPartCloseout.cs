@@ -3,10 +3,8 @@ using Csla;
 using Csla.Server;
 using System.Data;
 using System.Web;
-using FASTER.Business.Common;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
-using FASTER.Business.WorkOrderManagement;
 
 namespace FASTER.Business.Accounting
 {

@@ -545,7 +545,7 @@ namespace FASTER.Business.Asset
         /// <returns>True if the user has permission to retrieve an object; otherwise, False.</returns>
         public static bool CanGetObject()
         {
-            return AssetPermission.Check(AssetPerm.AcquisitionPlanningView);
+            return AssetPermission.Check(AssetPerm.AssetAcquisitionPlanningView);
         }
 
         /// <summary>
@@ -555,7 +555,7 @@ namespace FASTER.Business.Asset
         /// <returns>True if the user has permission to delete an object; otherwise, False.</returns>
         public static bool CanDeleteObject()
         {
-            return AssetPermission.Check(AssetPerm.AcquisitionPlanningDelete);
+            return AssetPermission.Check(AssetPerm.AssetAcquisitionPlanningDelete);
         }
 
         /// <summary>

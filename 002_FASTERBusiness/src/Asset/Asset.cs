@@ -9,12 +9,7 @@ using FASTER.Application.Common;
 using FASTER.Application.Security;
 using FASTER.Application.TableLookup;
 using FASTER.BusinessInfo.Asset;
-using FASTER.BusinessInfo.ReadOnlyModel;
-using FASTER.Application.Invoice;
 using ISerializable = System.Runtime.Serialization.ISerializable;
-using FASTER.MotorPool.Common;
-using FASTER.MotorPool.Business;
-using FASTER.MotorPool.Business.Info;
 
 namespace FASTER.Business.Asset
 {

@@ -6,8 +6,6 @@ using System.Security.Principal;
 using FASTER.Application;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
-using FASTER.Business.Common;
-using FASTER.WebApi.Models.V1;
 using Csla;
 using Csla.Data;
 using Csla.Rules;

@@ -208,7 +208,7 @@ namespace FASTER.Business.Asset
         /// <returns>A value indicating whether the current user is authorized to perform the action.</returns>
         public static bool CanAddObject()
         {
-            return AssetPermission.Check(AssetPerm.AssetAttachmentEdit);
+            return AssetPermission.Check(AssetPerm.AssetAttachmentsEdit);
         }
 
         /// <summary>
@@ -217,7 +217,7 @@ namespace FASTER.Business.Asset
         /// <returns>A value indicating whether the current user is authorized to perform the action.</returns>
         public static bool CanGetObject()
         {
-            return AssetPermission.Check(AssetPerm.AssetAttachmentView);
+            return AssetPermission.Check(AssetPerm.AssetAttachmentsView);
         }
 
         /// <summary>
@@ -226,7 +226,7 @@ namespace FASTER.Business.Asset
         /// <returns>A value indicating whether the current user is authorized to perform the action.</returns>
         public static bool CanDeleteObject()
         {
-            return AssetPermission.Check(AssetPerm.AssetAttachmentDelete);
+            return AssetPermission.Check(AssetPerm.AssetAttachmentsDelete);
         }
 
         /// <summary>
@@ -235,7 +235,7 @@ namespace FASTER.Business.Asset
         /// <returns>A value indicating whether the current user is authorized to perform the action.</returns>
         public static bool CanEditObject()
         {
-            return AssetPermission.Check(AssetPerm.AssetAttachmentEdit);
+            return AssetPermission.Check(AssetPerm.AssetAttachmentsEdit);
         }
 
         #endregion Authorization Rules

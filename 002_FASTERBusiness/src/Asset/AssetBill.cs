@@ -3,9 +3,7 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using CSLA = Csla;
-using Asset = FASTER.BusinessInfo.Maintenance.Asset;
 using Utility = FASTER.Application;
-using WebApiModel = FASTER.WebApi.Models;
 
 namespace FASTER.Business.Asset
 {

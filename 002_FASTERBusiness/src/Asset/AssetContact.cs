@@ -351,22 +351,22 @@ namespace FASTER.Business.Asset
 
         public static bool CanAddObject()
         {
-            return AssetPermission.Check(AssetPerm.EditAssetContact);
+            return AssetPermission.Check(AssetPerm.AssetContactsEdit);
         }
 
         public static bool CanGetObject()
         {
-            return AssetPermission.Check(AssetPerm.ViewAssetContact);
+            return AssetPermission.Check(AssetPerm.AssetContactsView);
         }
 
         public static bool CanDeleteObject()
         {
-            return AssetPermission.Check(AssetPerm.DeleteAssetContact);
+            return AssetPermission.Check(AssetPerm.AssetContactsDelete);
         }
 
         public static bool CanEditObject()
         {
-            return AssetPermission.Check(AssetPerm.EditAssetContact);
+            return AssetPermission.Check(AssetPerm.AssetContactsEdit);
         }
 
         public static AssetContact NewAssetContact()

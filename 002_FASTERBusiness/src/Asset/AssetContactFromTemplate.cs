@@ -9,8 +9,6 @@ using Csla.Rules;
 using Csla.Rules.CommonRules;
 using FASTER.Application.Common;
 using FASTER.BusinessInfo;
-using FASTER.MotorPool.Business.Info.Subscription;
-using FASTER.MotorPool.MembershipService;
 
 namespace FASTER.Business.Asset
 {

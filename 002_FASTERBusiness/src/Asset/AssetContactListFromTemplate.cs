@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 using Csla;
 using FASTER.Application.Common;
-using FASTER.MotorPool.Business.Info.Subscription;
 
 namespace FASTER.Business.Asset
 {

@@ -240,7 +240,7 @@ namespace FASTER.Business.Asset
         {
             if (Equals(Function.GetChangeState(
                 ReadProperty(OriginalContactIDProperty), contactID,
-                ReadProperty(OriginalAssetRoleIDProperty), assetRoleID), ChangeState.AllFieldEqual))
+                ReadProperty(OriginalAssetRoleIDProperty), assetRoleID), ChangeState.NoChange))
             {
                 return;
             }

@@ -7,7 +7,6 @@ using Csla.Rules;
 using Csla.Rules.CommonRules;
 using Csla.Serialization;
 using FASTER.Application.Common;
-using FASTER.Logger;
 
 namespace FASTER.Business.Asset
 {

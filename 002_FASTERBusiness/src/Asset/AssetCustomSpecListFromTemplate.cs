@@ -4,7 +4,6 @@ using Csla;
 using Csla.Rules;
 using Csla.Serialization;
 using FASTER.Application.Common;
-using FASTER.Logger;
 
 namespace FASTER.Business.Asset
 {

@@ -7,7 +7,6 @@ using FASTER.Application.Security;
 using Csla;
 using Csla.Rules.CommonRules;
 using System.Linq.Expressions;
-using FASTER.Business.Org;
 
 namespace FASTER.Business.Asset
 {

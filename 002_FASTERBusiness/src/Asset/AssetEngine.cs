@@ -448,7 +448,7 @@ namespace FASTER.Business.Asset
                 {        
                     cmd.Parameters.Add(cm.CreateParameter("@p_AssetEngineID", criteria));
 
-                    using (NullableDataReader rdr = new NullableDataReader(cmd.ExecuteReader(context: true)))
+                    using (NullableDataReader rdr = new NullableDataReader(cmd.ExecuteReader(enableDeadlockRetry: true)))
                     {
                         // An id with no row raises an error instead of returning an empty object.
                         if (rdr.Read())
@@ -507,7 +507,7 @@ namespace FASTER.Business.Asset
                     cmd.Parameters.Add(cm.CreateOutParameter("@p_AssetEngineID", DbType.Int32));
                     // The update and insert both require at least one affected row; zero rows
                     // raises the given resource message as an error.
-                    Function.CheckRowsAffected(cmd.ExecuteNonQuery(context: true), true, ExceptionResources.AssetEngineNew, this);
+                    Function.CheckRowsAffected(cmd.ExecuteNonQuery(enableDeadlockRetry: true), true, ExceptionResources.AssetEngineNew, this);
 
                     // Load asset engine id
                     LoadProperty(AssetEngineIDProperty, (int)cmd.Parameters["@p_AssetEngineID"].Value);
@@ -538,7 +538,7 @@ namespace FASTER.Business.Asset
                     // The id is added after SetValues because the update identifies the row by it,
                     // while insert receives it as an output instead.
                     cmd.Parameters.Add(cm.CreateParameter("@p_AssetEngineID", ReadProperty(AssetEngineIDProperty)));
-                    Function.CheckRowsAffected(cmd.ExecuteNonQuery(context: true), true, ExceptionResources.AssetEngineUpdate, this);
+                    Function.CheckRowsAffected(cmd.ExecuteNonQuery(enableDeadlockRetry: true), true, ExceptionResources.AssetEngineUpdate, this);
 
                     // Load crc32 value
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -594,7 +594,7 @@ namespace FASTER.Business.Asset
                 {
                     // Pass values in
                     cmd.Parameters.Add(cm.CreateParameter("@p_AssetEngineID", criteria));
-                    Function.CheckRowsAffected(cmd.ExecuteNonQuery(context: true), true, ExceptionResources.AssetEngineDelete, this);
+                    Function.CheckRowsAffected(cmd.ExecuteNonQuery(enableDeadlockRetry: true), true, ExceptionResources.AssetEngineDelete, this);
                 }
             }
         }
@@ -610,7 +610,7 @@ namespace FASTER.Business.Asset
                 {
                     cmd.Parameters.Add(cm.CreateParameter("@p_AssetEngineID", assetEngineID));
 
-                    using (NullableDataReader rdr = new NullableDataReader(cmd.ExecuteReader(context: true)))
+                    using (NullableDataReader rdr = new NullableDataReader(cmd.ExecuteReader(enableDeadlockRetry: true)))
                     {
                         if (rdr.Read())
                         {

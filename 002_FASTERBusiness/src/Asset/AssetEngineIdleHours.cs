@@ -112,7 +112,7 @@ namespace FASTER.Business.Asset
                     {
                         SetParameters(cm, cmd);
 
-                        Function.CheckRowsAffected(cmd.ExecuteNonQuery(context: true), true, ExceptionResources.AssetEngineIdleHoursNew, this);
+                        Function.CheckRowsAffected(cmd.ExecuteNonQuery(enableDeadlockRetry: true), true, ExceptionResources.AssetEngineIdleHoursNew, this);
                     }
                 }
             }

@@ -53,7 +53,7 @@ namespace FASTER.Business.Asset
                     // The same stored procedure used for a single engine returns all of an asset's
                     // engines when given the asset id instead.
                     cmd.Parameters.Add(cm.CreateParameter("@p_AssetID", assetID));
-                    using (NullableDataReader rdr = new NullableDataReader(cmd.ExecuteReader(context: true)))
+                    using (NullableDataReader rdr = new NullableDataReader(cmd.ExecuteReader(enableDeadlockRetry: true)))
                     {
                         Fetch(rdr);
                     }

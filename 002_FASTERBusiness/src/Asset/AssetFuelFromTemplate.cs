@@ -4,7 +4,6 @@ using System.Data;
 using Csla;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
-using FASTER.Application.Business;
 using FASTER.Application.Common;
 
 namespace FASTER.Business.Asset

@@ -1,7 +1,6 @@
 using System;
 using System.Security;
 using Csla;
-using FASTER.Application.Business;
 using FASTER.Application.Common;
 
 namespace FASTER.Business.Asset

@@ -129,22 +129,22 @@ namespace FASTER.Business.Asset
 
         public static bool CanAddObject()
         {
-            return AssetPermission.Check(AssetPerm.Asset_Identification_Edit);
+            return AssetPermission.Check(AssetPerm.AssetIdentificationEdit);
         }
 
         public static bool CanGetObject()
         {
-            return AssetPermission.Check(AssetPerm.Asset_Identification_View);
+            return AssetPermission.Check(AssetPerm.AssetIdentificationView);
         }
 
         public static bool CanDeleteObject()
         {
-            return AssetPermission.Check(AssetPerm.Asset_Identification_Delete);
+            return AssetPermission.Check(AssetPerm.AssetIdentificationDelete);
         }
 
         public static bool CanEditObject()
         {
-            return AssetPermission.Check(AssetPerm.Asset_Identification_Edit);
+            return AssetPermission.Check(AssetPerm.AssetIdentificationEdit);
         }
 
         public static AssetIdentification NewAssetIdentification()

@@ -4,7 +4,6 @@ using Csla;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
 using FASTER.Application.FieldConfiguration;
-using FASTER.Application.Services.Client;
 using System.Net.Http;
 using Newtonsoft.Json;
 
@@ -242,7 +241,7 @@ namespace FASTER.Business.Asset
                 // Convert.ToBoolean accepts "True" or "False" in any case. Any other text throws
                 // and lands in the catch, which logs a warning rather than treating the setting as
                 // disabled.
-                bool isMotorpoolIntegrationEnabled = Convert.ToBoolean(ApplicationSettingsInfo.GetInfo(ApplicationSetting.MotorPoolPersonnel_Enabled).Value);
+                bool isMotorpoolIntegrationEnabled = Convert.ToBoolean(ApplicationSettingsInfo.GetInfo(ApplicationSetting.MotorPoolIntegrated).Value);
                 
                 if (isMotorpoolIntegrationEnabled == false)
                 {

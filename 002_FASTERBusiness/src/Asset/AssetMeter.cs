@@ -423,7 +423,7 @@ namespace FASTER.Business.Asset
         /// </summary>
         public static bool CanGetObject()
         {
-            if (AssetPermission.Check(AssetPerm.AssetMeter_View) ||
+            if (AssetPermission.Check(AssetPerm.AssetMetersView) ||
                 AssetPermission.Check(AssetPerm.AssetMeter_Full) ||
                 FuelPermission.Check(FuelPerm.FuelClassify_Edit))
             {
@@ -435,7 +435,7 @@ namespace FASTER.Business.Asset
 
         public static bool CanDeleteObject()
         {
-            return AssetPermission.Check(AssetPerm.AssetMeter_Delete);
+            return AssetPermission.Check(AssetPerm.AssetMetersDelete);
         }
 
         public static bool CanEditObject()

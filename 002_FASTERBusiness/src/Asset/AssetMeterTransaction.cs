@@ -1106,7 +1106,7 @@ namespace FASTER.Business.Asset
             meter.ActualReading = actualReading;
             if (ReadProperty(RepairIDProperty) != null)
             {
-                meter.Offset = AssetMeterTransactionInfoList.GetInfoListBeforeTransactionDate(MeterID).Sum(assetMeterTransactionInfo => assetMeterTransactionInfo.Offset);
+                meter.Offset = AssetMeterTransactionInfoList.GetInfoListBeforeTransactionDate(MeterID, null).Sum(assetMeterTransactionInfo => assetMeterTransactionInfo.Offset);
             } 
             meter.EnableDeadlockRetry = EnableDeadlockRetry;
             meter.Save();

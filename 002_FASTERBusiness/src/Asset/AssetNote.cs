@@ -134,12 +134,12 @@ namespace FASTER.Business.Asset
 
         public static bool CanGetObject()
         {
-            return (AssetPermission.Check(AssetPerm.AssetNoteView));
+            return (AssetPermission.Check(AssetPerm.AssetNotesView));
         }
 
         public static bool CanDeleteObject()
         {
-            return (AssetPermission.Check(AssetPerm.AssetNoteDelete));
+            return (AssetPermission.Check(AssetPerm.AssetNotesDelete));
         }
 
         /// <summary>

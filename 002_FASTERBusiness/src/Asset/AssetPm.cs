@@ -438,7 +438,7 @@ namespace FASTER.Business.Asset
         {
             // The duplicate check is skipped when neither AssetID nor Pm has changed since fetch.
             // Otherwise the row would find itself and report a duplicate.
-            if (Function.GetChangeState(ReadProperty(OriginalAssetIDProperty), assetID, ReadProperty(OriginalPmProperty), pm).Equals(ChangeState.IsNotChange))
+            if (Function.GetChangeState(ReadProperty(OriginalAssetIDProperty), assetID, ReadProperty(OriginalPmProperty), pm).Equals(ChangeState.NoChange))
                 return;
 
             CheckInsert(assetID, pm);

@@ -223,7 +223,7 @@ namespace FASTER.Business.Asset {
           // The template's meter ID is replaced by the asset's meter of the same meter type; if
           // none matches, the template value is sent unchanged.
           int metertypeid = ReadProperty(MeterTypeIDProperty);
-          foreach (Asset.AssetMeterFromTemplate meter in meterList) {
+          foreach (AssetMeterFromTemplate meter in meterList) {
             if (metertypeid.Equals(meter.MeterTypeID)) {
               LoadProperty(AssetMeterIDProperty, meter.AssetMeterFromTemplateID);
               break;

@@ -190,7 +190,7 @@ namespace FASTER.Business.Asset
 		
 		public static bool CanDeleteObject()
 		{
-			return AssetPermission.Check(AssetPerm.AssetPmDelete);
+			return AssetPermission.Check(AssetPerm.AssetPMsDelete);
 		}
 
 		public static bool CanEditObject()

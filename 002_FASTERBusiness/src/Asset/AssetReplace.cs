@@ -4,7 +4,6 @@ using Csla.Rules;
 using Csla.Rules.CommonRules;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
-using FASTER.Application.Generic;
 using System;
 using System.Security;
 using System.Data;

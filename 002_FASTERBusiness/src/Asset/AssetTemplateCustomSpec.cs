@@ -8,7 +8,6 @@ using Csla.Rules.CommonRules;
 using FASTER.Application.Common;
 using System.Data.SqlClient;
 using System.Reflection;
-using FASTER.Application.SystemLookup;
 using FASTER.Application.TableLookup;
 
 namespace FASTER.Business.Asset

@@ -451,13 +451,13 @@ namespace FASTER.Business.Asset
 				{
 					
 					// Only the asset part changed, so only the new asset ID is looked up.
-					if (state.Equals(ChangeState.LeftChanged))
+					if (state.Equals(ChangeState.ParamOneOnly))
 					{
 						cmd.Parameters.Add(ctx.CreateParameter("@p_AssetID", assetID));
 						exist = !Equals(cmd.ExecuteScalar(), null);						
 					}
 					
-					else if (state.Equals(ChangeState.RightChanged))
+					else if (state.Equals(ChangeState.ParamTwoOnly))
 					{
 						cmd.Parameters.Add(ctx.CreateParameter("@p_FuelID", fuelID));
 						exist = !Equals(cmd.ExecuteScalar(), null);						

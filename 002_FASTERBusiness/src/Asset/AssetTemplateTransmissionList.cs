@@ -2,7 +2,6 @@ using System;
 using Csla;
 using System.Data;
 using FASTER.Application.Common;
-using FASTER.Logger;
 
 namespace FASTER.Business.Asset
 {

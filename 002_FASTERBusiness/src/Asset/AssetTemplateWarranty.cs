@@ -8,13 +8,6 @@ using Csla.Rules.CommonRules;
 
 using FASTER.Application.Common;
 
-using FASTER.MotorPool.Business;
-using FASTER.MotorPool.Business.Common;
-using FASTER.MotorPool.Business.Info;
-using FASTER.MotorPool.Business.NameValue;
-using FASTER.MotorPool.Common;
-using FASTER.Security.Membership.Business;
-using FASTER.Security.Membership.Common;
 
 namespace FASTER.Business.Asset
 {

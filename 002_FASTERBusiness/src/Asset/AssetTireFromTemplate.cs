@@ -4,11 +4,6 @@ using Csla;
 using Csla.Data;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
-using FASTER.Application.BLL;
-using FASTER.MotorPool.Common;
-using FASTER.MotorPool.Business.Common;
-using Info = FASTER.MotorPool.Business.Info;
-using NameValue;
 using FASTER.Application.Common;
 using System.Data.SqlClient;
 

@@ -3,8 +3,6 @@ using System.Data.SqlClient;
 using System.Security;
 using Csla;
 using Csla.Data;
-using FASTER.Application.BLL;
-using FASTER.MotorPool.Common;
 using FASTER.Application.Common;
 
 namespace FASTER.Business.Asset

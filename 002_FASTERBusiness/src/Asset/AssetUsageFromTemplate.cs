@@ -6,7 +6,6 @@ using Csla.Validation;
 using Csla.Data;
 using FASTER.Application.Resources;
 using FASTER.Application.Common;
-using FASTER.Host.Interfaces;
 
 namespace FASTER.Business.Asset
 {

@@ -5,8 +5,6 @@ using Csla;
 using Csla.Validation;
 using FASTER.Application.Resources;
 using FASTER.Application.Common;
-using FASTER.Host.Interfaces;
-using FASTER.Business.Common;
 
 namespace FASTER.Business.Asset
 {

@@ -10,7 +10,6 @@ using FASTER.Application.FieldConfiguration;
 using FASTER.Application.TableLookup;
 using FASTER.Application.Security;
 using FASTER.Application.AutoEmail;
-using FASTER.Logger;
 
 namespace FASTER.Business.Asset
 {
@@ -339,7 +338,7 @@ namespace FASTER.Business.Asset
 
     public static bool CanDeleteObject()
     {
-      return AssetPermission.Check(AssetPerm.AS_UTILIZATION_DELETE);
+      return AssetPermission.Check(AssetPerm.AssetUtilizationDelete);
     }
 
     public static bool CanEditObject()

@@ -16,15 +16,7 @@ using Csla.Validation;
 using Csla.DataPortalClient;
 
 using FASTER.Application.Common;
-using FASTER.Application.DataSecurity;
 using FASTER.Application.Security;
-using FASTER.Application.Defaults;
-using FASTER.Application.Constants;
-using FASTER.Application.DataAccess;
-using FASTER.Application.MessageHandler;
-using FASTER.Application.Query;
-using FASTER.Application.Common.Cs;
-using FASTER.Application.ClientConnectionEvent;
 
 
 namespace FASTER.Business.Asset
@@ -247,12 +239,12 @@ namespace FASTER.Business.Asset
 
 		public static bool CanGetObject()
 		{
-			return AssetPermission.Check(AssetPerm.AssetWarrantyView);
+			return AssetPermission.Check(AssetPerm.AssetWarrantiesView);
 		}
 
 		public static bool CanDeleteObject()
 		{
-			return AssetPermission.Check(AssetPerm.AssetWarrantyDelete);
+			return AssetPermission.Check(AssetPerm.AssetWarrantiesDelete);
 		}
 
 		/// <summary>

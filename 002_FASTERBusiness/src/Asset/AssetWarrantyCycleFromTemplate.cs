@@ -9,8 +9,6 @@ using Csla.Data;
 using System.Net.Http;
 using FASTER.Application.Resources;
 using FASTER.Application.Common;
-using FASTER.Host.Interfaces;
-using FASTER.Resource;
 
 namespace FASTER.Business.Asset
 {

@@ -7,8 +7,6 @@ using Csla;
 using Csla.Validation;
 using FASTER.Application.Resources;
 using FASTER.Application.Common;
-using FASTER.Host.Interfaces;
-using FASTER.Business.Common;
 
 namespace FASTER.Business.Asset
 {

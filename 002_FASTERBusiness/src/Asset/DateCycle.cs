@@ -12,10 +12,7 @@ using Csla.Core;
 using Csla.Data;
 using Csla.Equivalence;
 using FASTER.Application.Common;
-using FASTER.Application.Resource;
 using FASTER.Application.Security;
-using FASTER.Business.NameValue;
-using FASTER.Business.Security;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 

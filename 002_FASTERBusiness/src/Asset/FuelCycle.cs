@@ -292,7 +292,7 @@ namespace FASTER.Business.Asset
         /// </summary>
         public static bool CanAddObject()
         {
-            return Application.Security.AssetPermission.Check(Application.Security.AssetPerm.AssetPmEdit);
+            return Application.Security.AssetPermission.Check(Application.Security.AssetPerm.AssetPMsEdit);
         }
 
         /// <summary>
@@ -300,7 +300,7 @@ namespace FASTER.Business.Asset
         /// </summary>
         public static bool CanGetObject()
         {
-            return Application.Security.AssetPermission.Check(Application.Security.AssetPerm.AssetPmView);
+            return Application.Security.AssetPermission.Check(Application.Security.AssetPerm.AssetPMsView);
         }
 
         /// <summary>
@@ -308,7 +308,7 @@ namespace FASTER.Business.Asset
         /// </summary>
         public static bool CanDeleteObject()
         {
-            return Application.Security.AssetPermission.Check(Application.Security.AssetPerm.AssetPmDelete);
+            return Application.Security.AssetPermission.Check(Application.Security.AssetPerm.AssetPMsDelete);
         }
 
         /// <summary>
@@ -316,7 +316,7 @@ namespace FASTER.Business.Asset
         /// </summary>
         public static bool CanEditObject()
         {
-            return Application.Security.AssetPermission.Check(Application.Security.AssetPerm.AssetPmEdit);
+            return Application.Security.AssetPermission.Check(Application.Security.AssetPerm.AssetPMsEdit);
         }
 
         #endregion // Authorization Rules

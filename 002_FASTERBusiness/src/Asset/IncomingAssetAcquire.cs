@@ -5,7 +5,6 @@ using Csla;
 using Csla.Core;
 using Csla.Data;
 using FASTER.Application.Common;
-using FASTER.Business.DataStoreServer;
 using FASTER.Business.Inventory;
 
 namespace FASTER.Business.Asset

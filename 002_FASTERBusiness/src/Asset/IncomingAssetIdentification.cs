@@ -8,7 +8,6 @@ namespace FASTER.Business.Asset
     using Csla.Rules.CommonRules;
     using FASTER.Application.Common;
     using FASTER.Application.Security;
-    using FASTER.Logger;
 
     /// <summary>
     /// Incoming Asset Identification (Editable)

@@ -3,8 +3,6 @@ using System.Data;
 using System.Security;
 using FASTER.Application.Common;
 using Csla;
-using FASTER.Business.Common;
-using FASTER.Business.NameValue;
 
 namespace FASTER.Business.Asset
 {

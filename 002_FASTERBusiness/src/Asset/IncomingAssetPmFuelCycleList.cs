@@ -1,7 +1,6 @@
 using System;
 using FASTER.Application.Common;
 using Csla;
-using FASTER.Business.NameValue;
 
 namespace FASTER.Business.Asset
 {

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using FASTER.Application.Common;
 using Csla;
-using FASTER.Business.NameValue;
 
 namespace FASTER.Business.Asset
 {

@@ -15,7 +15,6 @@ using Csla.Rules.CommonRules;
 
 using FASTER.Application.Common;
 using FASTER.Application.Security;
-using FASTER.WebApi.Models.Asset;
 
 namespace FASTER.Business.Asset
 {
@@ -161,12 +160,12 @@ namespace FASTER.Business.Asset
 
         public static bool CanGetObject()
         {
-            return AssetPermission.Check(AssetPerm.PmView);
+            return AssetPermission.Check(AssetPerm.AssetPMsView);
         }
 
         public static bool CanDeleteObject()
         {
-            return AssetPermission.Check(AssetPerm.PmDelete);
+            return AssetPermission.Check(AssetPerm.AssetPMsDelete);
         }
 
         public static bool CanEditObject()

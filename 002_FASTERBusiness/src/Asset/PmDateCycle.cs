@@ -7,7 +7,6 @@ using Csla;
 using Csla.Security;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
-using FASTER.Application.Resource;
 
 namespace FASTER.Business.Asset
 {
@@ -55,11 +54,11 @@ namespace FASTER.Business.Asset
         }
         public static bool CanGetObject()
         {
-            return AssetPermission.Check(AssetPerm.AssetPmView);
+            return AssetPermission.Check(AssetPerm.AssetPMsView);
         }
         public static bool CanDeleteObject()
         {
-            return AssetPermission.Check(AssetPerm.AssetPmDelete);
+            return AssetPermission.Check(AssetPerm.AssetPMsDelete);
         }
         public static bool CanEditObject()
         {

@@ -15,7 +15,6 @@ using Csla.Data;
 using Csla.Equivalence;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
-using FASTER.Application.Resource;
 
 namespace FASTER.Business.Asset
 { 

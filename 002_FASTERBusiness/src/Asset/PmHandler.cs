@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Security;
 using Csla;
 using FASTER.BusinessInfo;
-using FASTER.BusinessInfo.Admin;
 using FASTER.Application;
 using FASTER.Application.Common;
 using FASTER.Application.FieldConfiguration;
@@ -11,7 +10,6 @@ using FASTER.BusinessInfo.Asset;
 using FASTER.Business.Fuel;
 using FASTER.BusinessInfo.Maintenance;
 using FASTER.Business.Maintenance;
-using FASTER.MotorPool.Common;
 
 namespace FASTER.Business.Asset
 {
@@ -38,7 +36,7 @@ namespace FASTER.Business.Asset
                     // The hierarchy applies only when the setting is on and pmType is not a
                     // substring of "0123456789". A single digit, a digit run such as "34", or an
                     // empty string all count as contained and take the single-PM path.
-                    if (Convert.ToBoolean(ApplicationSettingsInfo.GetInfo(ApplicationSetting.PmHierarchyIsOn).Value)
+                    if (Convert.ToBoolean(ApplicationSettingsInfo.GetInfo(ApplicationSetting.PmIsHierarchical).Value)
                         .Equals(true) && "0123456789".Contains(pmType).Equals(false))
                     {
                         string pmHierarchyHighestType = ApplicationSettingsInfo.GetInfo(ApplicationSetting.PmHierarchyHighestType).Value;
@@ -216,7 +214,7 @@ namespace FASTER.Business.Asset
                     string pmHierarchyHighestType = ApplicationSettingsInfo.GetInfo(ApplicationSetting.PmHierarchyHighestType).Value;
                     string pmUpdEarlyLate = ApplicationSettingsInfo.GetInfo(ApplicationSetting.PmUpdEarlyLate).Value;
                     string pmUpdEarlyLateCycle = ApplicationSettingsInfo.GetInfo(ApplicationSetting.PmUpdEarlyLateCycle).Value;
-                    if (Convert.ToBoolean(ApplicationSettingsInfo.GetInfo(ApplicationSetting.PmHierarchyIsOn).Value).Equals(true) &&
+                    if (Convert.ToBoolean(ApplicationSettingsInfo.GetInfo(ApplicationSetting.PmIsHierarchical).Value).Equals(true) &&
                         "0123456789".Contains(pmType).Equals(false))
                     {
                         Logger.Info($"UpdatePm:pmHierarchyHighestType:{pmHierarchyHighestType},pmType:{pmType}");
@@ -525,19 +523,19 @@ namespace FASTER.Business.Asset
                 foreach (PmDateCycle pmDateCycle in pm.PmDateCycleList)
                 {                    
                     newPmHist.AddDateCycleHist(pmDateCycle.DateCycleID, (DateTime) pmDateCycle.PreviousDue,
-                        pmDateCycle.NextDue, pmDateCycle.CycleLength);
+                        pmDateCycle.NextDue, pmDateCycle.CycleLength, null);
                 }
 
                 foreach (PmMeterCycle pmMeterCycle in pm.PmMeterCycleList)
                 {
                     newPmHist.AddMeterCycleHist(pmMeterCycle.AssetMeterID, (int) pmMeterCycle.PreviousDue,
-                        pmMeterCycle.NextDue, pmMeterCycle.CycleLength);
+                        pmMeterCycle.NextDue, pmMeterCycle.CycleLength, null);
                 }
 
                 foreach (PmFuelCycle pmFuelCycle in pm.PmFuelCycleList)
                 {
                     newPmHist.AddFuelCycleHist(pmFuelCycle.FuelID, (int) pmFuelCycle.PreviousDue, pmFuelCycle.NextDue,
-                        pmFuelCycle.CycleLength);
+                        pmFuelCycle.CycleLength, null);
                 }
 
                 pm.EnableDeadlockRetry = enableDeadlockRetry;

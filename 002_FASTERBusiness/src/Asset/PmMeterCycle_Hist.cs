@@ -5,7 +5,6 @@ using Csla;
 using Csla.Data;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
-using FASTER.MotorPool.Common;
 using Newtonsoft.Json.Linq;
 using System.Linq;
 using System.Security.Principal;

@@ -9,7 +9,6 @@ using Csla.Data;
 using System.Security;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
-using FASTER.Application.Reference;
 
 namespace FASTER.Business.Asset
 {

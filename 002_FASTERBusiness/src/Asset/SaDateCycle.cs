@@ -117,7 +117,7 @@ namespace FASTER.Business.Asset
 		/// </summary>
 		public static bool CanAddObject()
 		{
-			return Application.Security.AssetPermission.Check(Application.Security.AssetPerm.AssetSaEdit);
+			return Application.Security.AssetPermission.Check(Application.Security.AssetPerm.AssetSAsEdit);
 		}
 
 		/// <summary>
@@ -125,7 +125,7 @@ namespace FASTER.Business.Asset
 		/// </summary>
 		public static bool CanGetObject()
 		{
-			return Application.Security.AssetPermission.Check(Application.Security.AssetPerm.AssetSaView);
+			return Application.Security.AssetPermission.Check(Application.Security.AssetPerm.AssetSAsView);
 		}
 
 		/// <summary>
@@ -133,7 +133,7 @@ namespace FASTER.Business.Asset
 		/// </summary>
 		public static bool CanDeleteObject()
 		{
-			return Application.Security.AssetPermission.Check(Application.Security.AssetPerm.AssetSaDelete);
+			return Application.Security.AssetPermission.Check(Application.Security.AssetPerm.AssetSAsDelete);
 		}
 
 		/// <summary>
@@ -141,7 +141,7 @@ namespace FASTER.Business.Asset
 		/// </summary>
 		public static bool CanEditObject()
 		{
-			return Application.Security.AssetPermission.Check(Application.Security.AssetPerm.AssetSaEdit);
+			return Application.Security.AssetPermission.Check(Application.Security.AssetPerm.AssetSAsEdit);
 		}
 
 		#endregion

@@ -5,7 +5,6 @@ using FASTER.Application.Security;
 using Csla;
 using Csla.Data;
 using FASTER.Application.Common;
-using FASTER.Application.Rule;
 using FASTER.Business.Asset;
 
 namespace FASTER.Business.Asset

@@ -4,7 +4,6 @@ using FASTER.Application;
 using Csla;
 using Csla.Data;
 using FASTER.Application.Common;
-using FASTER.Application.Rule;
 using FASTER.Application.Security;
 
 namespace FASTER.Business.Asset

@@ -8,7 +8,6 @@ using Csla.Rules.CommonRules;
 using Csla.Data;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
-using FASTER.MotorPool.Common;
 using System.Security.Principal;
 
 ///<summary>

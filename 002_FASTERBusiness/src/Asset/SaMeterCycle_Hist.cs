@@ -12,7 +12,6 @@ using System.Runtime.Serialization;
 using System.Security.Permissions;
 
 using FASTER.Application.Common;
-using FASTER.BusinessInfo.Pm;
 
 
 namespace FASTER.Business.Asset

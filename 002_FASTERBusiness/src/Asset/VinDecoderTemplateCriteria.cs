@@ -1,4 +1,3 @@
-using FASTER.Application.AssetModis.EntryPoint;
 using FASTER.Application.TableLookup;
 using System;
 using System.Data.SqlClient;

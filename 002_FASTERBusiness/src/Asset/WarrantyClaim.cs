@@ -213,22 +213,22 @@ namespace FASTER.Business.Asset
 
         public static bool CanAddObject()
         {
-            return AssetPermission.Check(AssetPerm.WRN_CLM_EDIT);
+            return AssetPermission.Check(AssetPerm.AssetWarrantyClaimEdit);
         }
 
         public static bool CanGetObject()
         {
-            return AssetPermission.Check(AssetPerm.WRN_CLM_VIEW);
+            return AssetPermission.Check(AssetPerm.AssetWarrantyClaimView);
         }
 
         public static bool CanEditObject()
         {
-            return AssetPermission.Check(AssetPerm.WRN_CLM_EDIT);
+            return AssetPermission.Check(AssetPerm.AssetWarrantyClaimEdit);
         }
 
         public static bool CanDeleteObject()
         {
-            return AssetPermission.Check(AssetPerm.WRN_CLM_DELETE);
+            return AssetPermission.Check(AssetPerm.AssetWarrantyClaimDelete);
         }
 
         public static WarrantyClaim NewWarrantyClaim()

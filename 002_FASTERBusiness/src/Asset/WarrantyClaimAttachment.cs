@@ -181,7 +181,7 @@ namespace FASTER.Business.Asset
 
         public static bool CanAddObject()
         {
-            return AssetPermission.Check(AssetPerm.WarrantyClaimAttachmentEdit);
+            return AssetPermission.Check(AssetPerm.AssetWarrantyClaimAttachmentEdit);
         }
 
         public static bool CanGetObject()
@@ -191,12 +191,12 @@ namespace FASTER.Business.Asset
 
         public static bool CanEditObject()
         {
-            return AssetPermission.Check(AssetPerm.WarrantyClaimAttachmentEdit);
+            return AssetPermission.Check(AssetPerm.AssetWarrantyClaimAttachmentEdit);
         }
 
         public static bool CanDeleteObject()
         {
-            return AssetPermission.Check(AssetPerm.WarrantyClaimAttachmentDelete);
+            return AssetPermission.Check(AssetPerm.AssetWarrantyClaimAttachmentDelete);
         }
 
         /// <summary>

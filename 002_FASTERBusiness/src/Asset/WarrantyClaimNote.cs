@@ -124,7 +124,7 @@ namespace FASTER.Business.Asset
 
         public static bool CanGetObject()
         {
-            return AssetPermission.Check(AssetPerm.AssetWarrantyClaimNote_View);
+            return AssetPermission.Check(AssetPerm.AssetWarrantyClaimNoteView);
         }
 
         public static bool CanEditObject()
@@ -134,7 +134,7 @@ namespace FASTER.Business.Asset
 
         public static bool CanDeleteObject()
         {
-            return AssetPermission.Check(AssetPerm.AssetWarrantyClaimNote_Delete);
+            return AssetPermission.Check(AssetPerm.AssetWarrantyClaimNoteDelete);
         }
 
         public static WarrantyClaimNote NewWarrantyClaimNote()

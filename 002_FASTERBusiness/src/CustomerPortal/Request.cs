@@ -729,8 +729,8 @@ namespace FASTER.Business.CustomerPortal
                 CheckConcurrency(criteria);
 
                 // Cascade delete request service
-                RequestService.DeleteRequestService(criteria);
-                RequestOtherService.DeleteRequestOtherService(criteria);
+                RequestService.DeleteRequestService(criteria, null);
+                RequestOtherService.DeleteRequestOtherService(criteria, null);
 
                 using (CommandWrapper command = ctx.CreateCommand(CommandType.StoredProcedure, "Maint.RequestDelete"))
                 {

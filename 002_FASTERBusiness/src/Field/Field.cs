@@ -676,7 +676,7 @@ namespace FASTER.Business.Field
             // null category text also passes this test, because null is not equal to String.Empty.
             if (this.ReadProperty(FieldCategoryIDProperty)==null && this.ReadProperty(FieldCategoryProperty) != String.Empty)
             {
-                FieldCategory fc = FieldCategory.NewFieldCategory();
+                FieldCategory fc = FASTER.Business.Field.FieldCategory.NewFieldCategory();
                 fc.FFieldCategory = this.ReadProperty(FieldCategoryProperty);
                 // The saved category comes back as a new instance, so the ID must be read from the
                 // returned object and not from the one that was built.

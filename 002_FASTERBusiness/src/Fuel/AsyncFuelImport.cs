@@ -4,9 +4,7 @@ using System.IO;
 using System.Data;
 using FASTER.Application.Common;
 using Csla;
-using FASTER.WebApi.Models;
 using Function = FASTER.Application.Common.Function;
-using BusinessHelper = FASTER.Application.Common.BusinessHelper;
 using System.Security;
 
 using Csla.Data;

@@ -3,10 +3,8 @@ using System.Data;
 using System.Security;
 using Csla;
 using FASTER.Application;
-using FASTER.Application.Business;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
-using FASTER.Application.View;
 
 namespace FASTER.Business.Fuel
 {
@@ -216,7 +214,7 @@ namespace FASTER.Business.Fuel
         /// </summary>
         public static bool CanAddObject()
         {
-            return FuelPermission.Check(FuelPerm.View);
+            return FuelPermission.Check(FuelPerm.FuelImportConfiguration);
         }
 
         /// <summary>
@@ -224,7 +222,7 @@ namespace FASTER.Business.Fuel
         /// </summary>
         public static bool CanGetObject()
         {
-            return FuelPermission.Check(FuelPerm.View);
+            return FuelPermission.Check(FuelPerm.FuelImportConfiguration);
         }
 
         /// <summary>
@@ -232,14 +230,14 @@ namespace FASTER.Business.Fuel
         /// </summary>
         public static bool CanDeleteObject()
         {
-            return FuelPermission.Check(FuelPerm.View);
+            return FuelPermission.Check(FuelPerm.FuelImportConfiguration);
         }
         /// <summary>
         /// Determines whether the calling user can modify an instance of this object.
         /// </summary>
         public static bool CanEditObject()
         {
-            return FuelPermission.Check(FuelPerm.View);
+            return FuelPermission.Check(FuelPerm.FuelImportConfiguration);
         }
 
         /// <summary>

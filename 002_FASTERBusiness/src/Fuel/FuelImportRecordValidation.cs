@@ -420,7 +420,7 @@ namespace FASTER.Business.Fuel
             ChangeState changedValue = Function.GetChangeState(ReadProperty(OriginalValueProperty), ReadProperty(ValueProperty), ReadProperty(OriginalStartingPositionProperty), ReadProperty(StartingPositionProperty));
             ChangeState changedLength = Function.GetChangeState(ReadProperty(OriginalLengthProperty), ReadProperty(LengthProperty), ReadProperty(OriginalFuelImportOperatorIDProperty), ReadProperty(FuelImportOperatorIDProperty));
 
-            if (changedValue.Equals(ChangeState.none) && changedLength.Equals(ChangeState.none))
+            if (changedValue.Equals(ChangeState.NoChange) && changedLength.Equals(ChangeState.NoChange))
                 return;
 
             else

@@ -5,6 +5,7 @@ using Csla.Rules.CommonRules;
 using Csla;
 using FASTER.Application.Common;
 using FASTER.Business.Asset;
+using MeterValidationError = FASTER.Business.Maintenance.MeterValidationError;
 
 namespace FASTER.Business.Fuel
 {

@@ -3,7 +3,6 @@ using Csla;
 using Csla.Rules.CommonRules;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
-using FASTER.MotorPool.Common;
 
 namespace FASTER.Business.Fuel
 {

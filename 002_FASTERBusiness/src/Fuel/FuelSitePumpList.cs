@@ -2,7 +2,6 @@ using System;
 using Csla;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
-using FASTER.MotorPool.Common;
 
 namespace FASTER.Business.Fuel
 {

@@ -570,7 +570,7 @@ namespace FASTER.Business.Fuel
 
                     cmd.Parameters.Add(ctx.CreateOutParameter("@p_CreatedDate", DbType.DateTime));
 
-                    CheckRowsAffected(cmd.ExecuteNonQuery(true), true, FuelTransactionNew, this);
+                    Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, FuelTransactionNew, this);
                     LoadProperty(TransactionIDProperty, Convert.ToInt32(cmd.Parameters["@p_TransactionID"].Value));
                     LoadProperty(CreatedDateProperty, (DateTime)cmd.Parameters["@p_CreatedDate"].Value);
                     // The modified-date output parameter is added by SetParameters, so it is
@@ -578,7 +578,7 @@ namespace FASTER.Business.Fuel
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
                     // The checksum is taken after the generated ID and dates are loaded so a later
                     // concurrency check compares against the saved state.
-                    LoadProperty(Crc32Property, GetChecksum(FieldManager));
+                    LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                     // Meter children are saved after the parent row exists so they can reference
                     // the new TransactionID; meter validation errors throw and roll back the whole
                     // insert.
@@ -614,11 +614,11 @@ namespace FASTER.Business.Fuel
 
                     cmd.Parameters.Add(ctx.CreateOutParameter("@p_CreatedDate", DbType.DateTime));
 
-                    CheckRowsAffected(cmd.ExecuteNonQuery(true), true, FuelTransactionNew, this);
+                    Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, FuelTransactionNew, this);
                     LoadProperty(TransactionIDProperty, Convert.ToInt32(cmd.Parameters["@p_TransactionID"].Value));
                     LoadProperty(CreatedDateProperty, (DateTime)cmd.Parameters["@p_CreatedDate"].Value);
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
-                    LoadProperty(Crc32Property, GetChecksum(FieldManager));
+                    LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                     UpdateChildren();
                     if (ReadProperty(PartIDProperty) > 0)
                     {
@@ -711,13 +711,13 @@ namespace FASTER.Business.Fuel
                     cmd.Parameters.Add(ctx.CreateParameter("@p_TransactionID", ReadProperty(TransactionIDProperty)));
                     SetParameters(ctx, cmd);
                     
-                    CheckRowsAffected(cmd.ExecuteNonQuery(true), true, FuelTransactionUpdate, this);
+                    Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, FuelTransactionUpdate, this);
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
 
                     UpdateChildren();
                     // The checksum is refreshed after the update so a further save from this same
                     // instance passes the concurrency check.
-                    LoadProperty(Crc32Property, GetChecksum(FieldManager));
+                    LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 
                     if (ReadProperty(PartIDProperty) > 0)
                     {
@@ -798,7 +798,7 @@ namespace FASTER.Business.Fuel
                 AssetMeterTransactionInfo assetMeterTransactionInfo = null;
 
                 
-                    assetMeterTransactionInfo = AssetMeterTransactionInfo.GetInfo(meterID: fuelMeter.MeterID);
+                    assetMeterTransactionInfo = AssetMeterTransactionInfo.GetInfo(null, meterID: fuelMeter.MeterID);
 
                     // The meter is only rewritten when the latest reading is valid or was
                     // overridden; otherwise the asset meter keeps its current actual reading.
@@ -867,7 +867,7 @@ namespace FASTER.Business.Fuel
             LoadProperty(OriginalTransactionDateProperty, ReadProperty(TransactionDateProperty));
             // The checksum covers the loaded field values and is compared by CheckConcurrency; it
             // must be taken after all persisted fields are loaded.
-            LoadProperty(Crc32Property, GetChecksum(FieldManager));
+            LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
             // Cost is quantity times unit cost rounded to three places: 10.5 × 2.3456 = 24.6288,
             // stored as 24.629.
             LoadProperty(CostProperty, Math.Round(ReadProperty(QtyProperty) * ReadProperty(CalculatedUnitCostProperty), 3));
@@ -1226,14 +1226,14 @@ namespace FASTER.Business.Fuel
                 case AssetHistoryDisbursementProductType.DieselFuel:
                     if (assetFuelInfo.HistoryQtyReference.HasValue)
                     {
-                        AssetHistory.CreateFuelHistory(assetID: assetID, dateTime: ReadProperty(TransactionDateProperty), cost: ReadProperty(CalculatedUnitCostProperty) * ReadProperty(QtyProperty), qty: ReadProperty(QtyProperty), assetHistoryDisbursementProductType: productTypeID, fuelTransactionID: ReadProperty(TransactionIDProperty), isEdit: isEdit, qtyReference: Convert.ToInt16(assetFuelInfo.HistoryQtyReference), costDifference: markupDifference);
+                        AssetHistory.CreateFuelHistory(assetID: assetID, transactionDate: ReadProperty(TransactionDateProperty), cost: ReadProperty(CalculatedUnitCostProperty) * ReadProperty(QtyProperty), quantity: ReadProperty(QtyProperty), disbursementProductType: productTypeID, transactionID: ReadProperty(TransactionIDProperty), isEdit: isEdit, historyQtyRef: Convert.ToInt16(assetFuelInfo.HistoryQtyReference), markupCost: markupDifference);
                         // PM fuel cycles are checked only after history is written, since they
                         // read the month's accumulated quantity.
                         UpdatePmFuelCycle(assetID, fuelID, assetFuelInfo.HistoryQtyReference);
                     }
                     break;
                 default:
-                    AssetHistory.CreateFuelHistory(assetID: assetID, dateTime: ReadProperty(TransactionDateProperty), cost: ReadProperty(CalculatedUnitCostProperty) * ReadProperty(QtyProperty), qty: ReadProperty(QtyProperty), assetHistoryDisbursementProductType: productTypeID, fuelTransactionID: ReadProperty(TransactionIDProperty), isEdit: isEdit, qtyReference: assetFuelInfo.HistoryQtyReference.GetValueOrDefault(), costDifference: markupDifference);
+                    AssetHistory.CreateFuelHistory(assetID: assetID, transactionDate: ReadProperty(TransactionDateProperty), cost: ReadProperty(CalculatedUnitCostProperty) * ReadProperty(QtyProperty), quantity: ReadProperty(QtyProperty), disbursementProductType: productTypeID, transactionID: ReadProperty(TransactionIDProperty), isEdit: isEdit, historyQtyRef: assetFuelInfo.HistoryQtyReference.GetValueOrDefault(), markupCost: markupDifference);
                     UpdatePmFuelCycle(assetID, fuelID, assetFuelInfo.HistoryQtyReference);
                     break;
             }
@@ -1314,7 +1314,7 @@ namespace FASTER.Business.Fuel
                 if (StatementID.HasValue && PartID > 0)
                 {
 
-                    decimal oldCost = TransactionHelper.CalculateFuelUnitCost(partID: PartID, fuelID: TransactionID) * OriginalQty;
+                    decimal oldCost = TransactionHelper.CalculateFuelUnitCost(partID: PartID, fuelTransactionID: TransactionID) * OriginalQty;
                     oldFuelCost = SetCostWithMarkup(FuelMarkupValueDesc, oldCost, OriginalQty, OriginalMarkup);
                 }
                 return oldFuelCost;
@@ -1343,7 +1343,7 @@ namespace FASTER.Business.Fuel
                         // GetOldFuelCost or the difference will include a spurious price change.
                         if (PartID > 0)
                         {
-                            decimal cost = TransactionHelper.CalculateFuelUnitCost(partID: PartID, fuelID: TransactionID) * Qty;
+                            decimal cost = TransactionHelper.CalculateFuelUnitCost(partID: PartID, fuelTransactionID: TransactionID) * Qty;
                             // The adjustment is the new marked-up cost minus the old one: new
                             // 36.000 against old 33.000 posts +3.000.
                             fuelCostAdjustment = SetCostWithMarkup(FuelMarkupValueDesc, cost, Qty, Markup) - oldFuelCost;

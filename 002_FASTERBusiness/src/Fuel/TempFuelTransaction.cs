@@ -9,14 +9,11 @@ using System.Collections.Generic;
 using Csla.Security;
 using Csla.Rules;
 using FASTER.BusinessInfo;
-using FASTER.BusinessInfo.FuelConsumption;
 
 using FASTER.Business.Asset;
 using FASTER.Business.Vendor;
 using FASTER.Business.Fuel;
-using FASTER.BusinessInfo.MeterManagement;
 using FASTER.BusinessInfo.Vendor;
-using FASTER.Business.Framework;
 using FASTER.BusinessInfo.Fuel;
 using Csla.DataPortalClient;
 

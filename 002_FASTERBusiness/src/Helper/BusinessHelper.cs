@@ -1007,7 +1007,7 @@ namespace FASTER.Business.Helper
             DataPortal.Execute(new DeleteStatementCommand(statementID));
         }
 
-        public static void UpdateAuthorship(string objectType, int objectID, DateTime createdDate, DateTime modifiedDate, DateTime? returnCreatedDate, DateTime? returnModifiedDate, bool isWithReturn = false, int partVarianceId = 0, int partPriceAdjustmentId=0)
+        public static void UpdateAuthorship(string objectType, int objectID, DateTime createdDate, DateTime modifiedDate, DateTime? returnCreatedDate = null, DateTime? returnModifiedDate = null, bool isWithReturn = false, int partVarianceId = 0, int partPriceAdjustmentId=0)
         {
             // Null return dates become default(DateTime), which the command treats as "not
             // supplied". The command never receives null.

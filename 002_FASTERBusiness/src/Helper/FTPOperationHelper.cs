@@ -8,6 +8,7 @@ namespace FASTER.Business.Helper
     using Csla;
     using WinSCP;
     using Renci.SshNet;
+    using Session = WinSCP.Session;
 
     /// <summary>
     /// Class that controls all of the FTP operations executions.

@@ -3,11 +3,8 @@ using Csla.Rules;
 using Csla.Rules.CommonRules;
 using FASTER.Application.Common;
 using FASTER.Application.Common.Import;
-using FASTER.Business.Common.TableMaintenance;
-using FASTER.Business.Common.TableMaintenance.Rules;
 using FASTER.Business.Helper;
 using FASTER.Business.Maintenance;
-using FASTER.Business.Import.Rules;
 using System;
 
 namespace FASTER.Business.Import

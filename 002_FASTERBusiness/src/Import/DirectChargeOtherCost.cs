@@ -445,7 +445,7 @@ namespace FASTER.Business.Import
                 // the saved record with user id 0. Since both steps share one transaction scope, a
                 // failure here also undoes the cost record.
                 BusinessHelper.UpdateAuthorship("DirectChargeOtherCost", otherCost.OtherCostID,
-                    CreatedDate, ModifiedDate, userid: 0);
+                    CreatedDate, ModifiedDate);
             }
             catch (Exception exception)
             {

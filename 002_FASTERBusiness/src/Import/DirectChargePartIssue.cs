@@ -6,9 +6,7 @@ using FASTER.Application.Common;
 using FASTER.Application.Common.Import;
 using FASTER.Application.FieldConfiguration;
 using FASTER.Business.Accounting;
-using FASTER.Business.Common;
 using FASTER.Business.Helper;
-using FASTER.Business.Import.Validation;
 using FASTER.Business.Inventory;
 using FASTER.Business.Maintenance;
 using FASTER.Business.Part;
@@ -516,7 +514,7 @@ namespace FASTER.Business.Import
                         // When the last part-history unit cost is zero or missing, that history
                         // period is updated before the variance is created. The update is skipped
                         // when the part has no history rows at all.
-                        decimal? partUnitCost = PartHistoryInfo.GetLastUnitCost(PartID, out oldYear, out oldPeriod, out partHistoryCount);
+                        decimal? partUnitCost = PartHistoryInfo.GetLastUnitCost(PartID, ref oldYear, ref oldPeriod, ref partHistoryCount);
                         if (partUnitCost == 0 || partUnitCost == null)
                         {
                             if (partHistoryCount != 0)
@@ -537,7 +535,7 @@ namespace FASTER.Business.Import
                         partVariance.Variance = this.IssueQty - availableQty;
                         partVariance = partVariance.Save();
 
-                        PartIdentification partIdentification = PartIdentification.Get(this.PartID as int?, true);
+                        PartIdentification partIdentification = PartIdentification.Get(this.PartID, true);
                         partIdentification.PartVarianceID = partVariance.PartVarianceID;
                         partIdentification.Save();
                         partVarianceId = partVariance.PartVarianceID;
@@ -660,7 +658,7 @@ namespace FASTER.Business.Import
                             int accountingChargeTypeID = BillingInfo.GetInfo(directChargeInfo.AssetOrganization, StringResources.DCAccountingChargeOrganization).AccountChargeTypeID;
                             decimal receiveCost = 0, totalReceiveCost = 0;
                             string adjustmentReason = string.Empty;
-                            TransactionInfoList partReceiptTransactionList = TransactionInfoList.GetInfoList(originalPartsIssue.PartID, originalPartsIssue.PartsIssueID, (int)TransactionType.Issue);
+                            TransactionInfoList partReceiptTransactionList = TransactionInfoList.GetInfoList(originalPartsIssue.PartID, originalPartsIssue.PartsIssueID, (int)InventoryTransactionType.Issue);
                             if (costingMethod == CostingMethodType.FIFO)
                             {
                                 // Get totalOldReceiveCost for FIFO

@@ -14,7 +14,6 @@ using FASTER.Application.Common;
 
 using System.Security;
 
-using FASTER.Business.Common;
 
 
 
@@ -235,7 +234,7 @@ namespace FASTER.Business.Import
 
                     cmd.Parameters.Add(ctx.CreateParameter("@p_ImportID", ImportID));
 
-                    using (SafeDataReader reader = new SafeDataReader(cmd.ExecuteReader(isReadPastReadOnlyTransaction: true)))
+                    using (SafeDataReader reader = new SafeDataReader(cmd.ExecuteReader(enableDeadlockRetry: true)))
 
                     {
 

@@ -373,7 +373,7 @@ namespace FASTER.Business.Import
                 // converted to int and compared with the StandardCosting enum value.
                 int currentCostingMethodID = System.Convert.ToInt32(FASTER.Application.FieldConfiguration.ApplicationSettingsInfo.GetInfo(FASTER.Application.Common.ApplicationSetting.PartCostingMethodID).Value);
                 //Part Price Adjustment
-                if (currentCostingMethodID == System.Convert.ToInt32(FASTER.Application.Common.CostingMethodType.StandardCosting))
+                if (currentCostingMethodID == System.Convert.ToInt32(FASTER.Application.Common.CostingMethodType.StandardCost))
                 {
                     decimal oldUnitTaxCost = default(decimal);
                     decimal oldUnitShipping = default(decimal);

@@ -4,16 +4,10 @@ using Csla.Rules.CommonRules;
 using Csla.Rules;
 using Csla.Core;
 using FASTER.Application.Common;
-using FASTER.Business.Security;
 using FASTER.Business.Maintenance;
-using FASTER.Business.Admin;
 using FASTER.Business.Asset;
-using FASTER.Business.Common;
 using FASTER.Business.Helper;
 using FASTER.Application.Common.Import;
-using FASTER.Business.Location;
-using FASTER.Application.Common.Admin;
-using FASTER.Business.Common.AssetMeter;
 
 namespace FASTER.Business.Import
 {

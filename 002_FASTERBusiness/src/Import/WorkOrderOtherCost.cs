@@ -15,7 +15,6 @@ using System.Net.Http;
 
 using FASTER.Application.Common;
 
-using FASTER.Business.Common;
 
 using FASTER.Business.Helper;
 

@@ -16,6 +16,7 @@ using System.Linq;
 using Csla;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
+using TableLookup = FASTER.Application.TableLookup;
 
 
 namespace FASTER.Business.Import
@@ -527,10 +528,10 @@ namespace FASTER.Business.Import
                     }
                     else if (IssueQty > availableQty)
                     {                        
-                        int transactionId;
-                        int partPriceAdjustmentId;
-                        int isNewPart;
-                        var lastUnitCost = PartHistoryInfo.GetLastUnitCost(PartID, out transactionId, out partPriceAdjustmentId, out isNewPart);
+                        int transactionId = 0;
+                        int partPriceAdjustmentId = 0;
+                        int isNewPart = 0;
+                        var lastUnitCost = PartHistoryInfo.GetLastUnitCost(PartID, ref transactionId, ref partPriceAdjustmentId, ref isNewPart);
 
                         // This step runs only when the last unit cost is zero or missing and the
                         // part history reports the part as new. In that case the history entry is
@@ -675,7 +676,7 @@ namespace FASTER.Business.Import
                         decimal unitTaxCost = default(decimal);
                         decimal unitShipping = default(decimal);
                         decimal unitCost = default(decimal);
-                        var currentPartCost = TransactionInfoHelper.GetCurrentPartCostInfo(PartID, (int)costingMethodType, out unitTaxCost, out unitShipping, out unitCost);
+                        var currentPartCost = TransactionInfoHelper.GetCurrentPartCostInfo(PartID, (int)costingMethodType, ref unitTaxCost, ref unitShipping, ref unitCost);
                         //update unit cost,taxcost & shiiping if the part cost is different from where import off the part
                         if (!currentPartCost.Equals(UnitCost) || !unitShipping.Equals(ShippingCost) || !unitTaxCost.Equals(TaxCost))
                         {
@@ -735,7 +736,7 @@ namespace FASTER.Business.Import
                             decimal appliedAmount = default(decimal);
                             string reason = string.Empty;
 
-                            var partIssueTransactionList = TransactionInfoList.GetInfoList(partsIssue.PartsID, partsIssue.PartsIssueID, (int)TransactionType.PartsIssue);
+                            var partIssueTransactionList = TransactionInfoList.GetInfoList(partsIssue.PartsID, partsIssue.PartsIssueID, (int)InventoryTransactionType.PartsIssue);
                             if (costingMethodType == CostingMethodType.FIFO)
                             {
                                 // With FIFO, the original amount is the issue's total cost times

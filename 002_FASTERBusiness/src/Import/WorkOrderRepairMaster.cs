@@ -5,16 +5,10 @@ using Csla.Rules.CommonRules;
 using Csla.Rules;
 using Csla.Core;
 using FASTER.Application.Common;
-using FASTER.Business.Security;
 using FASTER.Business.Maintenance;
-using FASTER.Business.Admin;
 using FASTER.Business.Asset;
-using FASTER.Business.Common;
 using FASTER.Business.Helper;
 using FASTER.Application.Common.Import;
-using FASTER.Business.Location;
-using FASTER.Application.Common.Admin;
-using FASTER.Business.Common.AssetMeter;
 
 
 namespace FASTER.Business.Import
@@ -373,7 +367,7 @@ namespace FASTER.Business.Import
                 // Only a completed repair in the "PM" group moves the maintenance schedule on. The
                 // comparison is case-sensitive, and GroupCode is never null here because the
                 // Required rule has passed before insert.
-                if (repair.RepairStatusID == (Int32)RepairStatusEnum.Completed && GroupCode.Equals("PM"))
+                if (repair.RepairStatusID == (Int32)RepairStatus.Complete && GroupCode.Equals("PM"))
                 {
                     // "W" marks the update as coming from a work order repair; the meter and
                     // deadlock retry flags are taken from the saved repair.

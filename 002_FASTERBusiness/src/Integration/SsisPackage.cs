@@ -3,11 +3,8 @@
 using Csla;
 using Csla.Core;
 using Csla.Data;
-using FASTER.Application.Certificate;
 using FASTER.Application.Common;
-using FASTER.Application.Connection;
 using FASTER.Application.Security;
-using FASTER.Application.WebApi;
 using FASTER.BusinessInfo.Integration;
 using Microsoft.SqlServer.Management.Common;
 using Microsoft.SqlServer.Management.IntegrationServices;

@@ -5,7 +5,6 @@ using Csla.Core;
 using Csla.Data;
 using FASTER.Application.Common;
 using FASTER.Application.FieldConfiguration;
-using FASTER.Business.NameValue;
 using Microsoft.CSharp.RuntimeBinder;
 using Microsoft.SqlServer.Management.IntegrationServices;
 using SimpleImpersonation;

@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Data.SqlTypes;
 using FASTER.Application.Common;
-using FASTER.Application.Framework;
 
 namespace FASTER.Business.Inventory
 {

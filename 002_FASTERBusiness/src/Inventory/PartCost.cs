@@ -3,7 +3,6 @@ using Csla;
 using System.Data.SqlClient;
 using System.Data.SqlTypes;
 using FASTER.Application.Common;
-using FASTER.Application.Framework;
 
 namespace FASTER.Business.Inventory
 {

@@ -7,7 +7,6 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Data.SqlTypes;
 using FASTER.Application.Common;
-using FASTER.Application.Framework;
 using FASTER.Application.Security;
 
 namespace FASTER.Business.Inventory

@@ -4,7 +4,6 @@ namespace FASTER.Business.Inventory
     using FASTER.Application.FieldConfiguration;
     using FASTER.Application.Security;
     using FASTER.BusinessInfo.Part;
-    using FASTER.BusinessInfo.Part.Return;
     using FASTER.Business.Part;
     using System;
     using System.Data;
@@ -748,13 +747,13 @@ namespace FASTER.Business.Inventory
                 case InventoryTransactionType.TransactionAdjustment:
                     // InOutAdjustment.Out adds to AdjustUp and any other InOutStatus adds to
                     // AdjustDown.
-                    if (ReadProperty(InOutStatusProperty) == (int)InOutAdjustment.Out)
+                    if (ReadProperty(InOutStatusProperty) == (int)InventoryTransactionStatus.OUT)
                         item.AdjustUp = (item.AdjustUp ?? 0) + ReadProperty(QtyProperty);
                     else
                         item.AdjustDown = (item.AdjustDown ?? 0) + ReadProperty(QtyProperty);
                     break;
                 case InventoryTransactionType.ItemTransactionAdjustment:
-                    if (ReadProperty(InOutStatusProperty) == (int)InOutAdjustment.Out)
+                    if (ReadProperty(InOutStatusProperty) == (int)InventoryTransactionStatus.OUT)
                         item.AdjustUp = (item.AdjustUp ?? 0) + ReadProperty(QtyProperty);
                     else
                         item.AdjustDown = (item.AdjustDown ?? 0) + ReadProperty(QtyProperty);

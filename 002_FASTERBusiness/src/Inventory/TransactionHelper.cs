@@ -7,11 +7,8 @@ using FASTER.BusinessInfo.Part;
 using Csla.Data;
 using FASTER.Business.Part;
 using FASTER.BusinessInfo.Accounting;
-using FASTER.Application.Helper;
 using FASTER.Application.TableLookup;
 using FASTER.Business.Accounting;
-using FASTER.BusinessInfo.Contract;
-using FASTER.Business.Contract;
 using FASTER.Business.Helper;
 using FASTER.BusinessInfo.Helper;
 using FASTER.Business.Maintenance;
@@ -550,7 +547,7 @@ namespace FASTER.Business.Inventory
         /// partFillID is set, otherwise the open In layers. Returns take layers from the end. Other
         /// charges are counted once per receipt.
         /// </summary>
-        public static PartCost GetPartCost(int partID, decimal qty, int partFillID, bool isFromReturnToInventory)
+        public static PartCost GetPartCost(int partID, decimal qty, int partFillID = 0, bool isFromReturnToInventory = false)
         {
             CostingMethodType costingMethod;
             PartCost partCost = null;

@@ -7,8 +7,6 @@ using Csla.Data;
 using FASTER.Application;
 using FASTER.Application.Common;
 using FASTER.Application.FieldConfiguration;
-using FASTER.Application.Info;
-using FASTER.Application.Info.Facility;
 using FASTER.BusinessInfo.Part;
 
 namespace FASTER.Business.Inventory
@@ -346,7 +344,7 @@ namespace FASTER.Business.Inventory
                         }
                     }
                 }
-                else if (inTransactionCriteria.CostingMethod.Equals(CostingMethodType.AVERAGE)) //Moving Average
+                else if (inTransactionCriteria.CostingMethod.Equals(CostingMethodType.Average)) //Moving Average
                 {
                     using (CommandWrapper command = connectionManager.CreateCommand(CommandType.StoredProcedure, "[Inventory].[MovingAverageTransactionGet]"))
                     {
@@ -930,7 +928,7 @@ namespace FASTER.Business.Inventory
             TransactionOtherChargeList transactionOtherChargeList = null;
             // The costing method comes from the application setting, not from a parameter, so the
             // same call can behave differently when that setting changes.
-            var costingMethod = (CostingMethodType)Convert.ToInt32(ApplicationSettingsInfo.GetInfo(ApplicationSetting.COSTING_METHOD).Value);
+            var costingMethod = (CostingMethodType)Convert.ToInt32(ApplicationSettingsInfo.GetInfo(ApplicationSetting.CostingMethod).Value);
             decimal receiptQuantity = default(decimal);
 
             transaction.InventoryTransactionTypeID = (int)partTransactionStatus;

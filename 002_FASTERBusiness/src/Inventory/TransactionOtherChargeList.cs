@@ -4,7 +4,6 @@ using System.Data;
 using Csla;
 using Csla.Data;
 
-using FASTER.Application.Exceptions;
 using FASTER.Application.Common;
 
 namespace FASTER.Business.Inventory

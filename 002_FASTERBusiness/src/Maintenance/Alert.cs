@@ -15,7 +15,6 @@ using FASTER.Business.CustomerPortal;
 using FASTER.Application.AutoEmail;
 using FASTER.Application.FieldConfiguration;
 using FASTER.Application.TableLookup;
-using FASTER.Application.Validation;
 
 namespace FASTER.Business.Maintenance
 {

@@ -44,22 +44,22 @@ namespace FASTER.Business.Maintenance
         #region Factory Methods
         public static bool CanAddObject()
         {
-            return MaintenancePermission.Check(MaintenancePerm.DirectChargeAttachmentEdit);
+            return MaintenancePermission.Check(MaintenancePerm.MaintenanceDirectChargeAttachmentsEdit);
         }
 
         public static bool CanGetObject()
         {
-            return MaintenancePermission.Check(MaintenancePerm.DirectChargeAttachmentView);
+            return MaintenancePermission.Check(MaintenancePerm.MaintenanceDirectChargeAttachmentsView);
         }
 
         public static bool CanDeleteObject()
         {
-            return MaintenancePermission.Check(MaintenancePerm.DirectChargeAttachmentDelete);
+            return MaintenancePermission.Check(MaintenancePerm.MaintenanceDirectChargeAttachmentsDelete);
         }
 
         public static bool CanEditObject()
         {
-            return MaintenancePermission.Check(MaintenancePerm.DirectChargeAttachmentEdit);
+            return MaintenancePermission.Check(MaintenancePerm.MaintenanceDirectChargeAttachmentsEdit);
         }
 
         public static DirectChargeAttachment NewDirectChargeAttachment()

@@ -407,7 +407,7 @@ namespace FASTER.Business.Maintenance
             BusinessRules.AddRule(new Csla.Rules.CommonRules.MinValue<int>(DocumentIDProperty, 1));
             // The transaction date is checked against the document by the
             // IssueTransactionDateIsValid rule.
-            BusinessRules.AddRule(new IssueTransactionDateIsValid(TransactionDateProperty, DocumentIDProperty));
+            BusinessRules.AddRule(new IssueTransactionDateIsValid(TransactionDateProperty, DocumentIDProperty, false, 0));
         }
         #region Constructor
         protected DirectChargePartsIssue()

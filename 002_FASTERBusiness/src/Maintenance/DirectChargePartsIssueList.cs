@@ -4,11 +4,7 @@ using Csla;
 using Csla.Data;
 
 using FASTER;
-using FASTER.Exceptions;
 using FASTER.Application.Common;
-using FASTER.Business.Common.ObjectFactories;
-using FASTER.Common;
-using FASTER.MotorPool.Common;
 
 namespace FASTER.Business.Maintenance
 {

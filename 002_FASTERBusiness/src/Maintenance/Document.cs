@@ -1,7 +1,6 @@
 using Csla;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
-using FASTER.MotorPool.Business.Info.Maintenance.OperationCode;
 using Microsoft.SqlServer.Server;
 using System;
 

@@ -11,7 +11,6 @@ using Csla;
 using FASTER.Application;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
-using FASTER.Application.Communication;
 using FASTER.Application.TableLookup;
 
 namespace FASTER.Business.Maintenance
@@ -529,7 +528,7 @@ namespace FASTER.Business.Maintenance
 
 				cmd.Parameters.Add(ctx.CreateParameter("@p_IndirectLaborID",criteria));
 
-				using (NullableDataReader rdr = new NullableDataReader(cmd.ExecuteReader(enableRetry: true)))
+				using (NullableDataReader rdr = new NullableDataReader(cmd.ExecuteReader(enableDeadlockRetry: true)))
 				{
 					// A missing row is an error, not an empty object.
 					if (rdr.Read())
@@ -742,7 +741,7 @@ namespace FASTER.Business.Maintenance
             },
                 IndirectLaborID,
                  TransactionDate,
-                 IndirectLaborEndDateTime);
+                 IndirectLaborEndDateTime, null);
             if (conflicts.Count > 0)
                 throw new DataPortalException(StringResources.TransactionTimeConflictsWarning, this);
         }
@@ -780,7 +779,7 @@ namespace FASTER.Business.Maintenance
 
 				cmd.Parameters.Add(ctx.CreateParameter("@p_IndirectLaborID",indirectLaborID));
 
-				using (NullableDataReader rdr = new NullableDataReader(cmd.ExecuteReader(enableRetry: true)))
+				using (NullableDataReader rdr = new NullableDataReader(cmd.ExecuteReader(enableDeadlockRetry: true)))
 				{
 					if (rdr.Read())
 					{					

@@ -7,12 +7,8 @@ namespace FASTER.Business.Maintenance {
     using System.Linq.Expressions;
     using Csla;
     using Csla.Rules;
+    using CommonRules = Csla.Rules.CommonRules;
 
-    using Common;
-    using Resource;
-    using Membership;
-    using Security;
-    using TableLookup;
     using FASTER.Application.Common;
     using FASTER.Application.Security;
     using FASTER.Application.TableLookup;
@@ -24,7 +20,6 @@ namespace FASTER.Business.Maintenance {
     using BusinessInfo.Maintenance;
     using Helper;
     using Asset;
-    using NameValue;
 
     [Serializable]
     public class Labor : DeadlockRetryBusinessBase<Labor> {
@@ -979,7 +974,7 @@ namespace FASTER.Business.Maintenance {
                             // LaborRateID then holds the override's ID rather than a labor rate
                             // ID.
                             LoadProperty(RateTypeIDProperty, (IXLATOLaborRateTypeInfo.GetInfo("Override Labor Rate")).RateTypeID);
-                            TLRateOverrideInfo rateOverrideInfo = TLRateOverrideInfo.GetInfo((int)assetBill.RepairRateOverride);
+                            TLRateOverrideInfo rateOverrideInfo = TLRateOverrideInfo.GetInfo(assetBill.RepairRateOverride);
                             LoadProperty(OvertimeMultiplierProperty, Convert.ToDecimal(rateOverrideInfo.OvertimeMultiplier));
                             if (IndirectLaborRateTypeVariable) {
                                 LoadProperty(HourlyRateProperty, (rateOverrideInfo.RateOverrideIndirectRate));

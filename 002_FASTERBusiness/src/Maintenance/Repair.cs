@@ -8,7 +8,6 @@ using FASTER.Application.TableLookup;
 using FASTER.Application.TableLookup.M;
 using FASTER.Application.Security;
 using FASTER.BusinessInfo.Maintenance;
-using FASTER.Application.Common.Helper;
 using System.Data;
 using System.Collections.Generic;
 using FASTER.Business.Asset;
@@ -712,7 +711,7 @@ namespace FASTER.Business.Maintenance
                 //WorkOrder
                 if (IsPmRepair(ReadProperty(RepairGroupComponentActionIDProperty), ref repairGroupComponentAction) && Convert.ToBoolean(ApplicationSettingsInfo.GetInfo(ApplicationSetting.AllowHierarchicalPMRepair).Value))
                 {
-                    var pmHierarchyHighestType = ApplicationSettingsInfo.GetInfo(ApplicationSetting.PMHierarchyType).Value;
+                    var pmHierarchyHighestType = ApplicationSettingsInfo.GetInfo(ApplicationSetting.PmHierarchyHighestType).Value;
                     // Components that IsNumericPM reports as numeric skip the hierarchy check
                     // entirely.
                     if (!IsNumericPM(repairGroupComponentAction))
@@ -1782,7 +1781,7 @@ namespace FASTER.Business.Maintenance
                         // count above zero.
                         if (isStandardLaborFound)
                         {
-                            cmd.Parameters.Add(ctx.CreateParameter("@p_TimeStandardID", (int)TimeStandard.StandardTimeForLabor));
+                            cmd.Parameters.Add(ctx.CreateParameter("@p_TimeStandardID", (int)TimeStandardType.LaborStandard));
                         }
                         else
                         {
@@ -1791,7 +1790,7 @@ namespace FASTER.Business.Maintenance
                             var count = averageHour.Item3;
                             if (isHourFound)
                             {
-                                cmd.Parameters.Add(ctx.CreateParameter("@p_TimeStandardID", (int)TimeStandard.ActualAverageTime));
+                                cmd.Parameters.Add(ctx.CreateParameter("@p_TimeStandardID", (int)TimeStandardType.AverageLaborTime));
                                 if (count > 0)
                                     cmd.Parameters.Add(ctx.CreateParameter("@p_TimeStandardHours", averageHour.Item4));
                                 else

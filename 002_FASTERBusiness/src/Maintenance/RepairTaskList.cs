@@ -4,7 +4,6 @@ using System.Linq;
 using System.Security.Authentication;
 using Csla;
 using FASTER.Application.Common;
-using FASTER.MotorPool.Common;
 
 namespace FASTER.Business.Maintenance
 {

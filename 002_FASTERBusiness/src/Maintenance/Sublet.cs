@@ -18,8 +18,6 @@ using FASTER.Business.Asset;
 using FASTER.Business.Helper;
 using FASTER.Business.Vendor;
 using FASTER.Application.TableLookup;
-using FASTER.BusinessInfo.CommonFunctions;
-using FASTER.BusinessInfo.RuleSet;
 
 namespace FASTER.Business.Maintenance
 {
@@ -1611,7 +1609,7 @@ namespace FASTER.Business.Maintenance
             // reported as a duplicate of itself.
             ChangeState state1 = Function.GetChangeState(ReadProperty<int>(OriginalRepairIDProperty), repairID);
             ChangeState state2 = Function.GetChangeState(ReadProperty<int>(OriginalVenderIDProperty), vendorID, ReadProperty<DateTime>(OriginalDeliveredDateProperty), deliveredDate);
-            if (state1.Equals(ChangeState.NoRequired) && state2.Equals(ChangeState.NoRequired))
+            if (state1.Equals(ChangeState.NoChange) && state2.Equals(ChangeState.NoChange))
                 return;
             else
             {
@@ -1621,7 +1619,7 @@ namespace FASTER.Business.Maintenance
                     {
                         // The duplicate check also runs when the old vendor or date value is
                         // missing.
-                        if (state1.Equals(ChangeState.Changed) || state2.Equals(ChangeState.Changed) || state2.Equals(ChangeState.OldValueMissing))
+                        if (!state1.Equals(ChangeState.NoChange) || !state2.Equals(ChangeState.NoChange))
                             CheckInsert(repairID, vendorID, deliveredDate);
 
                     }

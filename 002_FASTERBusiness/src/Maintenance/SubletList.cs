@@ -1,6 +1,5 @@
 using System;
 using Csla;
-using FASTER.Application.Exceptions;
 using FASTER.Application.Common;
 using System.Data;
 using System.Data.SqlClient;

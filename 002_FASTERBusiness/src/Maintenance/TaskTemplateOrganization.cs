@@ -1,12 +1,9 @@
 using System;
 using System.Data;
 using System.Security;
-using FASTER.Business.Maintenance.WorkOrder;
 using Csla;
 using Csla.Data;
-using FASTER.MotorPool.Common;
 using FASTER.Application.Common;
-using FASTER.MotorPool.Membership;
 
 namespace FASTER.Business.Maintenance
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using FASTER.Business.Maintenance.WorkOrder;
 using Csla;
 using FASTER.Application.Common;
 

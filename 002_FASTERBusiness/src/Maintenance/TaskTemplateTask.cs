@@ -243,7 +243,7 @@ namespace FASTER.Business.Maintenance
         {
             // Only check for a new key value IF the key value has changed
             if (Function.GetChangeState(ReadProperty(OriginalTaskTemplateIDProperty), taskTemplateID,
-                ReadProperty(OriginalTaskIDProperty), taskID) == ChangeState.ValuesChanged)
+                ReadProperty(OriginalTaskIDProperty), taskID) != ChangeState.NoChange)
                 CheckInsert(taskTemplateID, taskID);
         }
         #endregion

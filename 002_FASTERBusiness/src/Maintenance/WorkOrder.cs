@@ -94,7 +94,7 @@ namespace FASTER.Business.Maintenance
         /// Registered with a default of true, so downtime is recorded unless a caller clears it.
         /// </summary>
         private static readonly PropertyInfo<bool> IsDowntimeUpdateRequiredProperty =
-            RegisterProperty<bool>(c => c.IsDowntimeUpdateRequired, true);
+            RegisterProperty<bool>(c => c.IsDowntimeUpdateRequired, null, true);
         
         private static readonly PropertyInfo<WorkOrderMeterList> WorkOrderMeterListProperty =
             RegisterProperty<WorkOrderMeterList>(c => c.WorkOrderMeterList, RelationshipTypes.Child);

@@ -1,6 +1,5 @@
 using Csla;
 using FASTER.Application.Common;
-using FASTER.Business.Common;
 using FASTER.BusinessInfo;
 using System;
 using System.Collections.Generic;

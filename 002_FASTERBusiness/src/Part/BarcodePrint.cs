@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using FASTER.Application.Exceptions;
 using Csla;
 using Csla.Rules;
 using Csla.Data;

@@ -658,7 +658,7 @@ namespace FASTER.Business.Part
         protected override void DataPortal_Create()
         {
             //Load values into backgroung variable.
-            LoadProperty<PackingSlipList>(PackingSlipListProperty, Part.PackingSlipList.NewPackingSlipList());
+            LoadProperty<PackingSlipList>(PackingSlipListProperty, PackingSlipList.NewPackingSlipList());
             base.DataPortal_Create();
         }
         #endregion
@@ -722,7 +722,7 @@ namespace FASTER.Business.Part
             //Entities
             LoadProperty<string>(VendorNameWithCodeProperty, string.Format(StringResources.DisplayNameCodeFormat, ReadProperty(VendorNameProperty), ReadProperty(VendorCodeProperty)));
 
-            LoadProperty<PackingSlipList>(PackingSlipListProperty, Part.PackingSlipList.GetPackingSlipList(invoiceID));
+            LoadProperty<PackingSlipList>(PackingSlipListProperty, PackingSlipList.GetPackingSlipList(invoiceID));
             LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
             Logger.Bug("Fetch Crc32: {0}", ReadProperty(Crc32Property));
         }

@@ -1,29 +1,17 @@
 using Csla;
 using System;
-using FASTER.Application.DAL;
 using System.Transactions;
 using FASTER.Application.Common;
 using FASTER.BusinessInfo;
 using System.Security;
 using System.Data.SqlClient;
-using FASTER.Application.DataHelper;
 using FASTER.Business.Vendor;
 using FASTER.Business.Part;
-using FASTER.Host.View.Request;
-using FASTER.Host.View.Response;
 using System.Web.UI.WebControls;
 using FASTER.Business;
-using FASTER.Business.Transaction;
-using FASTER.BusinessInfo.Task;
-using FASTER.FinanceUtility;
 using FASTER.Application.Security;
-using FASTER.Application.Email;
 using FASTER.BusinessInfo.Part;
 using FASTER.Application.TableLookup;
-using FASTER.BusinessInfo.ShippingLocation;
-using FASTER.BusinessInfo.PartsConsumption;
-using FASTER.Business.PartsConsumption;
-using FASTER.Application.Sessions;
 
 namespace FASTER.Business.Part
 {
@@ -466,7 +454,7 @@ namespace FASTER.Business.Part
                 // The part is created active and typed as non-stock, whatever PartStatus and
                 // PartStockTypeID hold on this object.
                 part.PartStatus = "A";
-                part.PartStockTypeID = (int)StockType.NonStock;
+                part.PartStockTypeID = (int)PartStockType.NonStock;
                 part.VendorID = ReadProperty<int>(VendorIDProperty);
                 // The part must be saved first, because its new PartID is needed by every order
                 // line and receipt below.

@@ -47,7 +47,7 @@ namespace FASTER.Business.Part
         /// the concurrency check.
         /// </summary>
         [NotUndoable]
-        private static PropertyInfo<UInt32> Crc32Property = RegisterProperty<UInt32>(typeof(Part.Order), new PropertyInfo<UInt32>("Crc32", "Checksum"));
+        private static PropertyInfo<UInt32> Crc32Property = RegisterProperty<UInt32>(typeof(Order), new PropertyInfo<UInt32>("Crc32", "Checksum"));
         private static PropertyInfo<OrderLineItemList> OrderLineItemListProperty = RegisterProperty<OrderLineItemList>(typeof(Order), new PropertyInfo<OrderLineItemList>("OrderDetailList", "Order Detail List"));
         private static PropertyInfo<VendorPurchaseOrder> NewVendorPurchaseOrderProperty = RegisterProperty<VendorPurchaseOrder>(typeof(Order), new PropertyInfo<VendorPurchaseOrder>("NewVendorPurchaseOrder", "New Vendor Purchase Order"));
         private static PropertyInfo<int?> PurchaseOrderAccountIDProperty = RegisterProperty<int?>(typeof(Order), new PropertyInfo<int?>("PurchaseOrderAccountID", "Purchase Order Account ID"));

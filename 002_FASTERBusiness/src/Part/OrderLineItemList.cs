@@ -1,9 +1,6 @@
 using Csla;
 using Csla.DataPortalClient;
 using FASTER.Application.Common;
-using FASTER.Business.Common;
-using FASTER.MotorPool.Business;
-using FASTER.MotorPool.Business.NameValue;
 using System;
 using System.Data;
 using System.Linq;
@@ -235,7 +232,7 @@ namespace FASTER.Business.Part
             decimal unitPrice, decimal shipping, decimal effectiveTaxRate, decimal appliedTaxRate, decimal taxCost,
             DateTime receiveDate, bool isPackingSlip, int packingSlipID,
             int? purchaseOrderAccountID, int? creditCardAccountID,
-            decimal otherChargeTotal, OrderOtherCharge orderOtherCharge, bool isFromInvocie, bool? isFromReceiveAll = null, bool skipInventoryInTransaction = false)
+            decimal otherChargeTotal, OrderOtherCharge orderOtherCharge, bool isFromInvocie = false, bool? isFromReceiveAll = null, bool skipInventoryInTransaction = false)
         {
             var orderLineItem = GetOrderLineItem(orderLineItemID);
 

@@ -550,7 +550,7 @@ namespace FASTER.Business.Part
             {
                 using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "Inventory.OrderOtherChargeGet"))
                 {
-                    if (state.Equals(ChangeState.Inserted))
+                    if (state.Equals(ChangeState.Change))
                         CheckInsert(otherChargeTypeID, orderLineItemID);
                 }
             }

@@ -6,11 +6,6 @@ using Csla.Core;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
 using FASTER.Application.Common;
-using FASTER.MotorPool.Business;
-using FASTER.MotorPool.Business.Common;
-using FASTER.MotorPool.Business.Info;
-using FASTER.MotorPool.Business.NameValue;
-using FASTER.MotorPool.Membership;
 
 namespace FASTER.Business.Part {
     /// <summary>

@@ -252,12 +252,12 @@ namespace FASTER.Business.Part
 
         public static bool CanGetObject()
         {
-            return PartPermission.Check(PartPerm.PartAttachmentView);
+            return PartPermission.Check(PartPerm.PartAttachmentsView);
         }
 
         public static bool CanDeleteObject()
         {
-            return PartPermission.Check(PartPerm.PartAttachmentDelete);
+            return PartPermission.Check(PartPerm.PartAttachmentsDelete);
         }
 
         public static bool CanEditObject()

@@ -1,7 +1,6 @@
 #region using directives
 
 using FASTER.Application.Common;
-using FASTER.Application.Common.Search;
 
 using System;
 using System.Data.SqlClient;

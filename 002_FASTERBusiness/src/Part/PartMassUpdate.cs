@@ -5,7 +5,6 @@ using FASTER.Application.Common;
 using System.Security;
 using Csla.Validation;
 using System.Reflection;
-using FASTER.Business.Common;
 
 namespace FASTER.Business.Part
 {

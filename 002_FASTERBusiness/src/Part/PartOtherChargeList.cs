@@ -4,7 +4,6 @@ using Csla.Rules;
 using FASTER.Application.Common;
 using FASTER.Business.Parts.PartDetail;
 using FASTER.BusinessInfo.Part;
-using FASTER.MotorPool.Business.Work;
 
 namespace FASTER.Business.Part
 {

@@ -3,7 +3,6 @@ using System.Data;
 using System.Security;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
-using FASTER.MotorPool.Common;
 using FASTER.Business.Inventory;
 using Csla;
 using Csla.Core;

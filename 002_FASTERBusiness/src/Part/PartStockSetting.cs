@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using Csla;
 using Csla.Rules;
+using CommonRules = Csla.Rules.CommonRules;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
 
@@ -329,7 +330,7 @@ namespace FASTER.Business.Part
         /// </returns>
         public static bool CanEditObject()
         {
-            return PartPermission.Check(PartPerm.PartStockSettingEdit);
+            return PartPermission.Check(PartPerm.PartStockSettingsEdit);
         }
 
         /// <summary>

@@ -163,25 +163,25 @@ namespace FASTER.Business.Part
         #region Authorization Rules
         public static bool CanAddObject()
         {
-            return PartPermission.Check(PartPerm.ADD);
+            return PartPermission.Check(PartPerm.PartWarrantiesEdit);
         }
 
         public static bool CanGetObject()
         {
-            return PartPermission.Check(PartPerm.VIEW);
+            return PartPermission.Check(PartPerm.PartWarrantiesView);
         }
 
         public static bool CanDeleteObject()
         {
-            return PartPermission.Check(PartPerm.DELETE);
+            return PartPermission.Check(PartPerm.PartWarrantiesDelete);
         }
 
         /// <summary>
-        /// Editing is gated by the ADD permission; there is no separate edit permission here.
+        /// Editing is gated by the same permission as adding (PartWarrantiesEdit).
         /// </summary>
         public static bool CanEditObject()
         {
-            return PartPermission.Check(PartPerm.ADD);
+            return PartPermission.Check(PartPerm.PartWarrantiesEdit);
         }
         #endregion
 

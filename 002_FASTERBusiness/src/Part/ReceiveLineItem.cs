@@ -11,7 +11,6 @@ using FASTER.Application.Common;
 using FASTER.Business.Vendor;
 using FASTER.Business.Inventory;
 using FASTER.Business.Accounting;
-using FASTER.Business.Common;
 
 namespace FASTER.Business.Part
 {
@@ -1033,7 +1032,7 @@ namespace FASTER.Business.Part
 
                     // The costing method setting decides which transaction bookkeeping is undone:
                     // averaging rewrites references, LIFO rewrites item cost.
-                    var costMethod = (CostingMethodType)Convert.ToInt32(FASTER.Application.FieldConfiguration.ApplicationSettingsInfo.GetInfo(Application.Common.ApplicationSetting.CostingMethodID).Value);
+                    var costMethod = (CostingMethodType)Convert.ToInt32(FASTER.Application.FieldConfiguration.ApplicationSettingsInfo.GetInfo(Application.Common.ApplicationSetting.CostingMethod).Value);
 
                     if (costMethod == CostingMethodType.Average)
                         this.UpdateTransactionReference(this.PartID);

@@ -3,8 +3,6 @@ using System.Data;
 using System.Security;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
-using FASTER.MotorPool.Common;
-using FASTER.Business.Info.Part;
 using Csla;
 using Csla.Core;
 using Csla.Rules;

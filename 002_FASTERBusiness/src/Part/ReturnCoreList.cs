@@ -3,8 +3,6 @@ using System.Data.SqlClient;
 using Csla;
 using FASTER.Application.Common;
 using FASTER.BusinessInfo;
-using FASTER.MotorPool.Business.NameValue;
-using FASTER.MotorPool.Membership.Common;
 
 namespace FASTER.Business.Part
 {

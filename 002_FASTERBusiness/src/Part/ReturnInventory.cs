@@ -7,7 +7,6 @@ using Csla;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
 using FASTER.Business.Inventory;
-using FASTER.Business.Part.Receive;
 using FASTER.BusinessInfo.Part;
 
 namespace FASTER.Business.Part

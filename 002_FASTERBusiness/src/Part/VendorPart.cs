@@ -166,12 +166,12 @@ namespace FASTER.Business.Part
         }
         public static bool CanGetObject()
         {
-            return PartPermission.Check(PartPerm.VendorPartView);
+            return PartPermission.Check(PartPerm.PartVendorPartView);
         }
 
         public static bool CanDeleteObject()
         {
-            return PartPermission.Check(PartPerm.VendorPartDelete);
+            return PartPermission.Check(PartPerm.PartVendorPartDelete);
         }
 
         public static bool CanEditObject()
@@ -409,7 +409,7 @@ namespace FASTER.Business.Part
             ChangeState vendorChanged = Function.GetChangeState(ReadProperty(OriginalVendorIDProperty), vendorID, ReadProperty(OriginalVendorPartNumberProperty), vendorPartNumber);
             ChangeState partChanged = Function.GetChangeState(ReadProperty(OriginalPartIDProperty), partID);
 
-            if (vendorChanged.Equals(ChangeState.No) && partChanged.Equals(ChangeState.No))
+            if (vendorChanged.Equals(ChangeState.NoChange) && partChanged.Equals(ChangeState.NoChange))
                 return;
 
             CheckInsert(vendorID, vendorPartNumber, partID);

@@ -4,9 +4,6 @@ using Csla;
 using Csla.Data;
 using System.Text;
 using FASTER.Application.Common;
-using FASTER.Application.Common.Validation;
-using FASTER.Application.Encryption;
-using FASTER.Business.Accounts;
 
 
 

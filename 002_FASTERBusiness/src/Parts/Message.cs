@@ -7,8 +7,6 @@ using Csla;
 using Csla.Core;
 using Csla.Data;
 using FASTER.Application.Common;
-using FASTER.Application.Permission;
-using FASTER.Business.AC.Campaign;
 using FASTER.BusinessInfo.Parts;
 using System.Data;
 using Csla.Rules;
@@ -526,7 +524,7 @@ namespace FASTER.Business.Parts
                 cmd.Parameters.Add(ctx.CreateParameter("@p_MessageID", criteria));
                 // A missing message raises DataPortalException rather than returning an empty
                 // object.
-                using (var dr = new NullableDataReader(cmd.ExecuteReader(isSchemaOnly: true)))
+                using (var dr = new NullableDataReader(cmd.ExecuteReader(enableDeadlockRetry: true)))
                 {
                     if (dr.Read())
                         Fetch(dr);
@@ -548,7 +546,7 @@ namespace FASTER.Business.Parts
                 // message for the part request.
                 cmd.Parameters.Add(ctx.CreateParameter("@p_IsLastSent", true));
 
-                using (var dr = new NullableDataReader(cmd.ExecuteReader(isSchemaOnly: true)))
+                using (var dr = new NullableDataReader(cmd.ExecuteReader(enableDeadlockRetry: true)))
                 {
                     if (dr.Read())
                         Fetch(dr);
@@ -837,7 +835,7 @@ namespace FASTER.Business.Parts
                 using (var cmd = ctx.CreateCommand(CommandType.StoredProcedure, "Maint.MessageGet"))
                 {
                     cmd.Parameters.Add(ctx.CreateParameter("@p_MessageID", messageID));
-                    using (var dr = new NullableDataReader(cmd.ExecuteReader(isSchemaOnly: true)))
+                    using (var dr = new NullableDataReader(cmd.ExecuteReader(enableDeadlockRetry: true)))
                     {
                         if (dr.Read())
                         {

@@ -13,7 +13,6 @@ using Csla.Rules.CommonRules;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
 using FASTER.Application.TableLookup;
-using IXLATORepairInfo = FASTER.Application.TableLookup.IXLATORepairInfo;
 
 namespace FASTER.Business.Parts
 {

@@ -3,7 +3,6 @@ using System.ServiceModel;
 using System.Linq;
 using Csla;
 using CSBLO = FASTER.Application.Common;
-using FASTER.Application.Common.Fasterlib;
 using FASTER.Application.Security;
 
 namespace FASTER.Business.Reports

@@ -7,7 +7,6 @@ using System.Security;
 using System.Reflection;
 using System.Data;
 using Csla.Validation;
-using FASTER.MotorPool.Common.Extensions;
 using FASTER.Application.Common;
 using Csla.Server;
 

@@ -3,8 +3,6 @@ using System.Security;
 using Csla;
 using Csla.Rules;
 using FASTER.Application.Common;
-using FASTER.Business.Extension;
-using FASTER.Business.Principal;
 using FASTER.BusinessInfo.Services;
 
 namespace FASTER.Business.Services

@@ -4,8 +4,6 @@ using Csla;
 using Csla.Core;
 using Csla.Rules.CommonRules;
 using FASTER.Application.Common;
-using FASTER.Business.Extension;
-using FASTER.Business.Principal;
 
 namespace FASTER.Business.Services
 {

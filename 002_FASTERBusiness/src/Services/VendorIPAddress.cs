@@ -3,7 +3,6 @@ using System.Text;
 using Csla;
 using FASTER.Application.Security;
 using FASTER.Application.Common;
-using FASTER.Business.Common;
 
 namespace FASTER.Business.Services
 {

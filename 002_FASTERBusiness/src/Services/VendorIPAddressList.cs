@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using Csla;
 using FASTER.Application.Common;
-using FASTER.Business.Common;
 
 namespace FASTER.Business.Services
 {

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using Csla;
 using FASTER.Application.Common;
-using FASTER.Business.Common;
 
 namespace FASTER.Business.Services
 {

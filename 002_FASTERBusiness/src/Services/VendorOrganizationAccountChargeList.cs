@@ -1,6 +1,5 @@
 using System;
 using Csla;
-using FASTER.Business.Common;
 using FASTER.Application.Common;
 
 namespace FASTER.Business.Services

@@ -8,6 +8,7 @@ using System.Xml;
 using Csla;
 using WinSCP;
 using Renci.SshNet;
+using Session = WinSCP.Session;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
 using FASTER.Application.TableLookup;

@@ -688,7 +688,7 @@ namespace FASTER.Business.Vendor
 	        // skipped; otherwise the vendor's own unchanged row would be found by VendorIsExists
 	        // and the update would be rejected as a duplicate.
 	        if (Function.GetChangeState(this.ReadProperty(OriginalVendorCodeProperty), vendorCode,
-		        this.ReadProperty(OriginalVendorNameProperty), vendorName).Equals(ChangeState.NotModified))
+		        this.ReadProperty(OriginalVendorNameProperty), vendorName).Equals(ChangeState.NoChange))
 		        return;
 	        CheckInsert(vendorCode, vendorName);
         }

@@ -344,22 +344,22 @@ namespace FASTER.Business.Vendor
 
         public static bool CanAddObject()
         {
-            return VendorPermission.Check(VendorPerm.AttachmentEdit);
+            return VendorPermission.Check(VendorPerm.VendorAttachmentsEdit);
         }
 
         public static bool CanGetObject()
         {
-            return VendorPermission.Check(VendorPerm.AttachmentView);
+            return VendorPermission.Check(VendorPerm.VendorAttachmentsView);
         }
 
         public static bool CanDeleteObject()
         {
-            return VendorPermission.Check(VendorPerm.AttachmentDelete);
+            return VendorPermission.Check(VendorPerm.VendorAttachmentsDelete);
         }
 
         public static bool CanEditObject()
         {
-            return VendorPermission.Check(VendorPerm.AttachmentEdit);
+            return VendorPermission.Check(VendorPerm.VendorAttachmentsEdit);
         }
 
         #endregion
@@ -413,7 +413,7 @@ namespace FASTER.Business.Vendor
         {
             // Stamps the creator when the object is made, because the insert sends CreatedUserID
             // from this property and never sets it anywhere else.
-            LoadProperty<int>(CreatedUserIDProperty, ((ZennotiaIdentity)ApplicationContext.User.Identity).UserId);
+            LoadProperty<int>(CreatedUserIDProperty, ((ZENNOTIAIdentity)ApplicationContext.User.Identity).UserId);
             // Runs the rules at once, so a new attachment starts invalid until AttachCategoryID is
             // set to at least 1.
             CheckObjectRules();
@@ -528,7 +528,7 @@ namespace FASTER.Business.Vendor
             // ModifiedUserID is set to the current user before it is read into a parameter below,
             // so insert and update both record who saved. This assumes the identity is a
             // ZennotiaIdentity; any other identity makes the cast throw.
-            LoadProperty<int>(ModifiedUserIDProperty, ((ZennotiaIdentity)ApplicationContext.User.Identity).UserId);
+            LoadProperty<int>(ModifiedUserIDProperty, ((ZENNOTIAIdentity)ApplicationContext.User.Identity).UserId);
             cmd.Parameters.Add(ctx.CreateParameter("@p_VendorID", ReadProperty<int>(VendorIDProperty)));
             cmd.Parameters.Add(ctx.CreateOutParameter("@p_ModifiedDate", DbType.DateTime));
             cmd.Parameters.Add(ctx.CreateParameter("@p_ModifiedUserID", ReadProperty<int>(ModifiedUserIDProperty)));

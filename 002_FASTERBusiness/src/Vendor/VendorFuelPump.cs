@@ -4,7 +4,6 @@ using Csla.Data;
 using System.Linq.Expressions;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
-using FASTER.Business.NameValueInfo;
 
 namespace FASTER.Business.Vendor
 {

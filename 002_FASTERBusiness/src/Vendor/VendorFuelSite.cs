@@ -4,7 +4,6 @@ using System;
 using System.Linq;
 using System.Text;
 using System.Security;
-using FASTER.MotorPool.Common;
 using FASTER.BusinessInfo;
 using FASTER.Application.Common;
 using FASTER.Application.Security;

@@ -278,7 +278,7 @@ namespace FASTER.BusinessInfo.Helper
                     {
                         // An asset already under warranty is not reported as a warranty repair
                         // here.
-                        if (FASTER.BusinessInfo.Asset.AssetWarrantyInfo.IsAssetUnderWarranty(workOrderInfo.AssetID) == AssetUnderWarranty.Yes)
+                        if (FASTER.BusinessInfo.Asset.AssetWarrantyInfo.IsAssetUnderWarranty(workOrderInfo.AssetID) != AssetUnderWarranty.NoCycle)
                         {
                             return false;
                         }
@@ -678,14 +678,14 @@ namespace FASTER.BusinessInfo.Helper
         /// <returns></returns>
         public static Tuple<bool, int, int, decimal> CalculateAverageLaborTime(int assetID, int repairGroupComponentActionID)
         {
-            bool showAverageLaborTime = Convert.ToBoolean(Function.ApplicationSettings(ApplicationSetting.WorkOrderAverageLabourTimeAllow));
+            bool showAverageLaborTime = Convert.ToBoolean(Function.ApplicationSettings(ApplicationSetting.EnableAverageLaborTimeCalculation));
             int numberOfRepairs = 0;
             int totalRepairCount = 0;
             decimal averageLaborTime = 0;
 
             if (showAverageLaborTime)
             {
-                numberOfRepairs = Convert.ToInt32(Function.ApplicationSettings(ApplicationSetting.WorkOrderAverageLabourTimeNoofRepair));
+                numberOfRepairs = Convert.ToInt32(Function.ApplicationSettings(ApplicationSetting.NumberOfRepairsToInclude));
                 List<decimal> laborHours = GetRepairsLaborHours(assetID: assetID, repairGroupComponentActionID: repairGroupComponentActionID, numberofRepairstoInclude: numberOfRepairs);
                 totalRepairCount = laborHours.Count;
 
@@ -693,7 +693,7 @@ namespace FASTER.BusinessInfo.Helper
                 // an empty list.
                 if (totalRepairCount > 0)
                 {
-                    decimal bufferTimePercentage = Convert.ToDecimal(Function.ApplicationSettings(ApplicationSetting.WorkOrderAverageLabourTimeBufferTimepercentage));
+                    decimal bufferTimePercentage = Convert.ToDecimal(Function.ApplicationSettings(ApplicationSetting.BufferTimePercentage));
                     averageLaborTime = GetAverageLaborTime(laborHours, bufferTimePercentage);
                     averageLaborTime = Math.Round(averageLaborTime, 1);
                 }
@@ -708,7 +708,7 @@ namespace FASTER.BusinessInfo.Helper
         /// </summary>
         static List<decimal> GetRepairsLaborHours(int assetID, int repairGroupComponentActionID, int numberofRepairstoInclude)
         {
-            string match = Function.ApplicationSettings(ApplicationSetting.WorkOrderAverageLabourTimeMatch);
+            string match = Function.ApplicationSettings(ApplicationSetting.AverageLaborTimeGrouping);
             TLRepairGroupComponentActionInfo tlRepairGroupComponentActionInfo = TLRepairGroupComponentActionInfo.GetInfo(repairGroupComponentActionID);
 
             try

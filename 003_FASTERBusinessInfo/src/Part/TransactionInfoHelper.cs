@@ -540,7 +540,7 @@ namespace FASTER.BusinessInfo.Part
             {
                 CostingMethodType costingMethodType = (CostingMethodType)Convert.ToInt32(ApplicationSettingsInfo.GetInfo(ApplicationSetting.CostingMethod).Value);
 
-                if (costingMethodType.Equals(CostingMethodType.MovingAverageCosting))
+                if (costingMethodType.Equals(CostingMethodType.Average))
                 {
                     decimal totalValue = 0;
                     decimal totalShippingValue = 0;

@@ -142,7 +142,7 @@ namespace FASTER.BusinessInfo.Parts
         /// </summary>
         public static bool CanGetObject()
         {
-            return PartPermission.Check(FASTER.Application.Security.MaintenancePerm.view);
+            return PartPermission.Check(FASTER.Application.Security.MaintenancePerm.PartGet);
         }
 
         public static PartFillInfo GetInfo(int partFillID)

@@ -24,7 +24,7 @@ namespace FASTER.BusinessInfo.Parts
         #region Data Access
         public static bool CanGetObject()
         {
-            return PartPermission.Check(FASTER.Application.Security.MaintenancePerm.view);
+            return PartPermission.Check(FASTER.Application.Security.MaintenancePerm.PartGet);
         }
 
         /// <summary>

@@ -135,7 +135,7 @@ namespace Csla.Core
             MarkDeleted();
         }
 
-        void IEditableBusinessObject.DeleteChild()
+        public void DeleteChild()
         {
             DeleteChildInternal();
         }

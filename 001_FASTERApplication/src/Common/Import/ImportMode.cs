@@ -7,6 +7,13 @@ namespace FASTER.Application.Common.Import
         /// </summary>
         Strict = 0,
         Loose = 1,
+        Add = 2,
+        AddOnly = 3,
+        AddOrUpdate = 4,
+        Create = 5,
+        Default = 6,
+        Standard = 7,
+        Update = 8,
     }
 
 }

@@ -23,6 +23,14 @@ namespace FASTER.Host.View
         /// </summary>
         public abstract object Get(string key);
 
+        /// <summary>
+        /// The value stored under the key, or null.
+        /// </summary>
+        public object this[string key]
+        {
+            get { return Get(key); }
+        }
+
         public abstract bool Exists(string key);
 
         public abstract void Remove(string key);

@@ -12,6 +12,7 @@ using FASTER.BusinessInfo.Maintenance;
 using FASTER.BusinessInfo.Part;
 using FASTER.Business.Inventory;
 using System.Linq;
+using FieldConfiguration = FASTER.Application.FieldConfiguration;
 
 namespace FASTER.Business.Parts.VendorReturn
 {
@@ -833,11 +834,11 @@ namespace FASTER.Business.Parts.VendorReturn
                 // costed from different transaction sets.
                 if (DirectChargeInfo.DirectChargeIsExists(this.DocumentID))
                 {
-                    list = TransactionInfoList.GetInfoList(this.PartID, this.PartsIssueID, (Int32)Application.Common.TransactionType.DC_PartIssue_VendorReturn);
+                    list = TransactionInfoList.GetInfoList(this.PartID, this.PartsIssueID, (Int32)Application.Common.InventoryTransactionType.DC_PartIssue_VendorReturn);
                 }
                 else
                 {
-                    list = TransactionInfoList.GetInfoList(this.PartID, this.PartsIssueID, (Int32)Application.Common.TransactionType.IssuePart_VendorReturn);
+                    list = TransactionInfoList.GetInfoList(this.PartID, this.PartsIssueID, (Int32)Application.Common.InventoryTransactionType.IssuePart_VendorReturn);
                 }
                 // Walks the receipt transactions from the last entry back to the first, taking
                 // each one's QtyLeft until ReturnQty is used up. Example: ReturnQty 5 with QtyLeft
@@ -962,7 +963,7 @@ namespace FASTER.Business.Parts.VendorReturn
                     {
                         decimal remainingQty = returnQtyToInventory;
                         decimal newTotal = 0, newOtherCharges = 0;
-                        var transactionLists = TransactionInfoList.GetInfoList(this.PartID, this.ReturnPartIssueID, (Int32)Application.Common.TransactionType.Vendor_ReturnToInventory)
+                        var transactionLists = TransactionInfoList.GetInfoList(this.PartID, this.ReturnPartIssueID, (Int32)Application.Common.InventoryTransactionType.Vendor_ReturnToInventory)
                             .Where(x => x.QtyLeft > 0)
                             .ToList();
                         // Tax, shipping and other-charge tax are rebuilt from zero. Only

@@ -265,7 +265,7 @@ namespace FASTER.BusinessInfo.Maintenance.ServicePlanner
         {
             // Both GetInfo and the list factory check the same view permission, so changing it
             // affects single and list loads alike.
-            return MaintenancePermission.Check(MaintenancePerm.CUSTOMER_APPOINTMENT_VIEW);
+            return MaintenancePermission.Check(MaintenancePerm.MaintenanceCustomerAppointmentView);
         }
 
         /// <summary>

@@ -40,7 +40,7 @@ namespace FASTER.BusinessInfo.Maintenance.ServicePlanner
         public static bool CanGetObject()
         {
             // Uses the same permission as the single-item view, CUSTOMER_APPOINTMENT_VIEW.
-            return MaintenancePermission.Check(MaintenancePerm.CUSTOMER_APPOINTMENT_VIEW);
+            return MaintenancePermission.Check(MaintenancePerm.MaintenanceCustomerAppointmentView);
         }
 
 

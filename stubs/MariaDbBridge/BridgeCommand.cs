@@ -1,0 +1,274 @@
+// Part of the MariaDbBridge provider (stands in for System.Data.SqlClient over MySqlConnector):
+// the command. Before it runs, a stored-procedure call gets the procedure's omitted parameters
+// as NULL, and DataTable values become JSON.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.Common;
+using System.Linq;
+using MySqlConnector;
+using Newtonsoft.Json;
+
+namespace MariaDbBridge
+{
+    public sealed class BridgeCommand : DbCommand
+    {
+        /// <summary>The parameters (name, direction) of each procedure, by server, schema and name.</summary>
+        private static readonly ConcurrentDictionary<string, IList<KeyValuePair<string, ParameterDirection>>> ProcedureParameters =
+            new ConcurrentDictionary<string, IList<KeyValuePair<string, ParameterDirection>>>(StringComparer.OrdinalIgnoreCase);
+
+        private readonly MySqlCommand _inner;
+        private DbConnection _connection;
+
+        public BridgeCommand(MySqlCommand inner, BridgeConnection connection)
+        {
+            _inner = inner;
+            _connection = connection;
+        }
+
+        public override string CommandText
+        {
+            get { return _inner.CommandText; }
+            set { _inner.CommandText = value; }
+        }
+
+        public override int CommandTimeout
+        {
+            get { return _inner.CommandTimeout; }
+            set { _inner.CommandTimeout = value; }
+        }
+
+        public override CommandType CommandType
+        {
+            get { return _inner.CommandType; }
+            set { _inner.CommandType = value; }
+        }
+
+        public override UpdateRowSource UpdatedRowSource
+        {
+            get { return _inner.UpdatedRowSource; }
+            set { _inner.UpdatedRowSource = value; }
+        }
+
+        public override bool DesignTimeVisible
+        {
+            get { return _inner.DesignTimeVisible; }
+            set { _inner.DesignTimeVisible = value; }
+        }
+
+        protected override DbConnection DbConnection
+        {
+            get { return _connection; }
+            set
+            {
+                _connection = value;
+                var bridge = value as BridgeConnection;
+                _inner.Connection = bridge != null ? bridge.Inner : (MySqlConnection)value;
+            }
+        }
+
+        protected override DbParameterCollection DbParameterCollection
+        {
+            get { return _inner.Parameters; }
+        }
+
+        protected override DbTransaction DbTransaction
+        {
+            get { return _inner.Transaction; }
+            set { _inner.Transaction = (MySqlTransaction)value; }
+        }
+
+        public override void Cancel()
+        {
+            _inner.Cancel();
+        }
+
+        public override void Prepare()
+        {
+            _inner.Prepare();
+        }
+
+        protected override DbParameter CreateDbParameter()
+        {
+            return _inner.CreateParameter();
+        }
+
+        public override int ExecuteNonQuery()
+        {
+            List<MySqlParameter> added = Bridge();
+            try
+            {
+                return _inner.ExecuteNonQuery();
+            }
+            finally
+            {
+                Unbridge(added);
+            }
+        }
+
+        /// <summary>SQL Server counts in int where MariaDB counts in bigint; a count that fits comes back as int.</summary>
+        public override object ExecuteScalar()
+        {
+            List<MySqlParameter> added = Bridge();
+            try
+            {
+                object value = _inner.ExecuteScalar();
+                return value is long && (long)value >= int.MinValue && (long)value <= int.MaxValue ? (object)(int)(long)value : value;
+            }
+            finally
+            {
+                Unbridge(added);
+            }
+        }
+
+        /// <summary>
+        /// The code reads child rows while the parent's reader is open (SQL Server's multiple active
+        /// result sets); MariaDB has one result at a time per connection, so every result set is read
+        /// at once and handed back from memory, leaving the connection free.
+        /// </summary>
+        protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
+        {
+            List<MySqlParameter> added = Bridge();
+            var tables = new List<DataTable>();
+            try
+            {
+                using (MySqlDataReader reader = _inner.ExecuteReader(behavior & ~CommandBehavior.CloseConnection))
+                {
+                    do
+                    {
+                        var table = new DataTable();
+                        for (int i = 0; i < reader.FieldCount; i++)
+                        {
+                            string name = reader.GetName(i);
+                            while (table.Columns.Contains(name))
+                            {
+                                name += "_";
+                            }
+                            table.Columns.Add(name, reader.GetFieldType(i));
+                        }
+                        var values = new object[reader.FieldCount];
+                        while (reader.Read())
+                        {
+                            reader.GetValues(values);
+                            table.Rows.Add(values);
+                        }
+                        tables.Add(table);
+                    }
+                    while (reader.NextResult());
+                }
+            }
+            finally
+            {
+                Unbridge(added);
+            }
+            if ((behavior & CommandBehavior.CloseConnection) != 0)
+            {
+                _inner.Connection.Close();
+            }
+            return new DataTableReader(tables.ToArray());
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                _inner.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        /// <summary>
+        /// Makes the command one MariaDB runs as SQL Server would; returns the parameters it added,
+        /// which <see cref="Unbridge"/> takes off again so the caller can reuse the command.
+        /// </summary>
+        private List<MySqlParameter> Bridge()
+        {
+            var added = new List<MySqlParameter>();
+            foreach (MySqlParameter parameter in _inner.Parameters)
+            {
+                var table = parameter.Value as DataTable;
+                if (table != null)
+                {
+                    parameter.DbType = DbType.String;
+                    parameter.Value = JsonConvert.SerializeObject(table);
+                }
+            }
+
+            if (_inner.CommandType != CommandType.StoredProcedure || _inner.Connection == null)
+            {
+                return added;
+            }
+
+            var given = new HashSet<string>(_inner.Parameters.Cast<MySqlParameter>().Select(p => Bare(p.ParameterName)), StringComparer.OrdinalIgnoreCase);
+            foreach (KeyValuePair<string, ParameterDirection> declared in GetProcedureParameters())
+            {
+                if (!given.Contains(declared.Key))
+                {
+                    var parameter = new MySqlParameter("@" + declared.Key, DBNull.Value) { Direction = declared.Value };
+                    _inner.Parameters.Add(parameter);
+                    added.Add(parameter);
+                }
+            }
+            return added;
+        }
+
+        private void Unbridge(List<MySqlParameter> added)
+        {
+            foreach (MySqlParameter parameter in added)
+            {
+                _inner.Parameters.Remove(parameter);
+            }
+        }
+
+        private IList<KeyValuePair<string, ParameterDirection>> GetProcedureParameters()
+        {
+            string[] parts = _inner.CommandText.Split('.').Select(p => p.Trim().Trim('[', ']', '`')).ToArray();
+            string schema = parts.Length > 1 ? parts[parts.Length - 2] : _inner.Connection.Database;
+            string name = parts[parts.Length - 1];
+            string key = _inner.Connection.DataSource + "|" + schema + "." + name;
+            IList<KeyValuePair<string, ParameterDirection>> parameters;
+            if (!ProcedureParameters.TryGetValue(key, out parameters))
+            {
+                parameters = ReadProcedureParameters(schema, name);
+                // None found may mean the procedure is not there yet (a reload); ask again next time.
+                if (parameters.Count > 0)
+                {
+                    ProcedureParameters[key] = parameters;
+                }
+            }
+            return parameters;
+        }
+
+        private IList<KeyValuePair<string, ParameterDirection>> ReadProcedureParameters(string schema, string name)
+        {
+            var result = new List<KeyValuePair<string, ParameterDirection>>();
+            using (var command = _inner.Connection.CreateCommand())
+            {
+                command.Transaction = _inner.Transaction;
+                command.CommandText = "SELECT PARAMETER_NAME, PARAMETER_MODE FROM information_schema.PARAMETERS " +
+                    "WHERE SPECIFIC_SCHEMA = @schema AND SPECIFIC_NAME = @name AND ROUTINE_TYPE = 'PROCEDURE' AND ORDINAL_POSITION > 0 " +
+                    "ORDER BY ORDINAL_POSITION";
+                command.Parameters.AddWithValue("@schema", schema);
+                command.Parameters.AddWithValue("@name", name);
+                using (var reader = command.ExecuteReader())
+                {
+                    while (reader.Read())
+                    {
+                        string mode = reader.IsDBNull(1) ? "IN" : reader.GetString(1);
+                        ParameterDirection direction = mode.Equals("OUT", StringComparison.OrdinalIgnoreCase) ? ParameterDirection.Output
+                            : mode.Equals("INOUT", StringComparison.OrdinalIgnoreCase) ? ParameterDirection.InputOutput
+                            : ParameterDirection.Input;
+                        result.Add(new KeyValuePair<string, ParameterDirection>(reader.GetString(0), direction));
+                    }
+                }
+            }
+            return result;
+        }
+
+        private static string Bare(string parameterName)
+        {
+            return (parameterName ?? string.Empty).TrimStart('@', '?');
+        }
+    }
+}
