@@ -84,7 +84,7 @@ namespace FASTER.Application.Common {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to _RolePermissionInfo_{0}_{1}_.
+        ///   Looks up a localized string similar to RolePermissionInfo_{0}_{1}.
         /// </summary>
         public static string RolePermissionInfo_RoleID_PermissionCode {
             get {

@@ -17,7 +17,7 @@ namespace FASTER.Application.Common
         WaitingToBeShipped = 3,
         In = IN,
         Out = OUT,
-        Issue = OUT,
+        Issue = IN,
         WaitingForReturnShip = WaitingToBeShipped,
         Active = 8,
         Complete = 9,

@@ -1,0 +1,944 @@
+-- Asset cycles (asset schema): meters and their readings (AssetMeter, AssetMeterTransaction, the
+-- begin-FY reset, engine idle hours); the faster.* procedures those classes call. The asset row
+-- itself is in 60_asset.sql; the code tables the meters point at are created here only when no
+-- earlier file made them (CREATE TABLE IF NOT EXISTS).
+
+-- ---------------------------------------------------------------------------------------------
+-- Code tables a meter refers to (faster schema), when no earlier file made them
+-- ---------------------------------------------------------------------------------------------
+USE faster;
+
+CREATE TABLE IF NOT EXISTS TLMeterType (
+    MeterTypeID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    MeterDesc VARCHAR(50) NOT NULL,
+    MaxLimit INT NOT NULL DEFAULT 0,
+    IsObsolete BOOLEAN NOT NULL DEFAULT 0,
+    RepairGroupComponentActionID INT NULL,
+    DefaultAcquireReading INT NOT NULL DEFAULT 0,
+    UNIQUE KEY UX_TLMeterType_MeterDesc (MeterDesc)
+);
+
+CREATE TABLE IF NOT EXISTS IXLATOMeterSource (
+    MeterSourceID INT NOT NULL PRIMARY KEY,
+    SourceDesc VARCHAR(50) NOT NULL
+);
+
+INSERT IGNORE INTO TLMeterType (MeterTypeID, MeterDesc, MaxLimit) VALUES (1, 'Odometer', 5000), (2, 'Hours', 500);
+-- The sources of MeterSource (001 Common/MeterSource.cs).
+INSERT IGNORE INTO IXLATOMeterSource (MeterSourceID, SourceDesc) VALUES
+    (1, 'Asset Meter'), (2, 'Fuel'), (3, 'Work Order'), (4, 'Repair'), (5, 'GPS'), (6, 'TWS'), (7, 'Motor Pool'),
+    (8, 'Meter Import'), (9, 'Portal'), (10, 'Org Utilization'), (11, 'Manual');
+
+-- ---------------------------------------------------------------------------------------------
+-- Meters, their readings, engine idle hours
+-- ---------------------------------------------------------------------------------------------
+USE asset;
+
+CREATE TABLE Meter (
+    MeterID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    AssetID INT NOT NULL,
+    MeterTypeID INT NOT NULL,
+    ActualReading INT NOT NULL DEFAULT 0,
+    AcquireReading INT NOT NULL DEFAULT 0,
+    Digit INT NOT NULL DEFAULT 6,
+    LifeExpectancy INT NOT NULL DEFAULT 0,
+    `Offset` INT NOT NULL DEFAULT 0,
+    BeginFYReading INT NOT NULL DEFAULT 0,
+    IsActive BOOLEAN NOT NULL DEFAULT 1,
+    IsRequiredWorkOrder BOOLEAN NOT NULL DEFAULT 0,
+    IsRequiredFuel BOOLEAN NOT NULL DEFAULT 0,
+    IsRequiredTelematics BOOLEAN NOT NULL DEFAULT 0,
+    ValidateOnImport BOOLEAN NOT NULL DEFAULT 0,
+    CreatedDate DATETIME NOT NULL,
+    CreatedUserID INT NOT NULL DEFAULT 0,
+    ModifiedDate DATETIME NOT NULL,
+    ModifiedUserID INT NOT NULL DEFAULT 0,
+    UNIQUE KEY UX_Meter_AssetType (AssetID, MeterTypeID),
+    CONSTRAINT FK_Meter_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID)
+);
+
+CREATE TABLE MeterTransaction (
+    MeterTransactionID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    MeterID INT NOT NULL,
+    MeterSourceID INT NOT NULL,
+    Reading INT NOT NULL,
+    TransactionDate DATETIME NOT NULL,
+    IsValid BOOLEAN NOT NULL DEFAULT 1,
+    IsOverride BOOLEAN NOT NULL DEFAULT 0,
+    IsActive BOOLEAN NOT NULL DEFAULT 1,
+    DepartmentID INT NOT NULL,
+    `Offset` INT NOT NULL DEFAULT 0,
+    CreatedDate DATETIME NOT NULL,
+    CreatedUserID INT NOT NULL DEFAULT 0,
+    ModifiedDate DATETIME NOT NULL,
+    ModifiedUserID INT NOT NULL DEFAULT 0,
+    KEY IX_MeterTransaction_MeterDate (MeterID, TransactionDate)
+);
+
+CREATE TABLE EngineIdleHours (
+    EngineIdleHoursID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    AssetID INT NOT NULL,
+    IdleHoursDate DATETIME NOT NULL,
+    IdleHours DECIMAL(18,5) NOT NULL,
+    CreatedUserID INT NOT NULL DEFAULT 0,
+    CreatedDate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+    UNIQUE KEY UX_EngineIdleHours_AssetDate (AssetID, IdleHoursDate),
+    CONSTRAINT FK_EngineIdleHours_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID)
+);
+
+DELIMITER //
+
+-- Sets every meter's begin-FY reading to its actual reading, for the assets whose shop is in the
+-- time zone (the fiscal year starts at midnight of that zone).
+CREATE PROCEDURE BeginFYReadingUpdate(IN p_TimeZoneID INT)
+BEGIN
+    UPDATE asset.Meter m
+      JOIN asset.Asset a ON a.AssetID = m.AssetID
+      JOIN faster.TLMaintShop s ON s.MaintShop = a.AssetShop
+       SET m.BeginFYReading = m.ActualReading
+     WHERE s.TimeZoneID = p_TimeZoneID;
+END //
+
+-- A row when the asset already has idle hours for that day.
+CREATE PROCEDURE EngineIdleHoursExists(IN p_AssetID INT, IN p_IdleHoursDate DATETIME)
+BEGIN
+    SELECT EngineIdleHoursID FROM asset.EngineIdleHours
+     WHERE AssetID = p_AssetID AND IdleHoursDate = p_IdleHoursDate;
+END //
+
+DELIMITER ;
+
+USE faster;
+
+DELIMITER //
+
+-- Assets by ID or by make and model (TLDepartment's asset department, TLModel's in-use check),
+-- unless 60_asset.sql made it.
+CREATE PROCEDURE IF NOT EXISTS AssetGet(IN p_AssetID INT, IN p_MakeID INT, IN p_ModelID INT)
+BEGIN
+    SELECT a.AssetID, a.AssetNumber, a.AssetOrganization, a.AssetDepartment, COALESCE(d.DepartmentID, 0) AS DepartmentID,
+           a.AssetShop, a.MakeID, a.ModelID
+      FROM asset.Asset a
+      LEFT JOIN faster.TLDepartment d ON d.Department = a.AssetDepartment
+     WHERE (p_AssetID IS NULL OR a.AssetID = p_AssetID)
+       AND (p_MakeID IS NULL OR a.MakeID = p_MakeID)
+       AND (p_ModelID IS NULL OR a.ModelID = p_ModelID)
+     ORDER BY a.AssetID;
+END //
+
+-- Meters by ID; by asset (with meter type, repair action, active flag or a comma-separated list
+-- of meter descriptions); or by asset number, organization and meter description. The life,
+-- year and fleet to date figures count from the acquire and begin-FY readings, offsets included.
+CREATE PROCEDURE AssetMeterGet(
+    IN p_MeterID INT, IN p_AssetID INT, IN p_MeterTypeID INT, IN p_RepairGroupComponentActionID INT,
+    IN p_AssetNumber VARCHAR(20), IN p_Organization VARCHAR(3), IN p_MeterDesc VARCHAR(50), IN p_IsActive BOOLEAN,
+    IN p_CommaSeparatedMeterDescs VARCHAR(4000))
+BEGIN
+    SELECT m.MeterID, t.MeterDesc, COALESCE(d.DepartmentID, 0) AS DepartmentID, m.IsRequiredFuel, m.AssetID,
+           m.MeterTypeID, m.ActualReading, m.AcquireReading, m.Digit, t.MaxLimit, m.LifeExpectancy, m.`Offset`,
+           m.BeginFYReading, m.ActualReading + m.`Offset` - m.AcquireReading AS LifeToDate,
+           m.ActualReading + m.`Offset` AS FleetToDate, m.ActualReading - m.BeginFYReading AS YearToDate,
+           m.IsActive, m.CreatedDate, m.ModifiedDate, m.CreatedUserID, m.ModifiedUserID,
+           a.AssetDepartment, COALESCE(t.RepairGroupComponentActionID, 0) AS RepairGroupComponentActionID,
+           m.IsRequiredWorkOrder, m.IsRequiredTelematics, m.ValidateOnImport, a.AssetNumber, a.AssetOrganization
+      FROM asset.Meter m
+      JOIN asset.Asset a ON a.AssetID = m.AssetID
+      JOIN faster.TLMeterType t ON t.MeterTypeID = m.MeterTypeID
+      LEFT JOIN faster.TLDepartment d ON d.Department = a.AssetDepartment
+     WHERE (p_MeterID IS NULL OR m.MeterID = p_MeterID)
+       AND (p_AssetID IS NULL OR m.AssetID = p_AssetID)
+       AND (p_MeterTypeID IS NULL OR m.MeterTypeID = p_MeterTypeID)
+       AND (p_RepairGroupComponentActionID IS NULL OR t.RepairGroupComponentActionID = p_RepairGroupComponentActionID)
+       AND (p_AssetNumber IS NULL OR a.AssetNumber = p_AssetNumber)
+       AND (p_Organization IS NULL OR a.AssetOrganization = p_Organization)
+       AND (p_MeterDesc IS NULL OR t.MeterDesc = p_MeterDesc)
+       AND (p_IsActive IS NULL OR m.IsActive = p_IsActive)
+       AND (p_CommaSeparatedMeterDescs IS NULL OR FIND_IN_SET(t.MeterDesc, p_CommaSeparatedMeterDescs) > 0)
+     ORDER BY m.AssetID, t.MeterDesc;
+END //
+
+-- The meter of that type on the asset, if any (no row when there is none).
+CREATE PROCEDURE AssetMeterIsExists(IN p_AssetID INT, IN p_MeterTypeID INT)
+BEGIN
+    SELECT MeterID FROM asset.Meter WHERE AssetID = p_AssetID AND MeterTypeID = p_MeterTypeID;
+END //
+
+CREATE PROCEDURE AssetMeterCountByAssetID(IN p_AssetID INT)
+BEGIN
+    SELECT COUNT(*) AS AssetMeterCount FROM asset.Meter WHERE AssetID = p_AssetID;
+END //
+
+CREATE PROCEDURE AssetMeterInsert(
+    OUT p_MeterID INT, IN p_AssetID INT, IN p_CreatedUserID INT, OUT p_CreatedDate DATETIME, IN p_MeterTypeID INT,
+    IN p_ActualReading INT, IN p_AcquireReading INT, IN p_Digit INT, IN p_LifeExpectancy INT, IN p_Offset INT,
+    IN p_BeginFYReading INT, IN p_IsActive BOOLEAN, IN p_ModifiedUserID INT, OUT p_ModifiedDate DATETIME,
+    IN p_ContextInfo VARCHAR(100), IN p_IsRequiredWorkOrder BOOLEAN, IN p_IsRequiredFuel BOOLEAN,
+    IN p_IsRequiredTelematics BOOLEAN, IN p_ValidateOnImport BOOLEAN)
+BEGIN
+    SET p_CreatedDate = UTC_TIMESTAMP();
+    SET p_ModifiedDate = p_CreatedDate;
+    SET p_MeterID = (SELECT COALESCE(MAX(MeterID), 0) + 1 FROM asset.Meter);
+    INSERT INTO asset.Meter (MeterID, AssetID, MeterTypeID, ActualReading, AcquireReading, Digit, LifeExpectancy, `Offset`,
+        BeginFYReading, IsActive, IsRequiredWorkOrder, IsRequiredFuel, IsRequiredTelematics, ValidateOnImport,
+        CreatedDate, CreatedUserID, ModifiedDate, ModifiedUserID)
+    VALUES (p_MeterID, p_AssetID, p_MeterTypeID, COALESCE(p_ActualReading, 0), COALESCE(p_AcquireReading, 0),
+        COALESCE(p_Digit, 6), COALESCE(p_LifeExpectancy, 0), COALESCE(p_Offset, 0), COALESCE(p_BeginFYReading, 0),
+        COALESCE(p_IsActive, 1), COALESCE(p_IsRequiredWorkOrder, 0), COALESCE(p_IsRequiredFuel, 0),
+        COALESCE(p_IsRequiredTelematics, 0), COALESCE(p_ValidateOnImport, 0),
+        p_CreatedDate, COALESCE(p_CreatedUserID, 0), p_ModifiedDate, COALESCE(p_ModifiedUserID, 0));
+END //
+
+CREATE PROCEDURE AssetMeterUpdate(
+    IN p_MeterID INT, IN p_MeterTypeID INT, IN p_ActualReading INT, IN p_AcquireReading INT, IN p_Digit INT,
+    IN p_LifeExpectancy INT, IN p_Offset INT, IN p_BeginFYReading INT, IN p_IsActive BOOLEAN, IN p_ModifiedUserID INT,
+    OUT p_ModifiedDate DATETIME, IN p_ContextInfo VARCHAR(100), IN p_IsRequiredWorkOrder BOOLEAN,
+    IN p_IsRequiredFuel BOOLEAN, IN p_IsRequiredTelematics BOOLEAN, IN p_ValidateOnImport BOOLEAN)
+BEGIN
+    SET p_ModifiedDate = UTC_TIMESTAMP();
+    UPDATE asset.Meter
+       SET MeterTypeID = p_MeterTypeID, ActualReading = COALESCE(p_ActualReading, 0),
+           AcquireReading = COALESCE(p_AcquireReading, 0), Digit = COALESCE(p_Digit, 6),
+           LifeExpectancy = COALESCE(p_LifeExpectancy, 0), `Offset` = COALESCE(p_Offset, 0),
+           BeginFYReading = COALESCE(p_BeginFYReading, 0), IsActive = COALESCE(p_IsActive, 1),
+           IsRequiredWorkOrder = COALESCE(p_IsRequiredWorkOrder, 0), IsRequiredFuel = COALESCE(p_IsRequiredFuel, 0),
+           IsRequiredTelematics = COALESCE(p_IsRequiredTelematics, 0), ValidateOnImport = COALESCE(p_ValidateOnImport, 0),
+           ModifiedDate = p_ModifiedDate, ModifiedUserID = COALESCE(p_ModifiedUserID, 0)
+     WHERE MeterID = p_MeterID;
+END //
+
+-- The meter goes with its readings (the delete is refused earlier while a reading is referenced).
+CREATE PROCEDURE AssetMeterDelete(IN p_MeterID INT, IN p_ContextInfo VARCHAR(100))
+BEGIN
+    DELETE FROM asset.MeterTransaction WHERE MeterID = p_MeterID;
+    DELETE FROM asset.Meter WHERE MeterID = p_MeterID;
+END //
+
+-- A row when a reading of the meter is referenced from elsewhere.
+CREATE PROCEDURE AssetMeterIsInUse(IN p_MeterID INT)
+BEGIN
+    SELECT t.MeterTransactionID FROM asset.MeterTransaction t WHERE t.MeterID = p_MeterID AND t.MeterSourceID <> 1 LIMIT 1;
+END //
+
+-- ---------------------------------------------------------------------------------------------
+-- Readings (AssetMeterTransaction, AssetMeterTransactionInfo(List))
+-- ---------------------------------------------------------------------------------------------
+
+-- Readings by ID, or of a meter in date order (newest first on p_Descending), optionally only
+-- those before a date; with the source and the names of the users who made and changed them.
+CREATE PROCEDURE AssetMeterTransactionGet(
+    IN p_MeterTransactionID INT, IN p_MeterID INT, IN p_Descending BOOLEAN, IN p_TransactionDate DATETIME,
+    IN p_CheckBeforeTransactionDate BOOLEAN)
+BEGIN
+    SELECT t.MeterTransactionID, t.MeterID, t.MeterSourceID, t.Reading, t.TransactionDate, t.IsValid, t.IsOverride,
+           t.IsActive, t.DepartmentID, t.`Offset`, t.CreatedDate, t.ModifiedDate, t.CreatedUserID, t.ModifiedUserID,
+           s.SourceDesc, CONCAT_WS(' ', cp.FirstName, cp.LastName) AS CreatedFullName,
+           CONCAT_WS(' ', mp.FirstName, mp.LastName) AS ModifiedFullName
+      FROM asset.MeterTransaction t
+      LEFT JOIN faster.IXLATOMeterSource s ON s.MeterSourceID = t.MeterSourceID
+      LEFT JOIN security.Users cu ON cu.UserID = t.CreatedUserID
+      LEFT JOIN faster.Person cp ON cp.PersonID = cu.PersonID
+      LEFT JOIN security.Users mu ON mu.UserID = t.ModifiedUserID
+      LEFT JOIN faster.Person mp ON mp.PersonID = mu.PersonID
+     WHERE (p_MeterTransactionID IS NULL OR t.MeterTransactionID = p_MeterTransactionID)
+       AND (p_MeterID IS NULL OR t.MeterID = p_MeterID)
+       AND (COALESCE(p_CheckBeforeTransactionDate, 0) = 0 OR p_TransactionDate IS NULL OR t.TransactionDate < p_TransactionDate)
+     ORDER BY CASE WHEN COALESCE(p_Descending, 0) = 1 THEN t.TransactionDate END DESC,
+              t.TransactionDate, t.MeterTransactionID;
+END //
+
+-- The reading with that ID, or else the meter's latest reading.
+CREATE PROCEDURE AssetMeterTransactionLastGet(IN p_MeterTransactionID INT, IN p_MeterID INT)
+BEGIN
+    SELECT t.MeterTransactionID, t.MeterID, t.MeterSourceID, t.Reading, t.TransactionDate, t.IsValid, t.IsOverride,
+           t.IsActive, t.DepartmentID, t.`Offset`, t.CreatedDate, t.ModifiedDate, t.CreatedUserID, t.ModifiedUserID,
+           s.SourceDesc, CONCAT_WS(' ', cp.FirstName, cp.LastName) AS CreatedFullName,
+           CONCAT_WS(' ', mp.FirstName, mp.LastName) AS ModifiedFullName
+      FROM asset.MeterTransaction t
+      LEFT JOIN faster.IXLATOMeterSource s ON s.MeterSourceID = t.MeterSourceID
+      LEFT JOIN security.Users cu ON cu.UserID = t.CreatedUserID
+      LEFT JOIN faster.Person cp ON cp.PersonID = cu.PersonID
+      LEFT JOIN security.Users mu ON mu.UserID = t.ModifiedUserID
+      LEFT JOIN faster.Person mp ON mp.PersonID = mu.PersonID
+     WHERE (p_MeterTransactionID IS NOT NULL AND t.MeterTransactionID = p_MeterTransactionID)
+        OR (p_MeterTransactionID IS NULL AND t.MeterID = p_MeterID)
+     ORDER BY t.TransactionDate DESC, t.MeterTransactionID DESC
+     LIMIT 1;
+END //
+
+-- The meter's first (acquire) reading.
+CREATE PROCEDURE AssetMeterTransactionFirstGet(IN p_MeterID INT)
+BEGIN
+    SELECT t.MeterTransactionID, t.MeterID, t.MeterSourceID, t.Reading, t.TransactionDate, t.IsValid, t.IsOverride,
+           t.IsActive, t.DepartmentID, t.`Offset`, t.CreatedDate, t.ModifiedDate, t.CreatedUserID, t.ModifiedUserID,
+           s.SourceDesc, CONCAT_WS(' ', cp.FirstName, cp.LastName) AS CreatedFullName,
+           CONCAT_WS(' ', mp.FirstName, mp.LastName) AS ModifiedFullName
+      FROM asset.MeterTransaction t
+      LEFT JOIN faster.IXLATOMeterSource s ON s.MeterSourceID = t.MeterSourceID
+      LEFT JOIN security.Users cu ON cu.UserID = t.CreatedUserID
+      LEFT JOIN faster.Person cp ON cp.PersonID = cu.PersonID
+      LEFT JOIN security.Users mu ON mu.UserID = t.ModifiedUserID
+      LEFT JOIN faster.Person mp ON mp.PersonID = mu.PersonID
+     WHERE t.MeterID = p_MeterID
+     ORDER BY t.TransactionDate, t.MeterTransactionID
+     LIMIT 1;
+END //
+
+-- The valid reading of the meter just before the date, leaving out the reading being edited.
+CREATE PROCEDURE AssetMeterTransactionPreviousGet(IN p_MeterTransactionID INT, IN p_MeterID INT, IN p_TransactionDate DATETIME)
+BEGIN
+    SELECT t.MeterTransactionID, t.MeterID, t.MeterSourceID, t.Reading, t.TransactionDate, t.IsValid, t.IsOverride,
+           t.IsActive, t.DepartmentID, t.`Offset`, t.CreatedDate, t.ModifiedDate, t.CreatedUserID, t.ModifiedUserID,
+           s.SourceDesc, CONCAT_WS(' ', cp.FirstName, cp.LastName) AS CreatedFullName,
+           CONCAT_WS(' ', mp.FirstName, mp.LastName) AS ModifiedFullName
+      FROM asset.MeterTransaction t
+      LEFT JOIN faster.IXLATOMeterSource s ON s.MeterSourceID = t.MeterSourceID
+      LEFT JOIN security.Users cu ON cu.UserID = t.CreatedUserID
+      LEFT JOIN faster.Person cp ON cp.PersonID = cu.PersonID
+      LEFT JOIN security.Users mu ON mu.UserID = t.ModifiedUserID
+      LEFT JOIN faster.Person mp ON mp.PersonID = mu.PersonID
+     WHERE t.MeterID = p_MeterID AND t.IsValid = 1 AND t.IsActive = 1
+       AND (p_MeterTransactionID IS NULL OR t.MeterTransactionID <> p_MeterTransactionID)
+       AND t.TransactionDate < p_TransactionDate
+     ORDER BY t.TransactionDate DESC, t.MeterTransactionID DESC
+     LIMIT 1;
+END //
+
+-- The valid reading of the meter just after the date, leaving out the reading being edited.
+CREATE PROCEDURE AssetMeterTransactionNextGet(IN p_MeterTransactionID INT, IN p_MeterID INT, IN p_TransactionDate DATETIME)
+BEGIN
+    SELECT t.MeterTransactionID, t.MeterID, t.MeterSourceID, t.Reading, t.TransactionDate, t.IsValid, t.IsOverride,
+           t.IsActive, t.DepartmentID, t.`Offset`, t.CreatedDate, t.ModifiedDate, t.CreatedUserID, t.ModifiedUserID,
+           s.SourceDesc, CONCAT_WS(' ', cp.FirstName, cp.LastName) AS CreatedFullName,
+           CONCAT_WS(' ', mp.FirstName, mp.LastName) AS ModifiedFullName
+      FROM asset.MeterTransaction t
+      LEFT JOIN faster.IXLATOMeterSource s ON s.MeterSourceID = t.MeterSourceID
+      LEFT JOIN security.Users cu ON cu.UserID = t.CreatedUserID
+      LEFT JOIN faster.Person cp ON cp.PersonID = cu.PersonID
+      LEFT JOIN security.Users mu ON mu.UserID = t.ModifiedUserID
+      LEFT JOIN faster.Person mp ON mp.PersonID = mu.PersonID
+     WHERE t.MeterID = p_MeterID AND t.IsValid = 1 AND t.IsActive = 1
+       AND (p_MeterTransactionID IS NULL OR t.MeterTransactionID <> p_MeterTransactionID)
+       AND t.TransactionDate > p_TransactionDate
+     ORDER BY t.TransactionDate, t.MeterTransactionID
+     LIMIT 1;
+END //
+
+-- A row when the meter already has a reading at that date and time.
+CREATE PROCEDURE AssetMeterTransactionIsExists(IN p_MeterID INT, IN p_TransactionDate DATETIME)
+BEGIN
+    SELECT MeterTransactionID FROM asset.MeterTransaction
+     WHERE MeterID = p_MeterID AND TransactionDate = p_TransactionDate AND IsActive = 1
+     LIMIT 1;
+END //
+
+-- The reading of the meter's latest valid transaction.
+CREATE PROCEDURE AssetMeterMostRecentValidReadingGet(IN p_MeterID INT)
+BEGIN
+    SELECT Reading FROM asset.MeterTransaction
+     WHERE MeterID = p_MeterID AND IsValid = 1 AND IsActive = 1
+     ORDER BY TransactionDate DESC, MeterTransactionID DESC
+     LIMIT 1;
+END //
+
+CREATE PROCEDURE AssetMeterTransactionInsert(
+    IN p_Offset INT, IN p_MeterID INT, IN p_MeterSourceID INT, IN p_Reading INT, IN p_TransactionDate DATETIME,
+    IN p_IsValid BOOLEAN, IN p_IsOverride BOOLEAN, IN p_DepartmentID INT, OUT p_ModifiedDate DATETIME,
+    IN p_ModifiedUserID INT, IN p_ContextInfo VARCHAR(100), OUT p_MeterTransactionID INT, IN p_CreatedUserID INT,
+    OUT p_CreatedDate DATETIME)
+BEGIN
+    SET p_CreatedDate = UTC_TIMESTAMP();
+    SET p_ModifiedDate = p_CreatedDate;
+    SET p_MeterTransactionID = (SELECT COALESCE(MAX(MeterTransactionID), 0) + 1 FROM asset.MeterTransaction);
+    INSERT INTO asset.MeterTransaction (MeterTransactionID, MeterID, MeterSourceID, Reading, TransactionDate, IsValid,
+        IsOverride, DepartmentID, `Offset`, CreatedDate, CreatedUserID, ModifiedDate, ModifiedUserID)
+    VALUES (p_MeterTransactionID, p_MeterID, p_MeterSourceID, p_Reading, p_TransactionDate, COALESCE(p_IsValid, 1),
+        COALESCE(p_IsOverride, 0), p_DepartmentID, COALESCE(p_Offset, 0), p_CreatedDate, COALESCE(p_CreatedUserID, 0),
+        p_ModifiedDate, COALESCE(p_ModifiedUserID, 0));
+END //
+
+CREATE PROCEDURE AssetMeterTransactionUpdate(
+    IN p_MeterTransactionID INT, IN p_Offset INT, IN p_MeterID INT, IN p_MeterSourceID INT, IN p_Reading INT,
+    IN p_TransactionDate DATETIME, IN p_IsValid BOOLEAN, IN p_IsOverride BOOLEAN, IN p_DepartmentID INT,
+    OUT p_ModifiedDate DATETIME, IN p_ModifiedUserID INT, IN p_ContextInfo VARCHAR(100))
+BEGIN
+    SET p_ModifiedDate = UTC_TIMESTAMP();
+    UPDATE asset.MeterTransaction
+       SET `Offset` = COALESCE(p_Offset, 0), MeterID = p_MeterID, MeterSourceID = p_MeterSourceID, Reading = p_Reading,
+           TransactionDate = p_TransactionDate, IsValid = COALESCE(p_IsValid, 1), IsOverride = COALESCE(p_IsOverride, 0),
+           DepartmentID = p_DepartmentID, ModifiedDate = p_ModifiedDate, ModifiedUserID = COALESCE(p_ModifiedUserID, 0)
+     WHERE MeterTransactionID = p_MeterTransactionID;
+END //
+
+-- ---------------------------------------------------------------------------------------------
+-- Engine idle hours (AssetEngineIdleHours)
+-- ---------------------------------------------------------------------------------------------
+
+CREATE PROCEDURE AssetEngineIdleHoursInsert(
+    IN p_AssetID INT, IN p_IdleHoursDate DATETIME, IN p_IdleHours DECIMAL(18,5), IN p_CreatedUserID INT,
+    IN p_ContextInfo VARCHAR(100))
+BEGIN
+    INSERT INTO asset.EngineIdleHours (AssetID, IdleHoursDate, IdleHours, CreatedUserID, CreatedDate)
+    VALUES (p_AssetID, p_IdleHoursDate, p_IdleHours, COALESCE(p_CreatedUserID, 0), UTC_TIMESTAMP());
+END //
+
+DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------
+-- PM schedules (AssetPm, Pm with its date, meter and fuel cycles, AssetPmCyclesInfoList)
+-- ---------------------------------------------------------------------------------------------
+
+CREATE TABLE IF NOT EXISTS IXLATODateCycle (
+    DateCycleID INT NOT NULL PRIMARY KEY,
+    DateCycleDesc VARCHAR(50) NOT NULL
+);
+
+-- The date cycles of PmCycle (001 Common/PMCycle.cs).
+INSERT IGNORE INTO IXLATODateCycle (DateCycleID, DateCycleDesc) VALUES
+    (1001, 'Months'), (1002, 'Days'), (1003, 'Years'), (1004, 'Weeks'), (1005, 'Annual Date'), (1006, 'Monthly Date');
+
+USE asset;
+
+CREATE TABLE AssetPm (
+    AssetPmID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    AssetID INT NOT NULL,
+    Pm VARCHAR(1) NOT NULL,
+    CreatedDate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+    ModifiedDate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+    UNIQUE KEY UX_AssetPm_AssetPm (AssetID, Pm),
+    CONSTRAINT FK_AssetPm_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID)
+);
+
+CREATE TABLE AssetPmMeterCycle (
+    AssetPmID INT NOT NULL,
+    AssetMeterID INT NOT NULL,
+    PmMeterLength INT NOT NULL,
+    PmMeterPrevious INT NULL,
+    PmMeterNext INT NULL,
+    PRIMARY KEY (AssetPmID, AssetMeterID),
+    CONSTRAINT FK_AssetPmMeterCycle_AssetPm FOREIGN KEY (AssetPmID) REFERENCES asset.AssetPm (AssetPmID) ON DELETE CASCADE
+);
+
+CREATE TABLE AssetPmDateCycle (
+    AssetPmID INT NOT NULL,
+    DateCycleID INT NOT NULL,
+    PmDateLength INT NOT NULL,
+    PmDatePreviousDate DATETIME NULL,
+    PmDateNextDate DATETIME NULL,
+    CreatedDate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+    ModifiedDate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+    PRIMARY KEY (AssetPmID, DateCycleID),
+    CONSTRAINT FK_AssetPmDateCycle_AssetPm FOREIGN KEY (AssetPmID) REFERENCES asset.AssetPm (AssetPmID) ON DELETE CASCADE
+);
+
+CREATE TABLE AssetPmFuelCycle (
+    AssetPmID INT NOT NULL,
+    FuelID INT NOT NULL,
+    PmFuelLength INT NOT NULL,
+    PmFuelPrevious INT NULL,
+    PmFuelNext INT NULL,
+    IsPmFuelCycleDue BOOLEAN NOT NULL DEFAULT 0,
+    PRIMARY KEY (AssetPmID, FuelID),
+    CONSTRAINT FK_AssetPmFuelCycle_AssetPm FOREIGN KEY (AssetPmID) REFERENCES asset.AssetPm (AssetPmID) ON DELETE CASCADE
+);
+
+USE faster;
+
+DELIMITER //
+
+-- PM schedules by ID, or of an asset (one type, or the types up to p_Pm2).
+CREATE PROCEDURE AssetPmGet(IN p_AssetPmID INT, IN p_AssetID INT, IN p_Pm VARCHAR(1), IN p_Pm2 VARCHAR(1))
+BEGIN
+    SELECT p.AssetPmID, p.AssetID, p.Pm, a.AssetNumber
+      FROM asset.AssetPm p
+      JOIN asset.Asset a ON a.AssetID = p.AssetID
+     WHERE (p_AssetPmID IS NULL OR p.AssetPmID = p_AssetPmID)
+       AND (p_AssetID IS NULL OR p.AssetID = p_AssetID)
+       AND (p_Pm IS NULL OR p.Pm = p_Pm OR (p_Pm2 IS NOT NULL AND p_Pm2 <> p_Pm AND p.Pm BETWEEN p_Pm AND p_Pm2))
+     ORDER BY p.AssetID, p.Pm;
+END //
+
+-- The schedule of that type on the asset, if any (no row when there is none).
+CREATE PROCEDURE AssetPmIsExists(IN p_AssetID INT, IN p_Pm VARCHAR(1))
+BEGIN
+    SELECT AssetPmID FROM asset.AssetPm WHERE AssetID = p_AssetID AND Pm = p_Pm;
+END //
+
+CREATE PROCEDURE AssetPmInsert(OUT p_AssetPmID INT, IN p_AssetID INT, IN p_Pm VARCHAR(1), IN p_ContextInfo VARCHAR(100))
+BEGIN
+    SET p_AssetPmID = (SELECT COALESCE(MAX(AssetPmID), 0) + 1 FROM asset.AssetPm);
+    INSERT INTO asset.AssetPm (AssetPmID, AssetID, Pm) VALUES (p_AssetPmID, p_AssetID, p_Pm);
+END //
+
+-- A schedule with its first meter cycle (p_PmNext = previous + length).
+CREATE PROCEDURE AssetPmWithMeterCycleInsert(
+    OUT p_AssetPmID INT, IN p_Pm VARCHAR(1), IN p_AssetID INT, IN p_PmLength INT, IN p_ContextInfo VARCHAR(100),
+    IN p_AssetMeterID INT, IN p_PmPrevious INT, IN p_PmNext INT)
+BEGIN
+    INSERT INTO asset.AssetPm (AssetID, Pm) VALUES (p_AssetID, p_Pm);
+    SET p_AssetPmID = LAST_INSERT_ID();
+    INSERT INTO asset.AssetPmMeterCycle (AssetPmID, AssetMeterID, PmMeterLength, PmMeterPrevious, PmMeterNext)
+    VALUES (p_AssetPmID, p_AssetMeterID, p_PmLength, p_PmPrevious, p_PmNext);
+END //
+
+-- A schedule with its first date cycle.
+CREATE PROCEDURE AssetPmWithDateCycleInsert(
+    OUT p_AssetPmID INT, IN p_Pm VARCHAR(1), IN p_AssetID INT, IN p_PmLength INT, IN p_ContextInfo VARCHAR(100),
+    IN p_DateCycleID INT, IN p_PmDateNextDate DATETIME, IN p_PmDatePreviousDate DATETIME)
+BEGIN
+    INSERT INTO asset.AssetPm (AssetID, Pm) VALUES (p_AssetID, p_Pm);
+    SET p_AssetPmID = LAST_INSERT_ID();
+    INSERT INTO asset.AssetPmDateCycle (AssetPmID, DateCycleID, PmDateLength, PmDatePreviousDate, PmDateNextDate)
+    VALUES (p_AssetPmID, p_DateCycleID, p_PmLength, p_PmDatePreviousDate, p_PmDateNextDate);
+END //
+
+-- A schedule with its first fuel cycle.
+CREATE PROCEDURE AssetPmWithFuelCycleInsert(
+    OUT p_AssetPmID INT, IN p_Pm VARCHAR(1), IN p_AssetID INT, IN p_PmLength INT, IN p_ContextInfo VARCHAR(100),
+    IN p_FuelID INT, IN p_PmPrevious INT, IN p_PmNext INT, IN p_IsPmFuelCycleDue BOOLEAN)
+BEGIN
+    INSERT INTO asset.AssetPm (AssetID, Pm) VALUES (p_AssetID, p_Pm);
+    SET p_AssetPmID = LAST_INSERT_ID();
+    INSERT INTO asset.AssetPmFuelCycle (AssetPmID, FuelID, PmFuelLength, PmFuelPrevious, PmFuelNext, IsPmFuelCycleDue)
+    VALUES (p_AssetPmID, p_FuelID, p_PmLength, p_PmPrevious, p_PmNext, COALESCE(p_IsPmFuelCycleDue, 0));
+END //
+
+CREATE PROCEDURE AssetPmUpdate(IN p_AssetPmID INT, IN p_Pm VARCHAR(1), IN p_ContextInfo VARCHAR(100))
+BEGIN
+    UPDATE asset.AssetPm SET Pm = p_Pm, ModifiedDate = UTC_TIMESTAMP() WHERE AssetPmID = p_AssetPmID;
+END //
+
+-- The schedule goes with its cycles (cascade, so only the schedule counts as affected).
+CREATE PROCEDURE AssetPmDelete(IN p_AssetPmID INT, IN p_ContextInfo VARCHAR(100))
+BEGIN
+    DELETE FROM asset.AssetPm WHERE AssetPmID = p_AssetPmID;
+END //
+
+-- Meter cycles of a schedule (or one by meter), with the meter's description.
+CREATE PROCEDURE AssetPmMeterCycleGet(IN p_AssetPmID INT, IN p_AssetMeterID INT)
+BEGIN
+    SELECT c.AssetPmID, c.AssetMeterID, c.PmMeterLength, c.PmMeterPrevious, c.PmMeterNext, t.MeterDesc
+      FROM asset.AssetPmMeterCycle c
+      LEFT JOIN asset.Meter m ON m.MeterID = c.AssetMeterID
+      LEFT JOIN faster.TLMeterType t ON t.MeterTypeID = m.MeterTypeID
+     WHERE (p_AssetPmID IS NULL OR c.AssetPmID = p_AssetPmID)
+       AND (p_AssetMeterID IS NULL OR c.AssetMeterID = p_AssetMeterID)
+     ORDER BY c.AssetPmID, t.MeterDesc;
+END //
+
+CREATE PROCEDURE AssetPmMeterCycleIsExists(IN p_AssetPmID INT, IN p_AssetMeterID INT)
+BEGIN
+    SELECT AssetPmID FROM asset.AssetPmMeterCycle WHERE AssetPmID = p_AssetPmID AND AssetMeterID = p_AssetMeterID;
+END //
+
+CREATE PROCEDURE AssetPmMeterCycleInsert(
+    IN p_AssetPmID INT, IN p_AssetMeterID INT, IN p_PmLength INT, IN p_PmPrevious INT, IN p_PmNext INT,
+    IN p_ContextInfo VARCHAR(100))
+BEGIN
+    INSERT INTO asset.AssetPmMeterCycle (AssetPmID, AssetMeterID, PmMeterLength, PmMeterPrevious, PmMeterNext)
+    VALUES (p_AssetPmID, p_AssetMeterID, p_PmLength, p_PmPrevious, p_PmNext);
+END //
+
+CREATE PROCEDURE AssetPmMeterCycleUpdate(
+    IN p_AssetPmID INT, IN p_AssetMeterID INT, IN p_PmLength INT, IN p_PmPrevious INT, IN p_PmNext INT,
+    IN p_ContextInfo VARCHAR(100))
+BEGIN
+    UPDATE asset.AssetPmMeterCycle
+       SET PmMeterLength = p_PmLength, PmMeterPrevious = p_PmPrevious, PmMeterNext = p_PmNext
+     WHERE AssetPmID = p_AssetPmID AND AssetMeterID = p_AssetMeterID;
+END //
+
+CREATE PROCEDURE AssetPmMeterCycleDelete(IN p_AssetPmID INT, IN p_AssetMeterID INT, IN p_ContextInfo VARCHAR(100))
+BEGIN
+    DELETE FROM asset.AssetPmMeterCycle WHERE AssetPmID = p_AssetPmID AND AssetMeterID = p_AssetMeterID;
+END //
+
+-- Date cycles of a schedule (or one by cycle), with the cycle's description.
+CREATE PROCEDURE AssetPmDateCycleGet(IN p_AssetPmID INT, IN p_DateCycleID INT)
+BEGIN
+    SELECT c.AssetPmID, c.DateCycleID, c.PmDateLength, c.PmDatePreviousDate, c.PmDateNextDate, d.DateCycleDesc,
+           c.CreatedDate, c.ModifiedDate
+      FROM asset.AssetPmDateCycle c
+      LEFT JOIN faster.IXLATODateCycle d ON d.DateCycleID = c.DateCycleID
+     WHERE (p_AssetPmID IS NULL OR c.AssetPmID = p_AssetPmID)
+       AND (p_DateCycleID IS NULL OR c.DateCycleID = p_DateCycleID)
+     ORDER BY c.AssetPmID, c.DateCycleID;
+END //
+
+CREATE PROCEDURE AssetPmDateCycleIsExists(IN p_AssetPmID INT, IN p_DateCycleID INT)
+BEGIN
+    SELECT AssetPmID FROM asset.AssetPmDateCycle WHERE AssetPmID = p_AssetPmID AND DateCycleID = p_DateCycleID;
+END //
+
+CREATE PROCEDURE AssetPmDateCycleInsert(
+    IN p_AssetPmID INT, IN p_DateCycleID INT, IN p_PmLength INT, IN p_PmDatePreviousDate DATETIME,
+    IN p_PmDateNextDate DATETIME, IN p_ContextInfo VARCHAR(100))
+BEGIN
+    INSERT INTO asset.AssetPmDateCycle (AssetPmID, DateCycleID, PmDateLength, PmDatePreviousDate, PmDateNextDate)
+    VALUES (p_AssetPmID, p_DateCycleID, p_PmLength, p_PmDatePreviousDate, p_PmDateNextDate);
+END //
+
+CREATE PROCEDURE AssetPmDateCycleUpdate(
+    IN p_AssetPmID INT, IN p_DateCycleID INT, IN p_PmLength INT, IN p_PmDatePreviousDate DATETIME,
+    IN p_PmDateNextDate DATETIME, IN p_ContextInfo VARCHAR(100))
+BEGIN
+    UPDATE asset.AssetPmDateCycle
+       SET PmDateLength = p_PmLength, PmDatePreviousDate = p_PmDatePreviousDate, PmDateNextDate = p_PmDateNextDate,
+           ModifiedDate = UTC_TIMESTAMP()
+     WHERE AssetPmID = p_AssetPmID AND DateCycleID = p_DateCycleID;
+END //
+
+CREATE PROCEDURE AssetPmDateCycleDelete(IN p_AssetPmID INT, IN p_DateCycleID INT, IN p_ContextInfo VARCHAR(100))
+BEGIN
+    DELETE FROM asset.AssetPmDateCycle WHERE AssetPmID = p_AssetPmID AND DateCycleID = p_DateCycleID;
+END //
+
+-- Fuel cycles of a schedule (or one by fuel).
+CREATE PROCEDURE AssetPmFuelCycleGet(IN p_AssetPmID INT, IN p_FuelID INT)
+BEGIN
+    SELECT c.AssetPmID, c.FuelID, c.PmFuelLength, c.PmFuelPrevious, c.PmFuelNext, c.IsPmFuelCycleDue, NULL AS FuelDesc
+      FROM asset.AssetPmFuelCycle c
+     WHERE (p_AssetPmID IS NULL OR c.AssetPmID = p_AssetPmID)
+       AND (p_FuelID IS NULL OR c.FuelID = p_FuelID)
+     ORDER BY c.AssetPmID, c.FuelID;
+END //
+
+-- The due list of an asset's schedules: each cycle with its previous and next due and what is
+-- left until it is due (meter units from the actual reading, days from today), optionally only
+-- one schedule, the types up to p_HierarchyHighestPm, or one kind of cycle.
+CREATE PROCEDURE AssetPmCyclesGetAllByAssetID(
+    IN p_AssetID INT, IN p_AssetPmID INT, IN p_HierarchyHighestPm VARCHAR(1), IN p_PmCycleTypeDesc VARCHAR(50),
+    IN p_UserID INT)
+BEGIN
+    SELECT * FROM (
+        SELECT p.AssetPmID, p.Pm, m.MeterID AS PmCycleType, t.MeterDesc AS PmCycleTypeDesc, c.PmMeterLength AS PmCycleLength,
+               CAST(c.PmMeterPrevious AS CHAR) AS Previous, CAST(c.PmMeterNext AS CHAR) AS Next,
+               CAST(c.PmMeterNext - m.ActualReading AS CHAR) AS UsageRemainingtillDue
+          FROM asset.AssetPm p
+          JOIN asset.AssetPmMeterCycle c ON c.AssetPmID = p.AssetPmID
+          JOIN asset.Meter m ON m.MeterID = c.AssetMeterID
+          JOIN faster.TLMeterType t ON t.MeterTypeID = m.MeterTypeID
+         WHERE p.AssetID = p_AssetID
+        UNION ALL
+        SELECT p.AssetPmID, p.Pm, c.DateCycleID, d.DateCycleDesc, c.PmDateLength,
+               DATE_FORMAT(c.PmDatePreviousDate, '%Y-%m-%d'), DATE_FORMAT(c.PmDateNextDate, '%Y-%m-%d'),
+               CAST(DATEDIFF(c.PmDateNextDate, UTC_TIMESTAMP()) AS CHAR)
+          FROM asset.AssetPm p
+          JOIN asset.AssetPmDateCycle c ON c.AssetPmID = p.AssetPmID
+          LEFT JOIN faster.IXLATODateCycle d ON d.DateCycleID = c.DateCycleID
+         WHERE p.AssetID = p_AssetID
+        UNION ALL
+        SELECT p.AssetPmID, p.Pm, c.FuelID, 'Fuel', c.PmFuelLength,
+               CAST(c.PmFuelPrevious AS CHAR), CAST(c.PmFuelNext AS CHAR), NULL
+          FROM asset.AssetPm p
+          JOIN asset.AssetPmFuelCycle c ON c.AssetPmID = p.AssetPmID
+         WHERE p.AssetID = p_AssetID) cycles
+     WHERE (p_AssetPmID IS NULL OR AssetPmID = p_AssetPmID)
+       AND (p_HierarchyHighestPm IS NULL OR Pm <= p_HierarchyHighestPm)
+       AND (p_PmCycleTypeDesc IS NULL OR PmCycleTypeDesc = p_PmCycleTypeDesc)
+     ORDER BY Pm, PmCycleTypeDesc;
+END //
+
+DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------
+-- PM history (Pm_Hist and its cycle rows): what a closed PM repair moved, so it can be moved back
+-- (PmHandler.UpdatePm / BacktrackPm)
+-- ---------------------------------------------------------------------------------------------
+USE asset;
+
+CREATE TABLE Pm_Hist (
+    Pm_HistID INT NOT NULL PRIMARY KEY,
+    AssetPmID INT NOT NULL,
+    AssetID INT NOT NULL,
+    DocumentID INT NOT NULL,
+    SeqNo INT NOT NULL DEFAULT 1,
+    Pm VARCHAR(1) NOT NULL,
+    MaintShopID INT NOT NULL DEFAULT 0,
+    UpdateApp VARCHAR(50) NULL,
+    IsPmUseCurrent BOOLEAN NOT NULL DEFAULT 0,
+    IsPmHierarchical BOOLEAN NOT NULL DEFAULT 0,
+    PmHierarchyHighestType VARCHAR(10) NULL,
+    PmUpdEarlyLate VARCHAR(20) NULL,
+    PmUpdEarlyLateCycle VARCHAR(20) NULL,
+    PmCompletionDate DATETIME NULL,
+    KEY IX_Pm_Hist_Document (DocumentID, Pm)
+);
+
+CREATE TABLE PmDateCycle_Hist (
+    Pm_HistID INT NOT NULL,
+    DateCycleID INT NOT NULL,
+    CycleLength INT NOT NULL,
+    PreviousDue DATETIME NULL,
+    NextDue DATETIME NULL,
+    DoneAt DATETIME NULL,
+    PRIMARY KEY (Pm_HistID, DateCycleID),
+    CONSTRAINT FK_PmDateCycle_Hist_Pm_Hist FOREIGN KEY (Pm_HistID) REFERENCES asset.Pm_Hist (Pm_HistID) ON DELETE CASCADE
+);
+
+CREATE TABLE PmMeterCycle_Hist (
+    Pm_HistID INT NOT NULL,
+    AssetMeterID INT NOT NULL,
+    CycleLength INT NOT NULL,
+    PreviousDue INT NULL,
+    NextDue INT NULL,
+    DoneAt INT NULL,
+    PRIMARY KEY (Pm_HistID, AssetMeterID),
+    CONSTRAINT FK_PmMeterCycle_Hist_Pm_Hist FOREIGN KEY (Pm_HistID) REFERENCES asset.Pm_Hist (Pm_HistID) ON DELETE CASCADE
+);
+
+CREATE TABLE PmFuelCycle_Hist (
+    Pm_HistID INT NOT NULL,
+    FuelID INT NOT NULL,
+    CycleLength INT NOT NULL,
+    PreviousDue INT NULL,
+    NextDue INT NULL,
+    DoneAt INT NULL,
+    PRIMARY KEY (Pm_HistID, FuelID),
+    CONSTRAINT FK_PmFuelCycle_Hist_Pm_Hist FOREIGN KEY (Pm_HistID) REFERENCES asset.Pm_Hist (Pm_HistID) ON DELETE CASCADE
+);
+
+DELIMITER //
+
+-- History rows by ID, of a schedule, or of a work order for one PM type or the types p_Pm to
+-- p_Pm2 (optionally one sequence).
+CREATE PROCEDURE Pm_HistGet(IN p_Pm_HistID INT, IN p_AssetPmID INT, IN p_DocumentID INT, IN p_Pm VARCHAR(1),
+    IN p_Pm2 VARCHAR(1), IN p_SeqNo INT)
+BEGIN
+    SELECT Pm_HistID, AssetPmID, AssetID, DocumentID, SeqNo, Pm, MaintShopID, UpdateApp, IsPmUseCurrent, IsPmHierarchical,
+           PmHierarchyHighestType, PmUpdEarlyLate, PmUpdEarlyLateCycle, PmCompletionDate
+      FROM asset.Pm_Hist
+     WHERE (p_Pm_HistID IS NULL OR Pm_HistID = p_Pm_HistID)
+       AND (p_AssetPmID IS NULL OR AssetPmID = p_AssetPmID)
+       AND (p_DocumentID IS NULL OR DocumentID = p_DocumentID)
+       AND (p_Pm IS NULL OR Pm BETWEEN p_Pm AND COALESCE(p_Pm2, p_Pm))
+       AND (p_SeqNo IS NULL OR SeqNo = p_SeqNo)
+     ORDER BY Pm_HistID;
+END //
+
+CREATE PROCEDURE Pm_HistInsert(
+    OUT p_Pm_HistID INT, IN p_AssetPmID INT, IN p_AssetID INT, IN p_DocumentID INT, IN p_SeqNo INT, IN p_Pm VARCHAR(1),
+    IN p_MaintShopID INT, IN p_UpdateApp VARCHAR(50), IN p_IsPmUseCurrent BOOLEAN, IN p_IsPmHierarchical BOOLEAN,
+    IN p_PmHierarchyHighestType VARCHAR(10), IN p_PmUpdEarlyLate VARCHAR(20), IN p_PmUpdEarlyLateCycle VARCHAR(20),
+    IN p_PmCompletionDate DATETIME)
+BEGIN
+    SET p_Pm_HistID = (SELECT COALESCE(MAX(Pm_HistID), 0) + 1 FROM asset.Pm_Hist);
+    INSERT INTO asset.Pm_Hist (Pm_HistID, AssetPmID, AssetID, DocumentID, SeqNo, Pm, MaintShopID, UpdateApp, IsPmUseCurrent,
+        IsPmHierarchical, PmHierarchyHighestType, PmUpdEarlyLate, PmUpdEarlyLateCycle, PmCompletionDate)
+    VALUES (p_Pm_HistID, p_AssetPmID, p_AssetID, p_DocumentID, COALESCE(p_SeqNo, 1), p_Pm, COALESCE(p_MaintShopID, 0),
+        p_UpdateApp, COALESCE(p_IsPmUseCurrent, 0), COALESCE(p_IsPmHierarchical, 0), p_PmHierarchyHighestType,
+        p_PmUpdEarlyLate, p_PmUpdEarlyLateCycle, p_PmCompletionDate);
+END //
+
+-- One history row (by ID), or those of a work order for the types p_Pm to p_Pm2; their cycle rows
+-- go with them (cascade).
+CREATE PROCEDURE Pm_HistDelete(IN p_Pm_HistID INT, IN p_DocumentID INT, IN p_Pm VARCHAR(1), IN p_Pm2 VARCHAR(1))
+BEGIN
+    DELETE FROM asset.Pm_Hist
+     WHERE (p_Pm_HistID IS NOT NULL AND Pm_HistID = p_Pm_HistID)
+        OR (p_Pm_HistID IS NULL AND DocumentID = p_DocumentID AND Pm BETWEEN p_Pm AND COALESCE(p_Pm2, p_Pm));
+END //
+
+CREATE PROCEDURE PmDateCycle_HistGet(IN p_Pm_HistID INT)
+BEGIN
+    SELECT Pm_HistID, DateCycleID, CycleLength, PreviousDue, NextDue, DoneAt FROM asset.PmDateCycle_Hist
+     WHERE Pm_HistID = p_Pm_HistID ORDER BY DateCycleID;
+END //
+
+CREATE PROCEDURE PmDateCycle_HistInsert(IN p_Pm_HistID INT, IN p_DateCycleID INT, IN p_CycleLength INT,
+    IN p_PreviousDue DATETIME, IN p_NextDue DATETIME, IN p_DoneAt DATETIME)
+BEGIN
+    INSERT INTO asset.PmDateCycle_Hist (Pm_HistID, DateCycleID, CycleLength, PreviousDue, NextDue, DoneAt)
+    VALUES (p_Pm_HistID, p_DateCycleID, p_CycleLength, p_PreviousDue, p_NextDue, p_DoneAt);
+END //
+
+CREATE PROCEDURE PmMeterCycle_HistGet(IN p_Pm_HistID INT)
+BEGIN
+    SELECT Pm_HistID, AssetMeterID, CycleLength, PreviousDue, NextDue, DoneAt FROM asset.PmMeterCycle_Hist
+     WHERE Pm_HistID = p_Pm_HistID ORDER BY AssetMeterID;
+END //
+
+CREATE PROCEDURE PmMeterCycle_HistInsert(IN p_Pm_HistID INT, IN p_AssetMeterID INT, IN p_CycleLength INT,
+    IN p_PreviousDue INT, IN p_NextDue INT, IN p_DoneAt INT)
+BEGIN
+    INSERT INTO asset.PmMeterCycle_Hist (Pm_HistID, AssetMeterID, CycleLength, PreviousDue, NextDue, DoneAt)
+    VALUES (p_Pm_HistID, p_AssetMeterID, p_CycleLength, p_PreviousDue, p_NextDue, p_DoneAt);
+END //
+
+CREATE PROCEDURE PmFuelCycle_HistGet(IN p_Pm_HistID INT)
+BEGIN
+    SELECT Pm_HistID, FuelID, CycleLength, PreviousDue, NextDue, DoneAt FROM asset.PmFuelCycle_Hist
+     WHERE Pm_HistID = p_Pm_HistID ORDER BY FuelID;
+END //
+
+CREATE PROCEDURE PmFuelCycle_HistInsert(IN p_Pm_HistID INT, IN p_FuelID INT, IN p_CycleLength INT,
+    IN p_PreviousDue INT, IN p_NextDue INT, IN p_DoneAt INT)
+BEGIN
+    INSERT INTO asset.PmFuelCycle_Hist (Pm_HistID, FuelID, CycleLength, PreviousDue, NextDue, DoneAt)
+    VALUES (p_Pm_HistID, p_FuelID, p_CycleLength, p_PreviousDue, p_NextDue, p_DoneAt);
+END //
+
+DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------
+-- SA schedules (AssetSa: one service action on an asset with its date, fuel or meter cycle)
+-- ---------------------------------------------------------------------------------------------
+USE faster;
+
+CREATE TABLE IF NOT EXISTS TLSa (
+    SaID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    Sa VARCHAR(60) NOT NULL,
+    IsObsolete BOOLEAN NOT NULL DEFAULT 0,
+    IsUseCurrent BOOLEAN NOT NULL DEFAULT 0,
+    UNIQUE KEY UX_TLSa_Sa (Sa)
+);
+
+INSERT IGNORE INTO TLSa (SaID, Sa) VALUES (1, 'Tire rotation'), (2, 'Battery replacement');
+
+USE asset;
+
+CREATE TABLE Sa (
+    AssetSaID INT NOT NULL PRIMARY KEY,
+    AssetID INT NOT NULL,
+    SaID INT NOT NULL,
+    UNIQUE KEY UX_Sa_AssetSa (AssetID, SaID),
+    CONSTRAINT FK_Sa_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID)
+);
+
+CREATE TABLE SaMeterCycle (
+    AssetSaID INT NOT NULL PRIMARY KEY,
+    AssetMeterID INT NOT NULL,
+    SaMeterLength INT NOT NULL,
+    SaMeterPrevious INT NULL,
+    SaMeterNext INT NULL,
+    CONSTRAINT FK_SaMeterCycle_Sa FOREIGN KEY (AssetSaID) REFERENCES asset.Sa (AssetSaID) ON DELETE CASCADE
+);
+
+CREATE TABLE SaFuelCycle (
+    AssetSaID INT NOT NULL PRIMARY KEY,
+    FuelID INT NOT NULL,
+    SaFuelLength INT NOT NULL,
+    SaFuelPrevious INT NULL,
+    SaFuelNext INT NULL,
+    CONSTRAINT FK_SaFuelCycle_Sa FOREIGN KEY (AssetSaID) REFERENCES asset.Sa (AssetSaID) ON DELETE CASCADE
+);
+
+CREATE TABLE SaDateCycle (
+    AssetSaID INT NOT NULL PRIMARY KEY,
+    DateCycleID INT NOT NULL,
+    SaDateLength INT NOT NULL,
+    SaDatePreviousDate DATETIME NULL,
+    SaDateNextDate DATETIME NULL,
+    CONSTRAINT FK_SaDateCycle_Sa FOREIGN KEY (AssetSaID) REFERENCES asset.Sa (AssetSaID) ON DELETE CASCADE
+);
+
+USE faster;
+
+DELIMITER //
+
+-- The service action already on the asset, if any (no row when there is none).
+CREATE PROCEDURE AssetSaIsExists(IN p_AssetID INT, IN p_SaID INT)
+BEGIN
+    SELECT AssetSaID FROM asset.Sa WHERE AssetID = p_AssetID AND SaID = p_SaID;
+END //
+
+CREATE PROCEDURE AssetSaWithMeterCycleInsert(
+    OUT p_AssetSaID INT, IN p_AssetID INT, IN p_SaID INT, IN p_SaLength INT, IN p_AssetMeterID INT, IN p_SaPrevious INT,
+    IN p_SaNext INT, IN p_ContextInfo VARCHAR(100))
+BEGIN
+    SET p_AssetSaID = (SELECT COALESCE(MAX(AssetSaID), 0) + 1 FROM asset.Sa);
+    INSERT INTO asset.Sa (AssetSaID, AssetID, SaID) VALUES (p_AssetSaID, p_AssetID, p_SaID);
+    INSERT INTO asset.SaMeterCycle (AssetSaID, AssetMeterID, SaMeterLength, SaMeterPrevious, SaMeterNext)
+    VALUES (p_AssetSaID, p_AssetMeterID, p_SaLength, p_SaPrevious, p_SaNext);
+END //
+
+CREATE PROCEDURE AssetSaWithFuelCycleInsert(
+    OUT p_AssetSaID INT, IN p_AssetID INT, IN p_SaID INT, IN p_SaLength INT, IN p_FuelID INT, IN p_SaPrevious INT,
+    IN p_SaNext INT, IN p_ContextInfo VARCHAR(100))
+BEGIN
+    SET p_AssetSaID = (SELECT COALESCE(MAX(AssetSaID), 0) + 1 FROM asset.Sa);
+    INSERT INTO asset.Sa (AssetSaID, AssetID, SaID) VALUES (p_AssetSaID, p_AssetID, p_SaID);
+    INSERT INTO asset.SaFuelCycle (AssetSaID, FuelID, SaFuelLength, SaFuelPrevious, SaFuelNext)
+    VALUES (p_AssetSaID, p_FuelID, p_SaLength, p_SaPrevious, p_SaNext);
+END //
+
+CREATE PROCEDURE AssetSaWithDateCycleInsert(
+    OUT p_AssetSaID INT, IN p_AssetID INT, IN p_SaID INT, IN p_SaLength INT, IN p_DateCycleID INT,
+    IN p_SaDatePreviousDate DATETIME, IN p_SaDateNextDate DATETIME, IN p_ContextInfo VARCHAR(100))
+BEGIN
+    SET p_AssetSaID = (SELECT COALESCE(MAX(AssetSaID), 0) + 1 FROM asset.Sa);
+    INSERT INTO asset.Sa (AssetSaID, AssetID, SaID) VALUES (p_AssetSaID, p_AssetID, p_SaID);
+    INSERT INTO asset.SaDateCycle (AssetSaID, DateCycleID, SaDateLength, SaDatePreviousDate, SaDateNextDate)
+    VALUES (p_AssetSaID, p_DateCycleID, p_SaLength, p_SaDatePreviousDate, p_SaDateNextDate);
+END //
+
+CREATE PROCEDURE AssetSaWithMeterCycleUpdate(
+    IN p_AssetSaID INT, IN p_SaID INT, IN p_SaLength INT, IN p_AssetMeterID INT, IN p_SaPrevious INT, IN p_SaNext INT,
+    IN p_ContextInfo VARCHAR(100))
+BEGIN
+    UPDATE asset.Sa SET SaID = p_SaID WHERE AssetSaID = p_AssetSaID;
+    UPDATE asset.SaMeterCycle
+       SET AssetMeterID = p_AssetMeterID, SaMeterLength = p_SaLength, SaMeterPrevious = p_SaPrevious, SaMeterNext = p_SaNext
+     WHERE AssetSaID = p_AssetSaID;
+END //
+
+CREATE PROCEDURE AssetSaWithFuelCycleUpdate(
+    IN p_AssetSaID INT, IN p_AssetID INT, IN p_SaID INT, IN p_SaLength INT, IN p_FuelID INT, IN p_SaPrevious INT,
+    IN p_SaNext INT, IN p_ContextInfo VARCHAR(100))
+BEGIN
+    UPDATE asset.Sa SET SaID = p_SaID WHERE AssetSaID = p_AssetSaID;
+    UPDATE asset.SaFuelCycle
+       SET FuelID = p_FuelID, SaFuelLength = p_SaLength, SaFuelPrevious = p_SaPrevious, SaFuelNext = p_SaNext
+     WHERE AssetSaID = p_AssetSaID;
+END //
+
+CREATE PROCEDURE AssetSaWithDateCycleUpdate(
+    IN p_AssetSaID INT, IN p_SaID INT, IN p_SaLength INT, IN p_DateCycleID INT, IN p_SaDatePreviousDate DATETIME,
+    IN p_SaDateNextDate DATETIME, IN p_ContextInfo VARCHAR(100))
+BEGIN
+    UPDATE asset.Sa SET SaID = p_SaID WHERE AssetSaID = p_AssetSaID;
+    UPDATE asset.SaDateCycle
+       SET DateCycleID = p_DateCycleID, SaDateLength = p_SaLength, SaDatePreviousDate = p_SaDatePreviousDate,
+           SaDateNextDate = p_SaDateNextDate
+     WHERE AssetSaID = p_AssetSaID;
+END //
+
+CREATE PROCEDURE AssetSaWithMeterCycleGet(IN p_AssetSaID INT, IN p_AssetID INT)
+BEGIN
+    SELECT s.AssetSaID, s.AssetID, s.SaID, c.AssetMeterID, c.SaMeterLength, c.SaMeterPrevious, c.SaMeterNext, t.MeterDesc, m.MeterTypeID
+      FROM asset.Sa s
+      JOIN asset.SaMeterCycle c ON c.AssetSaID = s.AssetSaID
+      LEFT JOIN asset.Meter m ON m.MeterID = c.AssetMeterID
+      LEFT JOIN faster.TLMeterType t ON t.MeterTypeID = m.MeterTypeID
+     WHERE (p_AssetSaID IS NULL OR s.AssetSaID = p_AssetSaID)
+       AND (p_AssetID IS NULL OR s.AssetID = p_AssetID)
+     ORDER BY s.AssetSaID;
+END //
+
+CREATE PROCEDURE AssetSaWithFuelCycleGet(IN p_AssetSaID INT, IN p_AssetID INT)
+BEGIN
+    SELECT s.AssetSaID, s.AssetID, s.SaID, c.FuelID, c.SaFuelLength, c.SaFuelPrevious, c.SaFuelNext, NULL AS FuelDesc
+      FROM asset.Sa s
+      JOIN asset.SaFuelCycle c ON c.AssetSaID = s.AssetSaID
+     WHERE (p_AssetSaID IS NULL OR s.AssetSaID = p_AssetSaID)
+       AND (p_AssetID IS NULL OR s.AssetID = p_AssetID)
+     ORDER BY s.AssetSaID;
+END //
+
+CREATE PROCEDURE AssetSaWithDateCycleGet(IN p_AssetSaID INT, IN p_AssetID INT)
+BEGIN
+    SELECT s.AssetSaID, s.AssetID, s.SaID, c.DateCycleID, c.SaDateLength, c.SaDatePreviousDate, c.SaDateNextDate, d.DateCycleDesc
+      FROM asset.Sa s
+      JOIN asset.SaDateCycle c ON c.AssetSaID = s.AssetSaID
+      LEFT JOIN faster.IXLATODateCycle d ON d.DateCycleID = c.DateCycleID
+     WHERE (p_AssetSaID IS NULL OR s.AssetSaID = p_AssetSaID)
+       AND (p_AssetID IS NULL OR s.AssetID = p_AssetID)
+     ORDER BY s.AssetSaID;
+END //
+
+-- The service action goes with its cycle (cascade, so only it counts as affected).
+CREATE PROCEDURE AssetSaDelete(IN p_AssetSaID INT, IN p_ContextInfo VARCHAR(100))
+BEGIN
+    DELETE FROM asset.Sa WHERE AssetSaID = p_AssetSaID;
+END //
+
+DELIMITER ;

@@ -1,0 +1,149 @@
+using System;
+using System.Data;
+using System.Linq;
+using Csla;
+using FASTER.Application.Common;
+using FASTER.Business.Maintenance;
+using Xunit;
+
+namespace FASTER.Tests
+{
+    /// <summary>
+    /// Job 16, work orders: a work order on an asset with its downtime and downtime statuses, a
+    /// repair on it, a note, an attachment and the barcode image, and the status change to
+    /// closed; the duplicate repair and the stale edit the code refuses. Each test makes its own
+    /// asset (the asset table is the asset area's; a plain row is enough here).
+    /// </summary>
+    [Collection("Database")]
+    public class WorkOrderTests
+    {
+        public WorkOrderTests()
+        {
+            TestConfiguration.SignInAsAdmin();
+        }
+
+        private static object Scalar(string sql, params object[] values)
+        {
+            using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager())
+            using (var cmd = ctx.CreateCommand(CommandType.Text, sql))
+            {
+                for (int i = 0; i < values.Length; i++)
+                {
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_" + i, values[i]));
+                }
+                return cmd.ExecuteScalar();
+            }
+        }
+
+        private static int NewAsset()
+        {
+            return Convert.ToInt32(Scalar(
+                "INSERT INTO asset.Asset (AssetNumber, AssetOrganization, AssetDepartment, AssetShop, Availability, Class, MakeID, ModelID) " +
+                "VALUES (@p_0, 'ORG', 'ROADS', 'MAIN', 'AV', 'CLASS', 1, 1); SELECT LAST_INSERT_ID();",
+                Guid.NewGuid().ToString("N").Substring(0, 12).ToUpperInvariant()));
+        }
+
+        private static WorkOrder NewWorkOrder()
+        {
+            var workOrder = WorkOrder.NewWorkOrder();
+            workOrder.AssetID = NewAsset();
+            workOrder.DepartmentID = Convert.ToInt32(Scalar("SELECT MIN(DepartmentID) FROM faster.TLDepartment"));
+            workOrder.MaintShopID = Convert.ToInt32(Scalar("SELECT MIN(MaintShopID) FROM faster.TLMaintShop"));
+            workOrder.InDate = DateTime.Now.AddHours(-2);
+            workOrder.PriorityID = 1;
+            workOrder.Status = "A";
+            workOrder.Description = "Brakes squeal";
+            return workOrder.Save();
+        }
+
+        private static Repair NewRepair(WorkOrder workOrder, int repairGroupComponentActionID)
+        {
+            var repair = Repair.NewRepair();
+            repair.DocumentID = workOrder.DocumentID;
+            repair.MaintShopID = workOrder.MaintShopID;
+            repair.RepairStatusID = (int)RepairStatus.Open;
+            repair.RepairReasonID = 1;
+            repair.RepairScheduleID = 1;
+            repair.RepairGroupComponentActionID = repairGroupComponentActionID;
+            repair.IsBillable = true;
+            return repair.Save();
+        }
+
+        [Fact]
+        public void WorkOrderWithRepairNoteAndAttachmentIsClosed()
+        {
+            var saved = NewWorkOrder();
+            var workOrder = WorkOrder.GetWorkOrder(saved.DocumentID);
+            Assert.Equal(saved.AssetID, workOrder.AssetID);
+            Assert.Equal("Brakes squeal", workOrder.Description);
+            Assert.Equal("Active", workOrder.StatusDesc);
+            Assert.Null(workOrder.OutDate);
+
+            // The first downtime interval opens at the in date, under the work order's status.
+            var downtime = WorkOrderDowntime.Get(workOrder.DocumentID, null);
+            Assert.Null(downtime.EndDateTime);
+            Assert.True(downtime.IsDowntime);
+
+            var repair = NewRepair(workOrder, 1);
+            var fetched = Repair.GetRepair(repair.RepairID);
+            Assert.Equal(workOrder.DocumentID, fetched.DocumentID);
+            Assert.Equal(workOrder.AssetID, fetched.AssetID);
+            Assert.Equal("Engine/Oil Filter/Replace", fetched.GroupComponentAction);
+
+            var note = MaintNote.NewMaintNote();
+            note.DocumentID = workOrder.DocumentID;
+            note.MaintNoteSubject = "Parts";
+            note.MaintNoteText = "Pads ordered";
+            note = note.Save();
+            Assert.Equal("Pads ordered", MaintNote.GetMaintNote(note.MaintNoteID).MaintNoteText);
+
+            var attachment = WorkOrderAttachment.NewWorkOrderAttachment();
+            attachment.DocumentID = workOrder.DocumentID;
+            attachment.FileName = "photo";
+            attachment.FileExtension = "png";
+            attachment.AttachCategoryID = 1;
+            attachment.Image = new byte[] { 1, 2, 3 };
+            attachment = attachment.Save();
+            Assert.Equal(new byte[] { 1, 2, 3 }, WorkOrderAttachment.GetWorkOrderAttachment(attachment.AttachmentID).Image);
+
+            var barcode = BarcodeWorkOrder.Get(workOrder.DocumentID);
+            barcode.BarcodeImage = new byte[] { 9, 8 };
+            barcode.Save();
+            Assert.Equal(new byte[] { 9, 8 }, WorkOrder.GetWorkOrder(workOrder.DocumentID).BarcodeImage);
+
+            // Closing stamps the out date and moves the downtime on to the closed status.
+            workOrder = WorkOrder.GetWorkOrder(workOrder.DocumentID);
+            workOrder.Status = "C";
+            workOrder.Save();
+            var closed = WorkOrder.GetWorkOrder(workOrder.DocumentID);
+            Assert.Equal("C", closed.Status);
+            Assert.NotNull(closed.OutDate);
+            Assert.NotNull(WorkOrderDowntime.Get(downtime.WorkOrderDowntimeID).EndDateTime);
+            Assert.False(WorkOrderDowntime.Get(workOrder.DocumentID, null).IsDowntime);
+        }
+
+        [Fact]
+        public void SameRepairTwiceOnAWorkOrderIsRefused()
+        {
+            var workOrder = NewWorkOrder();
+            NewRepair(workOrder, 2);
+            var ex = Assert.Throws<DataPortalException>(() => NewRepair(workOrder, 2));
+            Assert.Equal(StringResources.EntityExist, ex.BusinessException.Message);
+        }
+
+        [Fact]
+        public void EditOfAStaleWorkOrderIsRefused()
+        {
+            var saved = NewWorkOrder();
+            var first = WorkOrder.GetWorkOrder(saved.DocumentID);
+            var second = WorkOrder.GetWorkOrder(saved.DocumentID);
+            first.Description = "First";
+            first.Save();
+
+            second.Description = "Second";
+            var ex = Assert.Throws<DataPortalException>(() => second.Save());
+            Assert.Equal(string.Format(StringResources.ConcurrencyException, "WorkOrder"), ex.BusinessException.Message);
+            Assert.Equal("First", WorkOrder.GetWorkOrder(saved.DocumentID).Description);
+        }
+    }
+}
