@@ -380,12 +380,20 @@ BEGIN
            d.Description, d.PersonID, d.CreatedUserID, d.CreatedDate, d.ModifiedUserID, d.ModifiedDate,
            d.IsApprovedAboveThreshold, d.ApprovedAboveThresholdUserID, d.ApprovedAboveThresholdDate, d.IsObsolete,
            w.AssetID, w.OutDate, w.PromiseDate, w.PriorityID, w.Status, s.StatusDesc, w.IsDisableDowntime,
-           w.BarcodeImage, w.OrderID, w.InvoiceID
+           w.BarcodeImage, w.OrderID, w.InvoiceID,
+           ms.MaintShop, ms.MaintShopDesc, COALESCE(bc.BillCodeDesc, '') AS BillCodeDesc, p.FirstName, p.LastName,
+           p.EmployeeNumber, a.AssetNumber, a.AssetOrganization, o.OrganizationDesc, a.AssetStatus,
+           pr.Priority AS PriorityDesc, NULL AS StatementID
       FROM maint.Document d
       JOIN maint.WorkOrder w ON w.DocumentID = d.DocumentID
       LEFT JOIN faster.TLDepartment dep ON dep.DepartmentID = d.DepartmentID
       LEFT JOIN faster.TLWorkOrderStatus s ON s.Status = w.Status
       LEFT JOIN asset.Asset a ON a.AssetID = w.AssetID
+      LEFT JOIN faster.TLMaintShop ms ON ms.MaintShopID = d.MaintShopID
+      LEFT JOIN faster.TLBillCode bc ON bc.BillCode = d.BillCode
+      LEFT JOIN faster.Person p ON p.PersonID = d.PersonID
+      LEFT JOIN faster.TLOrganization o ON o.Organization = a.AssetOrganization
+      LEFT JOIN faster.TLPriority pr ON pr.PriorityID = w.PriorityID
      WHERE (p_DocumentID IS NULL OR d.DocumentID = p_DocumentID)
        AND (COALESCE(p_IncludeObsoleteWorkOrder, 0) = 1 OR d.IsObsolete = 0)
        AND (p_AssetDepartment IS NULL OR a.AssetDepartment = p_AssetDepartment)
@@ -606,7 +614,12 @@ BEGIN
            gca.GroupDesc, gca.ComponentDesc, gca.ActionDesc, gca.`Group`, gca.Component, gca.Action,
            rs.Status, rr.Reason, sch.Schedule, r.CreatedUserID, r.ModifiedUserID, r.ModifiedDate, w.AssetID,
            r.WarrantyClaimID, a.AssetNumber, a.AssetStatus, NULL AS AssetWarrantyTypeID, d.InDate,
-           r.EstimatedStartDate, r.EstimatedHours, r.ShiftID, r.TimeStandardID, r.TimeStandardHours, r.AlertID
+           r.EstimatedStartDate, r.EstimatedHours, r.ShiftID, r.TimeStandardID, r.TimeStandardHours, r.AlertID,
+           p.FirstName, p.LastName, gca.RepairGroupID, pr.Priority, pr.Priority AS PriorityDesc,
+           ms.MaintShop, COALESCE(ms.MaintShopDesc, '') AS MaintShopDesc, ws.StatusDesc AS WorkOrderStatus,
+           a.AssetOrganization AS Organization, o.OrganizationDesc, al.Alert, al.Description,
+           NULL AS LaborStandardDesc,
+           CONCAT(gca.`Group`, '-', gca.Component, '-', gca.Action) AS RepairCode
       FROM maint.Repair r
       JOIN maint.Document d ON d.DocumentID = r.DocumentID
       LEFT JOIN maint.WorkOrder w ON w.DocumentID = r.DocumentID
@@ -615,6 +628,13 @@ BEGIN
       LEFT JOIN faster.IXLATORepairStatus rs ON rs.RepairStatusID = r.RepairStatusID
       LEFT JOIN faster.TLRepairReason rr ON rr.RepairReasonID = r.RepairReasonID
       LEFT JOIN faster.TLRepairSchedule sch ON sch.RepairScheduleID = r.RepairScheduleID
+      LEFT JOIN faster.TLTechnician t ON t.TechnicianID = r.TechnicianID
+      LEFT JOIN faster.Person p ON p.PersonID = t.PersonID
+      LEFT JOIN faster.TLPriority pr ON pr.PriorityID = r.PriorityID
+      LEFT JOIN faster.TLMaintShop ms ON ms.MaintShopID = r.MaintShopID
+      LEFT JOIN faster.TLWorkOrderStatus ws ON ws.Status = w.Status
+      LEFT JOIN faster.TLOrganization o ON o.Organization = a.AssetOrganization
+      LEFT JOIN maint.Alert al ON al.AlertID = r.AlertID
      WHERE (p_RepairID IS NULL OR r.RepairID = p_RepairID)
        AND (p_DocumentID IS NULL OR r.DocumentID = p_DocumentID)
        AND (p_RepairReasonID IS NULL OR r.RepairReasonID = p_RepairReasonID)

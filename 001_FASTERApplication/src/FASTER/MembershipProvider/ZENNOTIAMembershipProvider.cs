@@ -1178,7 +1178,7 @@ namespace FASTER.MembershipProvider
 
             ValidatePasswordEventArgs e = new ValidatePasswordEventArgs(username, newPassword, true);
             OnValidatingPassword(e);
-            if (ZENNOTIAPrincipal.UpdatePassword(username, newPassword))
+            if (ZENNOTIAPrincipal.UpdatePassword(username, EncodePassword(newPassword)))
             {
                 return newPassword;
             }

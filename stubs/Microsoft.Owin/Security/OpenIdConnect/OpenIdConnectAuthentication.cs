@@ -102,7 +102,7 @@ namespace Microsoft.Owin.Security.OpenIdConnect
             OpenIdConnectAuthenticationOptions options = this.OidcOptions;
             var request = context.HttpContext.Request;
             if (!string.Equals(request.HttpMethod, "POST", StringComparison.OrdinalIgnoreCase)
-                || (!string.IsNullOrEmpty(options.RedirectUri) && !string.Equals(new Uri(options.RedirectUri).AbsolutePath.TrimEnd('/'), request.Path.TrimEnd('/'), StringComparison.OrdinalIgnoreCase))
+                || (!string.IsNullOrEmpty(options.RedirectUri) && !string.Equals(System.Text.RegularExpressions.Regex.Replace(new Uri(options.RedirectUri).AbsolutePath, "/{2,}", "/").TrimEnd('/'), request.Path.TrimEnd('/'), StringComparison.OrdinalIgnoreCase))
                 || (request.Form["id_token"] == null && request.Form["error"] == null))
             {
                 return false;

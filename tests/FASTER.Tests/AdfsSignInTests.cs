@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Claims;
+using System.Text.RegularExpressions;
+using System.Web;
+using System.Web.Hosting;
+using FASTER.Application.Common;
+using FASTER.Application.FieldConfiguration;
+using FASTER.Application.MembershipProvider;
+using FASTER.MembershipProvider;
+using Microsoft.Owin;
+using Microsoft.Owin.Security;
+using Microsoft.Owin.Security.Infrastructure;
+using Owin;
+using SignInStandIn;
+using Xunit;
+
+namespace FASTER.Tests
+{
+    /// <summary>
+    /// The program's start with AuthenticationMode = ADFSAuthentication: OwinOpenIDConnectStartup
+    /// registers OpenID Connect against the identity server at ADFSIssuerURL, here the sign-in
+    /// stand-in (stubs/SignInStandIn). Its middleware is run as the host's OwinHttpModule runs it
+    /// (a 401 challenged at end of request, the server's form post and the cookie read at
+    /// authenticate), for a site in the virtual directory /faster.
+    /// </summary>
+    [Collection("Database")]
+    public class AdfsSignInTests
+    {
+        public AdfsSignInTests()
+        {
+            TestConfiguration.SignInAsAdmin();
+        }
+
+        [Fact]
+        public void AdfsBranchSignsTheUserInThroughTheIdentityServer()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            string issuer = "http://127.0.0.1:" + port + "/adfs";
+            var saved = new Dictionary<ApplicationSetting, string>();
+            try
+            {
+                Set(saved, ApplicationSetting.AuthenticationMode, ((int)AuthenticationType.ADFSAuthentication).ToString());
+                Set(saved, ApplicationSetting.ADFSClientID, "faster-site");
+                Set(saved, ApplicationSetting.ADFSIssuerURL, issuer);
+                Set(saved, ApplicationSetting.ADFSFasterHostNameURL, "http://127.0.0.1");
+                using (new SignInServer(port, "admin"))
+                {
+                    // The start runs on the site's first request, which gives the application path
+                    // (outside a web server, machine-key protection wants no current request).
+                    var first = new HttpContext(new Request("Default.aspx", null, null));
+                    HttpContext.Current = first;
+                    var app = new Builder();
+                    new OwinOpenIDConnectStartup().Configuration(app);
+                    HttpContext.Current = null;
+
+                    // An anonymous page answered 401 goes to the identity server's authorize endpoint.
+                    var context = new OwinContext(first, app.Middleware);
+                    context.Response.StatusCode = 401;
+                    Assert.True(app.Middleware.AsEnumerable().Reverse().Any(m => m.Challenge(context)));
+                    string authorize = first.Response.RedirectLocation;
+                    Assert.StartsWith(issuer + "/authorize?", authorize);
+
+                    // The server signs the user in and posts its form to the redirect address.
+                    string page = new WebClient().DownloadString(authorize);
+                    Assert.Contains("action=\"http://127.0.0.1/faster/Handlers/ADFSHandler.ashx\"", page);
+                    string form = string.Join("&", Regex.Matches(page, "name=\"(\\w+)\" value=\"([^\"]*)\"").Cast<Match>()
+                        .Select(m => m.Groups[1].Value + "=" + Uri.EscapeDataString(WebUtility.HtmlDecode(m.Groups[2].Value))));
+                    var post = new HttpContext(new Request("Handlers/ADFSHandler.ashx", form, null));
+                    context = new OwinContext(post, app.Middleware);
+                    Assert.True(app.Middleware.Any(m => m.Invoke(context)));
+                    Assert.Equal("/faster/Default.aspx", post.Response.RedirectLocation);
+                    HttpCookie cookie = post.Response.Cookies["FASTERWeb_ZENNOTIA"];
+
+                    // The next request carries the cookie: signed in as the user, with the id_token
+                    // kept for sign-out, and known to the program as its issuer's user.
+                    var next = new HttpContext(new Request("Default.aspx", null, cookie.Name + "=" + cookie.Value));
+                    context = new OwinContext(next, app.Middleware);
+                    ClaimsIdentity identity = app.Middleware.Select(m => m.Authenticate(context)).First(t => t != null).Identity;
+                    Assert.Equal("admin", identity.Name);
+                    Assert.Contains(identity.Claims, c => c.Type == "id_token");
+                    Assert.True(new ZENNOTIAMembershipProvider(new ClaimsPrincipal(identity), "127.0.0.1").ValidateFasterUserByName(identity.Name));
+                }
+            }
+            finally
+            {
+                HttpContext.Current = null;
+                foreach (var setting in saved)
+                {
+                    Set(null, setting.Key, setting.Value);
+                }
+            }
+        }
+
+        private static void Set(Dictionary<ApplicationSetting, string> saved, ApplicationSetting setting, string value)
+        {
+            ApplicationSettings row = ApplicationSettings.GetBySetting(setting);
+            saved?.Add(setting, row.Value);
+            row.Value = value;
+            row.Save();
+        }
+
+        /// <summary>Collects the middleware a startup registers, in order, as the host's AppBuilder does.</summary>
+        private sealed class Builder : IAppBuilder
+        {
+            public IDictionary<string, object> Properties { get; } = new Dictionary<string, object>();
+
+            public List<AuthenticationMiddleware> Middleware { get; } = new List<AuthenticationMiddleware>();
+
+            public IAppBuilder Use(object middleware, params object[] args)
+            {
+                this.Middleware.Add((AuthenticationMiddleware)middleware);
+                return this;
+            }
+        }
+
+        /// <summary>A request to the site at http://127.0.0.1/faster/: a GET, or a form POST; with a cookie header.</summary>
+        private sealed class Request : SimpleWorkerRequest
+        {
+            private readonly byte[] form;
+            private readonly string cookie;
+
+            public Request(string page, string form, string cookie)
+                : base("/faster", Path.GetTempPath(), page, null, new StringWriter())
+            {
+                this.form = form == null ? null : System.Text.Encoding.ASCII.GetBytes(form);
+                this.cookie = cookie;
+            }
+
+            public override string GetHttpVerbName() => this.form == null ? "GET" : "POST";
+
+            public override string GetKnownRequestHeader(int index) =>
+                index == HeaderContentType && this.form != null ? "application/x-www-form-urlencoded"
+                : index == HeaderContentLength && this.form != null ? this.form.Length.ToString()
+                : index == HeaderCookie ? this.cookie
+                : base.GetKnownRequestHeader(index);
+
+            public override byte[] GetPreloadedEntityBody() => this.form;
+
+            public override bool IsEntireEntityBodyIsPreloaded() => true;
+        }
+    }
+}

@@ -1,0 +1,274 @@
+using System;
+using System.Linq;
+using Csla;
+using Csla.Rules;
+using FASTER.Application.Common;
+using FASTER.Application.TableLookup;
+using FASTER.Business.Asset;
+using FASTER.BusinessInfo.Asset;
+using Xunit;
+
+namespace FASTER.Tests
+{
+    /// <summary>
+    /// Job 10, asset sub-records: contacts with their roles (one by one and for many assets at
+    /// once), engines, attachments, transmissions, tires, fuels and custom specs of an asset,
+    /// against the loaded database (db/start, codes seeded in db/63_asset_records.sql). Each test
+    /// makes its own asset (as AssetTests does) and person.
+    /// </summary>
+    [Collection("Database")]
+    public class AssetRecordTests
+    {
+        private const int DriverRoleID = 1;
+        private const int SupervisorRoleID = 2;
+
+        public AssetRecordTests()
+        {
+            // Signed in as the program signs in (job 1).
+            TestConfiguration.SignInAsAdmin();
+        }
+
+        private static string Code(int length)
+        {
+            return Guid.NewGuid().ToString("N").Substring(0, length).ToUpperInvariant();
+        }
+
+        private static int NewAssetID()
+        {
+            var asset = FASTER.Business.Asset.Asset.NewAsset();
+            asset.AssetNumber = "T" + Code(10);
+            asset.AssetOrganization = "FLT";
+            asset.AssetDepartment = "ROADS";
+            asset.AssetShop = "FLT";
+            asset.Availability = "AVL";
+            asset.Class = "PICKUP";
+            asset.BillCode = "STD";
+            asset.License = Code(8);
+            asset.SerialNumber = Code(17);
+            asset.MakeID = 1;
+            asset.ModelID = 1;
+            asset.StateID = 1;
+            asset.Year = 2020;
+            return asset.Save().AssetID;
+        }
+
+        private static Person NewPerson()
+        {
+            var person = Person.NewPerson();
+            person.FirstName = "Driver";
+            person.LastName = Code(10);
+            person.EmployeeTitle = "Operator";
+            person.TimeZoneID = 1;
+            return person.Save();
+        }
+
+        private static AssetContact NewContact(int assetID, int personID, params int[] roleIDs)
+        {
+            var contact = AssetContact.NewAssetContact();
+            contact.AssetID = assetID;
+            contact.PersonID = personID;
+            contact.ContactStartDate = new DateTime(2024, 1, 1);
+            contact.CanEmailPM = true;
+            foreach (int roleID in roleIDs)
+            {
+                contact.ContactRoleList.AddContactRole(roleID);
+            }
+            return contact.Save();
+        }
+
+        [Fact]
+        public void ContactWithRolesIsAddedAndEdited()
+        {
+            int assetID = NewAssetID();
+            var person = NewPerson();
+            var saved = NewContact(assetID, person.PersonID, DriverRoleID, SupervisorRoleID);
+
+            var contact = AssetContact.Get(saved.ContactID);
+            Assert.Equal("Driver " + person.LastName, contact.FullName);
+            Assert.True(contact.CanEmailPM);
+            Assert.Equal(new DateTime(2024, 1, 1), contact.ContactStartDate);
+            Assert.Equal(new[] { "Driver", "Supervisor" }, contact.ContactRoleList.Select(r => r.AssetRoleDesc).ToArray());
+
+            // A removed role is deleted, the other kept.
+            contact.ContactRoleList.RemoveContactRole(SupervisorRoleID);
+            contact.CanTextPM = true;
+            contact.Save();
+
+            var edited = AssetContact.Get(saved.ContactID);
+            Assert.True(edited.CanTextPM);
+            Assert.Equal("Driver", edited.ContactRoleList.Single().AssetRoleDesc);
+            var drivers = AssetContactInfoList.GetInfoList(assetID, "Driver");
+            Assert.Equal(saved.ContactID, drivers.Single().ContactID);
+            Assert.Empty(AssetContactInfoList.GetInfoList(assetID, "Supervisor"));
+        }
+
+        [Fact]
+        public void SamePersonFromTheSameDateIsRefused()
+        {
+            int assetID = NewAssetID();
+            var person = NewPerson();
+            NewContact(assetID, person.PersonID, DriverRoleID);
+            var ex = Assert.Throws<DataPortalException>(() => NewContact(assetID, person.PersonID));
+            Assert.Equal(StringResources.EntityExist, ex.BusinessException.Message);
+        }
+
+        [Fact]
+        public void EditOfAStaleContactIsRefused()
+        {
+            var saved = NewContact(NewAssetID(), NewPerson().PersonID, DriverRoleID);
+            var first = AssetContact.Get(saved.ContactID);
+            var second = AssetContact.Get(saved.ContactID);
+            first.ContactRoleList.AddContactRole(SupervisorRoleID);
+            first.Save();
+            second.CanEmailAlerts = true;
+            var ex = Assert.Throws<DataPortalException>(() => second.Save());
+            Assert.Equal(string.Format(StringResources.ConcurrencyException, "AssetContact"), ex.BusinessException.Message);
+        }
+
+        [Fact]
+        public void PersonBecomesContactOfManyAssetsOnce()
+        {
+            int first = NewAssetID();
+            int second = NewAssetID();
+            var person = NewPerson();
+            string assets = first + "," + second;
+
+            var added = AssetContactList.MassAssetContactAdd(assets, DriverRoleID.ToString(), person.PersonID,
+                new DateTime(2024, 1, 1), null, true, false, false, false, false, false);
+            Assert.Equal(2, added.Count(c => c.IsUpdatedAsset));
+            Assert.Equal("Driver", AssetContactInfoList.GetInfoList(second, "Driver").Single().AssetRoleDesc);
+
+            // A second run finds the person already a contact from that date.
+            var again = AssetContactList.MassAssetContactAdd(assets, DriverRoleID.ToString(), person.PersonID,
+                new DateTime(2024, 1, 1), null, true, false, false, false, false, false);
+            Assert.Equal(2, again.Count);
+            Assert.DoesNotContain(again, c => c.IsUpdatedAsset);
+        }
+
+        [Fact]
+        public void EngineIsAddedEditedAndDeleted()
+        {
+            int assetID = NewAssetID();
+            var engine = AssetEngine.NewAssetEngine();
+            engine.AssetID = assetID;
+            engine.EngineID = 1;
+            engine.EngineLocationID = 1;
+            engine.OilID = 1;
+            engine.OilUnitID = 3;
+            engine.OilCapacity = 6.5m;
+            engine.EngineSerialNumber = Code(12);
+            engine = engine.Save();
+
+            var listed = AssetEngineList.GetAssetEngineList(assetID).Single();
+            Assert.Equal("V8 5.0L", listed.Engine);
+            Assert.Equal("Gallon", listed.UnitMeasure);
+            Assert.Equal(6.5m, AssetEngineInfoList.GetInfoList(assetID).Single().OilCapacity);
+
+            listed.EngineLocationID = 2;
+            listed.Save();
+            var edited = AssetEngine.Get(engine.AssetEngineID);
+            Assert.Equal("Rear", edited.EngineLocation);
+
+            edited.Delete();
+            edited.Save();
+            Assert.Empty(AssetEngineList.GetAssetEngineList(assetID));
+        }
+
+        [Fact]
+        public void EngineWithoutEngineCodeIsRefused()
+        {
+            var engine = AssetEngine.NewAssetEngine();
+            engine.AssetID = NewAssetID();
+            Assert.Throws<ValidationException>(() => engine.Save());
+        }
+
+        [Fact]
+        public void AttachmentKeepsItsFile()
+        {
+            int assetID = NewAssetID();
+            Assert.False(AssetAttachmentInfo.AttachmentExists(assetID));
+
+            var file = new byte[] { 1, 2, 3, 4, 5 };
+            var attachment = AssetAttachment.NewAssetAttachment();
+            attachment.AssetID = assetID;
+            attachment.FileName = "registration";
+            attachment.FileExtension = "pdf";
+            attachment.AttachCategoryID = 1;
+            attachment.Image = file;
+            attachment.FileSize = file.Length;
+            attachment = attachment.Save();
+
+            Assert.True(AssetAttachmentInfo.AttachmentExists(assetID));
+            var stored = AssetAttachment.GetAssetAttachment(attachment.AttachmentID);
+            Assert.Equal(file, stored.Image);
+            Assert.Equal("registration.pdf", stored.FileNameWithExtension);
+
+            stored.Description = "Title";
+            stored.Save();
+            Assert.Equal("Title", AssetAttachmentInfoList.GetInfoList(assetID).Single().Description);
+
+            var deleted = AssetAttachment.GetAssetAttachment(attachment.AttachmentID, false);
+            deleted.Delete();
+            deleted.Save();
+            Assert.Empty(AssetAttachmentInfoList.GetInfoList(assetID));
+        }
+
+        [Fact]
+        public void TransmissionTireFuelAndSpecAreKept()
+        {
+            int assetID = NewAssetID();
+
+            var transmission = AssetTransmission.NewAssetTransmission();
+            transmission.AssetID = assetID;
+            transmission.Transmission = "AUTO6";
+            transmission.FluidID = 2;
+            transmission.FluidCapacity = 12.5m;
+            transmission = transmission.Save();
+            Assert.True(AssetTransmission.IsExists(transmission.AssetTransmissionID));
+            Assert.Equal("Automatic 6-speed", AssetTransmissionInfoList.GetInfoList(assetID).Single().TransmissionDesc);
+
+            var tire = AssetTire.NewAssetTires();
+            tire.AssetID = assetID;
+            tire.TireID = 1;
+            tire.TirePositionID = 2;
+            tire.AirPressure = 35;
+            tire = tire.Save();
+            Assert.True(AssetTire.IsExists(tire.AssetTireID));
+            Assert.Equal("Right front", AssetTireInfoList.GetInfoList(assetID).Single().TirePosition);
+
+            var fuel = AssetFuel.NewAssetFuel();
+            fuel.AssetID = assetID;
+            fuel.FuelID = 2;
+            fuel.FuelCapacity = 30m;
+            fuel.FuelUnitID = 3;
+            fuel.Save();
+            Assert.Equal("Diesel", AssetFuelInfoList.GetInfoList(assetID).Single().FuelDesc);
+
+            // A spec of a type not yet listed adds the type.
+            string type = "Type " + Code(8);
+            var spec = AssetCustomSpec.NewAssetCustomSpec();
+            spec.AssetID = assetID;
+            spec.CustomSpecCategoryID = 1;
+            spec.CustomSpecType = type;
+            spec.CustomSpecText = "8 ft";
+            spec.Save();
+            Assert.Equal(type, AssetCustomSpecInfoList.GetInfoList(assetID, "Body").Single().CustomSpecType);
+        }
+
+        [Fact]
+        public void SecondRowOfTheSameFuelIsRefused()
+        {
+            int assetID = NewAssetID();
+            var fuel = AssetFuel.NewAssetFuel();
+            fuel.AssetID = assetID;
+            fuel.FuelID = 1;
+            fuel.Save();
+
+            var same = AssetFuel.NewAssetFuel();
+            same.AssetID = assetID;
+            same.FuelID = 1;
+            var ex = Assert.Throws<DataPortalException>(() => same.Save());
+            Assert.Equal(StringResources.EntityExist, ex.BusinessException.Message);
+        }
+    }
+}

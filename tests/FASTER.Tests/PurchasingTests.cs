@@ -1,0 +1,179 @@
+using System;
+using System.Linq;
+using Csla;
+using FASTER.Application.Common;
+using FASTER.Business.Accounting;
+using FASTER.Business.Part;
+using FASTER.Business.Vendor;
+using FASTER.BusinessInfo.Part;
+using Xunit;
+
+namespace FASTER.Tests
+{
+    /// <summary>
+    /// Job 22, purchasing and receiving: a part order whose line encumbers a purchase order's
+    /// budget line, an invoice with a packing slip, and the receipt that brings the parts into
+    /// stock and moves the money from encumbered to expended. Each test makes its own vendor,
+    /// budget, purchase order and part under fresh codes.
+    /// </summary>
+    [Collection("Database")]
+    public class PurchasingTests
+    {
+        public PurchasingTests()
+        {
+            TestConfiguration.SignInAsAdmin();
+        }
+
+        /// <summary>A purchase order of a new vendor with one default budget line on a 1000.00 budget.</summary>
+        private static VendorPurchaseOrder NewPurchaseOrder(decimal fundedAmount, decimal maxPurchaseLimit)
+        {
+            var account = Account.NewAccount();
+            account.Number = "ACC-" + VendorTests.Code(10);
+            account.Name = "Account " + VendorTests.Code(6);
+            account.Organization = "MAIN";
+            account.AccountTypeID = 1;
+            account.AccountStatusID = (int)AccountStatus.A;
+            account = account.Save();
+            var budget = Budget.NewBudget();
+            budget.AccountID = account.AccountID;
+            budget.BudgetYearID = 1;
+            budget.BudgetStatus = "A";
+            budget.BudgetAmount = 1000m;
+            budget = budget.Save();
+
+            var purchaseOrder = VendorPurchaseOrder.NewVendorPurchaseOrder();
+            purchaseOrder.VendorID = VendorTests.NewVendor().VendorID;
+            purchaseOrder.PurchaseOrderNumber = VendorTests.Code(10);
+            purchaseOrder.StartDate = DateTime.Today;
+            purchaseOrder.ExpirationDate = DateTime.Today.AddYears(1);
+            purchaseOrder.NewPurchaseOrderAccount = PurchaseOrderAccount.NewPurchaseOrderAccount();
+            purchaseOrder.NewPurchaseOrderAccount.BudgetID = budget.BudgetID;
+            purchaseOrder.NewPurchaseOrderAccount.FundedAmount = fundedAmount;
+            purchaseOrder.NewPurchaseOrderAccount.MaxPurchaseLimit = maxPurchaseLimit;
+            purchaseOrder.NewPurchaseOrderAccount.IsDefault = true;
+            return purchaseOrder.Save();
+        }
+
+        /// <summary>An order on the purchase order with one line for a new part, as the order screen builds it.</summary>
+        private static Order NewOrder(VendorPurchaseOrder purchaseOrder, decimal orderQty, decimal unitPrice)
+        {
+            var part = Part.NewPart();
+            part.PartNumber = "P-" + VendorTests.Code(10);
+            part.Storeroom = "MAIN";
+            part.PartStatus = "A";
+            part.PartName = "Brake pad";
+            part.PartTypeID = 1;
+            part.PartStockTypeID = 1;
+            part = part.Save();
+
+            var order = Order.NewOrder();
+            order.VendorID = purchaseOrder.VendorID;
+            order.PurchaseOrderID = purchaseOrder.PurchaseOrderID;
+            order.PurchaseOrderAccountID = purchaseOrder.NewPurchaseOrderAccount.PurchaseOrderAccountID;
+            order.ShippingLocationID = 1;
+            order.OrderDate = DateTime.Today;
+            order.DeliveryDate = DateTime.Today.AddDays(7);
+            order.OrderedByUserID = Function.GetCurrentUserID();
+            order.OrderReceiveStatusID = (int)OrderReceiveStatus.Open;
+            order.OrderDeliveryStatusID = (int)OrderDeliveryStatus.OnOrder;
+            // Vendor part 0: the line saves the vendor's part number first.
+            order.AddOrderLineItem(part.PartID, 1, 0, "Front axle", "MAIN", orderQty, unitPrice, 1m, 0m, 0.8m,
+                DateTime.Today.AddDays(7), order.PurchaseOrderAccountID, null, 0m, "VP-" + VendorTests.Code(6));
+            return order.Save();
+        }
+
+        [Fact]
+        public void OrderedPartsAreReceivedIntoStockAgainstTheBudgetLine()
+        {
+            var purchaseOrder = NewPurchaseOrder(400m, 100m);
+            var lineID = purchaseOrder.NewPurchaseOrderAccount.PurchaseOrderAccountID;
+            var order = NewOrder(purchaseOrder, 4m, 2.5m);
+
+            // 4 x 2.50 + 1.00 shipping + 0.80 tax is encumbered on the budget line.
+            order = Order.GetOrder(order.OrderID);
+            var line = Assert.Single(order.OrderLineItemList);
+            Assert.Equal("Brake pad", line.PartName);
+            Assert.StartsWith("VP-", line.VendorPartNumber);
+            Assert.Equal(4m, line.OrderQty);
+            Assert.Equal(purchaseOrder.PurchaseOrderNumber, OrderInfo.GetInfo(order.OrderID).PurchaseOrderNumber);
+            Assert.Equal(11.8m, PurchaseOrderAccount.Get(lineID).Encumbered);
+
+            var invoice = Invoice.NewInvoice();
+            invoice.VendorID = order.VendorID;
+            invoice.PurchaseOrderID = order.PurchaseOrderID;
+            invoice.InvoiceNumber = "INV-" + VendorTests.Code(8);
+            invoice.InvoiceType = InvoiceType.Final.ToString();
+            invoice.OrderReceiveStatusID = (int)OrderReceiveStatus.Open;
+            invoice.TotalAmount = 11.8m;
+            invoice.InvoiceDate = DateTime.Today;
+            invoice.ReceiveDate = DateTime.Today;
+            invoice.AddPackingSlip("PS-" + VendorTests.Code(8), (int)OrderReceiveStatus.Open, DateTime.Today, "Dock 2");
+            invoice = invoice.Save();
+            var packingSlipID = Assert.Single(invoice.PackingSlipList).PackingSlipID;
+
+            order.OrderLineItemList.AddReceiveLineItem(line.OrderLineItemID, invoice.InvoiceID, "All in", 4m, 2.5m, 1m, 0m, 0.8m, 0.8m,
+                DateTime.Today, true, packingSlipID, lineID, null, 0m, null);
+            order = order.Save();
+
+            // In stock, spent instead of encumbered, the order received and the invoice closed.
+            var receipt = Assert.Single(Order.GetOrder(order.OrderID).OrderLineItemList.Single().ReceiveLineItemList);
+            Assert.Equal(11.8m, receipt.Extended);
+            Assert.Equal(packingSlipID, Assert.Single(ReceiveLineItemInfoList.GetInfoListByInvoiceID(invoice.InvoiceID)).PackingSlipID);
+            Assert.Equal(4m, TransactionInfoList.GetAvailableQty(line.PartID, (int)CostingMethodType.FIFO));
+            var budgetLine = PurchaseOrderAccount.Get(lineID);
+            Assert.Equal(0m, budgetLine.Encumbered);
+            Assert.Equal(11.8m, budgetLine.Expended);
+            Assert.Equal((int)OrderDeliveryStatus.Received, Order.GetOrder(order.OrderID).OrderDeliveryStatusID);
+            Assert.Equal((int)OrderReceiveStatus.Closed, Invoice.GetInvoice(invoice.InvoiceID).OrderReceiveStatusID);
+
+            // An order with anything received cannot be cancelled.
+            var ex = Assert.Throws<DataPortalException>(() => Order.CancelOrder(order.OrderID));
+            Assert.Equal(ExceptionResources.PartOrderCancel, ex.BusinessException.Message);
+        }
+
+        [Fact]
+        public void CancellingAnOrderReleasesItsEncumbrance()
+        {
+            var purchaseOrder = NewPurchaseOrder(400m, 100m);
+            var order = NewOrder(purchaseOrder, 2m, 10m);
+            Assert.Equal(21.8m, PurchaseOrderAccount.Get(purchaseOrder.NewPurchaseOrderAccount.PurchaseOrderAccountID).Encumbered);
+
+            Order.CancelOrder(order.OrderID);
+            Assert.False(Order.OrderIsExists(order.OrderID));
+            Assert.Equal(0m, PurchaseOrderAccount.Get(purchaseOrder.NewPurchaseOrderAccount.PurchaseOrderAccountID).Encumbered);
+        }
+
+        [Theory]
+        [InlineData(100, 50, "PurchaseOrderAmountExceedsMaxPurchaseLimit")]
+        [InlineData(400, 200, "POInsufficientFunds")]
+        public void OrderLineBeyondItsBudgetLineIsRefused(int maxPurchaseLimit, int orderQty, string message)
+        {
+            // 2.50 a unit: 125.00 is over a 100.00 limit; 500.00 is over the 400.00 funded.
+            var purchaseOrder = NewPurchaseOrder(400m, maxPurchaseLimit);
+            var ex = Assert.Throws<DataPortalException>(() => NewOrder(purchaseOrder, orderQty, 2.5m));
+            Assert.Equal(StringResources.ResourceManager.GetString(message), ex.BusinessException.Message);
+            Assert.Empty(OrderInfoList.GetInfoList(purchaseOrder.VendorID, purchaseOrder.PurchaseOrderID, null));
+            Assert.Equal(0m, PurchaseOrderAccount.Get(purchaseOrder.NewPurchaseOrderAccount.PurchaseOrderAccountID).Encumbered);
+        }
+
+        [Fact]
+        public void DuplicateInvoiceNumberOfAVendorIsRefused()
+        {
+            var vendorID = VendorTests.NewVendor().VendorID;
+            var number = "INV-" + VendorTests.Code(8);
+            Func<Invoice> newInvoice = () =>
+            {
+                var invoice = Invoice.NewInvoice();
+                invoice.VendorID = vendorID;
+                invoice.InvoiceNumber = number;
+                invoice.InvoiceType = InvoiceType.Final.ToString();
+                invoice.OrderReceiveStatusID = (int)OrderReceiveStatus.Open;
+                invoice.InvoiceDate = DateTime.Today;
+                return invoice.Save();
+            };
+            Assert.Equal(number, Invoice.GetInvoice(newInvoice().InvoiceID).InvoiceNumber);
+            var ex = Assert.Throws<DataPortalException>(() => newInvoice());
+            Assert.Equal(StringResources.EntityExist, ex.BusinessException.Message);
+        }
+    }
+}

@@ -1,0 +1,118 @@
+using System;
+using System.Linq;
+using Csla;
+using FASTER.Application.Common;
+using FASTER.Business.Reports;
+using FASTER.BusinessInfo.Reports;
+using Xunit;
+
+namespace FASTER.Tests
+{
+    /// <summary>
+    /// Job 30, reports: a scheduled report export with its delivery configuration and schedule,
+    /// a run with its log line; the duplicate name and the stale configuration edit the code
+    /// refuses.
+    /// </summary>
+    [Collection("Database")]
+    public class ReportTests
+    {
+        public ReportTests()
+        {
+            TestConfiguration.SignInAsAdmin();
+        }
+
+        private static ExportAndSchedule NewExport(string name)
+        {
+            var export = ExportAndSchedule.NewExportAndSchedule();
+            export.ExportAndScheduleName = name;
+            export.ExportAndScheduleDesc = "Open work orders every morning";
+            export.ReportName = "Open Work Orders";
+            export.ReportPath = "/Maintenance/OpenWorkOrders";
+            export.ReportParameter = "Shop=MAIN";
+            export.ReportType = "SSRS";
+            export.Domain = "Maintenance";
+            return export.Save();
+        }
+
+        private static ReportConfiguration NewConfiguration(int exportAndScheduleID)
+        {
+            var configuration = ReportConfiguration.NewReportConfiguration();
+            configuration.ExportAndScheduleID = exportAndScheduleID;
+            configuration.ReportExportOptionID = 1;
+            configuration.ConfigurationType = "Email";
+            configuration.EmailFrom = "fleet@example.org";
+            configuration.EmailTo = "shop@example.org";
+            configuration.LastWeek = true;
+            return configuration.Save();
+        }
+
+        [Fact]
+        public void ExportIsConfiguredScheduledRunAndDeleted()
+        {
+            var export = NewExport("Daily " + Guid.NewGuid().ToString("N"));
+            NewConfiguration(export.ExportAndScheduleID);
+
+            var schedule = ReportSchedule.NewReportSchedule();
+            schedule.ExportAndScheduleID = export.ExportAndScheduleID;
+            schedule.CronExpression = "0 0 6 ? * MON-FRI";
+            schedule.SchedulerFrequency = "Weekly";
+            schedule.SchedulerTime = DateTime.Today.AddHours(6);
+            schedule.IsScheduledMon = true;
+            schedule.Save();
+
+            var run = ReportExecutionHist.NewReportExecutionHist();
+            run.ExportAndScheduleID = export.ExportAndScheduleID;
+            run.ReportExecutionStatusID = 1;
+            run.Save();
+            var log = ReportExecutionLog.NewReportExecutionLog();
+            log.ExportAndScheduleID = export.ExportAndScheduleID;
+            log.IntegrationLogLevelID = 1;
+            log.Message = "Report sent to shop@example.org";
+            log.Save();
+
+            var info = ExportAndScheduleInfo.Get(export.ExportAndScheduleID);
+            Assert.Equal("Open Work Orders", info.ReportName);
+            Assert.Equal("admin", info.UserName, true);
+            Assert.Equal("PDF", info.ExportType);
+            Assert.Equal("shop@example.org", info.EmailTo);
+            Assert.Equal("0 0 6 ? * MON-FRI", info.CronExpression);
+            Assert.NotEqual(DateTime.MinValue, info.ExecutionDate);
+            Assert.Contains(ExportAndScheduleInfoList.GetInfoList(), e => e.ExportAndScheduleID == export.ExportAndScheduleID);
+
+            var configuration = ReportConfigurationInfo.GetInfo(export.ExportAndScheduleID);
+            Assert.Equal(".pdf", configuration.FileExtension);
+            Assert.True(configuration.LastWeek);
+            Assert.True(ReportSchedule.Get(export.ExportAndScheduleID).IsScheduledMon);
+            Assert.Equal("Report sent to shop@example.org",
+                ReportScheduleLogInfoList.GetInfoList(export.ExportAndScheduleID).Single().Message);
+
+            var stored = ExportAndSchedule.Get(export.ExportAndScheduleID);
+            stored.ReportParameter = "Shop=EAST";
+            stored = stored.Save();
+            Assert.Equal("Shop=EAST", ExportAndSchedule.Get(export.ExportAndScheduleID).ReportParameter);
+
+            stored.Delete();
+            stored.Save();
+            Assert.DoesNotContain(ExportAndScheduleInfoList.GetInfoList(), e => e.ExportAndScheduleID == export.ExportAndScheduleID);
+            Assert.Equal(0, ReportConfiguration.Get(export.ExportAndScheduleID).ConfigurationID);
+        }
+
+        [Fact]
+        public void DuplicateNameAndStaleConfigurationAreRefused()
+        {
+            var export = NewExport("Weekly " + Guid.NewGuid().ToString("N"));
+            var ex = Assert.Throws<DataPortalException>(() => NewExport(export.ExportAndScheduleName));
+            Assert.Equal(StringResources.EntityExist, ex.BusinessException.Message);
+
+            NewConfiguration(export.ExportAndScheduleID);
+            var stale = ReportConfiguration.Get(export.ExportAndScheduleID);
+            var fresh = ReportConfiguration.Get(export.ExportAndScheduleID);
+            fresh.EmailTo = "office@example.org";
+            fresh.Save();
+            stale.EmailTo = "yard@example.org";
+            ex = Assert.Throws<DataPortalException>(() => stale.Save());
+            Assert.Equal(string.Format(StringResources.ConcurrencyException, "Configuration"), ex.BusinessException.Message);
+            Assert.Equal("office@example.org", ReportConfigurationInfo.GetInfo(export.ExportAndScheduleID).EmailTo);
+        }
+    }
+}
