@@ -5,6 +5,7 @@ using FASTER.Application.Common;
 using FASTER.Business.Accounting;
 using FASTER.BusinessInfo.Accounting;
 using Xunit;
+using static FASTER.Tests.TestData;
 
 namespace FASTER.Tests
 {
@@ -21,11 +22,6 @@ namespace FASTER.Tests
         public AccountingTests()
         {
             TestConfiguration.SignInAsAdmin();
-        }
-
-        private static string Code(int length)
-        {
-            return Guid.NewGuid().ToString("N").Substring(0, length).ToUpperInvariant();
         }
 
         private static Account NewAccount()

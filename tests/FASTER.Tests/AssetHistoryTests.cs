@@ -6,6 +6,7 @@ using FASTER.Application.Common;
 using FASTER.Business.Asset;
 using FASTER.BusinessInfo.Asset;
 using Xunit;
+using static FASTER.Tests.TestData;
 
 namespace FASTER.Tests
 {
@@ -29,33 +30,9 @@ namespace FASTER.Tests
             TestConfiguration.SignInAsAdmin();
         }
 
-        private static string Code(int length)
-        {
-            return Guid.NewGuid().ToString("N").Substring(0, length).ToUpperInvariant();
-        }
-
         private static int NewAssetID()
         {
             return NewAsset().AssetID;
-        }
-
-        private static Asset NewAsset()
-        {
-            var asset = Asset.NewAsset();
-            asset.AssetNumber = "H" + Code(10);
-            asset.AssetOrganization = "FLT";
-            asset.AssetDepartment = "ROADS";
-            asset.AssetShop = "FLT";
-            asset.Availability = "AVL";
-            asset.Class = "PICKUP";
-            asset.BillCode = "STD";
-            asset.License = Code(8);
-            asset.SerialNumber = Code(17);
-            asset.MakeID = 1;
-            asset.ModelID = 1;
-            asset.StateID = 1;
-            asset.Year = 2020;
-            return asset.Save();
         }
 
         private static int NewTransactionID()

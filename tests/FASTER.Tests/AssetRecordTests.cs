@@ -7,6 +7,7 @@ using FASTER.Application.TableLookup;
 using FASTER.Business.Asset;
 using FASTER.BusinessInfo.Asset;
 using Xunit;
+using static FASTER.Tests.TestData;
 
 namespace FASTER.Tests
 {
@@ -26,11 +27,6 @@ namespace FASTER.Tests
         {
             // Signed in as the program signs in (job 1).
             TestConfiguration.SignInAsAdmin();
-        }
-
-        private static string Code(int length)
-        {
-            return Guid.NewGuid().ToString("N").Substring(0, length).ToUpperInvariant();
         }
 
         private static int NewAssetID()

@@ -6,6 +6,7 @@ using FASTER.Application.TableLookup;
 using FASTER.Business.Asset;
 using FASTER.BusinessInfo.Asset;
 using Xunit;
+using static FASTER.Tests.TestData;
 
 namespace FASTER.Tests
 {
@@ -26,30 +27,6 @@ namespace FASTER.Tests
         {
             // Signed in as the program signs in (job 1).
             TestConfiguration.SignInAsAdmin();
-        }
-
-        private static string Code(int length)
-        {
-            return Guid.NewGuid().ToString("N").Substring(0, length).ToUpperInvariant();
-        }
-
-        private static Asset NewAsset()
-        {
-            var asset = Asset.NewAsset();
-            asset.AssetNumber = "C" + Code(10);
-            asset.AssetOrganization = "FLT";
-            asset.AssetDepartment = "ROADS";
-            asset.AssetShop = "FLT";
-            asset.Availability = "AVL";
-            asset.Class = "PICKUP";
-            asset.BillCode = "STD";
-            asset.License = Code(8);
-            asset.SerialNumber = Code(17);
-            asset.MakeID = 1;
-            asset.ModelID = 1;
-            asset.StateID = 1;
-            asset.Year = 2020;
-            return asset.Save();
         }
 
         /// <summary>An odometer (max. 5000 a reading) acquired at 1000.</summary>

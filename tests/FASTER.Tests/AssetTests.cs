@@ -5,6 +5,7 @@ using Csla.Rules;
 using FASTER.Application.Common;
 using FASTER.Business.Asset;
 using Xunit;
+using static FASTER.Tests.TestData;
 
 namespace FASTER.Tests
 {
@@ -21,30 +22,6 @@ namespace FASTER.Tests
         {
             // Signed in as the program signs in (job 1).
             TestConfiguration.SignInAsAdmin();
-        }
-
-        private static string Code(int length)
-        {
-            return Guid.NewGuid().ToString("N").Substring(0, length).ToUpperInvariant();
-        }
-
-        private static Asset NewAsset()
-        {
-            var asset = Asset.NewAsset();
-            asset.AssetNumber = "T" + Code(10);
-            asset.AssetOrganization = "FLT";
-            asset.AssetDepartment = "ROADS";
-            asset.AssetShop = "FLT";
-            asset.Availability = "AVL";
-            asset.Class = "PICKUP";
-            asset.BillCode = "STD";
-            asset.License = Code(8);
-            asset.SerialNumber = Code(17);
-            asset.MakeID = 1;
-            asset.ModelID = 1;
-            asset.StateID = 1;
-            asset.Year = 2020;
-            return asset.Save();
         }
 
         [Fact]

@@ -5,6 +5,7 @@ using Csla.Rules;
 using FASTER.Application.Common;
 using FASTER.Application.TableLookup;
 using Xunit;
+using static FASTER.Tests.TestData;
 
 namespace FASTER.Tests
 {
@@ -21,11 +22,6 @@ namespace FASTER.Tests
         {
             // Signed in as the program signs in (job 1).
             TestConfiguration.SignInAsAdmin();
-        }
-
-        private static string Code(int length)
-        {
-            return Guid.NewGuid().ToString("N").Substring(0, length).ToUpperInvariant();
         }
 
         private static TLAcquireType NewAcquireType()

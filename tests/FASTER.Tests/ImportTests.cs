@@ -20,6 +20,7 @@ using FASTER.BusinessInfo.Integration;
 using FASTER.BusinessInfo.Maintenance;
 using Xunit;
 using ImportFiles = FASTER.Business.Import.Import;
+using static FASTER.Tests.TestData;
 
 namespace FASTER.Tests
 {
@@ -53,11 +54,6 @@ namespace FASTER.Tests
         public void Dispose()
         {
             Directory.Delete(_folder, true);
-        }
-
-        private static string Code(int length)
-        {
-            return Guid.NewGuid().ToString("N").Substring(0, length).ToUpperInvariant();
         }
 
         /// <summary>An asset of organization FLT with an odometer acquired at 1000.</summary>

@@ -13,6 +13,7 @@ using FASTER.BusinessInfo.CustomerPortal;
 using FASTER.BusinessInfo.Maintenance;
 using FASTER.BusinessInfo.Maintenance.ServicePlanner;
 using Xunit;
+using static FASTER.Tests.TestData;
 
 namespace FASTER.Tests
 {
@@ -32,32 +33,8 @@ namespace FASTER.Tests
             TestConfiguration.SignInAsAdmin();
         }
 
-        private static string Code(int length)
-        {
-            return Guid.NewGuid().ToString("N").Substring(0, length).ToUpperInvariant();
-        }
-
         private const int OilChange = 1;
         private const int Brakes = 1;
-
-        private static Asset NewAsset()
-        {
-            var asset = Asset.NewAsset();
-            asset.AssetNumber = "R" + Code(10);
-            asset.AssetOrganization = "FLT";
-            asset.AssetDepartment = "ROADS";
-            asset.AssetShop = "FLT";
-            asset.Availability = "AVL";
-            asset.Class = "PICKUP";
-            asset.BillCode = "STD";
-            asset.License = Code(8);
-            asset.SerialNumber = Code(17);
-            asset.MakeID = 1;
-            asset.ModelID = 1;
-            asset.StateID = 1;
-            asset.Year = 2020;
-            return asset.Save();
-        }
 
         private static Request NewRequest(int assetID)
         {

@@ -8,6 +8,7 @@ using FASTER.Business.Inventory;
 using FASTER.Business.Part;
 using FASTER.BusinessInfo.Part;
 using Xunit;
+using static FASTER.Tests.TestData;
 
 namespace FASTER.Tests
 {
@@ -23,11 +24,6 @@ namespace FASTER.Tests
         {
             // Signed in as the program signs in (job 1).
             TestConfiguration.SignInAsAdmin();
-        }
-
-        private static string Code(int length)
-        {
-            return Guid.NewGuid().ToString("N").Substring(0, length).ToUpperInvariant();
         }
 
         private static Part NewPart(string partNumber = null)

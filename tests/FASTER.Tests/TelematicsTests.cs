@@ -9,6 +9,7 @@ using FASTER.Business.Helper;
 using FASTER.Business.Telematics;
 using FASTER.BusinessInfo.Telematics;
 using Xunit;
+using static FASTER.Tests.TestData;
 
 namespace FASTER.Tests
 {
@@ -26,30 +27,6 @@ namespace FASTER.Tests
         public TelematicsTests()
         {
             TestConfiguration.SignInAsAdmin();
-        }
-
-        private static string Code(int length)
-        {
-            return Guid.NewGuid().ToString("N").Substring(0, length).ToUpperInvariant();
-        }
-
-        private static Asset NewAsset()
-        {
-            var asset = Asset.NewAsset();
-            asset.AssetNumber = "G" + Code(10);
-            asset.AssetOrganization = "FLT";
-            asset.AssetDepartment = "ROADS";
-            asset.AssetShop = "FLT";
-            asset.Availability = "AVL";
-            asset.Class = "PICKUP";
-            asset.BillCode = "STD";
-            asset.License = Code(8);
-            asset.SerialNumber = Code(17);
-            asset.MakeID = 1;
-            asset.ModelID = 1;
-            asset.StateID = 1;
-            asset.Year = 2020;
-            return asset.Save();
         }
 
         private static GpsLocation Position(int assetID, DateTime date, decimal latitude, decimal longitude)

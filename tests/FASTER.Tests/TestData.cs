@@ -1,0 +1,38 @@
+using System;
+using FASTER.Business.Asset;
+
+namespace FASTER.Tests
+{
+    /// <summary>
+    /// Rows the tests make for themselves, under fresh codes, so a second run on the same database
+    /// passes.
+    /// </summary>
+    internal static class TestData
+    {
+        /// <summary>A fresh upper-case code of the given length.</summary>
+        public static string Code(int length)
+        {
+            return Guid.NewGuid().ToString("N").Substring(0, length).ToUpperInvariant();
+        }
+
+        /// <summary>A saved asset of the seeded organization, shop, class and make.</summary>
+        public static Asset NewAsset()
+        {
+            var asset = Asset.NewAsset();
+            asset.AssetNumber = "T" + Code(10);
+            asset.AssetOrganization = "FLT";
+            asset.AssetDepartment = "ROADS";
+            asset.AssetShop = "FLT";
+            asset.Availability = "AVL";
+            asset.Class = "PICKUP";
+            asset.BillCode = "STD";
+            asset.License = Code(8);
+            asset.SerialNumber = Code(17);
+            asset.MakeID = 1;
+            asset.ModelID = 1;
+            asset.StateID = 1;
+            asset.Year = 2020;
+            return asset.Save();
+        }
+    }
+}
