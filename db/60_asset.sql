@@ -607,13 +607,14 @@ END //
 CREATE PROCEDURE AssetReplaceInsert(
     IN p_AssetID INT, IN p_ConditionFactor DECIMAL(18,4), IN p_DeprecLifeExpect INT, IN p_ExpireDate DATETIME,
     IN p_InflationRate DECIMAL(18,4), IN p_ReplaceCollected DECIMAL(18,2), IN p_ReplaceFundID INT, IN p_ReplaceGroupID INT,
-    IN p_ResidualValue DECIMAL(18,2), IN p_SalvageRate DECIMAL(18,4), IN p_UsefulLife INT, IN p_ContextInfo VARCHAR(100))
+    IN p_ResidualValue DECIMAL(18,2), IN p_SalvageRate DECIMAL(18,4), IN p_UsefulLife INT, IN p_ContextInfo VARCHAR(100),
+    IN p_MeterID INT)
 BEGIN
     INSERT INTO asset.AssetReplace (AssetID, ConditionFactor, DeprecLifeExpect, ExpireDate, InflationRate,
-        ReplaceCollected, ReplaceFundID, ReplaceGroupID, ResidualValue, SalvageRate, UsefulLife)
+        ReplaceCollected, ReplaceFundID, ReplaceGroupID, ResidualValue, SalvageRate, UsefulLife, MeterID)
     VALUES (p_AssetID, COALESCE(p_ConditionFactor, 0), p_DeprecLifeExpect, p_ExpireDate, COALESCE(p_InflationRate, 0),
         COALESCE(p_ReplaceCollected, 0), p_ReplaceFundID, p_ReplaceGroupID, COALESCE(p_ResidualValue, 0),
-        COALESCE(p_SalvageRate, 0), p_UsefulLife);
+        COALESCE(p_SalvageRate, 0), p_UsefulLife, p_MeterID);
 END //
 
 CREATE PROCEDURE AssetReplaceUpdate(

@@ -1,0 +1,72 @@
+using System;
+using FASTER.Application.Common;
+using FASTER.Business.Asset;
+using FASTER.BusinessInfo.Asset;
+using Xunit;
+using static FASTER.Tests.TestData;
+
+namespace FASTER.Tests
+{
+    /// <summary>
+    /// Job 11, templates and incoming assets: both saved through IncomingAsset (a named row that is
+    /// not incoming is a template, read back with AssetTemplateInfo); an incoming asset is put into
+    /// service with IncomingAsset.IncomingAssetGoLive; against the loaded database (db/start).
+    /// </summary>
+    [Collection("Database")]
+    public class AssetTemplateTests
+    {
+        public AssetTemplateTests()
+        {
+            // Signed in as the program signs in (job 1).
+            TestConfiguration.SignInAsAdmin();
+        }
+
+        [Fact]
+        public void TemplateIsSavedAndReadBack()
+        {
+            var template = NewIncoming(false);
+            template.AssetIdentification.TemplateName = "Tpl " + Code(8);
+            template = template.Save();
+            Assert.True(template.AssetIdentification.IsTemplate);
+
+            var info = AssetTemplateInfo.GetInfo(template.AssetIdentification.AssetID);
+            Assert.Equal(template.AssetIdentification.TemplateName, info.TemplateName);
+            Assert.Equal("Pickup truck [PICKUP]", info.ClassDescEx);
+            Assert.Equal("Ford", info.Make);
+        }
+
+        [Fact]
+        public void IncomingAssetGoesLiveAndIsNoTemplate()
+        {
+            var incoming = NewIncoming(true).Save();
+            var assetID = incoming.AssetIdentification.AssetID;
+            Assert.False(incoming.AssetIdentification.IsTemplate);
+            // Not a template: the template read is refused with the code's own message.
+            var refused = Assert.ThrowsAny<Exception>(() => AssetTemplateInfo.GetInfo(assetID));
+            Assert.Contains(ExceptionResources.AssetTemplateInfoGet, refused.ToString());
+
+            Assert.Equal(assetID, IncomingAsset.IncomingAssetGoLive(assetID, true));
+        }
+
+        private static IncomingAsset NewIncoming(bool isIncomingAsset)
+        {
+            var incoming = IncomingAsset.NewIncomingAsset();
+            var identification = incoming.AssetIdentification;
+            identification.AssetNumber = "I" + Code(10);
+            identification.AssetOrganization = "FLT";
+            identification.AssetDepartment = "ROADS";
+            identification.AssetShop = "FLT";
+            identification.Availability = "AVL";
+            identification.Class = "PICKUP";
+            identification.License = Code(8);
+            identification.SerialNumber = Code(17);
+            identification.MakeID = 1;
+            identification.ModelID = 1;
+            identification.StateID = 1;
+            identification.Year = 2020;
+            identification.IsIncomingAsset = isIncomingAsset;
+            incoming.AssetBill.BillCode = "STD";
+            return incoming;
+        }
+    }
+}

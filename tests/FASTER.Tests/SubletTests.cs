@@ -1,0 +1,167 @@
+using System;
+using System.Data;
+using Csla;
+using FASTER.Application.Common;
+using FASTER.Business.Maintenance;
+using Xunit;
+
+namespace FASTER.Tests
+{
+    /// <summary>
+    /// Job 18, sublets: a sublet on a work order's repair saved, read back, posted to the asset's
+    /// history as sublet cost and deleted with its history; the same repair, vendor and delivered
+    /// date twice is refused. A direct charge on an asset with a repair saved, read back and
+    /// deleted; the same repair twice on it is refused.
+    /// </summary>
+    [Collection("Database")]
+    public class SubletTests
+    {
+        public SubletTests()
+        {
+            TestConfiguration.SignInAsAdmin();
+        }
+
+        private static object Scalar(string sql, params object[] values)
+        {
+            using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager())
+            using (var cmd = ctx.CreateCommand(CommandType.Text, sql))
+            {
+                for (int i = 0; i < values.Length; i++)
+                {
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_" + i, values[i]));
+                }
+                return cmd.ExecuteScalar();
+            }
+        }
+
+        private static Repair NewRepair()
+        {
+            var workOrder = WorkOrder.NewWorkOrder();
+            workOrder.AssetID = TestData.NewAsset().AssetID;
+            workOrder.DepartmentID = Convert.ToInt32(Scalar("SELECT MIN(DepartmentID) FROM faster.TLDepartment"));
+            workOrder.MaintShopID = Convert.ToInt32(Scalar("SELECT MIN(MaintShopID) FROM faster.TLMaintShop"));
+            workOrder.InDate = DateTime.Now.AddHours(-2);
+            workOrder.PriorityID = 1;
+            workOrder.Status = "A";
+            workOrder.Description = "Transmission rebuild";
+            workOrder = workOrder.Save();
+
+            var repair = Repair.NewRepair();
+            repair.DocumentID = workOrder.DocumentID;
+            repair.MaintShopID = workOrder.MaintShopID;
+            repair.RepairStatusID = (int)RepairStatus.Open;
+            repair.RepairReasonID = 1;
+            repair.RepairScheduleID = 1;
+            repair.RepairGroupComponentActionID = 1;
+            repair.IsBillable = true;
+            return repair.Save();
+        }
+
+        private static Sublet NewSublet(int repairID, int vendorID, DateTime delivered)
+        {
+            var sublet = Sublet.NewSublet();
+            sublet.RepairID = repairID;
+            sublet.VenderID = vendorID;
+            sublet.PaymentTypeID = 1;
+            sublet.DeliveredDate = delivered;
+            sublet.InvoiceNumber = "INV" + TestData.Code(8);
+            sublet.LaborHours = 3m;
+            sublet.LaborCost = 60m;
+            sublet.PartCost = 40m;
+            sublet.SubTotalCost = 100m;
+            sublet.TaxCost = 8m;
+            return sublet.Save();
+        }
+
+        private static decimal SubletHistory(int assetID)
+        {
+            return Convert.ToDecimal(Scalar("SELECT COALESCE(SUM(SubletCost), 0) FROM asset.History WHERE AssetID = @p_0", assetID));
+        }
+
+        private static DirectCharge NewDirectCharge(int assetID)
+        {
+            var directCharge = DirectCharge.NewDirectCharge();
+            directCharge.AssetID = assetID;
+            directCharge.DepartmentID = Convert.ToInt32(Scalar("SELECT MIN(DepartmentID) FROM faster.TLDepartment"));
+            directCharge.MaintShopID = Convert.ToInt32(Scalar("SELECT MIN(MaintShopID) FROM faster.TLMaintShop"));
+            directCharge.InDate = DateTime.Now.AddHours(-1);
+            directCharge.BillCode = "STD";
+            directCharge.Status = "A";
+            directCharge.Description = "Tires bought on the road";
+            return directCharge.Save();
+        }
+
+        private static DirectChargeRepair NewDirectChargeRepair(DirectCharge directCharge)
+        {
+            var repair = DirectChargeRepair.NewRepair();
+            repair.DocumentID = directCharge.DocumentID;
+            repair.MaintShopID = directCharge.MaintShopID;
+            repair.RepairStatusID = (int)RepairStatus.Open;
+            repair.RepairReasonID = 1;
+            repair.RepairScheduleID = 1;
+            repair.RepairGroupComponentActionID = 1;
+            repair.IsBillable = true;
+            return repair.Save();
+        }
+
+        [Fact]
+        public void SubletOnARepairPostsToHistoryAndIsDeleted()
+        {
+            var repair = NewRepair();
+            int assetID = Repair.GetRepair(repair.RepairID).AssetID.Value;
+            var vendor = VendorTests.NewVendor();
+            var delivered = DateTime.Today.AddDays(-1);
+
+            var saved = NewSublet(repair.RepairID, vendor.VendorID, delivered);
+            var sublet = Sublet.GetSublet(saved.SubletID);
+            Assert.Equal(repair.RepairID, sublet.RepairID);
+            Assert.Equal(vendor.VendorID, sublet.VenderID);
+            Assert.Equal(saved.InvoiceNumber, sublet.InvoiceNumber);
+            Assert.Equal(delivered, sublet.DeliveredDate);
+            Assert.Equal(100m, sublet.SubTotalCost);
+            Assert.Equal(108m, SubletHistory(assetID));
+
+            sublet.Delete();
+            sublet.Save();
+            Assert.Equal(0m, SubletHistory(assetID));
+            var ex = Assert.Throws<DataPortalException>(() => Sublet.GetSublet(saved.SubletID));
+            Assert.Equal(ExceptionResources.SubletGet, ex.BusinessException.Message);
+        }
+
+        [Fact]
+        public void SameVendorAndDeliveryTwiceOnARepairIsRefused()
+        {
+            var repair = NewRepair();
+            var vendor = VendorTests.NewVendor();
+            var delivered = DateTime.Today.AddDays(-2);
+            NewSublet(repair.RepairID, vendor.VendorID, delivered);
+            var ex = Assert.Throws<DataPortalException>(() => NewSublet(repair.RepairID, vendor.VendorID, delivered));
+            Assert.Equal(StringResources.EntityExist, ex.BusinessException.Message);
+        }
+
+        [Fact]
+        public void DirectChargeWithARepairIsSavedAndDeleted()
+        {
+            var asset = TestData.NewAsset();
+            var saved = NewDirectCharge(asset.AssetID);
+            var directCharge = DirectCharge.GetDirectCharge(saved.DocumentID);
+            Assert.Equal(asset.AssetID, directCharge.AssetID);
+            Assert.Equal(asset.AssetNumber, directCharge.AssetNumber);
+            Assert.Equal("Tires bought on the road", directCharge.Description);
+
+            var repair = DirectChargeRepair.GetRepair(NewDirectChargeRepair(directCharge).RepairID);
+            Assert.Equal(directCharge.DocumentID, repair.DocumentID);
+            Assert.Equal(asset.AssetID, repair.AssetID);
+            Assert.Equal("Engine/Oil Filter/Replace", repair.GroupComponentAction);
+            var ex = Assert.Throws<DataPortalException>(() => NewDirectChargeRepair(directCharge));
+            Assert.Equal(StringResources.EntityExist, ex.BusinessException.Message);
+
+            repair.Delete();
+            repair.Save();
+            directCharge.Delete();
+            directCharge.Save();
+            ex = Assert.Throws<DataPortalException>(() => DirectCharge.GetDirectCharge(saved.DocumentID));
+            Assert.Equal(ExceptionResources.DirectChargeGet, ex.BusinessException.Message);
+        }
+    }
+}
