@@ -31,21 +31,7 @@ namespace FASTER.Tests
 
         private static int NewAssetID()
         {
-            var asset = FASTER.Business.Asset.Asset.NewAsset();
-            asset.AssetNumber = "T" + Code(10);
-            asset.AssetOrganization = "FLT";
-            asset.AssetDepartment = "ROADS";
-            asset.AssetShop = "FLT";
-            asset.Availability = "AVL";
-            asset.Class = "PICKUP";
-            asset.BillCode = "STD";
-            asset.License = Code(8);
-            asset.SerialNumber = Code(17);
-            asset.MakeID = 1;
-            asset.ModelID = 1;
-            asset.StateID = 1;
-            asset.Year = 2020;
-            return asset.Save().AssetID;
+            return NewAsset().AssetID;
         }
 
         private static Person NewPerson()

@@ -7,6 +7,7 @@ using FASTER.Application.Common;
 using FASTER.Business.Dashboard;
 using FASTER.BusinessInfo.Dashboard;
 using Xunit;
+using static FASTER.Tests.TestData;
 
 namespace FASTER.Tests
 {
@@ -21,19 +22,6 @@ namespace FASTER.Tests
         public DashboardTests()
         {
             TestConfiguration.SignInAsAdmin();
-        }
-
-        private static object Scalar(string sql, params object[] values)
-        {
-            using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager())
-            using (var cmd = ctx.CreateCommand(CommandType.Text, sql))
-            {
-                for (int i = 0; i < values.Length; i++)
-                {
-                    cmd.Parameters.Add(ctx.CreateParameter("@p_" + i, values[i]));
-                }
-                return cmd.ExecuteScalar();
-            }
         }
 
         private static string Unique()

@@ -59,21 +59,7 @@ namespace FASTER.Tests
         /// <summary>An asset of organization FLT with an odometer acquired at 1000.</summary>
         private static AssetMeter NewOdometer()
         {
-            var asset = Asset.NewAsset();
-            asset.AssetNumber = "M" + Code(10);
-            asset.AssetOrganization = "FLT";
-            asset.AssetDepartment = "ROADS";
-            asset.AssetShop = "FLT";
-            asset.Availability = "AVL";
-            asset.Class = "PICKUP";
-            asset.BillCode = "STD";
-            asset.License = Code(8);
-            asset.SerialNumber = Code(17);
-            asset.MakeID = 1;
-            asset.ModelID = 1;
-            asset.StateID = 1;
-            asset.Year = 2020;
-            asset = asset.Save();
+            var asset = NewAsset();
 
             var meter = AssetMeter.NewAssetMeter();
             meter.AssetID = asset.AssetID;

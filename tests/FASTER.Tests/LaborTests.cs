@@ -6,6 +6,7 @@ using FASTER.Application.Common;
 using FASTER.Business.Maintenance;
 using FASTER.BusinessInfo.Maintenance;
 using Xunit;
+using static FASTER.Tests.TestData;
 
 namespace FASTER.Tests
 {
@@ -22,19 +23,6 @@ namespace FASTER.Tests
         public LaborTests()
         {
             TestConfiguration.SignInAsAdmin();
-        }
-
-        private static object Scalar(string sql, params object[] values)
-        {
-            using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager())
-            using (var cmd = ctx.CreateCommand(CommandType.Text, sql))
-            {
-                for (int i = 0; i < values.Length; i++)
-                {
-                    cmd.Parameters.Add(ctx.CreateParameter("@p_" + i, values[i]));
-                }
-                return cmd.ExecuteScalar();
-            }
         }
 
         private static string Code()

@@ -1,4 +1,6 @@
 using System;
+using System.Data;
+using FASTER.Application.Common;
 using FASTER.Business.Asset;
 
 namespace FASTER.Tests
@@ -13,6 +15,20 @@ namespace FASTER.Tests
         public static string Code(int length)
         {
             return Guid.NewGuid().ToString("N").Substring(0, length).ToUpperInvariant();
+        }
+
+        /// <summary>Runs a parameterized statement (@p_0, @p_1, ...) and returns its first value.</summary>
+        public static object Scalar(string sql, params object[] values)
+        {
+            using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager())
+            using (var cmd = ctx.CreateCommand(CommandType.Text, sql))
+            {
+                for (int i = 0; i < values.Length; i++)
+                {
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_" + i, values[i]));
+                }
+                return cmd.ExecuteScalar();
+            }
         }
 
         /// <summary>A saved asset of the seeded organization, shop, class and make.</summary>

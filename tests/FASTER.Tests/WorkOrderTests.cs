@@ -5,6 +5,7 @@ using Csla;
 using FASTER.Application.Common;
 using FASTER.Business.Maintenance;
 using Xunit;
+using static FASTER.Tests.TestData;
 
 namespace FASTER.Tests
 {
@@ -20,19 +21,6 @@ namespace FASTER.Tests
         public WorkOrderTests()
         {
             TestConfiguration.SignInAsAdmin();
-        }
-
-        private static object Scalar(string sql, params object[] values)
-        {
-            using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager())
-            using (var cmd = ctx.CreateCommand(CommandType.Text, sql))
-            {
-                for (int i = 0; i < values.Length; i++)
-                {
-                    cmd.Parameters.Add(ctx.CreateParameter("@p_" + i, values[i]));
-                }
-                return cmd.ExecuteScalar();
-            }
         }
 
         private static int NewAsset()
