@@ -1,17 +1,22 @@
 using System;
+using System.CodeDom.Compiler;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.CompilerServices;
 using System.Security.Claims;
 using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.Hosting;
+using System.Web.SessionState;
 using FASTER.Application.Common;
 using FASTER.Application.FieldConfiguration;
 using FASTER.Application.MembershipProvider;
+using FASTER.Application.Security;
 using FASTER.MembershipProvider;
+using Microsoft.CSharp;
 using Microsoft.Owin;
 using Microsoft.Owin.Security;
 using Microsoft.Owin.Security.Infrastructure;
@@ -86,7 +91,18 @@ namespace FASTER.Tests
                     ClaimsIdentity identity = app.Middleware.Select(m => m.Authenticate(context)).First(t => t != null).Identity;
                     Assert.Equal("admin", identity.Name);
                     Assert.Contains(identity.Claims, c => c.Type == "id_token");
-                    Assert.True(new ZENNOTIAMembershipProvider(new ClaimsPrincipal(identity), "127.0.0.1").ValidateFasterUserByName(identity.Name));
+
+                    // There the site's handler (web/Handlers/ADFSHandler.ashx) finds the user, coming
+                    // from the issuer's host, and keeps the program's principal in the session.
+                    next.User = new ClaimsPrincipal(identity);
+                    SessionStateUtility.AddHttpSessionStateToContext(next, new HttpSessionStateContainer("adfs", new SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
+                    HttpContext.Current = next;
+                    Handler().ProcessRequest(next);
+                    Assert.Equal("/faster/Default.aspx", next.Response.RedirectLocation);
+                    var principal = (ZENNOTIAPrincipal)next.Session["CslaPrincipal"];
+                    Assert.True(principal.Identity.IsAuthenticated);
+                    Assert.Equal("admin", principal.Identity.Name);
+                    Assert.Equal(identity.FindFirst("id_token").Value, next.Session["id_token"]);
                 }
             }
             finally
@@ -97,6 +113,17 @@ namespace FASTER.Tests
                     Set(null, setting.Key, setting.Value);
                 }
             }
+        }
+
+        /// <summary>The site's ADFS handler, compiled from its .ashx as the web server does.</summary>
+        private static IHttpHandler Handler([CallerFilePath] string sourceFile = "")
+        {
+            string file = Path.Combine(Path.GetDirectoryName(sourceFile), "..", "..", "web", "Handlers", "ADFSHandler.ashx");
+            string code = Regex.Replace(File.ReadAllText(file), "^<%@.*?%>", string.Empty);
+            var options = new CompilerParameters(new[] { "System.dll", "System.Web.dll", "System.Web.ApplicationServices.dll", "System.Configuration.dll", typeof(ZENNOTIAMembershipProvider).Assembly.Location, typeof(OwinContext).Assembly.Location }) { GenerateInMemory = true };
+            CompilerResults results = new CSharpCodeProvider().CompileAssemblyFromSource(options, code);
+            Assert.Empty(results.Errors);
+            return (IHttpHandler)Activator.CreateInstance(results.CompiledAssembly.GetType("ADFSHandler"));
         }
 
         private static void Set(Dictionary<ApplicationSetting, string> saved, ApplicationSetting setting, string value)
@@ -121,7 +148,7 @@ namespace FASTER.Tests
             }
         }
 
-        /// <summary>A request to the site at http://127.0.0.1/faster/: a GET, or a form POST; with a cookie header.</summary>
+        /// <summary>A request to the site at http://127.0.0.1/faster/: a GET, or a form POST; with a cookie header, coming from the identity server.</summary>
         private sealed class Request : SimpleWorkerRequest
         {
             private readonly byte[] form;
@@ -140,6 +167,7 @@ namespace FASTER.Tests
                 index == HeaderContentType && this.form != null ? "application/x-www-form-urlencoded"
                 : index == HeaderContentLength && this.form != null ? this.form.Length.ToString()
                 : index == HeaderCookie ? this.cookie
+                : index == HeaderReferer ? "http://127.0.0.1/adfs/"
                 : base.GetKnownRequestHeader(index);
 
             public override byte[] GetPreloadedEntityBody() => this.form;

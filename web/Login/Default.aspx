@@ -1,7 +1,19 @@
 <%@ Page Language="C#" AutoEventWireup="true" %>
 <%@ Import Namespace="System.Web.Security" %>
 <%@ Import Namespace="FASTER.MembershipProvider" %>
+<%@ Import Namespace="FASTER.Application.Common" %>
+<%@ Import Namespace="FASTER.Application.FieldConfiguration" %>
 <script runat="server">
+    // With AuthenticationMode = ADFSAuthentication users sign in at the identity server, through
+    // the handler at the sign-in's redirect address (OwinOpenIDConnectStartup).
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        if (Convert.ToInt32(ApplicationSettingsInfo.GetInfo(ApplicationSetting.AuthenticationMode).Value).Equals(Convert.ToInt32(AuthenticationType.ADFSAuthentication)))
+        {
+            Response.Redirect("~/Handlers/ADFSHandler.ashx");
+        }
+    }
+
     // Signs in through the membership provider: ValidateUser checks the password
     // (ZENNOTIAPrincipal.Login), keeps the principal in Session["CslaPrincipal"] and counts a
     // failure; the OWIN cookie then marks the browser as signed in.
