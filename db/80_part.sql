@@ -109,7 +109,8 @@ CREATE TABLE PartPriceSetting (
     UnitMultiplier INT NOT NULL DEFAULT 1,
     Markup DECIMAL(18,4) NOT NULL DEFAULT 0,
     MarkupBy SMALLINT NOT NULL DEFAULT 1,
-    IsTaxExempt BOOLEAN NOT NULL DEFAULT 0
+    IsTaxExempt BOOLEAN NOT NULL DEFAULT 0,
+    CONSTRAINT FK_PartPriceSetting_Part FOREIGN KEY (PartID) REFERENCES Part (PartID) ON DELETE CASCADE
 );
 
 CREATE TABLE PartStockSetting (
@@ -123,7 +124,8 @@ CREATE TABLE PartStockSetting (
     MeanTimeFailureDateCycleID INT NULL,
     AutoOrder BOOLEAN NOT NULL DEFAULT 0,
     PrintBarcode BOOLEAN NOT NULL DEFAULT 0,
-    BarcodeDivisor INT NOT NULL DEFAULT 1
+    BarcodeDivisor INT NOT NULL DEFAULT 1,
+    CONSTRAINT FK_PartStockSetting_Part FOREIGN KEY (PartID) REFERENCES Part (PartID) ON DELETE CASCADE
 );
 
 -- ---------------------------------------------------------------------------------------------
@@ -205,7 +207,8 @@ CREATE TABLE PartUsage (
     PartID INT NOT NULL,
     PartUsage VARCHAR(50) NOT NULL,
     MergedIntoPartID INT NULL,
-    PRIMARY KEY (PartID, PartUsage)
+    PRIMARY KEY (PartID, PartUsage),
+    CONSTRAINT FK_PartUsage_Part FOREIGN KEY (PartID) REFERENCES Part (PartID) ON DELETE CASCADE
 );
 
 CREATE TABLE PartHistory (
@@ -614,11 +617,10 @@ BEGIN
            COALESCE(NULLIF(p_UnitMultiplier, 0), 1), COALESCE(p_Markup, 0), COALESCE(p_MarkupBy, 1));
 END //
 
+-- The usage codes, levels and prices go with the part (keys ON DELETE CASCADE), so the one
+-- row counted is the part's: MariaDB counts the rows of every statement a procedure runs.
 CREATE PROCEDURE PartDelete(IN p_PartID INT, IN p_ContextInfo VARCHAR(255))
 BEGIN
-    DELETE FROM inventory.PartUsage WHERE PartID = p_PartID;
-    DELETE FROM inventory.PartStockSetting WHERE PartID = p_PartID;
-    DELETE FROM inventory.PartPriceSetting WHERE PartID = p_PartID;
     DELETE FROM inventory.Part WHERE PartID = p_PartID;
 END //
 
@@ -743,6 +745,330 @@ END //
 CREATE PROCEDURE PartPriceSettingDelete(IN p_PartID INT, IN p_ContextInfo VARCHAR(255))
 BEGIN
     DELETE FROM inventory.PartPriceSetting WHERE PartID = p_PartID;
+END //
+
+DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------
+-- Part lists (kits): the parts a repair group/component takes, by relation (asset, class,
+-- make/model), for the organizations that use it.
+-- ---------------------------------------------------------------------------------------------
+USE inventory;
+
+CREATE TABLE PartList (
+    PartListID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    RelationByID INT NOT NULL,
+    RepairGroupComponentID INT NOT NULL,
+    IsObsolete BOOLEAN NOT NULL DEFAULT 0
+);
+
+CREATE TABLE PartListOrganization (
+    PartListID INT NOT NULL,
+    Organization VARCHAR(50) NOT NULL,
+    PRIMARY KEY (PartListID, Organization),
+    CONSTRAINT FK_PartListOrganization_PartList FOREIGN KEY (PartListID) REFERENCES PartList (PartListID) ON DELETE CASCADE
+);
+
+CREATE TABLE PartListPart (
+    PartListID INT NOT NULL,
+    PartID INT NOT NULL,
+    Qty DECIMAL(18,4) NOT NULL DEFAULT 0,
+    PRIMARY KEY (PartListID, PartID),
+    CONSTRAINT FK_PartListPart_PartList FOREIGN KEY (PartListID) REFERENCES PartList (PartListID) ON DELETE CASCADE
+);
+
+DELIMITER //
+
+CREATE PROCEDURE PartListGet(IN p_PartListID INT)
+BEGIN
+    SELECT l.PartListID, l.RelationByID, l.RepairGroupComponentID, l.IsObsolete
+      FROM inventory.PartList l
+     WHERE p_PartListID IS NULL OR l.PartListID = p_PartListID
+     ORDER BY l.PartListID;
+END //
+
+CREATE PROCEDURE PartListInsert(IN p_RelationByID INT, IN p_RepairGroupComponentID INT, OUT p_PartListID INT)
+BEGIN
+    INSERT INTO inventory.PartList (RelationByID, RepairGroupComponentID) VALUES (p_RelationByID, p_RepairGroupComponentID);
+    SET p_PartListID = LAST_INSERT_ID();
+END //
+
+CREATE PROCEDURE PartListUpdate(IN p_PartListID INT, IN p_IsObsolete BOOLEAN)
+BEGIN
+    UPDATE inventory.PartList SET IsObsolete = COALESCE(p_IsObsolete, 0) WHERE PartListID = p_PartListID;
+END //
+
+-- Its parts and organizations go with it (keys ON DELETE CASCADE): the one row counted is the list's.
+CREATE PROCEDURE PartListDelete(IN p_PartListID INT)
+BEGIN
+    DELETE FROM inventory.PartList WHERE PartListID = p_PartListID;
+END //
+
+CREATE PROCEDURE PartListOrganizationGet(IN p_PartListID INT, IN p_Organization VARCHAR(50), IN p_UserID INT)
+BEGIN
+    SELECT o.PartListID, o.Organization, COALESCE(t.OrganizationDesc, '') AS OrganizationDesc
+      FROM inventory.PartListOrganization o
+      LEFT JOIN faster.TLOrganization t ON t.Organization = o.Organization
+     WHERE o.PartListID = p_PartListID
+       AND (p_Organization IS NULL OR o.Organization = p_Organization)
+     ORDER BY o.Organization;
+END //
+
+CREATE PROCEDURE PartListOrganizationInsert(IN p_PartListID INT, IN p_Organization VARCHAR(50))
+BEGIN
+    INSERT INTO inventory.PartListOrganization (PartListID, Organization) VALUES (p_PartListID, p_Organization);
+END //
+
+CREATE PROCEDURE PartListOrganizationDelete(IN p_PartListID INT, IN p_Organization VARCHAR(50))
+BEGIN
+    DELETE FROM inventory.PartListOrganization WHERE PartListID = p_PartListID AND Organization = p_Organization;
+END //
+
+-- The parts of a list with their storeroom, markup and stock type, part number order.
+CREATE PROCEDURE PartListPartGet(IN p_PartListID INT, IN p_PartID INT, IN p_UserID INT)
+BEGIN
+    SELECT lp.PartListID, lp.PartID, lp.Qty, p.PartName, p.PartNumber, p.BinLocation, p.Storeroom,
+           COALESCE(s.StoreroomDesc, '') AS StoreroomDesc, COALESCE(pp.Markup, 0) AS Markup, p.PartStockTypeID
+      FROM inventory.PartListPart lp
+      JOIN inventory.Part p ON p.PartID = lp.PartID
+      LEFT JOIN inventory.PartPriceSetting pp ON pp.PartID = p.PartID
+      LEFT JOIN faster.TLStoreroom s ON s.Storeroom = p.Storeroom
+     WHERE lp.PartListID = p_PartListID
+       AND (p_PartID IS NULL OR lp.PartID = p_PartID)
+     ORDER BY p.PartNumber;
+END //
+
+CREATE PROCEDURE PartListPartInsert(IN p_PartListID INT, IN p_PartID INT, IN p_Qty DECIMAL(18,4))
+BEGIN
+    INSERT INTO inventory.PartListPart (PartListID, PartID, Qty) VALUES (p_PartListID, p_PartID, p_Qty);
+END //
+
+CREATE PROCEDURE PartListPartUpdate(IN p_PartListID INT, IN p_PartID INT, IN p_Qty DECIMAL(18,4))
+BEGIN
+    UPDATE inventory.PartListPart SET Qty = p_Qty WHERE PartListID = p_PartListID AND PartID = p_PartID;
+END //
+
+CREATE PROCEDURE PartListPartDelete(IN p_PartListID INT, IN p_PartID INT)
+BEGIN
+    DELETE FROM inventory.PartListPart WHERE PartListID = p_PartListID AND PartID = p_PartID;
+END //
+
+DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------
+-- A storeroom with a three-letter code, as the merge snapshot and part requests take them, and
+-- the first user's access to it.
+-- ---------------------------------------------------------------------------------------------
+INSERT IGNORE INTO faster.TLStoreroom (Storeroom, StoreroomDesc) VALUES ('PTS', 'Parts room');
+INSERT IGNORE INTO security.UserStoreroom (UserID, Storeroom, RoleID, IsDefault) VALUES (1, 'PTS', 1, 0);
+
+-- ---------------------------------------------------------------------------------------------
+-- Part merge: the merged-away part's snapshot (keyed by its old PartID) and the merge record
+-- pointing it at the part it went into.
+-- ---------------------------------------------------------------------------------------------
+USE inventory;
+
+CREATE TABLE MergedPartDetail (
+    MergedPartDetailID INT NOT NULL PRIMARY KEY,
+    PartNumber VARCHAR(50) NOT NULL,
+    Storeroom VARCHAR(50) NOT NULL,
+    PartStatus VARCHAR(10) NOT NULL,
+    PartName VARCHAR(40) NOT NULL,
+    PartTypeID INT NOT NULL,
+    PartStockTypeID INT NOT NULL,
+    PartCategory VARCHAR(50) NULL,
+    AccountID INT NULL,
+    VendorID INT NULL,
+    RepairType VARCHAR(50) NULL,
+    PartDesc VARCHAR(120) NULL,
+    BinLocation VARCHAR(20) NULL,
+    AlternateLocation VARCHAR(20) NULL,
+    PartVarianceID INT NULL,
+    CycleNumber INT NOT NULL DEFAULT 0,
+    IsCycleDone BOOLEAN NOT NULL DEFAULT 0
+);
+
+CREATE TABLE PartMerge (
+    PartMergeID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    PartID INT NOT NULL,
+    MergedPartDetailID INT NOT NULL,
+    MergeReasonID INT NULL,
+    MergeComment VARCHAR(120) NULL,
+    CreatedUserID INT NOT NULL DEFAULT 0,
+    CreatedDate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+    ModifiedUserID INT NOT NULL DEFAULT 0,
+    ModifiedDate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+    KEY IX_PartMerge_Part (PartID)
+);
+
+DELIMITER //
+
+CREATE PROCEDURE TransactionIsExists(IN p_PartID INT)
+BEGIN
+    SELECT TransactionID FROM inventory.`Transaction` WHERE PartID = p_PartID LIMIT 1;
+END //
+
+-- Moves every inventory transaction (and average cost row) of the merged-away part onto the
+-- part it goes into; the transactions last, as the caller counts the rows they move.
+CREATE PROCEDURE MergePartUpdate(IN p_ToBeMergedPartID INT, IN p_MergeIntoPartID INT)
+BEGIN
+    UPDATE inventory.AverageCost SET PartID = p_MergeIntoPartID WHERE PartID = p_ToBeMergedPartID;
+    UPDATE inventory.`Transaction` SET PartID = p_MergeIntoPartID, ModifiedDate = NOW() WHERE PartID = p_ToBeMergedPartID;
+END //
+
+-- Kits: the merged-away part's lines go to the part it goes into; where that part is on the
+-- list already, its quantity takes the merged line's.
+CREATE PROCEDURE PartsListMerge(IN p_SourcePartID INT, IN p_MergedIntoPartID INT, IN p_MergedIntoStoreroom VARCHAR(50),
+    IN p_MergedIntoPartNumber VARCHAR(50), IN p_ModifiedUserID INT, IN p_ContextInfo VARCHAR(255))
+BEGIN
+    UPDATE inventory.PartListPart t
+      JOIN inventory.PartListPart s ON s.PartListID = t.PartListID AND s.PartID = p_SourcePartID
+       SET t.Qty = t.Qty + s.Qty
+     WHERE t.PartID = p_MergedIntoPartID;
+    DELETE s FROM inventory.PartListPart s
+      JOIN inventory.PartListPart t ON t.PartListID = s.PartListID AND t.PartID = p_MergedIntoPartID
+     WHERE s.PartID = p_SourcePartID;
+    UPDATE inventory.PartListPart SET PartID = p_MergedIntoPartID WHERE PartID = p_SourcePartID;
+    UPDATE inventory.PartUsage SET MergedIntoPartID = p_MergedIntoPartID WHERE PartID = p_SourcePartID;
+END //
+
+CREATE PROCEDURE MergedPartDetailGet(IN p_MergedPartDetailID INT)
+BEGIN
+    SELECT MergedPartDetailID, PartNumber, Storeroom, PartStatus, PartName, PartTypeID, PartStockTypeID, PartCategory,
+           AccountID, VendorID, RepairType, PartDesc, BinLocation, AlternateLocation, PartVarianceID, CycleNumber, IsCycleDone
+      FROM inventory.MergedPartDetail
+     WHERE p_MergedPartDetailID IS NULL OR MergedPartDetailID = p_MergedPartDetailID
+     ORDER BY MergedPartDetailID;
+END //
+
+CREATE PROCEDURE MergedPartDetailInsert(
+    IN p_MergedPartDetailID INT, IN p_PartNumber VARCHAR(50), IN p_Storeroom VARCHAR(50), IN p_PartStatus VARCHAR(10),
+    IN p_PartName VARCHAR(40), IN p_PartTypeID INT, IN p_PartStockTypeID INT, IN p_PartCategory VARCHAR(50),
+    IN p_AccountID INT, IN p_VendorID INT, IN p_RepairType VARCHAR(50), IN p_PartDesc VARCHAR(120),
+    IN p_BinLocation VARCHAR(20), IN p_PartVarianceID INT, IN p_CycleNumber INT, IN p_IsCycleDone BOOLEAN,
+    IN p_AlternateLocation VARCHAR(20))
+BEGIN
+    INSERT INTO inventory.MergedPartDetail (MergedPartDetailID, PartNumber, Storeroom, PartStatus, PartName, PartTypeID,
+           PartStockTypeID, PartCategory, AccountID, VendorID, RepairType, PartDesc, BinLocation, AlternateLocation,
+           PartVarianceID, CycleNumber, IsCycleDone)
+    VALUES (p_MergedPartDetailID, p_PartNumber, p_Storeroom, p_PartStatus, p_PartName, p_PartTypeID, p_PartStockTypeID,
+           p_PartCategory, p_AccountID, p_VendorID, p_RepairType, p_PartDesc, p_BinLocation, p_AlternateLocation,
+           p_PartVarianceID, COALESCE(p_CycleNumber, 0), COALESCE(p_IsCycleDone, 0));
+END //
+
+-- By merge, or every merge into a part; the merged-away part as its snapshot holds it, the part
+-- it went into as it is now.
+CREATE PROCEDURE PartMergeGet(IN p_PartMergeID INT, IN p_PartID INT)
+BEGIN
+    SELECT m.PartMergeID, m.PartID, m.MergedPartDetailID, m.MergeReasonID, m.MergeComment, CAST(NULL AS CHAR) AS MergeReason,
+           m.CreatedUserID, m.CreatedDate, m.ModifiedUserID, m.ModifiedDate,
+           COALESCE(p.Storeroom, '') AS MergedIntoStoreroom, COALESCE(p.PartNumber, '') AS MergedIntoPartNumber,
+           d.PartNumber, d.Storeroom, COALESCE(s.StoreroomDesc, '') AS StoreroomDesc, COALESCE(u.UserName, '') AS UserName
+      FROM inventory.PartMerge m
+      JOIN inventory.MergedPartDetail d ON d.MergedPartDetailID = m.MergedPartDetailID
+      LEFT JOIN inventory.Part p ON p.PartID = m.PartID
+      LEFT JOIN faster.TLStoreroom s ON s.Storeroom = d.Storeroom
+      LEFT JOIN security.Users u ON u.UserID = m.CreatedUserID
+     WHERE (p_PartMergeID IS NULL OR m.PartMergeID = p_PartMergeID)
+       AND (p_PartID IS NULL OR m.PartID = p_PartID)
+     ORDER BY m.PartMergeID;
+END //
+
+CREATE PROCEDURE PartMergeInsert(
+    IN p_PartID INT, IN p_MergedPartDetailID INT, IN p_MergeReasonID INT, IN p_MergeComment VARCHAR(120),
+    IN p_ModifiedUserID INT, OUT p_ModifiedDate DATETIME, OUT p_PartMergeID INT, IN p_CreatedUserID INT,
+    OUT p_CreatedDate DATETIME)
+BEGIN
+    SET p_CreatedDate = NOW();
+    SET p_ModifiedDate = p_CreatedDate;
+    INSERT INTO inventory.PartMerge (PartID, MergedPartDetailID, MergeReasonID, MergeComment, CreatedUserID, CreatedDate,
+           ModifiedUserID, ModifiedDate)
+    VALUES (p_PartID, p_MergedPartDetailID, p_MergeReasonID, p_MergeComment, COALESCE(p_CreatedUserID, 0), p_CreatedDate,
+           COALESCE(p_ModifiedUserID, 0), p_ModifiedDate);
+    SET p_PartMergeID = LAST_INSERT_ID();
+END //
+
+CREATE PROCEDURE PartMergeUpdate(
+    IN p_PartID INT, IN p_MergedPartDetailID INT, IN p_MergeReasonID INT, IN p_MergeComment VARCHAR(120),
+    IN p_ModifiedUserID INT, OUT p_ModifiedDate DATETIME, IN p_PartMergeID INT)
+BEGIN
+    SET p_ModifiedDate = NOW();
+    UPDATE inventory.PartMerge
+       SET PartID = p_PartID, MergedPartDetailID = p_MergedPartDetailID, MergeReasonID = p_MergeReasonID,
+           MergeComment = p_MergeComment, ModifiedUserID = COALESCE(p_ModifiedUserID, 0), ModifiedDate = p_ModifiedDate
+     WHERE PartMergeID = p_PartMergeID;
+END //
+
+DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------
+-- Part search by part number (exact or contained) in the user's storerooms, with the stock on
+-- hand and the unit cost of the layer drawn next: the oldest open one under FIFO, else the newest.
+-- ---------------------------------------------------------------------------------------------
+USE inventory;
+
+DELIMITER //
+
+CREATE PROCEDURE PartSearchGet(IN p_UserID INT, IN p_CostingMethodType INT, IN p_PartNumber VARCHAR(50), IN p_IsExact BOOLEAN)
+BEGIN
+    SELECT p.PartID, p.PartStatus, p.PartNumber, p.Storeroom, COALESCE(s.StoreroomDesc, '') AS StoreroomDesc,
+           pc.PartCategoryDesc, pt.PartTypeDesc, p.PartName, p.PartDesc, p.BinLocation, pp.UnitOfIssue, u.UnitMeasure,
+           COALESCE((SELECT SUM(t.QtyLeft) FROM inventory.`Transaction` t WHERE t.InOutStatus = 1 AND t.PartID = p.PartID), 0) AS SumQtyLeft,
+           COALESCE((SELECT t.UnitCost FROM inventory.`Transaction` t
+                      WHERE t.InOutStatus = 1 AND t.PartID = p.PartID AND t.QtyLeft > 0
+                      ORDER BY CASE WHEN p_CostingMethodType = 1 THEN t.TransactionID END,
+                               CASE WHEN p_CostingMethodType = 1 THEN NULL ELSE t.TransactionID END DESC
+                      LIMIT 1), 0) AS UnitCost
+      FROM inventory.Part p
+      JOIN security.UserStoreroom us ON us.Storeroom = p.Storeroom AND us.UserID = p_UserID
+      LEFT JOIN faster.TLStoreroom s ON s.Storeroom = p.Storeroom
+      LEFT JOIN inventory.PartPriceSetting pp ON pp.PartID = p.PartID
+      LEFT JOIN faster.TLUnit u ON u.UnitID = pp.UnitOfIssue
+      LEFT JOIN faster.TLPartCategory pc ON pc.PartCategory = p.PartCategory
+      LEFT JOIN faster.TLPartType pt ON pt.PartTypeID = p.PartTypeID
+     WHERE CASE WHEN p_IsExact THEN p.PartNumber = p_PartNumber
+                ELSE p.PartNumber LIKE CONCAT('%', p_PartNumber, '%') END
+     ORDER BY p.PartNumber, p.Storeroom;
+END //
+
+CREATE PROCEDURE PartSearchExactGetAll(IN p_UserID INT, IN p_CostingMethodType INT, IN p_PartNumber VARCHAR(50))
+BEGIN
+    CALL inventory.PartSearchGet(p_UserID, p_CostingMethodType, p_PartNumber, 1);
+END //
+
+CREATE PROCEDURE PartSearchContainsGetAll(IN p_UserID INT, IN p_CostingMethodType INT, IN p_PartNumber VARCHAR(50))
+BEGIN
+    CALL inventory.PartSearchGet(p_UserID, p_CostingMethodType, p_PartNumber, 0);
+END //
+
+DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------
+-- Mass update: the chosen parts (a comma-separated list of IDs; all parts without one) with
+-- their levels, stock on hand and unit price.
+-- ---------------------------------------------------------------------------------------------
+USE faster;
+
+DELIMITER //
+
+CREATE PROCEDURE PartsMassUpdateGet(IN p_PartIDList VARCHAR(8000))
+BEGIN
+    SELECT p.PartID, p.PartNumber, p.PartName, p.PartDesc, p.Storeroom, COALESCE(s.StoreroomDesc, '') AS StoreroomDesc,
+           p.BinLocation, u.UnitMeasure,
+           (SELECT SUM(t.QtyLeft) FROM inventory.`Transaction` t WHERE t.InOutStatus = 1 AND t.PartID = p.PartID) AS AvailableQty,
+           COALESCE((SELECT t.UnitCost FROM inventory.`Transaction` t
+                      WHERE t.InOutStatus = 1 AND t.PartID = p.PartID AND t.QtyLeft > 0
+                      ORDER BY t.TransactionID LIMIT 1), 0) AS UnitPrice,
+           COALESCE(ss.HighLevel, 0) AS HighLevel, COALESCE(ss.LowLevel, 0) AS LowLevel,
+           COALESCE(ss.ReorderPoint, 0) AS ReorderPoint, ss.OrderLeadTime, ss.OrderLeadTimeDateCycleID,
+           ss.MeanTimeFailure, ss.MeanTimeFailureDateCycleID
+      FROM inventory.Part p
+      LEFT JOIN faster.TLStoreroom s ON s.Storeroom = p.Storeroom
+      LEFT JOIN inventory.PartStockSetting ss ON ss.PartID = p.PartID
+      LEFT JOIN inventory.PartPriceSetting pp ON pp.PartID = p.PartID
+      LEFT JOIN faster.TLUnit u ON u.UnitID = pp.UnitOfIssue
+     WHERE p_PartIDList IS NULL OR FIND_IN_SET(p.PartID, REPLACE(p_PartIDList, ' ', '')) > 0
+     ORDER BY p.PartNumber;
 END //
 
 DELIMITER ;

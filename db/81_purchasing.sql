@@ -718,3 +718,29 @@ END //
 DELIMITER ;
 
 USE faster;
+
+-- ---------------------------------------------------------------------------------------------
+-- Lookups a non-stock purchase reads: the storeroom (its default markup) and the unit by measure.
+-- (The table-lookup area owns the tables; these readers are skipped if it defines them.)
+-- ---------------------------------------------------------------------------------------------
+DELIMITER //
+
+CREATE PROCEDURE IF NOT EXISTS faster.TLStoreroomGet(IN p_Storeroom VARCHAR(50))
+BEGIN
+    SELECT s.StoreroomID, s.Storeroom, s.StoreroomDesc, s.DefaultMarkup, s.IsObsolete, s.IsOutsourced,
+           s.NapaStoreNumber, s.NapaCustomerNumber
+      FROM faster.TLStoreroom s
+     WHERE p_Storeroom IS NULL OR s.Storeroom = p_Storeroom
+     ORDER BY s.Storeroom;
+END //
+
+CREATE PROCEDURE IF NOT EXISTS faster.TLUnitGet(IN p_UnitID INT, IN p_UnitMeasure VARCHAR(50))
+BEGIN
+    SELECT u.UnitID, u.UnitMeasure, u.IsObsolete
+      FROM faster.TLUnit u
+     WHERE (p_UnitID IS NULL OR u.UnitID = p_UnitID)
+       AND (p_UnitMeasure IS NULL OR u.UnitMeasure = p_UnitMeasure)
+     ORDER BY u.UnitMeasure;
+END //
+
+DELIMITER ;

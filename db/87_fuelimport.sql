@@ -348,3 +348,138 @@ BEGIN
 END //
 
 DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------
+-- The automatic import (FuelImportList.ImportFuelAutomatic): the settings of the fuel import
+-- integration (1, see 20_settings.sql) it reads by key name, the run's status row
+-- (inventory.AsyncFuelImport), and the staged rows repaired and posted (TempFuelTransaction).
+-- ---------------------------------------------------------------------------------------------
+
+USE faster;
+
+-- The pump's site, the tax and the disbursement of a fueling: the staged row's FuelSiteID is the
+-- vendor fuel site the posting looks up, its Tax and DisbursementID are posted as numbers.
+INSERT IGNORE INTO IXLATOFuelImportField (FieldID, FieldDesc) VALUES (12, 'Fuel Site ID'), (13, 'Tax'), (14, 'Disbursement ID');
+
+USE integration;
+
+-- Keys are the CFI_ApplicationSettings values; the import matches the settings by KeyName.
+INSERT IGNORE INTO ApplicationSettingsFieldMapping (IntegrationID, ConfigurationKeyID, KeyName, DisplayValueName, FieldTypeID) VALUES
+    (1, 50, 'VendorID', 'Vendor', 1),
+    (1, 93, 'CFIDays', 'File Name Prefix', 1),
+    (1, 94, 'CFIFileEvent', 'File Location', 1),
+    (1, 95, 'CFI_Processing_File_Path', 'Network Folder', 1),
+    (1, 101, 'Processed_File_Path', 'Processed Files Folder', 1),
+    (1, 107, 'VendorInterval', 'Vendor Fuel Site', 1);
+
+USE inventory;
+
+CREATE TABLE AsyncFuelImport (
+    AsyncFuelImportID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    CreatedUserID INT NOT NULL,
+    Guid CHAR(36) NULL,
+    Organization VARCHAR(255) NULL,
+    VendorID INT NOT NULL DEFAULT 0,
+    RejectedTransaction INT NULL,
+    SuccessfulTransaction INT NULL,
+    InProgressCount INT NULL,
+    ErrorTransaction INT NULL,
+    IsComplete BIT NOT NULL DEFAULT 0,
+    StartDateTime DATETIME NOT NULL,
+    EndDateTime DATETIME NULL,
+    IsSuccessful BIT NOT NULL DEFAULT 0,
+    FileName VARCHAR(500) NOT NULL,
+    IsObsolete BIT NOT NULL DEFAULT 0,
+    TotalRecord INT NOT NULL DEFAULT 0,
+    ErrorMessage VARCHAR(4000) NULL,
+    VendorFuelSiteID INT NULL,
+    IsManualImport BIT NOT NULL DEFAULT 0,
+    KEY IX_AsyncFuelImport_User (CreatedUserID)
+);
+
+DELIMITER //
+
+-- A user's imports, newest first (the code reads the first row).
+CREATE PROCEDURE AsyncFuelImportGet(IN p_CreatedUserID INT, IN p_IsObsolete BIT)
+BEGIN
+    SELECT AsyncFuelImportID, CreatedUserID, Guid, Organization, VendorID, RejectedTransaction, SuccessfulTransaction,
+           InProgressCount, ErrorTransaction, IsComplete, StartDateTime, EndDateTime, IsSuccessful, FileName, IsObsolete,
+           TotalRecord, ErrorMessage, VendorFuelSiteID, IsManualImport
+    FROM AsyncFuelImport
+    WHERE CreatedUserID = p_CreatedUserID AND (p_IsObsolete IS NULL OR IsObsolete = p_IsObsolete)
+    ORDER BY AsyncFuelImportID DESC;
+END //
+
+-- The user's latest import, finished or not.
+CREATE PROCEDURE AsyncFuelImportIsComplete(IN p_CreatedUserID INT)
+BEGIN
+    CALL AsyncFuelImportGet(p_CreatedUserID, NULL);
+END //
+
+CREATE PROCEDURE AsyncFuelImportInsert(IN p_CreatedUserID INT, OUT p_StartDateTime DATETIME, OUT p_AsyncFuelImportID INT,
+    IN p_Organization VARCHAR(255), IN p_VendorID INT, IN p_FileName VARCHAR(500), IN p_TotalRecord INT, IN p_IsObsolete BIT,
+    IN p_IsManualImport BIT, IN p_VendorFuelSiteID INT)
+BEGIN
+    SET p_StartDateTime = NOW();
+    INSERT INTO AsyncFuelImport (CreatedUserID, Organization, VendorID, FileName, TotalRecord, IsObsolete, IsManualImport,
+        VendorFuelSiteID, StartDateTime)
+    VALUES (p_CreatedUserID, p_Organization, IFNULL(p_VendorID, 0), p_FileName, IFNULL(p_TotalRecord, 0), IFNULL(p_IsObsolete, 0),
+        IFNULL(p_IsManualImport, 0), p_VendorFuelSiteID, p_StartDateTime);
+    SET p_AsyncFuelImportID = LAST_INSERT_ID();
+END //
+
+CREATE PROCEDURE AsyncFuelImportUpdate(IN p_IsComplete BIT, IN p_IsSuccessful BIT, IN p_Guid CHAR(36),
+    IN p_RejectedTransaction INT, IN p_AsyncFuelImportID INT, IN p_EndDateTime DATETIME, IN p_IsObsolete BIT,
+    IN p_IsManualImport BIT, IN p_SuccessfulTransaction INT, IN p_ErrorTransaction INT, IN p_ErrorMessage VARCHAR(4000))
+BEGIN
+    UPDATE AsyncFuelImport
+    SET IsComplete = IFNULL(p_IsComplete, 0), IsSuccessful = IFNULL(p_IsSuccessful, 0), Guid = p_Guid,
+        RejectedTransaction = p_RejectedTransaction, EndDateTime = p_EndDateTime, IsObsolete = IFNULL(p_IsObsolete, 0),
+        IsManualImport = IFNULL(p_IsManualImport, 0), SuccessfulTransaction = p_SuccessfulTransaction,
+        ErrorTransaction = p_ErrorTransaction, ErrorMessage = p_ErrorMessage
+    WHERE AsyncFuelImportID = p_AsyncFuelImportID;
+END //
+
+-- A repaired staged row.
+CREATE PROCEDURE TempFuelTransactionUpdate(IN p_TransactionNumber VARCHAR(255),
+    IN p_AssetID VARCHAR(255), IN p_FuelNumber VARCHAR(255), IN p_TransactionDate VARCHAR(255),
+    IN p_DisbursementID VARCHAR(255), IN p_DisbursementDetail VARCHAR(255), IN p_Qty VARCHAR(255),
+    IN p_CalculatedUnitCost VARCHAR(255), IN p_Tax VARCHAR(255), IN p_FuelMarkupID VARCHAR(255),
+    IN p_FuelSiteID VARCHAR(255), IN p_FuelPumpID VARCHAR(255), IN p_FuelProductID VARCHAR(255),
+    IN p_FuelType VARCHAR(255), IN p_ApplyMarkup VARCHAR(255), IN p_TransactionType VARCHAR(255),
+    IN p_MeterType1 VARCHAR(255), IN p_MeterReading1 VARCHAR(255), IN p_MeterType2 VARCHAR(255),
+    IN p_MeterReading2 VARCHAR(255), IN p_MeterType3 VARCHAR(255), IN p_MeterReading3 VARCHAR(255),
+    IN p_IsRejected BIT, IN p_ReasonID INT, IN p_IntegrationID INT, IN p_VendorID INT, IN p_Organization VARCHAR(255),
+    IN p_Guid CHAR(36), IN p_RejectedKey INT, IN p_TransactionID INT)
+BEGIN
+    UPDATE TempFuelTransaction
+    SET TransactionNumber = p_TransactionNumber, AssetID = p_AssetID, FuelNumber = p_FuelNumber,
+        TransactionDate = p_TransactionDate, DisbursementID = p_DisbursementID, DisbursementDetail = p_DisbursementDetail,
+        Qty = p_Qty, CalculatedUnitCost = p_CalculatedUnitCost, Tax = p_Tax, FuelMarkupID = p_FuelMarkupID,
+        FuelSiteID = p_FuelSiteID, FuelPumpID = p_FuelPumpID, FuelProductID = p_FuelProductID, FuelType = p_FuelType,
+        ApplyMarkup = p_ApplyMarkup, TransactionType = p_TransactionType, MeterType1 = p_MeterType1,
+        MeterReading1 = p_MeterReading1, MeterType2 = p_MeterType2, MeterReading2 = p_MeterReading2,
+        MeterType3 = p_MeterType3, MeterReading3 = p_MeterReading3, IsRejected = IFNULL(p_IsRejected, 0),
+        ReasonID = NULLIF(p_ReasonID, 0), IntegrationID = p_IntegrationID, VendorID = p_VendorID,
+        Organization = p_Organization, Guid = p_Guid, RejectedKey = IFNULL(p_RejectedKey, 0)
+    WHERE TransactionID = p_TransactionID;
+END //
+
+-- A staged row with its errors, else the rows of a run (guid) rejected or not.
+CREATE PROCEDURE TempFuelTransactionDelete(IN p_TransactionID INT, IN p_IsRejected BIT, IN p_Guid CHAR(36))
+BEGIN
+    DELETE e FROM TempFuelTransactionError e JOIN TempFuelTransaction t ON t.TransactionID = e.TransactionID
+    WHERE (p_TransactionID IS NOT NULL AND t.TransactionID = p_TransactionID)
+       OR (p_TransactionID IS NULL AND t.IsRejected = p_IsRejected AND t.Guid = p_Guid);
+    DELETE FROM TempFuelTransaction
+    WHERE (p_TransactionID IS NOT NULL AND TransactionID = p_TransactionID)
+       OR (p_TransactionID IS NULL AND IsRejected = p_IsRejected AND Guid = p_Guid);
+END //
+
+-- One error of a staged row: the code sends the error's own ID under this name (Child_DeleteSelf).
+CREATE PROCEDURE TempFuelTransactionErrorDelete(IN p_TransactionID INT)
+BEGIN
+    DELETE FROM TempFuelTransactionError WHERE TempFuelTransactionErrorID = p_TransactionID;
+END //
+
+DELIMITER ;

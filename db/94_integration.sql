@@ -509,3 +509,133 @@ BEGIN
 END //
 
 DELIMITER ;
+
+-- Data maps, signatures, stored procedure automation and SSIS settings ------------------------------
+-- (DataMap, DataMapInfo(List), InformationSchemaInfo; Signature; StoredProcedureAutomation;
+-- SsisPackage and SsisProjectDeployment read their settings from the integration's configuration).
+
+USE integration;
+
+INSERT INTO Integration (IntegrationID, IntegrationName, Description, IntegrationType, IntegrationExecutionMode,
+    IntegrationErrorMechanism, IntegrationApplicationTypeID, ExecutePath, LogError, ProjectFileName) VALUES
+    (4, 'Stored Procedure Automation', 'Runs the configured stored procedure', 'Export', 'Scheduled', 'Log', 6,
+        NULL, 1, NULL);
+
+-- The key names SsisPackage and StoredProcedureAutomation look their settings up by.
+INSERT INTO ConfigurationKey (ConfigurationKeyID, KeyName, Description) VALUES
+    (6, 'SsisServer', 'SSIS catalog server'),
+    (7, 'SsisPackagePath', 'SSIS full package path (catalog\folder\project\package)'),
+    (8, 'SsisDomainUsername', 'SSIS domain\username'),
+    (9, 'SsisPassword', 'Password of the SSIS account'),
+    (10, 'SsisLoggingLevel', 'SSIS logging level'),
+    (11, 'SsisProxyName', 'SQL Server Agent proxy of the job step'),
+    (12, 'SsisLogonType', 'Logon type of the SSIS account'),
+    (13, 'p_Server', 'Web API server the package calls'),
+    (14, 'p_Username', 'Web API user'),
+    (15, 'p_Password', 'Web API password'),
+    (16, 'StoredProcedureName', 'Stored procedure the automation runs');
+
+INSERT INTO IntegrationConfiguration (IntegrationID, ConfigurationKeyID, ConfigurationKeyValue, IsMandatory, OrderIndex, IsProtected) VALUES
+    (2, 6, '', 1, 2, 0), (2, 7, '', 1, 3, 0), (2, 8, '', 1, 4, 0), (2, 9, '', 1, 5, 0), (2, 10, 'Basic', 0, 6, 0),
+    (2, 11, '', 0, 7, 0), (2, 12, 'NewCredentials', 0, 8, 0), (2, 13, '127.0.0.1', 0, 9, 0), (2, 14, '', 0, 10, 0),
+    (2, 15, '', 0, 11, 0), (4, 16, '', 1, 1, 0);
+
+-- One value of a column (schema.table.column) mapped to an integration's reference record. The
+-- column's data type is taken from the database when the map is stored.
+CREATE TABLE DataMap (
+    DataMapID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    TableSchema VARCHAR(128) NOT NULL,
+    TableName VARCHAR(128) NOT NULL,
+    ColumnName VARCHAR(128) NOT NULL,
+    ColumnValue VARCHAR(50) NOT NULL,
+    DataType VARCHAR(128) NULL,
+    IntegrationID INT NOT NULL,
+    ReferenceRecord VARCHAR(255) NOT NULL,
+    Status VARCHAR(50) NOT NULL,
+    CreatedDate DATETIME NOT NULL,
+    KEY IX_DataMap_Integration (IntegrationID, TableSchema, TableName, ColumnName, ColumnValue),
+    CONSTRAINT FK_DataMap_Integration FOREIGN KEY (IntegrationID) REFERENCES Integration (IntegrationID)
+);
+
+-- A running integration's signature, keyed by the run's RuntimeID.
+CREATE TABLE Signature (
+    SignatureID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    IntegrationID INT NOT NULL,
+    RuntimeID CHAR(36) NOT NULL,
+    CreatedDate DATETIME NOT NULL,
+    UNIQUE KEY UX_Signature_RuntimeID (RuntimeID),
+    CONSTRAINT FK_Signature_Integration FOREIGN KEY (IntegrationID) REFERENCES Integration (IntegrationID)
+);
+
+DELIMITER //
+
+-- A column of the application's databases with its data type (none when it does not exist).
+CREATE PROCEDURE IF NOT EXISTS faster.InformationSchemaGet(IN p_TableSchema VARCHAR(128), IN p_TableName VARCHAR(128), IN p_ColumnName VARCHAR(128))
+BEGIN
+    SELECT c.TABLE_SCHEMA AS TableSchema, c.TABLE_NAME AS TableName, c.COLUMN_NAME AS ColumnName, c.DATA_TYPE AS DataType
+      FROM information_schema.COLUMNS c
+     WHERE c.TABLE_SCHEMA = p_TableSchema AND c.TABLE_NAME = p_TableName AND c.COLUMN_NAME = p_ColumnName;
+END //
+
+-- Maps by id, or by any of the other values given (a filter left out, NULL, matches all).
+CREATE PROCEDURE DataMapGet(
+    IN p_DataMapID INT, IN p_IntegrationID INT, IN p_TableSchema VARCHAR(128), IN p_TableName VARCHAR(128),
+    IN p_ColumnName VARCHAR(128), IN p_ColumnValue VARCHAR(50), IN p_ReferenceRecord VARCHAR(255), IN p_Status VARCHAR(50))
+BEGIN
+    SELECT DataMapID, TableSchema, TableName, ColumnName, ColumnValue, DataType, IntegrationID,
+           ReferenceRecord, Status, CreatedDate
+      FROM integration.DataMap
+     WHERE (p_DataMapID IS NULL OR DataMapID = p_DataMapID)
+       AND (p_IntegrationID IS NULL OR IntegrationID = p_IntegrationID)
+       AND (p_TableSchema IS NULL OR TableSchema = p_TableSchema)
+       AND (p_TableName IS NULL OR TableName = p_TableName)
+       AND (p_ColumnName IS NULL OR ColumnName = p_ColumnName)
+       AND (p_ColumnValue IS NULL OR ColumnValue = p_ColumnValue)
+       AND (p_ReferenceRecord IS NULL OR ReferenceRecord = p_ReferenceRecord)
+       AND (p_Status IS NULL OR Status = p_Status)
+     ORDER BY DataMapID;
+END //
+
+CREATE PROCEDURE DataMapInsert(
+    IN p_TableSchema VARCHAR(128), IN p_TableName VARCHAR(128), IN p_ColumnName VARCHAR(128), IN p_ColumnValue VARCHAR(50),
+    IN p_IntegrationID INT, IN p_ReferenceRecord VARCHAR(255), IN p_Status VARCHAR(50), OUT p_DataMapID INT,
+    OUT p_CreatedDate DATETIME)
+BEGIN
+    SET p_CreatedDate = UTC_TIMESTAMP();
+    INSERT INTO integration.DataMap (TableSchema, TableName, ColumnName, ColumnValue, DataType, IntegrationID,
+        ReferenceRecord, Status, CreatedDate)
+    SELECT p_TableSchema, p_TableName, p_ColumnName, p_ColumnValue,
+           (SELECT MIN(c.DATA_TYPE) FROM information_schema.COLUMNS c
+             WHERE c.TABLE_SCHEMA = p_TableSchema AND c.TABLE_NAME = p_TableName AND c.COLUMN_NAME = p_ColumnName),
+           p_IntegrationID, p_ReferenceRecord, p_Status, p_CreatedDate;
+    SET p_DataMapID = LAST_INSERT_ID();
+END //
+
+CREATE PROCEDURE DataMapUpdate(
+    IN p_DataMapID INT, IN p_TableSchema VARCHAR(128), IN p_TableName VARCHAR(128), IN p_ColumnName VARCHAR(128),
+    IN p_ColumnValue VARCHAR(50), IN p_IntegrationID INT, IN p_ReferenceRecord VARCHAR(255), IN p_Status VARCHAR(50))
+BEGIN
+    UPDATE integration.DataMap
+       SET TableSchema = p_TableSchema, TableName = p_TableName, ColumnName = p_ColumnName, ColumnValue = p_ColumnValue,
+           DataType = (SELECT MIN(c.DATA_TYPE) FROM information_schema.COLUMNS c
+                        WHERE c.TABLE_SCHEMA = p_TableSchema AND c.TABLE_NAME = p_TableName AND c.COLUMN_NAME = p_ColumnName),
+           IntegrationID = p_IntegrationID, ReferenceRecord = p_ReferenceRecord, Status = p_Status
+     WHERE DataMapID = p_DataMapID;
+END //
+
+CREATE PROCEDURE DataMapDelete(IN p_DataMapID INT)
+BEGIN
+    DELETE FROM integration.DataMap WHERE DataMapID = p_DataMapID;
+END //
+
+CREATE PROCEDURE SignatureInsert(IN p_RuntimeID CHAR(36), IN p_IntegrationID INT)
+BEGIN
+    INSERT INTO integration.Signature (IntegrationID, RuntimeID, CreatedDate) VALUES (p_IntegrationID, p_RuntimeID, UTC_TIMESTAMP());
+END //
+
+CREATE PROCEDURE SignatureDelete(IN p_RuntimeID CHAR(36))
+BEGIN
+    DELETE FROM integration.Signature WHERE RuntimeID = p_RuntimeID;
+END //
+
+DELIMITER ;

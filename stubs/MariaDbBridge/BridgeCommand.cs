@@ -1,6 +1,7 @@
 // Part of the MariaDbBridge provider (stands in for System.Data.SqlClient over MySqlConnector):
 // the command. Before it runs, a stored-procedure call gets the procedure's omitted parameters
-// as NULL, and DataTable values become JSON.
+// as NULL, an inline command's text gets MariaDB's forms of ISNULL(a, b) and TOP n (BridgeSql),
+// and DataTable values become JSON.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -20,6 +21,7 @@ namespace MariaDbBridge
 
         private readonly MySqlCommand _inner;
         private DbConnection _connection;
+        private string _givenText;
 
         public BridgeCommand(MySqlCommand inner, BridgeConnection connection)
         {
@@ -195,6 +197,11 @@ namespace MariaDbBridge
                 }
             }
 
+            if (_inner.CommandType == CommandType.Text && _inner.CommandText != null)
+            {
+                _givenText = _inner.CommandText;
+                _inner.CommandText = BridgeSql.Rewrite(_givenText);
+            }
             if (_inner.CommandType != CommandType.StoredProcedure || _inner.Connection == null)
             {
                 return added;
@@ -218,6 +225,11 @@ namespace MariaDbBridge
             foreach (MySqlParameter parameter in added)
             {
                 _inner.Parameters.Remove(parameter);
+            }
+            if (_givenText != null)
+            {
+                _inner.CommandText = _givenText;
+                _givenText = null;
             }
         }
 
@@ -268,7 +280,7 @@ namespace MariaDbBridge
 
         private static string Bare(string parameterName)
         {
-            return (parameterName ?? string.Empty).TrimStart('@', '?');
+            return (parameterName ?? string.Empty).Trim().TrimStart('@', '?');
         }
     }
 }

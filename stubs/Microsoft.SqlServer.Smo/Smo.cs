@@ -105,7 +105,6 @@ namespace Microsoft.SqlServer.Management.Smo.Agent
 
     public enum JobExecutionStatus
     {
-        Executing = 1,
         Idle = 4
     }
 

@@ -1,8 +1,10 @@
 using System;
+using System.Linq;
 using Csla;
 using Csla.Rules;
 using FASTER.Application.Common;
 using FASTER.Business.Accounting;
+using FASTER.Business.Helper;
 using FASTER.BusinessInfo.Accounting;
 using Xunit;
 using static FASTER.Tests.TestData;
@@ -11,7 +13,8 @@ namespace FASTER.Tests
 {
     /// <summary>
     /// Job 28, accounting: accounts with their budgets and amendments, activities with their
-    /// charges, credit cards with their budget lines, against the loaded database (db/start).
+    /// charges, credit cards with their budget lines, billing types and statement runs, against
+    /// the loaded database (db/start).
     /// Each test makes its own rows under fresh account numbers, card holders and organizations.
     /// </summary>
     [Collection("Database")]
@@ -236,6 +239,298 @@ namespace FASTER.Tests
             unused.Delete();
             unused.Save();
             Assert.DoesNotContain(CreditCardInfoList.GetInfoList(), c => c.CreditCardID == unused.CreditCardID);
+        }
+
+        private static Adjustment NewAdjustment(decimal amount, int departmentID = 1)
+        {
+            var adjustment = Adjustment.NewAdjustment();
+            adjustment.Organization = Code(3);
+            adjustment.AccountChargeTypeID = 1;
+            adjustment.AdjustmentDocumentID = 1;
+            adjustment.DepartmentID = departmentID;
+            adjustment.Reason = "Billed " + Code(6);
+            adjustment.Amount = amount;
+            return adjustment.Save();
+        }
+
+        [Fact]
+        public void BillingTypeIsKeptOncePerOrganization()
+        {
+            var organization = Code(3);
+            BusinessHelper.AddOrganizationAndBillingType(1, organization, "Fuel");
+            var info = BillingInfo.GetInfo(organization, "Fuel");
+            Assert.Equal(1, info.AccountChargeTypeID);
+            Assert.Equal("Expense", info.ChargeTypeDesc);
+
+            var ex = Assert.Throws<DataPortalException>(() => BusinessHelper.AddOrganizationAndBillingType(2, organization, "Fuel"));
+            Assert.Equal(StringResources.BillingTypeAlreadyExistForOrganization, ex.BusinessException.Message);
+
+            // Another type is added; the organization-wide add refuses an organization that has billing.
+            BusinessHelper.AddOrganizationAndBillingType(2, organization, "Maintenance");
+            Assert.Equal(2, BillingInfoList.GetInfoList(organization).Count);
+            ex = Assert.Throws<DataPortalException>(() => BusinessHelper.AddOrganizationAndBillingType((FASTER.Application.TableLookup.IXLATOAccountBillingTypeInfoList)null, 1, organization));
+            Assert.Equal(StringResources.EntityExist, ex.BusinessException.Message);
+        }
+
+        [Fact]
+        public void BillingRunBillsTheAdjustmentsOfItsRange()
+        {
+            var adjustment = NewAdjustment(-12.5m);
+            var process = ProcessBilling.NewProcessBilling();
+            Assert.Equal(StringResources.Billing, process.StatementType);
+            process.ProcessStartDate = DateTime.Now.AddMinutes(-1);
+            process.ProcessEndDate = DateTime.Now.AddMinutes(1);
+            var statementID = process.Process("WebApi");
+
+            var billed = Adjustment.GetAdjustmentByID(adjustment.AdjustmentID);
+            Assert.True(billed.IsBilled);
+            Assert.Equal(statementID, billed.StatementID);
+            var statement = StatementInfo.GetInfo(statementID);
+            Assert.True(statement.TotalLineItems >= 1);
+            Assert.Contains(StatementInfoList.GetInfoList(StringResources.Billing), s => s.StatementID == statementID);
+
+            // The billing rule accepts the statement; taking it back unbills the adjustment.
+            process.CheckBusinessRules("WebApiBillingRule");
+            process.StatementID = statementID;
+            process.CheckAllRules();
+            Assert.True(process.IsValid);
+            BusinessHelper.DeleteStatement(statementID);
+            Assert.False(Adjustment.GetAdjustmentByID(adjustment.AdjustmentID).IsBilled);
+        }
+
+        [Fact]
+        public void StatementRunsAreChecked()
+        {
+            // A range that ends before it starts is refused before anything runs.
+            var process = ProcessBilling.NewProcessBilling();
+            process.ProcessStartDate = DateTime.Now;
+            process.ProcessEndDate = DateTime.Now.AddDays(-1);
+            var ex = Assert.Throws<ValidationException>(() => process.Process("WebApi"));
+            Assert.Contains("Process End Date must be greater than or equal to Process Start Date", ex.Message);
+
+            // A statement needs its type.
+            var statement = ProcessStatement.NewProcessStatement();
+            statement.ProcessStartDate = new DateTime(2001, 1, 1);
+            statement.ProcessEndDate = new DateTime(2001, 1, 2);
+            Assert.Throws<ValidationException>(() => statement.Process());
+
+            // A run over a range with nothing to bill makes an empty statement, which the billing rule fails.
+            statement.StatementType = StringResources.Billing;
+            statement = statement.Process();
+            Assert.Equal(0, StatementInfo.GetInfo(statement.StatementID).TotalLineItems);
+            process = ProcessBilling.NewProcessBilling();
+            process.CheckBusinessRules("WebApiBillingRule");
+            foreach (var statementID in new[] { statement.StatementID, 0 })
+            {
+                process.StatementID = statementID;
+                process.CheckAllRules();
+                Assert.Contains(process.BrokenRulesCollection, r => r.Description == FASTER.WebApi.Models.Common.StringResource.BillingProcessFail);
+            }
+            BusinessHelper.DeleteStatement(statement.StatementID);
+        }
+
+        private static Credit NewCredit(decimal actual)
+        {
+            var credit = Credit.NewCredit();
+            credit.InvoiceID = 1;
+            credit.EstimatedCredit = -20m;
+            credit.ActualCredit = actual;
+            credit.Part = actual;
+            credit.Comment = "Returned " + Code(6);
+            return credit.Save();
+        }
+
+        [Fact]
+        public void CreditIsKeptAndRefusesDeleteWhileAnAdjustmentRefersToIt()
+        {
+            var credit = NewCredit(-18m);
+            var saved = Credit.Get(credit.CreditID);
+            Assert.Equal(-18m, saved.ActualCredit);
+            Assert.Equal(credit.Comment, CreditInfo.GetInfo(credit.CreditID).Comment);
+
+            var adjustment = Adjustment.NewAdjustment();
+            adjustment.Organization = Code(3);
+            adjustment.AccountChargeTypeID = 1;
+            adjustment.AdjustmentDocumentID = 1;
+            adjustment.DepartmentID = 1;
+            adjustment.CreditID = credit.CreditID;
+            adjustment.Reason = "Credit " + Code(6);
+            adjustment.Amount = -18m;
+            adjustment.Save();
+            saved.Delete();
+            var ex = Assert.Throws<DataPortalException>(() => saved.Save());
+            Assert.Equal(ExceptionResources.DatabaseForeignKeyError, ex.BusinessException.Message);
+
+            var unused = Credit.Get(NewCredit(-1m).CreditID);
+            unused.Delete();
+            unused.Save();
+            Assert.Throws<DataPortalException>(() => Credit.Get(unused.CreditID));
+        }
+
+        [Theory]
+        [InlineData(0, -5)]
+        [InlineData(1, 5)]
+        public void CreditNeedsAnInvoiceAndNoPositiveAmount(int invoiceID, int actual)
+        {
+            var credit = Credit.NewCredit();
+            credit.InvoiceID = invoiceID;
+            credit.ActualCredit = actual;
+            Assert.Throws<ValidationException>(() => credit.Save());
+        }
+
+        [Fact]
+        public void PostedReceivableIsPaidUpToItsBalance()
+        {
+            var department = Convert.ToInt32(Scalar("SELECT DepartmentID FROM faster.TLDepartment WHERE Department = @p_0", "PARKS"));
+            NewAdjustment(100m, department);
+            int statementID;
+            Scalar("UPDATE faster.ApplicationSettings SET Value = @p_0 WHERE Setting = @p_1", "True", "PostReceivables");
+            try
+            {
+                statementID = ProcessBilling.Process(StringResources.Billing, DateTime.Now.AddMinutes(-1), DateTime.Now.AddMinutes(1));
+            }
+            finally
+            {
+                Scalar("UPDATE faster.ApplicationSettings SET Value = @p_0 WHERE Setting = @p_1", "False", "PostReceivables");
+            }
+            var receivable = Assert.Single(ReceivableInfoList.GetInfoList(statementID), r => r.DepartmentID == department);
+            Assert.Equal(100m, receivable.Amount);
+
+            // Payments of 60 and 50 are taken; the next finds the balance already overpaid.
+            foreach (var amount in new[] { 60m, 50m })
+            {
+                var payment = ReceivablePayment.NewReceivablePayment();
+                payment.ReceivableID = receivable.ReceivableID;
+                payment.PaymentMethodID = 1;
+                payment.PaymentAmount = amount;
+                payment.Reference = "CHK-" + Code(6);
+                payment.Save();
+            }
+            Assert.Equal(110m, ReceivablePaymentInfoList.GetInfoList(receivable.ReceivableID).Sum(p => p.PaymentAmount));
+            Assert.True(ReceivableInfo.GetInfo(receivable.ReceivableID).IsPaidInFull);
+            var last = ReceivablePayment.NewReceivablePayment();
+            last.ReceivableID = receivable.ReceivableID;
+            last.PaymentMethodID = 1;
+            last.PaymentAmount = 1m;
+            var ex = Assert.Throws<DataPortalException>(() => last.Save());
+            Assert.Equal(StringResources.BalanceDueMessage, ex.BusinessException.Message);
+        }
+
+        [Fact]
+        public void ManualInvoiceMovesItsCardLineByTheInvoiceTotal()
+        {
+            var line = NewCardLine(NewCard().CreditCardID, NewBudget(NewAccount().AccountID, 1000m).BudgetID);
+            var invoice = FASTER.Business.Part.Invoice.NewInvoice();
+            invoice.VendorID = VendorTests.NewVendor().VendorID;
+            invoice.InvoiceNumber = "MAN-" + Code(8);
+            invoice.InvoiceType = InvoiceType.Final.ToString();
+            invoice.OrderReceiveStatusID = (int)OrderReceiveStatus.Open;
+            invoice.TotalAmount = 80m;
+            invoice.InvoiceDate = DateTime.Today;
+            var manual = ManualInvoice.NewManualInvoice();
+            manual.ManualInvoiceTypeID = 1;
+            manual.CreditCardAccountID = line.CreditCardAccountID;
+            manual.Comments = "By hand " + Code(6);
+            ManualInvoice.ManualInvoiceSave(invoice, manual, null, 0m);
+
+            var info = Assert.Single(ManualInvoiceInfoList.GetInfoList(null, line.CreditCardAccountID));
+            Assert.Equal(manual.Comments, info.Comments);
+            Assert.Equal(80m, info.TotalAmount);
+            Assert.Equal(80m, CreditCardAccount.Get(line.CreditCardAccountID).Expended);
+
+            // Raising the total from 80 to 100 moves the line by 20.
+            var edited = FASTER.Business.Part.Invoice.GetInvoice(info.InvoiceID);
+            edited.TotalAmount = 100m;
+            var editedManual = ManualInvoice.GetManualInvoice(info.ManualInvoiceID);
+            editedManual.Qty = 2;
+            ManualInvoice.ManualInvoiceSave(edited, editedManual, null, 80m);
+            Assert.Equal(100m, CreditCardAccount.Get(line.CreditCardAccountID).Expended);
+
+            // A manual invoice changed since it was read is not deleted.
+            var stale = ManualInvoice.GetManualInvoice(info.ManualInvoiceID);
+            var fresh = ManualInvoice.GetManualInvoice(info.ManualInvoiceID);
+            fresh.Qty = 3;
+            fresh.Save();
+            stale.Delete();
+            var ex = Assert.Throws<DataPortalException>(() => stale.Save());
+            Assert.Equal(string.Format(StringResources.ConcurrencyException, "Manual Invoice"), ex.BusinessException.Message);
+        }
+
+        [Fact]
+        public void MotorPoolReservationsAreBilledOnTheirStatement()
+        {
+            var statementID = ProcessBilling.Process(StringResources.Billing, new DateTime(2002, 1, 1), new DateTime(2002, 1, 2));
+            var list = MotorPoolBillingList.NewMotorPoolBillingList();
+            var reservation = MotorPoolBilling.NewChildMotorPoolBilling();
+            reservation.StatementID = statementID;
+            reservation.StatementType = StringResources.Billing;
+            reservation.ReservationID = 1;
+            reservation.ReservationNumber = 1001;
+            reservation.TotalCharge = 40m;
+            reservation.TotalTaxCharge = 2m;
+            list.Add(reservation);
+            list.Save();
+            var statement = StatementInfo.GetInfo(statementID);
+            Assert.Equal(1, statement.TotalLineItems);
+            Assert.Equal(42m, statement.BillableAmount);
+            BusinessHelper.DeleteStatement(statementID);
+        }
+
+        [Fact]
+        public void InventorySnapshotValuesTheStockOnHand()
+        {
+            var procedure = FASTER.Application.TableLookup.IXLATOSnapshotTypeInfo.GetInfo("Inventory").SnapshotProcedure;
+            Assert.True(ProcessInventorySnapshot.Process("Manual", procedure));
+            var before = InventorySnapshotInfoList.GetInfoList().OrderByDescending(s => s.InventorySnapshotID).First();
+
+            // An active part with 4 on hand at 2.50.
+            var part = FASTER.Business.Part.Part.NewPart();
+            part.PartNumber = "P-" + Code(10);
+            part.Storeroom = "MAIN";
+            part.PartStatus = "A";
+            part.PartName = "Wiper blade";
+            part.PartTypeID = 1;
+            part.PartStockTypeID = 1;
+            part.SetBinLocation("A-02");
+            part = part.Save();
+            FASTER.Business.Inventory.TransactionHelper.CreateInventoryInTransaction(InventoryTransactionType.StockReceive, DateTime.UtcNow.Date, part.PartID, 1, 4, 2.5m, 0, 0);
+
+            Assert.True(ProcessInventorySnapshot.Process("Manual", procedure));
+            var after = InventorySnapshotInfoList.GetInfoList().OrderByDescending(s => s.InventorySnapshotID).First();
+            Assert.Equal("Manual", after.SnapshotFrom);
+            Assert.Equal(before.ActiveLineItems + 1, after.ActiveLineItems);
+            Assert.Equal(before.ActiveValuation + 10m, after.ActiveValuation);
+            Assert.Equal(before.AllValuation + 10m, after.AllValuation);
+        }
+
+        [Fact]
+        public void VeuScheduleKeepsItsSettingsAndRecipients()
+        {
+            var personID = Convert.ToInt32(Scalar("SELECT MIN(PersonID) FROM faster.Person"));
+            var schedule = VeuAnalysisSchedule.Get();
+            if (schedule.VeuAnalysisSettingsID == 0)
+            {
+                schedule = VeuAnalysisSchedule.NewVeuAnalysisSchedule();
+            }
+            schedule.VeuBasedOn = "Meter";
+            schedule.NextRunDateTime = new DateTime(2030, 1, 1, 6, 0, 0);
+            schedule.EmailFrom = "veu-" + Code(6) + "@example.org";
+            schedule.VeuEmailNotificationList.AddVeuEmailNotification(personID);
+            schedule.Save();
+
+            var saved = VeuAnalysisSchedule.Get();
+            Assert.Equal(schedule.EmailFrom, saved.EmailFrom);
+            var added = saved.VeuEmailNotificationList.Where(n => n.PersonID == personID).OrderBy(n => n.VeuEmailNotificationID).Last();
+
+            // A recipient one session removed cannot be removed again by another.
+            var other = VeuAnalysisSchedule.Get();
+            saved.VeuEmailNotificationList.RemoveVeuEmailNotification(added.VeuEmailNotificationID);
+            saved.Save();
+            Assert.DoesNotContain(VeuAnalysisSchedule.Get().VeuEmailNotificationList, n => n.VeuEmailNotificationID == added.VeuEmailNotificationID);
+            other.VeuEmailNotificationList.RemoveVeuEmailNotification(added.VeuEmailNotificationID);
+            other.NextRunDateTime = new DateTime(2031, 1, 1);
+            var ex = Assert.Throws<DataPortalException>(() => other.Save());
+            Assert.Equal(string.Format(StringResources.EntityNotExist, "VEUEmailNotification"), ex.BusinessException.Message);
         }
     }
 }

@@ -48,7 +48,39 @@ namespace FASTER.Tests
             Assert.Equal(assetID, IncomingAsset.IncomingAssetGoLive(assetID, true));
         }
 
-        private static IncomingAsset NewIncoming(bool isIncomingAsset)
+        [Fact]
+        public void AssetIsMadeFromTemplate()
+        {
+            var template = NewIncoming(false);
+            template.AssetIdentification.TemplateName = "Tpl " + Code(8);
+            template = template.Save();
+
+            // The template read whole, and a new asset filled from it as the template screen does.
+            var complete = AssetTemplateCompleteInfo.GetInfo(template.AssetIdentification.AssetID);
+            var source = complete.TemplateIdentificationInfo;
+            Assert.Equal(template.AssetIdentification.TemplateName, source.TemplateName);
+            var asset = AssetFromTemplate.NewAssetFromTemplate();
+            var identification = asset.AssetIdentification;
+            identification.AssetNumber = "F" + Code(10);
+            identification.AssetOrganization = source.AssetOrganization;
+            identification.AssetDepartment = source.AssetDepartment;
+            identification.AssetShop = source.AssetShop;
+            identification.Availability = source.Availability;
+            identification.Class = source.Class;
+            identification.MakeID = source.MakeID;
+            identification.ModelID = source.ModelID;
+            identification.StateID = source.StateID;
+            identification.Year = source.Year;
+            asset.AssetBill.BillCode = complete.TemplateBillInfo.BillCode;
+            asset = asset.Save();
+
+            var info = AssetInfo.Get(identification.AssetNumber, "FLT");
+            Assert.Equal(asset.AssetIdentification.AssetID, info.AssetID);
+            Assert.Equal("PICKUP", info.Class);
+            Assert.Equal("STD", info.BillCode);
+        }
+
+        internal static IncomingAsset NewIncoming(bool isIncomingAsset)
         {
             var incoming = IncomingAsset.NewIncomingAsset();
             var identification = incoming.AssetIdentification;

@@ -2,8 +2,11 @@ using System;
 using System.IO;
 using System.Linq;
 using FASTER.Application.Common;
+using FASTER.Application.FieldConfiguration;
+using FASTER.Application.TableLookup;
 using FASTER.Business.CFI;
 using FASTER.Business.Fuel;
+using FASTER.Business.Vendor;
 using FASTER.BusinessInfo.Fuel;
 using Xunit;
 
@@ -12,13 +15,18 @@ namespace FASTER.Tests
     /// <summary>
     /// Job 26, fuel import: a vendor's import configuration with its layout and a field validation,
     /// and a comma-separated file from a local folder imported by that configuration into the
-    /// staging rows (inventory.TempFuelTransaction), rejected rows with their errors. Against the
-    /// loaded database (db/start, db/87_fuelimport.sql); each test makes its own vendor.
+    /// staging rows (inventory.TempFuelTransaction), rejected rows with their errors; the automatic
+    /// run (FuelImportList.ImportFuelAutomatic) of the fuel import integration (1) over a network
+    /// folder, and staged rows, a rejected one repaired, posted as fuel transactions. Against the
+    /// loaded database (db/start, db/87_fuelimport.sql); each test makes its own vendor. The run
+    /// joins its queue folders with '\', a plain character on Linux: a trailing '/' on the
+    /// processed-files root keeps them inside the test's folder.
     /// </summary>
     [Collection("Database")]
     public class FuelImportTests
     {
         private const int TransactionNumberField = 1, AssetNumberField = 2, TransactionDateTimeField = 4, QuantityField = 7, UnitCostField = 8;
+        private const int FuelPumpIDField = 10, FuelSiteIDField = 12, TaxField = 13, DisbursementIDField = 14, FuelImportIntegrationID = 1;
 
         public FuelImportTests()
         {
@@ -83,6 +91,184 @@ namespace FASTER.Tests
             Assert.Equal("500", rejectedRow.Qty);
             Assert.Equal(QuantityField, rejectedRow.ReasonID);
             Assert.Equal(QuantityField, TempFuelTransactionErrorsInfoList.GetInfoListByTransactionID(rejectedRow.TransactionID).Single().ColumnID);
+        }
+
+        /// <summary>
+        /// A configuration for the pump's vendor reading number, asset, date, quantity, unit cost,
+        /// pump, site, tax and disbursement in that order; a quantity over 100 is refused.
+        /// </summary>
+        private static FuelImportConfigurationInfo NewConfiguration(VendorFuelSitePump sitePump)
+        {
+            var configuration = FuelImportConfiguration.NewFuelImportConfiguration();
+            configuration.FuelImportConfigurationDesc = "Import " + TestData.Code(6);
+            configuration.VendorID = sitePump.VendorID;
+            configuration.DelimeterID = 1;
+            int column = 0;
+            foreach (var field in new[] { TransactionNumberField, AssetNumberField, TransactionDateTimeField, QuantityField, UnitCostField, FuelPumpIDField, FuelSiteIDField, TaxField, DisbursementIDField })
+            {
+                configuration.FuelImportLayoutList.AddFuelImportLayoutItem(0, field, null, StringResources.UnitCost,
+                    StringResources.AssetNumber, StringResources.DateTimeCombined);
+                configuration.FuelImportLayoutList[column].StartValue = ++column;
+            }
+            configuration.FuelImportLayoutList[2].FieldFormat = "yyyyMMddHHmm";
+            configuration = configuration.Save();
+
+            var validation = FuelImportValidation.NewFuelImportValidation();
+            validation.FuelImportConfigurationID = configuration.FuelImportConfigurationID;
+            validation.FieldID = QuantityField;
+            validation.FuelImportOperatorID = (int)Operator.GreaterThan;
+            validation.FromValue = "100";
+            validation.Save();
+            return FuelImportConfigurationInfo.GetInfo(configuration.FuelImportConfigurationID);
+        }
+
+        /// <summary>A line of the file for the pump: number, asset, 15 March 2024 10:00, quantity, 3.10, no tax, vehicle.</summary>
+        private static string Line(int number, VendorFuelSitePump sitePump, string quantity)
+        {
+            return string.Join(",", number, "A" + number, "202403151000", quantity, "3.10", sitePump.VendorFuelPumpID, sitePump.VendorFuelSiteID, "0", "1");
+        }
+
+        /// <summary>The lines staged by the import transaction as a file of the vendor is.</summary>
+        private static Guid Stage(VendorFuelSitePump sitePump, params string[] lines)
+        {
+            int rejected = 0, successful = 0, withErrors = 0;
+            var guid = Guid.NewGuid();
+            var importTransaction = new ImportTransaction { Configuration = NewConfiguration(sitePump) };
+            using (var reader = new StreamReader(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(string.Join("\n", lines)))))
+                importTransaction.Import(ref rejected, ref successful, ref withErrors, reader, guid, lines.Length, string.Empty, ".csv");
+            return guid;
+        }
+
+        /// <summary>A saved asset burning unleaded (TLFuel 1), first fuel of its cost history.</summary>
+        private static int NewFueledAsset()
+        {
+            var fuel = Business.Asset.AssetFuel.NewAssetFuel();
+            fuel.AssetID = TestData.NewAsset().AssetID;
+            fuel.FuelID = 1;
+            fuel.HistoryQtyReference = 1;
+            return fuel.Save().AssetID;
+        }
+
+        /// <summary>Posts the staged row for the asset as the fuel screen does; the posted transaction's ID.</summary>
+        private static int Post(int transactionID, int assetID)
+        {
+            var posting = FuelTransaction.NewFuelTransaction();
+            posting.AssetID = assetID;
+            posting.DepartmentID = TLDepartmentInfo.GetAssetDepartmentID(assetID);
+            TempFuelTransaction.Get(transactionID).AddFuelTransaction(posting);
+            return FuelTransactionInfoList.GetInfoList(assetID).Single().TransactionID;
+        }
+
+        /// <summary>Sets the fuel import integration's settings (by key name) as its settings page does.</summary>
+        private static void Settings(params string[] keysAndValues)
+        {
+            var mappings = ApplicationSettingsFieldMappingInfoList.GetInfoList(FuelImportIntegrationID);
+            for (int i = 0; i < keysAndValues.Length; i += 2)
+            {
+                var setting = ApplicationSettingsFieldMapping.NewApplicationSettingsFieldMapping();
+                setting.ApplicationSettingsFieldMappingID = mappings.Single(m => m.KeyName == keysAndValues[i]).ApplicationSettingsFieldMappingID;
+                setting.Value = keysAndValues[i + 1];
+                setting.Save();
+            }
+        }
+
+        [Fact]
+        public void FileInANetworkFolderIsImportedAutomaticallyAndPosted()
+        {
+            var sitePump = VendorTests.NewSitePump(VendorTests.NewVendor().VendorID, TestData.Code(8));
+            NewConfiguration(sitePump);
+            int assetID = NewFueledAsset();
+            string root = Path.Combine(Path.GetTempPath(), "fuelimport-" + TestData.Code(8)), source = Path.Combine(root, "in");
+            string prefix = "FUEL" + TestData.Code(6), file = Path.Combine(source, prefix + ".csv");
+            Directory.CreateDirectory(source);
+            File.WriteAllLines(file, new[] { Line(1001, sitePump, "12.5"), Line(1002, sitePump, "500") });
+            Settings("CFIFileEvent", ((int)CFI_FileLocation.NetworkPath).ToString(), "CFIDays", prefix, "VendorID", sitePump.VendorID.ToString(),
+                "CFI_Processing_File_Path", source, "Processed_File_Path", root + "/", "VendorInterval", string.Empty);
+
+            try
+            {
+                Assert.Equal(StringResources.CFIProcessCompletedSuccessfully, FuelImportList.NewFuelImportList().ImportFuelAutomatic(FuelImportIntegrationID));
+
+                // The source is taken away and kept among the processed files; the run's rows are staged.
+                Assert.False(File.Exists(file));
+                Assert.Single(Directory.GetFiles(root), f => Path.GetFileName(f).StartsWith(@"Processed\" + sitePump.VendorID + @"\1\" + prefix));
+                var run = Guid.Parse(TestData.Scalar("SELECT Guid FROM inventory.AsyncFuelImport WHERE VendorID = @p_0 AND IsComplete = 1 AND TotalRecord = 2", sitePump.VendorID).ToString());
+                Assert.Equal("500", TempFuelTransactionInfoList.GetInfoList(true, run).Single().Qty);
+
+                var fueling = FuelTransaction.Get(Post(TempFuelTransactionInfoList.GetInfoList(false, run).Single().TransactionID, assetID));
+                Assert.Equal(new object[] { 1001, new DateTime(2024, 3, 15, 10, 0, 0), 12.5m, 3.10m, sitePump.VendorFuelSitePumpID, 1 },
+                    new object[] { fueling.TransactionNumber, fueling.TransactionDate, fueling.Qty, fueling.CalculatedUnitCost, fueling.VendorFuelSitePumpID, fueling.FuelID });
+                Assert.Empty(TempFuelTransactionInfoList.GetInfoList(false, run));
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
+        }
+
+        [Fact]
+        public void RejectedRowIsRepairedAndPosted()
+        {
+            var sitePump = VendorTests.NewSitePump(VendorTests.NewVendor().VendorID, TestData.Code(8));
+            int assetID = NewFueledAsset();
+            var guid = Stage(sitePump, Line(2001, sitePump, "500"));
+
+            int transactionID = TempFuelTransactionInfoList.GetInfoList(true, guid).Single().TransactionID;
+
+            // The fuel screen posts the row with the value the user put right.
+            var posting = FuelTransaction.NewFuelTransaction();
+            posting.AssetID = assetID;
+            posting.DepartmentID = TLDepartmentInfo.GetAssetDepartmentID(assetID);
+            var repair = TempFuelTransaction.Get(transactionID);
+            repair.Qty = "50";
+            repair.AddFuelTransaction(posting);
+
+            Assert.Equal(50m, FuelTransaction.Get(FuelTransactionInfoList.GetInfoList(assetID).Single().TransactionID).Qty);
+            Assert.Empty(TempFuelTransactionInfoList.GetInfoList(true, guid));
+            Assert.Empty(TempFuelTransactionErrorsInfoList.GetInfoListByTransactionID(transactionID));
+        }
+
+        [Theory]
+        [InlineData("", false, typeof(FormatException))]
+        [InlineData("50", true, typeof(Csla.DataPortalException))]
+        public void RowThatCannotBePostedStaysStaged(string quantity, bool otherVendorsPump, Type refusal)
+        {
+            var sitePump = VendorTests.NewSitePump(VendorTests.NewVendor().VendorID, TestData.Code(8));
+            var pump = otherVendorsPump ? VendorTests.NewSitePump(VendorTests.NewVendor().VendorID, TestData.Code(8)) : sitePump;
+            int assetID = NewFueledAsset();
+            var guid = Stage(sitePump, Line(3001, pump, quantity));
+            int transactionID = TempFuelTransactionInfoList.GetInfoList(false, guid).Single().TransactionID;
+
+            Assert.Throws(refusal, () => Post(transactionID, assetID));
+            Assert.Empty(FuelTransactionInfoList.GetInfoList(assetID));
+            Assert.Equal(quantity, TempFuelTransaction.Get(transactionID).Qty);
+        }
+
+        [Theory]
+        [InlineData(false, "FuelVendorObsoleteMessageForScheduler")]
+        [InlineData(true, "Err_Network_Connection_Failed")]
+        public void AutomaticRunThatCannotReadItsFilesFails(bool configuredWithoutFolder, string message)
+        {
+            var sitePump = VendorTests.NewSitePump(VendorTests.NewVendor().VendorID, TestData.Code(8));
+            if (configuredWithoutFolder)
+                NewConfiguration(sitePump);
+            string root = Path.Combine(Path.GetTempPath(), "fuelimport-" + TestData.Code(8)), source = Path.Combine(root, "in");
+            string prefix = "FUEL" + TestData.Code(6);
+            Directory.CreateDirectory(configuredWithoutFolder ? root : source);
+            if (!configuredWithoutFolder)
+                File.WriteAllLines(Path.Combine(source, prefix + ".csv"), new[] { Line(4001, sitePump, "12.5") });
+            Settings("CFIFileEvent", ((int)CFI_FileLocation.NetworkPath).ToString(), "CFIDays", prefix, "VendorID", sitePump.VendorID.ToString(),
+                "CFI_Processing_File_Path", source, "Processed_File_Path", root + "/", "VendorInterval", string.Empty);
+
+            try
+            {
+                Assert.Equal((string)typeof(StringResources).GetProperty(message).GetValue(null),
+                    FuelImportList.NewFuelImportList().ImportFuelAutomatic(FuelImportIntegrationID));
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
         }
 
         [Fact]

@@ -171,6 +171,16 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void FuelQuantityOfAnAssetIsTheSumOfItsFuelings()
+        {
+            // Inline SQL, ROUND(ISNULL(SUM(Qty), 0), 0): none yet is 0.
+            Assert.Equal(0, FuelTransaction.GetFuelTransactionQty(_odometer.AssetID, 1));
+            NewFueling(Fueled, 1200).Save();
+            NewFueling(Fueled.AddDays(1), 1300).Save();
+            Assert.Equal(20, FuelTransaction.GetFuelTransactionQty(_odometer.AssetID, 1));
+        }
+
+        [Fact]
         public void RoadTaxPeriodsOfAPumpMayNotOverlap()
         {
             var roadTax = FuelRoadTax.NewFuelRoadTax();

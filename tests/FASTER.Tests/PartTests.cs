@@ -4,6 +4,7 @@ using Csla;
 using Csla.Rules;
 using FASTER.Application.Common;
 using FASTER.Application.FieldConfiguration;
+using FASTER.Business.Helper;
 using FASTER.Business.Inventory;
 using FASTER.Business.Part;
 using FASTER.BusinessInfo.Part;
@@ -14,8 +15,9 @@ namespace FASTER.Tests
 {
     /// <summary>
     /// Jobs 21 and 23, the part master and inventory: Part.NewPart -> Save with its identification,
-    /// stock and price settings, and the stock layers TransactionHelper keeps for a part. Each test
-    /// makes its own parts under fresh part numbers in the MAIN storeroom.
+    /// stock and price settings, the searches, part lists (kits) and merges, and the stock layers
+    /// TransactionHelper keeps for a part. Each test makes its own parts under fresh part numbers
+    /// in the MAIN storeroom (PTS where a three-letter code is needed).
     /// </summary>
     [Collection("Database")]
     public class PartTests
@@ -26,11 +28,11 @@ namespace FASTER.Tests
             TestConfiguration.SignInAsAdmin();
         }
 
-        private static Part NewPart(string partNumber = null)
+        private static Part NewPart(string partNumber = null, string storeroom = "MAIN")
         {
             var part = Part.NewPart();
             part.PartNumber = partNumber ?? "P-" + Code(10);
-            part.Storeroom = "MAIN";
+            part.Storeroom = storeroom;
             part.PartStatus = "A";
             part.PartName = "Oil filter";
             part.PartTypeID = 1;
@@ -111,6 +113,124 @@ namespace FASTER.Tests
             var ex = Assert.Throws<ValidationException>(() => part.Save());
             Assert.Contains(message, ex.Message);
             Assert.Null(Part.CheckExists(part.PartNumber, "MAIN"));
+        }
+
+        /// <summary>A kit of the repair group/component 1 for organization FLT with the given parts and quantities.</summary>
+        private static PartList NewKit(params (int PartID, decimal Qty)[] lines)
+        {
+            var kit = PartList.NewPartList();
+            kit.RelationByID = 1;
+            kit.RepairGroupComponentID = 1;
+            kit.AddPartListOrganization("FLT");
+            kit = kit.Save();
+            var parts = PartListPartList.GetPartListPartList(kit.PartListID);
+            foreach (var line in lines)
+            {
+                var item = PartListPart.NewPartListPart();
+                item.PartListID = kit.PartListID;
+                item.PartID = line.PartID;
+                item.Qty = line.Qty;
+                parts.Add(item);
+            }
+            parts.Save();
+            return kit;
+        }
+
+        [Fact]
+        public void KitGivesBackItsPartsAndOrganizations()
+        {
+            var filter = NewPart();
+            var belt = NewPart();
+            var kit = NewKit((filter.PartID, 2m), (belt.PartID, 1m));
+
+            Assert.Equal("FLT", Assert.Single(PartList.Get(kit.PartListID).PartListOrganizationList).Organization);
+            var parts = PartListPartInfoList.GetInfoList(kit.PartListID).OrderBy(p => p.PartNumber).ToList();
+            var expected = new[] { (filter.PartNumber, 2m), (belt.PartNumber, 1m) }.OrderBy(p => p.Item1);
+            Assert.Equal(expected, parts.Select(p => (p.PartNumber, p.Qty)));
+
+            // A part is on a kit once.
+            var again = PartListPartList.GetPartListPartList(kit.PartListID);
+            var item = PartListPart.NewPartListPart();
+            item.PartListID = kit.PartListID;
+            item.PartID = belt.PartID;
+            item.Qty = 3m;
+            again.Add(item);
+            var ex = Assert.Throws<DataPortalException>(() => again.Save());
+            Assert.Equal(StringResources.EntityExist, ex.BusinessException.Message);
+            Assert.Equal(1m, PartListPartInfoList.GetInfoList(kit.PartListID).Single(p => p.PartID == belt.PartID).Qty);
+        }
+
+        [Fact]
+        public void MergedPartHandsItsStockAndKitsToThePartItGoesInto()
+        {
+            var merged = NewPart(storeroom: "PTS");
+            var kept = NewPart(storeroom: "PTS");
+            TransactionHelper.CreateInventoryInTransaction(InventoryTransactionType.StockReceive, DateTime.UtcNow.Date, merged.PartID, 1, 3, 10m, 0, 0);
+            var kit = NewKit((merged.PartID, 2m));
+
+            var merge = PartMerge.NewPartMerge();
+            merge.PartID = kept.PartID;
+            merge.MergedPartDetailID = merged.PartID;
+            merge.MergedIntoStoreroom = kept.Storeroom;
+            merge.MergedIntoPartNumber = kept.PartNumber;
+            merge.MergeComment = "Same filter";
+            Assert.True(BusinessHelper.MergePart(merge));
+
+            Assert.Null(Part.CheckExists(merged.PartNumber, "PTS"));
+            Assert.Equal(3, TransactionInfoList.GetAvailableQty(kept.PartID, (int)CostingMethodType.FIFO));
+            Assert.Equal(kept.PartID, Assert.Single(PartListPartInfoList.GetInfoList(kit.PartListID)).PartID);
+            Assert.Equal(merged.PartNumber, MergedPartDetailInfo.GetInfo(merged.PartID).PartNumber);
+            var record = Assert.Single(PartMergeInfoList.GetInfoList(kept.PartID));
+            Assert.Equal(merged.PartNumber, record.MergedPartNumber);
+            Assert.Equal("Same filter", record.MergeComment);
+        }
+
+        [Fact]
+        public void MergeWithoutAPartToGoIntoIsRefusedAndUndone()
+        {
+            var merged = NewPart(storeroom: "PTS");
+            TransactionHelper.CreateInventoryInTransaction(InventoryTransactionType.StockReceive, DateTime.UtcNow.Date, merged.PartID, 1, 3, 10m, 0, 0);
+
+            var merge = PartMerge.NewPartMerge();
+            merge.MergedPartDetailID = merged.PartID;
+            var ex = Assert.Throws<DataPortalException>(() => BusinessHelper.MergePart(merge));
+            Assert.IsType<ValidationException>(ex.BusinessException);
+            Assert.Equal("PartID", Assert.Single(merge.BrokenRulesCollection).Property);
+
+            // The stock moves and the snapshot are rolled back with it.
+            Assert.NotNull(Part.CheckExists(merged.PartNumber, "PTS"));
+            Assert.Equal(3, TransactionInfoList.GetAvailableQty(merged.PartID, (int)CostingMethodType.FIFO));
+            Assert.Throws<DataPortalException>(() => MergedPartDetailInfo.GetInfo(merged.PartID));
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void PartSearchFindsTheNumberWithItsStock(bool exactMatch)
+        {
+            var number = "S-" + Code(10);
+            var part = NewPart(number);
+            NewPart(number + "-B");
+            TransactionHelper.CreateInventoryInTransaction(InventoryTransactionType.StockReceive, DateTime.UtcNow.Date, part.PartID, 1, 4, 2.5m, 0, 0);
+
+            var found = PartSearchInfoList.GetInfoList(exactMatch ? number : number.Substring(2), exactMatch);
+            Assert.Equal(exactMatch ? new[] { number } : new[] { number, number + "-B" }, found.Select(p => p.PartNumber));
+            Assert.Equal(4m, found.First().SumQtyLeft);
+            Assert.Equal(2.5m, found.First().UnitCost);
+        }
+
+        [Fact]
+        public void MassUpdateListShowsTheChosenParts()
+        {
+            var first = NewPart();
+            var second = NewPart();
+            NewPart();
+            TransactionHelper.CreateInventoryInTransaction(InventoryTransactionType.StockReceive, DateTime.UtcNow.Date, second.PartID, 1, 6, 1m, 0, 0);
+
+            var list = PartMassUpdateInfoList.GetInfoList(first.PartID + "," + second.PartID);
+            Assert.Equal(new[] { first.PartID, second.PartID }.OrderBy(id => id), list.Select(p => p.PartID).OrderBy(id => id));
+            Assert.Equal(6m, list.Single(p => p.PartID == second.PartID).AvailableQty);
+            Assert.Null(list.Single(p => p.PartID == first.PartID).AvailableQty);
         }
 
         [Fact]

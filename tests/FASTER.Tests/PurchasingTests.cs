@@ -175,5 +175,61 @@ namespace FASTER.Tests
             var ex = Assert.Throws<DataPortalException>(() => newInvoice());
             Assert.Equal(StringResources.EntityExist, ex.BusinessException.Message);
         }
+
+        /// <summary>A non-stock part bought on the purchase order's budget line, as the non-stock purchase screen fills it.</summary>
+        private static NonStockPart NewNonStockPart(VendorPurchaseOrder purchaseOrder, string partNumber)
+        {
+            var nonStock = NonStockPart.NewNonStockPart();
+            nonStock.PartNumber = partNumber;
+            nonStock.Storeroom = "MAIN";
+            nonStock.PartName = "Wiper blade";
+            nonStock.PartTypeID = 1;
+            nonStock.VendorID = purchaseOrder.VendorID;
+            nonStock.PurchaseOrderID = purchaseOrder.PurchaseOrderID;
+            nonStock.PurchaseOrderAccountID = purchaseOrder.NewPurchaseOrderAccount.PurchaseOrderAccountID;
+            nonStock.ShippingLocationID = 1;
+            nonStock.Qty = 2m;
+            nonStock.UnitPrice = 7.5m;
+            nonStock.Shipping = 1m;
+            nonStock.InvoiceNumber = "INV-" + VendorTests.Code(8);
+            nonStock.InvoiceDate = DateTime.Today;
+            nonStock.InvoiceTotal = 16m;
+            return nonStock.Save();
+        }
+
+        [Fact]
+        public void NonStockPartIsOrderedInvoicedAndReceivedInOneStep()
+        {
+            var purchaseOrder = NewPurchaseOrder(400m, 100m);
+            var nonStock = NewNonStockPart(purchaseOrder, "NS-" + VendorTests.Code(8));
+
+            // A non-stock part in EACH, on an order of the purchase order with its line received.
+            var part = PartInfo.GetInfo(nonStock.PartNumber, "MAIN");
+            Assert.Equal(nonStock.PartID, part.PartID);
+            Assert.Equal((int)PartStockType.NonStock, part.PartStockTypeID);
+            var orderInfo = Assert.Single(OrderInfoList.GetInfoList(purchaseOrder.VendorID, purchaseOrder.PurchaseOrderID, null));
+            var line = Assert.Single(Order.GetOrder(orderInfo.OrderID).OrderLineItemList);
+            Assert.Equal(nonStock.PartID, line.PartID);
+            var receipt = Assert.Single(line.ReceiveLineItemList);
+            Assert.Equal(2m, receipt.ReceiveQty);
+
+            // 2 x 7.50 + 1.00 shipping matches the invoice total: spent on the budget line, the invoice closed.
+            var budgetLine = PurchaseOrderAccount.Get(purchaseOrder.NewPurchaseOrderAccount.PurchaseOrderAccountID);
+            Assert.Equal(0m, budgetLine.Encumbered);
+            Assert.Equal(16m, budgetLine.Expended);
+            Assert.Equal((int)OrderReceiveStatus.Closed, Invoice.GetInvoice(receipt.InvoiceID).OrderReceiveStatusID);
+        }
+
+        [Fact]
+        public void NonStockPartUnderAnExistingNumberIsRefusedWithNothingBought()
+        {
+            var purchaseOrder = NewPurchaseOrder(400m, 100m);
+            var number = NewNonStockPart(NewPurchaseOrder(400m, 100m), "NS-" + VendorTests.Code(8)).PartNumber;
+
+            var ex = Assert.Throws<DataPortalException>(() => NewNonStockPart(purchaseOrder, number));
+            Assert.Equal(StringResources.EntityExist, ex.BusinessException.Message);
+            Assert.Empty(OrderInfoList.GetInfoList(purchaseOrder.VendorID, purchaseOrder.PurchaseOrderID, null));
+            Assert.Equal(0m, PurchaseOrderAccount.Get(purchaseOrder.NewPurchaseOrderAccount.PurchaseOrderAccountID).Expended);
+        }
     }
 }

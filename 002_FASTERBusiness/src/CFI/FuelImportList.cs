@@ -313,10 +313,10 @@ namespace FASTER.Business.CFI
 
                 if ((int)serverPath == (int)CFI_FileLocation.NetworkPath)
                 {
-                    // The configured network folder gets a trailing backslash so file names can be
+                    // The configured network folder gets a trailing separator so file names can be
                     // joined onto it.
                     var localPath = new StringBuilder(cfiFileLocation);
-                    localPath.Append(@"\");
+                    localPath.Append(Path.DirectorySeparatorChar);
 
                     #region network processes
 
@@ -337,7 +337,7 @@ namespace FASTER.Business.CFI
                                 // The source file is copied, not moved, and overwrites any
                                 // leftover copy of the same name. The source is deleted only after
                                 // import, below.
-                                fileInfoItem.CopyTo(string.Format("{0}\\{1}", processingFolderPath, fileInfoItem.Name),
+                                fileInfoItem.CopyTo(processingFolderPath + fileInfoItem.Name,
                                     true);
 
                                 streamReader = File.OpenText(processingFolderPath + fileName);

@@ -1,0 +1,337 @@
+-- Inventory movements (job 23): part transfers between storerooms, price adjustments, counts and
+-- their variances, cyclical counts, and stock returned to the vendor. Every movement posts its
+-- stock layers through inventory.Transaction (db/80_part.sql); these tables hold the documents.
+
+USE faster;
+
+-- A second storeroom to transfer parts into.
+INSERT IGNORE INTO TLStoreroom (StoreroomID, Storeroom, StoreroomDesc) VALUES (2, 'EAST', 'East storeroom');
+
+USE inventory;
+
+-- ---------------------------------------------------------------------------------------------
+-- Part transfers: the out transaction (XFR) is posted on insert, the in transaction (XIN) of the
+-- receiving part when the transfer is accepted.
+-- ---------------------------------------------------------------------------------------------
+CREATE TABLE PartTransfer (
+    PartTransferID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    FromPartID INT NOT NULL,
+    ToPartID INT NOT NULL,
+    FromStoreroom VARCHAR(50) NOT NULL,
+    ToStoreroom VARCHAR(50) NOT NULL,
+    TransferOutPartNumber VARCHAR(50) NULL,
+    TransferInPartNumber VARCHAR(50) NULL,
+    PartTransferStatusID INT NOT NULL,
+    OutDate DATETIME NULL,
+    InDate DATETIME NULL,
+    Qty DECIMAL(18,4) NOT NULL DEFAULT 0,
+    IsReturned BOOLEAN NOT NULL DEFAULT 0,
+    TransferOutComment VARCHAR(500) NULL,
+    TransferInComment VARCHAR(500) NULL,
+    CreatedUserID INT NOT NULL DEFAULT 0,
+    CreatedDate DATETIME(3) NOT NULL,
+    ModifiedUserID INT NOT NULL DEFAULT 0,
+    ModifiedDate DATETIME(3) NOT NULL,
+    KEY IX_PartTransfer_FromPart (FromPartID),
+    KEY IX_PartTransfer_ToPart (ToPartID)
+);
+
+-- Price adjustments: the new cost layer (CostAdjustment) is posted on insert.
+CREATE TABLE PartPriceAdjustment (
+    PartPriceAdjustmentID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    PartID INT NOT NULL,
+    PartPriceAdjustmentReasonID INT NULL,
+    AdditionalComments VARCHAR(500) NULL,
+    Qty DECIMAL(18,4) NOT NULL DEFAULT 0,
+    OldUnitPrice DECIMAL(18,4) NOT NULL DEFAULT 0,
+    NewUnitPrice DECIMAL(18,4) NOT NULL DEFAULT 0,
+    OldUnitShipping DECIMAL(18,4) NOT NULL DEFAULT 0,
+    NewUnitShipping DECIMAL(18,4) NOT NULL DEFAULT 0,
+    OldUnitTaxCost DECIMAL(18,4) NOT NULL DEFAULT 0,
+    NewUnitTaxCost DECIMAL(18,4) NOT NULL DEFAULT 0,
+    CreatedUserID INT NOT NULL DEFAULT 0,
+    CreatedDate DATETIME NOT NULL,
+    KEY IX_PartPriceAdjustment_Part (PartID)
+);
+
+-- Counts: the counted quantity and its variance from stock (posted in or out on insert).
+CREATE TABLE PartVariance (
+    PartVarianceID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    PartID INT NOT NULL,
+    `Count` DECIMAL(18,4) NOT NULL DEFAULT 0,
+    Variance DECIMAL(18,4) NOT NULL DEFAULT 0,
+    AdjustmentReasonID INT NULL,
+    AdditionalComment VARCHAR(500) NULL,
+    CycleNumber INT NULL,
+    CreatedUserID INT NOT NULL DEFAULT 0,
+    CreatedDate DATETIME(6) NOT NULL,
+    KEY IX_PartVariance_Part (PartID)
+);
+
+-- When each storeroom's cyclical count last started over.
+CREATE TABLE CyclicalInventoryReset (
+    Storeroom VARCHAR(50) NOT NULL PRIMARY KEY,
+    ResetDate DATETIME(6) NOT NULL
+);
+
+-- Stock returned to a vendor (ReturnInventoryOut posted on insert).
+CREATE TABLE ReturnItemFromInventory (
+    ReturnInventoryID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    PartID INT NOT NULL,
+    VendorID INT NOT NULL,
+    ReturnQty DECIMAL(18,4) NOT NULL DEFAULT 0,
+    ReturnedToInventory DECIMAL(18,4) NOT NULL DEFAULT 0,
+    UnitPrice DECIMAL(18,4) NOT NULL DEFAULT 0,
+    OtherChargesUnitPrice DECIMAL(18,4) NOT NULL DEFAULT 0,
+    Shipping DECIMAL(18,4) NOT NULL DEFAULT 0,
+    TaxCost DECIMAL(18,4) NOT NULL DEFAULT 0,
+    OtherChargesTaxCost DECIMAL(18,4) NOT NULL DEFAULT 0,
+    ReturnedDate DATETIME NULL,
+    ShippedDate DATETIME NULL,
+    ReturnReasonID INT NOT NULL DEFAULT 0,
+    ReturnStatusID INT NOT NULL DEFAULT 0,
+    InvoiceID INT NULL,
+    VendorPartID INT NULL,
+    Storeroom VARCHAR(50) NOT NULL,
+    RmaNumber VARCHAR(50) NULL,
+    CreditID INT NULL,
+    CreatedUserID INT NOT NULL DEFAULT 0,
+    CreatedDate DATETIME(3) NOT NULL,
+    ModifiedUserID INT NOT NULL DEFAULT 0,
+    ModifiedDate DATETIME(3) NOT NULL,
+    KEY IX_ReturnItemFromInventory_Part (PartID)
+);
+
+-- Warranty terms of a part (copied to the receiving part when a transfer is accepted).
+CREATE TABLE IF NOT EXISTS PartWarranty (
+    PartWarrantyID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    PartID INT NOT NULL,
+    VendorID INT NULL,
+    PartWarrantyDesc VARCHAR(500) NULL,
+    DateCycleID INT NULL,
+    WarrantyDateCycleLength INT NULL,
+    MeterTypeID INT NULL,
+    WarrantyMeterCycleLength INT NULL,
+    KEY IX_PartWarranty_Part (PartID)
+);
+
+DELIMITER //
+
+CREATE PROCEDURE IF NOT EXISTS PartWarrantyGet(IN p_PartWarrantyID INT, IN p_PartID INT)
+BEGIN
+    SELECT w.PartWarrantyID, w.PartID, w.VendorID, v.VendorName, w.PartWarrantyDesc, w.DateCycleID,
+           w.WarrantyDateCycleLength, w.MeterTypeID, w.WarrantyMeterCycleLength
+      FROM inventory.PartWarranty w
+      LEFT JOIN vendor.Vendor v ON v.VendorID = w.VendorID
+     WHERE (p_PartWarrantyID IS NULL OR w.PartWarrantyID = p_PartWarrantyID)
+       AND (p_PartID IS NULL OR w.PartID = p_PartID);
+END //
+
+-- ---------------------------------------------------------------------------------------------
+-- Part transfers: one by ID, or those out of or into a part.
+-- ---------------------------------------------------------------------------------------------
+CREATE PROCEDURE PartTransferGet(IN p_PartTransferID INT, IN p_PartID INT)
+BEGIN
+    SELECT t.PartTransferID, t.FromPartID, t.ToPartID, t.TransferInPartNumber, t.TransferOutPartNumber,
+           t.FromStoreroom, t.ToStoreroom, t.PartTransferStatusID, t.OutDate, t.InDate, t.Qty,
+           p.PartName, COALESCE(u.UnitMeasure, '') AS UnitMeasurement, t.IsReturned,
+           t.TransferOutComment, t.TransferInComment,
+           t.CreatedUserID, t.CreatedDate, t.ModifiedUserID, t.ModifiedDate
+      FROM inventory.PartTransfer t
+      JOIN inventory.Part p ON p.PartID = t.FromPartID
+      LEFT JOIN inventory.PartPriceSetting pp ON pp.PartID = p.PartID
+      LEFT JOIN faster.TLUnit u ON u.UnitID = pp.UnitOfIssue
+     WHERE (p_PartTransferID IS NULL OR t.PartTransferID = p_PartTransferID)
+       AND (p_PartID IS NULL OR t.FromPartID = p_PartID OR t.ToPartID = p_PartID)
+     ORDER BY t.PartTransferID;
+END //
+
+CREATE PROCEDURE PartTransferInsert(
+    IN p_CreatedUserID INT, OUT p_PartTransferID INT, IN p_FromStoreroom VARCHAR(50), IN p_ToStoreroom VARCHAR(50),
+    IN p_PartTransferStatusID INT, IN p_TransferOutDate DATETIME, IN p_TransferInDate DATETIME,
+    IN p_TransferQty DECIMAL(18,4), IN p_TransferOutPartNumber VARCHAR(50), IN p_TransferInPartNumber VARCHAR(50),
+    IN p_ModifiedUserID INT, IN p_IsReturned BOOLEAN, OUT p_ModifiedDate DATETIME(3), IN p_ContextInfo VARCHAR(255),
+    IN p_TransferOutComment VARCHAR(500), IN p_TransferInComment VARCHAR(500), IN p_FromPartID INT, IN p_ToPartID INT,
+    OUT p_CreatedDate DATETIME(3))
+BEGIN
+    SET p_CreatedDate = UTC_TIMESTAMP(3);
+    SET p_ModifiedDate = p_CreatedDate;
+    INSERT INTO inventory.PartTransfer (FromPartID, ToPartID, FromStoreroom, ToStoreroom, TransferOutPartNumber,
+           TransferInPartNumber, PartTransferStatusID, OutDate, InDate, Qty, IsReturned, TransferOutComment,
+           TransferInComment, CreatedUserID, CreatedDate, ModifiedUserID, ModifiedDate)
+    VALUES (p_FromPartID, p_ToPartID, p_FromStoreroom, p_ToStoreroom, p_TransferOutPartNumber,
+           p_TransferInPartNumber, p_PartTransferStatusID, p_TransferOutDate, p_TransferInDate, p_TransferQty,
+           COALESCE(p_IsReturned, 0), p_TransferOutComment, p_TransferInComment, p_CreatedUserID, p_CreatedDate,
+           p_ModifiedUserID, p_ModifiedDate);
+    SET p_PartTransferID = LAST_INSERT_ID();
+END //
+
+CREATE PROCEDURE PartTransferUpdate(
+    IN p_PartTransferID INT, IN p_FromStoreroom VARCHAR(50), IN p_ToStoreroom VARCHAR(50),
+    IN p_PartTransferStatusID INT, IN p_TransferOutDate DATETIME, IN p_TransferInDate DATETIME,
+    IN p_TransferQty DECIMAL(18,4), IN p_TransferOutPartNumber VARCHAR(50), IN p_TransferInPartNumber VARCHAR(50),
+    IN p_ModifiedUserID INT, IN p_IsReturned BOOLEAN, OUT p_ModifiedDate DATETIME(3), IN p_ContextInfo VARCHAR(255),
+    IN p_TransferOutComment VARCHAR(500), IN p_TransferInComment VARCHAR(500), IN p_FromPartID INT, IN p_ToPartID INT)
+BEGIN
+    SET p_ModifiedDate = UTC_TIMESTAMP(3);
+    UPDATE inventory.PartTransfer
+       SET FromPartID = p_FromPartID, ToPartID = p_ToPartID, FromStoreroom = p_FromStoreroom, ToStoreroom = p_ToStoreroom,
+           TransferOutPartNumber = p_TransferOutPartNumber, TransferInPartNumber = p_TransferInPartNumber,
+           PartTransferStatusID = p_PartTransferStatusID, OutDate = p_TransferOutDate, InDate = p_TransferInDate,
+           Qty = p_TransferQty, IsReturned = COALESCE(p_IsReturned, 0), TransferOutComment = p_TransferOutComment,
+           TransferInComment = p_TransferInComment, ModifiedUserID = p_ModifiedUserID, ModifiedDate = p_ModifiedDate
+     WHERE PartTransferID = p_PartTransferID;
+END //
+
+CREATE PROCEDURE PartTransferDelete(IN p_PartTransferID INT, IN p_ContextInfo VARCHAR(255))
+BEGIN
+    DELETE FROM inventory.PartTransfer WHERE PartTransferID = p_PartTransferID;
+END //
+
+-- ---------------------------------------------------------------------------------------------
+-- Price adjustments of a part, newest first.
+-- ---------------------------------------------------------------------------------------------
+CREATE PROCEDURE PartPriceAdjustmentGet(IN p_PartID INT)
+BEGIN
+    SELECT a.PartPriceAdjustmentID, a.PartID, a.PartPriceAdjustmentReasonID, a.AdditionalComments, a.Qty,
+           a.OldUnitPrice, a.NewUnitPrice, a.OldUnitShipping, a.NewUnitShipping, a.OldUnitTaxCost, a.NewUnitTaxCost,
+           a.CreatedDate, a.CreatedUserID
+      FROM inventory.PartPriceAdjustment a
+     WHERE a.PartID = p_PartID
+     ORDER BY a.CreatedDate DESC, a.PartPriceAdjustmentID DESC;
+END //
+
+CREATE PROCEDURE PartPriceAdjustmentInsert(
+    IN p_PartID INT, IN p_PartPriceAdjustmentReasonID INT, IN p_AdditionalComments VARCHAR(500), IN p_CreatedUserID INT,
+    IN p_CreatedDate DATETIME, IN p_Qty DECIMAL(18,4), IN p_OldUnitPrice DECIMAL(18,4), IN p_NewUnitPrice DECIMAL(18,4),
+    IN p_OldUnitShipping DECIMAL(18,4), IN p_NewUnitShipping DECIMAL(18,4), IN p_OldUnitTaxCost DECIMAL(18,4),
+    IN p_NewUnitTaxCost DECIMAL(18,4), OUT p_PartPriceAdjustmentID INT)
+BEGIN
+    INSERT INTO inventory.PartPriceAdjustment (PartID, PartPriceAdjustmentReasonID, AdditionalComments, Qty, OldUnitPrice,
+           NewUnitPrice, OldUnitShipping, NewUnitShipping, OldUnitTaxCost, NewUnitTaxCost, CreatedUserID, CreatedDate)
+    VALUES (p_PartID, p_PartPriceAdjustmentReasonID, p_AdditionalComments, p_Qty, p_OldUnitPrice, p_NewUnitPrice,
+           p_OldUnitShipping, p_NewUnitShipping, p_OldUnitTaxCost, p_NewUnitTaxCost, p_CreatedUserID,
+           COALESCE(p_CreatedDate, UTC_TIMESTAMP()));
+    SET p_PartPriceAdjustmentID = LAST_INSERT_ID();
+END //
+
+CREATE PROCEDURE PartPriceAdjustmentDelete(IN p_PartPriceAdjustmentID INT, IN p_ContextInfo VARCHAR(255))
+BEGIN
+    DELETE FROM inventory.PartPriceAdjustment WHERE PartPriceAdjustmentID = p_PartPriceAdjustmentID;
+END //
+
+-- ---------------------------------------------------------------------------------------------
+-- Counts. The cycle due in a storeroom follows the highest cycle counted there since the
+-- storeroom's last reset.
+-- ---------------------------------------------------------------------------------------------
+CREATE PROCEDURE PartVarianceGet(IN p_PartVarianceID INT, IN p_PartID INT)
+BEGIN
+    SELECT v.PartVarianceID, v.PartID, v.`Count`, v.Variance, v.AdjustmentReasonID, v.AdditionalComment, v.CycleNumber,
+           v.CreatedDate, v.CreatedUserID
+      FROM inventory.PartVariance v
+     WHERE (p_PartVarianceID IS NULL OR v.PartVarianceID = p_PartVarianceID)
+       AND (p_PartID IS NULL OR v.PartID = p_PartID)
+     ORDER BY v.PartVarianceID;
+END //
+
+CREATE PROCEDURE PartVarianceInsert(
+    IN p_PartID INT, IN p_Count DECIMAL(18,4), IN p_Variance DECIMAL(18,4), IN p_AdjustmentReasonID INT,
+    IN p_AdditionalComment VARCHAR(500), IN p_CycleNumber INT, IN p_CreatedUserID INT,
+    OUT p_PartVarianceID INT, OUT p_CreatedDate DATETIME(6))
+BEGIN
+    SET p_CreatedDate = UTC_TIMESTAMP(6);
+    INSERT INTO inventory.PartVariance (PartID, `Count`, Variance, AdjustmentReasonID, AdditionalComment, CycleNumber,
+           CreatedUserID, CreatedDate)
+    VALUES (p_PartID, p_Count, p_Variance, p_AdjustmentReasonID, p_AdditionalComment, p_CycleNumber,
+           p_CreatedUserID, p_CreatedDate);
+    SET p_PartVarianceID = LAST_INSERT_ID();
+END //
+
+CREATE PROCEDURE PartVarianceDelete(IN p_PartVarianceID INT, IN p_ContextInfo VARCHAR(255))
+BEGIN
+    DELETE FROM inventory.PartVariance WHERE PartVarianceID = p_PartVarianceID;
+END //
+
+CREATE PROCEDURE CalculateCyclicalDueGet(IN p_Storeroom VARCHAR(50))
+BEGIN
+    SELECT CAST(COALESCE(MAX(v.CycleNumber), 0) AS SIGNED) AS CycleNumber
+      FROM inventory.PartVariance v
+      JOIN inventory.Part p ON p.PartID = v.PartID
+     WHERE p.Storeroom = p_Storeroom AND v.CycleNumber > 0
+       AND v.CreatedDate >= COALESCE((SELECT r.ResetDate FROM inventory.CyclicalInventoryReset r
+                                       WHERE r.Storeroom = p_Storeroom), '1900-01-01');
+END //
+
+CREATE PROCEDURE ResetCyclicalInventory(IN p_Storeroom VARCHAR(50))
+BEGIN
+    REPLACE INTO inventory.CyclicalInventoryReset (Storeroom, ResetDate) VALUES (p_Storeroom, UTC_TIMESTAMP(6));
+    UPDATE inventory.Part SET IsCycleDone = 0 WHERE Storeroom = p_Storeroom;
+END //
+
+-- ---------------------------------------------------------------------------------------------
+-- Stock returned to the vendor.
+-- ---------------------------------------------------------------------------------------------
+CREATE PROCEDURE ReturnItemFromInventoryGet(IN p_ReturnInventoryID INT, IN p_PartID INT, IN p_VendorID INT)
+BEGIN
+    SELECT r.ReturnInventoryID, r.PartID, p.PartNumber, p.PartName, r.VendorID, v.VendorName, r.ReturnQty,
+           r.ReturnedToInventory, r.UnitPrice, r.OtherChargesUnitPrice, r.Shipping, r.TaxCost, r.OtherChargesTaxCost,
+           r.ReturnedDate, r.ShippedDate, r.ReturnReasonID, r.ReturnStatusID, r.InvoiceID, r.VendorPartID, r.Storeroom,
+           r.RmaNumber, r.CreditID, r.CreatedUserID, r.CreatedDate, r.ModifiedUserID, r.ModifiedDate
+      FROM inventory.ReturnItemFromInventory r
+      JOIN inventory.Part p ON p.PartID = r.PartID
+      LEFT JOIN vendor.Vendor v ON v.VendorID = r.VendorID
+     WHERE (p_ReturnInventoryID IS NULL OR r.ReturnInventoryID = p_ReturnInventoryID)
+       AND (p_PartID IS NULL OR r.PartID = p_PartID)
+       AND (p_VendorID IS NULL OR r.VendorID = p_VendorID)
+     ORDER BY r.ReturnInventoryID;
+END //
+
+CREATE PROCEDURE ReturnItemFromInventoryInsert(
+    OUT p_ReturnInventoryID INT, IN p_PartID INT, IN p_VendorID INT, IN p_UnitPrice DECIMAL(18,4),
+    IN p_ReturnedToInventory DECIMAL(18,4), IN p_OtherChargesUnitPrice DECIMAL(18,4), IN p_ReturnedDate DATETIME,
+    IN p_ShippedDate DATETIME, IN p_ReturnStatusID INT, IN p_ReturnReasonID INT, IN p_InvoiceID INT, IN p_VendorPartID INT,
+    IN p_Storeroom VARCHAR(50), IN p_RmaNumber VARCHAR(50), OUT p_ModifiedDate DATETIME(3), IN p_CreditID INT,
+    IN p_Shipping DECIMAL(18,4), IN p_TaxCost DECIMAL(18,4), IN p_OtherChargesTaxCost DECIMAL(18,4),
+    OUT p_CreatedDate DATETIME(3), IN p_CreatedUserID INT, IN p_ReturnQty DECIMAL(18,4))
+BEGIN
+    SET p_CreatedDate = UTC_TIMESTAMP(3);
+    SET p_ModifiedDate = p_CreatedDate;
+    INSERT INTO inventory.ReturnItemFromInventory (PartID, VendorID, ReturnQty, ReturnedToInventory, UnitPrice,
+           OtherChargesUnitPrice, Shipping, TaxCost, OtherChargesTaxCost, ReturnedDate, ShippedDate, ReturnReasonID,
+           ReturnStatusID, InvoiceID, VendorPartID, Storeroom, RmaNumber, CreditID, CreatedUserID, CreatedDate,
+           ModifiedUserID, ModifiedDate)
+    VALUES (p_PartID, p_VendorID, p_ReturnQty, COALESCE(p_ReturnedToInventory, 0), COALESCE(p_UnitPrice, 0),
+           COALESCE(p_OtherChargesUnitPrice, 0), COALESCE(p_Shipping, 0), COALESCE(p_TaxCost, 0),
+           COALESCE(p_OtherChargesTaxCost, 0), p_ReturnedDate, p_ShippedDate, COALESCE(p_ReturnReasonID, 0),
+           COALESCE(p_ReturnStatusID, 0), p_InvoiceID, p_VendorPartID, p_Storeroom, p_RmaNumber, p_CreditID,
+           p_CreatedUserID, p_CreatedDate, p_CreatedUserID, p_ModifiedDate);
+    SET p_ReturnInventoryID = LAST_INSERT_ID();
+END //
+
+CREATE PROCEDURE ReturnItemFromInventoryUpdate(
+    IN p_ReturnInventoryID INT, IN p_ReturnQty DECIMAL(18,4), IN p_ModifiedUserID INT, IN p_ContextInfo VARCHAR(255),
+    IN p_PartID INT, IN p_VendorID INT, IN p_UnitPrice DECIMAL(18,4), IN p_ReturnedToInventory DECIMAL(18,4),
+    IN p_OtherChargesUnitPrice DECIMAL(18,4), IN p_ReturnedDate DATETIME, IN p_ShippedDate DATETIME,
+    IN p_ReturnStatusID INT, IN p_ReturnReasonID INT, IN p_InvoiceID INT, IN p_VendorPartID INT,
+    IN p_Storeroom VARCHAR(50), IN p_RmaNumber VARCHAR(50), OUT p_ModifiedDate DATETIME(3), IN p_CreditID INT,
+    IN p_Shipping DECIMAL(18,4), IN p_TaxCost DECIMAL(18,4), IN p_OtherChargesTaxCost DECIMAL(18,4))
+BEGIN
+    SET p_ModifiedDate = UTC_TIMESTAMP(3);
+    UPDATE inventory.ReturnItemFromInventory
+       SET PartID = p_PartID, VendorID = p_VendorID, ReturnQty = p_ReturnQty,
+           ReturnedToInventory = COALESCE(p_ReturnedToInventory, 0), UnitPrice = COALESCE(p_UnitPrice, 0),
+           OtherChargesUnitPrice = COALESCE(p_OtherChargesUnitPrice, 0), Shipping = COALESCE(p_Shipping, 0),
+           TaxCost = COALESCE(p_TaxCost, 0), OtherChargesTaxCost = COALESCE(p_OtherChargesTaxCost, 0),
+           ReturnedDate = p_ReturnedDate, ShippedDate = p_ShippedDate, ReturnReasonID = COALESCE(p_ReturnReasonID, 0),
+           ReturnStatusID = COALESCE(p_ReturnStatusID, 0), InvoiceID = p_InvoiceID, VendorPartID = p_VendorPartID,
+           Storeroom = p_Storeroom, RmaNumber = p_RmaNumber, CreditID = p_CreditID,
+           ModifiedUserID = p_ModifiedUserID, ModifiedDate = p_ModifiedDate
+     WHERE ReturnInventoryID = p_ReturnInventoryID;
+END //
+
+CREATE PROCEDURE ReturnItemFromInventoryDelete(IN p_ReturnInventoryID INT)
+BEGIN
+    DELETE FROM inventory.ReturnItemFromInventory WHERE ReturnInventoryID = p_ReturnInventoryID;
+END //
+
+DELIMITER ;

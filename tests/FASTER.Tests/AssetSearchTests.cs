@@ -1,0 +1,79 @@
+using System.Linq;
+using System.Text;
+using FASTER.BusinessInfo.Asset;
+using Xunit;
+using static FASTER.Tests.TestData;
+
+namespace FASTER.Tests
+{
+    /// <summary>
+    /// Job 12, search and mass update: the quick asset search (exact and contains), the part-list
+    /// asset search, the asset look-ups and the mass update list by asset IDs, against the loaded
+    /// database (db/start). The advanced, mass update and mass contact searches are inline T-SQL
+    /// (SET ROWCOUNT, SELECT INTO #temp, @@ROWCOUNT) and are not run here.
+    /// </summary>
+    [Collection("Database")]
+    public class AssetSearchTests
+    {
+        public AssetSearchTests()
+        {
+            // Signed in as the program signs in (job 1).
+            TestConfiguration.SignInAsAdmin();
+        }
+
+        [Fact]
+        public void SearchFindsFreshAssetByNumber()
+        {
+            var asset = NewAsset();
+
+            var exact = AssetSearchInfoList.GetInfoList(asset.AssetNumber, true);
+            Assert.False(exact.ExceedsMaxRecords);
+            var found = Assert.Single(exact);
+            Assert.Equal(asset.AssetID, found.AssetID);
+            Assert.Equal("Fleet [FLT]", found.AssetOrganizationEx);
+            Assert.Equal("2020 Ford " + found.Model, found.YearMakeModel);
+
+            // A part of the number is found only by the contains search.
+            string part = asset.AssetNumber.Substring(2, 7);
+            Assert.Contains(AssetSearchInfoList.GetInfoList(part, false), a => a.AssetID == asset.AssetID);
+            Assert.Empty(AssetSearchInfoList.GetInfoList(part, true));
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void IncomingAssetsAndTemplatesAreNotFound(bool isIncomingAsset)
+        {
+            var incoming = AssetTemplateTests.NewIncoming(isIncomingAsset);
+            incoming.AssetIdentification.TemplateName = isIncomingAsset ? null : "Tpl " + Code(8);
+            incoming = incoming.Save();
+
+            Assert.Empty(AssetSearchInfoList.GetInfoList(incoming.AssetIdentification.AssetNumber, true));
+        }
+
+        [Fact]
+        public void PartListSearchKeepsToItsOrganizations()
+        {
+            var asset = NewAsset();
+            string part = asset.AssetNumber.Substring(1, 8);
+
+            var found = AssetSearchInfoList.GetInfoList(new PartListAssetSearchCriteria(part, false, new StringBuilder("MAIN,FLT"), 2020, 1, 0, "PICKUP", 0, false));
+            Assert.Equal("Pickup truck [PICKUP]", found.Single(a => a.AssetID == asset.AssetID).ClassDescEx);
+            Assert.Empty(AssetSearchInfoList.GetInfoList(new PartListAssetSearchCriteria(part, false, new StringBuilder("MAIN"), 0, 0, 0, "", 0, false)));
+        }
+
+        [Fact]
+        public void AssetsAreLookedUpAndListedForMassUpdate()
+        {
+            var first = NewAsset();
+            var second = NewAsset();
+
+            Assert.Equal(first.AssetID, AssetInfo.Get(first.AssetNumber, "FLT").AssetID);
+            Assert.Equal(second.AssetID, AssetInfoList.GetInfoListBySerialNumber(second.SerialNumber).Single().AssetID);
+
+            var list = AssetMassUpdateInfoList.GetInfoList(first.AssetID + "," + second.AssetID);
+            Assert.Equal(new[] { first.AssetID, second.AssetID }.OrderBy(id => id), list.Select(a => a.AssetID).OrderBy(id => id));
+            Assert.All(list, a => Assert.Equal("Fleet [FLT]", a.AssetOrganizationDescEx));
+        }
+    }
+}

@@ -1,0 +1,178 @@
+using System;
+using System.Linq;
+using Csla;
+using Csla.Rules;
+using FASTER.Application.Common;
+using FASTER.Business.Inventory;
+using FASTER.Business.Part;
+using FASTER.BusinessInfo.Part;
+using Xunit;
+using static FASTER.Tests.TestData;
+
+namespace FASTER.Tests
+{
+    /// <summary>
+    /// Job 23, inventory movements (db/82_inventory.sql): a transfer between storerooms, a price
+    /// adjustment, counts with their variances and the cyclical count. Each test makes its own parts,
+    /// stocked with 5 @ 10.00 under FIFO.
+    /// </summary>
+    [Collection("Database")]
+    public class InventoryTests
+    {
+        public InventoryTests()
+        {
+            TestConfiguration.SignInAsAdmin();
+        }
+
+        private static Part NewPart(string storeroom = "MAIN", decimal stock = 5m)
+        {
+            var part = Part.NewPart();
+            part.PartNumber = "P-" + Code(10);
+            part.Storeroom = storeroom;
+            part.PartStatus = "A";
+            part.PartName = "Wiper blade";
+            part.PartTypeID = 1;
+            part.PartStockTypeID = 1;
+            part = part.Save();
+            if (stock > 0)
+            {
+                TransactionHelper.CreateInventoryInTransaction(InventoryTransactionType.StockReceive, DateTime.UtcNow.AddDays(-1), part.PartID, 1, stock, 10m, 0, 0);
+            }
+            return part;
+        }
+
+        private static decimal OnHand(int partID)
+        {
+            return TransactionInfoList.GetAvailableQty(partID, (int)CostingMethodType.FIFO);
+        }
+
+        private static PartTransfer NewTransfer(Part from, Part to, decimal qty)
+        {
+            var transfer = PartTransfer.NewPartTransfer();
+            transfer.FromPartID = from.PartID;
+            transfer.ToPartID = to.PartID;
+            transfer.FromStoreroom = from.Storeroom;
+            transfer.ToStoreroom = to.Storeroom;
+            transfer.TransferOutPartNumber = from.PartNumber;
+            transfer.TransferInPartNumber = to.PartNumber;
+            transfer.PartTransferStatusID = (int)PartTransferStatus.InProgress;
+            transfer.TransferOutDate = DateTime.Now;
+            transfer.Qty = qty;
+            return transfer.Save();
+        }
+
+        [Fact]
+        public void TransferLeavesOneStoreroomAndIsAcceptedIntoTheOther()
+        {
+            var from = NewPart();
+            var to = NewPart("EAST", 0m);
+            var transfer = NewTransfer(from, to, 2m);
+            Assert.Equal(3m, OnHand(from.PartID));
+            Assert.Equal(0m, OnHand(to.PartID));
+
+            var accepting = PartTransfer.Get(transfer.PartTransferID);
+            Assert.Equal(2m, accepting.Qty);
+            Assert.Equal("Wiper blade", accepting.PartName);
+            accepting.IsAccept = true;
+            accepting.PartTransferStatusID = (int)PartTransferStatus.Accepted;
+            accepting.TransferInDate = DateTime.Now;
+            accepting.Save();
+
+            // The receiving part holds the 2 at the cost they left at.
+            Assert.Equal(2m, OnHand(to.PartID));
+            Assert.Equal(10m, TransactionHelper.GetPartCost(to.PartID, 2).UnitCost);
+            Assert.Equal(3m, OnHand(from.PartID));
+            Assert.Equal((int)PartTransferStatus.Accepted, PartTransfer.Get(transfer.PartTransferID).PartTransferStatusID);
+        }
+
+        [Fact]
+        public void StaleTransferIsNotDeleted()
+        {
+            var transfer = NewTransfer(NewPart(), NewPart("EAST", 0m), 1m);
+            var first = PartTransfer.Get(transfer.PartTransferID);
+            var second = PartTransfer.Get(transfer.PartTransferID);
+            first.TransferOutComment = "Left on the van";
+            first.Save();
+
+            second.Delete();
+            var ex = Assert.Throws<DataPortalException>(() => second.Save());
+            Assert.Equal(string.Format(StringResources.ConcurrencyException, "PartTransfer"), ex.BusinessException.Message);
+            Assert.Equal(transfer.PartTransferID, PartTransfer.Get(transfer.PartTransferID).PartTransferID);
+        }
+
+        [Fact]
+        public void PriceAdjustmentRepricesTheLayer()
+        {
+            var part = NewPart();
+            var layer = TransactionInfoList.GetInfoList(part.PartID, 1, (int)InventoryTransactionType.StockReceive).Single();
+
+            var adjustment = PartPriceAdjustment.NewPartPriceAdjustment();
+            adjustment.PartID = part.PartID;
+            adjustment.Qty = 5m;
+            adjustment.OldUnitPrice = 10m;
+            adjustment.NewUnitPrice = 12m;
+            adjustment.PartPriceAdjustmentReasonID = 1;
+            adjustment.AdditionalComments = "Vendor raised the price";
+            adjustment.CreatedDate = DateTime.Now;
+            adjustment.TransactionID = layer.TransactionID;
+            adjustment.Save();
+
+            Assert.Equal(5m, OnHand(part.PartID));
+            Assert.Equal(12m, TransactionHelper.GetPartCost(part.PartID, 5).UnitCost);
+            Assert.Equal("Vendor raised the price", PartPriceAdjustmentList.GetList(part.PartID).Single().AdditionalComments);
+        }
+
+        [Theory]
+        [InlineData(3)]
+        [InlineData(8)]
+        public void CountPostsItsVariance(int count)
+        {
+            var part = NewPart();
+            var variance = PartVariance.NewPartVariance();
+            variance.PartID = part.PartID;
+            variance.Count = count;
+            variance.Variance = count - 5;
+            variance.AdjustmentReasonID = 1;
+            variance.Save();
+
+            // Counted short: the missing 2 leave; counted over: 3 more come in at the last cost.
+            Assert.Equal(count, OnHand(part.PartID));
+            Assert.Equal(10m, TransactionHelper.GetPartCost(part.PartID, count).UnitCost);
+            Assert.Equal(count - 5, PartVarianceList.GetPartVarianceList(part.PartID).Single().Variance);
+        }
+
+        [Theory]
+        [InlineData(-1, 0, "Count")]
+        [InlineData(1, 1000000000, "Variance")]
+        public void CountOutOfRangeIsRefused(int count, int variance, string property)
+        {
+            var part = NewPart();
+            var adjustment = PartVariance.NewPartVariance();
+            adjustment.PartID = part.PartID;
+            adjustment.Count = count;
+            adjustment.Variance = variance;
+            var ex = Assert.Throws<ValidationException>(() => adjustment.Save());
+            Assert.Contains(property, ex.Message);
+            Assert.Equal(5m, OnHand(part.PartID));
+        }
+
+        [Fact]
+        public void CyclicalCountMovesToTheNextCycleUntilReset()
+        {
+            var part = NewPart("EAST");
+            InventoryCount.ResetCycle("EAST");
+            Assert.Equal(1, InventoryCount.CalculateCyclicalDue("EAST"));
+
+            var variance = PartVariance.NewPartVariance();
+            variance.PartID = part.PartID;
+            variance.Count = 5;
+            variance.Variance = 0;
+            variance.CycleNumber = 2;
+            variance.Save();
+            Assert.Equal(3, InventoryCount.CalculateCyclicalDue("EAST"));
+
+            InventoryCount.ResetCycle("EAST");
+            Assert.Equal(1, InventoryCount.CalculateCyclicalDue("EAST"));
+        }
+    }
+}
