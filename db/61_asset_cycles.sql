@@ -729,10 +729,19 @@ BEGIN
         p_PmUpdEarlyLate, p_PmUpdEarlyLateCycle, p_PmCompletionDate);
 END //
 
--- One history row (by ID), or those of a work order for the types p_Pm to p_Pm2; their cycle rows
--- go with them (cascade).
+-- One history row (by ID), or those of a work order for the types p_Pm to p_Pm2, with their cycle
+-- rows: each deleted row counts (Pm_Hist checks the history row plus its cycle rows).
 CREATE PROCEDURE Pm_HistDelete(IN p_Pm_HistID INT, IN p_DocumentID INT, IN p_Pm VARCHAR(1), IN p_Pm2 VARCHAR(1))
 BEGIN
+    DELETE c FROM asset.PmDateCycle_Hist c JOIN asset.Pm_Hist h ON h.Pm_HistID = c.Pm_HistID
+     WHERE (p_Pm_HistID IS NOT NULL AND h.Pm_HistID = p_Pm_HistID)
+        OR (p_Pm_HistID IS NULL AND h.DocumentID = p_DocumentID AND h.Pm BETWEEN p_Pm AND COALESCE(p_Pm2, p_Pm));
+    DELETE c FROM asset.PmFuelCycle_Hist c JOIN asset.Pm_Hist h ON h.Pm_HistID = c.Pm_HistID
+     WHERE (p_Pm_HistID IS NOT NULL AND h.Pm_HistID = p_Pm_HistID)
+        OR (p_Pm_HistID IS NULL AND h.DocumentID = p_DocumentID AND h.Pm BETWEEN p_Pm AND COALESCE(p_Pm2, p_Pm));
+    DELETE c FROM asset.PmMeterCycle_Hist c JOIN asset.Pm_Hist h ON h.Pm_HistID = c.Pm_HistID
+     WHERE (p_Pm_HistID IS NOT NULL AND h.Pm_HistID = p_Pm_HistID)
+        OR (p_Pm_HistID IS NULL AND h.DocumentID = p_DocumentID AND h.Pm BETWEEN p_Pm AND COALESCE(p_Pm2, p_Pm));
     DELETE FROM asset.Pm_Hist
      WHERE (p_Pm_HistID IS NOT NULL AND Pm_HistID = p_Pm_HistID)
         OR (p_Pm_HistID IS NULL AND DocumentID = p_DocumentID AND Pm BETWEEN p_Pm AND COALESCE(p_Pm2, p_Pm));
@@ -939,6 +948,32 @@ END //
 CREATE PROCEDURE AssetSaDelete(IN p_AssetSaID INT, IN p_ContextInfo VARCHAR(100))
 BEGIN
     DELETE FROM asset.Sa WHERE AssetSaID = p_AssetSaID;
+END //
+
+DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------
+-- PM due list of a work order (RepairInfoList.GetPmDueList): the PM schedules of its asset with a
+-- cycle due (meter at or past the next due, date reached, or fuel flagged due), each with the
+-- repair code of its type (group PM, component the PM type)
+-- ---------------------------------------------------------------------------------------------
+USE maint;
+
+DELIMITER //
+
+CREATE PROCEDURE IF NOT EXISTS RepairPmDueGet(IN p_DocumentID INT)
+BEGIN
+    SELECT MIN(gca.ComponentDesc) AS PmDesc, MIN(gca.RepairGroupComponentActionID) AS RepairGroupComponentActionID
+      FROM maint.WorkOrder w
+      JOIN asset.AssetPm p ON p.AssetID = w.AssetID
+      JOIN maint.vRepairGroupComponentAction gca ON gca.`Group` = 'PM' AND gca.Component = p.Pm AND gca.IsObsolete = 0
+     WHERE w.DocumentID = p_DocumentID
+       AND (EXISTS (SELECT 1 FROM asset.AssetPmMeterCycle c JOIN asset.Meter m ON m.MeterID = c.AssetMeterID
+                     WHERE c.AssetPmID = p.AssetPmID AND c.PmMeterNext <= m.ActualReading)
+         OR EXISTS (SELECT 1 FROM asset.AssetPmDateCycle c WHERE c.AssetPmID = p.AssetPmID AND c.PmDateNextDate <= UTC_TIMESTAMP())
+         OR EXISTS (SELECT 1 FROM asset.AssetPmFuelCycle c WHERE c.AssetPmID = p.AssetPmID AND c.IsPmFuelCycleDue = 1))
+     GROUP BY p.AssetPmID, p.Pm
+     ORDER BY p.Pm;
 END //
 
 DELIMITER ;

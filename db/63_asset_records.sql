@@ -1,5 +1,5 @@
 -- Asset sub-records (asset schema): contacts and their roles, engines, transmissions, tires,
--- fuels, custom specs and attachments of an asset, with the code tables they
+-- fuels, custom specs, attachments and parent/child links of an asset, with the code tables they
 -- point at, and the faster.* procedures the classes call (002 Asset/, 003 Asset/, 001
 -- TableLookup/ for the code tables). The asset row is in 60_asset.sql. Code tables another area
 -- shares (units, fuels, attachment categories) are created here only when no earlier file made
@@ -977,6 +977,137 @@ BEGIN
     UPDATE asset.Asset
        SET ModifiedDate = UTC_TIMESTAMP(), ModifiedUserID = COALESCE(p_ModifiedUserID, 0)
      WHERE AssetID = COALESCE(p_AssetID, (SELECT AssetID FROM asset.AssetCustomSpec WHERE CustomSpecID = p_CustomSpecID));
+END //
+
+DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------
+-- Parent/child links (AssetParent, AssetParentChild, 003 AssetParentInfo, AssetParentChildInfo(List),
+-- AssetParentChildFamilyInfoList): one link row per child asset, its parent and link status
+-- ---------------------------------------------------------------------------------------------
+USE faster;
+
+CREATE TABLE IF NOT EXISTS TLLinkStatus (
+    LinkStatusID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    LinkStatus VARCHAR(60) NOT NULL
+);
+INSERT IGNORE INTO TLLinkStatus (LinkStatusID, LinkStatus) VALUES (1, 'Attached'), (2, 'Detached');
+
+USE asset;
+
+-- A child without a parent recorded keeps its row with ParentAssetID NULL.
+CREATE TABLE AssetParentChild (
+    ChildAssetID INT NOT NULL PRIMARY KEY,
+    ParentAssetID INT NULL,
+    LinkStatusID INT NULL,
+    KEY IX_AssetParentChild_ParentAssetID (ParentAssetID),
+    CONSTRAINT FK_AssetParentChild_Child FOREIGN KEY (ChildAssetID) REFERENCES asset.Asset (AssetID),
+    CONSTRAINT FK_AssetParentChild_Parent FOREIGN KEY (ParentAssetID) REFERENCES asset.Asset (AssetID)
+);
+
+USE faster;
+
+DELIMITER //
+
+-- The link of a child with the child asset's details (AssetID is the child).
+CREATE PROCEDURE AssetParentChildGet(IN p_AssetID INT)
+BEGIN
+    SELECT a.AssetID, l.ParentAssetID, l.ChildAssetID, a.AssetNumber, a.AssetOrganization, o.OrganizationDesc,
+           a.Year, a.MakeID, mk.Make, a.ModelID, md.Model, a.Class, c.ClassDesc, l.LinkStatusID, ls.LinkStatus,
+           aq.AcquireCapitalizedCost
+      FROM asset.AssetParentChild l
+      JOIN asset.Asset a ON a.AssetID = l.ChildAssetID
+      LEFT JOIN faster.TLOrganization o ON o.Organization = a.AssetOrganization
+      LEFT JOIN faster.TLMake mk ON mk.MakeID = a.MakeID
+      LEFT JOIN faster.TLModel md ON md.ModelID = a.ModelID
+      LEFT JOIN faster.TLClass c ON c.Class = a.Class
+      LEFT JOIN faster.TLLinkStatus ls ON ls.LinkStatusID = l.LinkStatusID
+      LEFT JOIN asset.AssetAcquire aq ON aq.AssetID = a.AssetID
+     WHERE l.ChildAssetID = p_AssetID;
+END //
+
+-- The children of a parent asset, each with the child's details.
+CREATE PROCEDURE AssetParentChildGetAllByAssetID(IN p_AssetID INT)
+BEGIN
+    SELECT a.AssetID, l.ParentAssetID, l.ChildAssetID, a.AssetNumber, a.AssetOrganization, o.OrganizationDesc,
+           a.Year, a.MakeID, mk.Make, a.ModelID, md.Model, a.Class, c.ClassDesc, l.LinkStatusID, ls.LinkStatus,
+           aq.AcquireCapitalizedCost
+      FROM asset.AssetParentChild l
+      JOIN asset.Asset a ON a.AssetID = l.ChildAssetID
+      LEFT JOIN faster.TLOrganization o ON o.Organization = a.AssetOrganization
+      LEFT JOIN faster.TLMake mk ON mk.MakeID = a.MakeID
+      LEFT JOIN faster.TLModel md ON md.ModelID = a.ModelID
+      LEFT JOIN faster.TLClass c ON c.Class = a.Class
+      LEFT JOIN faster.TLLinkStatus ls ON ls.LinkStatusID = l.LinkStatusID
+      LEFT JOIN asset.AssetAcquire aq ON aq.AssetID = a.AssetID
+     WHERE l.ParentAssetID = p_AssetID
+     ORDER BY a.AssetNumber;
+END //
+
+-- The link of a child with the parent asset's details (AssetID is the parent).
+CREATE PROCEDURE AssetParentGetByChildAssetID(IN p_ChildAssetID INT)
+BEGIN
+    SELECT a.AssetID, l.ParentAssetID, l.ChildAssetID, a.AssetNumber, a.AssetOrganization, o.OrganizationDesc,
+           a.Year, a.MakeID, mk.Make, a.ModelID, md.Model, a.Class, c.ClassDesc, l.LinkStatusID, ls.LinkStatus,
+           aq.AcquireCapitalizedCost
+      FROM asset.AssetParentChild l
+      JOIN asset.Asset a ON a.AssetID = l.ParentAssetID
+      LEFT JOIN faster.TLOrganization o ON o.Organization = a.AssetOrganization
+      LEFT JOIN faster.TLMake mk ON mk.MakeID = a.MakeID
+      LEFT JOIN faster.TLModel md ON md.ModelID = a.ModelID
+      LEFT JOIN faster.TLClass c ON c.Class = a.Class
+      LEFT JOIN faster.TLLinkStatus ls ON ls.LinkStatusID = l.LinkStatusID
+      LEFT JOIN asset.AssetAcquire aq ON aq.AssetID = a.AssetID
+     WHERE l.ChildAssetID = p_ChildAssetID;
+END //
+
+-- The family of an asset: its parent (the parent's details), then its children (theirs).
+CREATE PROCEDURE AssetParentChildFamilyGetAllByAssetID(IN p_AssetID INT)
+BEGIN
+    SELECT l.ParentAssetID, l.ChildAssetID, a.AssetNumber, a.AssetOrganization, o.OrganizationDesc,
+           a.Year, a.MakeID, mk.Make, a.ModelID, md.Model, a.Class, c.ClassDesc, l.LinkStatusID, ls.LinkStatus,
+           aq.AcquireCapitalizedCost
+      FROM asset.AssetParentChild l
+      JOIN asset.Asset a ON a.AssetID = CASE WHEN l.ChildAssetID = p_AssetID THEN l.ParentAssetID ELSE l.ChildAssetID END
+      LEFT JOIN faster.TLOrganization o ON o.Organization = a.AssetOrganization
+      LEFT JOIN faster.TLMake mk ON mk.MakeID = a.MakeID
+      LEFT JOIN faster.TLModel md ON md.ModelID = a.ModelID
+      LEFT JOIN faster.TLClass c ON c.Class = a.Class
+      LEFT JOIN faster.TLLinkStatus ls ON ls.LinkStatusID = l.LinkStatusID
+      LEFT JOIN asset.AssetAcquire aq ON aq.AssetID = a.AssetID
+     WHERE l.ChildAssetID = p_AssetID OR l.ParentAssetID = p_AssetID
+     ORDER BY l.ChildAssetID = p_AssetID DESC, a.AssetNumber;
+END //
+
+-- The parent of an asset (NULL when its link records none; no row when it has no link).
+CREATE PROCEDURE AssetParentIsExists(IN p_AssetID INT)
+BEGIN
+    SELECT ParentAssetID FROM asset.AssetParentChild WHERE ChildAssetID = p_AssetID;
+END //
+
+CREATE PROCEDURE AssetParentChildInsert(IN p_ParentAssetID INT, IN p_LinkStatusID INT, IN p_ChildAssetID INT)
+BEGIN
+    INSERT INTO asset.AssetParentChild (ChildAssetID, ParentAssetID, LinkStatusID)
+    VALUES (p_ChildAssetID, p_ParentAssetID, p_LinkStatusID);
+END //
+
+-- AssetParent.DataPortal_Insert: the same link, from the parent's side.
+CREATE PROCEDURE AssetParentInsert(IN p_ParentAssetID INT, IN p_ChildAssetID INT, IN p_LinkStatusID INT)
+BEGIN
+    INSERT INTO asset.AssetParentChild (ChildAssetID, ParentAssetID, LinkStatusID)
+    VALUES (p_ChildAssetID, p_ParentAssetID, p_LinkStatusID);
+END //
+
+CREATE PROCEDURE AssetParentChildUpdate(IN p_ParentAssetID INT, IN p_LinkStatusID INT, IN p_AssetID INT)
+BEGIN
+    UPDATE asset.AssetParentChild
+       SET ParentAssetID = p_ParentAssetID, LinkStatusID = p_LinkStatusID
+     WHERE ChildAssetID = p_AssetID;
+END //
+
+CREATE PROCEDURE AssetParentChildDelete(IN p_ChildAssetID INT)
+BEGIN
+    DELETE FROM asset.AssetParentChild WHERE ChildAssetID = p_ChildAssetID;
 END //
 
 DELIMITER ;

@@ -1,7 +1,7 @@
--- Asset searches (AssetSearchInfoList quick and part-list searches) and the mass update list
--- (AssetMassUpdateInfoList by asset IDs). A search answers the count of matches first and the
--- first p_NumberOfRecordToDisplay rows by asset number second; only assets of the user's
--- organizations are found, never templates or incoming assets.
+-- Asset searches (AssetSearchInfoList quick and part-list searches), the mass update list
+-- (AssetMassUpdateInfoList by asset IDs) and AssetInfoList's year/make/model look-up. A search
+-- answers the count of matches first and the first p_NumberOfRecordToDisplay rows by asset number
+-- second; only assets of the user's organizations are found, never templates or incoming assets.
 
 USE faster;
 
@@ -67,6 +67,21 @@ BEGIN
      WHERE (p_AssetIDList IS NULL AND a.IsTemplate = 0 AND a.IsIncomingAsset = 0)
         OR FIND_IN_SET(a.AssetID, REPLACE(p_AssetIDList, ' ', '')) > 0
      ORDER BY a.AssetNumber;
+END //
+
+-- The year, make and model combinations of the assets of a comma-separated organization list (all
+-- organizations when none is given) and status (any when none), templates and incoming assets
+-- left out (AssetInfoList.GetInfoListByOrganizationList with its year/make/model flag).
+CREATE PROCEDURE AssetYearMakeModelGet(IN p_AssetOrganizationList TEXT, IN p_AssetStatus VARCHAR(10))
+BEGIN
+    SELECT DISTINCT a.Year, a.MakeID, mk.Make, a.ModelID, md.Model
+      FROM asset.Asset a
+      JOIN faster.TLMake mk ON mk.MakeID = a.MakeID
+      JOIN faster.TLModel md ON md.ModelID = a.ModelID
+     WHERE a.IsTemplate = 0 AND a.IsIncomingAsset = 0
+       AND (COALESCE(p_AssetOrganizationList, '') = '' OR FIND_IN_SET(a.AssetOrganization, REPLACE(p_AssetOrganizationList, ' ', '')) > 0)
+       AND (p_AssetStatus IS NULL OR a.AssetStatus = p_AssetStatus)
+     ORDER BY a.Year, mk.Make, md.Model;
 END //
 
 DELIMITER ;

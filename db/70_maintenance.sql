@@ -291,7 +291,9 @@ CREATE TABLE IF NOT EXISTS TLRepairComponent (
     RepairComponentID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
     Component VARCHAR(10) NOT NULL,
     ComponentDesc VARCHAR(60) NOT NULL,
-    IsObsolete BOOLEAN NOT NULL DEFAULT 0
+    IsObsolete BOOLEAN NOT NULL DEFAULT 0,
+    IsDefault BOOLEAN NOT NULL DEFAULT 0,
+    SaID INT NULL
 );
 
 CREATE TABLE IF NOT EXISTS TLRepairAction (
@@ -336,7 +338,8 @@ INSERT IGNORE INTO TLRepairGroupComponentAction (RepairGroupComponentActionID, R
 CREATE OR REPLACE VIEW maint.vRepairGroupComponentAction AS
 SELECT gca.RepairGroupComponentActionID, gc.RepairGroupComponentID, g.RepairGroupID, c.RepairComponentID,
        a.RepairActionID, g.`Group`, g.GroupDesc, c.Component, c.ComponentDesc, a.Action, a.ActionDesc,
-       gca.IsObsolete, gc.IsObsolete AS GroupComponentIsObsolete, a.IsObsolete AS IsActionObsolete, gc.RepairCategoryID
+       gca.IsObsolete, gc.IsObsolete AS GroupComponentIsObsolete, a.IsObsolete AS IsActionObsolete, gc.RepairCategoryID,
+       c.SaID
   FROM faster.TLRepairGroupComponentAction gca
   JOIN faster.TLRepairGroupComponent gc ON gc.RepairGroupComponentID = gca.RepairGroupComponentID
   JOIN faster.TLRepairGroup g ON g.RepairGroupID = gc.RepairGroupID
@@ -619,7 +622,7 @@ BEGIN
            ms.MaintShop, COALESCE(ms.MaintShopDesc, '') AS MaintShopDesc, ws.StatusDesc AS WorkOrderStatus,
            a.AssetOrganization AS Organization, o.OrganizationDesc, al.Alert, al.Description,
            NULL AS LaborStandardDesc,
-           CONCAT(gca.`Group`, '-', gca.Component, '-', gca.Action) AS RepairCode
+           CONCAT(gca.`Group`, '-', gca.Component, '-', gca.Action) AS RepairCode, gca.SaID
       FROM maint.Repair r
       JOIN maint.Document d ON d.DocumentID = r.DocumentID
       LEFT JOIN maint.WorkOrder w ON w.DocumentID = r.DocumentID
@@ -788,7 +791,8 @@ BEGIN
 END //
 
 CREATE PROCEDURE PendingRepairGet(
-    IN p_PendingRepairID INT, IN p_AssetID INT, IN p_RepairGroupComponentActionID INT, IN p_RecallNumber VARCHAR(50))
+    IN p_PendingRepairID INT, IN p_AssetID INT, IN p_RepairGroupComponentActionID INT, IN p_RecallNumber VARCHAR(50),
+    IN p_RepairReasonID INT, IN p_IsCompleted BOOLEAN)
 BEGIN
     SELECT p.PendingRepairID, COALESCE(pa.TechnicianID, p.TechnicianID) AS TechnicianID, p.MaintShopID, p.PriorityID,
            p.RepairReasonID, p.RepairScheduleID, p.RepairGroupComponentActionID, p.IsBillable, p.CreatedDate,
@@ -801,7 +805,9 @@ BEGIN
      WHERE (p_PendingRepairID IS NULL OR p.PendingRepairID = p_PendingRepairID)
        AND (p_AssetID IS NULL OR pa.AssetID IS NOT NULL)
        AND (p_RepairGroupComponentActionID IS NULL OR p.RepairGroupComponentActionID = p_RepairGroupComponentActionID)
-       AND (p_RecallNumber IS NULL OR p.RecallNumber = p_RecallNumber);
+       AND (p_RecallNumber IS NULL OR p.RecallNumber = p_RecallNumber)
+       AND (p_RepairReasonID IS NULL OR p.RepairReasonID = p_RepairReasonID)
+       AND (p_IsCompleted IS NULL OR pa.IsCompleted = p_IsCompleted);
 END //
 
 -- Technicians clocked on (by work order, repair, technician or ID).

@@ -1,4 +1,4 @@
--- Maintenance costs, setup and the customer portal: other costs of a work order (job 18), the
+-- Maintenance costs, setup and the customer portal: other costs of a work order and parts issued onto its repairs (job 18), the
 -- portal configuration (faster schema), task templates, repair rules and their task list
 -- search, person certifications, parts under warranty, the work order quick search, portal
 -- requests with their services and customer appointments (maint schema). Tables of other areas
@@ -1352,3 +1352,189 @@ END //
 
 DELIMITER ;
 
+-- ---------------------------------------------------------------------------------------------
+-- Parts issued onto a repair of a work order (PartsIssue, job 18): the stock leaves through
+-- inventory.Transaction (IssueTransaction Out rows, posted by the code); ReturnToInventory and
+-- ReturnToVendor add up what came back. The other charges of the receipts it drew from (a core
+-- deposit, ...) follow the issue (PartIssueOtherCharge).
+-- ---------------------------------------------------------------------------------------------
+
+USE maint;
+
+CREATE TABLE IF NOT EXISTS PartsIssue (
+    PartsIssueID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    RepairID INT NOT NULL,
+    DocumentID INT NOT NULL,
+    PartID INT NOT NULL,
+    Qty DECIMAL(18,3) NOT NULL DEFAULT 0,
+    TechnicianID INT NULL,
+    TransactionDate DATETIME NOT NULL,
+    MaintShopID INT NOT NULL,
+    UnitCost DECIMAL(18,4) NOT NULL DEFAULT 0,
+    ShippingCost DECIMAL(18,4) NOT NULL DEFAULT 0,
+    TaxCost DECIMAL(18,4) NOT NULL DEFAULT 0,
+    Markup DECIMAL(6,3) NOT NULL DEFAULT 0,
+    IsBilled BOOLEAN NOT NULL DEFAULT 0,
+    IsCostOverridden BOOLEAN NOT NULL DEFAULT 0,
+    IssueWarrantyID INT NULL,
+    ReturnToInventory DECIMAL(18,3) NOT NULL DEFAULT 0,
+    ReturnToVendor DECIMAL(18,3) NOT NULL DEFAULT 0,
+    StatementID INT NULL,
+    PartRequestID INT NULL,
+    CreatedUserID INT NOT NULL DEFAULT 0,
+    CreatedDate DATETIME NOT NULL,
+    ModifiedUserID INT NOT NULL DEFAULT 0,
+    ModifiedDate DATETIME NOT NULL,
+    KEY IX_PartsIssue_Repair (RepairID),
+    KEY IX_PartsIssue_Document (DocumentID),
+    KEY IX_PartsIssue_Part (PartID)
+);
+
+-- An issue's other charges go with it.
+CREATE TABLE IF NOT EXISTS PartIssueOtherCharge (
+    PartIssueOtherChargeID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    PartIssueID INT NOT NULL,
+    TransactionOtherChargeID INT NULL,
+    OtherChargeTypeID INT NOT NULL,
+    IsCoreDeposit BOOLEAN NOT NULL DEFAULT 0,
+    UnitCost DECIMAL(18,4) NOT NULL DEFAULT 0,
+    TaxCost DECIMAL(18,4) NOT NULL DEFAULT 0,
+    Qty DECIMAL(18,3) NOT NULL DEFAULT 0,
+    CreatedUserID INT NOT NULL DEFAULT 0,
+    CreatedDate DATETIME NOT NULL,
+    ModifiedUserID INT NOT NULL DEFAULT 0,
+    ModifiedDate DATETIME NOT NULL,
+    KEY IX_PartIssueOtherCharge_PartIssue (PartIssueID),
+    CONSTRAINT FK_PartIssueOtherCharge_PartsIssue FOREIGN KEY (PartIssueID) REFERENCES PartsIssue (PartsIssueID) ON DELETE CASCADE
+);
+
+DELIMITER //
+
+-- One issue, with its part, storeroom, the part's stock on hand and the technician's name.
+CREATE PROCEDURE IF NOT EXISTS PartsIssueGet(IN p_PartsIssueID INT)
+BEGIN
+    SELECT i.PartsIssueID, i.RepairID, i.DocumentID, i.PartID, p.PartNumber, p.PartName, p.Storeroom,
+           COALESCE(s.StoreroomDesc, '') AS StoreroomDesc, i.Qty, i.TechnicianID, pe.FirstName, pe.LastName,
+           i.TransactionDate, i.MaintShopID, i.UnitCost, i.ShippingCost, i.TaxCost, i.Markup, i.IsBilled,
+           i.IsCostOverridden, i.IssueWarrantyID, i.ReturnToInventory, i.ReturnToVendor, i.StatementID, i.PartRequestID,
+           3 AS PartIssueStatus,
+           COALESCE((SELECT SUM(t.QtyLeft) FROM inventory.`Transaction` t WHERE t.PartID = i.PartID AND t.InOutStatus = 1), 0) AS AvailableQty,
+           i.CreatedUserID, i.CreatedDate, i.ModifiedUserID, i.ModifiedDate
+      FROM maint.PartsIssue i
+      JOIN inventory.Part p ON p.PartID = i.PartID
+      LEFT JOIN faster.TLStoreroom s ON s.Storeroom = p.Storeroom
+      LEFT JOIN faster.TLTechnician tt ON tt.TechnicianID = i.TechnicianID
+      LEFT JOIN faster.Person pe ON pe.PersonID = tt.PersonID
+     WHERE i.PartsIssueID = p_PartsIssueID;
+END //
+
+CREATE PROCEDURE IF NOT EXISTS PartsIssueInsert(
+    OUT p_PartsIssueID INT, OUT p_CreatedDate DATETIME, IN p_CreatedUserID INT, IN p_PartID INT, IN p_RepairID INT,
+    IN p_Qty DECIMAL(18,3), IN p_TechnicianID INT, IN p_TransactionDate DATETIME, IN p_MaintShopID INT,
+    IN p_TaxCost DECIMAL(18,4), IN p_ShippingCost DECIMAL(18,4), IN p_UnitCost DECIMAL(18,4), IN p_Markup DECIMAL(6,3),
+    IN p_IsBilled BOOLEAN, IN p_IsCostOverridden BOOLEAN, IN p_IssueWarrantyID INT, IN p_DocumentID INT,
+    IN p_ModifiedUserID INT, OUT p_ModifiedDate DATETIME, IN p_ReturnToInventory DECIMAL(18,3),
+    IN p_ReturnToVendor DECIMAL(18,3), IN p_ContextInfo VARCHAR(255))
+BEGIN
+    SET p_CreatedDate = UTC_TIMESTAMP();
+    SET p_ModifiedDate = p_CreatedDate;
+    INSERT INTO maint.PartsIssue (RepairID, DocumentID, PartID, Qty, TechnicianID, TransactionDate, MaintShopID, UnitCost,
+           ShippingCost, TaxCost, Markup, IsBilled, IsCostOverridden, IssueWarrantyID, ReturnToInventory, ReturnToVendor,
+           CreatedUserID, CreatedDate, ModifiedUserID, ModifiedDate)
+    VALUES (p_RepairID, p_DocumentID, p_PartID, p_Qty, p_TechnicianID, p_TransactionDate, p_MaintShopID,
+           COALESCE(p_UnitCost, 0), COALESCE(p_ShippingCost, 0), COALESCE(p_TaxCost, 0), COALESCE(p_Markup, 0),
+           COALESCE(p_IsBilled, 0), COALESCE(p_IsCostOverridden, 0), p_IssueWarrantyID, COALESCE(p_ReturnToInventory, 0),
+           COALESCE(p_ReturnToVendor, 0), COALESCE(p_CreatedUserID, 0), p_CreatedDate, COALESCE(p_ModifiedUserID, 0),
+           p_ModifiedDate);
+    SET p_PartsIssueID = LAST_INSERT_ID();
+END //
+
+CREATE PROCEDURE IF NOT EXISTS PartsIssueUpdate(
+    IN p_PartsIssueID INT, IN p_PartID INT, IN p_RepairID INT, IN p_Qty DECIMAL(18,3), IN p_TechnicianID INT,
+    IN p_TransactionDate DATETIME, IN p_MaintShopID INT, IN p_TaxCost DECIMAL(18,4), IN p_ShippingCost DECIMAL(18,4),
+    IN p_UnitCost DECIMAL(18,4), IN p_Markup DECIMAL(6,3), IN p_IsBilled BOOLEAN, IN p_IssueWarrantyID INT,
+    IN p_DocumentID INT, IN p_ModifiedUserID INT, OUT p_ModifiedDate DATETIME, IN p_ReturnToInventory DECIMAL(18,3),
+    IN p_ReturnToVendor DECIMAL(18,3), IN p_ContextInfo VARCHAR(255))
+BEGIN
+    SET p_ModifiedDate = UTC_TIMESTAMP();
+    UPDATE maint.PartsIssue
+       SET PartID = p_PartID, RepairID = p_RepairID, Qty = p_Qty, TechnicianID = p_TechnicianID,
+           TransactionDate = p_TransactionDate, MaintShopID = p_MaintShopID, TaxCost = COALESCE(p_TaxCost, 0),
+           ShippingCost = COALESCE(p_ShippingCost, 0), UnitCost = COALESCE(p_UnitCost, 0), Markup = COALESCE(p_Markup, 0),
+           IsBilled = COALESCE(p_IsBilled, 0), IssueWarrantyID = p_IssueWarrantyID, DocumentID = p_DocumentID,
+           ReturnToInventory = COALESCE(p_ReturnToInventory, 0), ReturnToVendor = COALESCE(p_ReturnToVendor, 0),
+           ModifiedUserID = COALESCE(p_ModifiedUserID, 0), ModifiedDate = p_ModifiedDate
+     WHERE PartsIssueID = p_PartsIssueID;
+END //
+
+CREATE PROCEDURE IF NOT EXISTS PartsIssueDelete(IN p_PartsIssueID INT, IN p_ContextInfo VARCHAR(255))
+BEGIN
+    DELETE FROM maint.PartsIssue WHERE PartsIssueID = p_PartsIssueID;
+END //
+
+-- The other charges of an issue, one by ID, or an issue's charge of a type (the duplicate check).
+CREATE PROCEDURE IF NOT EXISTS PartIssueOtherChargeGet(IN p_PartIssueOtherChargeID INT, IN p_PartIssueID INT, IN p_OtherChargeTypeID INT)
+BEGIN
+    SELECT c.PartIssueOtherChargeID, c.PartIssueID, c.TransactionOtherChargeID, c.OtherChargeTypeID, c.IsCoreDeposit,
+           c.UnitCost, c.TaxCost, c.Qty, c.CreatedUserID, c.CreatedDate, c.ModifiedUserID, c.ModifiedDate
+      FROM maint.PartIssueOtherCharge c
+     WHERE (p_PartIssueOtherChargeID IS NULL OR c.PartIssueOtherChargeID = p_PartIssueOtherChargeID)
+       AND (p_PartIssueID IS NULL OR c.PartIssueID = p_PartIssueID)
+       AND (p_OtherChargeTypeID IS NULL OR c.OtherChargeTypeID = p_OtherChargeTypeID)
+     ORDER BY c.PartIssueOtherChargeID;
+END //
+
+CREATE PROCEDURE IF NOT EXISTS PartIssueOtherChargeInsert(
+    OUT p_PartIssueOtherChargeID INT, OUT p_CreatedDate DATETIME, IN p_CreatedUserID INT, OUT p_ModifiedDate DATETIME,
+    IN p_ModifiedUserID INT, IN p_PartIssueID INT, IN p_TransactionOtherChargeID INT, IN p_OtherChargeTypeID INT,
+    IN p_IsCoreDeposit BOOLEAN, IN p_UnitCost DECIMAL(18,4), IN p_TaxCost DECIMAL(18,4), IN p_Qty DECIMAL(18,3))
+BEGIN
+    SET p_CreatedDate = UTC_TIMESTAMP();
+    SET p_ModifiedDate = p_CreatedDate;
+    INSERT INTO maint.PartIssueOtherCharge (PartIssueID, TransactionOtherChargeID, OtherChargeTypeID, IsCoreDeposit, UnitCost,
+           TaxCost, Qty, CreatedUserID, CreatedDate, ModifiedUserID, ModifiedDate)
+    VALUES (p_PartIssueID, p_TransactionOtherChargeID, p_OtherChargeTypeID, COALESCE(p_IsCoreDeposit, 0), COALESCE(p_UnitCost, 0),
+           COALESCE(p_TaxCost, 0), COALESCE(p_Qty, 0), COALESCE(p_CreatedUserID, 0), p_CreatedDate,
+           COALESCE(p_ModifiedUserID, 0), p_ModifiedDate);
+    SET p_PartIssueOtherChargeID = LAST_INSERT_ID();
+END //
+
+CREATE PROCEDURE IF NOT EXISTS PartIssueOtherChargeUpdate(
+    IN p_PartIssueOtherChargeID INT, OUT p_ModifiedDate DATETIME, IN p_ModifiedUserID INT, IN p_PartIssueID INT,
+    IN p_TransactionOtherChargeID INT, IN p_OtherChargeTypeID INT, IN p_IsCoreDeposit BOOLEAN, IN p_UnitCost DECIMAL(18,4),
+    IN p_TaxCost DECIMAL(18,4), IN p_Qty DECIMAL(18,3))
+BEGIN
+    SET p_ModifiedDate = UTC_TIMESTAMP();
+    UPDATE maint.PartIssueOtherCharge
+       SET PartIssueID = p_PartIssueID, TransactionOtherChargeID = p_TransactionOtherChargeID,
+           OtherChargeTypeID = p_OtherChargeTypeID, IsCoreDeposit = COALESCE(p_IsCoreDeposit, 0),
+           UnitCost = COALESCE(p_UnitCost, 0), TaxCost = COALESCE(p_TaxCost, 0), Qty = COALESCE(p_Qty, 0),
+           ModifiedUserID = COALESCE(p_ModifiedUserID, 0), ModifiedDate = p_ModifiedDate
+     WHERE PartIssueOtherChargeID = p_PartIssueOtherChargeID;
+END //
+
+CREATE PROCEDURE IF NOT EXISTS PartIssueOtherChargeDelete(IN p_PartIssueOtherChargeID INT)
+BEGIN
+    DELETE FROM maint.PartIssueOtherCharge WHERE PartIssueOtherChargeID = p_PartIssueOtherChargeID;
+END //
+
+DELIMITER ;
+
+-- The request a parts issue filled, and the fill it came from (PartRequestIssue; made here only
+-- when the part request area has not made it): an issue's fill is read back on its returns.
+CREATE TABLE IF NOT EXISTS PartRequestIssue (
+    PartRequestID INT NOT NULL,
+    PartsIssueID INT NOT NULL,
+    PartFillID INT NULL,
+    PRIMARY KEY (PartRequestID, PartsIssueID),
+    KEY IX_PartRequestIssue_PartsIssue (PartsIssueID)
+);
+
+DELIMITER //
+
+CREATE PROCEDURE IF NOT EXISTS PartFillIDGet(IN p_PartsIssueID INT)
+BEGIN
+    SELECT r.PartFillID FROM maint.PartRequestIssue r WHERE r.PartsIssueID = p_PartsIssueID AND r.PartFillID IS NOT NULL LIMIT 1;
+END //
+
+DELIMITER ;

@@ -89,6 +89,7 @@ CREATE TABLE OrderLineItem (
     DocumentID INT NULL,
     AssetID INT NULL,
     EmailList VARCHAR(1000) NULL,
+    Storeroom VARCHAR(50) NULL,
     CreatedUserID INT NOT NULL DEFAULT 0,
     CreatedDate DATETIME NOT NULL,
     ModifiedUserID INT NOT NULL DEFAULT 0,
@@ -336,8 +337,8 @@ BEGIN
      ORDER BY l.OrderID, l.Reference;
 END //
 
--- The line with what has come in on it so far and the sums of its other charges.
-CREATE PROCEDURE OrderLineItemInfoGet(IN p_OrderLineItemID INT)
+-- The line (or the lines of an order) with what has come in on it so far and the sums of its other charges.
+CREATE PROCEDURE OrderLineItemInfoGet(IN p_OrderLineItemID INT, IN p_OrderID INT)
 BEGIN
     SELECT l.OrderLineItemID, l.OrderID, l.Reference, l.PartID, p.PartName, p.PartNumber, p.Storeroom, p.BinLocation,
            l.Comment, l.DocumentID, vp.VendorPartNumber, COALESCE(un.UnitMeasure, '') AS UnitMeasure, l.UnitPrice, l.OrderQty,
@@ -350,7 +351,9 @@ BEGIN
       JOIN inventory.Part p ON p.PartID = l.PartID
       LEFT JOIN inventory.VendorPart vp ON vp.VendorPartID = l.VendorPartID
       LEFT JOIN faster.TLUnit un ON un.UnitID = l.UnitID
-     WHERE l.OrderLineItemID = p_OrderLineItemID;
+     WHERE (p_OrderLineItemID IS NULL OR l.OrderLineItemID = p_OrderLineItemID)
+       AND (p_OrderID IS NULL OR l.OrderID = p_OrderID)
+     ORDER BY l.Reference;
 END //
 
 CREATE PROCEDURE OrderLineItemUnitIDGet(IN p_OrderLineItemID INT)
@@ -370,10 +373,10 @@ BEGIN
     SET p_ModifiedDate = p_CreatedDate;
     INSERT INTO inventory.OrderLineItem (OrderID, Reference, PartID, UnitID, VendorPartID, Comment, OrderQty, UnitPrice, Shipping,
         EffectiveTaxRate, TaxCost, DeliveryDate, PurchaseOrderAccountID, CreditCardAccountID, DocumentID, AssetID, EmailList,
-        CreatedUserID, CreatedDate, ModifiedUserID, ModifiedDate)
+        Storeroom, CreatedUserID, CreatedDate, ModifiedUserID, ModifiedDate)
     VALUES (p_OrderID, p_Reference, p_PartID, p_UnitID, p_VendorPartID, p_Comment, COALESCE(p_OrderQty, 0), COALESCE(p_UnitPrice, 0),
         COALESCE(p_Shipping, 0), COALESCE(p_EffectiveTaxRate, 0), COALESCE(p_TaxCost, 0), p_DeliveryDate, p_PurchaseOrderAccountID,
-        p_CreditCardAccountID, p_DocumentID, p_AssetID, p_EmailList, COALESCE(p_CreatedUserID, 0), p_CreatedDate,
+        p_CreditCardAccountID, p_DocumentID, p_AssetID, p_EmailList, p_Storeroom, COALESCE(p_CreatedUserID, 0), p_CreatedDate,
         COALESCE(p_ModifiedUserID, 0), p_ModifiedDate);
     SET p_OrderLineItemID = LAST_INSERT_ID();
 END //
@@ -391,7 +394,7 @@ BEGIN
            DeliveryDate = p_DeliveryDate, Shipping = COALESCE(p_Shipping, 0), EffectiveTaxRate = COALESCE(p_EffectiveTaxRate, 0),
            TaxCost = COALESCE(p_TaxCost, 0), UnitPrice = COALESCE(p_UnitPrice, 0), PurchaseOrderAccountID = p_PurchaseOrderAccountID,
            CreditCardAccountID = p_CreditCardAccountID, PartID = p_PartID, DocumentID = p_DocumentID, AssetID = p_AssetID,
-           EmailList = p_EmailList, ModifiedUserID = COALESCE(p_ModifiedUserID, 0), ModifiedDate = p_ModifiedDate
+           EmailList = p_EmailList, Storeroom = p_Storeroom, ModifiedUserID = COALESCE(p_ModifiedUserID, 0), ModifiedDate = p_ModifiedDate
      WHERE OrderLineItemID = p_OrderLineItemID;
 END //
 
@@ -450,8 +453,10 @@ END //
 -- vendor and purchase order or card. FundedAmount/Encumbered are those of the purchase order's
 -- budget lines, the account IDs its default lines.
 -- ---------------------------------------------------------------------------------------------
+-- The list parameters (comma-separated, as Maint.SubletGet takes them) pick the invoices a payable marks.
 CREATE PROCEDURE InvoiceGet(IN p_InvoiceID INT, IN p_InvoiceNumber VARCHAR(50), IN p_VendorID INT, IN p_InvoiceType VARCHAR(20),
-    IN p_PurchaseOrderID INT, IN p_CreditCardID INT)
+    IN p_PurchaseOrderID INT, IN p_CreditCardID INT, IN p_InvoiceNumbers TEXT, IN p_PurchaseOrderIDs TEXT,
+    IN p_CreditCardTypeID INT, IN p_CreditCardIDs TEXT)
 BEGIN
     SELECT i.InvoiceID, i.InvoiceNumber, i.PurchaseOrderID, i.CreditCardID, i.OrderReceiveStatusID,
            COALESCE(rs.OrderReceiveStatus, '') AS OrderReceiveStatus, i.PaymentTermID, pt.PaymentTerm, i.VendorID, v.VendorName,
@@ -475,6 +480,10 @@ BEGIN
        AND (p_InvoiceType IS NULL OR i.InvoiceType = p_InvoiceType)
        AND (p_PurchaseOrderID IS NULL OR i.PurchaseOrderID = p_PurchaseOrderID)
        AND (p_CreditCardID IS NULL OR i.CreditCardID = p_CreditCardID)
+       AND (p_InvoiceNumbers IS NULL OR FIND_IN_SET(i.InvoiceNumber, p_InvoiceNumbers) > 0)
+       AND (p_PurchaseOrderIDs IS NULL OR FIND_IN_SET(i.PurchaseOrderID, p_PurchaseOrderIDs) > 0)
+       AND (p_CreditCardTypeID IS NULL OR cc.CreditCardTypeID = p_CreditCardTypeID)
+       AND (p_CreditCardIDs IS NULL OR FIND_IN_SET(i.CreditCardID, p_CreditCardIDs) > 0)
      ORDER BY i.InvoiceID;
 END //
 

@@ -335,3 +335,119 @@ BEGIN
 END //
 
 DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------
+-- Other charge types of a receipt (faster.TLOtherChargeType, made by db/80_part.sql): one by ID
+-- or by name, or all of them. A core deposit is charged with the part and refunded when the core
+-- goes back.
+-- ---------------------------------------------------------------------------------------------
+USE faster;
+
+INSERT IGNORE INTO TLOtherChargeType (OtherChargeTypeID, OtherChargeType, IsCoreDeposit) VALUES (1, 'Core deposit', 1);
+
+DELIMITER //
+
+CREATE PROCEDURE IF NOT EXISTS TLOtherChargeTypeGet(IN p_OtherChargeTypeID INT, IN p_OtherChargeType VARCHAR(50))
+BEGIN
+    SELECT t.OtherChargeTypeID, t.OtherChargeType, t.IsCoreDeposit, t.IsObsolete, t.ModifiedUserID, t.ModifiedDate
+      FROM faster.TLOtherChargeType t
+     WHERE (p_OtherChargeTypeID IS NULL OR t.OtherChargeTypeID = p_OtherChargeTypeID)
+       AND (p_OtherChargeType IS NULL OR t.OtherChargeType = p_OtherChargeType)
+     ORDER BY t.OtherChargeType;
+END //
+
+DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------
+-- Cores returned to the vendor (ReturnCore): the old part a core deposit was charged for on a
+-- parts issue (PartIssueOtherChargeID) goes back for the deposit's refund. A return with a
+-- credit is settled; without p_IncludeAll only the open ones (no credit yet) are read.
+-- ---------------------------------------------------------------------------------------------
+USE inventory;
+
+CREATE TABLE IF NOT EXISTS ReturnCore (
+    ReturnCoreID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    DocumentID INT NOT NULL,
+    PartIssueID INT NULL,
+    PartIssueOtherChargeID INT NULL,
+    PartID INT NOT NULL,
+    VendorID INT NOT NULL,
+    ReturnQty DECIMAL(18,4) NOT NULL DEFAULT 0,
+    UnitPrice DECIMAL(18,4) NOT NULL DEFAULT 0,
+    TaxCost DECIMAL(18,4) NOT NULL DEFAULT 0,
+    ReturnedDate DATETIME NULL,
+    ShippedDate DATETIME NULL,
+    ReturnStatusID INT NOT NULL DEFAULT 0,
+    InvoiceID INT NULL,
+    VendorPartID INT NULL,
+    Storeroom VARCHAR(50) NOT NULL,
+    RmaNumber VARCHAR(50) NULL,
+    CreditID INT NULL,
+    CreatedUserID INT NOT NULL DEFAULT 0,
+    CreatedDate DATETIME NOT NULL,
+    ModifiedUserID INT NOT NULL DEFAULT 0,
+    ModifiedDate DATETIME NOT NULL,
+    KEY IX_ReturnCore_PartIssue (PartIssueID),
+    KEY IX_ReturnCore_Part (PartID)
+);
+
+DELIMITER //
+
+CREATE PROCEDURE IF NOT EXISTS ReturnCoreGet(
+    IN p_ReturnCoreID INT, IN p_ReturnStatusID INT, IN p_PartIssueID INT, IN p_IncludeAll BOOLEAN, IN p_PartID INT)
+BEGIN
+    SELECT r.ReturnCoreID, r.DocumentID, r.PartIssueID, r.PartIssueOtherChargeID, r.PartID, p.PartName, r.VendorID,
+           v.VendorName, r.ReturnQty, r.UnitPrice, r.TaxCost, r.ReturnedDate, r.ShippedDate, r.ReturnStatusID, r.InvoiceID,
+           r.VendorPartID, r.Storeroom, r.RmaNumber, r.CreditID, r.CreatedUserID, r.CreatedDate, r.ModifiedUserID,
+           r.ModifiedDate
+      FROM inventory.ReturnCore r
+      LEFT JOIN inventory.Part p ON p.PartID = r.PartID
+      LEFT JOIN vendor.Vendor v ON v.VendorID = r.VendorID
+     WHERE (p_ReturnCoreID IS NULL OR r.ReturnCoreID = p_ReturnCoreID)
+       AND (p_ReturnStatusID IS NULL OR r.ReturnStatusID = p_ReturnStatusID)
+       AND (p_PartIssueID IS NULL OR (r.PartIssueID = p_PartIssueID AND (COALESCE(p_IncludeAll, 0) = 1 OR r.CreditID IS NULL)))
+       AND (p_PartID IS NULL OR r.PartID = p_PartID)
+     ORDER BY r.ReturnCoreID;
+END //
+
+CREATE PROCEDURE IF NOT EXISTS ReturnCoreInsert(
+    OUT p_ReturnCoreID INT, IN p_DocumentID INT, IN p_PartIssueID INT, IN p_PartID INT, IN p_VendorID INT,
+    IN p_ReturnQty DECIMAL(18,4), IN p_UnitPrice DECIMAL(18,4), IN p_ReturnedDate DATETIME, IN p_ShippedDate DATETIME,
+    IN p_ReturnStatusID INT, IN p_InvoiceID INT, IN p_VendorPartID INT, IN p_Storeroom VARCHAR(50), IN p_RmaNumber VARCHAR(50),
+    OUT p_ModifiedDate DATETIME, IN p_CreditID INT, IN p_TaxCost DECIMAL(18,4), OUT p_CreatedDate DATETIME,
+    IN p_CreatedUserID INT, IN p_PartIssueOtherChargeID INT)
+BEGIN
+    SET p_CreatedDate = UTC_TIMESTAMP();
+    SET p_ModifiedDate = p_CreatedDate;
+    INSERT INTO inventory.ReturnCore (DocumentID, PartIssueID, PartIssueOtherChargeID, PartID, VendorID, ReturnQty, UnitPrice,
+           TaxCost, ReturnedDate, ShippedDate, ReturnStatusID, InvoiceID, VendorPartID, Storeroom, RmaNumber, CreditID,
+           CreatedUserID, CreatedDate, ModifiedUserID, ModifiedDate)
+    VALUES (p_DocumentID, p_PartIssueID, p_PartIssueOtherChargeID, p_PartID, p_VendorID, COALESCE(p_ReturnQty, 0),
+           COALESCE(p_UnitPrice, 0), COALESCE(p_TaxCost, 0), p_ReturnedDate, p_ShippedDate, COALESCE(p_ReturnStatusID, 0),
+           p_InvoiceID, p_VendorPartID, p_Storeroom, p_RmaNumber, p_CreditID, COALESCE(p_CreatedUserID, 0), p_CreatedDate,
+           COALESCE(p_CreatedUserID, 0), p_ModifiedDate);
+    SET p_ReturnCoreID = LAST_INSERT_ID();
+END //
+
+CREATE PROCEDURE IF NOT EXISTS ReturnCoreUpdate(
+    IN p_ReturnCoreID INT, IN p_ModifiedUserID INT, IN p_ContextInfo VARCHAR(255), IN p_DocumentID INT, IN p_PartIssueID INT,
+    IN p_PartID INT, IN p_VendorID INT, IN p_ReturnQty DECIMAL(18,4), IN p_UnitPrice DECIMAL(18,4), IN p_ReturnedDate DATETIME,
+    IN p_ShippedDate DATETIME, IN p_ReturnStatusID INT, IN p_InvoiceID INT, IN p_VendorPartID INT, IN p_Storeroom VARCHAR(50),
+    IN p_RmaNumber VARCHAR(50), OUT p_ModifiedDate DATETIME, IN p_CreditID INT, IN p_TaxCost DECIMAL(18,4))
+BEGIN
+    SET p_ModifiedDate = UTC_TIMESTAMP();
+    UPDATE inventory.ReturnCore
+       SET DocumentID = p_DocumentID, PartIssueID = p_PartIssueID, PartID = p_PartID, VendorID = p_VendorID,
+           ReturnQty = COALESCE(p_ReturnQty, 0), UnitPrice = COALESCE(p_UnitPrice, 0), TaxCost = COALESCE(p_TaxCost, 0),
+           ReturnedDate = p_ReturnedDate, ShippedDate = p_ShippedDate, ReturnStatusID = COALESCE(p_ReturnStatusID, 0),
+           InvoiceID = p_InvoiceID, VendorPartID = p_VendorPartID, Storeroom = p_Storeroom, RmaNumber = p_RmaNumber,
+           CreditID = p_CreditID, ModifiedUserID = COALESCE(p_ModifiedUserID, 0), ModifiedDate = p_ModifiedDate
+     WHERE ReturnCoreID = p_ReturnCoreID;
+END //
+
+CREATE PROCEDURE IF NOT EXISTS ReturnCoreDelete(IN p_ReturnCoreID INT)
+BEGIN
+    DELETE FROM inventory.ReturnCore WHERE ReturnCoreID = p_ReturnCoreID;
+END //
+
+DELIMITER ;

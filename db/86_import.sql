@@ -31,13 +31,16 @@ END //
 
 -- Assets by ID, number and organization, license, serial, make or model, with everything AssetInfo
 -- loads (61_asset_cycles.sql makes a shorter form for the department and model look-ups; this one
--- gives the same columns and the rest).
+-- gives the same columns and the rest). The AssetInfoList look-ups also narrow by department,
+-- status, fuel number, a comma-separated organization list, the organizations of a user
+-- (security.UserOrganization) and, with p_IsForNonCloseAsset, to assets not closed ('C').
 DROP PROCEDURE IF EXISTS AssetGet //
 
 CREATE PROCEDURE AssetGet(
     IN p_AssetID INT, IN p_MakeID INT, IN p_ModelID INT, IN p_License VARCHAR(10), IN p_AssetNumber VARCHAR(20),
     IN p_AssetOrganization VARCHAR(3), IN p_SerialNumber VARCHAR(25), IN p_ExcludeIncomingAsset BOOLEAN,
-    IN p_IsTemplate BOOLEAN)
+    IN p_IsTemplate BOOLEAN, IN p_UserID INT, IN p_AssetDepartment VARCHAR(10), IN p_AssetStatus VARCHAR(10),
+    IN p_AssetFuelNumber VARCHAR(20), IN p_AssetOrganizationList TEXT, IN p_IsForNonCloseAsset BOOLEAN)
 BEGIN
     SELECT a.AssetID, a.AssetNumber, a.AssetOrganization, a.AssetComment, a.AssetDepartment,
            COALESCE(d.DepartmentID, 0) AS DepartmentID, a.AssetShop, a.AssetStatus,
@@ -77,6 +80,13 @@ BEGIN
        AND (p_SerialNumber IS NULL OR a.SerialNumber = p_SerialNumber)
        AND (COALESCE(p_ExcludeIncomingAsset, 0) = 0 OR a.IsIncomingAsset = 0)
        AND (p_IsTemplate IS NULL OR a.IsTemplate = p_IsTemplate)
+       AND (p_UserID IS NULL OR EXISTS (SELECT 1 FROM security.UserOrganization uo
+                                         WHERE uo.UserID = p_UserID AND uo.Organization = a.AssetOrganization))
+       AND (p_AssetDepartment IS NULL OR a.AssetDepartment = p_AssetDepartment)
+       AND (p_AssetStatus IS NULL OR a.AssetStatus = p_AssetStatus)
+       AND (p_AssetFuelNumber IS NULL OR a.FuelNumber = p_AssetFuelNumber)
+       AND (COALESCE(p_AssetOrganizationList, '') = '' OR FIND_IN_SET(a.AssetOrganization, REPLACE(p_AssetOrganizationList, ' ', '')) > 0)
+       AND (COALESCE(p_IsForNonCloseAsset, 0) = 0 OR a.AssetStatus <> 'C')
      ORDER BY a.AssetID;
 END //
 

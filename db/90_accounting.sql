@@ -710,3 +710,64 @@ BEGIN
 END //
 
 DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------
+-- Payables (Payable): a payment run; the parts invoices and sublets it pays carry its ID.
+-- ---------------------------------------------------------------------------------------------
+
+CREATE TABLE Payable (
+    PayableID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    CreatedUserID INT NOT NULL DEFAULT 0,
+    CreatedDate DATETIME NOT NULL
+);
+
+DELIMITER //
+
+CREATE PROCEDURE PayableGet(IN p_PayableID INT)
+BEGIN
+    SELECT PayableID, CreatedUserID, CreatedDate FROM accounting.Payable WHERE PayableID = p_PayableID;
+END //
+
+CREATE PROCEDURE PayableInsert(OUT p_PayableID INT, IN p_CreatedUserID INT)
+BEGIN
+    INSERT INTO accounting.Payable (CreatedUserID, CreatedDate) VALUES (COALESCE(p_CreatedUserID, 0), UTC_TIMESTAMP());
+    SET p_PayableID = LAST_INSERT_ID();
+END //
+
+DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------
+-- Begin-FY meter readings (BeginFYMeterReadings, BeginFYMeterReadingsInfoList): the history of
+-- the month set as the start of the fiscal year's meter readings, newest first, with who set it.
+-- The code sends the two dates as bare types; the row takes the server's time instead.
+-- ---------------------------------------------------------------------------------------------
+
+CREATE TABLE BeginFYMeterReadingHistory (
+    BeginFYMeterReadingID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    BeginFiscalMonth VARCHAR(20) NULL,
+    CreatedUserID INT NOT NULL DEFAULT 0,
+    CreatedDate DATETIME NOT NULL,
+    ModifiedUserID INT NOT NULL DEFAULT 0,
+    ModifiedDate DATETIME NOT NULL
+);
+
+DELIMITER //
+
+CREATE PROCEDURE BeginFYMeterReadingHistoryGet()
+BEGIN
+    SELECT h.BeginFYMeterReadingID, h.BeginFiscalMonth, h.CreatedUserID, h.CreatedDate, h.ModifiedUserID, h.ModifiedDate,
+           COALESCE(u.UserName, '') AS UserName
+      FROM accounting.BeginFYMeterReadingHistory h
+      LEFT JOIN security.Users u ON u.UserID = h.CreatedUserID
+     ORDER BY h.BeginFYMeterReadingID DESC;
+END //
+
+CREATE PROCEDURE BeginFYMeterReadingHistoryInsert(
+    OUT p_BeginFYMeterReadingID INT, IN p_CreatedUserID INT, IN p_ModifiedUserID INT, IN p_BeginFiscalMonth VARCHAR(20))
+BEGIN
+    INSERT INTO accounting.BeginFYMeterReadingHistory (BeginFiscalMonth, CreatedUserID, CreatedDate, ModifiedUserID, ModifiedDate)
+    VALUES (p_BeginFiscalMonth, COALESCE(p_CreatedUserID, 0), UTC_TIMESTAMP(), COALESCE(p_ModifiedUserID, 0), UTC_TIMESTAMP());
+    SET p_BeginFYMeterReadingID = LAST_INSERT_ID();
+END //
+
+DELIMITER ;

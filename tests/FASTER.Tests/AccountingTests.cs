@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Csla;
 using Csla.Rules;
@@ -531,6 +532,80 @@ namespace FASTER.Tests
             other.NextRunDateTime = new DateTime(2031, 1, 1);
             var ex = Assert.Throws<DataPortalException>(() => other.Save());
             Assert.Equal(string.Format(StringResources.EntityNotExist, "VEUEmailNotification"), ex.BusinessException.Message);
+        }
+
+        /// <summary>An open final parts invoice of the vendor, on the purchase order or the card given.</summary>
+        private static Business.Part.Invoice NewPartsInvoice(int vendorID, int? purchaseOrderID, int? creditCardID)
+        {
+            var invoice = Business.Part.Invoice.NewInvoice();
+            invoice.VendorID = vendorID;
+            invoice.PurchaseOrderID = purchaseOrderID;
+            invoice.CreditCardID = creditCardID;
+            invoice.InvoiceNumber = "INV-" + Code(8);
+            invoice.InvoiceType = InvoiceType.Final.ToString();
+            invoice.OrderReceiveStatusID = (int)OrderReceiveStatus.Open;
+            invoice.TotalAmount = 10m;
+            invoice.InvoiceDate = DateTime.Today;
+            return invoice.Save();
+        }
+
+        [Theory]
+        [InlineData("Vendor")]
+        [InlineData("CreditCardType")]
+        public void PayableMarksOnlyTheNamedInvoicesPaid(string recordType)
+        {
+            // By vendor the key is the vendor and the list its purchase orders; by card type the
+            // key is the card type and the list its cards.
+            var purchaseOrder = PurchasingTests.NewPurchaseOrder(400m, 100m);
+            var card = NewCard();
+            var byVendor = recordType == "Vendor";
+            int? purchaseOrderID = byVendor ? purchaseOrder.PurchaseOrderID : (int?)null;
+            int? cardID = byVendor ? (int?)null : card.CreditCardID;
+            var paid = new[] { NewPartsInvoice(purchaseOrder.VendorID, purchaseOrderID, cardID), NewPartsInvoice(purchaseOrder.VendorID, purchaseOrderID, cardID) };
+            var unpaid = NewPartsInvoice(purchaseOrder.VendorID, purchaseOrderID, cardID);
+            var key = byVendor ? purchaseOrder.VendorID : card.CreditCardTypeID;
+            var methods = new List<string> { (purchaseOrderID ?? cardID).ToString() };
+
+            var payable = Payable.NewPayable();
+            payable.InvoiceNumberDictonary = new Dictionary<int, string> { { key, paid[0].InvoiceNumber + "," + paid[1].InvoiceNumber } };
+            payable.RecordType = new List<string> { recordType };
+            payable.PaymentMethodList = methods;
+            payable = payable.Save();
+
+            Assert.Equal(Function.GetCurrentUserID(), Payable.Get(payable.PayableID).CreatedUserID);
+            foreach (var invoice in paid.Select(i => Business.Part.Invoice.GetInvoice(i.InvoiceID)))
+            {
+                Assert.Equal(payable.PayableID, invoice.PayableID);
+                Assert.Equal((int)OrderReceiveStatus.ClosedPaid, invoice.OrderReceiveStatusID);
+            }
+            Assert.Null(Business.Part.Invoice.GetInvoice(unpaid.InvoiceID).PayableID);
+
+            // Marking unpaid takes the payable off and closes the invoice again.
+            Payable.MarkInvoicesAsPaidOrUnpaid(new Dictionary<int, string> { { key, paid[0].InvoiceNumber } }, null, new List<string> { recordType }, methods);
+            var reopened = Business.Part.Invoice.GetInvoice(paid[0].InvoiceID);
+            Assert.Null(reopened.PayableID);
+            Assert.Equal((int)OrderReceiveStatus.Closed, reopened.OrderReceiveStatusID);
+            Assert.Equal(payable.PayableID, Business.Part.Invoice.GetInvoice(paid[1].InvoiceID).PayableID);
+        }
+
+        [Fact]
+        public void UnknownPayableIsRefused()
+        {
+            var ex = Assert.Throws<DataPortalException>(() => Payable.Get(-1));
+            Assert.Equal(ExceptionResources.PayableGet, ex.BusinessException.Message);
+        }
+
+        [Fact]
+        public void BeginFiscalMonthIsKeptInItsHistory()
+        {
+            var setting = BeginFYMeterReadings.NewBeginFYMeterReadings();
+            setting.BeginFiscalMonth = Code(6);
+            setting.Save();
+
+            var latest = BeginFYMeterReadingsInfoList.GetInfoList().First();
+            Assert.Equal(setting.BeginFiscalMonth, latest.BeginFiscalMonth);
+            Assert.Equal("admin", latest.UserName);
+            Assert.Equal(Function.GetCurrentUserID(), latest.CreatedUserID);
         }
     }
 }

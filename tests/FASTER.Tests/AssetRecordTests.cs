@@ -13,9 +13,9 @@ namespace FASTER.Tests
 {
     /// <summary>
     /// Job 10, asset sub-records: contacts with their roles (one by one and for many assets at
-    /// once), engines, attachments, transmissions, tires, fuels and custom specs of an asset,
-    /// against the loaded database (db/start, codes seeded in db/63_asset_records.sql). Each test
-    /// makes its own asset (as AssetTests does) and person.
+    /// once), engines, attachments, transmissions, tires, fuels and custom specs of an asset, and
+    /// its parent/child links, against the loaded database (db/start, codes seeded in
+    /// db/63_asset_records.sql). Each test makes its own asset (as AssetTests does) and person.
     /// </summary>
     [Collection("Database")]
     public class AssetRecordTests
@@ -251,6 +251,136 @@ namespace FASTER.Tests
             same.FuelID = 1;
             var ex = Assert.Throws<DataPortalException>(() => same.Save());
             Assert.Equal(StringResources.EntityExist, ex.BusinessException.Message);
+        }
+
+        private static AssetParentChild NewLink(int parentAssetID, int childAssetID)
+        {
+            var link = AssetParentChild.NewAssetParentChild();
+            link.ParentAssetID = parentAssetID;
+            link.ChildAssetID = childAssetID;
+            link.LinkStatusID = 1;
+            return link.Save();
+        }
+
+        [Fact]
+        public void ChildIsLinkedMovedAndUnlinked()
+        {
+            var parent = NewAsset();
+            int child = NewAssetID();
+            NewLink(parent.AssetID, child);
+
+            var link = AssetParentChild.Get(child);
+            Assert.Equal(parent.AssetID, link.ParentAssetID);
+            Assert.Equal("Attached", link.LinkStatus);
+            Assert.Equal(child, AssetParentChildInfoList.GetInfoList(parent.AssetID).Single().ChildAssetID);
+            Assert.True(AssetParentInfo.AssetParentExists(child));
+            Assert.Equal(parent.AssetNumber, AssetParentInfo.GetInfo(child).AssetNumber);
+            Assert.Equal(parent.AssetNumber, AssetParentChildFamilyInfoList.GetInfoList(child).Single().AssetNumber);
+
+            // Moved to another parent.
+            int other = NewAssetID();
+            link.ParentAssetID = other;
+            link.Save();
+            Assert.Empty(AssetParentChildInfoList.GetInfoList(parent.AssetID));
+            Assert.Equal(child, AssetParentChildInfoList.GetInfoList(other).Single().ChildAssetID);
+
+            // A link that records no parent is no parent.
+            var detached = AssetParentChild.Get(child);
+            detached.ParentAssetID = null;
+            detached.LinkStatusID = 2;
+            detached.Save();
+            Assert.False(AssetParentInfo.AssetParentExists(child));
+            Assert.Equal("Detached", AssetParentChildInfo.GetInfo(child).LinkStatus);
+
+            var deleted = AssetParentChild.Get(child);
+            deleted.Delete();
+            deleted.Save();
+            var ex = Assert.Throws<DataPortalException>(() => AssetParentChild.Get(child));
+            Assert.Equal(ExceptionResources.AssetParentChildGet, ex.BusinessException.Message);
+        }
+
+        [Fact]
+        public void ParentSideLinkIsStoredForTheChild()
+        {
+            var parent = NewAsset();
+            int child = NewAssetID();
+            var link = AssetParent.NewAssetParent();
+            link.ParentAssetID = parent.AssetID;
+            link.ChildAssetID = child;
+            link.LinkStatusID = 1;
+            link.Save();
+
+            var stored = AssetParent.Get(child);
+            Assert.Equal(parent.AssetID, stored.ParentAssetID);
+            Assert.Equal(parent.AssetNumber, stored.AssetNumber);
+            Assert.Equal(parent.AssetID, AssetParentChildInfo.GetInfo(child).ParentAssetID);
+
+            stored.Delete();
+            stored.Save();
+            Assert.False(AssetParentInfo.AssetParentExists(child));
+        }
+
+        [Fact]
+        public void StaleLinkEditsAreRefused()
+        {
+            int parent = NewAssetID();
+            int child = NewAssetID();
+            NewLink(parent, child);
+            var first = AssetParentChild.Get(child);
+            var second = AssetParentChild.Get(child);
+            var parentSide = AssetParent.Get(child);
+
+            first.LinkStatusID = 2;
+            first.Save();
+            second.ParentAssetID = null;
+            var ex = Assert.Throws<DataPortalException>(() => second.Save());
+            Assert.Equal(string.Format(StringResources.ConcurrencyException, "AssetParentChild"), ex.BusinessException.Message);
+
+            parentSide.Delete();
+            ex = Assert.Throws<DataPortalException>(() => parentSide.Save());
+            Assert.Equal(string.Format(StringResources.ConcurrencyException, "AssetParent"), ex.BusinessException.Message);
+        }
+
+        [Fact]
+        public void UsageIsAddedAndRemoved()
+        {
+            int assetID = NewAssetID();
+            var identification = AssetIdentification.Get(assetID);
+            identification.UsageList.AddUsageItem(assetID, "SNOW");
+            identification.UsageList.AddUsageItem(assetID, "POL");
+            identification.Save();
+            Assert.Equal(new[] { "POL", "SNOW" }, AssetUsageInfoList.GetInfoList(assetID, null).Select(u => u.AssetUsage).ToArray());
+
+            var edited = AssetIdentification.Get(assetID);
+            edited.UsageList.RemoveUsageItem(assetID, "SNOW");
+            edited.Save();
+            Assert.Equal("POL", AssetUsageInfoList.GetInfoList(assetID, null).Single().AssetUsage);
+        }
+
+        [Fact]
+        public void NoteIsDeletedUnlessStale()
+        {
+            int assetID = NewAssetID();
+            var note = AssetNote.NewAssetNote();
+            note.AssetID = assetID;
+            note.AssetNoteSubject = "Brakes";
+            note.AssetNoteText = "Pads worn";
+            int noteID = note.Save().AssetNoteID;
+            Assert.True(AssetNoteInfo.NoteExists(assetID));
+
+            var stale = AssetNote.Get(noteID);
+            var current = AssetNote.Get(noteID);
+            current.AssetNoteText = "Pads replaced";
+            current.Save();
+            stale.Delete();
+            var ex = Assert.Throws<DataPortalException>(() => stale.Save());
+            Assert.Equal(string.Format(StringResources.ConcurrencyException, "AssetNote"), ex.BusinessException.Message);
+
+            var deleted = AssetNote.Get(noteID);
+            deleted.Delete();
+            deleted.Save();
+            Assert.False(AssetNoteInfo.NoteExists(assetID));
+            Assert.Empty(AssetNoteInfoList.GetInfoList(assetID));
         }
     }
 }

@@ -2,9 +2,12 @@ using System;
 using System.Linq;
 using Csla;
 using FASTER.Application.Common;
+using FASTER.Application.FieldConfiguration;
 using FASTER.Application.TableLookup;
 using FASTER.Business.Asset;
+using FASTER.Business.Maintenance;
 using FASTER.BusinessInfo.Asset;
+using FASTER.BusinessInfo.Maintenance;
 using Xunit;
 using static FASTER.Tests.TestData;
 
@@ -16,7 +19,8 @@ namespace FASTER.Tests
     /// their cycles and due list, against the loaded database (db/start, db/61_asset_cycles.sql).
     /// Each test makes its own asset (organization and shop FLT, codes of db/60_asset.sql) under a
     /// fresh number. A second reading needs the meter-reading import in the integration catalogue
-    /// (AssetMeterTransaction.ValidateMeter looks it up).
+    /// (AssetMeterTransaction.ValidateMeter looks it up). A PM repair is a repair code of group PM
+    /// whose component is the PM type; the tests add that code to the maintenance code tables.
     /// </summary>
     [Collection("Database")]
     public class AssetScheduleTests
@@ -155,6 +159,158 @@ namespace FASTER.Tests
             again.PmLength = 3000;
             var ex = Assert.Throws<DataPortalException>(() => again.Save());
             Assert.Equal(StringResources.EntityExist, ex.BusinessException.Message);
+        }
+
+        /// <summary>The repair code (group PM, component the PM type, action RPL), added once.</summary>
+        private static int PmRepairCode(string pm)
+        {
+            return Convert.ToInt32(Scalar(
+                "INSERT INTO faster.TLRepairGroup (`Group`, GroupDesc) SELECT 'PM', 'Preventive maintenance' " +
+                "WHERE NOT EXISTS (SELECT 1 FROM faster.TLRepairGroup WHERE `Group` = 'PM'); " +
+                "INSERT INTO faster.TLRepairComponent (Component, ComponentDesc) SELECT @p_0, CONCAT('PM ', @p_0) " +
+                "WHERE NOT EXISTS (SELECT 1 FROM faster.TLRepairComponent WHERE Component = @p_0); " +
+                "INSERT INTO faster.TLRepairGroupComponent (RepairGroupID, RepairComponentID) " +
+                "SELECT g.RepairGroupID, c.RepairComponentID FROM faster.TLRepairGroup g JOIN faster.TLRepairComponent c ON c.Component = @p_0 " +
+                "WHERE g.`Group` = 'PM' AND NOT EXISTS (SELECT 1 FROM faster.TLRepairGroupComponent x " +
+                "WHERE x.RepairGroupID = g.RepairGroupID AND x.RepairComponentID = c.RepairComponentID); " +
+                "INSERT INTO faster.TLRepairGroupComponentAction (RepairGroupComponentID, RepairActionID) " +
+                "SELECT gc.RepairGroupComponentID, 1 FROM faster.TLRepairGroupComponent gc " +
+                "JOIN faster.TLRepairGroup g ON g.RepairGroupID = gc.RepairGroupID AND g.`Group` = 'PM' " +
+                "JOIN faster.TLRepairComponent c ON c.RepairComponentID = gc.RepairComponentID AND c.Component = @p_0 " +
+                "WHERE NOT EXISTS (SELECT 1 FROM faster.TLRepairGroupComponentAction x WHERE x.RepairGroupComponentID = gc.RepairGroupComponentID); " +
+                "SELECT MIN(RepairGroupComponentActionID) FROM maint.vRepairGroupComponentAction WHERE `Group` = 'PM' AND Component = @p_0;",
+                pm));
+        }
+
+        /// <summary>PM "A" of the asset: every 5000 on the meter (done at 1000) and every 6 months (done when acquired).</summary>
+        private static void NewPmA(int assetID, AssetMeter meter)
+        {
+            var pm = AssetPm.NewAssetPm();
+            pm.AssetID = assetID;
+            pm.Pm = "A";
+            pm.AssetMeterID = meter.MeterID;
+            pm.PmPrevious = 1000;
+            pm.PmLength = 5000;
+            pm = pm.Save();
+
+            var byDate = AssetPmDateCycle.NewAssetPmDateCycle();
+            byDate.AssetPmID = pm.AssetPmID;
+            byDate.DateCycleID = (int)PmCycle.Months;
+            byDate.PmDatePreviousDate = Acquired;
+            byDate.PmLength = 6;
+            byDate.Save();
+        }
+
+        /// <summary>An open PM repair of that type on a new work order of the asset.</summary>
+        private static Repair NewPmRepair(int assetID, string pm)
+        {
+            var workOrder = WorkOrder.NewWorkOrder();
+            workOrder.AssetID = assetID;
+            workOrder.DepartmentID = TLDepartmentInfo.GetAssetDepartmentID(assetID);
+            workOrder.MaintShopID = Convert.ToInt32(Scalar("SELECT MIN(MaintShopID) FROM faster.TLMaintShop"));
+            workOrder.InDate = DateTime.Now.AddHours(-2);
+            workOrder.PriorityID = 1;
+            workOrder.Status = "A";
+            workOrder.Description = "PM " + pm;
+            workOrder = workOrder.Save();
+
+            var repair = Repair.NewRepair();
+            repair.DocumentID = workOrder.DocumentID;
+            repair.MaintShopID = workOrder.MaintShopID;
+            repair.RepairStatusID = (int)RepairStatus.Open;
+            repair.RepairReasonID = 2;
+            repair.RepairScheduleID = 2;
+            repair.RepairGroupComponentActionID = PmRepairCode(pm);
+            return repair.Save();
+        }
+
+        private static Repair ChangeStatus(Repair repair, RepairStatus status)
+        {
+            repair = Repair.GetRepair(repair.RepairID);
+            repair.RepairStatusID = (int)status;
+            return repair.Save();
+        }
+
+        private static void AssertPmA(int assetID, int previousReading, int nextReading, DateTime previousDate, DateTime nextDate)
+        {
+            var pm = Pm.Get(assetID, "A");
+            var meterCycle = pm.PmMeterCycleList.Single();
+            var dateCycle = pm.PmDateCycleList.Single();
+            Assert.Equal(new int?[] { previousReading, nextReading }, new int?[] { meterCycle.PreviousDue, meterCycle.NextDue });
+            Assert.Equal(new DateTime?[] { previousDate, nextDate }, new DateTime?[] { dateCycle.PreviousDue, dateCycle.NextDue });
+        }
+
+        [Fact]
+        public void ClosingAPmRepairRollsItsCyclesOnAndReschedulingRollsThemBack()
+        {
+            var asset = NewAsset();
+            NewPmA(asset.AssetID, NewOdometer(asset.AssetID));
+            var repair = NewPmRepair(asset.AssetID, "A");
+
+            // Closed (not by a technician): each cycle starts again from where it was due.
+            repair = ChangeStatus(repair, RepairStatus.Closed);
+            AssertPmA(asset.AssetID, 6000, 11000, Acquired.AddMonths(6), Acquired.AddMonths(12));
+            Assert.Equal("W", Scalar("SELECT UpdateApp FROM asset.Pm_Hist WHERE DocumentID = @p_0", repair.DocumentID));
+
+            // The same work order does not roll the PM on a second time.
+            PmHandler.UpdatePm(repair.RepairID, "W", false, false);
+            AssertPmA(asset.AssetID, 6000, 11000, Acquired.AddMonths(6), Acquired.AddMonths(12));
+
+            // Back to scheduled: the cycles are restored from the history, which goes.
+            ChangeStatus(repair, RepairStatus.Scheduled);
+            AssertPmA(asset.AssetID, 1000, 6000, Acquired, Acquired.AddMonths(6));
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM asset.Pm_Hist WHERE DocumentID = @p_0", repair.DocumentID)));
+        }
+
+        [Fact]
+        public void WithPmUseCurrentTheCyclesStartAgainFromTheActualReadingAndToday()
+        {
+            var asset = NewAsset();
+            var meter = NewOdometer(asset.AssetID);
+            NewPmA(asset.AssetID, meter);
+            Reading(meter, 1800, Acquired.AddDays(30)).Save();
+            var repair = NewPmRepair(asset.AssetID, "A");
+
+            var setting = ApplicationSettings.GetBySetting(ApplicationSetting.PmUseCurrent);
+            string before = setting.Value;
+            setting.Value = "True";
+            setting = setting.Save();
+            try
+            {
+                DateTime now = Function.GetCurrentLocalDate();
+                ChangeStatus(repair, RepairStatus.Closed);
+                var pm = Pm.Get(asset.AssetID, "A");
+                Assert.Equal(new int?[] { 1800, 6800 }, new int?[] { pm.PmMeterCycleList.Single().PreviousDue, pm.PmMeterCycleList.Single().NextDue });
+                var dateCycle = pm.PmDateCycleList.Single();
+                Assert.InRange(dateCycle.PreviousDue.Value, now.AddMinutes(-1), now.AddMinutes(1));
+                Assert.Equal(dateCycle.PreviousDue.Value.AddMonths(6), dateCycle.NextDue);
+            }
+            finally
+            {
+                setting.Value = before;
+                setting.Save();
+            }
+        }
+
+        [Fact]
+        public void DueListOfAWorkOrderHoldsTheDuePmsOfItsAsset()
+        {
+            var asset = NewAsset();
+            var meter = NewOdometer(asset.AssetID);
+            NewPmA(asset.AssetID, meter);
+            var byMeter = AssetPm.NewAssetPm();
+            byMeter.AssetID = asset.AssetID;
+            byMeter.Pm = "B";
+            byMeter.AssetMeterID = meter.MeterID;
+            byMeter.PmPrevious = 1000;
+            byMeter.PmLength = 20000;
+            byMeter.Save();
+            int pmA = PmRepairCode("A");
+            var repair = NewPmRepair(asset.AssetID, "B");
+
+            // A's date cycle fell due six months after the acquisition; B is due at 21000.
+            var due = RepairInfoList.GetPmDueList(repair.DocumentID);
+            Assert.Equal(pmA, due.Single().Value);
         }
 
         [Fact]

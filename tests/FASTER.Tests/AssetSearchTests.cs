@@ -1,5 +1,7 @@
+using System;
 using System.Linq;
 using System.Text;
+using FASTER.Application.Common;
 using FASTER.BusinessInfo.Asset;
 using Xunit;
 using static FASTER.Tests.TestData;
@@ -74,6 +76,47 @@ namespace FASTER.Tests
             var list = AssetMassUpdateInfoList.GetInfoList(first.AssetID + "," + second.AssetID);
             Assert.Equal(new[] { first.AssetID, second.AssetID }.OrderBy(id => id), list.Select(a => a.AssetID).OrderBy(id => id));
             Assert.All(list, a => Assert.Equal("Fleet [FLT]", a.AssetOrganizationDescEx));
+        }
+
+        /// <summary>
+        /// Each asset look-up finds an active asset of department ROADS and organization FLT, and
+        /// not one that is closed, of department PARKS, of year 1901 and of an organization the
+        /// signed-in user does not hold.
+        /// </summary>
+        [Theory]
+        [InlineData("Department")]
+        [InlineData("ActiveAssets")]
+        [InlineData("NonClosed")]
+        [InlineData("NonTemplateNonClosedOfDepartment")]
+        [InlineData("OrganizationList")]
+        [InlineData("YearMakeModelOfOrganizations")]
+        [InlineData("OfUser")]
+        public void LookupsKeepToTheirFilters(string lookup)
+        {
+            int keptID = NewAsset().AssetID, otherID = NewAsset().AssetID;
+            Scalar("UPDATE asset.Asset SET AssetStatus = 'A' WHERE AssetID = @p_0", keptID);
+            Scalar("UPDATE asset.Asset SET AssetStatus = 'C', AssetDepartment = 'PARKS', AssetOrganization = 'ZZ9', Year = 1901 WHERE AssetID = @p_0", otherID);
+            var kept = AssetInfo.Get(keptID);
+            var other = AssetInfo.Get(otherID);
+
+            Func<AssetInfo, bool> found = asset => Lookup(lookup, asset).Any(a => lookup.StartsWith("YearMakeModel")
+                ? a.Year == asset.Year && a.MakeID == asset.MakeID && a.ModelID == asset.ModelID : a.AssetID == asset.AssetID);
+            Assert.True(found(kept));
+            Assert.False(found(other));
+        }
+
+        private static AssetInfoList Lookup(string lookup, AssetInfo asset)
+        {
+            switch (lookup)
+            {
+                case "Department": return AssetInfoList.GetInfoList(null, "ROADS");
+                case "ActiveAssets": return AssetInfoList.GetInfoListByActiveAssets(null, "A", false);
+                case "NonClosed": return AssetInfoList.GetInfoListForNonCloseAsset(null, false);
+                case "NonTemplateNonClosedOfDepartment": return AssetInfoList.GetInfoListForNonTemplateAndNonClosedAssets(null, "ROADS", false);
+                case "OrganizationList": return AssetInfoList.GetInfoListByOrganizationList("MAIN,FLT", null, false, false);
+                case "YearMakeModelOfOrganizations": return AssetInfoList.GetInfoListByOrganizationList("MAIN,FLT", "A", true, false);
+                default: return AssetInfoList.GetInfoListByOrganizationAndLicense(null, asset.License, Function.GetCurrentUserID());
+            }
         }
     }
 }

@@ -14,7 +14,8 @@ namespace FASTER.Tests
     /// <summary>
     /// Job 29, dashboard: a user's saved views (one default at a time), his own value for an
     /// indicator setting, and the asset availability indicator computed from the downtime of the
-    /// work orders of assets made here (in a class of their own, so no other rows count).
+    /// work orders of assets made here (in a class of their own, so no other rows count); the other
+    /// indicators computed from rows made here in a department, class or shop of their own.
     /// </summary>
     [Collection("Database")]
     public class DashboardTests
@@ -54,6 +55,42 @@ namespace FASTER.Tests
                    "VALUES (@p_0, 1, NOW() - INTERVAL 10 DAY, NOW() - INTERVAL 10 DAY + INTERVAL @p_1 DAY, 1)", documentID, downtimeDays);
         }
 
+        /// <summary>An asset of the class and department; returns its ID.</summary>
+        private static int InsertAsset(string classCode, string department)
+        {
+            return Convert.ToInt32(Scalar(
+                "INSERT INTO asset.Asset (AssetNumber, AssetOrganization, AssetDepartment, AssetShop, Availability, Class, MakeID, ModelID) " +
+                "VALUES (@p_0, 'FLT', @p_1, 'FLT', 'AV', @p_2, 1, 1); SELECT LAST_INSERT_ID();", Unique(), department, classCode));
+        }
+
+        /// <summary>A PM done daysAgo days ago, daysLate days after its date cycle was due.</summary>
+        private static void PmDone(int assetID, string pm, int daysAgo, int daysLate)
+        {
+            int histID = Convert.ToInt32(Scalar("SELECT COALESCE(MAX(Pm_HistID), 0) + 1 FROM asset.Pm_Hist"));
+            Scalar("INSERT INTO asset.Pm_Hist (Pm_HistID, AssetPmID, AssetID, DocumentID, Pm, PmCompletionDate) " +
+                   "VALUES (@p_0, 0, @p_1, 0, @p_2, NOW() - INTERVAL @p_3 DAY)", histID, assetID, pm, daysAgo);
+            Scalar("INSERT INTO asset.PmDateCycle_Hist (Pm_HistID, DateCycleID, CycleLength, NextDue, DoneAt) " +
+                   "VALUES (@p_0, 1002, 90, NOW() - INTERVAL @p_1 DAY, NOW() - INTERVAL @p_2 DAY)", histID, daysAgo + daysLate, daysAgo);
+        }
+
+        /// <summary>
+        /// A work order of the shop that came in daysAgo days ago (out hoursOut hours later, or still
+        /// in) with one repair (01-001-RPL) of the repair schedule; returns its number.
+        /// </summary>
+        private static int NewWorkOrder(int shopID, int assetID, int daysAgo, int? hoursOut, string status, int repairScheduleID)
+        {
+            int documentID = Convert.ToInt32(Scalar(
+                "INSERT INTO maint.Document (DepartmentID, MaintShopID, InDate, CreatedUserID, CreatedDate, ModifiedUserID, ModifiedDate) " +
+                "VALUES (1, @p_0, NOW() - INTERVAL @p_1 DAY, 1, NOW(), 1, NOW()); SELECT LAST_INSERT_ID();", shopID, daysAgo));
+            Scalar("INSERT INTO maint.WorkOrder (DocumentID, AssetID, OutDate, Status) " +
+                   "SELECT DocumentID, @p_1, InDate + INTERVAL @p_2 HOUR, @p_3 FROM maint.Document WHERE DocumentID = @p_0",
+                   documentID, assetID, (object)hoursOut ?? DBNull.Value, status);
+            Scalar("INSERT INTO maint.Repair (DocumentID, RepairStatusID, MaintShopID, RepairReasonID, RepairScheduleID, RepairGroupComponentActionID, " +
+                   "CreatedUserID, CreatedDate, ModifiedUserID, ModifiedDate) VALUES (@p_0, 3, @p_1, 1, @p_2, 1, 1, NOW(), 1, NOW())",
+                   documentID, shopID, repairScheduleID);
+            return documentID;
+        }
+
         [Fact]
         public void SavedViewBecomesTheOnlyDefault()
         {
@@ -63,6 +100,7 @@ namespace FASTER.Tests
             var views = KpiViewsInfoList.GetInfoListForCurrentUser();
             Assert.False(views.Single(v => v.ViewID == first.ViewID).DefaultViewStatus);
             Assert.True(views.Single(v => v.ViewID == second.ViewID).DefaultViewStatus);
+            Assert.Equal(second.ViewID, KpiViewsInfo.GetDefaultInfo().ViewID);
             Assert.Equal(second.Layout, KpiViews.Get(second.ViewID).Layout);
 
             var edited = KpiViews.Get(first.ViewID);
@@ -143,6 +181,96 @@ namespace FASTER.Tests
 
             var assets = AssetAvailabilityDetailsInfoList.GetInfoList(30, 1, classCode, "", "");
             Assert.Equal(new[] { 90m, 100m }, assets.Select(a => a.ProductivityPercentage).OrderBy(p => p));
+        }
+
+        [Theory]
+        [InlineData(0, 50)]
+        [InlineData(5, 100)]
+        public void PmComplianceIsTheShareOfPmsDoneWithinTheAllowedDays(int overDueDays, int expected)
+        {
+            string department = Unique();
+            int assetID = InsertAsset("PICKUP", department);
+            PmDone(assetID, "A", 3, 0);
+            PmDone(assetID, "A", 2, 5);
+            PmDone(assetID, "A", 40, 9);
+
+            Assert.Equal(expected, Assert.Single(PmComplianceInfoList.GetInfoList(overDueDays, 0, 30, 0, false, department)).PmCompliancePercentage);
+            Assert.Equal(expected, Assert.Single(PmComplianceDetailsInfoList.GetInfoList(department, overDueDays, 0, 30, 0, false)).PmCompliancePercentage);
+            Assert.Equal(expected, Assert.Single(AssetPmComplianceDetailsInfoList.GetInfoList("A", department, overDueDays, 0, 30)).PmCompliancePercentage);
+            Assert.Equal(expected < 60 ? 1 : 0, PmComplianceInfoList.GetInfoList(overDueDays, 0, 30, 60, true, department).Count);
+        }
+
+        [Fact]
+        public void CostPerMeterAndUtilizationComeFromTheCostsAndMeterReadings()
+        {
+            string classCode = Unique();
+            int assetID = InsertAsset(classCode, "ROADS");
+            int meterID = Convert.ToInt32(Scalar(
+                "INSERT INTO asset.Meter (AssetID, MeterTypeID, AcquireReading, CreatedDate, ModifiedDate) VALUES (@p_0, 1, 1000, NOW(), NOW()); " +
+                "SELECT LAST_INSERT_ID();", assetID));
+            Scalar("INSERT INTO asset.MeterTransaction (MeterID, MeterSourceID, Reading, TransactionDate, DepartmentID, CreatedDate, ModifiedDate) " +
+                   "VALUES (@p_0, 1, 1100, NOW() - INTERVAL 40 DAY, 1, NOW(), NOW()), (@p_0, 1, 1300, NOW() - INTERVAL 1 DAY, 1, NOW(), NOW())", meterID);
+            Scalar("INSERT INTO asset.History (AssetID, `Year`, `Month`, LaborCost, PartCost, FuelCost) VALUES (@p_0, 2024, 1, 100, 50, 999)", assetID);
+
+            Assert.Equal(0.5m, Assert.Single(CostPerMeterInfoList.GetInfoList("LaborCost,PartCost", 1, classCode, "", "", "")).VehicleCost);
+            Assert.Equal(0.5m, Assert.Single(CostPerMeterDetailsInfoList.GetInfoList("LaborCost,PartCost", classCode, 1, "", "", "")).VehicleCost);
+            Assert.Equal(200m, Assert.Single(UtilizationInfoList.GetInfoList(classCode, "", "", 30, "", 1)).Utilization);
+            Assert.Equal(200, Assert.Single(UtilizationDetailsInfoList.GetInfoList(classCode, "", "", 30, "", 1)).Utilization);
+        }
+
+        [Fact]
+        public void ShopIndicatorsCountTheShopsWorkOrdersAndRepairs()
+        {
+            string shop = Unique();
+            int shopID = Convert.ToInt32(Scalar("INSERT INTO faster.TLMaintShop (MaintShop, MaintShopDesc) VALUES (@p_0, 'Dashboard shop'); SELECT LAST_INSERT_ID();", shop));
+            Scalar("INSERT INTO security.UserMaintShop (UserID, MaintShop, RoleID, IsDefault) VALUES (@p_0, @p_1, 1, 0)", Function.GetCurrentUserID(), shop);
+            int assetID = InsertAsset("PICKUP", "ROADS");
+            // Out after 10 hours with a scheduled repair, then back in for the same repair, unscheduled.
+            int first = NewWorkOrder(shopID, assetID, 10, 10, "C", 2);
+            int comeback = NewWorkOrder(shopID, assetID, 2, null, "A", 1);
+
+            var open = Assert.Single(OpenWorkOrderByStatusInfoList.GetInfoList(shop));
+            Assert.Equal("A", open.Staus);
+            Assert.Equal(100m, open.StatusPercentage);
+            Assert.Equal(comeback, Assert.Single(OpenWorkOrderByStatusDetailsInfoList.GetInfoList(shop, "A")).WONumber);
+
+            var turnAround = ShopTurnAroundInfoList.GetInfoList("", "", 30, 0, 0, 0, false).Single(s => s.MaintShop == shop);
+            Assert.Equal(new[] { 100m, 0m, 0m }, new[] { turnAround.PercentageWorkOrdersInTimeFrame1, turnAround.PercentageWorkOrdersInTimeFrame2, turnAround.PercentageWorkOrdersInTimeFrame3 });
+            Assert.Equal(first, Assert.Single(ShopTurnAroundDetailsInfoList.GetInfoList(0, 24, shop, "", "", 30)).DocumentID);
+
+            Assert.Equal(50m, Assert.Single(ScheduledNonscheduledRepairsInfoList.GetInfoList(30, shop, 0, false)).ScheduledPercentage);
+            Assert.Equal(first, Assert.Single(ScheduledRepairsDetailsInfoList.GetInfoList(shop, 30)).DocumentID);
+            Assert.Equal("01-001-RPL", Assert.Single(NonScheduledRepairsDetailsInfoList.GetInfoList(shop, 30)).RepairCode);
+
+            Assert.Equal(1, Assert.Single(ComebackRepairsInfoList.GetInfoList(30, "", "", false, shop)).NoOfRepairs);
+            var repair = Assert.Single(ComebackRepairsDetailsInfoList.GetInfoList(30, "", "", shop));
+            Assert.Equal(first, repair.OriginalWorkOrder);
+            Assert.Equal(comeback.ToString(), repair.ComebackWorkOrder);
+        }
+
+        [Fact]
+        public void AgeVendorAndInventoryIndicatorsComeFromTheirRows()
+        {
+            string code = Unique();
+            int assetID = InsertAsset(code, "ROADS");
+            Scalar("UPDATE asset.Asset SET InServiceDate = NOW() - INTERVAL 730 DAY WHERE AssetID = @p_0", assetID);
+            Assert.Equal(2m, Assert.Single(AverageAgeOfAssetInfoList.GetInfoList(code, "FLT", "")).AverageOfAgeOfAssets);
+            Assert.Equal(2m, Assert.Single(AverageAgeOfAssetClassWiseDetailsInfoList.GetInfoList(code, "FLT", "")).AverageOfAgeOfAssets);
+            Assert.Equal("2.00", Assert.Single(AverageAgeOfAssetDetailsInfoList.GetInfoList("FLT", code, "")).AgeOfAsset);
+
+            int vendorID = Convert.ToInt32(Scalar("INSERT INTO vendor.Vendor (VendorCode, VendorName) VALUES (@p_0, @p_0); SELECT LAST_INSERT_ID();", code));
+            Scalar("INSERT INTO inventory.`Order` (VendorID, ShippingLocationID, OrderDate, DeliveryDate, OrderDeliveryStatusID, CreatedDate, ModifiedDate) " +
+                   "VALUES (@p_0, 1, NOW() - INTERVAL 20 DAY, NOW() - INTERVAL 10 DAY, 1, NOW(), NOW()), (@p_0, 1, NOW() - INTERVAL 20 DAY, NOW() - INTERVAL 10 DAY, 2, NOW(), NOW())", vendorID);
+            Assert.Equal(1, Assert.Single(VendorComplianceInfoList.GetInfoList(5, code)).NoOfOrdersOverDue);
+            Assert.Equal(10, Assert.Single(VendorComplianceDetailsInfoList.GetInfoList(5, vendorID)).OutStandingDays);
+            Assert.False(VendorComplianceInfoList.IsCompliant(5));
+
+            Scalar("INSERT INTO faster.TLStoreroom (Storeroom, StoreroomDesc) VALUES (@p_0, @p_0)", code);
+            Scalar("INSERT INTO security.UserStoreroom (UserID, Storeroom, RoleID, IsDefault) VALUES (@p_0, @p_1, 1, 0)", Function.GetCurrentUserID(), code);
+            int partID = Convert.ToInt32(Scalar("INSERT INTO inventory.Part (PartNumber, Storeroom, PartName) VALUES (@p_0, @p_0, @p_0); SELECT LAST_INSERT_ID();", code));
+            Scalar("INSERT INTO inventory.`Transaction` (TransactionDate, InventoryTransactionTypeID, PartID, Qty, QtyLeft, UnitCost, InOutStatus) " +
+                   "VALUES (NOW() - INTERVAL 40 DAY, 1, @p_0, 14, 10, 5, 1), (NOW() - INTERVAL 5 DAY, 2, @p_0, 4, 0, 5, 2)", partID);
+            Assert.Equal(0.4m, InventoryTurnInfo.GetInfo(30, code).InventoryTurn);
         }
     }
 }

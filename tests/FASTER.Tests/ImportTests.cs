@@ -28,8 +28,8 @@ namespace FASTER.Tests
     /// Job 27, imports. Meter import: an XML file of readings imported by hand (MeterImportList.
     /// ImportMeterManual) for the "Asset Meter Readings Import via XML" integration; its readings
     /// stored on the asset's meter, the file archived with its success, error and log output, the
-    /// run recorded; rows the import checks refused with its reasons, and an automatic run
-    /// (ImportMeterAutomatic) with a bad setting failed. The integration's folders (keys of
+    /// run recorded; rows the import checks refused with its reasons; an automatic run
+    /// (ImportMeterAutomatic) importing a file of a local folder, and one with a bad setting failed. The integration's folders (keys of
     /// db/96_telematics.sql) point at a folder of the test's own. The code joins paths with '\\', a
     /// plain character on Linux: a trailing '/' keeps its output inside that folder. Data import: a
     /// run of the import files recorded in the import history, a note row imported onto its work
@@ -166,6 +166,26 @@ namespace FASTER.Tests
             finally
             {
                 Configuration();
+            }
+        }
+
+        [Fact]
+        public void FileInALocalFolderIsImportedAutomatically()
+        {
+            var meter = NewOdometer();
+            string file = WriteFile(new[] { AssetInfo.Get(meter.AssetID).AssetNumber, "2023-02-01 08:00:00", "Odometer", "1500" });
+            Configuration(2707, _folder);
+            try
+            {
+                Assert.Equal(StringResources.ProcessCompletedSuccessfully, MeterImportList.NewMeterImportList().ImportMeterAutomatic(_integrationID));
+                Assert.Equal(1500, AssetMeter.Get(meter.MeterID).ActualReading);
+                Assert.False(File.Exists(file));
+                Assert.Contains("<Reading>1500</Reading>", Output(_folder, @"\Success\"));
+                Assert.Equal("Success", IntegrationInfo.GetInfo(_integrationID).IntegrationExecutionStatus);
+            }
+            finally
+            {
+                Configuration(2707, string.Empty);
             }
         }
 

@@ -174,5 +174,51 @@ namespace FASTER.Tests
             InventoryCount.ResetCycle("EAST");
             Assert.Equal(1, InventoryCount.CalculateCyclicalDue("EAST"));
         }
+    
+
+        private static ReturnInventory NewReturn(Part part, decimal qty)
+        {
+            var vendorReturn = ReturnInventory.NewReturnInventory();
+            vendorReturn.PartID = part.PartID;
+            vendorReturn.VendorID = 1;
+            vendorReturn.Storeroom = part.Storeroom;
+            vendorReturn.OriginalReturnQuantity = qty;
+            vendorReturn.ReturnQuantity = qty;
+            vendorReturn.ReturnReasonID = 1;
+            vendorReturn.ReturnStatusID = 1;
+            vendorReturn.ReturnedDate = DateTime.Now;
+            return vendorReturn.Save();
+        }
+
+        [Fact]
+        public void VendorReturnTakesTheStockOutAtItsCost()
+        {
+            var part = NewPart();
+            var vendorReturn = NewReturn(part, 2m);
+            Assert.Equal(3m, OnHand(part.PartID));
+
+            var saved = ReturnInventory.Get(vendorReturn.ReturnInventoryID);
+            Assert.Equal(2m, saved.ReturnQuantity);
+            Assert.Equal(10m, saved.UnitPrice);
+            saved.RmaRgaNumber = "RMA-" + Code(6);
+            saved.Save();
+            Assert.Equal(saved.RmaRgaNumber, ReturnInventory.Get(vendorReturn.ReturnInventoryID).RmaRgaNumber);
+            Assert.Equal(3m, OnHand(part.PartID));
+        }
+
+        [Fact]
+        public void StaleVendorReturnIsRefused()
+        {
+            var vendorReturn = NewReturn(NewPart(), 1m);
+            var first = ReturnInventory.Get(vendorReturn.ReturnInventoryID);
+            var second = ReturnInventory.Get(vendorReturn.ReturnInventoryID);
+            first.RmaRgaNumber = "First";
+            first.Save();
+
+            second.RmaRgaNumber = "Second";
+            var ex = Assert.Throws<DataPortalException>(() => second.Save());
+            Assert.Equal(string.Format(StringResources.ConcurrencyException, "ReturnInventory"), ex.BusinessException.Message);
+            Assert.Equal("First", ReturnInventory.Get(vendorReturn.ReturnInventoryID).RmaRgaNumber);
+        }
     }
 }

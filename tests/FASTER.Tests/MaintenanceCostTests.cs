@@ -6,12 +6,17 @@ using Csla.Rules;
 using FASTER.Application.Common;
 using FASTER.Application.TableLookup;
 using FASTER.Business.Asset;
+using FASTER.Business.Inventory;
+using FASTER.Business.Part;
 using FASTER.Business.CustomerPortal;
 using FASTER.Business.Maintenance;
 using FASTER.Business.Maintenance.ServicePlanner;
+using FASTER.BusinessInfo.Asset;
 using FASTER.BusinessInfo.CustomerPortal;
+using FASTER.BusinessInfo.Helper;
 using FASTER.BusinessInfo.Maintenance;
 using FASTER.BusinessInfo.Maintenance.ServicePlanner;
+using FASTER.BusinessInfo.Part;
 using Xunit;
 using static FASTER.Tests.TestData;
 
@@ -119,6 +124,107 @@ namespace FASTER.Tests
             template.AddTask(2, 2, "Check the lights");
             template.AddOrganization(Code(3));
             return template.Save();
+        }
+
+        /// <summary>A repair on a new work order of a new asset, opened two hours ago.</summary>
+        private static Repair NewRepair()
+        {
+            var workOrder = NewWorkOrder(NewAsset().AssetID);
+            var repair = Repair.NewRepair();
+            repair.DocumentID = workOrder.DocumentID;
+            repair.MaintShopID = workOrder.MaintShopID;
+            repair.RepairStatusID = (int)RepairStatus.Open;
+            repair.RepairReasonID = 1;
+            repair.RepairScheduleID = 1;
+            repair.RepairGroupComponentActionID = 1;
+            return Repair.GetRepair(repair.Save().RepairID);
+        }
+
+        /// <summary>A part in MAIN stocked with 5 @ 10.00 plus a core deposit.</summary>
+        private static Part NewStockedPart()
+        {
+            var part = Part.NewPart();
+            part.PartNumber = "P-" + Code(10);
+            part.Storeroom = "MAIN";
+            part.PartStatus = "A";
+            part.PartName = "Brake pad";
+            part.PartTypeID = 1;
+            part.PartStockTypeID = 1;
+            part = part.Save();
+            TransactionHelper.CreateInventoryInTransaction(InventoryTransactionType.StockReceive, DateTime.UtcNow.AddDays(-1), part.PartID, 1, 5m, 10m, 0, 0);
+            // The receipt charged a core deposit of 15.00 a part (other charge type 1).
+            Scalar("INSERT INTO inventory.TransactionOtherCharge (TransactionID, OtherChargeTypeID, Qty, UnitCost, TaxCost) VALUES (@p_0, 1, 5, 15, 0)",
+                TransactionInfoList.GetInfoList(part.PartID, 1, (int)InventoryTransactionType.StockReceive).Single().TransactionID);
+            return part;
+        }
+
+        private static PartsIssue NewIssue(Repair repair, int partID, decimal qty, DateTime at)
+        {
+            var issue = PartsIssue.NewPartsIssue();
+            issue.PartsID = partID;
+            issue.RepairID = repair.RepairID;
+            issue.DocumentID = repair.DocumentID;
+            issue.MaintShopID = repair.MaintShopID;
+            issue.Qty = qty;
+            issue.Markup = 0.25m;
+            issue.TransactionDate = at;
+            return issue;
+        }
+
+        [Fact]
+        public void PartsIssueTakesStockOntoTheRepairAndTheAssetHistory()
+        {
+            var repair = NewRepair();
+            var part = NewStockedPart();
+            var at = DateTime.Now.AddHours(-1);
+            var issue = NewIssue(repair, part.PartID, 2m, at);
+            issue.IssueWarranty.AssetID = repair.AssetID;
+            issue.IssueWarranty.PartID = part.PartID;
+            issue.IssueWarranty.VendorID = 1;
+            issue.IssueWarranty.InQty = 2m;
+            issue = issue.Save();
+
+            var saved = PartsIssue.GetPartsIssue(issue.PartsIssueID);
+            Assert.Equal(2m, saved.Qty);
+            Assert.Equal(10m, saved.UnitCost);
+            Assert.Equal(part.PartNumber, saved.PartNumber);
+            Assert.Equal(2m, saved.IssueWarranty.InQty);
+            Assert.Equal(3m, TransactionInfoList.GetAvailableQty(part.PartID, (int)CostingMethodType.FIFO));
+            var deposit = saved.PartIssueOtherChargeList.Single();
+            Assert.True(deposit.IsCoreDeposit);
+            Assert.Equal(2m, deposit.Qty);
+            Assert.Equal(15m, deposit.UnitCost);
+
+            // 2 @ 10.00 and their deposits of 15.00 each; the history adds the 25% markup.
+            Assert.Equal(50m, BussinessInfoHelper.CalculatePartIssueCost(issue.PartsIssueID));
+            Assert.Equal(62.5m, History(repair, at).PartCost);
+
+            // One comes back to the storeroom as a returned part: the issue's cost and history follow.
+            saved.CurrentReturnToInventoryQty = 1m;
+            saved.ReturnedDate = DateTime.Now;
+            saved = saved.Save();
+            Assert.Equal(1m, TransactionInfoList.GetInfoList(part.PartID, issue.PartsIssueID, (int)InventoryTransactionType.ReturnFromInventory).Single().Qty);
+            Assert.Equal(1m, PartsIssue.GetPartsIssue(issue.PartsIssueID).NetIssuedQty);
+            Assert.Equal(25m, BussinessInfoHelper.CalculatePartIssueCost(issue.PartsIssueID));
+            Assert.Equal(31.25m, History(repair, at).PartCost);
+        }
+
+        [Theory]
+        [InlineData(-3)]
+        [InlineData(2)]
+        public void PartsIssueDatedOutsideTheWorkOrderIsRefused(int hours)
+        {
+            var repair = NewRepair();
+            var part = NewStockedPart();
+            var issue = NewIssue(repair, part.PartID, 1m, DateTime.Now.AddHours(hours));
+            var ex = Assert.Throws<ValidationException>(() => issue.Save());
+            Assert.Contains(hours < 0 ? string.Format(StringResources.PartIssueInDateValidation, "Work Order") : StringResources.PartIssueCurrentDateValidation, ex.Message);
+            Assert.Equal(5m, TransactionInfoList.GetAvailableQty(part.PartID, (int)CostingMethodType.FIFO));
+        }
+
+        private static AssetHistoryInfo History(Repair repair, DateTime at)
+        {
+            return AssetHistoryInfo.GetInfo(repair.AssetID.Value, at.ToUniversalTime().Month, at.ToUniversalTime().Year, false, true);
         }
 
         [Fact]

@@ -6,8 +6,11 @@ using FASTER.Application.Common;
 using FASTER.Application.FieldConfiguration;
 using FASTER.Business.Helper;
 using FASTER.Business.Inventory;
+using FASTER.Business.Maintenance;
 using FASTER.Business.Part;
+using FASTER.Business.Parts;
 using FASTER.BusinessInfo.Part;
+using FASTER.BusinessInfo.Parts;
 using Xunit;
 using static FASTER.Tests.TestData;
 
@@ -15,9 +18,10 @@ namespace FASTER.Tests
 {
     /// <summary>
     /// Jobs 21 and 23, the part master and inventory: Part.NewPart -> Save with its identification,
-    /// stock and price settings, the searches, part lists (kits) and merges, and the stock layers
-    /// TransactionHelper keeps for a part. Each test makes its own parts under fresh part numbers
-    /// in the MAIN storeroom (PTS where a three-letter code is needed).
+    /// stock and price settings, the searches, part lists (kits) and merges, the stock layers
+    /// TransactionHelper keeps for a part, and part requests for a repair with their fills and
+    /// messages. Each test makes its own parts under fresh part numbers in the MAIN storeroom (PTS
+    /// where a three-letter code is needed) and its own work order, repair and technician.
     /// </summary>
     [Collection("Database")]
     public class PartTests
@@ -278,6 +282,206 @@ namespace FASTER.Tests
                 setting.Value = costingMethod;
                 setting.Save();
             }
+        }
+
+        /// <summary>
+        /// A saved request (status Requested) for the part from a new technician on a repair of a
+        /// new work order.
+        /// </summary>
+        private static PartRequest NewPartRequest(Part part, decimal requestedQty)
+        {
+            var workOrder = WorkOrder.NewWorkOrder();
+            workOrder.AssetID = NewAsset().AssetID;
+            workOrder.DepartmentID = Convert.ToInt32(Scalar("SELECT MIN(DepartmentID) FROM faster.TLDepartment"));
+            workOrder.MaintShopID = Convert.ToInt32(Scalar("SELECT MIN(MaintShopID) FROM faster.TLMaintShop"));
+            workOrder.InDate = DateTime.Now.AddHours(-2);
+            workOrder.PriorityID = 1;
+            workOrder.Status = "A";
+            workOrder = workOrder.Save();
+
+            var repair = Repair.NewRepair();
+            repair.DocumentID = workOrder.DocumentID;
+            repair.MaintShopID = workOrder.MaintShopID;
+            repair.RepairStatusID = (int)RepairStatus.Open;
+            repair.RepairReasonID = 1;
+            repair.RepairScheduleID = 1;
+            repair.RepairGroupComponentActionID = 1;
+            repair = repair.Save();
+
+            int personID = Convert.ToInt32(Scalar(
+                "INSERT INTO faster.Person (FirstName, LastName) VALUES ('Tech', @p_0); SELECT LAST_INSERT_ID();", Code(10)));
+            var request = PartRequest.NewPartRequest();
+            request.RepairID = repair.RepairID;
+            request.TechnicianID = Convert.ToInt32(Scalar(
+                "INSERT INTO faster.TLTechnician (TechnicianID, PersonID, MaintShopID, LaborRateID, LaborShiftID) " +
+                "SELECT COALESCE(MAX(TechnicianID), 0) + 1, @p_0, @p_1, 1, 1 FROM faster.TLTechnician; " +
+                "SELECT TechnicianID FROM faster.TLTechnician WHERE PersonID = @p_0;", personID, workOrder.MaintShopID));
+            request.PartID = part.PartID;
+            request.Storeroom = part.Storeroom;
+            request.RequestedQty = requestedQty;
+            request.RequestComment = "For the brakes";
+            // The ID is set as well: the stand-in's rules do not re-run the MinValue rule of the ID
+            // that the status lookup writes (CSLA re-checks a rule's affected properties).
+            request.RequestPartStatusID = (int)RequestPartStatus.Requested;
+            request.RequestPartStatus = "Requested";
+            return request.Save();
+        }
+
+        [Fact]
+        public void PartRequestGivesBackWhatWasPutIn()
+        {
+            var part = NewPart(storeroom: "PTS");
+            var saved = NewPartRequest(part, 4m);
+
+            var request = PartRequest.GetPartRequest(saved.PartRequestID);
+            Assert.Equal((saved.RepairID, saved.TechnicianID, part.PartID, "PTS", 4m, "For the brakes"),
+                (request.RepairID, request.TechnicianID, request.PartID, request.Storeroom, request.RequestedQty, request.RequestComment));
+            Assert.Equal((int)RequestPartStatus.Requested, request.RequestPartStatusID);
+            Assert.Equal(saved.PartRequestID, PartRequest.GetPartRequest(saved.RepairID, part.PartID).PartRequestID);
+            Assert.Equal(saved.PartRequestID, PartRequest.PartRequestIDGet(saved.RepairID));
+
+            request.RequestedQty = 6m;
+            request.Save();
+            Assert.Equal(6m, PartRequest.GetPartRequest(saved.PartRequestID).RequestedQty);
+        }
+
+        [Theory]
+        [InlineData(4, RequestPartStatus.Requested, RequestPartStatus.Issued)]
+        [InlineData(4, RequestPartStatus.ReturnRequested, RequestPartStatus.ReturnRequested)]
+        [InlineData(1, RequestPartStatus.PartiallyIssued, RequestPartStatus.PartiallyIssued)]
+        public void RequestWithAllItsQtyIssuedIsSavedAsIssued(int issuedQty, RequestPartStatus status, RequestPartStatus saved)
+        {
+            var request = PartRequest.GetPartRequest(NewPartRequest(NewPart(storeroom: "PTS"), 4m).PartRequestID);
+            request.IssuedQty = issuedQty;
+            request.RequestPartStatusID = (int)status;
+            request.Save();
+            Assert.Equal((int)saved, PartRequest.GetPartRequest(request.PartRequestID).RequestPartStatusID);
+        }
+
+        [Theory]
+        [InlineData("Lost", "PTS", 1, "Status 'Lost' does not exist.")]
+        [InlineData("Requested", "MAIN", 1, "Storeroom can not exceed 3 characters")]
+        [InlineData("Requested", "PTS", 0, "RequestedQty can not be less than 0.001")]
+        public void PartRequestWithoutItsRequiredValuesIsRefused(string status, string storeroom, decimal requestedQty, string message)
+        {
+            var request = PartRequest.NewPartRequest();
+            request.RepairID = 1;
+            request.TechnicianID = 1;
+            request.Storeroom = storeroom;
+            request.RequestedQty = requestedQty;
+            request.RequestPartStatus = status;
+            var ex = Assert.Throws<ValidationException>(() => request.Save());
+            Assert.Contains(message, ex.Message);
+        }
+
+        [Fact]
+        public void PartFillGivesBackWhatWasPutIn()
+        {
+            var part = NewPart(storeroom: "PTS");
+            var request = NewPartRequest(part, 4m);
+            var fill = PartFill.NewPartFill();
+            fill.PartRequestID = request.PartRequestID;
+            fill.PartID = part.PartID;
+            fill.Storeroom = part.Storeroom;
+            fill.FillQty = 2m;
+            fill.FillPartStatusID = (int)FillPartStatus.New;
+            fill = fill.Save();
+
+            var fetched = PartFill.Get(request.PartRequestID, part.PartID);
+            Assert.Equal((fill.PartFillID, "PTS", 2m, (int)FillPartStatus.New), (fetched.PartFillID, fetched.Storeroom, fetched.FillQty, fetched.FillPartStatusID));
+            Assert.True(PartFillInfo.IsPartFillExist(request.PartRequestID, part.PartID));
+            fetched.FillQty = 3m;
+            fetched.Save();
+            Assert.Equal(3m, PartFill.Get(fill.PartFillID).FillQty);
+            Assert.Equal(3m, PartFillInfo.GetTotalFillQty(request.PartRequestID));
+        }
+
+        [Fact]
+        public void PartIsFilledOnceForARequestAndKeepsTheRequest()
+        {
+            var part = NewPart(storeroom: "PTS");
+            var request = NewPartRequest(part, 4m);
+            Func<PartFill> fill = () =>
+            {
+                var item = PartFill.NewPartFill();
+                item.PartRequestID = request.PartRequestID;
+                item.PartID = part.PartID;
+                item.Storeroom = part.Storeroom;
+                item.FillQty = 1m;
+                item.FillPartStatusID = (int)FillPartStatus.New;
+                return item.Save();
+            };
+            fill();
+            var ex = Assert.Throws<DataPortalException>(() => fill());
+            Assert.Equal(StringResources.EntityExist, ex.BusinessException.Message);
+
+            var filled = PartRequest.GetPartRequest(request.PartRequestID);
+            filled.Delete();
+            ex = Assert.Throws<DataPortalException>(() => filled.Save());
+            Assert.Equal(ExceptionResources.DatabaseForeignKeyError, ex.BusinessException.Message);
+            Assert.Equal(1m, PartFillInfo.GetTotalFillQty(request.PartRequestID));
+        }
+
+        /// <summary>A fill message from the parts room for the request's part.</summary>
+        private static Message FillMessage(PartRequest request, decimal fillQty)
+        {
+            var message = Message.NewMessage();
+            message.MessageType = (int)MessageType.Fill;
+            message.ReferenceID = request.PartRequestID;
+            message.TechnicianID = request.TechnicianID;
+            message.PartID = request.PartID.Value;
+            message.FillQty = fillQty;
+            message.MessageSubject = "Filled";
+            message.MessageBody = fillQty + " set aside";
+            return message;
+        }
+
+        [Fact]
+        public void FillMessageSetsStockAsideForTheRequest()
+        {
+            var part = NewPart(storeroom: "PTS");
+            TransactionHelper.CreateInventoryInTransaction(InventoryTransactionType.StockReceive, DateTime.UtcNow.Date, part.PartID, 1, 5, 10m, 0, 0);
+            var request = NewPartRequest(part, 4m);
+
+            BusinessHelper.ProcessRequestMessage(FillMessage(request, 3m));
+            Assert.Equal((int)RequestPartStatus.PartiallyFilled, PartRequest.GetPartRequest(request.PartRequestID).RequestPartStatusID);
+            Assert.Equal(3m, PartFill.Get(request.PartRequestID, part.PartID).FillQty);
+            Assert.Equal(2, TransactionInfoList.GetAvailableQty(part.PartID, (int)CostingMethodType.FIFO));
+
+            BusinessHelper.ProcessRequestMessage(FillMessage(request, 1m));
+            Assert.Equal((int)RequestPartStatus.Filled, PartRequest.GetPartRequest(request.PartRequestID).RequestPartStatusID);
+            Assert.Equal(4m, PartFill.Get(request.PartRequestID, part.PartID).FillQty);
+            Assert.Equal(1, TransactionInfoList.GetAvailableQty(part.PartID, (int)CostingMethodType.FIFO));
+
+            var messages = MessageList.GetMessageList(request.PartRequestID);
+            Assert.Equal(new[] { "3 set aside", "1 set aside" }, messages.Select(m => m.MessageBody));
+            var message = Message.Get(messages[0].MessageID);
+            Assert.Equal(((int)MessageType.Fill, request.TechnicianID, "Filled"), (message.MessageType, message.TechnicianID, message.MessageSubject));
+        }
+
+        [Theory]
+        [InlineData(2, 3)]
+        [InlineData(10, 6)]
+        public void FillOverTheRequestOrTheStockIsRefusedAndUndone(int requestedQty, int fillQty)
+        {
+            var part = NewPart(storeroom: "PTS");
+            TransactionHelper.CreateInventoryInTransaction(InventoryTransactionType.StockReceive, DateTime.UtcNow.Date, part.PartID, 1, 5, 10m, 0, 0);
+            var request = NewPartRequest(part, requestedQty);
+
+            var ex = Assert.Throws<DataPortalException>(() => BusinessHelper.ProcessRequestMessage(FillMessage(request, fillQty)));
+            Assert.Equal(string.Format(StringResources.InvalidFillQty, "Message"), ex.BusinessException.Message);
+            Assert.Empty(MessageList.GetMessageList(request.PartRequestID));
+            Assert.False(PartFillInfo.IsPartFillExist(request.PartRequestID, part.PartID));
+            Assert.Equal(5, TransactionInfoList.GetAvailableQty(part.PartID, (int)CostingMethodType.FIFO));
+        }
+
+        [Fact]
+        public void MessageWithoutASubjectIsRefused()
+        {
+            var message = FillMessage(NewPartRequest(NewPart(storeroom: "PTS"), 1m), 1m);
+            message.MessageSubject = "";
+            Assert.Throws<ValidationException>(() => message.Save());
+            Assert.Equal("MessageSubject", Assert.Single(message.BrokenRulesCollection).Property);
         }
     }
 }

@@ -25,7 +25,7 @@ namespace FASTER.Tests
         }
 
         /// <summary>A purchase order of a new vendor with one default budget line on a 1000.00 budget.</summary>
-        private static VendorPurchaseOrder NewPurchaseOrder(decimal fundedAmount, decimal maxPurchaseLimit)
+        internal static VendorPurchaseOrder NewPurchaseOrder(decimal fundedAmount, decimal maxPurchaseLimit)
         {
             var account = Account.NewAccount();
             account.Number = "ACC-" + VendorTests.Code(10);

@@ -341,9 +341,9 @@ namespace FASTER.Application.Common
         Licensing = 8,
         Oil = 9,
         Other = 10,
-        Part = 11,
-        PartIssueCost = 12,
-        Parts = 13,
+        Part = PartIssue,
+        PartIssueCost = PartIssue,
+        Parts = PartIssue,
         Road_Service = 14,
         Tax = 15,
         WorkOrder = 16

@@ -282,8 +282,8 @@ namespace FASTER.Business.Asset
             using (ZennotiaConnectionManager cmw = ZennotiaConnectionManager.GetMultiTennantManager())
             using (CommandWrapper cm = cmw.CreateCommand(CommandType.StoredProcedure, "faster.AssetParentInsert"))
             {
-                cm.Parameters.Add(cmw.CreateParameter("@p_ParentAssetID", ReadProperty(ChildAssetIDProperty)));
-                cm.Parameters.Add(cmw.CreateParameter("@p_ChildAssetID", ReadProperty(ParentAssetIDProperty)));
+                cm.Parameters.Add(cmw.CreateParameter("@p_ParentAssetID", ReadProperty(ParentAssetIDProperty)));
+                cm.Parameters.Add(cmw.CreateParameter("@p_ChildAssetID", ReadProperty(ChildAssetIDProperty)));
                 cm.Parameters.Add(cmw.CreateParameter("@p_LinkStatusID", ReadProperty(LinkStatusIDProperty)));
                 
                 Function.CheckRowsAffected(cm.ExecuteNonQuery(), false, ExceptionResources.AssetParentNew, this);

@@ -1091,7 +1091,7 @@ namespace FASTER.Business.TMI
             else if (fileLocation.Equals((FileLocation.Mobile).ToString().Replace("_", " "), StringComparison.OrdinalIgnoreCase))
             {
               StringBuilder sourcePath = new StringBuilder(_configurations.Where(x => x.ConfigurationKeyName.Equals(_meterImportFilePath)).Select(x => x.ConfigurationKeyValue).DefaultIfEmpty<string>(string.Empty).First());
-              sourcePath.Append(_backSlash);
+              sourcePath.Append(Path.DirectorySeparatorChar);
               // The search pattern is the prefix followed by "*xml". For example, prefix "MTR"
               // gives "MTR*xml", and an empty prefix gives "*xml".
               fileNamePrefixToCheck += "*xml";

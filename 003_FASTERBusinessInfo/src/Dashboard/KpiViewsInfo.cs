@@ -93,9 +93,9 @@ namespace FASTER.BusinessInfo.Dashboard
 			if (!CanGetObject())
 				throw new System.Security.SecurityException(string.Format(ExceptionResources.ObjectViewNotAllowed, "KpiViewsInfo"));
 
-			// With no criteria this resolves to the bool overload below; its argument is never
-			// read, and @p_IsDefault is always sent as true.
-			return DataPortal.Fetch<KpiViewsInfo>();
+			// The bool criteria selects the bool overload below; its argument is never read, and
+			// @p_IsDefault is always sent as true.
+			return DataPortal.Fetch<KpiViewsInfo>(true);
 		}
 
 		#endregion

@@ -1,0 +1,265 @@
+-- Part requests (maint schema): a technician asks the parts room for a part (or a described item)
+-- for a repair; the parts room fills the request from stock (PartFill, one row per request and
+-- part) and the two sides exchange messages about it (Message, ReferenceID = PartRequestID).
+
+-- ---------------------------------------------------------------------------------------------
+-- The request statuses (values of Application.Common.RequestPartStatus)
+-- ---------------------------------------------------------------------------------------------
+USE faster;
+
+CREATE TABLE IF NOT EXISTS IXLATORequestPartStatus (
+    RequestPartStatusID INT NOT NULL PRIMARY KEY,
+    RequestPartStatus VARCHAR(60) NOT NULL,
+    UNIQUE KEY UX_IXLATORequestPartStatus (RequestPartStatus)
+);
+
+INSERT IGNORE INTO IXLATORequestPartStatus (RequestPartStatusID, RequestPartStatus) VALUES
+    (1, 'Requested'), (2, 'Issued'), (3, 'Partially Issued'), (4, 'Partially Reserved'), (5, 'Reserved'),
+    (6, 'Canceled'), (7, 'Parts Vendor Issued'), (8, 'On Order'), (9, 'Cancel Requested'),
+    (10, 'Return Requested'), (11, 'Changed To Partially Waiting To Be Shipped'),
+    (12, 'Changed To Waiting To Be Shipped'), (13, 'Filled'), (14, 'No Status'), (15, 'Partially Filled'),
+    (16, 'Planned');
+
+DELIMITER //
+
+-- One status by ID or by name, or all of them.
+CREATE PROCEDURE IXLATORequestPartStatusGet(IN p_RequestPartStatusID INT, IN p_RequestPartStatus VARCHAR(60))
+BEGIN
+    SELECT RequestPartStatusID, RequestPartStatus
+      FROM faster.IXLATORequestPartStatus
+     WHERE (p_RequestPartStatusID IS NULL OR RequestPartStatusID = p_RequestPartStatusID)
+       AND (p_RequestPartStatus IS NULL OR RequestPartStatus = p_RequestPartStatus)
+     ORDER BY RequestPartStatusID;
+END //
+
+DELIMITER ;
+
+USE maint;
+
+CREATE TABLE PartRequest (
+    PartRequestID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    RepairID INT NOT NULL,
+    PartID INT NULL,
+    TechnicianID INT NOT NULL,
+    PartDesc VARCHAR(120) NULL,
+    RequestComment VARCHAR(1000) NULL,
+    Storeroom VARCHAR(3) NOT NULL,
+    RequestedQty DECIMAL(18,4) NOT NULL,
+    IssuedQty DECIMAL(18,4) NOT NULL DEFAULT 0,
+    RequestPartStatusID INT NOT NULL,
+    CancelQty DECIMAL(18,4) NOT NULL DEFAULT 0,
+    CancelledQty DECIMAL(18,4) NOT NULL DEFAULT 0,
+    ReturnQty DECIMAL(18,4) NOT NULL DEFAULT 0,
+    ReturnedQty DECIMAL(18,4) NOT NULL DEFAULT 0,
+    AssigneeID INT NULL,
+    CreatedUserID INT NOT NULL,
+    CreatedDate DATETIME NOT NULL,
+    ModifiedUserID INT NOT NULL,
+    ModifiedDate DATETIME NOT NULL,
+    KEY IX_PartRequest_RepairID (RepairID, PartID)
+);
+
+-- What the parts room has set aside for a request, per part.
+CREATE TABLE PartFill (
+    PartFillID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    PartRequestID INT NOT NULL,
+    PartID INT NOT NULL,
+    Storeroom VARCHAR(3) NOT NULL,
+    FillQty DECIMAL(18,4) NOT NULL DEFAULT 0,
+    IssuedQty DECIMAL(18,4) NOT NULL DEFAULT 0,
+    FillPartStatusID INT NOT NULL,
+    CreatedUserID INT NOT NULL,
+    CreatedDate DATETIME NOT NULL,
+    ModifiedUserID INT NOT NULL,
+    ModifiedDate DATETIME NOT NULL,
+    UNIQUE KEY UX_PartFill_PartRequestID_PartID (PartRequestID, PartID),
+    CONSTRAINT FK_PartFill_PartRequest FOREIGN KEY (PartRequestID) REFERENCES PartRequest (PartRequestID)
+);
+
+-- Messages about a request (ReferenceID is the PartRequestID); type 4 is sent to the technician.
+CREATE TABLE Message (
+    MessageID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    MessageType INT NOT NULL,
+    ReferenceID INT NOT NULL,
+    TechnicianID INT NOT NULL,
+    MessageBody VARCHAR(1000) NOT NULL,
+    MessageSubject VARCHAR(120) NOT NULL,
+    IsRead BOOLEAN NOT NULL DEFAULT 0,
+    NotificationCount INT NULL,
+    CreatedUserID INT NOT NULL,
+    CreatedDate DATETIME NOT NULL,
+    ModifiedUserID INT NOT NULL,
+    ModifiedDate DATETIME NOT NULL,
+    KEY IX_Message_ReferenceID (ReferenceID)
+);
+
+DELIMITER //
+
+-- ---------------------------------------------------------------------------------------------
+-- Part requests
+-- ---------------------------------------------------------------------------------------------
+-- A request by ID, or the requests of a repair (of one part); IsNonCanceledRequests leaves the
+-- canceled ones out.
+CREATE PROCEDURE PartRequestGet(IN p_PartRequestID INT, IN p_RepairID INT, IN p_PartID INT, IN p_IsExactMatch BOOLEAN,
+                                IN p_IsNonCanceledRequests BOOLEAN, IN p_IncludePartsVendorIssued BOOLEAN)
+BEGIN
+    SELECT r.PartRequestID, r.RepairID, r.PartID, r.TechnicianID, r.PartDesc, r.RequestComment, r.Storeroom,
+           r.RequestedQty, r.IssuedQty, r.IssuedQty - r.ReturnedQty AS NetIssuedQty, r.RequestPartStatusID,
+           s.RequestPartStatus, r.CreatedUserID, r.ModifiedUserID, r.CreatedDate, r.ModifiedDate, r.CancelQty,
+           r.CancelledQty, r.ReturnQty, r.ReturnedQty, r.AssigneeID
+      FROM maint.PartRequest r
+      LEFT JOIN faster.IXLATORequestPartStatus s ON s.RequestPartStatusID = r.RequestPartStatusID
+     WHERE (p_PartRequestID IS NULL OR r.PartRequestID = p_PartRequestID)
+       AND (p_RepairID IS NULL OR r.RepairID = p_RepairID)
+       AND (p_PartID IS NULL OR r.PartID = p_PartID)
+       AND (COALESCE(p_IsNonCanceledRequests, 0) = 0 OR r.RequestPartStatusID <> 6)
+     ORDER BY r.PartRequestID;
+END //
+
+CREATE PROCEDURE PartRequestInsert(
+    OUT p_PartRequestID INT, IN p_RepairID INT, IN p_PartID INT, IN p_TechnicianID INT, IN p_RequestComment VARCHAR(1000),
+    IN p_Storeroom VARCHAR(3), IN p_RequestedQty DECIMAL(18,4), IN p_IssuedQty DECIMAL(18,4),
+    IN p_RequestPartStatusID INT, IN p_CreatedUserID INT, OUT p_CreatedDate DATETIME, IN p_ModifiedUserID INT,
+    OUT p_ModifiedDate DATETIME)
+BEGIN
+    SET p_CreatedDate = UTC_TIMESTAMP();
+    SET p_ModifiedDate = p_CreatedDate;
+    INSERT INTO maint.PartRequest (RepairID, PartID, TechnicianID, RequestComment, Storeroom, RequestedQty, IssuedQty,
+                                   RequestPartStatusID, CreatedUserID, CreatedDate, ModifiedUserID, ModifiedDate)
+    VALUES (p_RepairID, p_PartID, p_TechnicianID, p_RequestComment, p_Storeroom, p_RequestedQty,
+            COALESCE(p_IssuedQty, 0), p_RequestPartStatusID, p_CreatedUserID, p_CreatedDate, p_ModifiedUserID,
+            p_ModifiedDate);
+    SET p_PartRequestID = LAST_INSERT_ID();
+END //
+
+CREATE PROCEDURE PartRequestUpdate(
+    IN p_PartRequestID INT, IN p_PartID INT, IN p_Storeroom VARCHAR(3), IN p_RequestedQty DECIMAL(18,4),
+    IN p_IssuedQty DECIMAL(18,4), IN p_RequestPartStatusID INT, IN p_CancelQty DECIMAL(18,4),
+    IN p_CancelledQty DECIMAL(18,4), IN p_ReturnQty DECIMAL(18,4), IN p_ReturnedQty DECIMAL(18,4),
+    IN p_AssigneeID INT, IN p_ModifiedUserID INT, OUT p_ModifiedDate DATETIME, IN p_ContextInfo VARCHAR(255))
+BEGIN
+    SET p_ModifiedDate = UTC_TIMESTAMP();
+    UPDATE maint.PartRequest
+       SET PartID = p_PartID, Storeroom = p_Storeroom, RequestedQty = p_RequestedQty, IssuedQty = COALESCE(p_IssuedQty, 0),
+           RequestPartStatusID = p_RequestPartStatusID, CancelQty = COALESCE(p_CancelQty, 0),
+           CancelledQty = COALESCE(p_CancelledQty, 0), ReturnQty = COALESCE(p_ReturnQty, 0),
+           ReturnedQty = COALESCE(p_ReturnedQty, 0), AssigneeID = p_AssigneeID, ModifiedUserID = p_ModifiedUserID,
+           ModifiedDate = p_ModifiedDate
+     WHERE PartRequestID = p_PartRequestID;
+END //
+
+CREATE PROCEDURE PartRequestDelete(IN p_PartRequestID INT)
+BEGIN
+    DELETE FROM maint.PartRequest WHERE PartRequestID = p_PartRequestID;
+END //
+
+-- ---------------------------------------------------------------------------------------------
+-- Fills
+-- ---------------------------------------------------------------------------------------------
+-- A fill by ID, or the fills of a request (of one part).
+CREATE PROCEDURE PartFillGet(IN p_PartFillID INT, IN p_PartRequestID INT, IN p_PartID INT)
+BEGIN
+    SELECT PartFillID, PartRequestID, PartID, Storeroom, FillQty, IssuedQty, FillPartStatusID, CreatedDate,
+           CreatedUserID, ModifiedDate, ModifiedUserID
+      FROM maint.PartFill
+     WHERE (p_PartFillID IS NULL OR PartFillID = p_PartFillID)
+       AND (p_PartRequestID IS NULL OR PartRequestID = p_PartRequestID)
+       AND (p_PartID IS NULL OR PartID = p_PartID)
+       AND (p_PartFillID IS NOT NULL OR p_PartRequestID IS NOT NULL)
+     ORDER BY PartFillID;
+END //
+
+CREATE PROCEDURE PartFillInsert(
+    OUT p_PartFillID INT, IN p_PartRequestID INT, IN p_PartID INT, IN p_Storeroom VARCHAR(3), IN p_FillQty DECIMAL(18,4),
+    IN p_IssuedQty DECIMAL(18,4), IN p_FillPartStatusID INT, IN p_CreatedUserID INT, OUT p_CreatedDate DATETIME,
+    IN p_ModifiedUserID INT, OUT p_ModifiedDate DATETIME, IN p_ContextInfo VARCHAR(255))
+BEGIN
+    SET p_CreatedDate = UTC_TIMESTAMP();
+    SET p_ModifiedDate = p_CreatedDate;
+    INSERT INTO maint.PartFill (PartRequestID, PartID, Storeroom, FillQty, IssuedQty, FillPartStatusID, CreatedUserID,
+                                CreatedDate, ModifiedUserID, ModifiedDate)
+    VALUES (p_PartRequestID, p_PartID, p_Storeroom, COALESCE(p_FillQty, 0), COALESCE(p_IssuedQty, 0),
+            p_FillPartStatusID, p_CreatedUserID, p_CreatedDate, p_ModifiedUserID, p_ModifiedDate);
+    SET p_PartFillID = LAST_INSERT_ID();
+END //
+
+CREATE PROCEDURE PartFillUpdate(
+    IN p_PartFillID INT, IN p_PartRequestID INT, IN p_PartID INT, IN p_Storeroom VARCHAR(3), IN p_FillQty DECIMAL(18,4),
+    IN p_IssuedQty DECIMAL(18,4), IN p_FillPartStatusID INT, IN p_ModifiedUserID INT, OUT p_ModifiedDate DATETIME,
+    IN p_ContextInfo VARCHAR(255))
+BEGIN
+    SET p_ModifiedDate = UTC_TIMESTAMP();
+    UPDATE maint.PartFill
+       SET PartRequestID = p_PartRequestID, PartID = p_PartID, Storeroom = p_Storeroom, FillQty = COALESCE(p_FillQty, 0),
+           IssuedQty = COALESCE(p_IssuedQty, 0), FillPartStatusID = p_FillPartStatusID,
+           ModifiedUserID = p_ModifiedUserID, ModifiedDate = p_ModifiedDate
+     WHERE PartFillID = p_PartFillID;
+END //
+
+CREATE PROCEDURE PartFillDelete(IN p_PartFillID INT)
+BEGIN
+    DELETE FROM maint.PartFill WHERE PartFillID = p_PartFillID;
+END //
+
+-- What has been filled for a request over all its parts.
+CREATE PROCEDURE TotalFillQtyGet(IN p_PartRequestID INT)
+BEGIN
+    SELECT COALESCE(SUM(FillQty), 0) AS FillQty FROM maint.PartFill WHERE PartRequestID = p_PartRequestID;
+END //
+
+-- ---------------------------------------------------------------------------------------------
+-- Messages
+-- ---------------------------------------------------------------------------------------------
+-- A message by ID, the messages of a request, or (IsLastSent) the newest one sent to the
+-- technician (type 4), with the names of the user who wrote it and the work order it is about.
+CREATE PROCEDURE MessageGet(IN p_MessageID INT, IN p_PartRequestID INT, IN p_IsLastSent BOOLEAN)
+BEGIN
+    SELECT m.MessageID, m.MessageType, m.ReferenceID, m.TechnicianID, m.MessageBody, m.MessageSubject, m.IsRead,
+           m.NotificationCount, m.CreatedDate, m.CreatedUserID, m.ModifiedDate, m.ModifiedUserID,
+           COALESCE(p.FirstName, u.UserName) AS FirstName, p.MiddleInitial, COALESCE(p.LastName, '') AS LastName,
+           COALESCE(rp.DocumentID, 0) AS DocumentID, COALESCE(a.AssetNumber, '') AS AssetNumber
+      FROM maint.Message m
+      LEFT JOIN security.Users u ON u.UserID = m.CreatedUserID
+      LEFT JOIN faster.Person p ON p.PersonID = u.PersonID
+      LEFT JOIN maint.PartRequest r ON r.PartRequestID = m.ReferenceID
+      LEFT JOIN maint.Repair rp ON rp.RepairID = r.RepairID
+      LEFT JOIN maint.WorkOrder w ON w.DocumentID = rp.DocumentID
+      LEFT JOIN asset.Asset a ON a.AssetID = w.AssetID
+     WHERE (p_MessageID IS NULL OR m.MessageID = p_MessageID)
+       AND (p_PartRequestID IS NULL OR m.ReferenceID = p_PartRequestID)
+       AND (COALESCE(p_IsLastSent, 0) = 0 OR m.MessageType = 4)
+       AND (p_MessageID IS NOT NULL OR p_PartRequestID IS NOT NULL)
+     ORDER BY CASE WHEN COALESCE(p_IsLastSent, 0) = 1 THEN -m.MessageID ELSE m.MessageID END;
+END //
+
+CREATE PROCEDURE MessageInsert(
+    OUT p_MessageID INT, IN p_MessageType INT, IN p_ReferenceID INT, IN p_TechnicianID INT,
+    IN p_MessageBody VARCHAR(1000), IN p_MessageSubject VARCHAR(120), IN p_IsRead BOOLEAN, IN p_NotificationCount INT,
+    IN p_CreatedUserID INT, OUT p_CreatedDate DATETIME, IN p_ModifiedUserID INT, OUT p_ModifiedDate DATETIME)
+BEGIN
+    SET p_CreatedDate = UTC_TIMESTAMP();
+    SET p_ModifiedDate = p_CreatedDate;
+    INSERT INTO maint.Message (MessageType, ReferenceID, TechnicianID, MessageBody, MessageSubject, IsRead,
+                               NotificationCount, CreatedUserID, CreatedDate, ModifiedUserID, ModifiedDate)
+    VALUES (p_MessageType, p_ReferenceID, p_TechnicianID, p_MessageBody, p_MessageSubject, COALESCE(p_IsRead, 0),
+            p_NotificationCount, p_CreatedUserID, p_CreatedDate, p_ModifiedUserID, p_ModifiedDate);
+    SET p_MessageID = LAST_INSERT_ID();
+END //
+
+CREATE PROCEDURE MessageUpdate(
+    IN p_MessageID INT, IN p_IsRead BOOLEAN, IN p_NotificationCount INT, IN p_ModifiedUserID INT,
+    OUT p_ModifiedDate DATETIME)
+BEGIN
+    SET p_ModifiedDate = UTC_TIMESTAMP();
+    UPDATE maint.Message
+       SET IsRead = COALESCE(p_IsRead, 0), NotificationCount = p_NotificationCount, ModifiedUserID = p_ModifiedUserID,
+           ModifiedDate = p_ModifiedDate
+     WHERE MessageID = p_MessageID;
+END //
+
+CREATE PROCEDURE MessageDelete(IN p_MessageID INT)
+BEGIN
+    DELETE FROM maint.Message WHERE MessageID = p_MessageID;
+END //
+
+DELIMITER ;

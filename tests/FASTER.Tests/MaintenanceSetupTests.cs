@@ -1,0 +1,139 @@
+using System;
+using System.Linq;
+using Csla;
+using FASTER.Application.Common;
+using FASTER.Application.TableLookup;
+using FASTER.Business.Maintenance;
+using FASTER.BusinessInfo.Maintenance;
+using Xunit;
+using static FASTER.Tests.TestData;
+
+namespace FASTER.Tests
+{
+    /// <summary>
+    /// Job 19, maintenance setup (db/74_maintenance_setup.sql): alert codes with their repair
+    /// mapping, imported alerts opening a pending repair, repeats counted on
+    /// the open alert, the pending repair search. Each test makes its own assets (make 1) and
+    /// alert codes under fresh names; repair 3 is Brakes/Pads/Replace, reason 1 Breakdown.
+    /// </summary>
+    [Collection("Database")]
+    public class MaintenanceSetupTests
+    {
+        public MaintenanceSetupTests()
+        {
+            TestConfiguration.SignInAsAdmin();
+        }
+
+        private const int BrakePads = 3;
+
+        /// <summary>A manufacturer's alert code for make 1 that opens a repair.</summary>
+        private static AlertLookup NewAlertCode()
+        {
+            var lookup = AlertLookup.NewAlertLookup();
+            lookup.AlertCode = "SPN" + Code(8);
+            lookup.AlertDescription = "Brake pad wear";
+            lookup.AlertSourceID = (int)AlertSource.Manufacturer;
+            lookup.MakeID = 1;
+            lookup.IsAutoCreateRepair = true;
+            lookup = lookup.Save();
+
+            var mapping = AlertRepairMapping.NewAlertRepairMapping();
+            mapping.AlertCodeID = lookup.AlertCodeID;
+            mapping.RepairGroupComponentActionID = BrakePads;
+            mapping.RepairReasonID = 1;
+            mapping.RepairScheduleID = 1;
+            mapping.IsBillable = true;
+            mapping.Save();
+            return lookup;
+        }
+
+        private static Alert Import(int assetID, string alertCode, DateTime at)
+        {
+            var alert = Alert.NewAlert();
+            alert.AssetID = assetID;
+            alert.AlertCode = alertCode;
+            alert.AlertDate = at;
+            return alert.Save();
+        }
+
+        [Fact]
+        public void AlertOpensAPendingRepairAndRepeatsAreCounted()
+        {
+            var asset = NewAsset();
+            var code = NewAlertCode();
+            var first = Import(asset.AssetID, code.AlertCode, DateTime.Now.AddHours(-3));
+            Assert.False(first.IsRejected);
+            Assert.True(first.PendingRepairID > 0);
+
+            var pending = PendingRepair.Get(first.PendingRepairID);
+            Assert.Equal(BrakePads, pending.RepairGroupComponentActionID);
+            Assert.Equal(1, pending.RepairReasonID);
+            Assert.Equal(asset.AssetID, pending.PendingRepairAssetList.Single().AssetID);
+
+            // The same code again on the asset counts on the open alert instead of a new one.
+            var again = Import(asset.AssetID, code.AlertCode, DateTime.Now);
+            var info = AlertInfo.GetInfo(new AlertCriteria { AssetID = asset.AssetID, IncludePendingRepair = true });
+            Assert.Equal(first.AlertID, info.AlertID);
+            Assert.Equal(2, info.OccurrenceCount);
+            Assert.Equal(first.PendingRepairID, info.PendingRepairID);
+            Assert.Equal("Brake pad wear", info.Description);
+
+            // The pending repair search finds it by the asset number, whole or in part.
+            var found = PendingRepairSearchInfoList.GetInfoList(asset.AssetNumber, true).Single();
+            Assert.Equal(first.PendingRepairID, found.PendingRepairID);
+            Assert.Equal(1, found.AssetAssigned);
+            Assert.Single(PendingRepairSearchInfoList.GetInfoList(asset.AssetNumber.Substring(2, 6), false),
+                p => p.PendingRepairID == first.PendingRepairID);
+        }
+
+        [Fact]
+        public void PendingRepairTheAssetAlreadyWaitsForIsRefused()
+        {
+            var asset = NewAsset();
+            Import(asset.AssetID, NewAlertCode().AlertCode, DateTime.Now);
+
+            var pending = PendingRepair.NewPendingRepair();
+            pending.MaintShopID = 1;
+            pending.RepairReasonID = 1;
+            pending.RepairScheduleID = 1;
+            pending.RepairGroupComponentActionID = BrakePads;
+            pending.AddAsset(asset.AssetID);
+            var ex = Assert.Throws<DataPortalException>(() => pending.Save());
+            Assert.Equal(StringResources.EntityExist, ex.BusinessException.Message);
+
+            // A second alert code for the same repair is taken in without a second pending repair.
+            var other = Import(asset.AssetID, NewAlertCode().AlertCode, DateTime.Now);
+            Assert.Equal(0, other.PendingRepairID);
+            Assert.Single(PendingRepairSearchInfoList.GetInfoList(asset.AssetNumber, true));
+        }
+
+        [Theory]
+        [InlineData("C", true, "Asset is closed or disposed off.")]
+        [InlineData("A", false, "Alert is not provided.")]
+        public void AlertOnAClosedAssetOrWithoutACodeIsRejected(string assetStatus, bool withCode, string reason)
+        {
+            var asset = NewAsset();
+            Scalar("UPDATE asset.Asset SET AssetStatus = @p_0 WHERE AssetID = @p_1", assetStatus, asset.AssetID);
+            var alert = Import(asset.AssetID, withCode ? NewAlertCode().AlertCode : null, DateTime.Now);
+            Assert.True(alert.IsRejected);
+            Assert.Equal(reason, alert.ErrorReason);
+            Assert.Equal(0L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM maint.Alert WHERE AssetID = @p_0", asset.AssetID)));
+        }
+        [Fact]
+        public void SaRepairComponentIsDeletedWithItsLinks()
+        {
+            // The repair component an SA stands for, under the SA group, with one action.
+            int saID = new Random().Next(100000, int.MaxValue);
+            int componentID = Convert.ToInt32(Scalar("INSERT INTO faster.TLRepairComponent (Component, ComponentDesc, SaID) " +
+                "VALUES (@p_0, 'SA component', @p_1); SELECT LAST_INSERT_ID();", saID.ToString(), saID));
+            int groupComponentID = Convert.ToInt32(Scalar("INSERT INTO faster.TLRepairGroupComponent (RepairGroupID, RepairComponentID) " +
+                "VALUES (1, @p_0); SELECT LAST_INSERT_ID();", componentID));
+            Scalar("INSERT INTO faster.TLRepairGroupComponentAction (RepairGroupComponentID, RepairActionID) VALUES (@p_0, 2)", groupComponentID);
+
+            TLRepairComponent.DeleteSATLRepair(saID);
+            Assert.Equal(0L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM faster.TLRepairComponent WHERE SaID = @p_0", saID)));
+            Assert.Equal(0L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM faster.TLRepairGroupComponent WHERE RepairComponentID = @p_0", componentID)));
+            Assert.Equal(0L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM faster.TLRepairGroupComponentAction WHERE RepairGroupComponentID = @p_0", groupComponentID)));
+        }
+    }
+}
