@@ -348,6 +348,7 @@ namespace FASTER.Tests
             var identification = AssetIdentification.Get(assetID);
             identification.UsageList.AddUsageItem(assetID, "SNOW");
             identification.UsageList.AddUsageItem(assetID, "POL");
+            identification.UsageList.AddUsageItem(assetID, "SNOW");
             identification.Save();
             Assert.Equal(new[] { "POL", "SNOW" }, AssetUsageInfoList.GetInfoList(assetID, null).Select(u => u.AssetUsage).ToArray());
 

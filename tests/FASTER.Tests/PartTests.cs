@@ -320,9 +320,6 @@ namespace FASTER.Tests
             request.Storeroom = part.Storeroom;
             request.RequestedQty = requestedQty;
             request.RequestComment = "For the brakes";
-            // The ID is set as well: the stand-in's rules do not re-run the MinValue rule of the ID
-            // that the status lookup writes (CSLA re-checks a rule's affected properties).
-            request.RequestPartStatusID = (int)RequestPartStatus.Requested;
             request.RequestPartStatus = "Requested";
             return request.Save();
         }

@@ -412,10 +412,28 @@ namespace Csla.Core
 
         #endregion
 
-        /// <summary>Identity value of the object, used by ToString.</summary>
+        /// <summary>Identity value of the object, used by ToString, Equals and GetHashCode.</summary>
         protected virtual object GetIdValue()
         {
             return null;
+        }
+
+        /// <summary>
+        /// Objects of one type are equal when their identity values are (a list's Contains, as the
+        /// callers' duplicate checks use it); without an identity value, only the object itself.
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            var id = GetIdValue();
+            if (id == null || obj == null || obj.GetType() != GetType())
+                return ReferenceEquals(this, obj);
+            return id.Equals(((BusinessBase)obj).GetIdValue());
+        }
+
+        public override int GetHashCode()
+        {
+            var id = GetIdValue();
+            return id == null ? base.GetHashCode() : id.GetHashCode();
         }
 
         public override string ToString()

@@ -147,7 +147,7 @@ namespace Csla.Rules
             return affected;
         }
 
-        /// <summary>Runs the rules of one property, then the rules that read it.</summary>
+        /// <summary>Runs the rules of one property, then the rules of the properties they affect or that read it.</summary>
         public List<string> CheckRules(IPropertyInfo property)
         {
             var affected = new List<string>();
@@ -156,17 +156,17 @@ namespace Csla.Rules
             var rules = ActiveRules();
             affected.Add(property.Name);
             RunChain(rules.Where(r => r.PrimaryProperty != null && r.PrimaryProperty.Name == property.Name), property.Name, affected);
-            var dependents = new List<IPropertyInfo>();
+            var dependents = affected.Where(name => name != property.Name).Distinct().ToList();
             foreach (var rule in rules)
             {
                 if (rule.PrimaryProperty != null && rule.PrimaryProperty.Name != property.Name
                     && (rule.RunMode & RunModes.DenyAsAffectedProperty) == 0
                     && rule.InputProperties.Any(p => p.Name == property.Name)
-                    && !dependents.Any(p => p.Name == rule.PrimaryProperty.Name))
-                    dependents.Add(rule.PrimaryProperty);
+                    && !dependents.Contains(rule.PrimaryProperty.Name))
+                    dependents.Add(rule.PrimaryProperty.Name);
             }
             foreach (var dependent in dependents)
-                RunChain(rules.Where(r => r.PrimaryProperty != null && r.PrimaryProperty.Name == dependent.Name), property.Name, affected);
+                RunChain(rules.Where(r => r.PrimaryProperty != null && r.PrimaryProperty.Name == dependent), property.Name, affected);
             return affected.Distinct().ToList();
         }
 
