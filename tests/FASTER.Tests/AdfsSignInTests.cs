@@ -29,7 +29,7 @@ namespace FASTER.Tests
     /// <summary>
     /// The program's start with AuthenticationMode = ADFSAuthentication: OwinOpenIDConnectStartup
     /// registers OpenID Connect against the identity server at ADFSIssuerURL, here the sign-in
-    /// stand-in (stubs/SignInStandIn). Its middleware is run as the host's OwinHttpModule runs it
+    /// stand-in (stubs/SignInStandIn); with the hosted provider switched on, against its authority. Its middleware is run as the host's OwinHttpModule runs it
     /// (a 401 challenged at end of request, the server's form post and the cookie read at
     /// authenticate), for a site in the virtual directory /faster.
     /// </summary>
@@ -44,10 +44,7 @@ namespace FASTER.Tests
         [Fact]
         public void AdfsBranchSignsTheUserInThroughTheIdentityServer()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
+            int port = FreePort();
             string issuer = "http://127.0.0.1:" + port + "/adfs";
             var saved = new Dictionary<ApplicationSetting, string>();
             try
@@ -76,8 +73,7 @@ namespace FASTER.Tests
                     // The server signs the user in and posts its form to the redirect address.
                     string page = new WebClient().DownloadString(authorize);
                     Assert.Contains("action=\"http://127.0.0.1/faster/Handlers/ADFSHandler.ashx\"", page);
-                    string form = string.Join("&", Regex.Matches(page, "name=\"(\\w+)\" value=\"([^\"]*)\"").Cast<Match>()
-                        .Select(m => m.Groups[1].Value + "=" + Uri.EscapeDataString(WebUtility.HtmlDecode(m.Groups[2].Value))));
+                    string form = PostedForm(page);
                     var post = new HttpContext(new Request("Handlers/ADFSHandler.ashx", form, null));
                     context = new OwinContext(post, app.Middleware);
                     Assert.True(app.Middleware.Any(m => m.Invoke(context)));
@@ -113,6 +109,83 @@ namespace FASTER.Tests
                     Set(null, setting.Key, setting.Value);
                 }
             }
+        }
+
+        /// <summary>
+        /// With EnableAuthenticationProvider on, the start registers the hosted provider instead: the
+        /// sign-in request names the organization and the connection, the provider's form post signs
+        /// the user in by the "name" claim, and sign-out goes to its /v2/logout with the return address.
+        /// </summary>
+        [Fact]
+        public void HostedProviderBranchSignsInAndOutThroughTheIdentityServer()
+        {
+            int port = FreePort();
+            string authority = "http://127.0.0.1:" + port;
+            var saved = new Dictionary<ApplicationSetting, string>();
+            try
+            {
+                Set(saved, ApplicationSetting.EnableAuthenticationProvider, "True");
+                Set(saved, ApplicationSetting.AuthenticationProviderApiIdentifier, authority + "/api");
+                Set(saved, ApplicationSetting.AuthenticationProviderClientIdentifier, "faster-site");
+                Set(saved, ApplicationSetting.AuthenticationProviderApplicationHostName, "127.0.0.1");
+                Set(saved, ApplicationSetting.AuthenticationProviderOrganizationID, "org_1");
+                Set(saved, ApplicationSetting.AuthenticationProviderConnectionName, "fleet");
+                using (new SignInServer(port, "admin"))
+                {
+                    var first = new HttpContext(new Request("Default.aspx", null, null));
+                    HttpContext.Current = first;
+                    var app = new Builder();
+                    new OwinOpenIDConnectStartup().Configuration(app);
+                    HttpContext.Current = null;
+
+                    var context = new OwinContext(first, app.Middleware);
+                    context.Response.StatusCode = 401;
+                    Assert.True(app.Middleware.AsEnumerable().Reverse().Any(m => m.Challenge(context)));
+                    string authorize = first.Response.RedirectLocation;
+                    Assert.StartsWith(authority + "/authorize?", authorize);
+                    Assert.Contains("organization=org_1", authorize);
+                    Assert.Contains("connection=fleet", authorize);
+
+                    string page = new WebClient().DownloadString(authorize);
+                    Assert.Contains("action=\"https://127.0.0.1/faster/Handlers/AuthenticationProviderHandler.ashx\"", page);
+                    string form = PostedForm(page);
+                    var post = new HttpContext(new Request("Handlers/AuthenticationProviderHandler.ashx", form, null));
+                    context = new OwinContext(post, app.Middleware);
+                    Assert.True(app.Middleware.Any(m => m.Invoke(context)));
+                    HttpCookie cookie = post.Response.Cookies[0];
+
+                    var next = new HttpContext(new Request("Default.aspx", null, cookie.Name + "=" + cookie.Value));
+                    context = new OwinContext(next, app.Middleware);
+                    Assert.Equal("admin", app.Middleware.Select(m => m.Authenticate(context)).First(t => t != null).Identity.Name);
+
+                    context.Authentication.SignOut(StringResources.Auth0);
+                    Assert.Equal(authority + "/v2/logout?client_id=faster-site&returnTo=" + Uri.EscapeDataString("https://127.0.0.1/faster/login/"), next.Response.RedirectLocation);
+                }
+            }
+            finally
+            {
+                HttpContext.Current = null;
+                foreach (var setting in saved)
+                {
+                    Set(null, setting.Key, setting.Value);
+                }
+            }
+        }
+
+        /// <summary>The fields of the identity server's self-posting form, as the browser posts them.</summary>
+        private static string PostedForm(string page)
+        {
+            return string.Join("&", Regex.Matches(page, "name=\"(\\w+)\" value=\"([^\"]*)\"").Cast<Match>()
+                .Select(m => m.Groups[1].Value + "=" + Uri.EscapeDataString(WebUtility.HtmlDecode(m.Groups[2].Value))));
+        }
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
         }
 
         /// <summary>The site's ADFS handler, compiled from its .ashx as the web server does.</summary>
