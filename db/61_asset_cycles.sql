@@ -977,3 +977,228 @@ BEGIN
 END //
 
 DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------
+-- SA schedules as the repair close reads them (Sa with its cycles, SaHandler), their history
+-- (Sa_Hist and its cycle rows: what a closed SA repair moved, so reopening it can move it back),
+-- the SA code table (TLSa) and the SA due list of a work order
+-- ---------------------------------------------------------------------------------------------
+USE asset;
+
+CREATE TABLE Sa_Hist (
+    Sa_HistID INT NOT NULL PRIMARY KEY,
+    AssetSaID INT NOT NULL,
+    AssetID INT NOT NULL,
+    DocumentID INT NOT NULL,
+    SaID INT NOT NULL,
+    MaintShopID INT NOT NULL DEFAULT 0,
+    UpdateApp VARCHAR(50) NULL,
+    KEY IX_Sa_Hist_Document (DocumentID, SaID)
+);
+
+CREATE TABLE SaDateCycle_Hist (
+    Sa_HistID INT NOT NULL,
+    DateCycleID INT NOT NULL,
+    CycleLength INT NOT NULL,
+    PreviousDue DATETIME NULL,
+    NextDue DATETIME NULL,
+    DoneAt DATETIME NULL,
+    PRIMARY KEY (Sa_HistID, DateCycleID),
+    CONSTRAINT FK_SaDateCycle_Hist_Sa_Hist FOREIGN KEY (Sa_HistID) REFERENCES asset.Sa_Hist (Sa_HistID) ON DELETE CASCADE
+);
+
+CREATE TABLE SaMeterCycle_Hist (
+    Sa_HistID INT NOT NULL,
+    AssetMeterID INT NOT NULL,
+    CycleLength INT NOT NULL,
+    PreviousDue INT NULL,
+    NextDue INT NULL,
+    DoneAt INT NULL,
+    PRIMARY KEY (Sa_HistID, AssetMeterID),
+    CONSTRAINT FK_SaMeterCycle_Hist_Sa_Hist FOREIGN KEY (Sa_HistID) REFERENCES asset.Sa_Hist (Sa_HistID) ON DELETE CASCADE
+);
+
+CREATE TABLE SaFuelCycle_Hist (
+    Sa_HistID INT NOT NULL,
+    FuelID INT NOT NULL,
+    CycleLength INT NOT NULL,
+    PreviousDue INT NULL,
+    NextDue INT NULL,
+    DoneAt INT NULL,
+    PRIMARY KEY (Sa_HistID, FuelID),
+    CONSTRAINT FK_SaFuelCycle_Hist_Sa_Hist FOREIGN KEY (Sa_HistID) REFERENCES asset.Sa_Hist (Sa_HistID) ON DELETE CASCADE
+);
+
+DELIMITER //
+
+-- Cycle updates of a schedule (Sa.Save writes only its cycles).
+CREATE PROCEDURE SaMeterCycleUpdate(
+    IN p_AssetSaID INT, IN p_AssetMeterID INT, IN p_SaLength INT, IN p_SaPrevious INT, IN p_SaNext INT,
+    IN p_ContextInfo VARCHAR(100))
+BEGIN
+    UPDATE asset.SaMeterCycle
+       SET SaMeterLength = p_SaLength, SaMeterPrevious = p_SaPrevious, SaMeterNext = p_SaNext
+     WHERE AssetSaID = p_AssetSaID AND AssetMeterID = p_AssetMeterID;
+END //
+
+CREATE PROCEDURE SaDateCycleUpdate(
+    IN p_AssetSaID INT, IN p_DateCycleID INT, IN p_SaDatePreviousDate DATETIME, IN p_SaDateNextDate DATETIME,
+    IN p_SaLength INT, IN p_ContextInfo VARCHAR(100))
+BEGIN
+    UPDATE asset.SaDateCycle
+       SET SaDateLength = p_SaLength, SaDatePreviousDate = p_SaDatePreviousDate, SaDateNextDate = p_SaDateNextDate
+     WHERE AssetSaID = p_AssetSaID AND DateCycleID = p_DateCycleID;
+END //
+
+CREATE PROCEDURE SaFuelCycleUpdate(
+    IN p_AssetSaID INT, IN p_AssetID INT, IN p_FuelID INT, IN p_SaLength INT, IN p_SaPrevious INT, IN p_SaNext INT,
+    IN p_ContextInfo VARCHAR(100))
+BEGIN
+    UPDATE asset.SaFuelCycle
+       SET SaFuelLength = p_SaLength, SaFuelPrevious = p_SaPrevious, SaFuelNext = p_SaNext
+     WHERE AssetSaID = p_AssetSaID AND FuelID = p_FuelID;
+END //
+
+-- History rows by ID, of a schedule, or of a work order (optionally for one SA).
+CREATE PROCEDURE Sa_HistGet(IN p_Sa_HistID INT, IN p_AssetSaID INT, IN p_DocumentID INT, IN p_SaID INT)
+BEGIN
+    SELECT Sa_HistID, AssetSaID, AssetID, DocumentID, SaID, MaintShopID, UpdateApp
+      FROM asset.Sa_Hist
+     WHERE (p_Sa_HistID IS NULL OR Sa_HistID = p_Sa_HistID)
+       AND (p_AssetSaID IS NULL OR AssetSaID = p_AssetSaID)
+       AND (p_DocumentID IS NULL OR DocumentID = p_DocumentID)
+       AND (p_SaID IS NULL OR SaID = p_SaID)
+     ORDER BY Sa_HistID;
+END //
+
+CREATE PROCEDURE Sa_HistInsert(
+    OUT p_Sa_HistID INT, IN p_AssetSaID INT, IN p_AssetID INT, IN p_DocumentID INT, IN p_SaID INT, IN p_MaintShopID INT,
+    IN p_UpdateApp VARCHAR(50))
+BEGIN
+    SET p_Sa_HistID = (SELECT COALESCE(MAX(Sa_HistID), 0) + 1 FROM asset.Sa_Hist);
+    INSERT INTO asset.Sa_Hist (Sa_HistID, AssetSaID, AssetID, DocumentID, SaID, MaintShopID, UpdateApp)
+    VALUES (p_Sa_HistID, p_AssetSaID, p_AssetID, p_DocumentID, p_SaID, COALESCE(p_MaintShopID, 0), p_UpdateApp);
+END //
+
+-- The history row with its cycle rows: each deleted row counts (Sa_Hist checks the history row
+-- plus its cycle rows).
+CREATE PROCEDURE Sa_HistDelete(IN p_Sa_HistID INT)
+BEGIN
+    DELETE FROM asset.SaDateCycle_Hist WHERE Sa_HistID = p_Sa_HistID;
+    DELETE FROM asset.SaFuelCycle_Hist WHERE Sa_HistID = p_Sa_HistID;
+    DELETE FROM asset.SaMeterCycle_Hist WHERE Sa_HistID = p_Sa_HistID;
+    DELETE FROM asset.Sa_Hist WHERE Sa_HistID = p_Sa_HistID;
+END //
+
+CREATE PROCEDURE SaDateCycle_HistGet(IN p_Sa_HistID INT)
+BEGIN
+    SELECT Sa_HistID, DateCycleID, CycleLength, PreviousDue, NextDue, DoneAt FROM asset.SaDateCycle_Hist
+     WHERE Sa_HistID = p_Sa_HistID ORDER BY DateCycleID;
+END //
+
+CREATE PROCEDURE SaDateCycle_HistInsert(IN p_Sa_HistID INT, IN p_DateCycleID INT, IN p_CycleLength INT,
+    IN p_PreviousDue DATETIME, IN p_NextDue DATETIME, IN p_DoneAt DATETIME)
+BEGIN
+    INSERT INTO asset.SaDateCycle_Hist (Sa_HistID, DateCycleID, CycleLength, PreviousDue, NextDue, DoneAt)
+    VALUES (p_Sa_HistID, p_DateCycleID, p_CycleLength, p_PreviousDue, p_NextDue, p_DoneAt);
+END //
+
+CREATE PROCEDURE SaMeterCycle_HistGet(IN p_Sa_HistID INT)
+BEGIN
+    SELECT Sa_HistID, AssetMeterID, CycleLength, PreviousDue, NextDue, DoneAt FROM asset.SaMeterCycle_Hist
+     WHERE Sa_HistID = p_Sa_HistID ORDER BY AssetMeterID;
+END //
+
+CREATE PROCEDURE SaMeterCycle_HistInsert(IN p_Sa_HistID INT, IN p_AssetMeterID INT, IN p_CycleLength INT,
+    IN p_PreviousDue INT, IN p_NextDue INT, IN p_DoneAt INT)
+BEGIN
+    INSERT INTO asset.SaMeterCycle_Hist (Sa_HistID, AssetMeterID, CycleLength, PreviousDue, NextDue, DoneAt)
+    VALUES (p_Sa_HistID, p_AssetMeterID, p_CycleLength, p_PreviousDue, p_NextDue, p_DoneAt);
+END //
+
+CREATE PROCEDURE SaFuelCycle_HistGet(IN p_Sa_HistID INT)
+BEGIN
+    SELECT Sa_HistID, FuelID, CycleLength, PreviousDue, NextDue, DoneAt FROM asset.SaFuelCycle_Hist
+     WHERE Sa_HistID = p_Sa_HistID ORDER BY FuelID;
+END //
+
+CREATE PROCEDURE SaFuelCycle_HistInsert(IN p_Sa_HistID INT, IN p_FuelID INT, IN p_CycleLength INT,
+    IN p_PreviousDue INT, IN p_NextDue INT, IN p_DoneAt INT)
+BEGIN
+    INSERT INTO asset.SaFuelCycle_Hist (Sa_HistID, FuelID, CycleLength, PreviousDue, NextDue, DoneAt)
+    VALUES (p_Sa_HistID, p_FuelID, p_CycleLength, p_PreviousDue, p_NextDue, p_DoneAt);
+END //
+
+DELIMITER ;
+
+USE faster;
+
+DELIMITER //
+
+-- Schedules by ID, or the schedule of one SA on an asset.
+CREATE PROCEDURE AssetSaGet(IN p_AssetSaID INT, IN p_AssetID INT, IN p_SaID INT)
+BEGIN
+    SELECT AssetSaID, AssetID, SaID
+      FROM asset.Sa
+     WHERE (p_AssetSaID IS NULL OR AssetSaID = p_AssetSaID)
+       AND (p_AssetID IS NULL OR AssetID = p_AssetID)
+       AND (p_SaID IS NULL OR SaID = p_SaID)
+     ORDER BY AssetSaID;
+END //
+
+-- SA codes by ID or by name (the duplicate check), or all of them, with the code of the repair
+-- component tied to the SA.
+CREATE PROCEDURE TLSaGet(IN p_SaID INT, IN p_Sa VARCHAR(60))
+BEGIN
+    SELECT s.SaID, s.Sa, s.IsObsolete, s.IsUseCurrent,
+           (SELECT MIN(c.Component) FROM faster.TLRepairComponent c WHERE c.SaID = s.SaID) AS Component
+      FROM faster.TLSa s
+     WHERE (p_SaID IS NULL OR s.SaID = p_SaID)
+       AND (p_Sa IS NULL OR s.Sa = p_Sa)
+     ORDER BY s.Sa;
+END //
+
+CREATE PROCEDURE TLSaInsert(IN p_Sa VARCHAR(60), IN p_IsObsolete BOOLEAN, IN p_IsUseCurrent BOOLEAN, OUT p_SaID INT)
+BEGIN
+    INSERT INTO faster.TLSa (Sa, IsObsolete, IsUseCurrent) VALUES (p_Sa, COALESCE(p_IsObsolete, 0), COALESCE(p_IsUseCurrent, 0));
+    SET p_SaID = LAST_INSERT_ID();
+END //
+
+CREATE PROCEDURE TLSaUpdate(IN p_Sa VARCHAR(60), IN p_IsObsolete BOOLEAN, IN p_IsUseCurrent BOOLEAN, IN p_SaID INT)
+BEGIN
+    UPDATE faster.TLSa SET Sa = p_Sa, IsObsolete = COALESCE(p_IsObsolete, 0), IsUseCurrent = COALESCE(p_IsUseCurrent, 0)
+     WHERE SaID = p_SaID;
+END //
+
+CREATE PROCEDURE TLSaDelete(IN p_SaID INT)
+BEGIN
+    DELETE FROM faster.TLSa WHERE SaID = p_SaID;
+END //
+
+DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------
+-- SA due list of a work order (RepairInfoList.GetSaDueList): the SA schedules of its asset with a
+-- meter cycle at or past its next due or a date cycle reached, each with the repair code of group
+-- SA whose component is tied to the SA
+-- ---------------------------------------------------------------------------------------------
+USE maint;
+
+DELIMITER //
+
+CREATE PROCEDURE IF NOT EXISTS RepairSaDueGet(IN p_DocumentID INT)
+BEGIN
+    SELECT t.Sa, MIN(gca.RepairGroupComponentActionID) AS RepairGroupComponentActionID
+      FROM maint.WorkOrder w
+      JOIN asset.Sa s ON s.AssetID = w.AssetID
+      JOIN faster.TLSa t ON t.SaID = s.SaID
+      JOIN maint.vRepairGroupComponentAction gca ON gca.`Group` = 'SA' AND gca.SaID = s.SaID AND gca.IsObsolete = 0
+     WHERE w.DocumentID = p_DocumentID
+       AND (EXISTS (SELECT 1 FROM asset.SaMeterCycle c JOIN asset.Meter m ON m.MeterID = c.AssetMeterID
+                     WHERE c.AssetSaID = s.AssetSaID AND c.SaMeterNext <= m.ActualReading)
+         OR EXISTS (SELECT 1 FROM asset.SaDateCycle c WHERE c.AssetSaID = s.AssetSaID AND c.SaDateNextDate <= UTC_TIMESTAMP()))
+     GROUP BY s.AssetSaID, t.Sa
+     ORDER BY t.Sa;
+END //
+
+DELIMITER ;

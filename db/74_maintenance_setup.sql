@@ -444,3 +444,306 @@ BEGIN
 END //
 
 DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------
+-- Searches of job 19 that run through stored procedures: completed repairs (potential repairs),
+-- part issues, the direct charge quick search, person certifications and the shop floor's
+-- outstanding repairs. Each search but the certification one gives a count row, then the rows up
+-- to the display limit.
+-- ---------------------------------------------------------------------------------------------
+
+-- The direct charge statuses (the code-table area's; made here if it has not made them).
+CREATE TABLE IF NOT EXISTS faster.TLDirectChargeStatus (
+    Status VARCHAR(10) NOT NULL PRIMARY KEY,
+    StatusDesc VARCHAR(60) NOT NULL,
+    IsObsolete BOOLEAN NOT NULL DEFAULT 0
+);
+INSERT IGNORE INTO faster.TLDirectChargeStatus (Status, StatusDesc) VALUES ('A', 'Active'), ('C', 'Closed');
+
+DELIMITER //
+
+-- Repairs of a status (the code asks for Completed) on work orders and direct charges, by asset
+-- number and organization (the text, or holding it) and document.
+CREATE PROCEDURE PotentialRepairSearchFind(
+    IN p_AssetNumber VARCHAR(50), IN p_DocumentID INT, IN p_AssetOrganization VARCHAR(50), IN p_RepairStatus VARCHAR(30),
+    IN p_NumberOfRecordToDisplay INT, IN p_IsExact BOOLEAN)
+BEGIN
+    DROP TEMPORARY TABLE IF EXISTS tmpPotentialRepairSearch;
+    CREATE TEMPORARY TABLE tmpPotentialRepairSearch AS
+    SELECT r.RepairID, r.DocumentID, a.AssetNumber, COALESCE(o.OrganizationDesc, '') AS OrganizationDesc, a.AssetOrganization,
+           r.CreatedDate, r.IsBillable, rr.Reason, v.GroupDesc, v.ComponentDesc, v.ActionDesc, s.Schedule
+      FROM maint.Repair r
+      JOIN maint.Document d ON d.DocumentID = r.DocumentID
+      JOIN faster.IXLATORepairStatus rs ON rs.RepairStatusID = r.RepairStatusID
+      LEFT JOIN maint.WorkOrder w ON w.DocumentID = r.DocumentID
+      LEFT JOIN maint.DirectCharge dc ON dc.DocumentID = r.DocumentID
+      JOIN asset.Asset a ON a.AssetID = COALESCE(w.AssetID, dc.AssetID)
+      LEFT JOIN faster.TLOrganization o ON o.Organization = a.AssetOrganization
+      LEFT JOIN faster.TLRepairReason rr ON rr.RepairReasonID = r.RepairReasonID
+      LEFT JOIN faster.TLRepairSchedule s ON s.RepairScheduleID = r.RepairScheduleID
+      LEFT JOIN maint.vRepairGroupComponentAction v ON v.RepairGroupComponentActionID = r.RepairGroupComponentActionID
+     WHERE d.IsObsolete = 0
+       AND (p_RepairStatus IS NULL OR rs.Status = p_RepairStatus)
+       AND (p_DocumentID IS NULL OR r.DocumentID = p_DocumentID)
+       AND (p_AssetNumber IS NULL OR a.AssetNumber = p_AssetNumber
+            OR (NOT p_IsExact AND a.AssetNumber LIKE CONCAT('%', p_AssetNumber, '%')))
+       AND (p_AssetOrganization IS NULL OR a.AssetOrganization = p_AssetOrganization
+            OR (NOT p_IsExact AND a.AssetOrganization LIKE CONCAT('%', p_AssetOrganization, '%')));
+    SELECT COUNT(*) AS NumberOfRecord FROM tmpPotentialRepairSearch;
+    SELECT * FROM tmpPotentialRepairSearch ORDER BY CreatedDate DESC, RepairID DESC LIMIT p_NumberOfRecordToDisplay;
+    DROP TEMPORARY TABLE tmpPotentialRepairSearch;
+END //
+
+CREATE PROCEDURE PotentialRepairSearchExactGetAll(
+    IN p_AssetNumber VARCHAR(50), IN p_DocumentID INT, IN p_AssetOrganization VARCHAR(50), IN p_RepairStatus VARCHAR(30),
+    IN p_NumberOfRecordToDisplay INT)
+BEGIN
+    CALL maint.PotentialRepairSearchFind(p_AssetNumber, p_DocumentID, p_AssetOrganization, p_RepairStatus, p_NumberOfRecordToDisplay, 1);
+END //
+
+CREATE PROCEDURE PotentialRepairSearchContainsGetAll(
+    IN p_AssetNumber VARCHAR(50), IN p_DocumentID INT, IN p_AssetOrganization VARCHAR(50), IN p_RepairStatus VARCHAR(30),
+    IN p_NumberOfRecordToDisplay INT)
+BEGIN
+    CALL maint.PotentialRepairSearchFind(p_AssetNumber, p_DocumentID, p_AssetOrganization, p_RepairStatus, p_NumberOfRecordToDisplay, 0);
+END //
+
+-- Parts issued onto repairs, by part (number, name, storeroom, status), the asset of the work
+-- order or direct charge (number, class, year, make, model, engine), the repair's group and
+-- component, and the issue date; text filters match the text or, unless exact, hold it. The other
+-- charges come per part issued.
+CREATE PROCEDURE PartIssueSearchGet(
+    IN p_AssetNumber VARCHAR(50), IN p_Class VARCHAR(50), IN p_PartNumber VARCHAR(50), IN p_Year SMALLINT, IN p_ModelID INT,
+    IN p_MakeID INT, IN p_PartName VARCHAR(100), IN p_ToDate DATETIME, IN p_FromDate DATETIME, IN p_RepairGroupID INT,
+    IN p_RepairComponentID INT, IN p_ExactMatchFlag BOOLEAN, IN p_EngineID INT, IN p_Storeroom VARCHAR(50),
+    IN p_NumberOfRecordToDisplay INT, IN p_PartStatus VARCHAR(10))
+BEGIN
+    DECLARE v_IsExact BOOLEAN DEFAULT COALESCE(p_ExactMatchFlag, 0);
+    DROP TEMPORARY TABLE IF EXISTS tmpPartIssueSearch;
+    CREATE TEMPORARY TABLE tmpPartIssueSearch AS
+    SELECT i.PartID, i.PartsIssueID, p.PartNumber, COALESCE(st.StoreroomDesc, '') AS StoreroomDesc, p.Storeroom, p.PartName,
+           a.Year, mk.Make, md.Model, a.Class, cl.ClassDesc, pe.FirstName, pe.LastName, a.AssetNumber, a.AssetOrganization,
+           o.OrganizationDesc, i.DocumentID, i.TransactionDate, i.Qty, i.UnitCost, i.ShippingCost, i.TaxCost, i.Markup,
+           COALESCE((SELECT SUM(oc.UnitCost * oc.Qty + oc.TaxCost) FROM maint.PartIssueOtherCharge oc
+                      WHERE oc.PartIssueID = i.PartsIssueID), 0) / i.Qty AS OtherChargeCost,
+           pst.PartStockTypeDesc
+      FROM maint.PartsIssue i
+      JOIN inventory.Part p ON p.PartID = i.PartID
+      LEFT JOIN faster.TLStoreroom st ON st.Storeroom = p.Storeroom
+      LEFT JOIN faster.IXLATOPartStockType pst ON pst.PartStockTypeID = p.PartStockTypeID
+      LEFT JOIN maint.WorkOrder w ON w.DocumentID = i.DocumentID
+      LEFT JOIN maint.DirectCharge dc ON dc.DocumentID = i.DocumentID
+      LEFT JOIN asset.Asset a ON a.AssetID = COALESCE(w.AssetID, dc.AssetID)
+      LEFT JOIN faster.TLOrganization o ON o.Organization = a.AssetOrganization
+      LEFT JOIN faster.TLMake mk ON mk.MakeID = a.MakeID
+      LEFT JOIN faster.TLModel md ON md.ModelID = a.ModelID
+      LEFT JOIN faster.TLClass cl ON cl.Class = a.Class
+      LEFT JOIN faster.TLTechnician t ON t.TechnicianID = i.TechnicianID
+      LEFT JOIN faster.Person pe ON pe.PersonID = t.PersonID
+      LEFT JOIN maint.Repair r ON r.RepairID = i.RepairID
+      LEFT JOIN maint.vRepairGroupComponentAction v ON v.RepairGroupComponentActionID = r.RepairGroupComponentActionID
+     WHERE i.Qty > 0
+       AND (p_PartNumber IS NULL OR p.PartNumber = p_PartNumber OR (NOT v_IsExact AND p.PartNumber LIKE CONCAT('%', p_PartNumber, '%')))
+       AND (p_PartName IS NULL OR p.PartName = p_PartName OR (NOT v_IsExact AND p.PartName LIKE CONCAT('%', p_PartName, '%')))
+       AND (p_Storeroom IS NULL OR p.Storeroom = p_Storeroom OR (NOT v_IsExact AND p.Storeroom LIKE CONCAT('%', p_Storeroom, '%')))
+       AND (p_AssetNumber IS NULL OR a.AssetNumber = p_AssetNumber OR (NOT v_IsExact AND a.AssetNumber LIKE CONCAT('%', p_AssetNumber, '%')))
+       AND (p_Class IS NULL OR a.Class = p_Class OR (NOT v_IsExact AND a.Class LIKE CONCAT('%', p_Class, '%')))
+       AND (p_PartStatus IS NULL OR p.PartStatus = p_PartStatus)
+       AND (p_Year IS NULL OR a.Year = p_Year)
+       AND (p_MakeID IS NULL OR a.MakeID = p_MakeID)
+       AND (p_ModelID IS NULL OR a.ModelID = p_ModelID)
+       AND (p_EngineID IS NULL OR EXISTS (SELECT 1 FROM asset.AssetEngine e WHERE e.AssetID = a.AssetID AND e.EngineID = p_EngineID))
+       AND (p_RepairGroupID IS NULL OR v.RepairGroupID = p_RepairGroupID)
+       AND (p_RepairComponentID IS NULL OR v.RepairComponentID = p_RepairComponentID)
+       AND (p_FromDate IS NULL OR i.TransactionDate >= p_FromDate)
+       AND (p_ToDate IS NULL OR i.TransactionDate <= p_ToDate);
+    SELECT COUNT(*) AS NumberOfRecord FROM tmpPartIssueSearch;
+    SELECT * FROM tmpPartIssueSearch ORDER BY TransactionDate DESC, PartsIssueID DESC LIMIT p_NumberOfRecordToDisplay;
+    DROP TEMPORARY TABLE tmpPartIssueSearch;
+END //
+
+-- Direct charges of the user's shops and organizations (a charge to no asset needs the shop
+-- only), by document number or department code (the text, or holding it), with what they cost:
+-- the parts issued net of returns with their other charges, and the other costs, all marked up.
+CREATE PROCEDURE DirectChargeSearchFind(
+    IN p_UserID INT, IN p_DocumentID INT, IN p_Department VARCHAR(50), IN p_NumberOfRecordToDisplay INT, IN p_IsExact BOOLEAN)
+BEGIN
+    DROP TEMPORARY TABLE IF EXISTS tmpDirectChargeSearch;
+    CREATE TEMPORARY TABLE tmpDirectChargeSearch AS
+    SELECT a.AssetNumber, a.AssetOrganization, o.OrganizationDesc, d.DocumentID, d.Description, dc.Status, s.StatusDesc,
+           m.MaintShop, m.MaintShopDesc, d.InDate,
+           COALESCE((SELECT SUM(((i.Qty - i.ReturnToInventory - i.ReturnToVendor) * i.UnitCost + i.ShippingCost + i.TaxCost) * (1 + i.Markup))
+                       FROM maint.PartsIssue i
+                      WHERE i.DocumentID = d.DocumentID AND i.Qty - i.ReturnToInventory - i.ReturnToVendor > 0), 0)
+         + COALESCE((SELECT SUM((oc.UnitCost * oc.Qty + oc.TaxCost) * (1 + i.Markup))
+                       FROM maint.PartsIssue i JOIN maint.PartIssueOtherCharge oc ON oc.PartIssueID = i.PartsIssueID
+                      WHERE i.DocumentID = d.DocumentID AND i.Qty - i.ReturnToInventory - i.ReturnToVendor > 0), 0)
+         + COALESCE((SELECT SUM(c.Cost * (1 + c.Markup)) FROM maint.OtherCost c
+                      WHERE c.DocumentID = d.DocumentID AND c.IsObsolete = 0), 0) AS TotalCost
+      FROM maint.DirectCharge dc
+      JOIN maint.Document d ON d.DocumentID = dc.DocumentID
+      LEFT JOIN asset.Asset a ON a.AssetID = dc.AssetID
+      LEFT JOIN faster.TLOrganization o ON o.Organization = a.AssetOrganization
+      LEFT JOIN faster.TLDirectChargeStatus s ON s.Status = dc.Status
+      LEFT JOIN faster.TLDepartment dep ON dep.DepartmentID = d.DepartmentID
+      LEFT JOIN faster.TLMaintShop m ON m.MaintShopID = d.MaintShopID
+     WHERE d.IsObsolete = 0
+       AND m.MaintShop IN (SELECT MaintShop FROM security.UserMaintShop WHERE UserID = p_UserID)
+       AND (a.AssetID IS NULL OR (a.AssetOrganization IN (SELECT Organization FROM security.UserOrganization WHERE UserID = p_UserID)
+                                  AND a.IsTemplate = 0 AND a.IsIncomingAsset = 0))
+       AND ((p_DocumentID IS NOT NULL AND (d.DocumentID = p_DocumentID
+                OR (NOT p_IsExact AND CAST(d.DocumentID AS CHAR) LIKE CONCAT('%', p_DocumentID, '%'))))
+            OR dep.Department = p_Department
+            OR (NOT p_IsExact AND dep.Department LIKE CONCAT('%', p_Department, '%')));
+    SELECT COUNT(*) AS NumberOfRecord FROM tmpDirectChargeSearch;
+    SELECT * FROM tmpDirectChargeSearch ORDER BY InDate DESC, DocumentID DESC LIMIT p_NumberOfRecordToDisplay;
+    DROP TEMPORARY TABLE tmpDirectChargeSearch;
+END //
+
+CREATE PROCEDURE DirectChargeSearchExactGetAll(
+    IN p_UserID INT, IN p_DocumentID INT, IN p_Department VARCHAR(50), IN p_NumberOfRecordToDisplay INT)
+BEGIN
+    CALL maint.DirectChargeSearchFind(p_UserID, p_DocumentID, p_Department, p_NumberOfRecordToDisplay, 1);
+END //
+
+CREATE PROCEDURE DirectChargeSearchContainsGetAll(
+    IN p_UserID INT, IN p_DocumentID INT, IN p_Department VARCHAR(50), IN p_NumberOfRecordToDisplay INT)
+BEGIN
+    CALL maint.DirectChargeSearchFind(p_UserID, p_DocumentID, p_Department, p_NumberOfRecordToDisplay, 0);
+END //
+
+-- Certifications held, by person, certification, certification class and expiry (on or before
+-- the date); expired ones only when asked for. The classes of a certification come as one list.
+CREATE PROCEDURE CertificationSearchGet(
+    IN p_PersonID INT, IN p_CertificationID INT, IN p_CertificationClassID INT, IN p_ExpirationDate DATETIME,
+    IN p_LocalExpirationDate DATETIME, IN p_IsShowExpiredCertifications BOOLEAN)
+BEGIN
+    SELECT pc.PersonCertificationID, pc.CertificationID, pc.PersonID, p.FirstName, p.LastName, c.CertificationName,
+           COALESCE((SELECT GROUP_CONCAT(cl.CertificationClassName ORDER BY cl.CertificationClassName SEPARATOR ', ')
+                       FROM faster.TLCertificationCertificationClass cc
+                       JOIN faster.TLCertificationClass cl ON cl.CertificationClassID = cc.CertificationClassID
+                      WHERE cc.CertificationID = pc.CertificationID), '') AS CertificationClassName,
+           pc.FileName, pc.FileExtension, pc.Certificate, pc.CertificationDate, pc.ExpiryDate
+      FROM maint.PersonCertification pc
+      JOIN faster.Person p ON p.PersonID = pc.PersonID
+      JOIN faster.TLCertification c ON c.CertificationID = pc.CertificationID
+     WHERE (p_PersonID IS NULL OR pc.PersonID = p_PersonID)
+       AND (p_CertificationID IS NULL OR pc.CertificationID = p_CertificationID)
+       AND (p_CertificationClassID IS NULL OR EXISTS (SELECT 1 FROM faster.TLCertificationCertificationClass x
+                                                       WHERE x.CertificationID = pc.CertificationID
+                                                         AND x.CertificationClassID = p_CertificationClassID))
+       AND (p_ExpirationDate IS NULL OR pc.ExpiryDate <= p_ExpirationDate)
+       AND (COALESCE(p_IsShowExpiredCertifications, 0) OR pc.ExpiryDate IS NULL OR pc.ExpiryDate >= UTC_TIMESTAMP())
+     ORDER BY p.LastName, p.FirstName, c.CertificationName, pc.CertificationDate DESC;
+END //
+
+-- The last other work order of the same asset that had the same repair (by the repair, or by
+-- the repair action and work order); empty when there is none.
+CREATE PROCEDURE IF NOT EXISTS GetLastWorkOrderWithSameRepair(
+    IN p_RepairGroupComponentActionID INT, IN p_DocumentID INT, IN p_RepairID INT)
+BEGIN
+    SELECT MAX(w2.DocumentID) AS DocumentID
+      FROM maint.WorkOrder w
+      JOIN maint.WorkOrder w2 ON w2.AssetID = w.AssetID AND w2.DocumentID < w.DocumentID
+      JOIN maint.Repair r2 ON r2.DocumentID = w2.DocumentID
+     WHERE w.DocumentID = COALESCE((SELECT r.DocumentID FROM maint.Repair r WHERE r.RepairID = p_RepairID), p_DocumentID)
+       AND r2.RepairGroupComponentActionID = COALESCE((SELECT r.RepairGroupComponentActionID FROM maint.Repair r
+                                                        WHERE r.RepairID = p_RepairID), p_RepairGroupComponentActionID);
+END //
+
+-- Outstanding repairs on the shop floor: repairs not yet complete, closed or obsolete on work
+-- orders not closed, of the user's shops and organizations, by asset number or work order
+-- number (the text, or holding it), shop, priority, work order status, technician and the days
+-- the repair and the work order were opened; with the pending repairs still waiting on those
+-- assets when asked.
+CREATE PROCEDURE OutstandigRepairFind(
+    IN p_UserID INT, IN p_AssetNumber VARCHAR(50), IN p_DocumentID VARCHAR(50), IN p_MaintShopID INT, IN p_RepairPriority INT,
+    IN p_WorkOrderStatus VARCHAR(10), IN p_TechnicianID INT, IN p_RepairCreatedDate DATETIME, IN p_WorkOrderDate DATETIME,
+    IN p_IncludePendingRepair BOOLEAN, IN p_NoOfRecordsToDisplay INT, IN p_IsExact BOOLEAN)
+BEGIN
+    DROP TEMPORARY TABLE IF EXISTS tmpOutstandingRepair;
+    CREATE TEMPORARY TABLE tmpOutstandingRepair AS
+    SELECT a.AssetNumber, r.DocumentID, m.MaintShopDesc, pe.FirstName, pe.LastName, pr.Priority AS PriorityDesc,
+           ws.StatusDesc AS WorkOrderStatus, r.CreatedDate AS RepairCreatedDate,
+           CONCAT(v.GroupDesc, ' \\ ', v.ComponentDesc, ' \\ ', v.ActionDesc) AS RepairDesc, rs.Status AS RepairStatus,
+           (SELECT SUM(l.Hours + l.OvertimeHours) FROM maint.Labor l WHERE l.RepairID = r.RepairID) AS Hours,
+           CAST(NULL AS DECIMAL(18,2)) AS LaborStandardHours, r.RepairID, r.TechnicianID,
+           COALESCE((SELECT MAX(pa.ConvertedToPendingCount) FROM maint.PendingRepairAsset pa WHERE pa.RepairID = r.RepairID), 0)
+               AS ConvertedToPendingCount,
+           a.AssetID, CAST(NULL AS CHAR(60)) AS LaborStandardDesc, w.PromiseDate, al.Alert AS AlertCode,
+           al.Description AS AlertDescription, r.EstimatedHours, r.EstimatedStartDate, ls.LaborShiftDesc
+      FROM maint.Repair r
+      JOIN maint.WorkOrder w ON w.DocumentID = r.DocumentID
+      JOIN maint.Document d ON d.DocumentID = r.DocumentID
+      JOIN asset.Asset a ON a.AssetID = w.AssetID
+      JOIN faster.TLMaintShop m ON m.MaintShopID = r.MaintShopID
+      JOIN faster.IXLATORepairStatus rs ON rs.RepairStatusID = r.RepairStatusID
+      LEFT JOIN faster.TLWorkOrderStatus ws ON ws.Status = w.Status
+      LEFT JOIN faster.TLPriority pr ON pr.PriorityID = r.PriorityID
+      LEFT JOIN faster.TLTechnician t ON t.TechnicianID = r.TechnicianID
+      LEFT JOIN faster.Person pe ON pe.PersonID = t.PersonID
+      LEFT JOIN faster.TLLaborShift ls ON ls.LaborShiftID = r.ShiftID
+      LEFT JOIN maint.Alert al ON al.AlertID = r.AlertID
+      LEFT JOIN maint.vRepairGroupComponentAction v ON v.RepairGroupComponentActionID = r.RepairGroupComponentActionID
+     WHERE d.IsObsolete = 0 AND w.Status <> 'C' AND r.RepairStatusID NOT IN (3, 5, 6, 8)
+       AND a.AssetOrganization IN (SELECT Organization FROM security.UserOrganization WHERE UserID = p_UserID)
+       AND m.MaintShop IN (SELECT MaintShop FROM security.UserMaintShop WHERE UserID = p_UserID)
+       AND (p_AssetNumber IS NULL
+            OR a.AssetNumber = p_AssetNumber OR CAST(r.DocumentID AS CHAR) = p_DocumentID
+            OR (NOT p_IsExact AND (a.AssetNumber LIKE CONCAT('%', p_AssetNumber, '%')
+                                   OR CAST(r.DocumentID AS CHAR) LIKE CONCAT('%', p_DocumentID, '%'))))
+       AND (p_MaintShopID IS NULL OR r.MaintShopID = p_MaintShopID)
+       AND (p_RepairPriority IS NULL OR r.PriorityID = p_RepairPriority)
+       AND (p_WorkOrderStatus IS NULL OR w.Status = p_WorkOrderStatus)
+       AND (p_TechnicianID IS NULL OR r.TechnicianID = p_TechnicianID)
+       AND (p_RepairCreatedDate IS NULL OR DATE(r.CreatedDate) = DATE(p_RepairCreatedDate))
+       AND (p_WorkOrderDate IS NULL OR DATE(d.InDate) = DATE(p_WorkOrderDate))
+    UNION ALL
+    SELECT a.AssetNumber, NULL, m.MaintShopDesc, pe.FirstName, pe.LastName, pr.Priority, NULL, p.CreatedDate,
+           CONCAT(v.GroupDesc, ' \\ ', v.ComponentDesc, ' \\ ', v.ActionDesc), 'Pending', NULL, NULL, NULL,
+           COALESCE(pa.TechnicianID, p.TechnicianID), pa.ConvertedToPendingCount, a.AssetID, NULL, NULL, al.Alert,
+           al.Description, COALESCE(pa.EstimatedHours, p.EstimatedHours), pa.EstimatedStartDate, ls.LaborShiftDesc
+      FROM maint.PendingRepairAsset pa
+      JOIN maint.PendingRepair p ON p.PendingRepairID = pa.PendingRepairID
+      JOIN asset.Asset a ON a.AssetID = pa.AssetID
+      JOIN faster.TLMaintShop m ON m.MaintShopID = p.MaintShopID
+      LEFT JOIN faster.TLPriority pr ON pr.PriorityID = p.PriorityID
+      LEFT JOIN faster.TLTechnician t ON t.TechnicianID = COALESCE(pa.TechnicianID, p.TechnicianID)
+      LEFT JOIN faster.Person pe ON pe.PersonID = t.PersonID
+      LEFT JOIN faster.TLLaborShift ls ON ls.LaborShiftID = COALESCE(pa.ShiftID, p.ShiftID)
+      LEFT JOIN maint.Alert al ON al.AlertID = p.AlertID
+      LEFT JOIN maint.vRepairGroupComponentAction v ON v.RepairGroupComponentActionID = p.RepairGroupComponentActionID
+     WHERE COALESCE(p_IncludePendingRepair, 0) AND pa.RepairID IS NULL AND pa.IsCompleted = 0
+       AND a.AssetOrganization IN (SELECT Organization FROM security.UserOrganization WHERE UserID = p_UserID)
+       AND m.MaintShop IN (SELECT MaintShop FROM security.UserMaintShop WHERE UserID = p_UserID)
+       AND (p_AssetNumber IS NULL OR a.AssetNumber = p_AssetNumber
+            OR (NOT p_IsExact AND a.AssetNumber LIKE CONCAT('%', p_AssetNumber, '%')))
+       AND (p_MaintShopID IS NULL OR p.MaintShopID = p_MaintShopID)
+       AND (p_RepairPriority IS NULL OR p.PriorityID = p_RepairPriority)
+       AND (p_TechnicianID IS NULL OR COALESCE(pa.TechnicianID, p.TechnicianID) = p_TechnicianID)
+       AND (p_RepairCreatedDate IS NULL OR DATE(p.CreatedDate) = DATE(p_RepairCreatedDate))
+       AND p_WorkOrderStatus IS NULL AND p_WorkOrderDate IS NULL;
+    SELECT COUNT(*) AS NumberOfRecord FROM tmpOutstandingRepair;
+    SELECT * FROM tmpOutstandingRepair ORDER BY RepairCreatedDate DESC, RepairID DESC LIMIT p_NoOfRecordsToDisplay;
+    DROP TEMPORARY TABLE tmpOutstandingRepair;
+END //
+
+CREATE PROCEDURE OutstandigRepairExactAllGet(
+    IN p_UserID INT, IN p_AssetNumber VARCHAR(50), IN p_DocumentID VARCHAR(50), IN p_MaintShopID INT, IN p_RepairPriority INT,
+    IN p_WorkOrderStatus VARCHAR(10), IN p_TechnicianID INT, IN p_RepairCreatedDate DATETIME, IN p_WorkOrderDate DATETIME,
+    IN p_IncludePendingRepair BOOLEAN, IN p_NoOfRecordsToDisplay INT)
+BEGIN
+    CALL maint.OutstandigRepairFind(p_UserID, p_AssetNumber, p_DocumentID, p_MaintShopID, p_RepairPriority, p_WorkOrderStatus,
+        p_TechnicianID, p_RepairCreatedDate, p_WorkOrderDate, p_IncludePendingRepair, p_NoOfRecordsToDisplay, 1);
+END //
+
+CREATE PROCEDURE OutstandigRepairContainsAllGet(
+    IN p_UserID INT, IN p_AssetNumber VARCHAR(50), IN p_DocumentID VARCHAR(50), IN p_MaintShopID INT, IN p_RepairPriority INT,
+    IN p_WorkOrderStatus VARCHAR(10), IN p_TechnicianID INT, IN p_RepairCreatedDate DATETIME, IN p_WorkOrderDate DATETIME,
+    IN p_IncludePendingRepair BOOLEAN, IN p_NoOfRecordsToDisplay INT)
+BEGIN
+    CALL maint.OutstandigRepairFind(p_UserID, p_AssetNumber, p_DocumentID, p_MaintShopID, p_RepairPriority, p_WorkOrderStatus,
+        p_TechnicianID, p_RepairCreatedDate, p_WorkOrderDate, p_IncludePendingRepair, p_NoOfRecordsToDisplay, 0);
+END //
+
+DELIMITER ;

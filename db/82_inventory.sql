@@ -451,3 +451,132 @@ BEGIN
 END //
 
 DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------
+-- Parts returned to the vendor under warranty (ReturnWarranty): a part of a parts issue whose
+-- warranty (maint.IssueWarranty) covers it goes back with its share of the issue's shipping, tax
+-- and other charges; ReturnWarrantyIssue ties each return to the warranty it took quantity from.
+-- ---------------------------------------------------------------------------------------------
+USE inventory;
+
+CREATE TABLE IF NOT EXISTS ReturnWarranty (
+    ReturnWarrantyID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    DocumentID INT NOT NULL,
+    PartsIssueID INT NOT NULL,
+    PartID INT NOT NULL,
+    VendorID INT NOT NULL,
+    ReturnQty DECIMAL(18,4) NOT NULL DEFAULT 0,
+    UnitPrice DECIMAL(18,4) NOT NULL DEFAULT 0,
+    ReturnedDate DATETIME NULL,
+    ShippedDate DATETIME NULL,
+    ReturnStatusID INT NOT NULL DEFAULT 0,
+    InvoiceID INT NULL,
+    VendorPartID INT NULL,
+    Storeroom VARCHAR(50) NOT NULL,
+    RmaNumber VARCHAR(50) NULL,
+    CreditID INT NULL,
+    Shipping DECIMAL(18,4) NOT NULL DEFAULT 0,
+    TaxCost DECIMAL(18,4) NOT NULL DEFAULT 0,
+    OtherChargesUnitPrice DECIMAL(18,4) NOT NULL DEFAULT 0,
+    OtherChargesTaxCost DECIMAL(18,4) NOT NULL DEFAULT 0,
+    CreatedUserID INT NOT NULL DEFAULT 0,
+    CreatedDate DATETIME NOT NULL,
+    ModifiedUserID INT NOT NULL DEFAULT 0,
+    ModifiedDate DATETIME NOT NULL,
+    KEY IX_ReturnWarranty_PartsIssue (PartsIssueID),
+    KEY IX_ReturnWarranty_Part (PartID)
+);
+
+CREATE TABLE IF NOT EXISTS ReturnWarrantyIssue (
+    ReturnWarrantyIssueID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    ReturnWarrantyID INT NOT NULL,
+    IssueWarrantyID INT NOT NULL,
+    ReturnQty DECIMAL(18,4) NOT NULL DEFAULT 0,
+    KEY IX_ReturnWarrantyIssue_Return (ReturnWarrantyID)
+);
+
+DELIMITER //
+
+-- One return, or those of a part (and parts issue).
+CREATE PROCEDURE IF NOT EXISTS ReturnWarrantyGet(IN p_ReturnWarrantyID INT, IN p_PartID INT, IN p_PartIssueID INT)
+BEGIN
+    SELECT r.ReturnWarrantyID, r.DocumentID, r.PartsIssueID, COALESCE(i.IssueWarrantyID, 0) AS IssueWarrantyID, r.PartID,
+           r.VendorID, r.ReturnQty, r.UnitPrice, r.ReturnedDate, r.ShippedDate, r.ReturnStatusID, r.InvoiceID, r.VendorPartID,
+           r.Storeroom, r.RmaNumber, r.CreditID, r.Shipping, r.TaxCost, r.OtherChargesUnitPrice, r.OtherChargesTaxCost,
+           r.CreatedUserID, r.CreatedDate, r.ModifiedUserID, r.ModifiedDate
+      FROM inventory.ReturnWarranty r
+      LEFT JOIN inventory.ReturnWarrantyIssue i ON i.ReturnWarrantyID = r.ReturnWarrantyID
+     WHERE (p_ReturnWarrantyID IS NULL OR r.ReturnWarrantyID = p_ReturnWarrantyID)
+       AND (p_PartID IS NULL OR r.PartID = p_PartID)
+       AND (p_PartIssueID IS NULL OR r.PartsIssueID = p_PartIssueID)
+     ORDER BY r.ReturnWarrantyID;
+END //
+
+CREATE PROCEDURE IF NOT EXISTS ReturnWarrantyInsert(
+    OUT p_ReturnWarrantyID INT, IN p_PartsIssueID INT, IN p_DocumentID INT, IN p_PartID INT, IN p_VendorID INT,
+    IN p_ReturnQty DECIMAL(18,4), IN p_UnitPrice DECIMAL(18,4), IN p_ReturnedDate DATETIME, IN p_ShippedDate DATETIME,
+    IN p_ReturnStatusID INT, IN p_InvoiceID INT, IN p_VendorPartID INT, IN p_Storeroom VARCHAR(50), IN p_RmaNumber VARCHAR(50),
+    OUT p_ModifiedDate DATETIME, IN p_CreditID INT, IN p_Shipping DECIMAL(18,4), IN p_TaxCost DECIMAL(18,4),
+    IN p_OtherChargesUnitPrice DECIMAL(18,4), IN p_OtherChargesTaxCost DECIMAL(18,4), OUT p_CreatedDate DATETIME,
+    IN p_CreatedUserID INT)
+BEGIN
+    SET p_CreatedDate = UTC_TIMESTAMP();
+    SET p_ModifiedDate = p_CreatedDate;
+    INSERT INTO inventory.ReturnWarranty (DocumentID, PartsIssueID, PartID, VendorID, ReturnQty, UnitPrice, ReturnedDate,
+           ShippedDate, ReturnStatusID, InvoiceID, VendorPartID, Storeroom, RmaNumber, CreditID, Shipping, TaxCost,
+           OtherChargesUnitPrice, OtherChargesTaxCost, CreatedUserID, CreatedDate, ModifiedUserID, ModifiedDate)
+    VALUES (p_DocumentID, p_PartsIssueID, p_PartID, p_VendorID, COALESCE(p_ReturnQty, 0), COALESCE(p_UnitPrice, 0),
+           p_ReturnedDate, p_ShippedDate, COALESCE(p_ReturnStatusID, 0), p_InvoiceID, p_VendorPartID, p_Storeroom, p_RmaNumber,
+           p_CreditID, COALESCE(p_Shipping, 0), COALESCE(p_TaxCost, 0), COALESCE(p_OtherChargesUnitPrice, 0),
+           COALESCE(p_OtherChargesTaxCost, 0), COALESCE(p_CreatedUserID, 0), p_CreatedDate, COALESCE(p_CreatedUserID, 0),
+           p_ModifiedDate);
+    SET p_ReturnWarrantyID = LAST_INSERT_ID();
+END //
+
+-- The update is not sent the parts issue: it keeps the one the return was made from.
+CREATE PROCEDURE IF NOT EXISTS ReturnWarrantyUpdate(
+    IN p_ReturnWarrantyID INT, IN p_ModifiedUserID INT, IN p_ContextInfo VARCHAR(255), IN p_DocumentID INT, IN p_PartID INT,
+    IN p_VendorID INT, IN p_ReturnQty DECIMAL(18,4), IN p_UnitPrice DECIMAL(18,4), IN p_ReturnedDate DATETIME,
+    IN p_ShippedDate DATETIME, IN p_ReturnStatusID INT, IN p_InvoiceID INT, IN p_VendorPartID INT, IN p_Storeroom VARCHAR(50),
+    IN p_RmaNumber VARCHAR(50), OUT p_ModifiedDate DATETIME, IN p_CreditID INT, IN p_Shipping DECIMAL(18,4),
+    IN p_TaxCost DECIMAL(18,4), IN p_OtherChargesUnitPrice DECIMAL(18,4), IN p_OtherChargesTaxCost DECIMAL(18,4))
+BEGIN
+    SET p_ModifiedDate = UTC_TIMESTAMP();
+    UPDATE inventory.ReturnWarranty
+       SET DocumentID = p_DocumentID, PartID = p_PartID, VendorID = p_VendorID, ReturnQty = COALESCE(p_ReturnQty, 0),
+           UnitPrice = COALESCE(p_UnitPrice, 0), ReturnedDate = p_ReturnedDate, ShippedDate = p_ShippedDate,
+           ReturnStatusID = COALESCE(p_ReturnStatusID, 0), InvoiceID = p_InvoiceID, VendorPartID = p_VendorPartID,
+           Storeroom = p_Storeroom, RmaNumber = p_RmaNumber, CreditID = p_CreditID, Shipping = COALESCE(p_Shipping, 0),
+           TaxCost = COALESCE(p_TaxCost, 0), OtherChargesUnitPrice = COALESCE(p_OtherChargesUnitPrice, 0),
+           OtherChargesTaxCost = COALESCE(p_OtherChargesTaxCost, 0), ModifiedUserID = COALESCE(p_ModifiedUserID, 0),
+           ModifiedDate = p_ModifiedDate
+     WHERE ReturnWarrantyID = p_ReturnWarrantyID;
+END //
+
+CREATE PROCEDURE IF NOT EXISTS ReturnWarrantyDelete(IN p_ReturnWarrantyID INT)
+BEGIN
+    DELETE FROM inventory.ReturnWarranty WHERE ReturnWarrantyID = p_ReturnWarrantyID;
+END //
+
+CREATE PROCEDURE IF NOT EXISTS ReturnWarrantyIssueGet(IN p_ReturnWarrantyIssueID INT)
+BEGIN
+    SELECT ReturnWarrantyIssueID, ReturnWarrantyID, IssueWarrantyID, ReturnQty
+      FROM inventory.ReturnWarrantyIssue
+     WHERE ReturnWarrantyIssueID = p_ReturnWarrantyIssueID;
+END //
+
+CREATE PROCEDURE IF NOT EXISTS ReturnWarrantyIssueInsert(
+    OUT p_ReturnWarrantyIssueID INT, IN p_ReturnWarrantyID INT, IN p_IssueWarrantyID INT, IN p_ReturnQty DECIMAL(18,4))
+BEGIN
+    INSERT INTO inventory.ReturnWarrantyIssue (ReturnWarrantyID, IssueWarrantyID, ReturnQty)
+    VALUES (p_ReturnWarrantyID, p_IssueWarrantyID, COALESCE(p_ReturnQty, 0));
+    SET p_ReturnWarrantyIssueID = LAST_INSERT_ID();
+END //
+
+-- By the return it belongs to.
+CREATE PROCEDURE IF NOT EXISTS ReturnWarrantyIssueDelete(IN p_ReturnWarrantyID INT)
+BEGIN
+    DELETE FROM inventory.ReturnWarrantyIssue WHERE ReturnWarrantyID = p_ReturnWarrantyID;
+END //
+
+DELIMITER ;

@@ -98,22 +98,111 @@ DELIMITER //
 -- ---------------------------------------------------------------------------------------------
 -- Part requests
 -- ---------------------------------------------------------------------------------------------
--- A request by ID, or the requests of a repair (of one part); IsNonCanceledRequests leaves the
--- canceled ones out.
+-- A request by ID, or the requests of a repair (of one part), of a document, technician, assignee
+-- or status, with the asset, make, model, shop, storeroom, bin, fill and names the read-only views
+-- show. IsNonCanceledRequests leaves the canceled ones out, IsNonIssuedRequests the issued ones;
+-- part number, part name and asset number match from the start unless IsExactMatch. A search
+-- (UserID) sees the user's storerooms only; with NumberOfRecordToDisplay a first result set gives
+-- the number of matches (NumberOfRecord) and the second at most that many rows.
 CREATE PROCEDURE PartRequestGet(IN p_PartRequestID INT, IN p_RepairID INT, IN p_PartID INT, IN p_IsExactMatch BOOLEAN,
-                                IN p_IsNonCanceledRequests BOOLEAN, IN p_IncludePartsVendorIssued BOOLEAN)
+                                IN p_IsNonCanceledRequests BOOLEAN, IN p_IncludePartsVendorIssued BOOLEAN,
+                                IN p_PartNumber VARCHAR(50), IN p_Storeroom VARCHAR(50), IN p_PartName VARCHAR(40),
+                                IN p_AssetNumber VARCHAR(20), IN p_RequestPartStatusID INT,
+                                IN p_IsNonIssuedRequests BOOLEAN, IN p_UserID INT, IN p_NumberOfRecordToDisplay INT,
+                                IN p_TechnicianID INT, IN p_DocumentNumber INT, IN p_AssigneeID INT,
+                                IN p_BeginDateTime DATETIME, IN p_EndDateTime DATETIME, IN p_IsWebApiRequest BOOLEAN)
 BEGIN
+    DROP TEMPORARY TABLE IF EXISTS tmpPartRequestGet;
+    CREATE TEMPORARY TABLE tmpPartRequestGet AS
     SELECT r.PartRequestID, r.RepairID, r.PartID, r.TechnicianID, r.PartDesc, r.RequestComment, r.Storeroom,
            r.RequestedQty, r.IssuedQty, r.IssuedQty - r.ReturnedQty AS NetIssuedQty, r.RequestPartStatusID,
            s.RequestPartStatus, r.CreatedUserID, r.ModifiedUserID, r.CreatedDate, r.ModifiedDate, r.CancelQty,
-           r.CancelledQty, r.ReturnQty, r.ReturnedQty, r.AssigneeID
+           r.CancelledQty, r.ReturnQty, r.ReturnedQty, r.AssigneeID,
+           pt.PartNumber, pt.PartName, pt.BinLocation,
+           COALESCE((SELECT SUM(t.QtyLeft) FROM inventory.`Transaction` t WHERE t.InOutStatus = 1 AND t.PartID = r.PartID), 0) AS AvailableQty,
+           COALESCE((SELECT SUM(f.FillQty) FROM maint.PartFill f WHERE f.PartRequestID = r.PartRequestID), 0) AS FillQty,
+           (SELECT MAX(f.ModifiedDate) FROM maint.PartFill f WHERE f.PartRequestID = r.PartRequestID) AS LatestFillDateTime,
+           (SELECT MAX(m.CreatedDate) FROM maint.Message m WHERE m.ReferenceID = r.PartRequestID AND m.MessageType = 4) AS LastNotifiedDate,
+           COALESCE(sr.StoreroomDesc, '') AS StoreroomDesc, sr.NapaStoreNumber,
+           rp.DocumentID, CONCAT_WS(' / ', v.GroupDesc, v.ComponentDesc, v.ActionDesc) AS RepairDesc,
+           ms.MaintShop, COALESCE(ms.MaintShopDesc, '') AS MaintShopDesc,
+           w.AssetID, a.AssetNumber, a.AssetOrganization, a.SerialNumber, a.Year, mk.Make, md.Model,
+           NULL AS IsCuAsset,
+           COALESCE(tp.FirstName, '') AS FirstName, tp.MiddleInitial, COALESCE(tp.LastName, '') AS LastName,
+           COALESCE(mp.FirstName, mu.UserName, '') AS ModifiedUserFirstName, mp.MiddleInitial AS ModifiedUserMiddleName,
+           COALESCE(mp.LastName, '') AS ModifiedUserLastName,
+           ap.FirstName AS AssigneeFirstName, ap.MiddleInitial AS AssigneeMiddleInitial, ap.LastName AS AssigneeLastName
       FROM maint.PartRequest r
       LEFT JOIN faster.IXLATORequestPartStatus s ON s.RequestPartStatusID = r.RequestPartStatusID
+      LEFT JOIN inventory.Part pt ON pt.PartID = r.PartID
+      LEFT JOIN faster.TLStoreroom sr ON sr.Storeroom = r.Storeroom
+      LEFT JOIN maint.Repair rp ON rp.RepairID = r.RepairID
+      LEFT JOIN maint.vRepairGroupComponentAction v ON v.RepairGroupComponentActionID = rp.RepairGroupComponentActionID
+      LEFT JOIN faster.TLMaintShop ms ON ms.MaintShopID = rp.MaintShopID
+      LEFT JOIN maint.WorkOrder w ON w.DocumentID = rp.DocumentID
+      LEFT JOIN asset.Asset a ON a.AssetID = w.AssetID
+      LEFT JOIN faster.TLMake mk ON mk.MakeID = a.MakeID
+      LEFT JOIN faster.TLModel md ON md.ModelID = a.ModelID
+      LEFT JOIN faster.TLTechnician tc ON tc.TechnicianID = r.TechnicianID
+      LEFT JOIN faster.Person tp ON tp.PersonID = tc.PersonID
+      LEFT JOIN security.Users mu ON mu.UserID = r.ModifiedUserID
+      LEFT JOIN faster.Person mp ON mp.PersonID = mu.PersonID
+      LEFT JOIN security.Users au ON au.UserID = r.AssigneeID
+      LEFT JOIN faster.Person ap ON ap.PersonID = au.PersonID
      WHERE (p_PartRequestID IS NULL OR r.PartRequestID = p_PartRequestID)
        AND (p_RepairID IS NULL OR r.RepairID = p_RepairID)
        AND (p_PartID IS NULL OR r.PartID = p_PartID)
+       AND (p_TechnicianID IS NULL OR r.TechnicianID = p_TechnicianID)
+       AND (COALESCE(p_AssigneeID, 0) = 0 OR r.AssigneeID = p_AssigneeID)
+       AND (p_DocumentNumber IS NULL OR rp.DocumentID = p_DocumentNumber)
+       AND (COALESCE(p_RequestPartStatusID, 0) = 0 OR r.RequestPartStatusID = p_RequestPartStatusID)
+       AND (p_Storeroom IS NULL OR r.Storeroom = p_Storeroom)
+       AND (p_BeginDateTime IS NULL OR r.CreatedDate >= p_BeginDateTime)
+       AND (p_EndDateTime IS NULL OR r.CreatedDate <= p_EndDateTime)
+       AND (p_PartNumber IS NULL OR pt.PartNumber = p_PartNumber
+            OR (COALESCE(p_IsExactMatch, 0) = 0 AND pt.PartNumber LIKE CONCAT(p_PartNumber, '%')))
+       AND (p_PartName IS NULL OR pt.PartName = p_PartName
+            OR (COALESCE(p_IsExactMatch, 0) = 0 AND pt.PartName LIKE CONCAT(p_PartName, '%')))
+       AND (p_AssetNumber IS NULL OR a.AssetNumber = p_AssetNumber
+            OR (COALESCE(p_IsExactMatch, 0) = 0 AND a.AssetNumber LIKE CONCAT(p_AssetNumber, '%')))
        AND (COALESCE(p_IsNonCanceledRequests, 0) = 0 OR r.RequestPartStatusID <> 6)
-     ORDER BY r.PartRequestID;
+       AND (COALESCE(p_IsNonIssuedRequests, 0) = 0 OR r.RequestPartStatusID <> 2)
+       AND (p_UserID IS NULL OR EXISTS (SELECT 1 FROM security.UserStoreroom us
+                                          WHERE us.UserID = p_UserID AND us.Storeroom = r.Storeroom));
+
+    IF p_NumberOfRecordToDisplay IS NULL THEN
+        SELECT * FROM tmpPartRequestGet ORDER BY PartRequestID;
+    ELSE
+        SELECT COUNT(*) AS NumberOfRecord FROM tmpPartRequestGet;
+        SELECT * FROM tmpPartRequestGet ORDER BY PartRequestID LIMIT p_NumberOfRecordToDisplay;
+    END IF;
+    DROP TEMPORARY TABLE tmpPartRequestGet;
+END //
+
+-- How many requests in a status the user's storerooms hold.
+CREATE PROCEDURE PartRequestCountGet(IN p_RequestPartStatusID INT, IN p_UserID INT)
+BEGIN
+    SELECT COUNT(*) AS TotalPartRequestCount
+      FROM maint.PartRequest r
+     WHERE r.RequestPartStatusID = p_RequestPartStatusID
+       AND (p_UserID IS NULL OR EXISTS (SELECT 1 FROM security.UserStoreroom us
+                                          WHERE us.UserID = p_UserID AND us.Storeroom = r.Storeroom));
+END //
+
+-- A request on one of the work order's repairs, if it has any.
+CREATE PROCEDURE PartRequestIsExists(IN p_DocumentID INT)
+BEGIN
+    SELECT r.PartRequestID
+      FROM maint.PartRequest r
+      JOIN maint.Repair rp ON rp.RepairID = r.RepairID
+     WHERE rp.DocumentID = p_DocumentID
+     LIMIT 1;
+END //
+
+-- The request (ReferenceID), if it is canceled.
+CREATE PROCEDURE RequestedPartIsCanceled(IN p_ReferenceID INT)
+BEGIN
+    SELECT PartRequestID FROM maint.PartRequest WHERE PartRequestID = p_ReferenceID AND RequestPartStatusID = 6;
 END //
 
 CREATE PROCEDURE PartRequestInsert(
@@ -207,12 +296,20 @@ BEGIN
     SELECT COALESCE(SUM(FillQty), 0) AS FillQty FROM maint.PartFill WHERE PartRequestID = p_PartRequestID;
 END //
 
+-- When a request's fills were last changed (NULL before its first fill).
+CREATE PROCEDURE PartLatestFillDateTimeGet(IN p_PartRequestID INT)
+BEGIN
+    SELECT MAX(ModifiedDate) AS ModifiedDate FROM maint.PartFill WHERE PartRequestID = p_PartRequestID;
+END //
+
 -- ---------------------------------------------------------------------------------------------
 -- Messages
 -- ---------------------------------------------------------------------------------------------
--- A message by ID, the messages of a request, or (IsLastSent) the newest one sent to the
--- technician (type 4), with the names of the user who wrote it and the work order it is about.
-CREATE PROCEDURE MessageGet(IN p_MessageID INT, IN p_PartRequestID INT, IN p_IsLastSent BOOLEAN)
+-- A message by ID, the messages of a request, the messages of a technician (on one repair, unread
+-- only), or (IsLastSent) the newest one sent to the technician (type 4), with the names of the user
+-- who wrote it and the work order it is about.
+CREATE PROCEDURE MessageGet(IN p_MessageID INT, IN p_PartRequestID INT, IN p_IsLastSent BOOLEAN, IN p_TechnicianID INT,
+                            IN p_RepairID INT, IN p_IsUnreadMessages BOOLEAN)
 BEGIN
     SELECT m.MessageID, m.MessageType, m.ReferenceID, m.TechnicianID, m.MessageBody, m.MessageSubject, m.IsRead,
            m.NotificationCount, m.CreatedDate, m.CreatedUserID, m.ModifiedDate, m.ModifiedUserID,
@@ -227,8 +324,11 @@ BEGIN
       LEFT JOIN asset.Asset a ON a.AssetID = w.AssetID
      WHERE (p_MessageID IS NULL OR m.MessageID = p_MessageID)
        AND (p_PartRequestID IS NULL OR m.ReferenceID = p_PartRequestID)
+       AND (p_TechnicianID IS NULL OR m.TechnicianID = p_TechnicianID)
+       AND (p_RepairID IS NULL OR r.RepairID = p_RepairID)
+       AND (COALESCE(p_IsUnreadMessages, 0) = 0 OR m.IsRead = 0)
        AND (COALESCE(p_IsLastSent, 0) = 0 OR m.MessageType = 4)
-       AND (p_MessageID IS NOT NULL OR p_PartRequestID IS NOT NULL)
+       AND (p_MessageID IS NOT NULL OR p_PartRequestID IS NOT NULL OR p_TechnicianID IS NOT NULL)
      ORDER BY CASE WHEN COALESCE(p_IsLastSent, 0) = 1 THEN -m.MessageID ELSE m.MessageID END;
 END //
 

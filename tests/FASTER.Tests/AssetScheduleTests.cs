@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Csla;
 using FASTER.Application.Common;
@@ -20,7 +21,8 @@ namespace FASTER.Tests
     /// Each test makes its own asset (organization and shop FLT, codes of db/60_asset.sql) under a
     /// fresh number. A second reading needs the meter-reading import in the integration catalogue
     /// (AssetMeterTransaction.ValidateMeter looks it up). A PM repair is a repair code of group PM
-    /// whose component is the PM type; the tests add that code to the maintenance code tables.
+    /// whose component is the PM type; an SA repair is one of group SA whose component is tied to
+    /// the SA (TLRepairComponent.SaID); the tests add those codes to the maintenance code tables.
     /// </summary>
     [Collection("Database")]
     public class AssetScheduleTests
@@ -204,6 +206,12 @@ namespace FASTER.Tests
         /// <summary>An open PM repair of that type on a new work order of the asset.</summary>
         private static Repair NewPmRepair(int assetID, string pm)
         {
+            return NewRepair(assetID, PmRepairCode(pm), "PM " + pm);
+        }
+
+        /// <summary>An open repair of that repair code on a new work order of the asset.</summary>
+        private static Repair NewRepair(int assetID, int repairGroupComponentActionID, string description)
+        {
             var workOrder = WorkOrder.NewWorkOrder();
             workOrder.AssetID = assetID;
             workOrder.DepartmentID = TLDepartmentInfo.GetAssetDepartmentID(assetID);
@@ -211,7 +219,7 @@ namespace FASTER.Tests
             workOrder.InDate = DateTime.Now.AddHours(-2);
             workOrder.PriorityID = 1;
             workOrder.Status = "A";
-            workOrder.Description = "PM " + pm;
+            workOrder.Description = description;
             workOrder = workOrder.Save();
 
             var repair = Repair.NewRepair();
@@ -220,7 +228,7 @@ namespace FASTER.Tests
             repair.RepairStatusID = (int)RepairStatus.Open;
             repair.RepairReasonID = 2;
             repair.RepairScheduleID = 2;
-            repair.RepairGroupComponentActionID = PmRepairCode(pm);
+            repair.RepairGroupComponentActionID = repairGroupComponentActionID;
             return repair.Save();
         }
 
@@ -341,6 +349,123 @@ namespace FASTER.Tests
             again.SaLength = 10000;
             var ex = Assert.Throws<DataPortalException>(() => again.Save());
             Assert.Equal(StringResources.EntityExist, ex.BusinessException.Message);
+        }
+
+        /// <summary>
+        /// A new SA code with its repair code: group SA, a component under the SA's ID tied to the
+        /// SA (TLRepairComponent.SaID), action RPL.
+        /// </summary>
+        private static TLSa NewSa()
+        {
+            var sa = TLSa.NewTLSa();
+            sa.Sa = "SA " + Code(8);
+            sa = sa.Save();
+            Scalar("INSERT INTO faster.TLRepairGroup (`Group`, GroupDesc) SELECT 'SA', 'Service agreement' " +
+                "WHERE NOT EXISTS (SELECT 1 FROM faster.TLRepairGroup WHERE `Group` = 'SA'); " +
+                "INSERT INTO faster.TLRepairComponent (Component, ComponentDesc, SaID) VALUES (@p_0, @p_1, @p_0); " +
+                "INSERT INTO faster.TLRepairGroupComponent (RepairGroupID, RepairComponentID) " +
+                "SELECT MIN(RepairGroupID), LAST_INSERT_ID() FROM faster.TLRepairGroup WHERE `Group` = 'SA'; " +
+                "INSERT INTO faster.TLRepairGroupComponentAction (RepairGroupComponentID, RepairActionID) VALUES (LAST_INSERT_ID(), 1);",
+                sa.SaID, sa.Sa);
+            return sa;
+        }
+
+        private static int SaRepairCode(int saID)
+        {
+            return Convert.ToInt32(Scalar("SELECT MIN(RepairGroupComponentActionID) FROM maint.vRepairGroupComponentAction " +
+                "WHERE `Group` = 'SA' AND SaID = @p_0", saID));
+        }
+
+        /// <summary>The SA on the asset every given length on the meter, done at 1000.</summary>
+        private static void NewSaSchedule(int assetID, int saID, AssetMeter meter, int length)
+        {
+            var sa = AssetSa.NewAssetSa();
+            sa.AssetID = assetID;
+            sa.SaID = saID;
+            sa.AssetMeterID = meter.MeterID;
+            sa.SaPrevious = 1000;
+            sa.SaLength = length;
+            sa.Save();
+        }
+
+        private static void AssertSaCycle(int assetID, int saID, int previous, int next)
+        {
+            var cycle = Sa.Get(assetID, saID.ToString()).SaMeterCycleList.Single();
+            Assert.Equal(new int?[] { previous, next }, new int?[] { cycle.PreviousDue, cycle.NextDue });
+        }
+
+        [Fact]
+        public void ClosingAnSaRepairRollsItsDueCycleOnOnceAndReopeningRollsItBack()
+        {
+            var asset = NewAsset();
+            var meter = NewOdometer(asset.AssetID);
+            var code = NewSa();
+            NewSaSchedule(asset.AssetID, code.SaID, meter, 500);
+            Reading(meter, 1800, Acquired.AddDays(30)).Save();
+            var repair = NewRepair(asset.AssetID, SaRepairCode(code.SaID), code.Sa);
+
+            // Closed with the meter past its due: the cycle steps on one length from where it was due.
+            repair = ChangeStatus(repair, RepairStatus.Closed);
+            AssertSaCycle(asset.AssetID, code.SaID, 1500, 2000);
+            Assert.Equal("W", Scalar("SELECT UpdateApp FROM asset.Sa_Hist WHERE DocumentID = @p_0", repair.DocumentID));
+
+            // The same work order does not roll the SA on a second time, though it is due again.
+            Reading(meter, 2100, Acquired.AddDays(40)).Save();
+            PmHandler.UpdatePm(repair.RepairID, "W", false, false);
+            AssertSaCycle(asset.AssetID, code.SaID, 1500, 2000);
+
+            // Back to scheduled: the cycle is restored from the history, which goes.
+            ChangeStatus(repair, RepairStatus.Scheduled);
+            AssertSaCycle(asset.AssetID, code.SaID, 1000, 1500);
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM asset.Sa_Hist WHERE DocumentID = @p_0", repair.DocumentID)));
+        }
+
+        [Fact]
+        public void SaDueListOfAWorkOrderHoldsTheDueSasOfItsAsset()
+        {
+            var asset = NewAsset();
+            var meter = NewOdometer(asset.AssetID);
+            var due = NewSa();
+            var notDue = NewSa();
+            NewSaSchedule(asset.AssetID, due.SaID, meter, 500);
+            NewSaSchedule(asset.AssetID, notDue.SaID, meter, 20000);
+            Reading(meter, 1800, Acquired.AddDays(30)).Save();
+            var repair = NewRepair(asset.AssetID, SaRepairCode(notDue.SaID), notDue.Sa);
+
+            var list = RepairInfoList.GetSaDueList(repair.DocumentID);
+            Assert.Equal(new KeyValuePair<string, int>(due.Sa, SaRepairCode(due.SaID)), list.Single());
+        }
+
+        [Fact]
+        public void SaCodeIsRenamedOnceAndGoesWithItsRepairCodeWhileNoScheduleUsesIt()
+        {
+            var code = NewSa();
+            var renamed = TLSa.Get(code.SaID);
+            renamed.Sa = "SA " + Code(8);
+            renamed.IsUseCurrent = true;
+            renamed = renamed.Save();
+            var info = TLSaInfo.GetInfo(code.SaID);
+            Assert.Equal(new object[] { renamed.Sa, true, code.SaID.ToString() }, new object[] { info.Sa, info.IsUseCurrent, info.Component });
+
+            var other = TLSa.Get(NewSa().SaID);
+            other.Sa = renamed.Sa;
+            var ex = Assert.Throws<DataPortalException>(() => other.Save());
+            Assert.Equal(StringResources.EntityExist, ex.BusinessException.Message);
+
+            // In use by an asset's schedule: refused.
+            var asset = NewAsset();
+            NewSaSchedule(asset.AssetID, code.SaID, NewOdometer(asset.AssetID), 500);
+            var inUse = TLSa.Get(code.SaID);
+            inUse.Delete();
+            ex = Assert.Throws<DataPortalException>(() => inUse.Save());
+            Assert.Equal(ExceptionResources.DatabaseForeignKeyError, ex.BusinessException.Message);
+
+            // Unused: the SA goes, and its repair component with it.
+            var unused = TLSa.Get(other.SaID);
+            unused.Delete();
+            unused.Save();
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT (SELECT COUNT(*) FROM faster.TLSa WHERE SaID = @p_0) + " +
+                "(SELECT COUNT(*) FROM faster.TLRepairComponent WHERE SaID = @p_0)", other.SaID)));
         }
 
         [Fact]

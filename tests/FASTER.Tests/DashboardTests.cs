@@ -5,6 +5,7 @@ using Csla;
 using Csla.Rules;
 using FASTER.Application.Common;
 using FASTER.Business.Dashboard;
+using FASTER.Business.Maintenance;
 using FASTER.BusinessInfo.Dashboard;
 using Xunit;
 using static FASTER.Tests.TestData;
@@ -15,7 +16,8 @@ namespace FASTER.Tests
     /// Job 29, dashboard: a user's saved views (one default at a time), his own value for an
     /// indicator setting, and the asset availability indicator computed from the downtime of the
     /// work orders of assets made here (in a class of their own, so no other rows count); the other
-    /// indicators computed from rows made here in a department, class or shop of their own.
+    /// indicators computed from rows made here in a department, class or shop of their own; technician
+    /// productivity from labor and indirect labor saved through their classes.
     /// </summary>
     [Collection("Database")]
     public class DashboardTests
@@ -271,6 +273,86 @@ namespace FASTER.Tests
             Scalar("INSERT INTO inventory.`Transaction` (TransactionDate, InventoryTransactionTypeID, PartID, Qty, QtyLeft, UnitCost, InOutStatus) " +
                    "VALUES (NOW() - INTERVAL 40 DAY, 1, @p_0, 14, 10, 5, 1), (NOW() - INTERVAL 5 DAY, 2, @p_0, 4, 0, 5, 2)", partID);
             Assert.Equal(0.4m, InventoryTurnInfo.GetInfo(30, code).InventoryTurn);
+        }
+
+        [Fact]
+        public void ProductivityIsTheShareOfDirectAndIndirectLaborHours()
+        {
+            string shop = Unique();
+            int shopID = Convert.ToInt32(Scalar("INSERT INTO faster.TLMaintShop (MaintShop, MaintShopDesc) VALUES (@p_0, 'Labor shop'); SELECT LAST_INSERT_ID();", shop));
+            Scalar("INSERT INTO security.UserMaintShop (UserID, MaintShop, RoleID, IsDefault) VALUES (@p_0, @p_1, 1, 0)", Function.GetCurrentUserID(), shop);
+            string lastName = Unique();
+            int personID = Convert.ToInt32(Scalar("INSERT INTO faster.Person (FirstName, LastName) VALUES ('Tech', @p_0); SELECT LAST_INSERT_ID();", lastName));
+            int technicianID = Convert.ToInt32(Scalar(
+                "INSERT INTO faster.TLTechnician (TechnicianID, PersonID, MaintShopID, LaborRateID, LaborShiftID) " +
+                "SELECT COALESCE(MAX(TechnicianID), 0) + 1, @p_0, @p_1, 1, 1 FROM faster.TLTechnician; " +
+                "SELECT TechnicianID FROM faster.TLTechnician WHERE PersonID = @p_0;", personID, shopID));
+            var start = DateTime.Now.AddDays(-2);
+
+            // Three hours on a repair of a work order of the shop: direct.
+            var workOrder = WorkOrder.NewWorkOrder();
+            workOrder.AssetID = InsertAsset("PICKUP", "ROADS");
+            workOrder.DepartmentID = 1;
+            workOrder.MaintShopID = shopID;
+            workOrder.InDate = start.AddDays(-1);
+            workOrder.PriorityID = 1;
+            workOrder.Status = "A";
+            workOrder = workOrder.Save();
+            var repair = Repair.NewRepair();
+            repair.DocumentID = workOrder.DocumentID;
+            repair.MaintShopID = shopID;
+            repair.RepairStatusID = (int)RepairStatus.Open;
+            repair.RepairReasonID = 1;
+            repair.RepairScheduleID = 1;
+            repair.RepairGroupComponentActionID = 1;
+            repair = repair.Save();
+            var labor = Labor.NewLabor();
+            labor.RepairID = repair.RepairID;
+            labor.AssetID = workOrder.AssetID;
+            labor.TechnicianID = technicianID;
+            labor.MaintShopID = shopID;
+            labor.LaborShiftID = 1;
+            labor.LaborRateType = 1;
+            labor.ChargeOvertime = (int)ChargeOvertimeOptions.NoHoursAsOvertime;
+            labor.TransactionDate = start;
+            labor.LaborEndDateTime = start.AddHours(3);
+            labor.Save();
+
+            // One hour on an indirect repair, all of it overtime: indirect.
+            var indirectRepair = IndirectRepair.NewIndirectRepair();
+            indirectRepair.RepairReasonID = 1;
+            indirectRepair.RepairScheduleID = 1;
+            indirectRepair.RepairGroupComponentActionID = Convert.ToInt32(Scalar(
+                "INSERT INTO faster.TLRepairGroupComponentAction (RepairGroupComponentID, RepairActionID) VALUES (1, 2); SELECT LAST_INSERT_ID();"));
+            var indirectLabor = IndirectLabor.NewIndirectLabor();
+            indirectLabor.IndirectRepairID = indirectRepair.Save().IndirectRepairID;
+            indirectLabor.TechnicianID = technicianID;
+            indirectLabor.MaintShopID = shopID;
+            indirectLabor.LaborShiftID = 1;
+            indirectLabor.LaborRateID = 1;
+            indirectLabor.ChargeOvertime = (int)ChargeOvertimeOptions.AllHoursAsOvertime;
+            indirectLabor.TransactionDate = start.AddHours(4);
+            indirectLabor.Hours = 1m;
+            indirectLabor.IndirectLaborEndDateTime = start.AddHours(5);
+            Assert.Equal(1m, indirectLabor.Save().OvertimeHours);
+
+            var shopShare = TechnicianProductivityInfoList.GetInfoList(30).Single(s => s.Maintshop == shop);
+            Assert.Equal(new[] { 75m, 25m }, new[] { shopShare.DirectPercentage, shopShare.IndirectPercentage });
+            foreach (bool isDirect in new[] { true, false })
+            {
+                var technician = Assert.Single(TechnicianProductivityDetailsInfoList.GetInfoList(shop, isDirect, 30));
+                Assert.Equal(lastName + ", Tech", technician.Technician);
+                Assert.Equal(isDirect ? 75m : 25m, technician.Productivity);
+            }
+            Assert.Empty(TechnicianProductivityInfoList.GetInfoList(1).Where(s => s.Maintshop == shop));
+
+            // All shops: the shares of every technician's hours of the time frame.
+            decimal direct = Convert.ToDecimal(Scalar("SELECT SUM(Hours + OvertimeHours) FROM maint.Labor WHERE IsObsolete = 0 AND TransactionDate >= NOW() - INTERVAL 30 DAY"));
+            decimal indirect = Convert.ToDecimal(Scalar("SELECT SUM(Hours + OvertimeHours) FROM maint.IndirectLabor WHERE IsObsolete = 0 AND TransactionDate >= NOW() - INTERVAL 30 DAY"));
+            var total = TotalProductivityInfoList.GetInfoList(30);
+            Assert.Equal(new[] { "Direct", "Indirect" }, total.Select(t => t.LaborType));
+            Assert.Equal(Math.Round(100 * direct / (direct + indirect), 2, MidpointRounding.AwayFromZero), total[0].Percentage);
+            Assert.Equal(Math.Round(100 * indirect / (direct + indirect), 2, MidpointRounding.AwayFromZero), total[1].Percentage);
         }
     }
 }

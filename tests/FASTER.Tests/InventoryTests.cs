@@ -4,7 +4,9 @@ using Csla;
 using Csla.Rules;
 using FASTER.Application.Common;
 using FASTER.Business.Inventory;
+using FASTER.Business.Maintenance;
 using FASTER.Business.Part;
+using FASTER.BusinessInfo.Maintenance;
 using FASTER.BusinessInfo.Part;
 using Xunit;
 using static FASTER.Tests.TestData;
@@ -13,8 +15,8 @@ namespace FASTER.Tests
 {
     /// <summary>
     /// Job 23, inventory movements (db/82_inventory.sql): a transfer between storerooms, a price
-    /// adjustment, counts with their variances and the cyclical count. Each test makes its own parts,
-    /// stocked with 5 @ 10.00 under FIFO.
+    /// adjustment, counts with their variances and the cyclical count, returns to vendors, cores
+    /// returned for their deposits and parts returned under their warranty. Each test makes its own parts, stocked with 5 @ 10.00 under FIFO.
     /// </summary>
     [Collection("Database")]
     public class InventoryTests
@@ -219,6 +221,123 @@ namespace FASTER.Tests
             var ex = Assert.Throws<DataPortalException>(() => second.Save());
             Assert.Equal(string.Format(StringResources.ConcurrencyException, "ReturnInventory"), ex.BusinessException.Message);
             Assert.Equal("First", ReturnInventory.Get(vendorReturn.ReturnInventoryID).RmaRgaNumber);
+        }
+
+        /// <summary>The core deposit of 2 parts issued to a new repair goes back to the vendor.</summary>
+        private static ReturnCore NewCoreReturn(out PartsIssue issue)
+        {
+            var repair = MaintenanceCostTests.NewRepair();
+            var part = MaintenanceCostTests.NewStockedPart();
+            issue = MaintenanceCostTests.NewIssue(repair, part.PartID, 2m, DateTime.Now.AddHours(-1)).Save();
+            var deposit = PartsIssue.GetPartsIssue(issue.PartsIssueID).PartIssueOtherChargeList.Single();
+            var core = ReturnCore.NewReturnCore();
+            core.DocumentID = repair.DocumentID;
+            core.PartIssueID = issue.PartsIssueID;
+            core.PartIssueOtherChargeID = deposit.PartIssueOtherChargeID;
+            core.PartID = part.PartID;
+            core.VendorID = 1;
+            core.Storeroom = part.Storeroom;
+            core.ReturnQuantity = deposit.Qty;
+            core.UnitPrice = deposit.UnitCost;
+            core.ReturnStatusID = 1;
+            core.ReturnedDate = DateTime.Now;
+            return core.Save();
+        }
+
+        [Fact]
+        public void CoreReturnFollowsTheDepositOfItsPartsIssue()
+        {
+            PartsIssue issue;
+            var core = NewCoreReturn(out issue);
+            var saved = ReturnCore.Get(core.ReturnCoreID);
+            Assert.Equal(2m, saved.ReturnQuantity);
+            Assert.Equal(15m, saved.UnitPrice);
+            Assert.Equal("Brake pad", saved.PartName);
+            Assert.True(ReturnCore.IsExist(issue.PartsIssueID));
+
+            // One part comes back to the storeroom: the core return keeps only the deposit left.
+            var returning = PartsIssue.GetPartsIssue(issue.PartsIssueID);
+            returning.CurrentReturnToInventoryQty = 1m;
+            returning.ReturnedDate = DateTime.Now;
+            returning.Save();
+            Assert.Equal(1m, ReturnCore.Get(core.ReturnCoreID).ReturnQuantity);
+        }
+
+        [Fact]
+        public void StaleCoreReturnIsRefused()
+        {
+            PartsIssue issue;
+            var core = NewCoreReturn(out issue);
+            var first = ReturnCore.Get(core.ReturnCoreID);
+            var second = ReturnCore.Get(core.ReturnCoreID);
+            first.RmaRgaNumber = "First";
+            first.Save();
+
+            second.RmaRgaNumber = "Second";
+            var ex = Assert.Throws<DataPortalException>(() => second.Save());
+            Assert.Equal(string.Format(StringResources.ConcurrencyException, "ReturnCore"), ex.BusinessException.Message);
+            Assert.Equal("First", ReturnCore.Get(core.ReturnCoreID).RmaRgaNumber);
+        }
+
+        /// <summary>One of 2 parts issued under warranty to a new repair goes back to the vendor.</summary>
+        private static ReturnWarranty NewWarrantyReturn(out int issueWarrantyID)
+        {
+            var repair = MaintenanceCostTests.NewRepair();
+            var part = MaintenanceCostTests.NewStockedPart();
+            var issue = MaintenanceCostTests.NewIssue(repair, part.PartID, 2m, DateTime.Now.AddHours(-1));
+            issue.IssueWarranty.AssetID = repair.AssetID;
+            issue.IssueWarranty.PartID = part.PartID;
+            issue.IssueWarranty.VendorID = 1;
+            issue.IssueWarranty.InQty = 2m;
+            issue = issue.Save();
+            issueWarrantyID = PartsIssue.GetPartsIssue(issue.PartsIssueID).IssueWarranty.IssueWarrantyID;
+
+            var vendorReturn = ReturnWarranty.NewReturnWarranty();
+            vendorReturn.DocumentID = repair.DocumentID;
+            vendorReturn.PartsIssueID = issue.PartsIssueID;
+            vendorReturn.IssueWarrantyID = issueWarrantyID;
+            vendorReturn.PartID = part.PartID;
+            vendorReturn.VendorID = 1;
+            vendorReturn.Storeroom = part.Storeroom;
+            vendorReturn.ReturnQuantity = 1m;
+            vendorReturn.UnitPrice = 10m;
+            vendorReturn.ReturnStatusID = 1;
+            vendorReturn.ReturnedDate = DateTime.Now;
+            return vendorReturn.Save();
+        }
+
+        [Fact]
+        public void WarrantyReturnTakesItsShareOfTheIssueAndTheWarranty()
+        {
+            int issueWarrantyID;
+            var vendorReturn = NewWarrantyReturn(out issueWarrantyID);
+
+            var saved = ReturnWarranty.Get(vendorReturn.ReturnWarrantyID);
+            Assert.Equal(1m, saved.ReturnQuantity);
+            Assert.Equal(issueWarrantyID, saved.IssueWarrantyID);
+            // The core deposits of 2 x 15.00 on the issue come to 15.00 a part.
+            Assert.Equal(15m, saved.OtherChargesUnitPrice);
+            Assert.Equal(vendorReturn.ReturnWarrantyID, ReturnWarrantyList.GetReturnWarrantyList(saved.PartID).Single().ReturnWarrantyID);
+            Assert.Equal(1m, IssueWarrantyInfo.GetInfo(issueWarrantyID).AvailableQty);
+        }
+
+        [Fact]
+        public void WarrantyReturnIssueRecordGoesWithItsReturn()
+        {
+            int issueWarrantyID;
+            var vendorReturn = NewWarrantyReturn(out issueWarrantyID);
+            int recordID = Convert.ToInt32(Scalar("SELECT ReturnWarrantyIssueID FROM inventory.ReturnWarrantyIssue WHERE ReturnWarrantyID = @p_0", vendorReturn.ReturnWarrantyID));
+            var record = ReturnWarrantyIssue.Get(recordID);
+            Assert.Equal(issueWarrantyID, record.IssueWarrantyID);
+            Assert.Equal(1m, record.ReturnQty);
+
+            // Deleting the return removes its record and gives the quantity back to the warranty.
+            var leaving = ReturnWarranty.Get(vendorReturn.ReturnWarrantyID);
+            leaving.Delete();
+            leaving.Save();
+            var ex = Assert.Throws<DataPortalException>(() => ReturnWarrantyIssue.Get(recordID));
+            Assert.Equal(ExceptionResources.ReturnWarrantyIssueGet, ex.BusinessException.Message);
+            Assert.Equal(2m, IssueWarrantyInfo.GetInfo(issueWarrantyID).AvailableQty);
         }
     }
 }

@@ -127,7 +127,7 @@ namespace FASTER.Tests
         }
 
         /// <summary>A repair on a new work order of a new asset, opened two hours ago.</summary>
-        private static Repair NewRepair()
+        internal static Repair NewRepair()
         {
             var workOrder = NewWorkOrder(NewAsset().AssetID);
             var repair = Repair.NewRepair();
@@ -141,7 +141,7 @@ namespace FASTER.Tests
         }
 
         /// <summary>A part in MAIN stocked with 5 @ 10.00 plus a core deposit.</summary>
-        private static Part NewStockedPart()
+        internal static Part NewStockedPart()
         {
             var part = Part.NewPart();
             part.PartNumber = "P-" + Code(10);
@@ -158,7 +158,7 @@ namespace FASTER.Tests
             return part;
         }
 
-        private static PartsIssue NewIssue(Repair repair, int partID, decimal qty, DateTime at)
+        internal static PartsIssue NewIssue(Repair repair, int partID, decimal qty, DateTime at)
         {
             var issue = PartsIssue.NewPartsIssue();
             issue.PartsID = partID;
@@ -486,6 +486,32 @@ namespace FASTER.Tests
             Assert.All(list, w => Assert.Equal(workOrder.DocumentID, w.DocumentID));
             Assert.All(list, w => Assert.Equal("Active", w.StatusDesc));
             Assert.False(list.ExceedsMaxRecords);
+        }
+
+        /// <summary>
+        /// Only the save and read back: the asset history posting of an other cost (cost type
+        /// WorkOrder) builds no column list in AssetHistory, so it fails once the asset's month row exists.
+        /// </summary>
+        [Fact]
+        public void OtherCostIsSavedOnTheWorkOrder()
+        {
+            var workOrder = NewWorkOrder(NewAsset().AssetID);
+            var cost = OtherCost.NewOtherCost();
+            cost.DocumentID = workOrder.DocumentID;
+            cost.OtherCostTypeID = 1;
+            cost.OtherCostCategoryID = 2;
+            cost.Desc = "Tow " + Code(8);
+            cost.Cost = 80m;
+            cost.Markup = 0.1m;
+            cost.TransactionDate = DateTime.Now.AddHours(-1);
+            cost = cost.Save();
+
+            var saved = OtherCost.GetOtherCost(cost.OtherCostID);
+            Assert.Equal(cost.Desc, saved.Desc);
+            Assert.Equal(80m, saved.Cost);
+            var info = OtherCostInfoList.GetInfoList(workOrder.DocumentID).Single();
+            Assert.Equal("Road Service", info.OtherCostCategoryDesc);
+            Assert.Equal(8m, info.MarkupOtherCostValue);
         }
 
         private static IssueWarranty NewWarranty(int partID)

@@ -4,6 +4,8 @@ using Csla;
 using FASTER.Application.Common;
 using FASTER.Application.TableLookup;
 using FASTER.Business.Maintenance;
+using FASTER.Business.Maintenance.ShopFloorManager;
+using FASTER.Business.Part;
 using FASTER.BusinessInfo.Maintenance;
 using Xunit;
 using static FASTER.Tests.TestData;
@@ -13,8 +15,10 @@ namespace FASTER.Tests
     /// <summary>
     /// Job 19, maintenance setup (db/74_maintenance_setup.sql): alert codes with their repair
     /// mapping, imported alerts opening a pending repair, repeats counted on
-    /// the open alert, the pending repair search. Each test makes its own assets (make 1) and
-    /// alert codes under fresh names; repair 3 is Brakes/Pads/Replace, reason 1 Breakdown.
+    /// the open alert, the pending repair search, and the searches through stored procedures
+    /// (potential repairs, part issues, direct charges, certifications, outstanding repairs). Each
+    /// test makes its own assets (make 1) and alert codes under fresh names; repair 3 is
+    /// Brakes/Pads/Replace, reason 1 Breakdown.
     /// </summary>
     [Collection("Database")]
     public class MaintenanceSetupTests
@@ -134,6 +138,144 @@ namespace FASTER.Tests
             Assert.Equal(0L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM faster.TLRepairComponent WHERE SaID = @p_0", saID)));
             Assert.Equal(0L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM faster.TLRepairGroupComponent WHERE RepairComponentID = @p_0", componentID)));
             Assert.Equal(0L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM faster.TLRepairGroupComponentAction WHERE RepairGroupComponentID = @p_0", groupComponentID)));
+        }
+
+        private static WorkOrder NewWorkOrder(int assetID)
+        {
+            var workOrder = WorkOrder.NewWorkOrder();
+            workOrder.AssetID = assetID;
+            workOrder.DepartmentID = 1;
+            workOrder.MaintShopID = 1;
+            workOrder.InDate = DateTime.Now.AddHours(-2);
+            workOrder.PriorityID = 1;
+            workOrder.Status = "A";
+            workOrder.Description = "Searched";
+            return workOrder.Save();
+        }
+
+        /// <summary>A billable, unscheduled breakdown repair on the work order, then put in the status.</summary>
+        private static Repair NewRepair(WorkOrder workOrder, int repairGroupComponentActionID, RepairStatus status)
+        {
+            var repair = Repair.NewRepair();
+            repair.DocumentID = workOrder.DocumentID;
+            repair.MaintShopID = workOrder.MaintShopID;
+            repair.RepairStatusID = (int)RepairStatus.Open;
+            repair.RepairReasonID = 1;
+            repair.RepairScheduleID = 1;
+            repair.RepairGroupComponentActionID = repairGroupComponentActionID;
+            repair.IsBillable = true;
+            repair = repair.Save();
+            Scalar("UPDATE maint.Repair SET RepairStatusID = @p_0 WHERE RepairID = @p_1", (int)status, repair.RepairID);
+            return repair;
+        }
+
+        /// <summary>Each search makes its row and finds it by the whole text (exact) or a part of it.</summary>
+        [Theory]
+        [InlineData("PotentialRepair", true)]
+        [InlineData("PotentialRepair", false)]
+        [InlineData("PartIssue", true)]
+        [InlineData("PartIssue", false)]
+        [InlineData("DirectCharge", true)]
+        [InlineData("DirectCharge", false)]
+        [InlineData("Outstanding", true)]
+        [InlineData("Outstanding", false)]
+        [InlineData("Certification", true)]
+        public void SearchFindsItsRowByTheWholeTextOrAPart(string search, bool exact)
+        {
+            var asset = NewAsset();
+            Func<string, string> text = whole => exact ? whole : whole.Substring(2, 6);
+            switch (search)
+            {
+                case "PotentialRepair":
+                {
+                    var repair = NewRepair(NewWorkOrder(asset.AssetID), BrakePads, RepairStatus.Completed);
+                    var found = PotentialRepairSearchInfoList.GetInfoList(
+                        new PotentialRepairSearchCriteria(exact, text(asset.AssetNumber), 0, null)).Single();
+                    Assert.Equal(repair.RepairID, found.RepairID);
+                    Assert.Equal("Fleet [FLT]", found.OrganizationEx);
+                    Assert.Equal("Breakdown/Brakes/Pads/Replace/Billable/Unscheduled", found.RepairDesc);
+                    break;
+                }
+                case "PartIssue":
+                {
+                    var repair = NewRepair(NewWorkOrder(asset.AssetID), BrakePads, RepairStatus.Open);
+                    var part = Part.NewPart();
+                    part.PartNumber = "PI-" + Code(10);
+                    part.Storeroom = "MAIN";
+                    part.PartStatus = "A";
+                    part.PartName = "Brake pad";
+                    part.PartTypeID = 1;
+                    part.PartStockTypeID = 1;
+                    part = part.Save();
+                    int issueID = Convert.ToInt32(Scalar("INSERT INTO maint.PartsIssue (RepairID, DocumentID, PartID, Qty, TransactionDate, " +
+                        "MaintShopID, UnitCost, Markup, CreatedDate, ModifiedDate) VALUES (@p_0, @p_1, @p_2, 2, UTC_TIMESTAMP(), 1, 10, 0.25, " +
+                        "UTC_TIMESTAMP(), UTC_TIMESTAMP()); SELECT LAST_INSERT_ID();", repair.RepairID, repair.DocumentID, part.PartID));
+                    var found = PartIssueSearchInfoList.GetInfoList(
+                        new PartIssueSearchCriteria { PartNumber = text(part.PartNumber), ExactMatchFlag = exact }).Single();
+                    Assert.Equal(issueID, found.PartIssueID);
+                    Assert.Equal(asset.AssetNumber, found.AssetNumber);
+                    Assert.Equal(12.5m, found.IssuePrice);
+                    Assert.Equal(25m, found.ExtendedCost);
+                    break;
+                }
+                case "DirectCharge":
+                {
+                    string department = "D" + Code(8);
+                    int departmentID = Convert.ToInt32(Scalar("INSERT INTO faster.TLDepartment (Department, DepartmentDesc) " +
+                        "VALUES (@p_0, 'Searched'); SELECT LAST_INSERT_ID();", department));
+                    var directCharge = DirectCharge.NewDirectCharge();
+                    directCharge.AssetID = asset.AssetID;
+                    directCharge.DepartmentID = departmentID;
+                    directCharge.MaintShopID = 1;
+                    directCharge.InDate = DateTime.Now.AddHours(-1);
+                    directCharge.BillCode = "STD";
+                    directCharge.Status = "A";
+                    directCharge.Description = "Searched";
+                    directCharge = directCharge.Save();
+                    var found = DirectChargeSearchInfoList.GetInfoList(text(department), exact).Single();
+                    Assert.Equal(directCharge.DocumentID, found.DocumentID);
+                    Assert.Equal("Active [A]", found.StatusDescEx);
+                    break;
+                }
+                case "Outstanding":
+                {
+                    var repair = NewRepair(NewWorkOrder(asset.AssetID), BrakePads, RepairStatus.Working);
+                    var found = OutstandingSearchInfoList.GetInfoList(
+                        new OutstandingSearchCriteria { SearchString = text(asset.AssetNumber), ExactMatchFlag = exact }).Single();
+                    Assert.Equal(repair.RepairID, found.RepairID);
+                    Assert.Equal(repair.DocumentID, found.WorkOrderNumber);
+                    Assert.Equal("Working", found.RepairStatus);
+                    break;
+                }
+                case "Certification":
+                {
+                    var person = Person.NewPerson();
+                    person.FirstName = "Cert";
+                    person.LastName = Code(10);
+                    person.EmployeeTitle = "Mechanic";
+                    person.TimeZoneID = 1;
+                    person = person.Save();
+                    var list = PersonCertificationList.NewPersonCertificationList();
+                    list.AddPersonCertificationItem(1, person.PersonID, DateTime.Today, null);
+                    list.Save();
+                    var found = PersonCertificationSearchInfoList.GetInfoList(
+                        new CertificationSearchCriteria(person.PersonID, null, null, null, false)).Single();
+                    Assert.Equal("Cert " + person.LastName, found.PersonFullName);
+                    Assert.Equal("Brakes", found.CertificationName);
+                    break;
+                }
+            }
+        }
+
+        [Fact]
+        public void PotentialRepairSearchListsCompletedRepairsOnly()
+        {
+            var workOrder = NewWorkOrder(NewAsset().AssetID);
+            var completed = NewRepair(workOrder, BrakePads, RepairStatus.Completed);
+            NewRepair(workOrder, 1, RepairStatus.Open);
+            var found = PotentialRepairSearchInfoList.GetInfoList(new PotentialRepairSearchCriteria(true, null, workOrder.DocumentID, null));
+            Assert.Equal(completed.RepairID, found.Single().RepairID);
+            Assert.False(found.ExceedsMaxRecords);
         }
     }
 }

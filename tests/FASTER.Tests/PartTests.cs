@@ -9,6 +9,7 @@ using FASTER.Business.Inventory;
 using FASTER.Business.Maintenance;
 using FASTER.Business.Part;
 using FASTER.Business.Parts;
+using FASTER.BusinessInfo.Maintenance;
 using FASTER.BusinessInfo.Part;
 using FASTER.BusinessInfo.Parts;
 using Xunit;
@@ -479,6 +480,124 @@ namespace FASTER.Tests
             message.MessageSubject = "";
             Assert.Throws<ValidationException>(() => message.Save());
             Assert.Equal("MessageSubject", Assert.Single(message.BrokenRulesCollection).Property);
+        }
+
+        [Fact]
+        public void PartRequestInfoShowsTheRequestWithItsAssetShopFillAndNames()
+        {
+            var part = NewPart(storeroom: "PTS");
+            TransactionHelper.CreateInventoryInTransaction(InventoryTransactionType.StockReceive, DateTime.UtcNow.Date, part.PartID, 1, 5, 10m, 0, 0);
+            var request = NewPartRequest(part, 4m);
+            Assert.Null(PartFillInfo.GetLatestPartFillDateTime(request.PartRequestID));
+            BusinessHelper.ProcessRequestMessage(FillMessage(request, 3m));
+
+            var info = PartRequestInfo.GetInfo(request.PartRequestID);
+            var workOrder = WorkOrderInfo.GetInfo(info.DocumentID);
+            Assert.Equal((request.RepairID, workOrder.AssetNumber, "Ford", "F-150", 2020, "PTS [Parts room]", "A-01"),
+                (info.RepairID, info.AssetNumber, info.Make, info.Model, info.Year, info.StoreroomDescEx, info.BinLocation));
+            Assert.Equal((3m, 2m, "Oil filter", (int)RequestPartStatus.PartiallyFilled), (info.FillQty, info.AvailableQty, info.ItemNameRequestComment, info.RequestPartStatusID));
+            Assert.StartsWith("[" + request.TechnicianID + "] Tech ", info.RequestedByEx);
+            Assert.Equal("", info.AssigneeFullName);
+            Assert.NotNull(info.LatestFillDateTime);
+            Assert.Equal(PartFillInfo.GetLatestPartFillDateTime(request.PartRequestID), info.LatestFillDateTime);
+            Assert.True(WorkOrderInfo.PartRequestIsExist(info.DocumentID));
+
+            Assert.Equal(0, PartRequestInfo.GetInfoIncludingAllStatus(-1).PartRequestID);
+            Assert.Throws<DataPortalException>(() => PartRequestInfo.GetInfo(-1));
+        }
+
+        [Fact]
+        public void PartRequestListsFindTheRequestUntilItIsIssued()
+        {
+            var part = NewPart(storeroom: "PTS");
+            var request = NewPartRequest(part, 2m);
+            int requested = PartRequestInfoList.GetTotalPartRequestCount((int)RequestPartStatus.Requested);
+            Assert.True(requested > 0);
+
+            Assert.Equal(request.PartRequestID, PartRequestInfoList.GetInfoList(request.RepairID).Single().PartRequestID);
+            Func<PartRequestInfoList> search = () => PartRequestInfoList.GetNonIssuedInfoList(
+                new PartRequestSearchCriteria(part.PartNumber.Substring(0, 8), "PTS", "", "", 0, false, request.TechnicianID));
+            var found = search();
+            Assert.False(found.ExceedsMaxRecords);
+            Assert.Equal(part.PartNumber, found.Single().PartNumber);
+            Assert.Contains(PartRequestInfoList.GetInfoList(DateTime.Now.AddHours(-1), DateTime.Now.AddHours(1), "Requested", "PTS"),
+                r => r.PartRequestID == request.PartRequestID);
+
+            var issued = PartRequest.GetPartRequest(request.PartRequestID);
+            issued.IssuedQty = 2m;
+            issued.Save();
+            Assert.Empty(search());
+            Assert.Equal(requested - 1, PartRequestInfoList.GetTotalPartRequestCount((int)RequestPartStatus.Requested));
+        }
+
+        [Fact]
+        public void TechnicianSeesTheMessagesOfTheRepairAndWhichAreUnread()
+        {
+            var part = NewPart(storeroom: "PTS");
+            TransactionHelper.CreateInventoryInTransaction(InventoryTransactionType.StockReceive, DateTime.UtcNow.Date, part.PartID, 1, 5, 10m, 0, 0);
+            var request = NewPartRequest(part, 4m);
+            BusinessHelper.ProcessRequestMessage(FillMessage(request, 1m));
+            BusinessHelper.ProcessRequestMessage(FillMessage(request, 2m));
+
+            var messages = MessageInfoList.GetInfoList(request.TechnicianID, request.RepairID, null);
+            Assert.Equal(new[] { "1 set aside", "2 set aside" }, messages.Select(m => m.MessageBody));
+            var read = Message.Get(messages[0].MessageID);
+            read.IsRead = true;
+            read.Save();
+            Assert.Equal("2 set aside", MessageInfoList.GetInfoList(request.TechnicianID, request.RepairID, true).Single().MessageBody);
+            Assert.Empty(MessageInfoList.GetInfoList(request.TechnicianID, request.RepairID + 1000000, null));
+        }
+
+        [Fact]
+        public void RemoveMessageGivesFilledStockBack()
+        {
+            var part = NewPart(storeroom: "PTS");
+            TransactionHelper.CreateInventoryInTransaction(InventoryTransactionType.StockReceive, DateTime.UtcNow.Date, part.PartID, 1, 5, 10m, 0, 0);
+            var request = NewPartRequest(part, 4m);
+            BusinessHelper.ProcessRequestMessage(FillMessage(request, 3m));
+
+            var remove = FillMessage(request, 2m);
+            remove.MessageType = (int)MessageType.Remove;
+            BusinessHelper.ProcessRequestMessage(remove);
+            var fill = PartFill.Get(request.PartRequestID, part.PartID);
+            Assert.Equal((1m, (int)FillPartStatus.Partial), (fill.FillQty, fill.FillPartStatusID));
+            Assert.Equal((int)RequestPartStatus.PartiallyFilled, PartRequest.GetPartRequest(request.PartRequestID).RequestPartStatusID);
+            Assert.Equal(4, TransactionInfoList.GetAvailableQty(part.PartID, (int)CostingMethodType.FIFO));
+
+            remove = FillMessage(request, 1m);
+            remove.MessageType = (int)MessageType.Remove;
+            BusinessHelper.ProcessRequestMessage(remove);
+            Assert.Equal((int)RequestPartStatus.Planned, PartRequest.GetPartRequest(request.PartRequestID).RequestPartStatusID);
+            Assert.Equal(5, TransactionInfoList.GetAvailableQty(part.PartID, (int)CostingMethodType.FIFO));
+        }
+
+        [Fact]
+        public void OutSourcedMessageCancelsTheRequest()
+        {
+            var request = NewPartRequest(NewPart(storeroom: "PTS"), 2m);
+            Assert.False(MessageInfo.RequestedPartIsCanceled(request.PartRequestID));
+
+            var message = FillMessage(request, 0m);
+            message.MessageType = (int)MessageType.OutSourced;
+            BusinessHelper.ProcessRequestMessage(message);
+            Assert.Equal((int)RequestPartStatus.Cancelled, PartRequest.GetPartRequest(request.PartRequestID).RequestPartStatusID);
+            Assert.True(MessageInfo.RequestedPartIsCanceled(request.PartRequestID));
+            Assert.False(PartFillInfo.IsPartFillExist(request.PartRequestID, request.PartID.Value));
+        }
+
+        [Fact]
+        public void TechnicianIsNotifiedOfAnExistingRequestOnly()
+        {
+            var request = NewPartRequest(NewPart(storeroom: "PTS"), 2m);
+            var sent = Message.NotifyTechnician(request.PartRequestID, "Ready", "Pick it up");
+            Assert.False(sent.IsNew);
+            var last = MessageInfo.GetLastSentMessageInfo(request.PartRequestID);
+            Assert.Equal((sent.MessageID, 4, request.TechnicianID, "Pick it up", 0), (last.MessageID, last.MessageType, last.TechnicianID, last.MessageBody, last.NotificationCount));
+            Assert.NotNull(PartRequestInfo.GetInfo(request.PartRequestID).LastNotifiedDate);
+
+            var refused = Message.NotifyTechnician(-1, "Ready", "Pick it up");
+            Assert.True(refused.IsNew);
+            Assert.Equal("ItemRequestID -1 does not exist.", Assert.Single(refused.BrokenRulesCollection).Description);
         }
     }
 }

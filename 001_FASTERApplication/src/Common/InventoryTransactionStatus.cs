@@ -27,7 +27,7 @@ namespace FASTER.Application.Common
         PendingOnVendor = 13,
         PostedToPartsFill = 14,
         PostedToWo = 15,
-        Remove = 16,
+        Remove = Fill,
         ReturnBin = 17,
         Completed = Complete
     }
