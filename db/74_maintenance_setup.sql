@@ -747,3 +747,110 @@ BEGIN
 END //
 
 DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------
+-- An SA code adding its repair code in one step (TLSa.AddSaAndRepairComponent): the repair
+-- component tied to the SA, its link under group SA and the link's action PER
+-- ---------------------------------------------------------------------------------------------
+USE faster;
+
+ALTER TABLE TLRepairGroup ADD COLUMN IF NOT EXISTS IsDefault BOOLEAN NOT NULL DEFAULT 0;
+ALTER TABLE TLRepairGroup ADD COLUMN IF NOT EXISTS RepairCategoryID INT NOT NULL DEFAULT 1;
+ALTER TABLE TLRepairAction ADD COLUMN IF NOT EXISTS IsDefault BOOLEAN NOT NULL DEFAULT 0;
+ALTER TABLE TLRepairGroupComponent ADD COLUMN IF NOT EXISTS AssetWarrantyTypeID INT NULL;
+
+-- The group SA codes' repair components go under, and the action they are performed with.
+INSERT INTO TLRepairGroup (`Group`, GroupDesc) SELECT 'SA', 'Service agreement'
+ WHERE NOT EXISTS (SELECT 1 FROM TLRepairGroup WHERE `Group` = 'SA');
+INSERT INTO TLRepairAction (Action, ActionDesc) SELECT 'PER', 'Perform'
+ WHERE NOT EXISTS (SELECT 1 FROM TLRepairAction WHERE Action = 'PER');
+
+DELIMITER //
+
+CREATE PROCEDURE IF NOT EXISTS TLRepairComponentInsert(
+    IN p_Component VARCHAR(10), IN p_ComponentDesc VARCHAR(60), IN p_IsObsolete BOOLEAN, IN p_IsDefault BOOLEAN,
+    IN p_SaID INT, OUT p_RepairComponentID INT)
+BEGIN
+    INSERT INTO faster.TLRepairComponent (Component, ComponentDesc, IsObsolete, IsDefault, SaID)
+    VALUES (p_Component, p_ComponentDesc, COALESCE(p_IsObsolete, 0), COALESCE(p_IsDefault, 0), p_SaID);
+    SET p_RepairComponentID = LAST_INSERT_ID();
+END //
+
+CREATE PROCEDURE IF NOT EXISTS TLRepairComponentUpdate(
+    IN p_Component VARCHAR(10), IN p_ComponentDesc VARCHAR(60), IN p_IsObsolete BOOLEAN, IN p_IsDefault BOOLEAN,
+    IN p_SaID INT, IN p_RepairComponentID INT)
+BEGIN
+    UPDATE faster.TLRepairComponent
+       SET Component = p_Component, ComponentDesc = p_ComponentDesc, IsObsolete = COALESCE(p_IsObsolete, 0),
+           IsDefault = COALESCE(p_IsDefault, 0), SaID = p_SaID
+     WHERE RepairComponentID = p_RepairComponentID;
+END //
+
+-- Repair groups: by ID, by code and/or description (exact or contained), category or obsolete flag.
+CREATE PROCEDURE IF NOT EXISTS TLRepairGroupGet(
+    IN p_RepairGroupID INT, IN p_Group VARCHAR(10), IN p_GroupDesc VARCHAR(60), IN p_RepairCategoryID INT,
+    IN p_IsExactMatch BOOLEAN, IN p_IsObsolete BOOLEAN)
+BEGIN
+    SELECT g.RepairGroupID, g.`Group`, g.GroupDesc, g.IsObsolete, g.IsDefault, g.RepairCategoryID, c.Category
+      FROM faster.TLRepairGroup g
+      LEFT JOIN faster.IXLATORepairCategory c ON c.RepairCategoryID = g.RepairCategoryID
+     WHERE (p_RepairGroupID IS NULL OR g.RepairGroupID = p_RepairGroupID)
+       AND (p_Group IS NULL OR g.`Group` = p_Group
+            OR (NOT COALESCE(p_IsExactMatch, 0) AND g.`Group` LIKE CONCAT('%', p_Group, '%')))
+       AND (p_GroupDesc IS NULL OR g.GroupDesc = p_GroupDesc
+            OR (NOT COALESCE(p_IsExactMatch, 0) AND g.GroupDesc LIKE CONCAT('%', p_GroupDesc, '%')))
+       AND (p_RepairCategoryID IS NULL OR g.RepairCategoryID = p_RepairCategoryID)
+       AND (p_IsObsolete IS NULL OR g.IsObsolete = p_IsObsolete)
+     ORDER BY g.RepairGroupID;
+END //
+
+-- Repair actions: by ID, by code and/or description (exact or contained) or obsolete flag.
+CREATE PROCEDURE IF NOT EXISTS TLRepairActionGet(
+    IN p_RepairActionID INT, IN p_Action VARCHAR(10), IN p_ActionDesc VARCHAR(60), IN p_IsExactMatch BOOLEAN,
+    IN p_IsObsolete BOOLEAN)
+BEGIN
+    SELECT a.RepairActionID, a.Action, a.ActionDesc, a.IsObsolete, a.IsDefault
+      FROM faster.TLRepairAction a
+     WHERE (p_RepairActionID IS NULL OR a.RepairActionID = p_RepairActionID)
+       AND (p_Action IS NULL OR a.Action = p_Action
+            OR (NOT COALESCE(p_IsExactMatch, 0) AND a.Action LIKE CONCAT('%', p_Action, '%')))
+       AND (p_ActionDesc IS NULL OR a.ActionDesc = p_ActionDesc
+            OR (NOT COALESCE(p_IsExactMatch, 0) AND a.ActionDesc LIKE CONCAT('%', p_ActionDesc, '%')))
+       AND (p_IsObsolete IS NULL OR a.IsObsolete = p_IsObsolete)
+     ORDER BY a.RepairActionID;
+END //
+
+-- A component's link under a group (p_MapGroupComponentActionByComponentAction is taken and not
+-- acted on: the one caller on this path passes false).
+CREATE PROCEDURE IF NOT EXISTS TLRepairGroupComponentInsert(
+    OUT p_RepairGroupComponentID INT, IN p_RepairGroupID INT, IN p_RepairComponentID INT, IN p_AssetWarrantyTypeID INT,
+    IN p_IsObsolete BOOLEAN, IN p_MapGroupComponentActionByComponentAction BOOLEAN)
+BEGIN
+    INSERT INTO faster.TLRepairGroupComponent (RepairGroupID, RepairComponentID, AssetWarrantyTypeID, IsObsolete)
+    VALUES (p_RepairGroupID, p_RepairComponentID, p_AssetWarrantyTypeID, COALESCE(p_IsObsolete, 0));
+    SET p_RepairGroupComponentID = LAST_INSERT_ID();
+END //
+
+-- The link of a group and component, with its group, component and warranty type.
+CREATE PROCEDURE IF NOT EXISTS TLRepairGroupComponentGetByRepairGroupComponent(IN p_RepairGroupID INT, IN p_RepairComponentID INT)
+BEGIN
+    SELECT v.RepairGroupComponentID, v.RepairGroupID, v.RepairComponentID, v.AssetWarrantyTypeID, w.AssetWarrantyType,
+           v.IsObsolete, c.IsObsolete AS IsComponentObsolete, g.IsObsolete AS IsGroupObsolete, g.`Group`, g.GroupDesc,
+           c.Component, c.ComponentDesc
+      FROM faster.TLRepairGroupComponent v
+      JOIN faster.TLRepairGroup g ON g.RepairGroupID = v.RepairGroupID
+      JOIN faster.TLRepairComponent c ON c.RepairComponentID = v.RepairComponentID
+      LEFT JOIN faster.TLAssetWarrantyType w ON w.AssetWarrantyTypeID = v.AssetWarrantyTypeID
+     WHERE v.RepairGroupID = p_RepairGroupID AND v.RepairComponentID = p_RepairComponentID
+     ORDER BY v.RepairGroupComponentID;
+END //
+
+CREATE PROCEDURE IF NOT EXISTS TLRepairGroupComponentActionInsert(
+    OUT p_RepairGroupComponentActionID INT, IN p_RepairGroupComponentID INT, IN p_RepairActionID INT, IN p_IsObsolete BOOLEAN)
+BEGIN
+    INSERT INTO faster.TLRepairGroupComponentAction (RepairGroupComponentID, RepairActionID, IsObsolete)
+    VALUES (p_RepairGroupComponentID, p_RepairActionID, COALESCE(p_IsObsolete, 0));
+    SET p_RepairGroupComponentActionID = LAST_INSERT_ID();
+END //
+
+DELIMITER ;

@@ -102,6 +102,14 @@ CREATE TABLE ReturnItemFromInventory (
     KEY IX_ReturnItemFromInventory_Part (PartID)
 );
 
+-- Why stock goes back to a vendor (only the columns the returns read; the code tables own it).
+CREATE TABLE IF NOT EXISTS faster.TLReturnReason (
+    ReturnReasonID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    ReturnReason VARCHAR(50) NOT NULL,
+    IsObsolete BOOLEAN NOT NULL DEFAULT 0
+);
+INSERT IGNORE INTO faster.TLReturnReason (ReturnReasonID, ReturnReason) VALUES (1, 'Defective');
+
 -- Warranty terms of a part (copied to the receiving part when a transfer is accepted).
 CREATE TABLE IF NOT EXISTS PartWarranty (
     PartWarrantyID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
@@ -269,17 +277,25 @@ BEGIN
 END //
 
 -- ---------------------------------------------------------------------------------------------
--- Stock returned to the vendor.
+-- Stock returned to the vendor, read with its vendor code, vendor part number, invoice number,
+-- return reason (faster.TLReturnReason, made below) and the part's unit of issue.
 -- ---------------------------------------------------------------------------------------------
 CREATE PROCEDURE ReturnItemFromInventoryGet(IN p_ReturnInventoryID INT, IN p_PartID INT, IN p_VendorID INT)
 BEGIN
     SELECT r.ReturnInventoryID, r.PartID, p.PartNumber, p.PartName, r.VendorID, v.VendorName, r.ReturnQty,
            r.ReturnedToInventory, r.UnitPrice, r.OtherChargesUnitPrice, r.Shipping, r.TaxCost, r.OtherChargesTaxCost,
            r.ReturnedDate, r.ShippedDate, r.ReturnReasonID, r.ReturnStatusID, r.InvoiceID, r.VendorPartID, r.Storeroom,
-           r.RmaNumber, r.CreditID, r.CreatedUserID, r.CreatedDate, r.ModifiedUserID, r.ModifiedDate
+           r.RmaNumber, r.CreditID, r.CreatedUserID, r.CreatedDate, r.ModifiedUserID, r.ModifiedDate,
+           v.VendorCode, vp.VendorPartNumber, p.PartNumber AS FasterPartNumber, i.InvoiceNumber,
+           COALESCE(rr.ReturnReason, '') AS ReturnReason, COALESCE(u.UnitMeasure, '') AS UnitMeasure
       FROM inventory.ReturnItemFromInventory r
       JOIN inventory.Part p ON p.PartID = r.PartID
       LEFT JOIN vendor.Vendor v ON v.VendorID = r.VendorID
+      LEFT JOIN inventory.VendorPart vp ON vp.VendorPartID = r.VendorPartID
+      LEFT JOIN inventory.Invoice i ON i.InvoiceID = r.InvoiceID
+      LEFT JOIN faster.TLReturnReason rr ON rr.ReturnReasonID = r.ReturnReasonID
+      LEFT JOIN inventory.PartPriceSetting pp ON pp.PartID = r.PartID
+      LEFT JOIN faster.TLUnit u ON u.UnitID = pp.UnitOfIssue
      WHERE (p_ReturnInventoryID IS NULL OR r.ReturnInventoryID = p_ReturnInventoryID)
        AND (p_PartID IS NULL OR r.PartID = p_PartID)
        AND (p_VendorID IS NULL OR r.VendorID = p_VendorID)
@@ -362,6 +378,7 @@ DELIMITER ;
 -- Cores returned to the vendor (ReturnCore): the old part a core deposit was charged for on a
 -- parts issue (PartIssueOtherChargeID) goes back for the deposit's refund. A return with a
 -- credit is settled; without p_IncludeAll only the open ones (no credit yet) are read.
+-- Each is read with its part, vendor, vendor part, invoice, deposit's charge type and unit of issue.
 -- ---------------------------------------------------------------------------------------------
 USE inventory;
 
@@ -399,10 +416,17 @@ BEGIN
     SELECT r.ReturnCoreID, r.DocumentID, r.PartIssueID, r.PartIssueOtherChargeID, r.PartID, p.PartName, r.VendorID,
            v.VendorName, r.ReturnQty, r.UnitPrice, r.TaxCost, r.ReturnedDate, r.ShippedDate, r.ReturnStatusID, r.InvoiceID,
            r.VendorPartID, r.Storeroom, r.RmaNumber, r.CreditID, r.CreatedUserID, r.CreatedDate, r.ModifiedUserID,
-           r.ModifiedDate
+           r.ModifiedDate, v.VendorCode, vp.VendorPartNumber, p.PartNumber AS FasterPartNumber, i.InvoiceNumber,
+           ct.OtherChargeType AS PartIssueOtherChargeType, COALESCE(u.UnitMeasure, '') AS UnitMeasure
       FROM inventory.ReturnCore r
       LEFT JOIN inventory.Part p ON p.PartID = r.PartID
       LEFT JOIN vendor.Vendor v ON v.VendorID = r.VendorID
+      LEFT JOIN inventory.VendorPart vp ON vp.VendorPartID = r.VendorPartID
+      LEFT JOIN inventory.Invoice i ON i.InvoiceID = r.InvoiceID
+      LEFT JOIN maint.PartIssueOtherCharge oc ON oc.PartIssueOtherChargeID = r.PartIssueOtherChargeID
+      LEFT JOIN faster.TLOtherChargeType ct ON ct.OtherChargeTypeID = oc.OtherChargeTypeID
+      LEFT JOIN inventory.PartPriceSetting pp ON pp.PartID = r.PartID
+      LEFT JOIN faster.TLUnit u ON u.UnitID = pp.UnitOfIssue
      WHERE (p_ReturnCoreID IS NULL OR r.ReturnCoreID = p_ReturnCoreID)
        AND (p_ReturnStatusID IS NULL OR r.ReturnStatusID = p_ReturnStatusID)
        AND (p_PartIssueID IS NULL OR (r.PartIssueID = p_PartIssueID AND (COALESCE(p_IncludeAll, 0) = 1 OR r.CreditID IS NULL)))
@@ -497,15 +521,23 @@ CREATE TABLE IF NOT EXISTS ReturnWarrantyIssue (
 
 DELIMITER //
 
--- One return, or those of a part (and parts issue).
+-- One return, or those of a part (and parts issue), with the part, vendor, vendor part, invoice and unit
+-- of issue its info reads.
 CREATE PROCEDURE IF NOT EXISTS ReturnWarrantyGet(IN p_ReturnWarrantyID INT, IN p_PartID INT, IN p_PartIssueID INT)
 BEGIN
     SELECT r.ReturnWarrantyID, r.DocumentID, r.PartsIssueID, COALESCE(i.IssueWarrantyID, 0) AS IssueWarrantyID, r.PartID,
            r.VendorID, r.ReturnQty, r.UnitPrice, r.ReturnedDate, r.ShippedDate, r.ReturnStatusID, r.InvoiceID, r.VendorPartID,
            r.Storeroom, r.RmaNumber, r.CreditID, r.Shipping, r.TaxCost, r.OtherChargesUnitPrice, r.OtherChargesTaxCost,
-           r.CreatedUserID, r.CreatedDate, r.ModifiedUserID, r.ModifiedDate
+           r.CreatedUserID, r.CreatedDate, r.ModifiedUserID, r.ModifiedDate, p.PartName, v.VendorName, v.VendorCode,
+           vp.VendorPartNumber, p.PartNumber AS FasterPartNumber, inv.InvoiceNumber, COALESCE(u.UnitMeasure, '') AS UnitMeasure
       FROM inventory.ReturnWarranty r
       LEFT JOIN inventory.ReturnWarrantyIssue i ON i.ReturnWarrantyID = r.ReturnWarrantyID
+      LEFT JOIN inventory.Part p ON p.PartID = r.PartID
+      LEFT JOIN vendor.Vendor v ON v.VendorID = r.VendorID
+      LEFT JOIN inventory.VendorPart vp ON vp.VendorPartID = r.VendorPartID
+      LEFT JOIN inventory.Invoice inv ON inv.InvoiceID = r.InvoiceID
+      LEFT JOIN inventory.PartPriceSetting pp ON pp.PartID = r.PartID
+      LEFT JOIN faster.TLUnit u ON u.UnitID = pp.UnitOfIssue
      WHERE (p_ReturnWarrantyID IS NULL OR r.ReturnWarrantyID = p_ReturnWarrantyID)
        AND (p_PartID IS NULL OR r.PartID = p_PartID)
        AND (p_PartIssueID IS NULL OR r.PartsIssueID = p_PartIssueID)

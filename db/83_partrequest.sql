@@ -363,3 +363,31 @@ BEGIN
 END //
 
 DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------
+-- Part requests for the web service (webservice schema)
+-- ---------------------------------------------------------------------------------------------
+USE webservice;
+
+DELIMITER //
+
+-- The requests of the user's storerooms (of one storeroom, if given), with the asset, part and
+-- repair the web service reads; Maint.PartRequestGet's query cut to those columns.
+CREATE PROCEDURE IF NOT EXISTS PartRequestGet(IN p_Storeroom VARCHAR(50), IN p_UserID INT)
+BEGIN
+    SELECT r.PartRequestID, r.RepairID, r.PartID, r.TechnicianID, r.PartDesc, r.RequestComment, r.Storeroom,
+           r.RequestedQty, r.IssuedQty, r.IssuedQty - r.ReturnedQty AS NetIssuedQty, r.RequestPartStatusID,
+           r.ModifiedUserID, r.CreatedDate, r.AssigneeID, pt.PartNumber, pt.PartName, w.AssetID,
+           CONCAT_WS(' / ', v.GroupDesc, v.ComponentDesc, v.ActionDesc) AS RepairDesc
+      FROM maint.PartRequest r
+      LEFT JOIN inventory.Part pt ON pt.PartID = r.PartID
+      LEFT JOIN maint.Repair rp ON rp.RepairID = r.RepairID
+      LEFT JOIN maint.vRepairGroupComponentAction v ON v.RepairGroupComponentActionID = rp.RepairGroupComponentActionID
+      LEFT JOIN maint.WorkOrder w ON w.DocumentID = rp.DocumentID
+     WHERE (p_Storeroom IS NULL OR r.Storeroom = p_Storeroom)
+       AND (p_UserID IS NULL OR EXISTS (SELECT 1 FROM security.UserStoreroom us
+                                          WHERE us.UserID = p_UserID AND us.Storeroom = r.Storeroom))
+     ORDER BY r.PartRequestID;
+END //
+
+DELIMITER ;

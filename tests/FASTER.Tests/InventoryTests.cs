@@ -178,11 +178,11 @@ namespace FASTER.Tests
         }
     
 
-        private static ReturnInventory NewReturn(Part part, decimal qty)
+        private static ReturnInventory NewReturn(Part part, decimal qty, int vendorID = 1)
         {
             var vendorReturn = ReturnInventory.NewReturnInventory();
             vendorReturn.PartID = part.PartID;
-            vendorReturn.VendorID = 1;
+            vendorReturn.VendorID = vendorID;
             vendorReturn.Storeroom = part.Storeroom;
             vendorReturn.OriginalReturnQuantity = qty;
             vendorReturn.ReturnQuantity = qty;
@@ -196,16 +196,28 @@ namespace FASTER.Tests
         public void VendorReturnTakesTheStockOutAtItsCost()
         {
             var part = NewPart();
-            var vendorReturn = NewReturn(part, 2m);
+            var vendor = VendorTests.NewVendor();
+            var vendorReturn = NewReturn(part, 2m, vendor.VendorID);
             Assert.Equal(3m, OnHand(part.PartID));
 
             var saved = ReturnInventory.Get(vendorReturn.ReturnInventoryID);
             Assert.Equal(2m, saved.ReturnQuantity);
             Assert.Equal(10m, saved.UnitPrice);
             saved.RmaRgaNumber = "RMA-" + Code(6);
+            saved.VendorPartID = Convert.ToInt32(Scalar("INSERT INTO inventory.VendorPart (PartID, VendorID, VendorPartNumber) VALUES (@p_0, @p_1, @p_2); SELECT LAST_INSERT_ID();",
+                part.PartID, vendor.VendorID, "VP-" + part.PartNumber));
             saved.Save();
             Assert.Equal(saved.RmaRgaNumber, ReturnInventory.Get(vendorReturn.ReturnInventoryID).RmaRgaNumber);
             Assert.Equal(3m, OnHand(part.PartID));
+
+            // Read back through its info, with the vendor, vendor part, reason and unit joined in.
+            var info = ReturnInventoryInfo.GetInfo(vendorReturn.ReturnInventoryID);
+            Assert.Equal(string.Format("{0} [{1}]", vendor.VendorName, vendor.VendorCode), info.VendorEx);
+            Assert.Equal("VP-" + part.PartNumber, info.VendorPartNumber);
+            Assert.Equal(part.PartNumber, info.FasterPartNumber);
+            Assert.Equal("Defective", info.ReturnReason);
+            Assert.Equal("Each", info.UnitMeasure);
+            Assert.Equal(2m, ReturnInventoryInfo.GetTotalReturnQty(part.PartID));
         }
 
         [Fact]
@@ -254,6 +266,10 @@ namespace FASTER.Tests
             Assert.Equal(15m, saved.UnitPrice);
             Assert.Equal("Brake pad", saved.PartName);
             Assert.True(ReturnCore.IsExist(issue.PartsIssueID));
+            var info = ReturnCoreInfo.GetInfo(core.ReturnCoreID);
+            Assert.Equal("Core deposit", info.PartIssueOtherChargeType);
+            Assert.Equal(Part.Get(core.PartID).PartNumber, info.FasterPartNumber);
+            Assert.Equal("Each", info.UnitMeasure);
 
             // One part comes back to the storeroom: the core return keeps only the deposit left.
             var returning = PartsIssue.GetPartsIssue(issue.PartsIssueID);
@@ -317,6 +333,11 @@ namespace FASTER.Tests
             Assert.Equal(issueWarrantyID, saved.IssueWarrantyID);
             // The core deposits of 2 x 15.00 on the issue come to 15.00 a part.
             Assert.Equal(15m, saved.OtherChargesUnitPrice);
+            var info = ReturnWarrantyInfo.GetInfo(vendorReturn.ReturnWarrantyID);
+            Assert.Equal("Brake pad", info.PartName);
+            Assert.Equal(Part.Get(saved.PartID).PartNumber, info.FasterPartNumber);
+            Assert.Equal("Each", info.UnitMeasure);
+            Assert.Equal(15m, info.OtherChargesUnitPrice);
             Assert.Equal(vendorReturn.ReturnWarrantyID, ReturnWarrantyList.GetReturnWarrantyList(saved.PartID).Single().ReturnWarrantyID);
             Assert.Equal(1m, IssueWarrantyInfo.GetInfo(issueWarrantyID).AvailableQty);
         }

@@ -140,6 +140,41 @@ namespace FASTER.Tests
             Assert.Equal(0L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM faster.TLRepairGroupComponentAction WHERE RepairGroupComponentID = @p_0", groupComponentID)));
         }
 
+        /// <summary>
+        /// An SA code added with its repair code in one step: a new component under a fresh code, or
+        /// an existing component taken over; either way tied to the SA, under group SA, action PER.
+        /// </summary>
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void SaIsAddedWithItsRepairCode(bool existingComponent)
+        {
+            string code = Code(8);
+            int componentID = existingComponent ? Convert.ToInt32(Scalar("INSERT INTO faster.TLRepairComponent (Component, ComponentDesc) " +
+                "VALUES (@p_0, @p_1); SELECT LAST_INSERT_ID();", code, "Taken over " + code)) : 0;
+            var sa = TLSa.NewTLSa();
+            sa.Sa = "SA " + code;
+            TLSa.AddSaAndRepairComponent(sa, code, "SA " + code, componentID);
+
+            var component = TLRepairComponentInfo.GetInfo(code);
+            Assert.Equal(sa.Sa, TLSaInfo.GetInfo(component.SaID.Value).Sa);
+            Assert.Equal(code, TLSaInfo.GetInfo(component.SaID.Value).Component);
+            var groupComponent = TLRepairGroupComponentInfo.GetInfo(TLRepairGroupInfo.GetInfo("SA", null).RepairGroupID, component.RepairComponentID);
+            var repairCode = TLRepairGroupComponentActionInfo.GetInfo(groupComponent.RepairGroupComponentID, TLRepairActionInfo.GetInfo("PER").RepairActionID, null);
+            Assert.Equal(component.ComponentDesc, repairCode.ComponentDesc);
+            Assert.Equal("Perform", repairCode.ActionDesc);
+        }
+
+        [Fact]
+        public void SaWithAComponentCodeInUseIsRefusedAndNotKept()
+        {
+            var sa = TLSa.NewTLSa();
+            sa.Sa = "SA " + Code(8);
+            var ex = Assert.Throws<DataPortalException>(() => TLSa.AddSaAndRepairComponent(sa, "001", "SA " + Code(8), 0));
+            Assert.Equal(StringResources.ComponentAlreadyExistForAddSA, ex.BusinessException.Message);
+            Assert.Equal(0L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM faster.TLSa WHERE Sa = @p_0", sa.Sa)));
+        }
+
         private static WorkOrder NewWorkOrder(int assetID)
         {
             var workOrder = WorkOrder.NewWorkOrder();

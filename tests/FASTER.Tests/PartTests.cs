@@ -531,6 +531,21 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void WebServiceListFindsTheRequestsOfTheStoreroomOnly()
+        {
+            var part = NewPart(storeroom: "PTS");
+            var request = NewPartRequest(part, 3m);
+            int assetID = PartRequestInfo.GetInfo(request.PartRequestID).AssetID;
+
+            var info = PartRequestInfoList.GetInfoListForWebService("PTS").Single(r => r.PartRequestID == request.PartRequestID);
+            Assert.Equal((assetID, part.PartNumber, "Oil filter", "For the brakes", 3m, request.TechnicianID, (int)RequestPartStatus.Requested),
+                (info.AssetID, info.PartNumber, info.PartName, info.RequestComment, info.RequestedQty, info.TechnicianID, info.RequestPartStatusID));
+            Assert.Equal("[" + request.RepairID + "] Engine / Oil Filter / Replace", info.RepairDescEx);
+            Assert.Contains(PartRequestInfoList.GetInfoListForWebService(null), r => r.PartRequestID == request.PartRequestID);
+            Assert.DoesNotContain(PartRequestInfoList.GetInfoListForWebService("MAIN"), r => r.PartRequestID == request.PartRequestID);
+        }
+
+        [Fact]
         public void TechnicianSeesTheMessagesOfTheRepairAndWhichAreUnread()
         {
             var part = NewPart(storeroom: "PTS");
