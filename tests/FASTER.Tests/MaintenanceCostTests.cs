@@ -489,13 +489,14 @@ namespace FASTER.Tests
         }
 
         /// <summary>
-        /// Only the save and read back: the asset history posting of an other cost (cost type
-        /// WorkOrder) builds no column list in AssetHistory, so it fails once the asset's month row exists.
+        /// An other cost is saved on the work order and posted to the asset's other-cost history,
+        /// a second one in the same month added to the same row.
         /// </summary>
         [Fact]
         public void OtherCostIsSavedOnTheWorkOrder()
         {
-            var workOrder = NewWorkOrder(NewAsset().AssetID);
+            int assetID = NewAsset().AssetID;
+            var workOrder = NewWorkOrder(assetID);
             var cost = OtherCost.NewOtherCost();
             cost.DocumentID = workOrder.DocumentID;
             cost.OtherCostTypeID = 1;
@@ -512,6 +513,16 @@ namespace FASTER.Tests
             var info = OtherCostInfoList.GetInfoList(workOrder.DocumentID).Single();
             Assert.Equal("Road Service", info.OtherCostCategoryDesc);
             Assert.Equal(8m, info.MarkupOtherCostValue);
+
+            var second = OtherCost.NewOtherCost();
+            second.DocumentID = workOrder.DocumentID;
+            second.OtherCostTypeID = 1;
+            second.OtherCostCategoryID = 1;
+            second.Desc = "Tax " + Code(8);
+            second.Cost = 20m;
+            second.TransactionDate = cost.TransactionDate;
+            second.Save();
+            Assert.Equal(100m, Convert.ToDecimal(Scalar("SELECT COALESCE(SUM(OtherCost), 0) FROM asset.History WHERE AssetID = @p_0", assetID)));
         }
 
         private static IssueWarranty NewWarranty(int partID)

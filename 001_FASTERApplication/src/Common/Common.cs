@@ -338,15 +338,15 @@ namespace FASTER.Application.Common
         ReturnCore = 6,
         PartsIssues = PartIssue,
         Disbursement = 7,
-        Licensing = 8,
         Oil = 9,
         Other = 10,
+        Licensing = Other,
         Part = PartIssue,
         PartIssueCost = PartIssue,
         Parts = PartIssue,
-        Road_Service = 14,
-        Tax = 15,
-        WorkOrder = 16
+        Road_Service = Other,
+        Tax = Other,
+        WorkOrder = Other
     }
     /// <summary>
     /// To identify category type for asset history.
