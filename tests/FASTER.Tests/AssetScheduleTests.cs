@@ -212,20 +212,12 @@ namespace FASTER.Tests
         /// <summary>An open repair of that repair code on a new work order of the asset.</summary>
         private static Repair NewRepair(int assetID, int repairGroupComponentActionID, string description)
         {
-            var workOrder = WorkOrder.NewWorkOrder();
-            workOrder.AssetID = assetID;
+            var workOrder = OpenWorkOrder(assetID);
             workOrder.DepartmentID = TLDepartmentInfo.GetAssetDepartmentID(assetID);
-            workOrder.MaintShopID = Convert.ToInt32(Scalar("SELECT MIN(MaintShopID) FROM faster.TLMaintShop"));
-            workOrder.InDate = DateTime.Now.AddHours(-2);
-            workOrder.PriorityID = 1;
-            workOrder.Status = "A";
             workOrder.Description = description;
             workOrder = workOrder.Save();
 
-            var repair = Repair.NewRepair();
-            repair.DocumentID = workOrder.DocumentID;
-            repair.MaintShopID = workOrder.MaintShopID;
-            repair.RepairStatusID = (int)RepairStatus.Open;
+            var repair = OpenRepair(workOrder);
             repair.RepairReasonID = 2;
             repair.RepairScheduleID = 2;
             repair.RepairGroupComponentActionID = repairGroupComponentActionID;

@@ -290,22 +290,11 @@ namespace FASTER.Tests
             var start = DateTime.Now.AddDays(-2);
 
             // Three hours on a repair of a work order of the shop: direct.
-            var workOrder = WorkOrder.NewWorkOrder();
-            workOrder.AssetID = InsertAsset("PICKUP", "ROADS");
-            workOrder.DepartmentID = 1;
+            var workOrder = OpenWorkOrder(InsertAsset("PICKUP", "ROADS"));
             workOrder.MaintShopID = shopID;
             workOrder.InDate = start.AddDays(-1);
-            workOrder.PriorityID = 1;
-            workOrder.Status = "A";
             workOrder = workOrder.Save();
-            var repair = Repair.NewRepair();
-            repair.DocumentID = workOrder.DocumentID;
-            repair.MaintShopID = shopID;
-            repair.RepairStatusID = (int)RepairStatus.Open;
-            repair.RepairReasonID = 1;
-            repair.RepairScheduleID = 1;
-            repair.RepairGroupComponentActionID = 1;
-            repair = repair.Save();
+            var repair = OpenRepair(workOrder).Save();
             var labor = Labor.NewLabor();
             labor.RepairID = repair.RepairID;
             labor.AssetID = workOrder.AssetID;

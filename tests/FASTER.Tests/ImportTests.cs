@@ -267,13 +267,7 @@ namespace FASTER.Tests
         [Fact]
         public void NoteRowIsImportedOntoItsWorkOrder()
         {
-            var workOrder = WorkOrder.NewWorkOrder();
-            workOrder.AssetID = NewOdometer().AssetID;
-            workOrder.DepartmentID = 1;
-            workOrder.MaintShopID = 1;
-            workOrder.InDate = DateTime.Now.AddHours(-2);
-            workOrder.PriorityID = 1;
-            workOrder.Status = "A";
+            var workOrder = OpenWorkOrder(NewOdometer().AssetID);
             workOrder.Description = "Imported notes";
             workOrder = workOrder.Save();
 

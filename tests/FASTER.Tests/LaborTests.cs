@@ -53,26 +53,15 @@ namespace FASTER.Tests
 
         private static Repair NewRepair()
         {
-            var workOrder = WorkOrder.NewWorkOrder();
-            workOrder.AssetID = Convert.ToInt32(Scalar(
+            var workOrder = OpenWorkOrder(Convert.ToInt32(Scalar(
                 "INSERT INTO asset.Asset (AssetNumber, AssetOrganization, AssetDepartment, AssetShop, Availability, Class, MakeID, ModelID) " +
-                "VALUES (@p_0, 'ORG', 'ROADS', 'MAIN', 'AV', 'CLASS', 1, 1); SELECT LAST_INSERT_ID();", Code()));
-            workOrder.DepartmentID = Convert.ToInt32(Scalar("SELECT MIN(DepartmentID) FROM faster.TLDepartment"));
+                "VALUES (@p_0, 'ORG', 'ROADS', 'MAIN', 'AV', 'CLASS', 1, 1); SELECT LAST_INSERT_ID();", Code())));
             workOrder.MaintShopID = ShopID();
             workOrder.InDate = DateTime.Now.AddDays(-1);
-            workOrder.PriorityID = 1;
-            workOrder.Status = "A";
             workOrder.Description = "Labor";
             workOrder = workOrder.Save();
 
-            var repair = Repair.NewRepair();
-            repair.DocumentID = workOrder.DocumentID;
-            repair.MaintShopID = workOrder.MaintShopID;
-            repair.RepairStatusID = (int)RepairStatus.Open;
-            repair.RepairReasonID = 1;
-            repair.RepairScheduleID = 1;
-            repair.RepairGroupComponentActionID = 1;
-            return Repair.GetRepair(repair.Save().RepairID);
+            return Repair.GetRepair(OpenRepair(workOrder).Save().RepairID);
         }
 
         private static TechnicianDirect ClockOn(Repair repair, int technicianID, DateTime start)

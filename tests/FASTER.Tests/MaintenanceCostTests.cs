@@ -94,13 +94,7 @@ namespace FASTER.Tests
 
         private static WorkOrder NewWorkOrder(int assetID)
         {
-            var workOrder = WorkOrder.NewWorkOrder();
-            workOrder.AssetID = assetID;
-            workOrder.DepartmentID = 1;
-            workOrder.MaintShopID = 1;
-            workOrder.InDate = DateTime.Now.AddHours(-2);
-            workOrder.PriorityID = 1;
-            workOrder.Status = "A";
+            var workOrder = OpenWorkOrder(assetID);
             workOrder.Description = "Search me";
             return workOrder.Save();
         }
@@ -129,15 +123,7 @@ namespace FASTER.Tests
         /// <summary>A repair on a new work order of a new asset, opened two hours ago.</summary>
         internal static Repair NewRepair()
         {
-            var workOrder = NewWorkOrder(NewAsset().AssetID);
-            var repair = Repair.NewRepair();
-            repair.DocumentID = workOrder.DocumentID;
-            repair.MaintShopID = workOrder.MaintShopID;
-            repair.RepairStatusID = (int)RepairStatus.Open;
-            repair.RepairReasonID = 1;
-            repair.RepairScheduleID = 1;
-            repair.RepairGroupComponentActionID = 1;
-            return Repair.GetRepair(repair.Save().RepairID);
+            return Repair.GetRepair(OpenRepair(NewWorkOrder(NewAsset().AssetID)).Save().RepairID);
         }
 
         /// <summary>A part in MAIN stocked with 5 @ 10.00 plus a core deposit.</summary>

@@ -177,13 +177,7 @@ namespace FASTER.Tests
 
         private static WorkOrder NewWorkOrder(int assetID)
         {
-            var workOrder = WorkOrder.NewWorkOrder();
-            workOrder.AssetID = assetID;
-            workOrder.DepartmentID = 1;
-            workOrder.MaintShopID = 1;
-            workOrder.InDate = DateTime.Now.AddHours(-2);
-            workOrder.PriorityID = 1;
-            workOrder.Status = "A";
+            var workOrder = OpenWorkOrder(assetID);
             workOrder.Description = "Searched";
             return workOrder.Save();
         }
@@ -191,12 +185,7 @@ namespace FASTER.Tests
         /// <summary>A billable, unscheduled breakdown repair on the work order, then put in the status.</summary>
         private static Repair NewRepair(WorkOrder workOrder, int repairGroupComponentActionID, RepairStatus status)
         {
-            var repair = Repair.NewRepair();
-            repair.DocumentID = workOrder.DocumentID;
-            repair.MaintShopID = workOrder.MaintShopID;
-            repair.RepairStatusID = (int)RepairStatus.Open;
-            repair.RepairReasonID = 1;
-            repair.RepairScheduleID = 1;
+            var repair = OpenRepair(workOrder);
             repair.RepairGroupComponentActionID = repairGroupComponentActionID;
             repair.IsBillable = true;
             repair = repair.Save();

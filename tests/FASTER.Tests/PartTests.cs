@@ -291,23 +291,8 @@ namespace FASTER.Tests
         /// </summary>
         private static PartRequest NewPartRequest(Part part, decimal requestedQty)
         {
-            var workOrder = WorkOrder.NewWorkOrder();
-            workOrder.AssetID = NewAsset().AssetID;
-            workOrder.DepartmentID = Convert.ToInt32(Scalar("SELECT MIN(DepartmentID) FROM faster.TLDepartment"));
-            workOrder.MaintShopID = Convert.ToInt32(Scalar("SELECT MIN(MaintShopID) FROM faster.TLMaintShop"));
-            workOrder.InDate = DateTime.Now.AddHours(-2);
-            workOrder.PriorityID = 1;
-            workOrder.Status = "A";
-            workOrder = workOrder.Save();
-
-            var repair = Repair.NewRepair();
-            repair.DocumentID = workOrder.DocumentID;
-            repair.MaintShopID = workOrder.MaintShopID;
-            repair.RepairStatusID = (int)RepairStatus.Open;
-            repair.RepairReasonID = 1;
-            repair.RepairScheduleID = 1;
-            repair.RepairGroupComponentActionID = 1;
-            repair = repair.Save();
+            var workOrder = OpenWorkOrder(NewAsset().AssetID).Save();
+            var repair = OpenRepair(workOrder).Save();
 
             int personID = Convert.ToInt32(Scalar(
                 "INSERT INTO faster.Person (FirstName, LastName) VALUES ('Tech', @p_0); SELECT LAST_INSERT_ID();", Code(10)));

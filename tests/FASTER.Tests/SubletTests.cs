@@ -24,23 +24,11 @@ namespace FASTER.Tests
 
         private static Repair NewRepair()
         {
-            var workOrder = WorkOrder.NewWorkOrder();
-            workOrder.AssetID = TestData.NewAsset().AssetID;
-            workOrder.DepartmentID = Convert.ToInt32(Scalar("SELECT MIN(DepartmentID) FROM faster.TLDepartment"));
-            workOrder.MaintShopID = Convert.ToInt32(Scalar("SELECT MIN(MaintShopID) FROM faster.TLMaintShop"));
-            workOrder.InDate = DateTime.Now.AddHours(-2);
-            workOrder.PriorityID = 1;
-            workOrder.Status = "A";
+            var workOrder = OpenWorkOrder(TestData.NewAsset().AssetID);
             workOrder.Description = "Transmission rebuild";
             workOrder = workOrder.Save();
 
-            var repair = Repair.NewRepair();
-            repair.DocumentID = workOrder.DocumentID;
-            repair.MaintShopID = workOrder.MaintShopID;
-            repair.RepairStatusID = (int)RepairStatus.Open;
-            repair.RepairReasonID = 1;
-            repair.RepairScheduleID = 1;
-            repair.RepairGroupComponentActionID = 1;
+            var repair = OpenRepair(workOrder);
             repair.IsBillable = true;
             return repair.Save();
         }

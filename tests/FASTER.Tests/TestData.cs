@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using FASTER.Application.Common;
 using FASTER.Business.Asset;
+using FASTER.Business.Maintenance;
 
 namespace FASTER.Tests
 {
@@ -49,6 +50,32 @@ namespace FASTER.Tests
             asset.StateID = 1;
             asset.Year = 2020;
             return asset.Save();
+        }
+
+        /// <summary>An active work order of the asset in the seeded department and shop, in two hours ago; not saved.</summary>
+        public static WorkOrder OpenWorkOrder(int assetID)
+        {
+            var workOrder = WorkOrder.NewWorkOrder();
+            workOrder.AssetID = assetID;
+            workOrder.DepartmentID = 1;
+            workOrder.MaintShopID = 1;
+            workOrder.InDate = DateTime.Now.AddHours(-2);
+            workOrder.PriorityID = 1;
+            workOrder.Status = "A";
+            return workOrder;
+        }
+
+        /// <summary>An open repair on the work order with the seeded reason, schedule and repair code; not saved.</summary>
+        public static Repair OpenRepair(WorkOrder workOrder)
+        {
+            var repair = Repair.NewRepair();
+            repair.DocumentID = workOrder.DocumentID;
+            repair.MaintShopID = workOrder.MaintShopID;
+            repair.RepairStatusID = (int)RepairStatus.Open;
+            repair.RepairReasonID = 1;
+            repair.RepairScheduleID = 1;
+            repair.RepairGroupComponentActionID = 1;
+            return repair;
         }
     }
 }

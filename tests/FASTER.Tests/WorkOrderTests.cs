@@ -33,25 +33,14 @@ namespace FASTER.Tests
 
         private static WorkOrder NewWorkOrder()
         {
-            var workOrder = WorkOrder.NewWorkOrder();
-            workOrder.AssetID = NewAsset();
-            workOrder.DepartmentID = Convert.ToInt32(Scalar("SELECT MIN(DepartmentID) FROM faster.TLDepartment"));
-            workOrder.MaintShopID = Convert.ToInt32(Scalar("SELECT MIN(MaintShopID) FROM faster.TLMaintShop"));
-            workOrder.InDate = DateTime.Now.AddHours(-2);
-            workOrder.PriorityID = 1;
-            workOrder.Status = "A";
+            var workOrder = OpenWorkOrder(NewAsset());
             workOrder.Description = "Brakes squeal";
             return workOrder.Save();
         }
 
         private static Repair NewRepair(WorkOrder workOrder, int repairGroupComponentActionID)
         {
-            var repair = Repair.NewRepair();
-            repair.DocumentID = workOrder.DocumentID;
-            repair.MaintShopID = workOrder.MaintShopID;
-            repair.RepairStatusID = (int)RepairStatus.Open;
-            repair.RepairReasonID = 1;
-            repair.RepairScheduleID = 1;
+            var repair = OpenRepair(workOrder);
             repair.RepairGroupComponentActionID = repairGroupComponentActionID;
             repair.IsBillable = true;
             return repair.Save();
