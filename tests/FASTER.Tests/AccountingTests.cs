@@ -485,13 +485,7 @@ namespace FASTER.Tests
             var before = InventorySnapshotInfoList.GetInfoList().OrderByDescending(s => s.InventorySnapshotID).First();
 
             // An active part with 4 on hand at 2.50.
-            var part = FASTER.Business.Part.Part.NewPart();
-            part.PartNumber = "P-" + Code(10);
-            part.Storeroom = "MAIN";
-            part.PartStatus = "A";
-            part.PartName = "Wiper blade";
-            part.PartTypeID = 1;
-            part.PartStockTypeID = 1;
+            var part = ActivePart("Wiper blade");
             part.SetBinLocation("A-02");
             part = part.Save();
             FASTER.Business.Inventory.TransactionHelper.CreateInventoryInTransaction(InventoryTransactionType.StockReceive, DateTime.UtcNow.Date, part.PartID, 1, 4, 2.5m, 0, 0);

@@ -186,7 +186,7 @@ namespace FASTER.Tests
         }
 
         /// <summary>Starts the SMTP sink and points the SmtpPort setting the sender reads at it.</summary>
-        private static SmtpSink StartSink()
+        internal static SmtpSink StartSink()
         {
             var sink = new SmtpSink();
             ApplicationSettings port = ApplicationSettings.GetBySetting(ApplicationSetting.SmtpPort);

@@ -282,11 +282,7 @@ namespace FASTER.Tests
             int shopID = Convert.ToInt32(Scalar("INSERT INTO faster.TLMaintShop (MaintShop, MaintShopDesc) VALUES (@p_0, 'Labor shop'); SELECT LAST_INSERT_ID();", shop));
             Scalar("INSERT INTO security.UserMaintShop (UserID, MaintShop, RoleID, IsDefault) VALUES (@p_0, @p_1, 1, 0)", Function.GetCurrentUserID(), shop);
             string lastName = Unique();
-            int personID = Convert.ToInt32(Scalar("INSERT INTO faster.Person (FirstName, LastName) VALUES ('Tech', @p_0); SELECT LAST_INSERT_ID();", lastName));
-            int technicianID = Convert.ToInt32(Scalar(
-                "INSERT INTO faster.TLTechnician (TechnicianID, PersonID, MaintShopID, LaborRateID, LaborShiftID) " +
-                "SELECT COALESCE(MAX(TechnicianID), 0) + 1, @p_0, @p_1, 1, 1 FROM faster.TLTechnician; " +
-                "SELECT TechnicianID FROM faster.TLTechnician WHERE PersonID = @p_0;", personID, shopID));
+            int technicianID = NewTechnician(lastName, shopID);
             var start = DateTime.Now.AddDays(-2);
 
             // Three hours on a repair of a work order of the shop: direct.

@@ -280,7 +280,7 @@ namespace FASTER.Tests
             email.Subject = "Integration report " + token;
             email.MessageBody = "Rows exported: 12";
 
-            using (SmtpSink sink = StartSink())
+            using (SmtpSink sink = AutoEmailTests.StartSink())
             {
                 email.Send(ObjectRulesetName.WebApi);
                 SmtpSink.Message mail = sink.Next();
@@ -420,15 +420,6 @@ namespace FASTER.Tests
             File.Delete(source + ".ispac");
             Directory.Delete(source, true);
             return folderName;
-        }
-
-        private static SmtpSink StartSink()
-        {
-            var sink = new SmtpSink();
-            ApplicationSettings port = ApplicationSettings.GetBySetting(ApplicationSetting.SmtpPort);
-            port.Value = sink.Port.ToString();
-            port.Save();
-            return sink;
         }
     }
 }

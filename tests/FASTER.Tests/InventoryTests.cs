@@ -28,14 +28,7 @@ namespace FASTER.Tests
 
         private static Part NewPart(string storeroom = "MAIN", decimal stock = 5m)
         {
-            var part = Part.NewPart();
-            part.PartNumber = "P-" + Code(10);
-            part.Storeroom = storeroom;
-            part.PartStatus = "A";
-            part.PartName = "Wiper blade";
-            part.PartTypeID = 1;
-            part.PartStockTypeID = 1;
-            part = part.Save();
+            var part = ActivePart("Wiper blade", storeroom).Save();
             if (stock > 0)
             {
                 TransactionHelper.CreateInventoryInTransaction(InventoryTransactionType.StockReceive, DateTime.UtcNow.AddDays(-1), part.PartID, 1, stock, 10m, 0, 0);

@@ -37,12 +37,7 @@ namespace FASTER.Tests
 
         private static int NewTechnician()
         {
-            int personID = Convert.ToInt32(Scalar(
-                "INSERT INTO faster.Person (FirstName, LastName) VALUES ('Tech', @p_0); SELECT LAST_INSERT_ID();", Code()));
-            return Convert.ToInt32(Scalar(
-                "INSERT INTO faster.TLTechnician (TechnicianID, PersonID, MaintShopID, LaborRateID, LaborShiftID) " +
-                "SELECT COALESCE(MAX(TechnicianID), 0) + 1, @p_0, @p_1, 1, 1 FROM faster.TLTechnician; " +
-                "SELECT TechnicianID FROM faster.TLTechnician WHERE PersonID = @p_0;", personID, ShopID()));
+            return TestData.NewTechnician(Code(), ShopID());
         }
 
         private static int NewRepairAction()

@@ -129,14 +129,7 @@ namespace FASTER.Tests
         /// <summary>A part in MAIN stocked with 5 @ 10.00 plus a core deposit.</summary>
         internal static Part NewStockedPart()
         {
-            var part = Part.NewPart();
-            part.PartNumber = "P-" + Code(10);
-            part.Storeroom = "MAIN";
-            part.PartStatus = "A";
-            part.PartName = "Brake pad";
-            part.PartTypeID = 1;
-            part.PartStockTypeID = 1;
-            part = part.Save();
+            var part = ActivePart("Brake pad").Save();
             TransactionHelper.CreateInventoryInTransaction(InventoryTransactionType.StockReceive, DateTime.UtcNow.AddDays(-1), part.PartID, 1, 5m, 10m, 0, 0);
             // The receipt charged a core deposit of 15.00 a part (other charge type 1).
             Scalar("INSERT INTO inventory.TransactionOtherCharge (TransactionID, OtherChargeTypeID, Qty, UnitCost, TaxCost) VALUES (@p_0, 1, 5, 15, 0)",

@@ -223,13 +223,8 @@ namespace FASTER.Tests
                 case "PartIssue":
                 {
                     var repair = NewRepair(NewWorkOrder(asset.AssetID), BrakePads, RepairStatus.Open);
-                    var part = Part.NewPart();
+                    var part = ActivePart("Brake pad");
                     part.PartNumber = "PI-" + Code(10);
-                    part.Storeroom = "MAIN";
-                    part.PartStatus = "A";
-                    part.PartName = "Brake pad";
-                    part.PartTypeID = 1;
-                    part.PartStockTypeID = 1;
                     part = part.Save();
                     int issueID = Convert.ToInt32(Scalar("INSERT INTO maint.PartsIssue (RepairID, DocumentID, PartID, Qty, TransactionDate, " +
                         "MaintShopID, UnitCost, Markup, CreatedDate, ModifiedDate) VALUES (@p_0, @p_1, @p_2, 2, UTC_TIMESTAMP(), 1, 10, 0.25, " +

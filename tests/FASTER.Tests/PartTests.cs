@@ -35,13 +35,8 @@ namespace FASTER.Tests
 
         private static Part NewPart(string partNumber = null, string storeroom = "MAIN")
         {
-            var part = Part.NewPart();
-            part.PartNumber = partNumber ?? "P-" + Code(10);
-            part.Storeroom = storeroom;
-            part.PartStatus = "A";
-            part.PartName = "Oil filter";
-            part.PartTypeID = 1;
-            part.PartStockTypeID = 1;
+            var part = ActivePart("Oil filter", storeroom);
+            part.PartNumber = partNumber ?? part.PartNumber;
             part.SetBinLocation("A-01");
             return part.Save();
         }
@@ -294,14 +289,9 @@ namespace FASTER.Tests
             var workOrder = OpenWorkOrder(NewAsset().AssetID).Save();
             var repair = OpenRepair(workOrder).Save();
 
-            int personID = Convert.ToInt32(Scalar(
-                "INSERT INTO faster.Person (FirstName, LastName) VALUES ('Tech', @p_0); SELECT LAST_INSERT_ID();", Code(10)));
             var request = PartRequest.NewPartRequest();
             request.RepairID = repair.RepairID;
-            request.TechnicianID = Convert.ToInt32(Scalar(
-                "INSERT INTO faster.TLTechnician (TechnicianID, PersonID, MaintShopID, LaborRateID, LaborShiftID) " +
-                "SELECT COALESCE(MAX(TechnicianID), 0) + 1, @p_0, @p_1, 1, 1 FROM faster.TLTechnician; " +
-                "SELECT TechnicianID FROM faster.TLTechnician WHERE PersonID = @p_0;", personID, workOrder.MaintShopID));
+            request.TechnicianID = NewTechnician(Code(10), workOrder.MaintShopID);
             request.PartID = part.PartID;
             request.Storeroom = part.Storeroom;
             request.RequestedQty = requestedQty;

@@ -57,14 +57,7 @@ namespace FASTER.Tests
         /// <summary>An order on the purchase order with one line for a new part, as the order screen builds it.</summary>
         private static Order NewOrder(VendorPurchaseOrder purchaseOrder, decimal orderQty, decimal unitPrice)
         {
-            var part = Part.NewPart();
-            part.PartNumber = "P-" + VendorTests.Code(10);
-            part.Storeroom = "MAIN";
-            part.PartStatus = "A";
-            part.PartName = "Brake pad";
-            part.PartTypeID = 1;
-            part.PartStockTypeID = 1;
-            part = part.Save();
+            var part = TestData.ActivePart("Brake pad").Save();
 
             var order = Order.NewOrder();
             order.VendorID = purchaseOrder.VendorID;

@@ -3,6 +3,7 @@ using System.Data;
 using FASTER.Application.Common;
 using FASTER.Business.Asset;
 using FASTER.Business.Maintenance;
+using FASTER.Business.Part;
 
 namespace FASTER.Tests
 {
@@ -50,6 +51,29 @@ namespace FASTER.Tests
             asset.StateID = 1;
             asset.Year = 2020;
             return asset.Save();
+        }
+
+        /// <summary>An active stock part of that name under a fresh number; not saved.</summary>
+        public static Part ActivePart(string partName, string storeroom = "MAIN")
+        {
+            var part = Part.NewPart();
+            part.PartNumber = "P-" + Code(10);
+            part.Storeroom = storeroom;
+            part.PartStatus = "A";
+            part.PartName = partName;
+            part.PartTypeID = 1;
+            part.PartStockTypeID = 1;
+            return part;
+        }
+
+        /// <summary>A technician "Tech, lastName" of the shop at the seeded labor rate and shift; its TechnicianID.</summary>
+        public static int NewTechnician(string lastName, int maintShopID)
+        {
+            int personID = Convert.ToInt32(Scalar("INSERT INTO faster.Person (FirstName, LastName) VALUES ('Tech', @p_0); SELECT LAST_INSERT_ID();", lastName));
+            return Convert.ToInt32(Scalar(
+                "INSERT INTO faster.TLTechnician (TechnicianID, PersonID, MaintShopID, LaborRateID, LaborShiftID) " +
+                "SELECT COALESCE(MAX(TechnicianID), 0) + 1, @p_0, @p_1, 1, 1 FROM faster.TLTechnician; " +
+                "SELECT TechnicianID FROM faster.TLTechnician WHERE PersonID = @p_0;", personID, maintShopID));
         }
 
         /// <summary>An active work order of the asset in the seeded department and shop, in two hours ago; not saved.</summary>
