@@ -1005,6 +1005,17 @@ CREATE TABLE AssetParentChild (
     CONSTRAINT FK_AssetParentChild_Parent FOREIGN KEY (ParentAssetID) REFERENCES asset.Asset (AssetID)
 );
 
+-- An asset's details as the link procedures give them, for the asset on either side of a link.
+CREATE OR REPLACE VIEW vLinkedAsset AS
+SELECT a.AssetID, a.AssetNumber, a.AssetOrganization, o.OrganizationDesc, a.Year, a.MakeID, mk.Make,
+       a.ModelID, md.Model, a.Class, c.ClassDesc, aq.AcquireCapitalizedCost
+  FROM asset.Asset a
+  LEFT JOIN faster.TLOrganization o ON o.Organization = a.AssetOrganization
+  LEFT JOIN faster.TLMake mk ON mk.MakeID = a.MakeID
+  LEFT JOIN faster.TLModel md ON md.ModelID = a.ModelID
+  LEFT JOIN faster.TLClass c ON c.Class = a.Class
+  LEFT JOIN asset.AssetAcquire aq ON aq.AssetID = a.AssetID;
+
 USE faster;
 
 DELIMITER //
@@ -1012,34 +1023,20 @@ DELIMITER //
 -- The link of a child with the child asset's details (AssetID is the child).
 CREATE PROCEDURE AssetParentChildGet(IN p_AssetID INT)
 BEGIN
-    SELECT a.AssetID, l.ParentAssetID, l.ChildAssetID, a.AssetNumber, a.AssetOrganization, o.OrganizationDesc,
-           a.Year, a.MakeID, mk.Make, a.ModelID, md.Model, a.Class, c.ClassDesc, l.LinkStatusID, ls.LinkStatus,
-           aq.AcquireCapitalizedCost
+    SELECT a.*, l.ParentAssetID, l.ChildAssetID, l.LinkStatusID, ls.LinkStatus
       FROM asset.AssetParentChild l
-      JOIN asset.Asset a ON a.AssetID = l.ChildAssetID
-      LEFT JOIN faster.TLOrganization o ON o.Organization = a.AssetOrganization
-      LEFT JOIN faster.TLMake mk ON mk.MakeID = a.MakeID
-      LEFT JOIN faster.TLModel md ON md.ModelID = a.ModelID
-      LEFT JOIN faster.TLClass c ON c.Class = a.Class
+      JOIN asset.vLinkedAsset a ON a.AssetID = l.ChildAssetID
       LEFT JOIN faster.TLLinkStatus ls ON ls.LinkStatusID = l.LinkStatusID
-      LEFT JOIN asset.AssetAcquire aq ON aq.AssetID = a.AssetID
      WHERE l.ChildAssetID = p_AssetID;
 END //
 
 -- The children of a parent asset, each with the child's details.
 CREATE PROCEDURE AssetParentChildGetAllByAssetID(IN p_AssetID INT)
 BEGIN
-    SELECT a.AssetID, l.ParentAssetID, l.ChildAssetID, a.AssetNumber, a.AssetOrganization, o.OrganizationDesc,
-           a.Year, a.MakeID, mk.Make, a.ModelID, md.Model, a.Class, c.ClassDesc, l.LinkStatusID, ls.LinkStatus,
-           aq.AcquireCapitalizedCost
+    SELECT a.*, l.ParentAssetID, l.ChildAssetID, l.LinkStatusID, ls.LinkStatus
       FROM asset.AssetParentChild l
-      JOIN asset.Asset a ON a.AssetID = l.ChildAssetID
-      LEFT JOIN faster.TLOrganization o ON o.Organization = a.AssetOrganization
-      LEFT JOIN faster.TLMake mk ON mk.MakeID = a.MakeID
-      LEFT JOIN faster.TLModel md ON md.ModelID = a.ModelID
-      LEFT JOIN faster.TLClass c ON c.Class = a.Class
+      JOIN asset.vLinkedAsset a ON a.AssetID = l.ChildAssetID
       LEFT JOIN faster.TLLinkStatus ls ON ls.LinkStatusID = l.LinkStatusID
-      LEFT JOIN asset.AssetAcquire aq ON aq.AssetID = a.AssetID
      WHERE l.ParentAssetID = p_AssetID
      ORDER BY a.AssetNumber;
 END //
@@ -1047,34 +1044,20 @@ END //
 -- The link of a child with the parent asset's details (AssetID is the parent).
 CREATE PROCEDURE AssetParentGetByChildAssetID(IN p_ChildAssetID INT)
 BEGIN
-    SELECT a.AssetID, l.ParentAssetID, l.ChildAssetID, a.AssetNumber, a.AssetOrganization, o.OrganizationDesc,
-           a.Year, a.MakeID, mk.Make, a.ModelID, md.Model, a.Class, c.ClassDesc, l.LinkStatusID, ls.LinkStatus,
-           aq.AcquireCapitalizedCost
+    SELECT a.*, l.ParentAssetID, l.ChildAssetID, l.LinkStatusID, ls.LinkStatus
       FROM asset.AssetParentChild l
-      JOIN asset.Asset a ON a.AssetID = l.ParentAssetID
-      LEFT JOIN faster.TLOrganization o ON o.Organization = a.AssetOrganization
-      LEFT JOIN faster.TLMake mk ON mk.MakeID = a.MakeID
-      LEFT JOIN faster.TLModel md ON md.ModelID = a.ModelID
-      LEFT JOIN faster.TLClass c ON c.Class = a.Class
+      JOIN asset.vLinkedAsset a ON a.AssetID = l.ParentAssetID
       LEFT JOIN faster.TLLinkStatus ls ON ls.LinkStatusID = l.LinkStatusID
-      LEFT JOIN asset.AssetAcquire aq ON aq.AssetID = a.AssetID
      WHERE l.ChildAssetID = p_ChildAssetID;
 END //
 
 -- The family of an asset: its parent (the parent's details), then its children (theirs).
 CREATE PROCEDURE AssetParentChildFamilyGetAllByAssetID(IN p_AssetID INT)
 BEGIN
-    SELECT l.ParentAssetID, l.ChildAssetID, a.AssetNumber, a.AssetOrganization, o.OrganizationDesc,
-           a.Year, a.MakeID, mk.Make, a.ModelID, md.Model, a.Class, c.ClassDesc, l.LinkStatusID, ls.LinkStatus,
-           aq.AcquireCapitalizedCost
+    SELECT a.*, l.ParentAssetID, l.ChildAssetID, l.LinkStatusID, ls.LinkStatus
       FROM asset.AssetParentChild l
-      JOIN asset.Asset a ON a.AssetID = CASE WHEN l.ChildAssetID = p_AssetID THEN l.ParentAssetID ELSE l.ChildAssetID END
-      LEFT JOIN faster.TLOrganization o ON o.Organization = a.AssetOrganization
-      LEFT JOIN faster.TLMake mk ON mk.MakeID = a.MakeID
-      LEFT JOIN faster.TLModel md ON md.ModelID = a.ModelID
-      LEFT JOIN faster.TLClass c ON c.Class = a.Class
+      JOIN asset.vLinkedAsset a ON a.AssetID = CASE WHEN l.ChildAssetID = p_AssetID THEN l.ParentAssetID ELSE l.ChildAssetID END
       LEFT JOIN faster.TLLinkStatus ls ON ls.LinkStatusID = l.LinkStatusID
-      LEFT JOIN asset.AssetAcquire aq ON aq.AssetID = a.AssetID
      WHERE l.ChildAssetID = p_AssetID OR l.ParentAssetID = p_AssetID
      ORDER BY l.ChildAssetID = p_AssetID DESC, a.AssetNumber;
 END //
