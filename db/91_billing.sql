@@ -466,13 +466,14 @@ END //
 CREATE PROCEDURE ManualInvoiceInsert(
     IN p_InvoiceID INT, IN p_ManualInvoiceTypeID INT, IN p_Qty INT, IN p_Comments VARCHAR(1000), IN p_DocumentID INT, IN p_AdjustmentID INT,
     IN p_PurchaseOrderAccountID INT, IN p_CreditCardAccountID INT, OUT p_ModifiedDate DATETIME, IN p_CreatedUserID INT,
-    IN p_ModifiedUserID INT, OUT p_CreatedDate DATETIME)
+    IN p_ModifiedUserID INT, OUT p_CreatedDate DATETIME, OUT p_ManualInvoiceID INT)
 BEGIN
     SET p_CreatedDate = UTC_TIMESTAMP(), p_ModifiedDate = p_CreatedDate;
     INSERT INTO inventory.ManualInvoice (InvoiceID, ManualInvoiceTypeID, Qty, DocumentID, AdjustmentID, PurchaseOrderAccountID,
                                          CreditCardAccountID, Comments, CreatedUserID, CreatedDate, ModifiedUserID, ModifiedDate)
     VALUES (p_InvoiceID, p_ManualInvoiceTypeID, p_Qty, p_DocumentID, p_AdjustmentID, p_PurchaseOrderAccountID,
             p_CreditCardAccountID, p_Comments, p_CreatedUserID, p_CreatedDate, p_ModifiedUserID, p_ModifiedDate);
+    SET p_ManualInvoiceID = LAST_INSERT_ID();
 END //
 
 CREATE PROCEDURE ManualInvoiceUpdate(

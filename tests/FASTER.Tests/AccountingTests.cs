@@ -439,12 +439,11 @@ namespace FASTER.Tests
             Assert.Equal(80m, info.TotalAmount);
             Assert.Equal(80m, CreditCardAccount.Get(line.CreditCardAccountID).Expended);
 
-            // Raising the total from 80 to 100 moves the line by 20.
+            // Raising the total from 80 to 100 moves the line by 20; the manual invoice saved first is edited as it is.
             var edited = FASTER.Business.Part.Invoice.GetInvoice(info.InvoiceID);
             edited.TotalAmount = 100m;
-            var editedManual = ManualInvoice.GetManualInvoice(info.ManualInvoiceID);
-            editedManual.Qty = 2;
-            ManualInvoice.ManualInvoiceSave(edited, editedManual, null, 80m);
+            manual.Qty = 2;
+            ManualInvoice.ManualInvoiceSave(edited, manual, null, 80m);
             Assert.Equal(100m, CreditCardAccount.Get(line.CreditCardAccountID).Expended);
 
             // A manual invoice changed since it was read is not deleted.

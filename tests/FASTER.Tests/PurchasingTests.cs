@@ -200,7 +200,7 @@ namespace FASTER.Tests
             var part = PartInfo.GetInfo(nonStock.PartNumber, "MAIN");
             Assert.Equal(nonStock.PartID, part.PartID);
             Assert.Equal((int)PartStockType.NonStock, part.PartStockTypeID);
-            var orderInfo = Assert.Single(OrderInfoList.GetInfoList(purchaseOrder.VendorID, purchaseOrder.PurchaseOrderID, null));
+            var orderInfo = Assert.Single(OrderInfoList.GetInfoList(purchaseOrder.VendorID, purchaseOrder.PurchaseOrderID));
             var line = Assert.Single(Order.GetOrder(orderInfo.OrderID).OrderLineItemList);
             Assert.Equal(nonStock.PartID, line.PartID);
             var receipt = Assert.Single(line.ReceiveLineItemList);

@@ -258,6 +258,7 @@ namespace FASTER.Business.Accounting
                     cmd.Parameters.Add(ctx.CreateParameter("@p_CreatedUserID", ReadProperty(CreatedUserIDProperty)));
                     cmd.Parameters.Add(ctx.CreateParameter("@p_ModifiedUserID", ReadProperty(ModifiedUserIDProperty)));
                     cmd.Parameters.Add(ctx.CreateOutParameter("@p_CreatedDate", DbType.DateTime));
+                    cmd.Parameters.Add(ctx.CreateOutParameter("@p_ManualInvoiceID", DbType.Int32));
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true),
                         true, ExceptionResources.ManualInvoiceNew, this);
@@ -265,6 +266,7 @@ namespace FASTER.Business.Accounting
                     // here, so SetParameters must run before this read or the lookup fails.
                     LoadProperty(CreatedDateProperty, (DateTime)cmd.Parameters["@p_CreatedDate"].Value);
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(ManualInvoiceIDProperty, (int)cmd.Parameters["@p_ManualInvoiceID"].Value);
 
                     // The checksum is recomputed after the insert so that a later delete of this
                     // same instance passes the concurrency comparison.

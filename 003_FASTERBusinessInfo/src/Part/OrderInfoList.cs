@@ -55,7 +55,7 @@ namespace FASTER.BusinessInfo.Part
             if (!CanGetObject())
                 throw new SecurityException(string.Format(ExceptionResources.ObjectViewNotAllowed, "OrderInfoList"));
 
-            return Csla.DataPortal.Fetch<OrderInfoList>(new CriteriaClass(vendorID, purchaseOrderID));
+            return Csla.DataPortal.Fetch<OrderInfoList>(new Criteria(vendorID, purchaseOrderID, null));
         }
 
         public static OrderInfoList GetInfoList(int vendorID, int? purchaseOrderID, int? creditCardID, int orderID, bool isChild)
