@@ -38,7 +38,7 @@ namespace FASTER.Business.Fuel
         {
 
           
-               return DataPortal.FetchChild<TempFuelTransactionList>();
+               return DataPortal.Fetch<TempFuelTransactionList>(0);
 
         }
 

@@ -26,8 +26,7 @@ namespace FASTER.Business.Part
 		/// </summary>
 		public static OrderList GetOrderList()
 		{            
-			// Fetched as a child, although it is exposed as a public static factory.
-			return DataPortal.FetchChild<OrderList>();
+			return DataPortal.Fetch<OrderList>();
 		}
 
 		/// <summary>

@@ -31,9 +31,7 @@ namespace FASTER.BusinessInfo.Services
             if (!CanGetObject())
                 throw new SecurityException(string.Format(FASTER.Application.Common.ExceptionResources.ObjectViewNotAllowed, "VendorAuthenticationLogInfoList"));
 
-            // No parameterless DataPortal_Fetch is shown in this class; only the criteria overload
-            // below is defined.
-            return DataPortal.Fetch<VendorAuthenticationLogInfoList>();
+            return DataPortal.Fetch<VendorAuthenticationLogInfoList>(new VendorAuthenticationLogSearchCriteria(null, null, null, null));
         }
 
         public static VendorAuthenticationLogInfoList GetInfoList(VendorAuthenticationLogSearchCriteria vendorAuthenticationLogSearchCriteria)
