@@ -147,5 +147,137 @@ namespace FASTER.Tests
             unused.Save();
             Assert.DoesNotContain(TLMaintShopInfoList.GetInfoList(), s => s.MaintShopID == shop.MaintShopID);
         }
+
+        [Fact]
+        public void ClassIsKeptByCodeAndHeldBackByItsLaborStandards()
+        {
+            var added = TLClass.NewTLClass();
+            added.Class = Code(8);
+            added.ClassDesc = "Class " + Code(8);
+            added = added.Save();
+            Assert.Equal(added.ClassDesc, TLClass.Get(added.Class).ClassDesc);
+
+            var duplicate = TLClass.NewTLClass();
+            duplicate.Class = added.Class;
+            duplicate.ClassDesc = "Class " + Code(8);
+            var ex = Assert.Throws<DataPortalException>(() => duplicate.Save());
+            Assert.Equal(StringResources.EntityExist, ex.BusinessException.Message);
+
+            // An edit from a copy loaded before another edit is refused.
+            var first = TLClass.Get(added.Class);
+            var stale = TLClass.Get(added.Class);
+            first.ClassDesc = "Renamed " + Code(8);
+            first.Save();
+            stale.IsObsolete = true;
+            ex = Assert.Throws<DataPortalException>(() => stale.Save());
+            Assert.Equal(string.Format(StringResources.ConcurrencyException, "TLClass"), ex.BusinessException.Message);
+            Assert.Equal(first.ClassDesc, TLClassInfo.GetInfo(added.Class).ClassDesc);
+
+            // A labor standard on the class holds its delete back until the standard goes.
+            var standard = TLLaborStandard.NewTLLaborStandard();
+            standard.ClassID = added.ClassID;
+            standard.RepairGroupID = 1;
+            standard.LaborStandardDesc = "Standard " + Code(8);
+            standard.LaborStandardHours = 1.5m;
+            standard = standard.Save();
+            var inUse = TLClass.Get(added.Class);
+            inUse.Delete();
+            ex = Assert.Throws<DataPortalException>(() => inUse.Save());
+            Assert.Equal(ExceptionResources.DatabaseForeignKeyError, ex.BusinessException.Message);
+
+            var leaving = TLLaborStandard.Get(standard.LaborStandardID);
+            leaving.Delete();
+            leaving.Save();
+            var unused = TLClass.Get(added.Class);
+            unused.Delete();
+            unused.Save();
+            Assert.DoesNotContain(TLClassInfoList.GetInfoList(), c => c.ClassID == added.ClassID);
+        }
+
+        [Fact]
+        public void StockTypesAndAddressTypesAreKept()
+        {
+            // The cached stock types hold the rows Common.PartStockType numbers; only their
+            // special-use fields are editable.
+            var stockTypes = IXLATOPartStockTypeInfoList.GetInfoList();
+            foreach (var id in new[] { PartStockType.Stock, PartStockType.NonStock, PartStockType.Outsourced })
+            {
+                Assert.Contains(stockTypes, s => s.PartStockTypeID == (int)id);
+            }
+            var outsourced = IXLATOPartStockType.Get((int)PartStockType.Outsourced);
+            outsourced.SpecialUse1 = Code(10);
+            outsourced.Save();
+            Assert.Equal(outsourced.SpecialUse1, IXLATOPartStockTypeInfo.GetInfo((int)PartStockType.Outsourced).SpecialUse1);
+
+            // An address type is added, refused a second time, renamed and deleted.
+            var addressType = TLAddressType.NewTLAddressType();
+            addressType.AddressType = "Depot " + Code(8);
+            addressType = addressType.Save();
+            var duplicate = TLAddressType.NewTLAddressType();
+            duplicate.AddressType = addressType.AddressType;
+            var ex = Assert.Throws<DataPortalException>(() => duplicate.Save());
+            Assert.Equal(StringResources.EntityExist, ex.BusinessException.Message);
+
+            var renamed = TLAddressType.Get(addressType.AddressTypeID);
+            renamed.AddressType = "Yard " + Code(8);
+            renamed.Save();
+            Assert.Equal(renamed.AddressType, TLAddressTypeInfo.GetInfo(addressType.AddressTypeID).AddressType);
+
+            var gone = TLAddressType.Get(addressType.AddressTypeID);
+            gone.Delete();
+            gone.Save();
+            Assert.DoesNotContain(TLAddressTypeInfoList.GetInfoList(), a => a.AddressTypeID == addressType.AddressTypeID);
+        }
+
+        [Fact]
+        public void RepairGroupKeepsItsComponents()
+        {
+            var group = TLRepairGroup.NewTLRepairGroup();
+            group.Group = Code(3);
+            group.GroupDesc = "Group " + Code(8);
+            group.RepairCategoryID = 1;
+            group = group.Save();
+            var component = TLRepairComponent.NewTLRepairComponent();
+            component.Component = Code(3);
+            component.ComponentDesc = "Component " + Code(8);
+            component = component.Save();
+
+            // The group's component list saves the link added to it.
+            var components = TLRepairGroupComponentList.GetList(group.RepairGroupID);
+            components.AddRepairComponent(group.RepairGroupID, component.RepairComponentID, component.ComponentDesc);
+            components.Save();
+            Assert.Equal(component.ComponentDesc, Assert.Single(TLRepairGroupComponentList.GetList(group.RepairGroupID)).ComponentDesc);
+
+            // A second group with the code, and the component twice in the group, are refused.
+            var duplicate = TLRepairGroup.NewTLRepairGroup();
+            duplicate.Group = group.Group;
+            duplicate.GroupDesc = "Other " + Code(8);
+            duplicate.RepairCategoryID = 1;
+            var ex = Assert.Throws<DataPortalException>(() => duplicate.Save());
+            Assert.Equal(StringResources.EntityExist, ex.BusinessException.Message);
+            components = TLRepairGroupComponentList.GetList(group.RepairGroupID);
+            var twice = Assert.Throws<Exception>(() => components.AddRepairComponent(group.RepairGroupID, component.RepairComponentID, component.ComponentDesc));
+            Assert.Equal(string.Format("{0} already associated with {1}", group.RepairGroupID, component.RepairComponentID), twice.Message);
+
+            // Edit the group and its link.
+            var edited = TLRepairGroup.Get(group.RepairGroupID);
+            edited.GroupDesc = "Renamed " + Code(8);
+            edited.Save();
+            components.UpdateAssetWarrantyType(component.RepairComponentID, 0, string.Empty, true);
+            components.Save();
+            var link = Assert.Single(TLRepairGroupComponentList.GetList(group.RepairGroupID));
+            Assert.Equal(edited.GroupDesc, link.GroupDesc);
+            Assert.True(link.IsObsolete);
+
+            // Delete the link, then the group.
+            components = TLRepairGroupComponentList.GetList(group.RepairGroupID);
+            components.DeleteRepairComponent(component.RepairComponentID);
+            components.Save();
+            Assert.Empty(TLRepairGroupComponentList.GetList(group.RepairGroupID));
+            var gone = TLRepairGroup.Get(group.RepairGroupID);
+            gone.Delete();
+            gone.Save();
+            Assert.DoesNotContain(TLRepairGroupInfoList.GetInfoList(), g => g.RepairGroupID == group.RepairGroupID);
+        }
     }
 }

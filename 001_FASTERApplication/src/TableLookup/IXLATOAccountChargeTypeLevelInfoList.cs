@@ -97,7 +97,7 @@ namespace FASTER.Application.TableLookup
 
                 using (CommandWrapper cmd = mgr.CreateCommand(CommandType.StoredProcedure, "faster.IXLATOAccountChargeTypeLevelGet"))
                 {
-                    cmd.Parameters.Add(mgr.CreateParameter("@p_LevelID", criteria));
+                    cmd.Parameters.Add(mgr.CreateParameter("@p_IsObsolete", criteria));
 
                     using (NullableDataReader dr = new NullableDataReader(cmd.ExecuteReader(true)))
                     {

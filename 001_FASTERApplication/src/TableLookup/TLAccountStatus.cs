@@ -250,6 +250,7 @@ namespace FASTER.Application.TableLookup
         using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.TLAccountStatusUpdate"))
         {
           SetParameters(ctx, cmd);
+          cmd.Parameters.Add(ctx.CreateParameter("@p_AccountStatusID", ReadProperty<int>(AccountStatusIDProperty)));
 
           Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLAccountStatusUpdate, this);
           // Recomputed after the write so a further save of this same instance is not rejected as

@@ -467,7 +467,7 @@ namespace FASTER.Application.TableLookup
 				{
 					cmd.Parameters.Add(cm.CreateParameter("@p_DiversityCodeID", diversityCodeID));
 
-					using (NullableDataReader dr = new NullableDataReader(cmd.ExecuteReader(CommandBehavior.CloseConnection)))
+					using (NullableDataReader dr = new NullableDataReader(cmd.ExecuteReader()))
 					{
 						if (dr.Read())
 						{

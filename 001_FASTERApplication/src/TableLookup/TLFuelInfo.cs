@@ -231,7 +231,7 @@ namespace FASTER.Application.TableLookup
 			{
                 using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.TLFuel_Get"))
 				{
-					cmd.Parameters.Add(ctx.CreateParameter("@p_FuelDesc", criteria.Fuel));
+					cmd.Parameters.Add(ctx.CreateParameter("@p_Fuel", criteria.Fuel));
                     using (FASTER.Application.Common.NullableDataReader dr = new FASTER.Application.Common.NullableDataReader(cmd.ExecuteReader()))
 					{
 						if (dr.Read())

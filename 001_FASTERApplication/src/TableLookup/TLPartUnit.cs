@@ -226,6 +226,8 @@ namespace FASTER.Application.TableLookup
           LoadProperty(PartUnitProperty, dr.GetString("PartUnit"));
           LoadProperty(PartUnitDescProperty, dr.GetString("PartUnitDesc"));
           LoadProperty(IsObsoleteProperty, dr.GetBoolean("IsObsolete"));
+          LoadProperty(OriginalPartUnitProperty, ReadProperty(PartUnitProperty));
+          LoadProperty(OriginalPartUnitDescProperty, ReadProperty(PartUnitDescProperty));
           // PartUnitDescEx is built as a leading space, the description, then the code in
           // brackets, for example " Each [EA]". TLPartUnitInfo builds it in the reverse order and
           // without the space.

@@ -341,7 +341,6 @@ namespace FASTER.Application.TableLookup
                     // itself to be renamed.
                     cmd.Parameters.Add(mgr.CreateParameter("@p_OriginalPump", ReadProperty(OriginalPumpProperty)));
                     cmd.Parameters.Add(mgr.CreateParameter("@p_VendorPump", _vendorPump));
-                    cmd.Parameters.Add(mgr.CreateParameter("@p_OriginalPump", ReadProperty(OriginalPumpProperty)));
                     cmd.Parameters.Add(mgr.CreateParameter("@p_PumpDesc", _pumpDesc));
                     cmd.Parameters.Add(mgr.CreateParameter("@p_IsObsolete", _isObsolete));
 

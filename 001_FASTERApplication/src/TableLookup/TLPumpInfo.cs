@@ -178,7 +178,7 @@ namespace FASTER.Application.TableLookup
         {
             _pump = dr.GetString("Pump");
             _pumpDesc = dr.GetString("PumpDesc");
-            _vendorPump = dr.GetNullableString("Pump");
+            _vendorPump = dr.GetNullableString("VendorPump");
             _fuelSite = dr.GetNullableString("FuelSite");
             _isObsolete = dr.GetBoolean("IsObsolete");
             // Built last, so it uses the code and description just read from the row.

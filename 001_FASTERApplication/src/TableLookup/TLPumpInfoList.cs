@@ -138,7 +138,7 @@ namespace FASTER.Application.TableLookup
                             if (!dr.GetBoolean("IsObsolete").Equals(criteria.IsObsolete))
                                 continue;
                             // Exact, case-sensitive string comparison; "A01" does not match "a01".
-                            if (!dr.GetNullableString("FuelSite").Equals(criteria.FuelSite))
+                            if (!String.Equals(dr.GetNullableString("FuelSite"), criteria.FuelSite))
                                 continue;
                             Add(new TLPumpInfo(dr));
                         }

@@ -344,6 +344,7 @@ namespace FASTER.Application.TableLookup
                 using (var cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.TLTaxLineUpdate"))
                 {
                     SetParameters(ctx, cmd);
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_TaxLineID", ReadProperty(TaxLineIDProperty)));
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLTaxLineUpdate, this);
                     // The checksum is refreshed after the update, so this instance can be saved

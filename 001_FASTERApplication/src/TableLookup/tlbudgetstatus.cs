@@ -297,6 +297,7 @@ namespace FASTER.Application.TableLookup
                 using (var cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.TLBudgetStatusUpdate"))
                 {
                     SetParameters(ctx, cmd);
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_BudgetStatusID", ReadProperty(BudgetStatusIDProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLBudgetStatusUpdate, this);
                     // The checksum is recomputed from the saved values, so a second save of this
                     // instance can pass the concurrency check.
