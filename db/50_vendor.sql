@@ -34,25 +34,10 @@ CREATE TABLE IF NOT EXISTS faster.IXLATOServiceRating (
 );
 INSERT IGNORE INTO faster.IXLATOServiceRating (ServiceRatingID, ServiceRating) VALUES (1, 'Good'), (2, 'Poor');
 
-CREATE TABLE IF NOT EXISTS faster.TLPaymentTerm (
-    PaymentTermID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
-    PaymentTerm VARCHAR(50) NOT NULL,
-    IsObsolete BOOLEAN NOT NULL DEFAULT 0
-);
 INSERT IGNORE INTO faster.TLPaymentTerm (PaymentTermID, PaymentTerm) VALUES (1, 'Net 30');
 
-CREATE TABLE IF NOT EXISTS faster.TLTaxCode (
-    TaxCodeID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
-    TaxCode VARCHAR(20) NOT NULL,
-    TaxCodeDesc VARCHAR(60) NOT NULL,
-    IsObsolete BOOLEAN NOT NULL DEFAULT 0
-);
 INSERT IGNORE INTO faster.TLTaxCode (TaxCodeID, TaxCode, TaxCodeDesc) VALUES (1, 'EXEMPT', 'Tax exempt');
 
-CREATE TABLE IF NOT EXISTS faster.IXLATOCountry (
-    CountryID INT NOT NULL PRIMARY KEY,
-    CountryName VARCHAR(100) NOT NULL
-);
 INSERT IGNORE INTO faster.IXLATOCountry (CountryID, CountryName) VALUES (1, 'United States'), (2, 'Canada');
 
 CREATE TABLE IF NOT EXISTS faster.TLAddressType (
@@ -357,8 +342,10 @@ BEGIN
      ORDER BY d.DiversityCode;
 END //
 
--- Vendors for the info lists: one, those of a status, or all.
-CREATE PROCEDURE VendorGet(IN p_VendorID INT, IN p_VendorStatusID INT, IN p_CreditCardID INT, IN p_IsAssigned BOOLEAN)
+-- Vendors for the info lists: one (by ID, or by code and name), those of a status, those assigned
+-- to a credit card (or, p_IsAssigned = 0, not assigned to it), or all.
+CREATE PROCEDURE VendorGet(IN p_VendorID INT, IN p_VendorStatusID INT, IN p_CreditCardID INT, IN p_IsAssigned BOOLEAN,
+    IN p_VendorCode VARCHAR(25), IN p_VendorName VARCHAR(40))
 BEGIN
     SELECT v.VendorID, v.VendorCode, v.VendorName, v.VendorBusinessName, v.FederalTaxID, v.VendorFax, v.VendorPhone,
            v.VendorWebsite, v.VendorStatusID, s.VendorStatus, v.ServiceRatingID, r.ServiceRating, v.PaymentTermID,
@@ -375,6 +362,11 @@ BEGIN
       LEFT JOIN faster.IXLATOCountry co ON co.CountryID = v.CountryID
      WHERE (p_VendorID IS NULL OR v.VendorID = p_VendorID)
        AND (p_VendorStatusID IS NULL OR v.VendorStatusID = p_VendorStatusID)
+       AND (p_VendorCode IS NULL OR v.VendorCode = p_VendorCode)
+       AND (p_VendorName IS NULL OR v.VendorName = p_VendorName)
+       AND (p_CreditCardID IS NULL
+            OR COALESCE(p_IsAssigned, 1) = EXISTS (SELECT 1 FROM accounting.CreditCardVendor cv
+                                                    WHERE cv.CreditCardID = p_CreditCardID AND cv.VendorID = v.VendorID))
      ORDER BY v.VendorCode;
 END //
 

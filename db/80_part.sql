@@ -7,20 +7,8 @@
 -- ---------------------------------------------------------------------------------------------
 USE faster;
 
-CREATE TABLE IF NOT EXISTS TLPartType (
-    PartTypeID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
-    PartTypeDesc VARCHAR(100) NOT NULL,
-    IsObsolete BOOLEAN NOT NULL DEFAULT 0,
-    ModifiedUserID INT NOT NULL DEFAULT 0,
-    ModifiedDate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
-);
 INSERT IGNORE INTO TLPartType (PartTypeID, PartTypeDesc) VALUES (1, 'Part'), (2, 'Fuel'), (3, 'Asset');
 
-CREATE TABLE IF NOT EXISTS IXLATOPartStockType (
-    PartStockTypeID INT NOT NULL PRIMARY KEY,
-    PartStockTypeDesc VARCHAR(100) NOT NULL,
-    IsObsolete BOOLEAN NOT NULL DEFAULT 0
-);
 INSERT IGNORE INTO IXLATOPartStockType (PartStockTypeID, PartStockTypeDesc) VALUES (1, 'Stocked'), (2, 'Non-stocked');
 
 CREATE TABLE IF NOT EXISTS IXLATOPartStatus (
@@ -29,24 +17,8 @@ CREATE TABLE IF NOT EXISTS IXLATOPartStatus (
 );
 INSERT IGNORE INTO IXLATOPartStatus (PartStatus, PartStatusDesc) VALUES ('A', 'Active'), ('O', 'Obsolete');
 
-CREATE TABLE IF NOT EXISTS TLUnit (
-    UnitID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
-    UnitMeasure VARCHAR(50) NOT NULL,
-    IsObsolete BOOLEAN NOT NULL DEFAULT 0,
-    ModifiedUserID INT NOT NULL DEFAULT 0,
-    ModifiedDate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
-);
 INSERT IGNORE INTO TLUnit (UnitID, UnitMeasure) VALUES (1, 'Each'), (2, 'Box'), (3, 'Gallon'), (4, 'Case');
 
-CREATE TABLE IF NOT EXISTS TLPartCategory (
-    PartCategoryID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
-    PartCategory VARCHAR(50) NOT NULL,
-    PartCategoryDesc VARCHAR(255) NOT NULL,
-    IsObsolete BOOLEAN NOT NULL DEFAULT 0,
-    ModifiedUserID INT NOT NULL DEFAULT 0,
-    ModifiedDate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
-    UNIQUE KEY UX_TLPartCategory_PartCategory (PartCategory)
-);
 INSERT IGNORE INTO TLPartCategory (PartCategory, PartCategoryDesc) VALUES ('GEN', 'General');
 
 CREATE TABLE IF NOT EXISTS TLPartUsage (
@@ -59,13 +31,6 @@ CREATE TABLE IF NOT EXISTS TLPartUsage (
     UNIQUE KEY UX_TLPartUsage_PartUsage (PartUsage)
 );
 INSERT IGNORE INTO TLPartUsage (PartUsage, PartUsageDesc) VALUES ('BRK', 'Brakes'), ('ENG', 'Engine');
-
--- Vendors the part master names (the vendor area owns the full table).
-CREATE TABLE IF NOT EXISTS vendor.Vendor (
-    VendorID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
-    VendorCode VARCHAR(50) NOT NULL,
-    VendorName VARCHAR(255) NOT NULL
-);
 
 -- ---------------------------------------------------------------------------------------------
 -- Part master
@@ -779,10 +744,16 @@ CREATE TABLE PartListPart (
 
 DELIMITER //
 
+-- One list or all, with its repair group and component and the name of its kind of association.
 CREATE PROCEDURE PartListGet(IN p_PartListID INT)
 BEGIN
-    SELECT l.PartListID, l.RelationByID, l.RepairGroupComponentID, l.IsObsolete
+    SELECT l.PartListID, l.RelationByID, l.RepairGroupComponentID, l.IsObsolete, g.GroupDesc, c.ComponentDesc,
+           rb.RelationName
       FROM inventory.PartList l
+      LEFT JOIN faster.TLRepairGroupComponent gc ON gc.RepairGroupComponentID = l.RepairGroupComponentID
+      LEFT JOIN faster.TLRepairGroup g ON g.RepairGroupID = gc.RepairGroupID
+      LEFT JOIN faster.TLRepairComponent c ON c.RepairComponentID = gc.RepairComponentID
+      LEFT JOIN faster.IXLATORelationBy rb ON rb.RelationByID = l.RelationByID
      WHERE p_PartListID IS NULL OR l.PartListID = p_PartListID
      ORDER BY l.PartListID;
 END //

@@ -22,17 +22,7 @@ CREATE TABLE IF NOT EXISTS IXLATOOrderDeliveryStatus (
 INSERT IGNORE INTO IXLATOOrderDeliveryStatus (OrderDeliveryStatusID, OrderDeliveryStatus) VALUES
     (1, 'On Order'), (2, 'Received'), (3, 'Partially Received'), (4, 'No Items Ordered');
 
--- Where ordered parts are shipped to (only the columns the orders read; the code tables own it).
-CREATE TABLE IF NOT EXISTS TLShippingLocation (
-    ShippingLocationID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
-    ShippingLocationName VARCHAR(50) NOT NULL,
-    TaxCodeID INT NULL,
-    ShippingLocationPhone VARCHAR(30) NULL,
-    Address VARCHAR(255) NULL,
-    State VARCHAR(50) NULL,
-    City VARCHAR(50) NULL,
-    IsObsolete BOOLEAN NOT NULL DEFAULT 0
-);
+-- A place ordered parts are shipped to (a code table of 34_tablelookup_c.sql).
 INSERT IGNORE INTO TLShippingLocation (ShippingLocationID, ShippingLocationName) VALUES (1, 'Main warehouse');
 
 -- ---------------------------------------------------------------------------------------------
@@ -729,19 +719,11 @@ DELIMITER ;
 USE faster;
 
 -- ---------------------------------------------------------------------------------------------
--- Lookups a non-stock purchase reads: the storeroom (its default markup) and the unit by measure.
--- (The table-lookup area owns the tables; these readers are skipped if it defines them.)
+-- The lookup a non-stock purchase reads: the unit by measure (the storeroom, with its default
+-- markup, is read by 34_tablelookup_c.sql's TLStoreroomGet). The table-lookup area owns the
+-- tables; this reader is skipped if it defines it.
 -- ---------------------------------------------------------------------------------------------
 DELIMITER //
-
-CREATE PROCEDURE IF NOT EXISTS faster.TLStoreroomGet(IN p_Storeroom VARCHAR(50))
-BEGIN
-    SELECT s.StoreroomID, s.Storeroom, s.StoreroomDesc, s.DefaultMarkup, s.IsObsolete, s.IsOutsourced,
-           s.NapaStoreNumber, s.NapaCustomerNumber
-      FROM faster.TLStoreroom s
-     WHERE p_Storeroom IS NULL OR s.Storeroom = p_Storeroom
-     ORDER BY s.Storeroom;
-END //
 
 CREATE PROCEDURE IF NOT EXISTS faster.TLUnitGet(IN p_UnitID INT, IN p_UnitMeasure VARCHAR(50))
 BEGIN

@@ -125,12 +125,15 @@ CREATE TABLE IF NOT EXISTS PartWarranty (
 
 DELIMITER //
 
+-- One by ID or those of a part, with the vendor's code and name, the date cycle and the meter.
 CREATE PROCEDURE IF NOT EXISTS PartWarrantyGet(IN p_PartWarrantyID INT, IN p_PartID INT)
 BEGIN
-    SELECT w.PartWarrantyID, w.PartID, w.VendorID, v.VendorName, w.PartWarrantyDesc, w.DateCycleID,
-           w.WarrantyDateCycleLength, w.MeterTypeID, w.WarrantyMeterCycleLength
+    SELECT w.PartWarrantyID, w.PartID, w.VendorID, v.VendorCode, v.VendorName, w.PartWarrantyDesc, w.DateCycleID,
+           dc.DateCycleDesc, w.WarrantyDateCycleLength, w.MeterTypeID, mt.MeterDesc, w.WarrantyMeterCycleLength
       FROM inventory.PartWarranty w
       LEFT JOIN vendor.Vendor v ON v.VendorID = w.VendorID
+      LEFT JOIN faster.IXLATODateCycle dc ON dc.DateCycleID = w.DateCycleID
+      LEFT JOIN faster.TLMeterType mt ON mt.MeterTypeID = w.MeterTypeID
      WHERE (p_PartWarrantyID IS NULL OR w.PartWarrantyID = p_PartWarrantyID)
        AND (p_PartID IS NULL OR w.PartID = p_PartID);
 END //
@@ -270,10 +273,16 @@ BEGIN
                                        WHERE r.Storeroom = p_Storeroom), '1900-01-01');
 END //
 
-CREATE PROCEDURE ResetCyclicalInventory(IN p_Storeroom VARCHAR(50))
+-- Starts the storeroom's counting cycles over, and gives its active parts to count again.
+CREATE PROCEDURE ResetCyclicalInventory(IN p_Storeroom VARCHAR(50), IN p_UserID INT)
 BEGIN
     REPLACE INTO inventory.CyclicalInventoryReset (Storeroom, ResetDate) VALUES (p_Storeroom, UTC_TIMESTAMP(6));
     UPDATE inventory.Part SET IsCycleDone = 0 WHERE Storeroom = p_Storeroom;
+    SELECT c.*
+      FROM inventory.vPartCount c
+     WHERE c.Storeroom = p_Storeroom AND c.PartStatus = 'A'
+       AND (p_UserID IS NULL OR EXISTS (SELECT 1 FROM security.UserStoreroom us WHERE us.UserID = p_UserID AND us.Storeroom = c.Storeroom))
+     ORDER BY c.CycleNumber, c.BinLocation, c.PartNumber;
 END //
 
 -- ---------------------------------------------------------------------------------------------

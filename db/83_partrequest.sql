@@ -391,3 +391,65 @@ BEGIN
 END //
 
 DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------
+-- Notes on a part request (inventory schema): what the parts room and the technician write about
+-- an item asked for.
+-- ---------------------------------------------------------------------------------------------
+USE inventory;
+
+CREATE TABLE ItemRequestNote (
+    ItemRequestNoteID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    PartRequestID INT NOT NULL,
+    ItemRequestNoteSubject VARCHAR(60) NULL,
+    ItemRequestNoteText TEXT NOT NULL,
+    CreatedUserID INT NOT NULL DEFAULT 0,
+    CreatedDate DATETIME NOT NULL,
+    ModifiedUserID INT NOT NULL DEFAULT 0,
+    ModifiedDate DATETIME NOT NULL,
+    KEY IX_ItemRequestNote_PartRequestID (PartRequestID)
+);
+
+DELIMITER //
+
+-- One by ID or those of a request (0 filters nothing), newest first.
+CREATE PROCEDURE ItemRequestNoteGet(IN p_ItemRequestNoteID INT, IN p_PartRequestID INT)
+BEGIN
+    SELECT n.ItemRequestNoteID, n.PartRequestID, n.ItemRequestNoteText, n.ItemRequestNoteSubject, n.CreatedUserID, n.CreatedDate,
+           n.ModifiedUserID, n.ModifiedDate
+      FROM inventory.ItemRequestNote n
+     WHERE (COALESCE(p_ItemRequestNoteID, 0) = 0 OR n.ItemRequestNoteID = p_ItemRequestNoteID)
+       AND (COALESCE(p_PartRequestID, 0) = 0 OR n.PartRequestID = p_PartRequestID)
+     ORDER BY n.CreatedDate DESC, n.ItemRequestNoteID DESC;
+END //
+
+CREATE PROCEDURE ItemRequestNoteInsert(
+    IN p_ItemRequestNoteText TEXT, IN p_ItemRequestNoteSubject VARCHAR(60), IN p_ModifiedUserID INT, OUT p_ModifiedDate DATETIME,
+    OUT p_ItemRequestNoteID INT, IN p_PartRequestID INT, OUT p_CreatedDate DATETIME, IN p_CreatedUserID INT)
+BEGIN
+    SET p_CreatedDate = UTC_TIMESTAMP();
+    SET p_ModifiedDate = p_CreatedDate;
+    INSERT INTO inventory.ItemRequestNote (PartRequestID, ItemRequestNoteSubject, ItemRequestNoteText, CreatedUserID, CreatedDate,
+        ModifiedUserID, ModifiedDate)
+    VALUES (p_PartRequestID, p_ItemRequestNoteSubject, p_ItemRequestNoteText, COALESCE(p_CreatedUserID, p_ModifiedUserID, 0),
+        p_CreatedDate, COALESCE(p_ModifiedUserID, 0), p_ModifiedDate);
+    SET p_ItemRequestNoteID = LAST_INSERT_ID();
+END //
+
+CREATE PROCEDURE ItemRequestNoteUpdate(
+    IN p_ItemRequestNoteText TEXT, IN p_ItemRequestNoteSubject VARCHAR(60), IN p_ModifiedUserID INT, OUT p_ModifiedDate DATETIME,
+    IN p_ItemRequestNoteID INT)
+BEGIN
+    SET p_ModifiedDate = UTC_TIMESTAMP();
+    UPDATE inventory.ItemRequestNote
+       SET ItemRequestNoteText = p_ItemRequestNoteText, ItemRequestNoteSubject = p_ItemRequestNoteSubject,
+           ModifiedUserID = COALESCE(p_ModifiedUserID, 0), ModifiedDate = p_ModifiedDate
+     WHERE ItemRequestNoteID = p_ItemRequestNoteID;
+END //
+
+CREATE PROCEDURE ItemRequestNoteDelete(IN p_ItemRequestNoteID INT)
+BEGIN
+    DELETE FROM inventory.ItemRequestNote WHERE ItemRequestNoteID = p_ItemRequestNoteID;
+END //
+
+DELIMITER ;

@@ -280,6 +280,76 @@ namespace FASTER.Tests
             }
         }
 
+        [Fact]
+        public void MovingAverageLayersShowWhereEachReceiptWent()
+        {
+            var setting = ApplicationSettings.GetBySetting(ApplicationSetting.CostingMethod);
+            var costingMethod = setting.Value;
+            setting.Value = ((int)CostingMethodType.MovingAverage).ToString();
+            setting = setting.Save();
+            try
+            {
+                var part = NewPart();
+                var date = DateTime.UtcNow.Date;
+                TransactionHelper.CreateInventoryInTransaction(InventoryTransactionType.StockReceive, date, part.PartID, 1, 3, 10m, 0, 0);
+                TransactionHelper.CreateInventoryInTransaction(InventoryTransactionType.StockReceive, date.AddHours(1), part.PartID, 2, 1, 14m, 0, 0);
+                Func<int, int> receipt = reference =>
+                    TransactionInfoList.GetInfoList(part.PartID, reference, (int)InventoryTransactionType.StockReceive).Single().TransactionID;
+
+                // The first receipt was averaged alone (10.00), then with the second: 4 at 11.00.
+                var layers = TransactionInfoList.GetAvgCostReceiveLineItemInfoList(receipt(1));
+                Assert.Equal(new[] { 10m, 11m }, layers.Select(t => t.UnitCost));
+                var blended = Assert.Single(TransactionInfoList.GetAvgCostReceiveLineItemInfoList(receipt(2)));
+                Assert.Equal(11m, blended.UnitCost);
+                Assert.Equal(4m, blended.QtyLeft);
+                Assert.Equal(4m, TransactionInfo.GetPurchasedQty(part.PartID));
+            }
+            finally
+            {
+                setting.Value = costingMethod;
+                setting.Save();
+            }
+        }
+
+        /// <summary>A kit of a repair group/component associated by the given kind (RelationBy).</summary>
+        private static PartList NewAssociatedKit(RelationBy relationBy)
+        {
+            var kit = PartList.NewPartList();
+            kit.RelationByID = (int)relationBy;
+            kit.RepairGroupComponentID = 1;
+            kit.AddPartListOrganization("FLT");
+            return kit.Save();
+        }
+
+        [Fact]
+        public void KitIsFoundByItsClassAndYearMakeModel()
+        {
+            // A class and a model of their own, so no kit of an earlier run has them.
+            var classID = Convert.ToInt32(Scalar("INSERT INTO faster.TLClass (Class, ClassDesc) VALUES (@p_0, 'Test class'); SELECT LAST_INSERT_ID();", Code(8)));
+            var modelID = Convert.ToInt32(Scalar("INSERT INTO faster.TLModel (MakeID, Model) VALUES (1, @p_0); SELECT LAST_INSERT_ID();", Code(8)));
+
+            var byClass = NewAssociatedKit(RelationBy.Class);
+            var classes = PartListPartClassList.GetPartListPartClassList(byClass.PartListID);
+            Assert.Equal(string.Empty, classes.Add(byClass.PartListID, classID, 1, (int)RelationBy.Class));
+            classes.Save();
+            var found = Assert.Single(PartListRelationInfoList.GetAssociatedItemsInfoList(byClass.PartListID, RelationBy.Class, false));
+            Assert.Equal(classID, found.ClassID);
+            Assert.Equal("Test class", found.ClassDesc);
+
+            var byModel = NewAssociatedKit(RelationBy.YearMakeModel);
+            var models = PartListMakeModelList.GetPartListMakeModelList(byModel.PartListID);
+            Assert.Equal(string.Empty, models.Add(byModel.PartListID, 1, modelID, null, 2020, 1, (int)RelationBy.YearMakeModel));
+            models.Save();
+            found = Assert.Single(PartListRelationInfoList.GetAssociatedItemsInfoList(byModel.PartListID, RelationBy.YearMakeModel, false));
+            Assert.Equal(modelID, found.ModelID);
+            Assert.Equal("Ford", found.Make);
+
+            // Another kit of the same repair and kind cannot take the same class.
+            var other = NewAssociatedKit(RelationBy.Class);
+            Assert.Equal(StringResources.RecordExistsOnMultipleItemList,
+                PartListPartClassList.GetPartListPartClassList(other.PartListID).Add(other.PartListID, classID, 1, (int)RelationBy.Class));
+        }
+
         /// <summary>
         /// A saved request (status Requested) for the part from a new technician on a repair of a
         /// new work order.

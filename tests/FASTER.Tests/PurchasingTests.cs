@@ -125,6 +125,46 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void VendorTotalsFollowItsOrdersAndReceipts()
+        {
+            var purchaseOrder = NewPurchaseOrder(400m, 100m);
+            var vendorID = purchaseOrder.VendorID;
+            Func<decimal> encumbered = () => FASTER.BusinessInfo.Vendor.PurchaseOrderAccountInfo.GetTotalEncumbered(vendorID);
+            Func<decimal> expended = () => FASTER.BusinessInfo.Vendor.PurchaseOrderAccountInfo.GetTotalExpended(vendorID);
+            var order = NewOrder(purchaseOrder, 4m, 2.5m);
+
+            // Ordered: 11.80 held on the purchase order, nothing spent, 388.20 left.
+            Assert.Equal(11.8m, encumbered());
+            Assert.Equal(0m, expended());
+            Assert.Equal(388.2m, FASTER.BusinessInfo.Vendor.PurchaseOrderAccountInfo.GetTotalAvailable(vendorID, purchaseOrder.PurchaseOrderID));
+
+            var invoice = Invoice.NewInvoice();
+            invoice.VendorID = vendorID;
+            invoice.PurchaseOrderID = purchaseOrder.PurchaseOrderID;
+            invoice.InvoiceNumber = "INV-" + VendorTests.Code(8);
+            invoice.InvoiceType = InvoiceType.Final.ToString();
+            invoice.OrderReceiveStatusID = (int)OrderReceiveStatus.Open;
+            invoice.InvoiceDate = DateTime.Today;
+            invoice = invoice.Save();
+            order = Order.GetOrder(order.OrderID);
+            order.OrderLineItemList.AddReceiveLineItem(order.OrderLineItemList.Single().OrderLineItemID, invoice.InvoiceID, null, 4m, 2.5m,
+                1m, 0m, 0.8m, 0.8m, DateTime.Today, false, 0, purchaseOrder.NewPurchaseOrderAccount.PurchaseOrderAccountID, null, 0m, null);
+            order.Save();
+
+            // Received on the invoice: spent instead of held; the same 388.20 left, also on the
+            // vendor's purchase order list. A purchase order not expiring within 30 days is not
+            // counted among those about to expire.
+            Assert.Equal(0m, encumbered());
+            Assert.Equal(11.8m, expended());
+            Assert.Equal(388.2m, FASTER.BusinessInfo.Vendor.PurchaseOrderAccountInfo.GetTotalAvailable(vendorID, false));
+            Assert.Equal(0m, FASTER.BusinessInfo.Vendor.PurchaseOrderAccountInfo.GetTotalAvailable(vendorID, true));
+            var vendor = FASTER.BusinessInfo.Vendor.VendorInfo.GetInfo(vendorID);
+            var line = Assert.Single(FASTER.BusinessInfo.Vendor.VendorsPOGetInfoList.GetVendorsPOInfoList(vendor.VendorName, vendor.VendorCode));
+            Assert.Equal(11.8m, line.Expended);
+            Assert.Equal(388.2m, line.AvailableAmount);
+        }
+
+        [Fact]
         public void CancellingAnOrderReleasesItsEncumbrance()
         {
             var purchaseOrder = NewPurchaseOrder(400m, 100m);
