@@ -61,7 +61,8 @@ CREATE TABLE AssetAcquire (
     PurchaseOrderID INT NULL,
     AcquireTitle VARCHAR(50) NULL,
     AcquireTypeID INT NULL,
-    ReplacedAssetNumber VARCHAR(20) NULL
+    ReplacedAssetNumber VARCHAR(20) NULL,
+    CONSTRAINT FK_AssetAcquire_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID) ON DELETE CASCADE
 );
 
 CREATE TABLE AssetBill (
@@ -90,7 +91,8 @@ CREATE TABLE AssetBill (
     RepairRateOverride VARCHAR(10) NULL,
     ReplaceFundRate DECIMAL(18,4) NOT NULL DEFAULT 0,
     MeterRateOverride DECIMAL(18,4) NULL,
-    CostPerMeterTypeID INT NULL
+    CostPerMeterTypeID INT NULL,
+    CONSTRAINT FK_AssetBill_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID) ON DELETE CASCADE
 );
 
 CREATE TABLE AssetDispose (
@@ -103,7 +105,8 @@ CREATE TABLE AssetDispose (
     OutServiceDate DATETIME NULL,
     SaleProceeds DECIMAL(18,2) NOT NULL DEFAULT 0,
     ReplaceByAssetID INT NULL,
-    PurchaseOrderID INT NULL
+    PurchaseOrderID INT NULL,
+    CONSTRAINT FK_AssetDispose_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID) ON DELETE CASCADE
 );
 
 CREATE TABLE AssetReplace (
@@ -118,14 +121,16 @@ CREATE TABLE AssetReplace (
     ReplaceGroupID INT NULL,
     ResidualValue DECIMAL(18,2) NOT NULL DEFAULT 0,
     SalvageRate DECIMAL(18,4) NOT NULL DEFAULT 0,
-    UsefulLife INT NULL
+    UsefulLife INT NULL,
+    CONSTRAINT FK_AssetReplace_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID) ON DELETE CASCADE
 );
 
 -- The usages an asset is put to (codes of faster.TLAssetUsage).
 CREATE TABLE AssetUsage (
     AssetID INT NOT NULL,
     AssetUsage VARCHAR(10) NOT NULL,
-    PRIMARY KEY (AssetID, AssetUsage)
+    PRIMARY KEY (AssetID, AssetUsage),
+    CONSTRAINT FK_AssetUsage_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID) ON DELETE CASCADE
 );
 
 -- Notes on an asset (AssetNote, AssetNoteInfo/InfoList).
@@ -138,37 +143,14 @@ CREATE TABLE AssetNote (
     CreatedUserID INT NOT NULL DEFAULT 0,
     ModifiedDate DATETIME NOT NULL,
     ModifiedUserID INT NOT NULL DEFAULT 0,
-    KEY IX_AssetNote_AssetID (AssetID)
+    KEY IX_AssetNote_AssetID (AssetID),
+    CONSTRAINT FK_AssetNote_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID) ON DELETE CASCADE
 );
 
 -- ---------------------------------------------------------------------------------------------
 -- Code tables an asset refers to (faster schema), when no earlier file made them
 -- ---------------------------------------------------------------------------------------------
 USE faster;
-
-CREATE TABLE IF NOT EXISTS TLDepartment (
-    DepartmentID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
-    Department VARCHAR(10) NOT NULL,
-    DepartmentDesc VARCHAR(255) NOT NULL,
-    IsObsolete BOOLEAN NOT NULL DEFAULT 0,
-    UNIQUE KEY UX_TLDepartment_Department (Department)
-);
-
-CREATE TABLE IF NOT EXISTS TLVehicleEquivalencyClass (
-    VehicleEquivalencyClassID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
-    VehicleEquivalencyClassCode VARCHAR(10) NOT NULL,
-    VehicleEquivalencyClassDesc VARCHAR(255) NOT NULL,
-    IsObsolete BOOLEAN NOT NULL DEFAULT 0
-);
-
-CREATE TABLE IF NOT EXISTS TLClass (
-    ClassID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
-    Class VARCHAR(10) NOT NULL,
-    ClassDesc VARCHAR(255) NOT NULL,
-    VehicleEquivalencyClassID INT NULL,
-    IsObsolete BOOLEAN NOT NULL DEFAULT 0,
-    UNIQUE KEY UX_TLClass_Class (Class)
-);
 
 CREATE TABLE IF NOT EXISTS TLMake (
     MakeID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
@@ -203,28 +185,6 @@ CREATE TABLE IF NOT EXISTS TLAvailability (
     UNIQUE KEY UX_TLAvailability_Availability (Availability)
 );
 
-CREATE TABLE IF NOT EXISTS TLBillCode (
-    BillCodeID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
-    BillCode VARCHAR(3) NOT NULL,
-    BillCodeDesc VARCHAR(255) NOT NULL,
-    IsBillCredits BOOLEAN NOT NULL DEFAULT 0,
-    IsBillFuelMarkup BOOLEAN NOT NULL DEFAULT 0,
-    IsBillIndependentPart BOOLEAN NOT NULL DEFAULT 0,
-    IsBillIndependPartMarkup BOOLEAN NOT NULL DEFAULT 0,
-    IsBillInsurance BOOLEAN NOT NULL DEFAULT 0,
-    IsBillLabor BOOLEAN NOT NULL DEFAULT 0,
-    IsBillMileage BOOLEAN NOT NULL DEFAULT 0,
-    IsBillMiscellaneous BOOLEAN NOT NULL DEFAULT 0,
-    IsBillOperation BOOLEAN NOT NULL DEFAULT 0,
-    IsBillPartIssue BOOLEAN NOT NULL DEFAULT 0,
-    IsBillPartMarkup BOOLEAN NOT NULL DEFAULT 0,
-    IsBillPeriod BOOLEAN NOT NULL DEFAULT 0,
-    IsBillReplacement BOOLEAN NOT NULL DEFAULT 0,
-    IsBillSublet BOOLEAN NOT NULL DEFAULT 0,
-    IsObsolete BOOLEAN NOT NULL DEFAULT 0,
-    UNIQUE KEY UX_TLBillCode_BillCode (BillCode)
-);
-
 CREATE TABLE IF NOT EXISTS TLColor (
     ColorID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
     Color VARCHAR(50) NOT NULL,
@@ -238,24 +198,10 @@ CREATE TABLE IF NOT EXISTS TLDriveTrain (
     IsObsolete BOOLEAN NOT NULL DEFAULT 0
 );
 
-CREATE TABLE IF NOT EXISTS TLMonitorGroup (
-    MonitorGroupID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
-    MonitorGroup VARCHAR(4) NOT NULL,
-    MonitorGroupDesc VARCHAR(255) NOT NULL,
-    IsObsolete BOOLEAN NOT NULL DEFAULT 0
-);
-
 CREATE TABLE IF NOT EXISTS TLPriority (
     PriorityID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
     Priority VARCHAR(10) NOT NULL,
     PriorityDesc VARCHAR(255) NOT NULL,
-    IsObsolete BOOLEAN NOT NULL DEFAULT 0
-);
-
-CREATE TABLE IF NOT EXISTS TLSite (
-    SiteID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
-    Site VARCHAR(10) NOT NULL,
-    SiteDesc VARCHAR(255) NOT NULL,
     IsObsolete BOOLEAN NOT NULL DEFAULT 0
 );
 

@@ -8,16 +8,6 @@
 -- ---------------------------------------------------------------------------------------------
 USE faster;
 
-CREATE TABLE IF NOT EXISTS TLMeterType (
-    MeterTypeID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
-    MeterDesc VARCHAR(50) NOT NULL,
-    MaxLimit INT NOT NULL DEFAULT 0,
-    IsObsolete BOOLEAN NOT NULL DEFAULT 0,
-    RepairGroupComponentActionID INT NULL,
-    DefaultAcquireReading INT NOT NULL DEFAULT 0,
-    UNIQUE KEY UX_TLMeterType_MeterDesc (MeterDesc)
-);
-
 CREATE TABLE IF NOT EXISTS IXLATOMeterSource (
     MeterSourceID INT NOT NULL PRIMARY KEY,
     SourceDesc VARCHAR(50) NOT NULL
@@ -54,7 +44,7 @@ CREATE TABLE Meter (
     ModifiedDate DATETIME NOT NULL,
     ModifiedUserID INT NOT NULL DEFAULT 0,
     UNIQUE KEY UX_Meter_AssetType (AssetID, MeterTypeID),
-    CONSTRAINT FK_Meter_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID)
+    CONSTRAINT FK_Meter_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID) ON DELETE CASCADE
 );
 
 CREATE TABLE MeterTransaction (
@@ -72,7 +62,8 @@ CREATE TABLE MeterTransaction (
     CreatedUserID INT NOT NULL DEFAULT 0,
     ModifiedDate DATETIME NOT NULL,
     ModifiedUserID INT NOT NULL DEFAULT 0,
-    KEY IX_MeterTransaction_MeterDate (MeterID, TransactionDate)
+    KEY IX_MeterTransaction_MeterDate (MeterID, TransactionDate),
+    CONSTRAINT FK_MeterTransaction_Meter FOREIGN KEY (MeterID) REFERENCES asset.Meter (MeterID) ON DELETE CASCADE
 );
 
 CREATE TABLE EngineIdleHours (
@@ -83,7 +74,7 @@ CREATE TABLE EngineIdleHours (
     CreatedUserID INT NOT NULL DEFAULT 0,
     CreatedDate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
     UNIQUE KEY UX_EngineIdleHours_AssetDate (AssetID, IdleHoursDate),
-    CONSTRAINT FK_EngineIdleHours_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID)
+    CONSTRAINT FK_EngineIdleHours_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID) ON DELETE CASCADE
 );
 
 DELIMITER //
@@ -112,27 +103,14 @@ USE faster;
 
 DELIMITER //
 
--- Assets by ID or by make and model (TLDepartment's asset department, TLModel's in-use check),
--- unless 60_asset.sql made it.
-CREATE PROCEDURE IF NOT EXISTS AssetGet(IN p_AssetID INT, IN p_MakeID INT, IN p_ModelID INT)
-BEGIN
-    SELECT a.AssetID, a.AssetNumber, a.AssetOrganization, a.AssetDepartment, COALESCE(d.DepartmentID, 0) AS DepartmentID,
-           a.AssetShop, a.MakeID, a.ModelID
-      FROM asset.Asset a
-      LEFT JOIN faster.TLDepartment d ON d.Department = a.AssetDepartment
-     WHERE (p_AssetID IS NULL OR a.AssetID = p_AssetID)
-       AND (p_MakeID IS NULL OR a.MakeID = p_MakeID)
-       AND (p_ModelID IS NULL OR a.ModelID = p_ModelID)
-     ORDER BY a.AssetID;
-END //
-
 -- Meters by ID; by asset (with meter type, repair action, active flag or a comma-separated list
--- of meter descriptions); or by asset number, organization and meter description. The life,
--- year and fleet to date figures count from the acquire and begin-FY readings, offsets included.
+-- of meter descriptions); by asset number, organization and meter description; or those of a
+-- work order's asset. The life, year and fleet to date figures count from the acquire and
+-- begin-FY readings, offsets included.
 CREATE PROCEDURE AssetMeterGet(
     IN p_MeterID INT, IN p_AssetID INT, IN p_MeterTypeID INT, IN p_RepairGroupComponentActionID INT,
     IN p_AssetNumber VARCHAR(20), IN p_Organization VARCHAR(3), IN p_MeterDesc VARCHAR(50), IN p_IsActive BOOLEAN,
-    IN p_CommaSeparatedMeterDescs VARCHAR(4000))
+    IN p_CommaSeparatedMeterDescs VARCHAR(4000), IN p_DocumentID INT)
 BEGIN
     SELECT m.MeterID, t.MeterDesc, COALESCE(d.DepartmentID, 0) AS DepartmentID, m.IsRequiredFuel, m.AssetID,
            m.MeterTypeID, m.ActualReading, m.AcquireReading, m.Digit, t.MaxLimit, m.LifeExpectancy, m.`Offset`,
@@ -154,6 +132,7 @@ BEGIN
        AND (p_MeterDesc IS NULL OR t.MeterDesc = p_MeterDesc)
        AND (p_IsActive IS NULL OR m.IsActive = p_IsActive)
        AND (p_CommaSeparatedMeterDescs IS NULL OR FIND_IN_SET(t.MeterDesc, p_CommaSeparatedMeterDescs) > 0)
+       AND (p_DocumentID IS NULL OR m.AssetID = (SELECT w.AssetID FROM maint.WorkOrder w WHERE w.DocumentID = p_DocumentID))
      ORDER BY m.AssetID, t.MeterDesc;
 END //
 
@@ -206,10 +185,10 @@ BEGIN
      WHERE MeterID = p_MeterID;
 END //
 
--- The meter goes with its readings (the delete is refused earlier while a reading is referenced).
+-- The meter goes with its readings (cascade, so only the meter counts as affected; the delete is
+-- refused earlier while a reading is referenced).
 CREATE PROCEDURE AssetMeterDelete(IN p_MeterID INT, IN p_ContextInfo VARCHAR(100))
 BEGIN
-    DELETE FROM asset.MeterTransaction WHERE MeterID = p_MeterID;
     DELETE FROM asset.Meter WHERE MeterID = p_MeterID;
 END //
 
@@ -405,7 +384,7 @@ CREATE TABLE AssetPm (
     CreatedDate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
     ModifiedDate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
     UNIQUE KEY UX_AssetPm_AssetPm (AssetID, Pm),
-    CONSTRAINT FK_AssetPm_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID)
+    CONSTRAINT FK_AssetPm_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID) ON DELETE CASCADE
 );
 
 CREATE TABLE AssetPmMeterCycle (
@@ -440,6 +419,58 @@ CREATE TABLE AssetPmFuelCycle (
     PRIMARY KEY (AssetPmID, FuelID),
     CONSTRAINT FK_AssetPmFuelCycle_AssetPm FOREIGN KEY (AssetPmID) REFERENCES asset.AssetPm (AssetPmID) ON DELETE CASCADE
 );
+
+DELIMITER //
+
+-- The fuel an asset has used: the quantity of its fuel transactions of that fuel (a fuel cycle's
+-- previous and next due count on this scale, as a meter cycle's count on the meter's reading).
+CREATE FUNCTION FuelUsed(p_AssetID INT, p_FuelID INT) RETURNS DECIMAL(18,3)
+READS SQL DATA
+BEGIN
+    RETURN (SELECT COALESCE(SUM(ft.Qty), 0) FROM inventory.FuelTransaction ft
+             WHERE ft.AssetID = p_AssetID AND ft.FuelID = p_FuelID);
+END //
+
+-- The description of a PM type: the component of its PM repair code (group PM), else "PM x".
+CREATE FUNCTION PmDesc(p_Pm VARCHAR(1)) RETURNS VARCHAR(255)
+READS SQL DATA
+BEGIN
+    RETURN COALESCE((SELECT MIN(gca.ComponentDesc) FROM maint.vRepairGroupComponentAction gca
+                      WHERE gca.`Group` = 'PM' AND gca.Component = p_Pm), CONCAT('PM ', p_Pm));
+END //
+
+DELIMITER ;
+
+-- Every cycle of every PM schedule with what is left until it is due: meter units from the
+-- meter's actual reading, days from today (UTC), fuel from the fuel the asset has used. A cycle is
+-- due when nothing is left; a fuel cycle also when it was flagged due (IsPmFuelCycleDue, set as
+-- fuelings are posted). CycleTypeID is the meter, date cycle or fuel; CycleCode the meter type,
+-- date cycle or fuel code.
+CREATE OR REPLACE VIEW vAssetPmCycle AS
+SELECT p.AssetPmID, p.AssetID, p.Pm, 'Meter' AS CycleKind, m.MeterID AS CycleTypeID, t.MeterDesc AS CycleTypeDesc,
+       CAST(t.MeterTypeID AS CHAR) AS CycleCode, c.PmMeterLength AS CycleLength,
+       CAST(c.PmMeterPrevious AS CHAR) AS Previous, CAST(c.PmMeterNext AS CHAR) AS Next,
+       CAST(NULL AS DATETIME) AS NextDate, CAST(c.PmMeterNext - m.ActualReading AS DECIMAL(18,3)) AS Remaining,
+       (c.PmMeterNext <= m.ActualReading) AS IsDue, 0 AS IsPmFuelCycleDue
+  FROM asset.AssetPm p
+  JOIN asset.AssetPmMeterCycle c ON c.AssetPmID = p.AssetPmID
+  JOIN asset.Meter m ON m.MeterID = c.AssetMeterID
+  JOIN faster.TLMeterType t ON t.MeterTypeID = m.MeterTypeID
+UNION ALL
+SELECT p.AssetPmID, p.AssetID, p.Pm, 'Date', c.DateCycleID, COALESCE(d.DateCycleDesc, ''), CAST(c.DateCycleID AS CHAR),
+       c.PmDateLength, DATE_FORMAT(c.PmDatePreviousDate, '%Y-%m-%d'), DATE_FORMAT(c.PmDateNextDate, '%Y-%m-%d'),
+       c.PmDateNextDate, DATEDIFF(c.PmDateNextDate, UTC_TIMESTAMP()), (c.PmDateNextDate <= UTC_TIMESTAMP()), 0
+  FROM asset.AssetPm p
+  JOIN asset.AssetPmDateCycle c ON c.AssetPmID = p.AssetPmID
+  LEFT JOIN faster.IXLATODateCycle d ON d.DateCycleID = c.DateCycleID
+UNION ALL
+SELECT p.AssetPmID, p.AssetID, p.Pm, 'Fuel', c.FuelID, 'Fuel', COALESCE(f.Fuel, CAST(c.FuelID AS CHAR)), c.PmFuelLength,
+       CAST(c.PmFuelPrevious AS CHAR), CAST(c.PmFuelNext AS CHAR), NULL,
+       c.PmFuelNext - asset.FuelUsed(p.AssetID, c.FuelID),
+       (c.IsPmFuelCycleDue = 1 OR asset.FuelUsed(p.AssetID, c.FuelID) >= c.PmFuelNext), c.IsPmFuelCycleDue
+  FROM asset.AssetPm p
+  JOIN asset.AssetPmFuelCycle c ON c.AssetPmID = p.AssetPmID
+  LEFT JOIN faster.TLFuel f ON f.FuelID = c.FuelID;
 
 USE faster;
 
@@ -513,15 +544,18 @@ BEGIN
     DELETE FROM asset.AssetPm WHERE AssetPmID = p_AssetPmID;
 END //
 
--- Meter cycles of a schedule (or one by meter), with the meter's description.
-CREATE PROCEDURE AssetPmMeterCycleGet(IN p_AssetPmID INT, IN p_AssetMeterID INT)
+-- Meter cycles of a schedule (or one by meter), or those of an asset's schedules (AssetPmInfo's
+-- meter cycle check), with the meter's description.
+CREATE PROCEDURE AssetPmMeterCycleGet(IN p_AssetPmID INT, IN p_AssetMeterID INT, IN p_AssetID INT)
 BEGIN
     SELECT c.AssetPmID, c.AssetMeterID, c.PmMeterLength, c.PmMeterPrevious, c.PmMeterNext, t.MeterDesc
       FROM asset.AssetPmMeterCycle c
+      JOIN asset.AssetPm p ON p.AssetPmID = c.AssetPmID
       LEFT JOIN asset.Meter m ON m.MeterID = c.AssetMeterID
       LEFT JOIN faster.TLMeterType t ON t.MeterTypeID = m.MeterTypeID
      WHERE (p_AssetPmID IS NULL OR c.AssetPmID = p_AssetPmID)
        AND (p_AssetMeterID IS NULL OR c.AssetMeterID = p_AssetMeterID)
+       AND (p_AssetID IS NULL OR p.AssetID = p_AssetID)
      ORDER BY c.AssetPmID, t.MeterDesc;
 END //
 
@@ -552,15 +586,28 @@ BEGIN
     DELETE FROM asset.AssetPmMeterCycle WHERE AssetPmID = p_AssetPmID AND AssetMeterID = p_AssetMeterID;
 END //
 
--- Date cycles of a schedule (or one by cycle), with the cycle's description.
-CREATE PROCEDURE AssetPmDateCycleGet(IN p_AssetPmID INT, IN p_DateCycleID INT)
+-- Date cycles of a schedule (or one by cycle), or those falling due between p_StartDate and
+-- p_EndDate (of one PM type when given; PmDateCycleInfoList), with the cycle's description, the PM
+-- type's and the asset with its department and organization.
+CREATE PROCEDURE AssetPmDateCycleGet(
+    IN p_AssetPmID INT, IN p_DateCycleID INT, IN p_StartDate DATETIME, IN p_EndDate DATETIME, IN p_IsCalendar BOOLEAN,
+    IN p_Pm VARCHAR(1))
 BEGIN
-    SELECT c.AssetPmID, c.DateCycleID, c.PmDateLength, c.PmDatePreviousDate, c.PmDateNextDate, d.DateCycleDesc,
-           c.CreatedDate, c.ModifiedDate
+    SELECT c.AssetPmID, c.DateCycleID, c.PmDateLength, c.PmDatePreviousDate, c.PmDateNextDate,
+           COALESCE(d.DateCycleDesc, '') AS DateCycleDesc, c.CreatedDate, c.ModifiedDate, p.Pm, asset.PmDesc(p.Pm) AS PmDesc,
+           a.AssetNumber, a.AssetDepartment AS Department, COALESCE(dp.DepartmentDesc, '') AS DepartmentDesc,
+           a.AssetOrganization AS Organization, COALESCE(o.OrganizationDesc, '') AS OrganizationDesc
       FROM asset.AssetPmDateCycle c
+      JOIN asset.AssetPm p ON p.AssetPmID = c.AssetPmID
+      JOIN asset.Asset a ON a.AssetID = p.AssetID
       LEFT JOIN faster.IXLATODateCycle d ON d.DateCycleID = c.DateCycleID
+      LEFT JOIN faster.TLDepartment dp ON dp.Department = a.AssetDepartment
+      LEFT JOIN faster.TLOrganization o ON o.Organization = a.AssetOrganization
      WHERE (p_AssetPmID IS NULL OR c.AssetPmID = p_AssetPmID)
        AND (p_DateCycleID IS NULL OR c.DateCycleID = p_DateCycleID)
+       AND (p_StartDate IS NULL OR c.PmDateNextDate >= p_StartDate)
+       AND (p_EndDate IS NULL OR c.PmDateNextDate <= p_EndDate)
+       AND (p_Pm IS NULL OR p.Pm = p_Pm)
      ORDER BY c.AssetPmID, c.DateCycleID;
 END //
 
@@ -592,50 +639,81 @@ BEGIN
     DELETE FROM asset.AssetPmDateCycle WHERE AssetPmID = p_AssetPmID AND DateCycleID = p_DateCycleID;
 END //
 
--- Fuel cycles of a schedule (or one by fuel).
-CREATE PROCEDURE AssetPmFuelCycleGet(IN p_AssetPmID INT, IN p_FuelID INT)
+-- Fuel cycles of a schedule (or one by fuel, of an asset), with the schedule's asset and the
+-- fuel's description.
+CREATE PROCEDURE AssetPmFuelCycleGet(IN p_AssetPmID INT, IN p_FuelID INT, IN p_AssetID INT)
 BEGIN
-    SELECT c.AssetPmID, c.FuelID, c.PmFuelLength, c.PmFuelPrevious, c.PmFuelNext, c.IsPmFuelCycleDue, NULL AS FuelDesc
+    SELECT c.AssetPmID, p.AssetID, c.FuelID, c.PmFuelLength, c.PmFuelPrevious, c.PmFuelNext, c.IsPmFuelCycleDue,
+           f.FuelDesc
       FROM asset.AssetPmFuelCycle c
+      JOIN asset.AssetPm p ON p.AssetPmID = c.AssetPmID
+      LEFT JOIN faster.TLFuel f ON f.FuelID = c.FuelID
      WHERE (p_AssetPmID IS NULL OR c.AssetPmID = p_AssetPmID)
        AND (p_FuelID IS NULL OR c.FuelID = p_FuelID)
+       AND (p_AssetID IS NULL OR p.AssetID = p_AssetID)
      ORDER BY c.AssetPmID, c.FuelID;
 END //
 
+-- The cycles of one schedule as the template and incoming-asset copies read them.
+CREATE PROCEDURE AssetPmCyclesGetAllByAssetPmID(IN p_AssetPmID INT)
+BEGIN
+    SELECT v.AssetPmID, v.Pm, v.CycleTypeID AS PmCycleType, v.CycleTypeDesc AS PmCycleTypeDesc,
+           v.CycleLength AS PmCycleLength, v.Previous, v.Next, v.IsPmFuelCycleDue
+      FROM asset.vAssetPmCycle v
+     WHERE v.AssetPmID = p_AssetPmID
+     ORDER BY v.CycleKind, v.CycleTypeDesc;
+END //
+
+-- A fuel cycle of a schedule (the schedule must be the asset's when an asset is given).
+CREATE PROCEDURE AssetPmFuelCycleIsExists(IN p_AssetPmID INT, IN p_AssetID INT, IN p_FuelID INT)
+BEGIN
+    SELECT c.AssetPmID
+      FROM asset.AssetPmFuelCycle c
+      JOIN asset.AssetPm p ON p.AssetPmID = c.AssetPmID
+     WHERE c.AssetPmID = p_AssetPmID AND c.FuelID = p_FuelID
+       AND (p_AssetID IS NULL OR p.AssetID = p_AssetID);
+END //
+
+CREATE PROCEDURE AssetPmFuelCycleInsert(
+    IN p_AssetPmID INT, IN p_AssetID INT, IN p_FuelID INT, IN p_PmLength INT, IN p_PmPrevious INT, IN p_PmNext INT,
+    IN p_IsPmFuelCycleDue BOOLEAN, IN p_ContextInfo VARCHAR(100))
+BEGIN
+    INSERT INTO asset.AssetPmFuelCycle (AssetPmID, FuelID, PmFuelLength, PmFuelPrevious, PmFuelNext, IsPmFuelCycleDue)
+    VALUES (p_AssetPmID, p_FuelID, p_PmLength, p_PmPrevious, p_PmNext, COALESCE(p_IsPmFuelCycleDue, 0));
+END //
+
+-- A rolled-on or edited fuel cycle (its due flag as the fuelings or the PM repair left it).
+CREATE PROCEDURE AssetPmFuelCycleUpdate(
+    IN p_AssetPmID INT, IN p_AssetID INT, IN p_FuelID INT, IN p_PmLength INT, IN p_PmPrevious INT, IN p_PmNext INT,
+    IN p_IsPmFuelCycleDue BOOLEAN, IN p_ContextInfo VARCHAR(100))
+BEGIN
+    UPDATE asset.AssetPmFuelCycle
+       SET PmFuelLength = p_PmLength, PmFuelPrevious = p_PmPrevious, PmFuelNext = p_PmNext,
+           IsPmFuelCycleDue = COALESCE(p_IsPmFuelCycleDue, 0)
+     WHERE AssetPmID = p_AssetPmID AND FuelID = p_FuelID;
+END //
+
+CREATE PROCEDURE AssetPmFuelCycleDelete(IN p_AssetPmID INT, IN p_AssetID INT, IN p_FuelID INT, IN p_ContextInfo VARCHAR(100))
+BEGIN
+    DELETE FROM asset.AssetPmFuelCycle WHERE AssetPmID = p_AssetPmID AND FuelID = p_FuelID;
+END //
+
 -- The due list of an asset's schedules: each cycle with its previous and next due and what is
--- left until it is due (meter units from the actual reading, days from today), optionally only
--- one schedule, the types up to p_HierarchyHighestPm, or one kind of cycle.
+-- left until it is due (meter units from the actual reading, days from today, fuel from the fuel
+-- used), optionally only one schedule, the types up to p_HierarchyHighestPm, or one kind of cycle.
 CREATE PROCEDURE AssetPmCyclesGetAllByAssetID(
     IN p_AssetID INT, IN p_AssetPmID INT, IN p_HierarchyHighestPm VARCHAR(1), IN p_PmCycleTypeDesc VARCHAR(50),
     IN p_UserID INT)
 BEGIN
-    SELECT * FROM (
-        SELECT p.AssetPmID, p.Pm, m.MeterID AS PmCycleType, t.MeterDesc AS PmCycleTypeDesc, c.PmMeterLength AS PmCycleLength,
-               CAST(c.PmMeterPrevious AS CHAR) AS Previous, CAST(c.PmMeterNext AS CHAR) AS Next,
-               CAST(c.PmMeterNext - m.ActualReading AS CHAR) AS UsageRemainingtillDue
-          FROM asset.AssetPm p
-          JOIN asset.AssetPmMeterCycle c ON c.AssetPmID = p.AssetPmID
-          JOIN asset.Meter m ON m.MeterID = c.AssetMeterID
-          JOIN faster.TLMeterType t ON t.MeterTypeID = m.MeterTypeID
-         WHERE p.AssetID = p_AssetID
-        UNION ALL
-        SELECT p.AssetPmID, p.Pm, c.DateCycleID, d.DateCycleDesc, c.PmDateLength,
-               DATE_FORMAT(c.PmDatePreviousDate, '%Y-%m-%d'), DATE_FORMAT(c.PmDateNextDate, '%Y-%m-%d'),
-               CAST(DATEDIFF(c.PmDateNextDate, UTC_TIMESTAMP()) AS CHAR)
-          FROM asset.AssetPm p
-          JOIN asset.AssetPmDateCycle c ON c.AssetPmID = p.AssetPmID
-          LEFT JOIN faster.IXLATODateCycle d ON d.DateCycleID = c.DateCycleID
-         WHERE p.AssetID = p_AssetID
-        UNION ALL
-        SELECT p.AssetPmID, p.Pm, c.FuelID, 'Fuel', c.PmFuelLength,
-               CAST(c.PmFuelPrevious AS CHAR), CAST(c.PmFuelNext AS CHAR), NULL
-          FROM asset.AssetPm p
-          JOIN asset.AssetPmFuelCycle c ON c.AssetPmID = p.AssetPmID
-         WHERE p.AssetID = p_AssetID) cycles
-     WHERE (p_AssetPmID IS NULL OR AssetPmID = p_AssetPmID)
-       AND (p_HierarchyHighestPm IS NULL OR Pm <= p_HierarchyHighestPm)
-       AND (p_PmCycleTypeDesc IS NULL OR PmCycleTypeDesc = p_PmCycleTypeDesc)
-     ORDER BY Pm, PmCycleTypeDesc;
+    SELECT v.AssetPmID, v.Pm, v.CycleTypeID AS PmCycleType, v.CycleTypeDesc AS PmCycleTypeDesc,
+           v.CycleLength AS PmCycleLength, v.Previous, v.Next,
+           CAST(CAST(v.Remaining AS SIGNED) AS CHAR) AS UsageRemainingtillDue, v.IsPmFuelCycleDue
+      FROM asset.vAssetPmCycle v
+     WHERE v.AssetID = p_AssetID
+       AND (p_AssetPmID IS NULL OR v.AssetPmID = p_AssetPmID)
+       AND (p_HierarchyHighestPm IS NULL OR v.Pm <= p_HierarchyHighestPm)
+       AND (p_PmCycleTypeDesc IS NULL OR v.CycleTypeDesc = p_PmCycleTypeDesc)
+     ORDER BY v.Pm, v.CycleTypeDesc;
 END //
 
 DELIMITER ;
@@ -810,7 +888,7 @@ CREATE TABLE Sa (
     AssetID INT NOT NULL,
     SaID INT NOT NULL,
     UNIQUE KEY UX_Sa_AssetSa (AssetID, SaID),
-    CONSTRAINT FK_Sa_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID)
+    CONSTRAINT FK_Sa_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID) ON DELETE CASCADE
 );
 
 CREATE TABLE SaMeterCycle (

@@ -40,16 +40,6 @@ CREATE TABLE IF NOT EXISTS TLWarrantyHistory (
 INSERT IGNORE INTO TLAccidentHistory (RepairReasonID) VALUES (901);
 INSERT IGNORE INTO TLMaintenanceHistory (RepairReasonID) VALUES (902);
 
-CREATE TABLE IF NOT EXISTS TLAssetWarrantyType (
-    AssetWarrantyTypeID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
-    AssetWarrantyType VARCHAR(50) NOT NULL
-);
-
-CREATE TABLE IF NOT EXISTS TLAssetWarrantyCategory (
-    AssetWarrantyCategoryID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
-    AssetWarrantyCategory VARCHAR(50) NOT NULL
-);
-
 INSERT IGNORE INTO TLAssetWarrantyType (AssetWarrantyTypeID, AssetWarrantyType) VALUES (1, 'Manufacturer'), (2, 'Extended');
 INSERT IGNORE INTO TLAssetWarrantyCategory (AssetWarrantyCategoryID, AssetWarrantyCategory) VALUES (1, 'Powertrain'), (2, 'Body');
 
@@ -120,7 +110,7 @@ CREATE TABLE AssetWarranty (
     CreatedDate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
     ModifiedDate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
     UNIQUE KEY UX_AssetWarranty_Asset (AssetID, AssetWarrantyCategoryID, AssetWarrantyTypeID),
-    CONSTRAINT FK_AssetWarranty_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID)
+    CONSTRAINT FK_AssetWarranty_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID) ON DELETE CASCADE
 );
 
 CREATE TABLE AssetWarrantyDateCycle (
@@ -270,33 +260,37 @@ BEGIN
     DELETE FROM asset.HistoryDetail WHERE HistoryDetailID = p_HistoryDetailID;
 END //
 
--- The repair reasons of each history category.
-CREATE PROCEDURE TLAccidentHistoryGet(IN p_RepairReasonID INT)
+-- The repair reasons of each history category, or one by its reason or its own ID.
+CREATE PROCEDURE TLAccidentHistoryGet(IN p_RepairReasonID INT, IN p_HistoryReasonID INT)
 BEGIN
     SELECT h.HistoryReasonID, h.RepairReasonID, COALESCE(r.Reason, '') AS Reason
       FROM faster.TLAccidentHistory h LEFT JOIN faster.TLRepairReason r ON r.RepairReasonID = h.RepairReasonID
-     WHERE p_RepairReasonID IS NULL OR h.RepairReasonID = p_RepairReasonID;
+     WHERE (p_RepairReasonID IS NULL OR h.RepairReasonID = p_RepairReasonID)
+       AND (p_HistoryReasonID IS NULL OR h.HistoryReasonID = p_HistoryReasonID);
 END //
 
-CREATE PROCEDURE TLMaintenanceHistoryGet(IN p_RepairReasonID INT)
+CREATE PROCEDURE TLMaintenanceHistoryGet(IN p_RepairReasonID INT, IN p_HistoryReasonID INT)
 BEGIN
     SELECT h.HistoryReasonID, h.RepairReasonID, COALESCE(r.Reason, '') AS Reason
       FROM faster.TLMaintenanceHistory h LEFT JOIN faster.TLRepairReason r ON r.RepairReasonID = h.RepairReasonID
-     WHERE p_RepairReasonID IS NULL OR h.RepairReasonID = p_RepairReasonID;
+     WHERE (p_RepairReasonID IS NULL OR h.RepairReasonID = p_RepairReasonID)
+       AND (p_HistoryReasonID IS NULL OR h.HistoryReasonID = p_HistoryReasonID);
 END //
 
-CREATE PROCEDURE TLCapitalizationHistoryGet(IN p_RepairReasonID INT)
+CREATE PROCEDURE TLCapitalizationHistoryGet(IN p_RepairReasonID INT, IN p_HistoryReasonID INT)
 BEGIN
     SELECT h.HistoryReasonID, h.RepairReasonID, COALESCE(r.Reason, '') AS Reason
       FROM faster.TLCapitalizationHistory h LEFT JOIN faster.TLRepairReason r ON r.RepairReasonID = h.RepairReasonID
-     WHERE p_RepairReasonID IS NULL OR h.RepairReasonID = p_RepairReasonID;
+     WHERE (p_RepairReasonID IS NULL OR h.RepairReasonID = p_RepairReasonID)
+       AND (p_HistoryReasonID IS NULL OR h.HistoryReasonID = p_HistoryReasonID);
 END //
 
-CREATE PROCEDURE TLWarrantyHistoryGet(IN p_RepairReasonID INT)
+CREATE PROCEDURE TLWarrantyHistoryGet(IN p_RepairReasonID INT, IN p_HistoryReasonID INT)
 BEGIN
     SELECT h.HistoryReasonID, h.RepairReasonID, COALESCE(r.Reason, '') AS Reason
       FROM faster.TLWarrantyHistory h LEFT JOIN faster.TLRepairReason r ON r.RepairReasonID = h.RepairReasonID
-     WHERE p_RepairReasonID IS NULL OR h.RepairReasonID = p_RepairReasonID;
+     WHERE (p_RepairReasonID IS NULL OR h.RepairReasonID = p_RepairReasonID)
+       AND (p_HistoryReasonID IS NULL OR h.HistoryReasonID = p_HistoryReasonID);
 END //
 
 DELIMITER ;
@@ -944,13 +938,6 @@ DELIMITER ;
 -- ---------------------------------------------------------------------------------------------
 USE faster;
 
-CREATE TABLE IF NOT EXISTS TLAcquisitionStatus (
-    AcquisitionStatusID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
-    AcquisitionStatus VARCHAR(10) NOT NULL,
-    AcquisitionStatusDesc VARCHAR(255) NOT NULL,
-    IsObsolete BOOLEAN NOT NULL DEFAULT 0
-);
-
 CREATE TABLE IF NOT EXISTS IXLATOPurchaseType (
     PurchaseTypeID INT NOT NULL PRIMARY KEY,
     PurchaseTypeDesc VARCHAR(50) NOT NULL
@@ -1197,9 +1184,10 @@ CREATE PROCEDURE WarrantyClaimAttachmentGet(IN p_WarrantyClaimAttachmentID INT, 
 BEGIN
     SELECT w.WarrantyClaimAttachmentID, w.WarrantyClaimID, w.CreatedDate, w.CreatedUserID, w.ModifiedDate, w.ModifiedUserID,
            w.FileName, w.FileExtension, w.AttachCategoryID, w.Keywords, w.Description, w.IsStoredOnFileSystem, w.FileSize,
-           w.GuidName, w.Image, COALESCE(c.CategoryName, '') AS CategoryName
+           w.GuidName, w.Image, COALESCE(c.CategoryName, '') AS CategoryName, COALESCE(u.UserName, '') AS UserName
       FROM asset.WarrantyClaimAttachment w
       LEFT JOIN faster.TLAttachCategory c ON c.AttachCategoryID = w.AttachCategoryID
+      LEFT JOIN security.Users u ON u.UserID = w.ModifiedUserID
      WHERE (p_WarrantyClaimAttachmentID IS NULL OR w.WarrantyClaimAttachmentID = p_WarrantyClaimAttachmentID)
        AND (p_WarrantyClaimID IS NULL OR w.WarrantyClaimID = p_WarrantyClaimID)
      ORDER BY w.WarrantyClaimAttachmentID;

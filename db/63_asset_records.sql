@@ -67,14 +67,7 @@ CREATE TABLE IF NOT EXISTS TLCustomSpecType (
     IsObsolete BOOLEAN NOT NULL DEFAULT 0
 );
 
--- Shared with the other areas' attachments, units and fuels (as 80_part.sql and 50_vendor.sql
--- make them).
-CREATE TABLE IF NOT EXISTS TLAttachCategory (
-    AttachCategoryID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
-    CategoryName VARCHAR(60) NOT NULL,
-    IsObsolete BOOLEAN NOT NULL DEFAULT 0
-);
-
+-- Shared with the other areas' units and fuels.
 CREATE TABLE IF NOT EXISTS TLUnit (
     UnitID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
     UnitMeasure VARCHAR(50) NOT NULL,
@@ -116,14 +109,14 @@ CREATE TABLE Contact (
     CanTextAlerts BOOLEAN NOT NULL DEFAULT 0,
     CanTextAppointment BOOLEAN NOT NULL DEFAULT 0,
     KEY IX_Contact_AssetID (AssetID),
-    CONSTRAINT FK_Contact_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID)
+    CONSTRAINT FK_Contact_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID) ON DELETE CASCADE
 );
 
 CREATE TABLE ContactRole (
     ContactID INT NOT NULL,
     AssetRoleID INT NOT NULL,
     PRIMARY KEY (ContactID, AssetRoleID),
-    CONSTRAINT FK_ContactRole_Contact FOREIGN KEY (ContactID) REFERENCES asset.Contact (ContactID)
+    CONSTRAINT FK_ContactRole_Contact FOREIGN KEY (ContactID) REFERENCES asset.Contact (ContactID) ON DELETE CASCADE
 );
 
 CREATE TABLE AssetEngine (
@@ -136,7 +129,7 @@ CREATE TABLE AssetEngine (
     OilID INT NULL,
     OilUnitID INT NULL,
     KEY IX_AssetEngine_AssetID (AssetID),
-    CONSTRAINT FK_AssetEngine_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID)
+    CONSTRAINT FK_AssetEngine_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID) ON DELETE CASCADE
 );
 
 CREATE TABLE AssetTransmission (
@@ -148,7 +141,7 @@ CREATE TABLE AssetTransmission (
     FluidUnitID INT NULL,
     TransmissionSerialNumber VARCHAR(25) NOT NULL DEFAULT '',
     KEY IX_AssetTransmission_AssetID (AssetID),
-    CONSTRAINT FK_AssetTransmission_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID)
+    CONSTRAINT FK_AssetTransmission_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID) ON DELETE CASCADE
 );
 
 CREATE TABLE AssetTire (
@@ -161,7 +154,7 @@ CREATE TABLE AssetTire (
     TireSerialNumber VARCHAR(25) NULL,
     TreadDepth DECIMAL(8,5) NOT NULL DEFAULT 0,
     KEY IX_AssetTire_AssetID (AssetID),
-    CONSTRAINT FK_AssetTire_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID)
+    CONSTRAINT FK_AssetTire_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID) ON DELETE CASCADE
 );
 
 -- The fuels an asset takes: one row per fuel; HistoryQtyReference is the cost-history slot.
@@ -172,7 +165,7 @@ CREATE TABLE AssetFuel (
     FuelUnitID INT NULL,
     HistoryQtyReference SMALLINT NULL,
     PRIMARY KEY (AssetID, FuelID),
-    CONSTRAINT FK_AssetFuel_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID)
+    CONSTRAINT FK_AssetFuel_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID) ON DELETE CASCADE
 );
 
 CREATE TABLE AssetCustomSpec (
@@ -185,7 +178,7 @@ CREATE TABLE AssetCustomSpec (
     CustomSpecDesc VARCHAR(500) NULL,
     CustomSpecQty DECIMAL(8,2) NULL,
     KEY IX_AssetCustomSpec_AssetID (AssetID),
-    CONSTRAINT FK_AssetCustomSpec_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID)
+    CONSTRAINT FK_AssetCustomSpec_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID) ON DELETE CASCADE
 );
 
 -- Files attached to an asset (the file itself in Image, or on the file system under GuidName).
@@ -206,7 +199,7 @@ CREATE TABLE AssetAttachment (
     FileSize BIGINT NOT NULL DEFAULT 0,
     GuidName VARCHAR(36) NULL,
     KEY IX_AssetAttachment_AssetID (AssetID),
-    CONSTRAINT FK_AssetAttachment_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID)
+    CONSTRAINT FK_AssetAttachment_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID) ON DELETE CASCADE
 );
 
 -- ---------------------------------------------------------------------------------------------
@@ -1001,8 +994,8 @@ CREATE TABLE AssetParentChild (
     ParentAssetID INT NULL,
     LinkStatusID INT NULL,
     KEY IX_AssetParentChild_ParentAssetID (ParentAssetID),
-    CONSTRAINT FK_AssetParentChild_Child FOREIGN KEY (ChildAssetID) REFERENCES asset.Asset (AssetID),
-    CONSTRAINT FK_AssetParentChild_Parent FOREIGN KEY (ParentAssetID) REFERENCES asset.Asset (AssetID)
+    CONSTRAINT FK_AssetParentChild_Child FOREIGN KEY (ChildAssetID) REFERENCES asset.Asset (AssetID) ON DELETE CASCADE,
+    CONSTRAINT FK_AssetParentChild_Parent FOREIGN KEY (ParentAssetID) REFERENCES asset.Asset (AssetID) ON DELETE SET NULL
 );
 
 -- An asset's details as the link procedures give them, for the asset on either side of a link.

@@ -223,14 +223,6 @@ CREATE TABLE IF NOT EXISTS faster.IXLATOMeterType (
 -- only if the code-table area has not made them; seeded with a few rows.
 USE faster;
 
-CREATE TABLE IF NOT EXISTS TLDepartment (
-    DepartmentID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
-    Department VARCHAR(10) NOT NULL,
-    DepartmentDesc VARCHAR(255) NOT NULL,
-    IsObsolete BOOLEAN NOT NULL DEFAULT 0,
-    UNIQUE KEY UX_TLDepartment_Department (Department)
-);
-
 CREATE TABLE IF NOT EXISTS TLWorkOrderStatus (
     WorkOrderStatusID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
     Status VARCHAR(10) NOT NULL,
@@ -257,27 +249,9 @@ CREATE TABLE IF NOT EXISTS TLOtherCostType (
     IsObsolete BOOLEAN NOT NULL DEFAULT 0
 );
 
-CREATE TABLE IF NOT EXISTS TLPriority (
-    PriorityID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
-    Priority VARCHAR(60) NOT NULL,
-    IsObsolete BOOLEAN NOT NULL DEFAULT 0
-);
-
 CREATE TABLE IF NOT EXISTS IXLATORepairStatus (
     RepairStatusID INT NOT NULL PRIMARY KEY,
     Status VARCHAR(30) NOT NULL
-);
-
-CREATE TABLE IF NOT EXISTS TLRepairReason (
-    RepairReasonID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
-    Reason VARCHAR(60) NOT NULL,
-    IsObsolete BOOLEAN NOT NULL DEFAULT 0
-);
-
-CREATE TABLE IF NOT EXISTS TLRepairSchedule (
-    RepairScheduleID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
-    Schedule VARCHAR(60) NOT NULL,
-    IsObsolete BOOLEAN NOT NULL DEFAULT 0
 );
 
 CREATE TABLE IF NOT EXISTS TLRepairGroup (
@@ -735,18 +709,26 @@ CREATE PROCEDURE PendingRepairAssetGet(IN p_PendingRepairID INT, IN p_RepairID I
 BEGIN
     SELECT pa.PendingRepairAssetID, COALESCE(pa.PendingRepairID, 0) AS PendingRepairID, pa.AssetID, pa.RepairID,
            pa.IsCompleted, pa.EstimatedStartDate, pa.PersonID, pa.TechnicianID, pa.EstimatedHours, pa.ShiftID,
-           pa.ConvertedToPendingCount, pa.CreatedDate, pa.ModifiedDate, a.AssetNumber
+           pa.ConvertedToPendingCount, pa.CreatedDate, pa.ModifiedDate, a.AssetNumber, s.LaborShiftDesc, pe.FirstName,
+           pe.LastName
       FROM maint.PendingRepairAsset pa
       LEFT JOIN asset.Asset a ON a.AssetID = pa.AssetID
+      LEFT JOIN faster.TLLaborShift s ON s.LaborShiftID = pa.ShiftID
+      LEFT JOIN faster.TLTechnician t ON t.TechnicianID = pa.TechnicianID
+      LEFT JOIN faster.Person pe ON pe.PersonID = t.PersonID
      WHERE (p_PendingRepairID IS NULL OR pa.PendingRepairID = p_PendingRepairID)
        AND (p_RepairID IS NULL OR pa.RepairID = p_RepairID)
        AND (p_AssetID IS NULL OR pa.AssetID = p_AssetID)
     UNION ALL
     SELECT NULL, 0, w.AssetID, r.RepairID, r.RepairStatusID = 5, r.EstimatedStartDate, NULL, r.TechnicianID,
-           r.EstimatedHours, r.ShiftID, 0, r.CreatedDate, r.ModifiedDate, a.AssetNumber
+           r.EstimatedHours, r.ShiftID, 0, r.CreatedDate, r.ModifiedDate, a.AssetNumber, s.LaborShiftDesc, pe.FirstName,
+           pe.LastName
       FROM maint.Repair r
       JOIN maint.WorkOrder w ON w.DocumentID = r.DocumentID
       LEFT JOIN asset.Asset a ON a.AssetID = w.AssetID
+      LEFT JOIN faster.TLLaborShift s ON s.LaborShiftID = r.ShiftID
+      LEFT JOIN faster.TLTechnician t ON t.TechnicianID = r.TechnicianID
+      LEFT JOIN faster.Person pe ON pe.PersonID = t.PersonID
      WHERE p_RepairID IS NOT NULL AND NULLIF(p_PendingRepairID, 0) IS NULL
        AND r.RepairID = p_RepairID AND (p_AssetID IS NULL OR w.AssetID = p_AssetID)
        AND NOT EXISTS (SELECT 1 FROM maint.PendingRepairAsset x WHERE x.RepairID = r.RepairID)
@@ -792,22 +774,44 @@ END //
 
 CREATE PROCEDURE PendingRepairGet(
     IN p_PendingRepairID INT, IN p_AssetID INT, IN p_RepairGroupComponentActionID INT, IN p_RecallNumber VARCHAR(50),
-    IN p_RepairReasonID INT, IN p_IsCompleted BOOLEAN)
+    IN p_RepairReasonID INT, IN p_IsCompleted BOOLEAN, IN p_RepairScheduleID INT, IN p_IsBillable BOOLEAN,
+    IN p_MaintShopID VARCHAR(4000))
 BEGIN
     SELECT p.PendingRepairID, COALESCE(pa.TechnicianID, p.TechnicianID) AS TechnicianID, p.MaintShopID, p.PriorityID,
            p.RepairReasonID, p.RepairScheduleID, p.RepairGroupComponentActionID, p.IsBillable, p.CreatedDate,
            p.ModifiedDate, p.LaborStandardID, COALESCE(pa.EstimatedHours, p.EstimatedHours) AS EstimatedHours,
            COALESCE(pa.ShiftID, p.ShiftID) AS ShiftID, p.RecallNumber, p.CreatedUserID, p.ModifiedUserID, p.AlertID,
-           pa.EstimatedStartDate, gca.RepairGroupID, gca.RepairComponentID, gca.RepairActionID
+           pa.EstimatedStartDate, gca.RepairGroupID, gca.RepairComponentID, gca.RepairActionID,
+           COALESCE(ms.MaintShop, '') AS MaintShop, COALESCE(ms.MaintShopDesc, '') AS MaintShopDesc,
+           pr.Priority AS PriorityDesc, CAST(NULL AS DECIMAL(18,2)) AS LaborStandardHours, s.LaborShiftDesc,
+           COALESCE(u.UserName, '') AS UserName, pa.PersonID, pe.FirstName, pe.LastName,
+           COALESCE(gca.GroupDesc, '') AS GroupDesc, COALESCE(gca.ComponentDesc, '') AS ComponentDesc,
+           COALESCE(gca.ActionDesc, '') AS ActionDesc, a.AssetNumber, a.AssetOrganization AS Organization,
+           o.OrganizationDesc, r.DocumentID, pa.AssetID, pa.IsCompleted, COALESCE(rr.Reason, '') AS Reason,
+           COALESCE(sch.Schedule, '') AS Schedule, pa.RepairID, a.AssetDepartment, a.SerialNumber, a.License
       FROM maint.PendingRepair p
       LEFT JOIN maint.PendingRepairAsset pa ON pa.PendingRepairID = p.PendingRepairID AND pa.AssetID = p_AssetID
       LEFT JOIN maint.vRepairGroupComponentAction gca ON gca.RepairGroupComponentActionID = p.RepairGroupComponentActionID
+      LEFT JOIN faster.TLMaintShop ms ON ms.MaintShopID = p.MaintShopID
+      LEFT JOIN faster.TLPriority pr ON pr.PriorityID = p.PriorityID
+      LEFT JOIN faster.TLLaborShift s ON s.LaborShiftID = COALESCE(pa.ShiftID, p.ShiftID)
+      LEFT JOIN security.Users u ON u.UserID = p.CreatedUserID
+      LEFT JOIN faster.TLTechnician t ON t.TechnicianID = COALESCE(pa.TechnicianID, p.TechnicianID)
+      LEFT JOIN faster.Person pe ON pe.PersonID = t.PersonID
+      LEFT JOIN asset.Asset a ON a.AssetID = pa.AssetID
+      LEFT JOIN faster.TLOrganization o ON o.Organization = a.AssetOrganization
+      LEFT JOIN maint.Repair r ON r.RepairID = pa.RepairID
+      LEFT JOIN faster.TLRepairReason rr ON rr.RepairReasonID = p.RepairReasonID
+      LEFT JOIN faster.TLRepairSchedule sch ON sch.RepairScheduleID = p.RepairScheduleID
      WHERE (p_PendingRepairID IS NULL OR p.PendingRepairID = p_PendingRepairID)
        AND (p_AssetID IS NULL OR pa.AssetID IS NOT NULL)
        AND (p_RepairGroupComponentActionID IS NULL OR p.RepairGroupComponentActionID = p_RepairGroupComponentActionID)
        AND (p_RecallNumber IS NULL OR p.RecallNumber = p_RecallNumber)
        AND (p_RepairReasonID IS NULL OR p.RepairReasonID = p_RepairReasonID)
-       AND (p_IsCompleted IS NULL OR pa.IsCompleted = p_IsCompleted);
+       AND (p_IsCompleted IS NULL OR pa.IsCompleted = p_IsCompleted)
+       AND (p_RepairScheduleID IS NULL OR p.RepairScheduleID = p_RepairScheduleID)
+       AND (p_IsBillable IS NULL OR p.IsBillable = p_IsBillable)
+       AND (NULLIF(p_MaintShopID, '') IS NULL OR FIND_IN_SET(p.MaintShopID, REPLACE(p_MaintShopID, ' ', '')) > 0);
 END //
 
 -- Technicians clocked on (by work order, repair, technician or ID).
@@ -880,18 +884,6 @@ BEGIN
 END //
 
 -- Maintenance code tables (made here unless their own area has them).
-CREATE PROCEDURE IF NOT EXISTS TLWorkOrderStatusGet(
-    IN p_WorkOrderStatusID INT, IN p_Status VARCHAR(10), IN p_IsObsolete BOOLEAN, IN p_IsDowntime BOOLEAN)
-BEGIN
-    SELECT WorkOrderStatusID, Status, StatusDesc, IsObsolete, IsDowntime, IsEmailStatus, IsClearDateOut
-      FROM faster.TLWorkOrderStatus
-     WHERE (p_WorkOrderStatusID IS NULL OR WorkOrderStatusID = p_WorkOrderStatusID)
-       AND (p_Status IS NULL OR Status = p_Status)
-       AND (p_IsObsolete IS NULL OR IsObsolete = p_IsObsolete)
-       AND (p_IsDowntime IS NULL OR IsDowntime = p_IsDowntime)
-     ORDER BY Status;
-END //
-
 CREATE PROCEDURE IF NOT EXISTS TLOtherCostTypeGet(
     IN p_OtherCostTypeID INT, IN p_OtherCost VARCHAR(60), IN p_IsObsolete BOOLEAN, IN p_IsChargeAutomatically BOOLEAN)
 BEGIN
@@ -903,25 +895,6 @@ BEGIN
        AND (p_IsObsolete IS NULL OR IsObsolete = p_IsObsolete)
        AND (p_IsChargeAutomatically IS NULL OR IsChargeAutomatically = p_IsChargeAutomatically)
      ORDER BY OtherCost;
-END //
-
-CREATE PROCEDURE IF NOT EXISTS TLRepairGroupComponentActionGet(
-    IN p_RepairGroupComponentActionID INT, IN p_RepairGroupComponentID INT, IN p_RepairActionID INT,
-    IN p_GroupDesc VARCHAR(60), IN p_ComponentDesc VARCHAR(60), IN p_ActionDesc VARCHAR(60),
-    IN p_IncludeObsoleteRecords BOOLEAN)
-BEGIN
-    SELECT gca.RepairGroupComponentActionID, gca.RepairGroupComponentID, gca.RepairGroupID, gca.RepairComponentID,
-           gca.RepairActionID, gca.`Group`, gca.GroupDesc, gca.Component, gca.ComponentDesc, gca.Action, gca.ActionDesc,
-           gca.IsObsolete, gca.GroupComponentIsObsolete, gca.IsActionObsolete, c.Category
-      FROM maint.vRepairGroupComponentAction gca
-      LEFT JOIN faster.IXLATORepairCategory c ON c.RepairCategoryID = gca.RepairCategoryID
-     WHERE (p_RepairGroupComponentActionID IS NULL OR gca.RepairGroupComponentActionID = p_RepairGroupComponentActionID)
-       AND (p_RepairGroupComponentID IS NULL OR gca.RepairGroupComponentID = p_RepairGroupComponentID)
-       AND (p_RepairActionID IS NULL OR gca.RepairActionID = p_RepairActionID)
-       AND (p_GroupDesc IS NULL OR gca.GroupDesc = p_GroupDesc)
-       AND (p_ComponentDesc IS NULL OR gca.ComponentDesc = p_ComponentDesc)
-       AND (p_ActionDesc IS NULL OR gca.ActionDesc = p_ActionDesc)
-       AND (COALESCE(p_IncludeObsoleteRecords, 1) = 1 OR gca.IsObsolete = 0);
 END //
 
 DELIMITER ;

@@ -528,11 +528,6 @@ CREATE TABLE IF NOT EXISTS TLCertification (
     IsObsolete BOOLEAN NOT NULL DEFAULT 0
 );
 
-CREATE TABLE IF NOT EXISTS TLCertificationClass (
-    CertificationClassID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
-    CertificationClassName VARCHAR(100) NOT NULL
-);
-
 CREATE TABLE IF NOT EXISTS TLCertificationCertificationClass (
     CertificationID INT NOT NULL,
     CertificationClassID INT NOT NULL,
@@ -552,15 +547,6 @@ BEGIN
        AND (p_CertificationName IS NULL OR CertificationName = p_CertificationName)
        AND (p_isObsolete IS NULL OR IsObsolete = p_isObsolete)
      ORDER BY CertificationName;
-END //
-
-CREATE PROCEDURE IF NOT EXISTS TLCertificationCertificationClassGet(IN p_CertificationID INT)
-BEGIN
-    SELECT cc.CertificationID, cc.CertificationClassID, c.CertificationClassName
-      FROM faster.TLCertificationCertificationClass cc
-      JOIN faster.TLCertificationClass c ON c.CertificationClassID = cc.CertificationClassID
-     WHERE cc.CertificationID = p_CertificationID
-     ORDER BY c.CertificationClassName;
 END //
 
 DELIMITER ;
@@ -932,22 +918,6 @@ BEGIN
      WHERE (p_RequestUrgencyID IS NULL OR RequestUrgencyID = p_RequestUrgencyID)
        AND (p_RequestUrgencyDesc IS NULL OR RequestUrgencyDesc = p_RequestUrgencyDesc)
      ORDER BY RequestUrgencyID;
-END //
-
--- One item by ID, or the items of one repair, schedule and billing (the duplicate check), or all.
-CREATE PROCEDURE IF NOT EXISTS TLRepairRequestGet(
-    IN p_RepairRequestID INT, IN p_RepairScheduleID INT, IN p_RepairGroupComponentActionID INT, IN p_IsBillable BOOLEAN)
-BEGIN
-    SELECT r.RepairRequestID, r.PortalServiceItemDesc, r.RepairReasonID, r.RepairScheduleID, r.RepairGroupComponentActionID,
-           r.IsBillable, r.IsObsolete,
-           CONCAT_WS(' / ', v.GroupDesc, v.ComponentDesc, v.ActionDesc) AS RepairDesc
-      FROM faster.TLRepairRequest r
-      LEFT JOIN maint.vRepairGroupComponentAction v ON v.RepairGroupComponentActionID = r.RepairGroupComponentActionID
-     WHERE (p_RepairRequestID IS NULL OR r.RepairRequestID = p_RepairRequestID)
-       AND (p_RepairScheduleID IS NULL OR r.RepairScheduleID = p_RepairScheduleID)
-       AND (p_RepairGroupComponentActionID IS NULL OR r.RepairGroupComponentActionID = p_RepairGroupComponentActionID)
-       AND (p_IsBillable IS NULL OR r.IsBillable = p_IsBillable)
-     ORDER BY r.PortalServiceItemDesc;
 END //
 
 CREATE PROCEDURE IF NOT EXISTS TLRepairRequestInsert(
@@ -1523,10 +1493,12 @@ DELIMITER ;
 -- The request a parts issue filled, and the fill it came from (PartRequestIssue; made here only
 -- when the part request area has not made it): an issue's fill is read back on its returns.
 CREATE TABLE IF NOT EXISTS PartRequestIssue (
+    PartRequestIssueID INT NOT NULL AUTO_INCREMENT,
     PartRequestID INT NOT NULL,
     PartsIssueID INT NOT NULL,
     PartFillID INT NULL,
     PRIMARY KEY (PartRequestID, PartsIssueID),
+    UNIQUE KEY UX_PartRequestIssue_ID (PartRequestIssueID),
     KEY IX_PartRequestIssue_PartsIssue (PartsIssueID)
 );
 

@@ -49,17 +49,6 @@ CREATE TABLE IF NOT EXISTS TLLaborFlatRate (
 
 DELIMITER //
 
-CREATE PROCEDURE IF NOT EXISTS TLLaborShiftGet(IN p_LaborShiftID INT, IN p_IsObsolete BOOLEAN)
-BEGIN
-    SELECT LaborShiftID, LaborShiftDesc, LaborShiftStartTime, LaborShiftEndTime, IsLaborShiftSun, IsLaborShiftMon,
-           IsLaborShiftTue, IsLaborShiftWed, IsLaborShiftThu, IsLaborShiftFri, IsLaborShiftSat,
-           IsLaborShiftChargeOverTime, IsLaborShiftPromptOverTime, IsObsolete
-      FROM faster.TLLaborShift
-     WHERE (p_LaborShiftID IS NULL OR LaborShiftID = p_LaborShiftID)
-       AND (p_IsObsolete IS NULL OR IsObsolete = p_IsObsolete)
-     ORDER BY LaborShiftDesc;
-END //
-
 CREATE PROCEDURE IF NOT EXISTS TLLaborShiftByTechnicianGet(IN p_TechnicianID INT)
 BEGIN
     SELECT s.LaborShiftID, s.LaborShiftDesc, s.LaborShiftStartTime, s.LaborShiftEndTime, s.IsLaborShiftSun,
@@ -68,15 +57,6 @@ BEGIN
       FROM faster.TLLaborShift s
       JOIN faster.TLTechnician t ON t.LaborShiftID = s.LaborShiftID
      WHERE t.TechnicianID = p_TechnicianID;
-END //
-
-CREATE PROCEDURE IF NOT EXISTS TLLaborRateGet(IN p_LaborRateID INT, IN p_IsObsolete BOOLEAN)
-BEGIN
-    SELECT LaborRateID, LaborRateDesc, StandardRate, IndirectRate, OvertimeMultiplier, IsObsolete
-      FROM faster.TLLaborRate
-     WHERE (p_LaborRateID IS NULL OR LaborRateID = p_LaborRateID)
-       AND (p_IsObsolete IS NULL OR IsObsolete = p_IsObsolete)
-     ORDER BY LaborRateDesc;
 END //
 
 CREATE PROCEDURE IF NOT EXISTS TLLaborRateByTechnicianGet(IN p_TechnicianID INT)
@@ -94,15 +74,6 @@ BEGIN
      WHERE (p_RateTypeID IS NULL OR RateTypeID = p_RateTypeID)
        AND (p_RateType IS NULL OR RateType = p_RateType)
      ORDER BY RateTypeID;
-END //
-
-CREATE PROCEDURE IF NOT EXISTS TLRateOverrideGet(IN p_RateOverride VARCHAR(10))
-BEGIN
-    SELECT RateOverrideID, RateOverride, RateOverrideRate, RateOverrideIndirectRate, RateOverrideDesc, IsObsolete,
-           OvertimeMultiplier
-      FROM faster.TLRateOverride
-     WHERE p_RateOverride IS NULL OR RateOverride = p_RateOverride
-     ORDER BY RateOverride;
 END //
 
 CREATE PROCEDURE IF NOT EXISTS TLLaborFlatRateGet(
@@ -221,6 +192,7 @@ CREATE TABLE IndirectLabor (
     HourlyRate DECIMAL(18,4) NOT NULL DEFAULT 0,
     OvertimeMultiplier DECIMAL(18,4) NULL,
     ChargeOvertime INT NOT NULL DEFAULT 0,
+    StatementID INT NULL,
     IsObsolete BOOLEAN NOT NULL DEFAULT 0,
     CreatedUserID INT NOT NULL,
     CreatedDate DATETIME NOT NULL,
@@ -350,9 +322,16 @@ BEGIN
      LIMIT 1;
 END //
 
-CREATE PROCEDURE LaborIsExists(IN p_RepairID INT)
+-- Labor on a repair, or on any repair of a document.
+CREATE PROCEDURE LaborIsExists(IN p_RepairID INT, IN p_DocumentID INT)
 BEGIN
-    SELECT LaborID FROM maint.Labor WHERE RepairID = p_RepairID LIMIT 1;
+    SELECT l.LaborID
+      FROM maint.Labor l
+      JOIN maint.Repair r ON r.RepairID = l.RepairID
+     WHERE (p_RepairID IS NOT NULL OR p_DocumentID IS NOT NULL)
+       AND (p_RepairID IS NULL OR l.RepairID = p_RepairID)
+       AND (p_DocumentID IS NULL OR r.DocumentID = p_DocumentID)
+     LIMIT 1;
 END //
 
 -- The flat rate of a labor, or the flat rates of the labor on a repair.
@@ -421,20 +400,23 @@ BEGIN
     DELETE FROM maint.TechnicianDirect WHERE DirectID = p_DirectID;
 END //
 
--- Indirect repairs; by ID, or the one with the given reason, schedule, action and billable flag.
+-- Indirect repairs with their group/component/action texts; by ID, or the one with the given
+-- reason, schedule, action and billable flag.
 CREATE PROCEDURE IndirectRepairGet(
     IN p_IndirectRepairID INT, IN p_RepairReasonID INT, IN p_RepairScheduleID INT,
     IN p_RepairGroupComponentActionID INT, IN p_IsBillable BOOLEAN)
 BEGIN
-    SELECT IndirectRepairID, RepairReasonID, RepairScheduleID, RepairGroupComponentActionID, IsBillable, CreatedDate,
-           CreatedUserID, ModifiedDate, ModifiedUserID
-      FROM maint.IndirectRepair
-     WHERE (p_IndirectRepairID IS NULL OR IndirectRepairID = p_IndirectRepairID)
-       AND (p_RepairReasonID IS NULL OR RepairReasonID = p_RepairReasonID)
-       AND (p_RepairScheduleID IS NULL OR RepairScheduleID = p_RepairScheduleID)
-       AND (p_RepairGroupComponentActionID IS NULL OR RepairGroupComponentActionID = p_RepairGroupComponentActionID)
-       AND (p_IsBillable IS NULL OR IsBillable = p_IsBillable)
-     ORDER BY IndirectRepairID;
+    SELECT ir.IndirectRepairID, ir.RepairReasonID, ir.RepairScheduleID, ir.RepairGroupComponentActionID, ir.IsBillable,
+           ir.CreatedDate, ir.CreatedUserID, ir.ModifiedDate, ir.ModifiedUserID, COALESCE(gca.GroupDesc, '') AS GroupDesc,
+           COALESCE(gca.ComponentDesc, '') AS ComponentDesc, COALESCE(gca.ActionDesc, '') AS ActionDesc
+      FROM maint.IndirectRepair ir
+      LEFT JOIN maint.vRepairGroupComponentAction gca ON gca.RepairGroupComponentActionID = ir.RepairGroupComponentActionID
+     WHERE (p_IndirectRepairID IS NULL OR ir.IndirectRepairID = p_IndirectRepairID)
+       AND (p_RepairReasonID IS NULL OR ir.RepairReasonID = p_RepairReasonID)
+       AND (p_RepairScheduleID IS NULL OR ir.RepairScheduleID = p_RepairScheduleID)
+       AND (p_RepairGroupComponentActionID IS NULL OR ir.RepairGroupComponentActionID = p_RepairGroupComponentActionID)
+       AND (p_IsBillable IS NULL OR ir.IsBillable = p_IsBillable)
+     ORDER BY ir.IndirectRepairID;
 END //
 
 CREATE PROCEDURE IndirectRepairInsert(
@@ -468,16 +450,30 @@ BEGIN
     DELETE FROM maint.IndirectRepair WHERE IndirectRepairID = p_IndirectRepairID;
 END //
 
--- Indirect labor: by ID or of a technician; the end of an entry is its start plus its hours.
-CREATE PROCEDURE IndirectLaborGet(IN p_IndirectLaborID INT, IN p_TechnicianID INT)
+-- Indirect labor with its texts and cost (maint.vIndirectLaborDetail) by ID, technician, shops (IDs), user's
+-- shops, overlapped span; obsolete technicians when asked. With a record limit: the count, then that many rows.
+CREATE PROCEDURE IndirectLaborGet(
+    IN p_IndirectLaborID INT, IN p_TechnicianID INT, IN p_MaintShopID VARCHAR(4000), IN p_UserID INT,
+    IN p_NumberOfRecordToDisplay INT, IN p_TechnicianIsObsolete BOOLEAN, IN p_StartDate DATETIME, IN p_EndDate DATETIME)
 BEGIN
-    SELECT IndirectLaborID, IndirectRepairID, TransactionDate, TechnicianID, LaborShiftID, LaborShiftStartTime,
-           LaborShiftEndTime, LaborShiftBitMask, MaintShopID, Hours, OvertimeHours, LaborRateID, OvertimeMultiplier,
-           HourlyRate, ChargeOvertime, CreatedDate, CreatedUserID, ModifiedDate, ModifiedUserID, IsObsolete
-      FROM maint.IndirectLabor
-     WHERE (p_IndirectLaborID IS NULL OR IndirectLaborID = p_IndirectLaborID)
-       AND (p_TechnicianID IS NULL OR TechnicianID = p_TechnicianID)
-     ORDER BY TransactionDate, IndirectLaborID;
+    DROP TEMPORARY TABLE IF EXISTS tmpIndirectLaborGet;
+    CREATE TEMPORARY TABLE tmpIndirectLaborGet AS
+    SELECT v.*
+      FROM maint.vIndirectLaborDetail v
+     WHERE (p_IndirectLaborID IS NULL OR v.IndirectLaborID = p_IndirectLaborID)
+       AND (p_TechnicianID IS NULL OR v.TechnicianID = p_TechnicianID)
+       AND (NULLIF(p_MaintShopID, '') IS NULL OR FIND_IN_SET(v.MaintShopID, REPLACE(p_MaintShopID, ' ', '')) > 0)
+       AND (p_UserID IS NULL OR v.MaintShop IN (SELECT MaintShop FROM security.UserMaintShop WHERE UserID = p_UserID))
+       AND (COALESCE(p_TechnicianIsObsolete, 1) = 1 OR v.TechnicianIsObsolete = 0)
+       AND (p_EndDate IS NULL OR v.TransactionDate < p_EndDate)
+       AND (p_StartDate IS NULL OR v.IndirectLaborEndDateTime > p_StartDate);
+    IF p_NumberOfRecordToDisplay IS NOT NULL THEN
+        SELECT COUNT(*) AS NumberOfRecord FROM tmpIndirectLaborGet;
+        SELECT * FROM tmpIndirectLaborGet ORDER BY TransactionDate DESC, IndirectLaborID DESC LIMIT p_NumberOfRecordToDisplay;
+    ELSE
+        SELECT * FROM tmpIndirectLaborGet ORDER BY TransactionDate, IndirectLaborID;
+    END IF;
+    DROP TEMPORARY TABLE tmpIndirectLaborGet;
 END //
 
 CREATE PROCEDURE IndirectLaborInsert(
@@ -563,17 +559,22 @@ BEGIN
        AND x.StartDate < p_IndirectLaborEndDateTime AND x.EndDate > p_TransactionDate;
 END //
 
--- Planned indirect labor; an obsolete technician's plans only when asked.
-CREATE PROCEDURE PlannedIndirectLaborGet(IN p_PlannedIndirectLaborID INT, IN p_TechnicianIsObsolete BOOLEAN)
+-- Planned indirect labor with its texts (maint.vPlannedIndirectLaborDetail) by ID, technician, shops (IDs),
+-- the user's shops, a span it overlaps; an obsolete technician's plans only when asked.
+CREATE PROCEDURE PlannedIndirectLaborGet(
+    IN p_PlannedIndirectLaborID INT, IN p_TechnicianIsObsolete BOOLEAN, IN p_TechnicianID INT,
+    IN p_MaintShopID VARCHAR(4000), IN p_UserID INT, IN p_StartDate DATETIME, IN p_EndDate DATETIME)
 BEGIN
-    SELECT pl.PlannedIndirectLaborID, pl.IndirectRepairID, pl.TransactionStartDate, pl.TransactionEndDate,
-           pl.TechnicianID, pl.LaborShiftID, pl.MaintShopID, pl.Hours, pl.IsRecurring, pl.CreatedDate,
-           pl.CreatedUserID, pl.ModifiedDate, pl.ModifiedUserID
-      FROM maint.PlannedIndirectLabor pl
-      LEFT JOIN faster.TLTechnician t ON t.TechnicianID = pl.TechnicianID
-     WHERE (p_PlannedIndirectLaborID IS NULL OR pl.PlannedIndirectLaborID = p_PlannedIndirectLaborID)
-       AND (COALESCE(p_TechnicianIsObsolete, 1) = 1 OR COALESCE(t.IsObsolete, 0) = 0)
-     ORDER BY pl.TransactionStartDate, pl.PlannedIndirectLaborID;
+    SELECT v.*
+      FROM maint.vPlannedIndirectLaborDetail v
+     WHERE (p_PlannedIndirectLaborID IS NULL OR v.PlannedIndirectLaborID = p_PlannedIndirectLaborID)
+       AND (COALESCE(p_TechnicianIsObsolete, 1) = 1 OR v.TechnicianIsObsolete = 0)
+       AND (p_TechnicianID IS NULL OR v.TechnicianID = p_TechnicianID)
+       AND (NULLIF(p_MaintShopID, '') IS NULL OR FIND_IN_SET(v.MaintShopID, REPLACE(p_MaintShopID, ' ', '')) > 0)
+       AND (p_UserID IS NULL OR v.MaintShop IN (SELECT MaintShop FROM security.UserMaintShop WHERE UserID = p_UserID))
+       AND (p_EndDate IS NULL OR v.TransactionStartDate < p_EndDate)
+       AND (p_StartDate IS NULL OR v.TransactionEndDate > p_StartDate)
+     ORDER BY v.TransactionStartDate, v.PlannedIndirectLaborID;
 END //
 
 CREATE PROCEDURE PlannedIndirectLaborInsert(

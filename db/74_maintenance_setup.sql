@@ -18,47 +18,6 @@ UPDATE ApplicationSettings SET Value = '1' WHERE Setting = 'AlertRepairReason' A
 
 DELIMITER //
 
-CREATE PROCEDURE IF NOT EXISTS TLRepairReasonGet(IN p_RepairReasonID INT, IN p_Reason VARCHAR(60))
-BEGIN
-    SELECT r.RepairReasonID, r.Reason, r.IsObsolete, r.IsBillable, r.RepairScheduleID, s.Schedule
-      FROM faster.TLRepairReason r
-      LEFT JOIN faster.TLRepairSchedule s ON s.RepairScheduleID = r.RepairScheduleID
-     WHERE (p_RepairReasonID IS NULL OR r.RepairReasonID = p_RepairReasonID)
-       AND (p_Reason IS NULL OR r.Reason = p_Reason);
-END //
-
--- Repair components: by ID, by the SA they stand for, or by code and/or description (exact or
--- contained).
-CREATE PROCEDURE IF NOT EXISTS TLRepairComponentGet(
-    IN p_RepairComponentID INT, IN p_IsExactMatch BOOLEAN, IN p_Component VARCHAR(10), IN p_ComponentDesc VARCHAR(60),
-    IN p_SaID INT)
-BEGIN
-    SELECT c.RepairComponentID, c.Component, c.ComponentDesc, c.IsObsolete, c.IsDefault, c.SaID
-      FROM faster.TLRepairComponent c
-     WHERE (p_RepairComponentID IS NULL OR c.RepairComponentID = p_RepairComponentID)
-       AND (p_SaID IS NULL OR c.SaID = p_SaID)
-       AND (p_Component IS NULL OR c.Component = p_Component
-            OR (NOT COALESCE(p_IsExactMatch, 0) AND c.Component LIKE CONCAT('%', p_Component, '%')))
-       AND (p_ComponentDesc IS NULL OR c.ComponentDesc = p_ComponentDesc
-            OR (NOT COALESCE(p_IsExactMatch, 0) AND c.ComponentDesc LIKE CONCAT('%', p_ComponentDesc, '%')))
-     ORDER BY c.RepairComponentID;
-END //
-
--- Group/component links: by ID, group or component.
-CREATE PROCEDURE IF NOT EXISTS TLRepairGroupComponentGet(
-    IN p_RepairGroupComponentID INT, IN p_RepairGroupID INT, IN p_RepairComponentID INT)
-BEGIN
-    SELECT v.RepairGroupComponentID, v.RepairGroupID, v.RepairComponentID, v.RepairCategoryID, v.IsObsolete,
-           g.`Group`, g.GroupDesc, c.Component, c.ComponentDesc
-      FROM faster.TLRepairGroupComponent v
-      JOIN faster.TLRepairGroup g ON g.RepairGroupID = v.RepairGroupID
-      JOIN faster.TLRepairComponent c ON c.RepairComponentID = v.RepairComponentID
-     WHERE (p_RepairGroupComponentID IS NULL OR v.RepairGroupComponentID = p_RepairGroupComponentID)
-       AND (p_RepairGroupID IS NULL OR v.RepairGroupID = p_RepairGroupID)
-       AND (p_RepairComponentID IS NULL OR v.RepairComponentID = p_RepairComponentID)
-     ORDER BY v.RepairGroupComponentID;
-END //
-
 DELIMITER ;
 
 -- ---------------------------------------------------------------------------------------------
@@ -452,12 +411,7 @@ DELIMITER ;
 -- to the display limit.
 -- ---------------------------------------------------------------------------------------------
 
--- The direct charge statuses (the code-table area's; made here if it has not made them).
-CREATE TABLE IF NOT EXISTS faster.TLDirectChargeStatus (
-    Status VARCHAR(10) NOT NULL PRIMARY KEY,
-    StatusDesc VARCHAR(60) NOT NULL,
-    IsObsolete BOOLEAN NOT NULL DEFAULT 0
-);
+-- The direct charge statuses (a code table of 33_tablelookup_b.sql).
 INSERT IGNORE INTO faster.TLDirectChargeStatus (Status, StatusDesc) VALUES ('A', 'Active'), ('C', 'Closed');
 
 DELIMITER //

@@ -7,19 +7,6 @@ USE faster;
 
 DELIMITER //
 
--- Meter types by ID or description (and obsolete flag), with the repair action they close.
-CREATE PROCEDURE IF NOT EXISTS TLMeterTypeGet(IN p_MeterTypeID INT, IN p_MeterTypeDesc VARCHAR(50), IN p_IsObsolete BOOLEAN)
-BEGIN
-    SELECT t.MeterTypeID, t.MaxLimit, t.MeterDesc, t.DefaultAcquireReading, t.IsObsolete,
-           COALESCE(t.RepairGroupComponentActionID, 0) AS RepairGroupComponentActionID,
-           CAST(NULL AS CHAR) AS ActionDesc, CAST(NULL AS CHAR) AS GroupDesc, CAST(NULL AS CHAR) AS ComponentDesc
-      FROM faster.TLMeterType t
-     WHERE (p_MeterTypeID IS NULL OR t.MeterTypeID = p_MeterTypeID)
-       AND (p_MeterTypeDesc IS NULL OR t.MeterDesc = p_MeterTypeDesc)
-       AND (p_IsObsolete IS NULL OR t.IsObsolete = p_IsObsolete)
-     ORDER BY t.MeterDesc;
-END //
-
 CREATE PROCEDURE IF NOT EXISTS IXLATOMeterSourceGet(IN p_MeterSourceID INT, IN p_SourceDesc VARCHAR(50))
 BEGIN
     SELECT MeterSourceID, SourceDesc
@@ -30,11 +17,10 @@ BEGIN
 END //
 
 -- Assets by ID, number and organization, license, serial, make or model, with everything AssetInfo
--- loads (61_asset_cycles.sql makes a shorter form for the department and model look-ups; this one
--- gives the same columns and the rest). The AssetInfoList look-ups also narrow by department,
+-- loads (asset.vAssetInfo, 66_asset_more.sql); also TLDepartment's asset department and TLModel's
+-- in-use check. The AssetInfoList look-ups also narrow by department,
 -- status, fuel number, a comma-separated organization list, the organizations of a user
 -- (security.UserOrganization) and, with p_IsForNonCloseAsset, to assets not closed ('C').
-DROP PROCEDURE IF EXISTS AssetGet //
 
 CREATE PROCEDURE AssetGet(
     IN p_AssetID INT, IN p_MakeID INT, IN p_ModelID INT, IN p_License VARCHAR(10), IN p_AssetNumber VARCHAR(20),
@@ -42,35 +28,8 @@ CREATE PROCEDURE AssetGet(
     IN p_IsTemplate BOOLEAN, IN p_UserID INT, IN p_AssetDepartment VARCHAR(10), IN p_AssetStatus VARCHAR(10),
     IN p_AssetFuelNumber VARCHAR(20), IN p_AssetOrganizationList TEXT, IN p_IsForNonCloseAsset BOOLEAN)
 BEGIN
-    SELECT a.AssetID, a.AssetNumber, a.AssetOrganization, a.AssetComment, a.AssetDepartment,
-           COALESCE(d.DepartmentID, 0) AS DepartmentID, a.AssetShop, a.AssetStatus,
-           CASE a.AssetStatus WHEN 'A' THEN 'Active' WHEN 'C' THEN 'Closed' WHEN 'D' THEN 'Disposed' ELSE a.AssetStatus END AS AssetStatusDesc,
-           a.Class, c.ClassDesc, vec.VehicleEquivalencyClassCode, vec.VehicleEquivalencyClassDesc, a.ColorID, co.Color,
-           a.DriveTrain, dt.DriveTrainDesc, a.GrossVehicleWeight, a.InServiceDate, a.License, a.Location, a.MakeID, mk.Make,
-           a.ModelID, md.Model, a.SerialNumber, a.BodySerialNumber, a.ChassisSerialNumber, a.Site, si.SiteDesc, a.Year,
-           a.FuelNumber, a.FuelCardNumber, a.FleetNumber, st.State, a.StateID, a.ZipCode, a.CreatedDate, a.CreatedUserID,
-           a.ModifiedDate, a.ModifiedUserID, a.PriorityID, p.Priority, p.PriorityDesc, a.Availability, av.AvailabilityDesc,
-           av.StartTime, av.EndTime, COALESCE(av.IsAllHours, 0) AS IsAllHours, av.IsAvailableSun, av.IsAvailableMon,
-           av.IsAvailableTue, av.IsAvailableWed, av.IsAvailableThu, av.IsAvailableFri, av.IsAvailableSat,
-           av.IsExcludeHoliday, a.MonitorGroup, mg.MonitorGroupDesc, a.AssetOrganization AS Organization,
-           o.OrganizationDesc, d.DepartmentDesc, s.MaintShopDesc AS AssetShopDesc, a.AssetShop AS MaintShop,
-           s.MaintShopDesc, b.BillCode
-      FROM asset.Asset a
-      LEFT JOIN asset.AssetBill b ON b.AssetID = a.AssetID
-      LEFT JOIN faster.TLOrganization o ON o.Organization = a.AssetOrganization
-      LEFT JOIN faster.TLDepartment d ON d.Department = a.AssetDepartment
-      LEFT JOIN faster.TLPriority p ON p.PriorityID = a.PriorityID
-      LEFT JOIN faster.TLMaintShop s ON s.MaintShop = a.AssetShop
-      LEFT JOIN faster.TLAvailability av ON av.Availability = a.Availability
-      LEFT JOIN faster.TLClass c ON c.Class = a.Class
-      LEFT JOIN faster.TLVehicleEquivalencyClass vec ON vec.VehicleEquivalencyClassID = c.VehicleEquivalencyClassID
-      LEFT JOIN faster.TLColor co ON co.ColorID = a.ColorID
-      LEFT JOIN faster.TLDriveTrain dt ON dt.DriveTrain = a.DriveTrain
-      LEFT JOIN faster.TLMake mk ON mk.MakeID = a.MakeID
-      LEFT JOIN faster.TLModel md ON md.ModelID = a.ModelID
-      LEFT JOIN faster.TLMonitorGroup mg ON mg.MonitorGroup = a.MonitorGroup
-      LEFT JOIN faster.TLSite si ON si.Site = a.Site
-      LEFT JOIN faster.IXLATOState st ON st.StateID = a.StateID
+    SELECT a.*
+      FROM asset.vAssetInfo a
      WHERE (p_AssetID IS NULL OR a.AssetID = p_AssetID)
        AND (p_MakeID IS NULL OR a.MakeID = p_MakeID)
        AND (p_ModelID IS NULL OR a.ModelID = p_ModelID)

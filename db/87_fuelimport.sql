@@ -6,23 +6,16 @@
 USE faster;
 
 -- Field descriptions are the names the import reads values by (spaces and case ignored) and the
--- ones the layout list marks obsolete by cost, asset and date style.
-CREATE TABLE IF NOT EXISTS IXLATOFuelImportField (
-    FieldID INT NOT NULL PRIMARY KEY,
-    FieldDesc VARCHAR(50) NOT NULL
-);
+-- ones the layout list marks obsolete by cost, asset and date style (made first, with each field's
+-- value type, faster.IXLATOFuelImportDataType, by 32_tablelookup_a.sql).
 INSERT IGNORE INTO IXLATOFuelImportField (FieldID, FieldDesc) VALUES
     (1, 'Transaction Number'), (2, 'Asset Number'), (3, 'Vendor Asset Number'), (4, 'Transaction DateTime'),
     (5, 'Transaction Date'), (6, 'Transaction Time'), (7, 'Quantity'), (8, 'Unit Cost'), (9, 'Total Cost'),
     (10, 'Fuel Pump ID'), (11, 'Fuel Product ID');
 
-CREATE TABLE IF NOT EXISTS IXLATOFuelImportOperator (
-    FuelImportOperatorID INT NOT NULL PRIMARY KEY,
-    OperatorDesc VARCHAR(50) NOT NULL
-);
 INSERT IGNORE INTO IXLATOFuelImportOperator (FuelImportOperatorID, OperatorDesc) VALUES
     (1, '='), (2, 'In'), (3, '<>'), (4, '>'), (5, '<'), (6, '>='), (7, '<='), (8, 'Between'),
-    (9, 'Begin With'), (10, 'Ends With'), (11, 'Contains'), (12, 'Starts With');
+    (9, 'Begin With'), (10, 'Ends With'), (11, 'Contains'), (12, 'Starts With'), (13, 'Fixed Length Starting Position');
 
 CREATE TABLE IF NOT EXISTS IXLATODelimeter (
     DelimeterID INT NOT NULL PRIMARY KEY,
@@ -231,14 +224,21 @@ BEGIN
     SET p_FuelImportValidationID = LAST_INSERT_ID();
 END //
 
-CREATE PROCEDURE FuelImportRecordValidationGet(IN p_FuelImportConfigurationID INT, IN p_FuelImportRecordValidationID INT)
+-- Also the duplicate check of an insert (configuration, operator, value; position and length for
+-- the fixed-length operator).
+CREATE PROCEDURE FuelImportRecordValidationGet(IN p_FuelImportConfigurationID INT, IN p_FuelImportRecordValidationID INT,
+    IN p_FuelImportOperatorID INT, IN p_Value VARCHAR(255), IN p_Length INT, IN p_StartingPosition INT)
 BEGIN
     SELECT r.FuelImportRecordValidationID, r.FuelImportOperatorID, r.FuelImportConfigurationID, r.StartingPosition,
            r.Length, r.Value, o.OperatorDesc, r.`Ignore`, r.CreatedUserID, r.CreatedDate, r.ModifiedUserID, r.ModifiedDate
     FROM FuelImportRecordValidation r
-    JOIN IXLATOFuelImportOperator o ON o.FuelImportOperatorID = r.FuelImportOperatorID
+    LEFT JOIN IXLATOFuelImportOperator o ON o.FuelImportOperatorID = r.FuelImportOperatorID
     WHERE (p_FuelImportConfigurationID IS NULL OR r.FuelImportConfigurationID = p_FuelImportConfigurationID)
-      AND (p_FuelImportRecordValidationID IS NULL OR r.FuelImportRecordValidationID = p_FuelImportRecordValidationID);
+      AND (p_FuelImportRecordValidationID IS NULL OR r.FuelImportRecordValidationID = p_FuelImportRecordValidationID)
+      AND (p_FuelImportOperatorID IS NULL OR r.FuelImportOperatorID = p_FuelImportOperatorID)
+      AND (p_Value IS NULL OR r.Value = p_Value)
+      AND (p_Length IS NULL OR r.Length = p_Length)
+      AND (p_StartingPosition IS NULL OR r.StartingPosition = p_StartingPosition);
 END //
 
 CREATE PROCEDURE FuelImportOrganizationGet(IN p_FuelImportConfigurationID INT)

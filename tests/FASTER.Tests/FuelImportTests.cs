@@ -93,11 +93,45 @@ namespace FASTER.Tests
             Assert.Equal(QuantityField, TempFuelTransactionErrorsInfoList.GetInfoListByTransactionID(rejectedRow.TransactionID).Single().ColumnID);
         }
 
+        [Fact]
+        public void LeadingZeroTransformationOfALayoutFieldReshapesTheImportedValue()
+        {
+            var configuration = FuelImportConfiguration.NewFuelImportConfiguration();
+            configuration.FuelImportConfigurationDesc = "Import " + TestData.Code(6);
+            configuration.VendorID = VendorTests.NewVendor().VendorID;
+            configuration.DelimeterID = 1;
+            int column = 0;
+            foreach (var field in new[] { TransactionNumberField, AssetNumberField })
+            {
+                configuration.FuelImportLayoutList.AddFuelImportLayoutItem(0, field, null, StringResources.UnitCost,
+                    StringResources.AssetNumber, StringResources.DateTimeCombined);
+                configuration.FuelImportLayoutList[column].StartValue = ++column;
+            }
+            configuration = configuration.Save();
+
+            // Asset numbers are padded with zeros to six characters.
+            var transformation = FuelImportLayoutTransformation.NewFuelImportLayoutTransformation();
+            transformation.FuelImportLayoutID = configuration.FuelImportLayoutList.Single(layout => layout.FieldID == AssetNumberField).FuelImportLayoutID;
+            var leadingZero = FuelImportLeadingZeroTransformation.NewFuelImportLeadingZeroTransformation();
+            leadingZero.Behavior = LeadingZeroTransformationBehavior.TargetLengthZeros;
+            leadingZero.Value = 6;
+            FuelImportLayoutTransformation.SaveLeadingZeroTransformation(transformation, leadingZero);
+            var saved = FuelImportLayoutTransformationInfoList.GetInfoListByConfigurationID(configuration.FuelImportConfigurationID).Single();
+            Assert.Equal(6, saved.FuelImportLeadingZeroTransformationInfo.Value);
+
+            int rejected = 0, successful = 0, withErrors = 0;
+            var guid = Guid.NewGuid();
+            var importTransaction = new ImportTransaction { Configuration = FuelImportConfigurationInfo.GetInfo(configuration.FuelImportConfigurationID) };
+            using (var reader = new StreamReader(new MemoryStream(System.Text.Encoding.UTF8.GetBytes("T1,42"))))
+                importTransaction.Import(ref rejected, ref successful, ref withErrors, reader, guid, 1, string.Empty, ".csv");
+            Assert.Equal("000042", TempFuelTransactionInfoList.GetInfoList(false, guid).Single().AssetID);
+        }
+
         /// <summary>
         /// A configuration for the pump's vendor reading number, asset, date, quantity, unit cost,
         /// pump, site, tax and disbursement in that order; a quantity over 100 is refused.
         /// </summary>
-        private static FuelImportConfigurationInfo NewConfiguration(VendorFuelSitePump sitePump)
+        internal static FuelImportConfigurationInfo NewConfiguration(VendorFuelSitePump sitePump)
         {
             var configuration = FuelImportConfiguration.NewFuelImportConfiguration();
             configuration.FuelImportConfigurationDesc = "Import " + TestData.Code(6);
@@ -123,7 +157,7 @@ namespace FASTER.Tests
         }
 
         /// <summary>A line of the file for the pump: number, asset, 15 March 2024 10:00, quantity, 3.10, no tax, vehicle.</summary>
-        private static string Line(int number, VendorFuelSitePump sitePump, string quantity)
+        internal static string Line(int number, VendorFuelSitePump sitePump, string quantity)
         {
             return string.Join(",", number, "A" + number, "202403151000", quantity, "3.10", sitePump.VendorFuelPumpID, sitePump.VendorFuelSiteID, "0", "1");
         }
@@ -160,7 +194,7 @@ namespace FASTER.Tests
         }
 
         /// <summary>Sets the fuel import integration's settings (by key name) as its settings page does.</summary>
-        private static void Settings(params string[] keysAndValues)
+        internal static void Settings(params string[] keysAndValues)
         {
             var mappings = ApplicationSettingsFieldMappingInfoList.GetInfoList(FuelImportIntegrationID);
             for (int i = 0; i < keysAndValues.Length; i += 2)

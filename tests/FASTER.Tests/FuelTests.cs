@@ -181,6 +181,31 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void FuelUsedBringsAPmFuelCycleDue()
+        {
+            // PM "A" every 20 of unleaded, from none used.
+            var pm = AssetPm.NewAssetPm();
+            pm.AssetID = _odometer.AssetID;
+            pm.Pm = "A";
+            pm.FuelID = 1;
+            pm.PmPrevious = 0;
+            pm.PmLength = 20;
+            pm.Save();
+            string assetNumber = AssetInfo.Get(_odometer.AssetID).AssetNumber;
+
+            NewFueling(Fueled, 1200).Save();
+            Assert.False(Pm.Get(_odometer.AssetID, "A").PmFuelCycleList.Single().IsPmFuelCycleDue);
+            Assert.Equal("10", AssetPmCyclesInfoList.GetInfoList(_odometer.AssetID).Single().UsageRemainingtillDue);
+            Assert.DoesNotContain(PmCycleInfoList.GetInfoListByVariance(0, 0), c => c.AssetNumber == assetNumber);
+
+            // The second fueling uses up the cycle: the fueling flags it and the due lists show it.
+            NewFueling(Fueled.AddDays(1), 1300).Save();
+            Assert.True(Pm.Get(_odometer.AssetID, "A").PmFuelCycleList.Single().IsPmFuelCycleDue);
+            Assert.Equal("0", AssetPmCyclesInfoList.GetInfoList(_odometer.AssetID).Single().UsageRemainingtillDue);
+            Assert.Equal("Overdue by: 0 Fuel", PmCycleInfoList.GetInfoListByVariance(0, 0).Single(c => c.AssetNumber == assetNumber).DueIn);
+        }
+
+        [Fact]
         public void RoadTaxPeriodsOfAPumpMayNotOverlap()
         {
             var roadTax = FuelRoadTax.NewFuelRoadTax();

@@ -198,5 +198,62 @@ namespace FASTER.Tests
             ex = Assert.Throws<DataPortalException>(() => plan());
             Assert.Equal(StringResources.EntityExist, ex.BusinessException.Message);
         }
+
+        [Fact]
+        public void TechnicianProductivityListsTheClockedDirectAndIndirectLabor()
+        {
+            var repair = NewRepair();
+            int technicianID = NewTechnician();
+            var start = DateTime.Now.AddHours(-6);
+            NewLabor(repair, technicianID, start, start.AddHours(2)).Save();
+            NewIndirectLabor(NewIndirectRepair().IndirectRepairID, technicianID, start.AddHours(3), false).Save();
+
+            var rows = TechnicianProductivityInfoList.GetInfoList(new TechnicianProductivitySearchCriteria(
+                technicianID, null, null, DateTime.UtcNow.AddDays(-1), DateTime.UtcNow, true));
+            Assert.False(rows.ExceedsMaxRecords);
+            Assert.Equal(2, rows.Count);
+            var direct = rows.Single(r => r.LaborShiftID != null);
+            Assert.Equal(2m, direct.LaborShiftHours);
+            Assert.Equal(repair.DocumentID, direct.WorkOrderNumber);
+            Assert.Equal("Engine/Oil Filter/Replace", direct.LaborRepairDescription);
+            var indirect = rows.Single(r => r.IndirectLaborShiftID != null);
+            Assert.Equal(1.5m, indirect.IndirectLaborShiftHours);
+            Assert.Equal("Engine/Oil Filter/Inspect", indirect.IndirectLaborRepairDescription);
+        }
+
+        [Fact]
+        public void TechnicianClockedOnToAnIndirectRepairIsWorkInProgressUntilClockedOff()
+        {
+            var indirectRepair = NewIndirectRepair();
+            int technicianID = NewTechnician();
+            Func<TechnicianIndirect> clockOn = () =>
+            {
+                var indirect = TechnicianIndirect.NewTechnicianIndirect();
+                indirect.IndirectRepairID = indirectRepair.IndirectRepairID;
+                indirect.TechnicianID = technicianID;
+                indirect.TransactionDate = DateTime.Now.AddHours(-1);
+                indirect.LaborShiftID = 1;
+                indirect.LaborShiftStartTime = DateTime.Today.AddHours(8);
+                indirect.LaborShiftEndTime = DateTime.Today.AddHours(17);
+                indirect.MaintShopID = ShopID();
+                indirect.LaborRateTypeID = (int)RateType.Indirect;
+                indirect.HourlyRate = 40m;
+                return indirect.Save();
+            };
+            var clocked = clockOn();
+            Assert.Equal(indirectRepair.IndirectRepairID, TechnicianIndirect.GetByTechnicianID(technicianID).IndirectRepairID);
+            var progress = WorkInProgressInfo.GetInfo(clocked.IndirectID);
+            Assert.Equal(technicianID, progress.TechnicianID);
+            Assert.Equal("Engine \\ Oil Filter \\ Inspect", progress.RepairDesc);
+
+            // Clocked on twice to the same indirect repair: refused.
+            var ex = Assert.Throws<DataPortalException>(() => clockOn());
+            Assert.Equal(StringResources.EntityExist, ex.BusinessException.Message);
+
+            var current = TechnicianIndirect.Get(clocked.IndirectID);
+            current.Delete();
+            current.Save();
+            Assert.False(TechnicianIndirectInfo.IsTechnicianInDirectExists(technicianID));
+        }
     }
 }

@@ -4,6 +4,7 @@ using System.Linq;
 using Csla;
 using FASTER.Application.Common;
 using FASTER.Business.Maintenance;
+using FASTER.BusinessInfo.Maintenance;
 using Xunit;
 using static FASTER.Tests.TestData;
 
@@ -121,6 +122,29 @@ namespace FASTER.Tests
             var ex = Assert.Throws<DataPortalException>(() => second.Save());
             Assert.Equal(string.Format(StringResources.ConcurrencyException, "WorkOrder"), ex.BusinessException.Message);
             Assert.Equal("First", WorkOrder.GetWorkOrder(saved.DocumentID).Description);
+        }
+
+        [Fact]
+        public void RepairNoteIsKeptChangedAndDeletedOnItsRepair()
+        {
+            var repair = NewRepair(NewWorkOrder(), 1);
+            var note = RepairNote.NewRepairNote();
+            note.RepairID = repair.RepairID;
+            note.RepairNoteSubject = "Tires";
+            note.RepairNoteText = "Worn";
+            note = note.Save();
+
+            var fetched = RepairNote.GetRepairNote(note.RepairNoteID);
+            fetched.RepairNoteText = "Replaced";
+            fetched.Save();
+            Assert.Equal("Replaced", RepairNoteInfo.GetInfo(note.RepairNoteID).RepairNoteText);
+            Assert.Equal("Tires", RepairNoteInfoList.GetRepairNoteInfoList(repair.RepairID).Single().RepairNoteSubject);
+            Assert.True(RepairNoteInfo.RepairNoteExists(repair.DocumentID));
+
+            fetched = RepairNote.GetRepairNote(note.RepairNoteID);
+            fetched.Delete();
+            fetched.Save();
+            Assert.Empty(RepairNoteInfoList.GetRepairNoteInfoList(repair.RepairID));
         }
     }
 }

@@ -173,7 +173,7 @@ namespace FASTER.Business.CFI
         private static string Transform(string value, FuelImportLayoutTransformationInfo transformation)
         {
             var leadingZero = transformation.FuelImportLeadingZeroTransformationInfo;
-            if (transformation.TransformationTypeID != (int)DataTransformationType.LeadingZeros || leadingZero == null)
+            if (leadingZero == null)
                 return value;
 
             switch (leadingZero.Behavior)
