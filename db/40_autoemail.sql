@@ -170,10 +170,13 @@ BEGIN
                CAST(NULL AS CHAR) AS CustomerAppointmentMaintShopDesc, CAST(NULL AS DATETIME) AS CustomerAppointmentDateTime,
                CAST(NULL AS CHAR) AS CustomerAppointmentNote, CAST(NULL AS CHAR) AS ServiceList,
                CAST(NULL AS CHAR) AS OtherServiceList,
-               o.OrganizationDesc, CAST(NULL AS CHAR) AS DepartmentDesc, a.Year, a.Make, a.Model
+               o.OrganizationDesc, d.DepartmentDesc, a.Year, mk.Make, md.Model
           FROM asset.Asset a
-          LEFT JOIN faster.TLMaintShop ms ON ms.MaintShopID = a.MaintShopID
-          LEFT JOIN faster.TLOrganization o ON o.Organization = a.Organization
+          LEFT JOIN faster.TLMaintShop ms ON ms.MaintShop = a.AssetShop
+          LEFT JOIN faster.TLOrganization o ON o.Organization = a.AssetOrganization
+          LEFT JOIN faster.TLDepartment d ON d.Department = a.AssetDepartment
+          LEFT JOIN faster.TLMake mk ON mk.MakeID = a.MakeID
+          LEFT JOIN faster.TLModel md ON md.ModelID = a.ModelID
          WHERE a.AssetID = p_AssetID;
     END IF;
 END //

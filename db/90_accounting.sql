@@ -13,15 +13,6 @@ CREATE TABLE IF NOT EXISTS TLAccountStatus (
     IsObsolete BOOLEAN NOT NULL DEFAULT 0
 );
 
-CREATE TABLE IF NOT EXISTS TLBudgetYear (
-    BudgetYearID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
-    BudgetYear SMALLINT NOT NULL,
-    EffectiveDate DATETIME NOT NULL,
-    ExpirationDate DATETIME NOT NULL,
-    IsObsolete BOOLEAN NOT NULL DEFAULT 0,
-    UNIQUE KEY UX_TLBudgetYear_BudgetYear (BudgetYear)
-);
-
 CREATE TABLE IF NOT EXISTS TLBudgetStatus (
     BudgetStatusID INT NOT NULL PRIMARY KEY,
     BudgetStatus VARCHAR(10) NOT NULL,
@@ -43,6 +34,18 @@ INSERT IGNORE INTO TLBudgetStatus (BudgetStatusID, BudgetStatus, BudgetStatusDes
 INSERT IGNORE INTO TLBudgetYear (BudgetYearID, BudgetYear, EffectiveDate, ExpirationDate) VALUES
     (1, 2024, '2023-07-01', '2024-06-30'), (2, 2025, '2024-07-01', '2025-06-30');
 INSERT IGNORE INTO TLCreditCardType (CreditCardTypeID, CreditCardType) VALUES (1, 'Visa'), (2, 'MasterCard');
+
+-- The account charge types of charges, billing types and adjustments (the element types,
+-- activities and adjustment documents they also read are made with the table lookups).
+CREATE TABLE IF NOT EXISTS TLAccountChargeType (
+    AccountChargeTypeID INT NOT NULL PRIMARY KEY,
+    AccountChargeType VARCHAR(20) NOT NULL,
+    AccountChargeTypeDesc VARCHAR(100) NOT NULL,
+    IsObsolete BOOLEAN NOT NULL DEFAULT 0
+);
+
+INSERT IGNORE INTO TLAccountChargeType (AccountChargeTypeID, AccountChargeType, AccountChargeTypeDesc) VALUES
+    (1, 'Expense', 'Expense'), (2, 'Revenue', 'Revenue');
 
 USE accounting;
 
@@ -383,14 +386,17 @@ DELIMITER //
 
 CREATE PROCEDURE ActiveGet(IN p_ActiveID INT, IN p_Organization VARCHAR(50), IN p_AccountActivityID INT, IN p_IsObsolete BOOLEAN, IN p_UserID INT)
 BEGIN
-    SELECT ActiveID, AccountActivityID, Organization, AccountSeparatorID, NumberOfElements, IsObsolete,
-           CreatedDate, CreatedUserID, ModifiedDate, ModifiedUserID
-      FROM accounting.Active
-     WHERE (p_ActiveID IS NULL OR ActiveID = p_ActiveID)
-       AND (p_Organization IS NULL OR Organization = p_Organization)
-       AND (p_AccountActivityID IS NULL OR AccountActivityID = p_AccountActivityID)
-       AND (p_IsObsolete IS NULL OR IsObsolete = p_IsObsolete)
-     ORDER BY Organization, AccountActivityID;
+    SELECT ac.ActiveID, ac.AccountActivityID, ac.Organization, ac.AccountSeparatorID, ac.NumberOfElements, ac.IsObsolete,
+           ac.CreatedDate, ac.CreatedUserID, ac.ModifiedDate, ac.ModifiedUserID,
+           COALESCE(o.OrganizationDesc, '') AS OrganizationDesc, COALESCE(aa.ActivityTypeDesc, '') AS ActivityTypeDesc
+      FROM accounting.Active ac
+      LEFT JOIN faster.TLOrganization o ON o.Organization = ac.Organization
+      LEFT JOIN faster.IXLATOAccountActivity aa ON aa.AccountActivityID = ac.AccountActivityID
+     WHERE (p_ActiveID IS NULL OR ac.ActiveID = p_ActiveID)
+       AND (p_Organization IS NULL OR ac.Organization = p_Organization)
+       AND (p_AccountActivityID IS NULL OR ac.AccountActivityID = p_AccountActivityID)
+       AND (p_IsObsolete IS NULL OR ac.IsObsolete = p_IsObsolete)
+     ORDER BY ac.Organization, ac.AccountActivityID;
 END //
 
 CREATE PROCEDURE ActiveInsert(
@@ -420,14 +426,20 @@ END //
 CREATE PROCEDURE ActiveElementGet(
     IN p_ActiveElementID INT, IN p_ActiveID INT, IN p_AccountElementTypeID INT, IN p_Position INT, IN p_IsObsolete BOOLEAN)
 BEGIN
-    SELECT ActiveElementID, AccountElementTypeID, ActiveID, Position, IsObsolete, CreatedDate, ModifiedDate, CreatedUserID, ModifiedUserID
-      FROM accounting.ActiveElement
-     WHERE (p_ActiveElementID IS NULL OR ActiveElementID = p_ActiveElementID)
-       AND (p_ActiveID IS NULL OR ActiveID = p_ActiveID)
-       AND (p_AccountElementTypeID IS NULL OR AccountElementTypeID = p_AccountElementTypeID)
-       AND (p_Position IS NULL OR Position = p_Position)
-       AND (p_IsObsolete IS NULL OR IsObsolete = p_IsObsolete)
-     ORDER BY Position;
+    SELECT ae.ActiveElementID, ae.AccountElementTypeID, ae.ActiveID, ae.Position, ae.IsObsolete, ae.CreatedDate, ae.ModifiedDate,
+           ae.CreatedUserID, ae.ModifiedUserID, COALESCE(et.ElementTypeDesc, '') AS ElementTypeDesc, ac.Organization,
+           COALESCE(o.OrganizationDesc, '') AS OrganizationDesc, ac.NumberOfElements, COALESCE(aa.ActivityTypeDesc, '') AS ActivityTypeDesc
+      FROM accounting.ActiveElement ae
+      JOIN accounting.Active ac ON ac.ActiveID = ae.ActiveID
+      LEFT JOIN faster.TLAccountElementType et ON et.AccountElementTypeID = ae.AccountElementTypeID
+      LEFT JOIN faster.TLOrganization o ON o.Organization = ac.Organization
+      LEFT JOIN faster.IXLATOAccountActivity aa ON aa.AccountActivityID = ac.AccountActivityID
+     WHERE (p_ActiveElementID IS NULL OR ae.ActiveElementID = p_ActiveElementID)
+       AND (p_ActiveID IS NULL OR ae.ActiveID = p_ActiveID)
+       AND (p_AccountElementTypeID IS NULL OR ae.AccountElementTypeID = p_AccountElementTypeID)
+       AND (p_Position IS NULL OR ae.Position = p_Position)
+       AND (p_IsObsolete IS NULL OR ae.IsObsolete = p_IsObsolete)
+     ORDER BY ae.Position;
 END //
 
 CREATE PROCEDURE ActiveElementInsert(
@@ -453,15 +465,24 @@ END //
 
 -- Charges by ID, or of an activity narrowed by asset, department (and the department's
 -- organization), level and charge type; the level-wide charge of an activity has neither asset
--- nor department.
+-- nor department. With their charge type, activity, organization, asset, department and level.
 CREATE PROCEDURE ChargeGet(
     IN p_ChargeID INT, IN p_ActiveID INT, IN p_AssetID INT, IN p_DepartmentID INT, IN p_Organization VARCHAR(50),
     IN p_LevelID INT, IN p_AccountChargeTypeID INT, IN p_UserID INT)
 BEGIN
     SELECT c.ChargeID, c.ActiveID, c.AccountChargeTypeID, c.LevelID, c.AssetID, c.DepartmentID, c.IsObsolete,
-           c.CreatedUserID, c.CreatedDate, c.ModifiedUserID, c.ModifiedDate, a.Organization
+           c.CreatedUserID, c.CreatedDate, c.ModifiedUserID, c.ModifiedDate, a.Organization,
+           ct.AccountChargeTypeDesc AS ChargeTypeDesc, a.AccountActivityID, COALESCE(aa.ActivityTypeDesc, '') AS ActivityTypeDesc,
+           COALESCE(o.OrganizationDesc, '') AS OrganizationDesc, a.NumberOfElements, ast.AssetNumber, d.DepartmentDesc,
+           COALESCE(l.Level, '') AS Level
       FROM accounting.Charge c
       JOIN accounting.Active a ON a.ActiveID = c.ActiveID
+      LEFT JOIN faster.TLAccountChargeType ct ON ct.AccountChargeTypeID = c.AccountChargeTypeID
+      LEFT JOIN faster.IXLATOAccountActivity aa ON aa.AccountActivityID = a.AccountActivityID
+      LEFT JOIN faster.TLOrganization o ON o.Organization = a.Organization
+      LEFT JOIN asset.Asset ast ON ast.AssetID = c.AssetID
+      LEFT JOIN faster.TLDepartment d ON d.DepartmentID = c.DepartmentID
+      LEFT JOIN faster.IXLATOAccountChargeTypeLevel l ON l.LevelID = c.LevelID
      WHERE (p_ChargeID IS NULL OR c.ChargeID = p_ChargeID)
        AND (p_ActiveID IS NULL OR c.ActiveID = p_ActiveID)
        AND (p_AssetID IS NULL OR c.AssetID = p_AssetID)
@@ -671,14 +692,50 @@ CREATE TABLE Adjustment (
 
 DELIMITER //
 
+-- The columns every adjustment reader takes: the adjustment with its asset, department, document
+-- kind, charge type and organization.
+CREATE VIEW AdjustmentRow AS
+SELECT j.AdjustmentID, j.Organization, j.AccountChargeTypeID, j.AdjustmentDocumentID, j.DepartmentID, j.DocumentID, j.AssetID, j.Reason,
+       j.Amount, j.IsBilled, j.CreatedDate, j.CreatedUserID, j.StatementID, j.CreditID,
+       a.AssetNumber, COALESCE(d.Department, '') AS Department, COALESCE(d.DepartmentDesc, '') AS DepartmentDesc,
+       COALESCE(ad.AdjustmentDocumentDesc, '') AS AdjustmentDocumentDesc, COALESCE(ct.AccountChargeTypeDesc, '') AS ChargeTypeDesc,
+       o.OrganizationDesc
+  FROM accounting.Adjustment j
+  LEFT JOIN asset.Asset a ON a.AssetID = j.AssetID
+  LEFT JOIN faster.TLDepartment d ON d.DepartmentID = j.DepartmentID
+  LEFT JOIN faster.IXLATOAdjustmentDocument ad ON ad.AdjustmentDocumentID = j.AdjustmentDocumentID
+  LEFT JOIN faster.TLAccountChargeType ct ON ct.AccountChargeTypeID = j.AccountChargeTypeID
+  LEFT JOIN faster.TLOrganization o ON o.Organization = j.Organization //
+
 CREATE PROCEDURE AdjustmentGet(IN p_AdjustmentID INT, IN p_CreditID INT)
 BEGIN
-    SELECT AdjustmentID, Organization, AccountChargeTypeID, AdjustmentDocumentID, DepartmentID, DocumentID, AssetID, Reason,
-           Amount, IsBilled, CreatedDate, CreatedUserID, StatementID, CreditID
-      FROM accounting.Adjustment
-     WHERE (p_AdjustmentID IS NULL OR AdjustmentID = p_AdjustmentID)
-       AND (p_CreditID IS NULL OR CreditID = p_CreditID)
-     ORDER BY AdjustmentID;
+    SELECT r.*
+      FROM accounting.AdjustmentRow r
+     WHERE (p_AdjustmentID IS NULL OR r.AdjustmentID = p_AdjustmentID)
+       AND (p_CreditID IS NULL OR r.CreditID = p_CreditID)
+     ORDER BY r.AdjustmentID;
+END //
+
+-- Adjustments by document, asset number (exactly, or holding it), organization, charge type,
+-- department, billed or not and the range they were made in; every filter left NULL is no filter.
+CREATE PROCEDURE AdjustmentSearchGet(
+    IN p_DocumentID INT, IN p_AssetNumber VARCHAR(20), IN p_Organization VARCHAR(50), IN p_AccountChargeTypeID INT, IN p_DepartmentID INT,
+    IN p_ExactMatchFlag BOOLEAN, IN p_Billed BOOLEAN, IN p_UnBilled BOOLEAN, IN p_StartDate DATETIME, IN p_EndDate DATETIME)
+BEGIN
+    SELECT r.*
+      FROM accounting.AdjustmentRow r
+     WHERE (p_DocumentID IS NULL OR r.DocumentID = p_DocumentID)
+       AND (p_AssetNumber IS NULL
+            OR (COALESCE(p_ExactMatchFlag, 0) = 1 AND r.AssetNumber = p_AssetNumber)
+            OR (COALESCE(p_ExactMatchFlag, 0) = 0 AND r.AssetNumber LIKE CONCAT('%', p_AssetNumber, '%')))
+       AND (p_Organization IS NULL OR r.Organization = p_Organization)
+       AND (p_AccountChargeTypeID IS NULL OR r.AccountChargeTypeID = p_AccountChargeTypeID)
+       AND (p_DepartmentID IS NULL OR r.DepartmentID = p_DepartmentID)
+       AND ((COALESCE(p_Billed, 0) = 0 AND COALESCE(p_UnBilled, 0) = 0)
+            OR (p_Billed = 1 AND r.IsBilled = 1) OR (p_UnBilled = 1 AND r.IsBilled = 0))
+       AND (p_StartDate IS NULL OR r.CreatedDate >= p_StartDate)
+       AND (p_EndDate IS NULL OR r.CreatedDate < p_EndDate)
+     ORDER BY r.CreatedDate DESC, r.AdjustmentID DESC;
 END //
 
 CREATE PROCEDURE AdjustmentInsert(
@@ -768,6 +825,285 @@ BEGIN
     INSERT INTO accounting.BeginFYMeterReadingHistory (BeginFiscalMonth, CreatedUserID, CreatedDate, ModifiedUserID, ModifiedDate)
     VALUES (p_BeginFiscalMonth, COALESCE(p_CreatedUserID, 0), UTC_TIMESTAMP(), COALESCE(p_ModifiedUserID, 0), UTC_TIMESTAMP());
     SET p_BeginFYMeterReadingID = LAST_INSERT_ID();
+END //
+
+DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------
+-- Charge percents: how a charge is split (PercentOfCharge is a fraction of it), and the elements
+-- each split's charge string is made of, one per element of the charge's activity
+-- (ChargePercent(List), ChargeElement(List) and their Info readers)
+-- ---------------------------------------------------------------------------------------------
+
+CREATE TABLE ChargePercent (
+    ChargePercentID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    ChargeID INT NOT NULL,
+    PercentOfCharge DECIMAL(9,6) NOT NULL DEFAULT 0,
+    Comment VARCHAR(256) NULL,
+    IsObsolete BOOLEAN NOT NULL DEFAULT 0,
+    CreatedUserID INT NOT NULL DEFAULT 0,
+    CreatedDate DATETIME NOT NULL,
+    ModifiedUserID INT NOT NULL DEFAULT 0,
+    ModifiedDate DATETIME NOT NULL,
+    CONSTRAINT FK_ChargePercent_Charge FOREIGN KEY (ChargeID) REFERENCES Charge (ChargeID)
+);
+
+CREATE TABLE ChargeElement (
+    ChargeElementID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    ActiveElementID INT NOT NULL,
+    ChargePercentID INT NOT NULL,
+    StaticRB BOOLEAN NULL,
+    StaticText VARCHAR(60) NULL,
+    AccountRB BOOLEAN NULL,
+    AccountID INT NULL,
+    ColumnRB BOOLEAN NULL,
+    ColumnTableID INT NULL,
+    `Column` VARCHAR(100) NULL,
+    StartingPosition INT NULL,
+    Length INT NULL,
+    EqualsWhere VARCHAR(100) NULL,
+    EqualsStaticRB BOOLEAN NULL,
+    EqualsStaticText VARCHAR(60) NULL,
+    EqualsColumnRB BOOLEAN NULL,
+    EqualsTableID INT NULL,
+    EqualsJoinOn VARCHAR(100) NULL,
+    IsObsolete BOOLEAN NOT NULL DEFAULT 0,
+    CreatedUserID INT NOT NULL DEFAULT 0,
+    CreatedDate DATETIME NOT NULL,
+    ModifiedUserID INT NOT NULL DEFAULT 0,
+    ModifiedDate DATETIME NOT NULL,
+    UNIQUE KEY UX_ChargeElement (ActiveElementID, ChargePercentID),
+    CONSTRAINT FK_ChargeElement_ChargePercent FOREIGN KEY (ChargePercentID) REFERENCES ChargePercent (ChargePercentID),
+    CONSTRAINT FK_ChargeElement_ActiveElement FOREIGN KEY (ActiveElementID) REFERENCES ActiveElement (ActiveElementID)
+);
+
+DELIMITER //
+
+-- By ID, or the splits of a charge; with a position, only the splits that have no element at
+-- that position of the charge's activity yet. With the charge's asset, department, charge type,
+-- activity and organization.
+CREATE PROCEDURE ChargePercentGet(IN p_ChargePercentID INT, IN p_ChargeID INT, IN p_MissingChargeElementPosition INT)
+BEGIN
+    SELECT cp.ChargePercentID, cp.ChargeID, cp.PercentOfCharge, cp.Comment, cp.IsObsolete,
+           cp.CreatedUserID, cp.CreatedDate, cp.ModifiedUserID, cp.ModifiedDate,
+           a.AssetNumber, d.DepartmentDesc, ct.AccountChargeTypeDesc AS ChargeTypeDesc, aa.ActivityTypeDesc,
+           ac.Organization, o.OrganizationDesc
+      FROM accounting.ChargePercent cp
+      JOIN accounting.Charge c ON c.ChargeID = cp.ChargeID
+      JOIN accounting.Active ac ON ac.ActiveID = c.ActiveID
+      LEFT JOIN asset.Asset a ON a.AssetID = c.AssetID
+      LEFT JOIN faster.TLDepartment d ON d.DepartmentID = c.DepartmentID
+      LEFT JOIN faster.TLAccountChargeType ct ON ct.AccountChargeTypeID = c.AccountChargeTypeID
+      LEFT JOIN faster.IXLATOAccountActivity aa ON aa.AccountActivityID = ac.AccountActivityID
+      LEFT JOIN faster.TLOrganization o ON o.Organization = ac.Organization
+     WHERE (p_ChargePercentID IS NULL OR cp.ChargePercentID = p_ChargePercentID)
+       AND (p_ChargeID IS NULL OR cp.ChargeID = p_ChargeID)
+       AND (p_MissingChargeElementPosition IS NULL
+            OR NOT EXISTS (SELECT 1 FROM accounting.ChargeElement ce
+                             JOIN accounting.ActiveElement ae ON ae.ActiveElementID = ce.ActiveElementID
+                            WHERE ce.ChargePercentID = cp.ChargePercentID AND ae.Position = p_MissingChargeElementPosition))
+     ORDER BY cp.ChargeID, cp.ChargePercentID;
+END //
+
+CREATE PROCEDURE ChargePercentInsert(
+    OUT p_ChargePercentID INT, IN p_ChargeID INT, IN p_CreatedUserID INT, OUT p_CreatedDate DATETIME, IN p_PercentOfCharge DECIMAL(9,6),
+    IN p_Comment VARCHAR(256), IN p_IsObsolete BOOLEAN, IN p_ModifiedUserID INT, OUT p_ModifiedDate DATETIME)
+BEGIN
+    SET p_CreatedDate = UTC_TIMESTAMP(), p_ModifiedDate = p_CreatedDate;
+    INSERT INTO accounting.ChargePercent (ChargeID, PercentOfCharge, Comment, IsObsolete, CreatedUserID, CreatedDate, ModifiedUserID, ModifiedDate)
+    VALUES (p_ChargeID, COALESCE(p_PercentOfCharge, 0), p_Comment, COALESCE(p_IsObsolete, 0), COALESCE(p_CreatedUserID, 0), p_CreatedDate,
+            COALESCE(p_ModifiedUserID, 0), p_ModifiedDate);
+    SET p_ChargePercentID = LAST_INSERT_ID();
+END //
+
+CREATE PROCEDURE ChargePercentUpdate(
+    IN p_ChargePercentID INT, IN p_PercentOfCharge DECIMAL(9,6), IN p_Comment VARCHAR(256), IN p_IsObsolete BOOLEAN,
+    IN p_ModifiedUserID INT, OUT p_ModifiedDate DATETIME)
+BEGIN
+    SET p_ModifiedDate = UTC_TIMESTAMP();
+    UPDATE accounting.ChargePercent
+       SET PercentOfCharge = COALESCE(p_PercentOfCharge, 0), Comment = p_Comment, IsObsolete = COALESCE(p_IsObsolete, 0),
+           ModifiedUserID = COALESCE(p_ModifiedUserID, 0), ModifiedDate = p_ModifiedDate
+     WHERE ChargePercentID = p_ChargePercentID;
+END //
+
+-- The fraction of the charge its other splits in use already take (NULL when there are none).
+CREATE PROCEDURE ChargePercentTotal(IN p_ChargeID INT, IN p_ChargePercentID INT)
+BEGIN
+    SELECT SUM(PercentOfCharge) AS PercentOfCharge
+      FROM accounting.ChargePercent
+     WHERE ChargeID = p_ChargeID AND IsObsolete = 0 AND (p_ChargePercentID IS NULL OR ChargePercentID <> p_ChargePercentID);
+END //
+
+-- By ID, by split (up to an element position), by split and activity element (the duplicate
+-- check reads the ID as a scalar), or by obsolete flag of the element or of its activity element;
+-- with the element's type, position and organization.
+CREATE PROCEDURE ChargeElementGet(
+    IN p_ChargeElementID INT, IN p_ChargePercentID INT, IN p_ActiveElementID INT, IN p_MaxElementNo INT, IN p_IsObsolete BOOLEAN,
+    IN p_ActiveElementIsObsolete BOOLEAN)
+BEGIN
+    SELECT ce.ChargeElementID, ce.ActiveElementID, ce.ChargePercentID, ce.StaticRB, ce.StaticText, ce.AccountRB, ce.AccountID,
+           ce.ColumnRB, ce.ColumnTableID, ce.`Column`, ce.StartingPosition, ce.Length, ce.EqualsWhere, ce.EqualsStaticRB,
+           ce.EqualsStaticText, ce.EqualsColumnRB, ce.EqualsTableID, ce.EqualsJoinOn, ce.IsObsolete,
+           ce.CreatedUserID, ce.CreatedDate, ce.ModifiedUserID, ce.ModifiedDate,
+           COALESCE(et.ElementTypeDesc, '') AS ElementTypeDesc, ae.Position, ac.Organization
+      FROM accounting.ChargeElement ce
+      JOIN accounting.ActiveElement ae ON ae.ActiveElementID = ce.ActiveElementID
+      JOIN accounting.Active ac ON ac.ActiveID = ae.ActiveID
+      LEFT JOIN faster.TLAccountElementType et ON et.AccountElementTypeID = ae.AccountElementTypeID
+     WHERE (p_ChargeElementID IS NULL OR ce.ChargeElementID = p_ChargeElementID)
+       AND (p_ChargePercentID IS NULL OR ce.ChargePercentID = p_ChargePercentID)
+       AND (p_ActiveElementID IS NULL OR ce.ActiveElementID = p_ActiveElementID)
+       AND (p_MaxElementNo IS NULL OR ae.Position <= p_MaxElementNo)
+       AND (p_IsObsolete IS NULL OR ce.IsObsolete = p_IsObsolete)
+       AND (p_ActiveElementIsObsolete IS NULL OR ae.IsObsolete = p_ActiveElementIsObsolete)
+     ORDER BY ce.ChargePercentID, ae.Position;
+END //
+
+CREATE PROCEDURE ChargeElementInsert(
+    OUT p_ChargeElementID INT, IN p_CreatedUserID INT, OUT p_CreatedDate DATETIME, IN p_ActiveElementID INT, IN p_ChargePercentID INT,
+    IN p_StaticRB BOOLEAN, IN p_StaticText VARCHAR(60), IN p_AccountRB BOOLEAN, IN p_AccountID INT, IN p_ColumnRB BOOLEAN,
+    IN p_ColumnTableID INT, IN p_Column VARCHAR(100), IN p_StartingPosition INT, IN p_Length INT, IN p_EqualsWhere VARCHAR(100),
+    IN p_EqualsStaticRB BOOLEAN, IN p_EqualsStaticText VARCHAR(60), IN p_EqualsColumnRB BOOLEAN, IN p_EqualsTableID INT,
+    IN p_EqualsJoinOn VARCHAR(100), IN p_IsObsolete BOOLEAN, IN p_ModifiedUserID INT, OUT p_ModifiedDate DATETIME)
+BEGIN
+    SET p_CreatedDate = UTC_TIMESTAMP(), p_ModifiedDate = p_CreatedDate;
+    INSERT INTO accounting.ChargeElement (ActiveElementID, ChargePercentID, StaticRB, StaticText, AccountRB, AccountID, ColumnRB, ColumnTableID,
+                                          `Column`, StartingPosition, Length, EqualsWhere, EqualsStaticRB, EqualsStaticText, EqualsColumnRB,
+                                          EqualsTableID, EqualsJoinOn, IsObsolete, CreatedUserID, CreatedDate, ModifiedUserID, ModifiedDate)
+    VALUES (p_ActiveElementID, p_ChargePercentID, p_StaticRB, p_StaticText, p_AccountRB, p_AccountID, p_ColumnRB, p_ColumnTableID,
+            p_Column, p_StartingPosition, p_Length, p_EqualsWhere, p_EqualsStaticRB, p_EqualsStaticText, p_EqualsColumnRB,
+            p_EqualsTableID, p_EqualsJoinOn, COALESCE(p_IsObsolete, 0), COALESCE(p_CreatedUserID, 0), p_CreatedDate,
+            COALESCE(p_ModifiedUserID, 0), p_ModifiedDate);
+    SET p_ChargeElementID = LAST_INSERT_ID();
+END //
+
+CREATE PROCEDURE ChargeElementUpdate(
+    IN p_ChargeElementID INT, IN p_ActiveElementID INT, IN p_ChargePercentID INT, IN p_StaticRB BOOLEAN, IN p_StaticText VARCHAR(60),
+    IN p_AccountRB BOOLEAN, IN p_AccountID INT, IN p_ColumnRB BOOLEAN, IN p_ColumnTableID INT, IN p_Column VARCHAR(100),
+    IN p_StartingPosition INT, IN p_Length INT, IN p_EqualsWhere VARCHAR(100), IN p_EqualsStaticRB BOOLEAN,
+    IN p_EqualsStaticText VARCHAR(60), IN p_EqualsColumnRB BOOLEAN, IN p_EqualsTableID INT, IN p_EqualsJoinOn VARCHAR(100),
+    IN p_IsObsolete BOOLEAN, IN p_ModifiedUserID INT, OUT p_ModifiedDate DATETIME)
+BEGIN
+    SET p_ModifiedDate = UTC_TIMESTAMP();
+    UPDATE accounting.ChargeElement
+       SET ActiveElementID = p_ActiveElementID, ChargePercentID = p_ChargePercentID, StaticRB = p_StaticRB, StaticText = p_StaticText,
+           AccountRB = p_AccountRB, AccountID = p_AccountID, ColumnRB = p_ColumnRB, ColumnTableID = p_ColumnTableID, `Column` = p_Column,
+           StartingPosition = p_StartingPosition, Length = p_Length, EqualsWhere = p_EqualsWhere, EqualsStaticRB = p_EqualsStaticRB,
+           EqualsStaticText = p_EqualsStaticText, EqualsColumnRB = p_EqualsColumnRB, EqualsTableID = p_EqualsTableID,
+           EqualsJoinOn = p_EqualsJoinOn, IsObsolete = COALESCE(p_IsObsolete, 0), ModifiedUserID = COALESCE(p_ModifiedUserID, 0),
+           ModifiedDate = p_ModifiedDate
+     WHERE ChargeElementID = p_ChargeElementID;
+END //
+
+DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------
+-- Encumbrance adjustments of a budget (EncumbranceAdjustments, EncumbranceAdjustmentsInfo(List))
+-- ---------------------------------------------------------------------------------------------
+
+CREATE TABLE BudgetEncumbrance (
+    EncumbranceID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    BudgetID INT NOT NULL,
+    Amount DECIMAL(18,2) NOT NULL,
+    Comment VARCHAR(1000) NULL,
+    DatePosted DATETIME NOT NULL,
+    CreatedUserID INT NOT NULL DEFAULT 0,
+    CreatedDate DATETIME NOT NULL,
+    ModifiedUserID INT NOT NULL DEFAULT 0,
+    ModifiedDate DATETIME NOT NULL,
+    CONSTRAINT FK_BudgetEncumbrance_Budget FOREIGN KEY (BudgetID) REFERENCES Budget (BudgetID)
+);
+
+DELIMITER //
+
+-- By ID or of a budget; the amount under both names its readers use.
+CREATE PROCEDURE EncumbranceAdjustmentsGet(IN p_EncumbranceID INT, IN p_BudgetID INT)
+BEGIN
+    SELECT e.EncumbranceID, e.BudgetID, e.Amount, e.Amount AS BudgetEncumbranceAmount, COALESCE(e.Comment, '') AS Comment, e.DatePosted,
+           e.CreatedDate, e.CreatedUserID, e.ModifiedDate, e.ModifiedUserID
+      FROM accounting.BudgetEncumbrance e
+     WHERE (p_EncumbranceID IS NULL OR e.EncumbranceID = p_EncumbranceID)
+       AND (p_BudgetID IS NULL OR e.BudgetID = p_BudgetID)
+     ORDER BY e.DatePosted, e.EncumbranceID;
+END //
+
+-- Records the adjustment and adds it to the budget's encumbrances: two rows.
+CREATE PROCEDURE BudgetEncumranceInsert(
+    IN p_EncumbranceAmount DECIMAL(18,2), IN p_Comment VARCHAR(1000), OUT p_DatePosted DATETIME, IN p_BudgetID INT,
+    OUT p_EncumbranceID INT, IN p_CreatedUserID INT, OUT p_CreateDate DATETIME, IN p_ModifiedUserID INT, OUT p_ModifiedDate DATETIME)
+BEGIN
+    SET p_CreateDate = UTC_TIMESTAMP(), p_ModifiedDate = p_CreateDate, p_DatePosted = p_CreateDate;
+    INSERT INTO accounting.BudgetEncumbrance (BudgetID, Amount, Comment, DatePosted, CreatedUserID, CreatedDate, ModifiedUserID, ModifiedDate)
+    VALUES (p_BudgetID, p_EncumbranceAmount, p_Comment, p_DatePosted, COALESCE(p_CreatedUserID, 0), p_CreateDate,
+            COALESCE(p_ModifiedUserID, 0), p_ModifiedDate);
+    SET p_EncumbranceID = LAST_INSERT_ID();
+    UPDATE accounting.Budget
+       SET Encumbrances = Encumbrances + p_EncumbranceAmount, ModifiedUserID = COALESCE(p_ModifiedUserID, 0), ModifiedDate = p_ModifiedDate
+     WHERE BudgetID = p_BudgetID;
+END //
+
+DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------
+-- Spending against budgets: the five budgets of the current budget year that spent the most
+-- (AccountingExpenditureInfoList), and the purchase order and card lines of a budget
+-- (AccountingExpenditureDetailInfoList)
+-- ---------------------------------------------------------------------------------------------
+
+DELIMITER //
+
+-- The current budget year is the one today falls in that has budgets, else the latest with budgets.
+CREATE PROCEDURE AccountingTopFiveGet()
+BEGIN
+    DECLARE v_BudgetYearID INT;
+    SET v_BudgetYearID = (SELECT y.BudgetYearID FROM faster.TLBudgetYear y
+                           WHERE UTC_TIMESTAMP() >= y.EffectiveDate AND UTC_TIMESTAMP() < DATE_ADD(y.ExpirationDate, INTERVAL 1 DAY)
+                             AND EXISTS (SELECT 1 FROM accounting.Budget b WHERE b.BudgetYearID = y.BudgetYearID)
+                           ORDER BY y.BudgetYear DESC LIMIT 1);
+    IF v_BudgetYearID IS NULL THEN
+        SET v_BudgetYearID = (SELECT b.BudgetYearID FROM accounting.Budget b JOIN faster.TLBudgetYear y ON y.BudgetYearID = b.BudgetYearID
+                               ORDER BY y.BudgetYear DESC LIMIT 1);
+    END IF;
+    SELECT a.AccountID, a.Number, a.Name, CONCAT(a.Number, ' - ', y.BudgetYear, ' - ', a.Name) AS AccountNumberYearName,
+           y.BudgetYear, b.BudgetID, b.Amount + b.AmendedAmount AS Budgeted, b.Encumbrances,
+           COALESCE((SELECT SUM(e.Amount) FROM accounting.BudgetExpenditure e WHERE e.BudgetID = b.BudgetID), 0) AS Spent
+      FROM accounting.Budget b
+      JOIN accounting.Account a ON a.AccountID = b.AccountID
+      JOIN faster.TLBudgetYear y ON y.BudgetYearID = b.BudgetYearID
+     WHERE b.BudgetYearID = v_BudgetYearID
+     ORDER BY Spent DESC, a.Number
+     LIMIT 5;
+END //
+
+-- The purchase order lines and card lines charged to the account's budget (by budget, or by the
+-- account and budget year): those with something encumbered, or those with something spent.
+CREATE PROCEDURE GetAccountExpenditureDetails(IN p_AccountID INT, IN p_BudgetID INT, IN p_BudgetYear INT, IN p_IsEncumbrances BOOLEAN)
+BEGIN
+    SELECT x.*
+      FROM (SELECT po.PurchaseOrderNumber, y.BudgetYear, a.Number AS AccountNumber, pa.Encumbered, pa.Expended, pa.FundedAmount,
+                   po.VendorID, '' AS CardHolderName, '' AS LastFourDigits, '' AS CreditCardAccountNumber, 0 AS CreditCardTypeID,
+                   FALSE AS IsCreditCard, b.BudgetID, b.AccountID
+              FROM vendor.PurchaseOrderAccount pa
+              JOIN vendor.VendorPurchaseOrder po ON po.PurchaseOrderID = pa.PurchaseOrderID
+              JOIN accounting.Budget b ON b.BudgetID = pa.BudgetID
+              JOIN accounting.Account a ON a.AccountID = b.AccountID
+              JOIN faster.TLBudgetYear y ON y.BudgetYearID = b.BudgetYearID
+             WHERE pa.IsObsolete = 0
+            UNION ALL
+            SELECT '' AS PurchaseOrderNumber, y.BudgetYear, a.Number, ca.Encumbered, ca.Expended, ca.MaxPurchaseLimit,
+                   0 AS VendorID, c.CardHolderName, c.LastFourDigits, a.Number, c.CreditCardTypeID, TRUE, b.BudgetID, b.AccountID
+              FROM accounting.CreditCardAccount ca
+              JOIN accounting.CreditCard c ON c.CreditCardID = ca.CreditCardID
+              JOIN accounting.Budget b ON b.BudgetID = ca.BudgetID
+              JOIN accounting.Account a ON a.AccountID = b.AccountID
+              JOIN faster.TLBudgetYear y ON y.BudgetYearID = b.BudgetYearID
+             WHERE ca.IsObsolete = 0) x
+     WHERE (p_AccountID IS NULL OR x.AccountID = p_AccountID)
+       AND (p_BudgetID IS NULL OR p_BudgetID = 0 OR x.BudgetID = p_BudgetID)
+       AND (p_BudgetYear IS NULL OR p_BudgetYear = 0 OR x.BudgetYear = p_BudgetYear)
+       AND (CASE WHEN COALESCE(p_IsEncumbrances, 0) = 1 THEN x.Encumbered <> 0 ELSE x.Expended <> 0 END)
+     ORDER BY x.IsCreditCard, x.PurchaseOrderNumber, x.CardHolderName;
 END //
 
 DELIMITER ;

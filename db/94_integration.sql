@@ -4,7 +4,8 @@
 -- (IntegrationSchedule, IntegrationSchedulerInfo), execution history (IntegrationExecutionHist,
 -- IntegrationExecutionHistInfo), log (IntegrationLog, IntegrationLogInfo(List)), SSIS deployment
 -- state (Ssis), the inventory import queue (InventoryImportQueue(List)) and the purchased add-on
--- keys (SerialKey, SerialKeyInfo(List), IXLATOAddOnKeyInfo). Dates are stored in UTC.
+-- keys (SerialKey, SerialKeyInfo(List), IXLATOAddOnKeyInfo) with the trigger switches of custom
+-- database object add-ons (SerialKey.EnableTrigger/DisableTrigger). Dates are stored in UTC.
 -- The add-on catalogue (IXLATOAddOnKey) ships empty: no add-on is registered here.
 
 USE faster;
@@ -636,6 +637,60 @@ END //
 CREATE PROCEDURE SignatureDelete(IN p_RuntimeID CHAR(36))
 BEGIN
     DELETE FROM integration.Signature WHERE RuntimeID = p_RuntimeID;
+END //
+
+DELIMITER ;
+
+-- ---------------------------------------------------------------------------------------------
+-- Trigger switches. MariaDB cannot disable a trigger, so a custom database object's trigger on an
+-- integration table reads its switch (faster.TriggerIsEnabled) and does nothing while it is off.
+-- An add-on's triggers are the integration schema's triggers whose name starts with the add-on's
+-- name (letters, digits and underscores only); switching an add-on switches those it has, none
+-- when it has none.
+-- ---------------------------------------------------------------------------------------------
+USE faster;
+
+CREATE TABLE TriggerSwitch (
+    TriggerSchema VARCHAR(64) NOT NULL,
+    TriggerName VARCHAR(64) NOT NULL,
+    AddOnName VARCHAR(100) NOT NULL,
+    IsEnabled BOOLEAN NOT NULL DEFAULT 1,
+    ModifiedDate DATETIME NOT NULL,
+    PRIMARY KEY (TriggerSchema, TriggerName)
+);
+
+DELIMITER //
+
+-- Whether a trigger is switched on (a trigger never switched is on).
+CREATE FUNCTION TriggerIsEnabled(p_TriggerSchema VARCHAR(64), p_TriggerName VARCHAR(64)) RETURNS BOOLEAN
+    READS SQL DATA
+BEGIN
+    RETURN COALESCE((SELECT IsEnabled FROM faster.TriggerSwitch
+                      WHERE TriggerSchema = p_TriggerSchema AND TriggerName = p_TriggerName), 1);
+END //
+
+-- Sets the switch of every trigger of the add-on.
+CREATE PROCEDURE TriggerSwitchSet(IN p_AddOnName VARCHAR(100), IN p_IsEnabled BOOLEAN)
+BEGIN
+    DECLARE v_Prefix VARCHAR(100) DEFAULT REGEXP_REPLACE(COALESCE(p_AddOnName, ''), '[^A-Za-z0-9_]', '');
+    IF v_Prefix <> '' THEN
+        INSERT INTO faster.TriggerSwitch (TriggerSchema, TriggerName, AddOnName, IsEnabled, ModifiedDate)
+        SELECT t.TRIGGER_SCHEMA, t.TRIGGER_NAME, p_AddOnName, p_IsEnabled, UTC_TIMESTAMP()
+          FROM information_schema.TRIGGERS t
+         WHERE LOWER(t.EVENT_OBJECT_SCHEMA) = 'integration'
+           AND LOWER(LEFT(t.TRIGGER_NAME, CHAR_LENGTH(v_Prefix))) = LOWER(v_Prefix)
+        ON DUPLICATE KEY UPDATE IsEnabled = p_IsEnabled, AddOnName = p_AddOnName, ModifiedDate = UTC_TIMESTAMP();
+    END IF;
+END //
+
+CREATE PROCEDURE EnableTrigger(IN p_AddOnName VARCHAR(100))
+BEGIN
+    CALL faster.TriggerSwitchSet(p_AddOnName, 1);
+END //
+
+CREATE PROCEDURE DisableTrigger(IN p_AddOnName VARCHAR(100))
+BEGIN
+    CALL faster.TriggerSwitchSet(p_AddOnName, 0);
 END //
 
 DELIMITER ;

@@ -3,25 +3,26 @@
 -- organization account charges (VendorOrganizationAccountCharge(List/Info)), the addresses an
 -- account may call from (VendorIPAddress(List/Info)), the sign-in of a web-service caller
 -- (ZENNOTIAPrincipal.WebServiceLogin) and its authentication log (VendorAuthenticationLog(Info)),
--- and the service transactions it records (ServiceTransaction(Info)). Dates are stored in UTC.
-
--- The vendor an account belongs to (only the columns read here; the vendor area owns the table).
-CREATE TABLE IF NOT EXISTS vendor.Vendor (
-    VendorID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
-    VendorName VARCHAR(100) NOT NULL
-);
-ALTER TABLE vendor.Vendor ADD COLUMN IF NOT EXISTS VendorName VARCHAR(100) NULL;
+-- and the service transactions it records (ServiceTransaction(Info)); the errors the services log
+-- (TransactionErrorLog(Info(List))), the asset reads of a vendor per organization (AssetLog(Info)),
+-- and the services an integration may use (WebServiceInfoList). Dates are stored in UTC.
 
 USE webservice;
 
 CREATE TABLE IXLATOWebService (
     WebServiceID INT NOT NULL PRIMARY KEY,
-    WebServiceDesc VARCHAR(100) NOT NULL
+    WebServiceDesc VARCHAR(100) NOT NULL,
+    WebServiceDescription VARCHAR(255) NULL
 );
 
-INSERT INTO IXLATOWebService (WebServiceID, WebServiceDesc) VALUES
-    (1, 'Meter Reading'), (2, 'Fuel Transaction'), (3, 'Diagnostic Trouble Code'), (4, 'Idle Hours'), (5, 'Parts'),
-    (6, 'Accounting'), (7, 'Asset');
+INSERT INTO IXLATOWebService (WebServiceID, WebServiceDesc, WebServiceDescription) VALUES
+    (1, 'Meter Reading', 'Adds meter readings to assets'),
+    (2, 'Fuel Transaction', 'Adds fuel transactions'),
+    (3, 'Diagnostic Trouble Code', 'Adds diagnostic trouble codes reported by assets'),
+    (4, 'Idle Hours', 'Adds engine idle hours to assets'),
+    (5, 'Parts', 'Adds and updates parts'),
+    (6, 'Accounting', 'Reads accounting transactions'),
+    (7, 'Asset', 'Reads assets');
 
 -- A vendor's web-service account: the user name is unique, the password is kept as the account's
 -- editor entered it, and the account may sign in only between VendorValidFrom and VendorValidTill.
@@ -86,6 +87,29 @@ CREATE TABLE ServiceTransaction (
     TransactionDate DATETIME NOT NULL,
     IPAddress VARCHAR(50) NULL,
     CONSTRAINT FK_ServiceTransaction_VendorSecurity FOREIGN KEY (VendorSecurityID) REFERENCES VendorSecurity (VendorSecurityID)
+);
+
+-- Errors a web service met with a vendor's transaction (ErrorCode: ServiceErrorCodes).
+CREATE TABLE TransactionErrorLog (
+    TransactionErrorLogID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    WebServiceID INT NOT NULL,
+    VendorID INT NOT NULL,
+    ErrorCode INT NOT NULL DEFAULT 0,
+    CreatedByUserID INT NOT NULL DEFAULT 0,
+    TransactionDate DATETIME NOT NULL,
+    ErrorMessage LONGTEXT NULL,
+    KEY IX_TransactionErrorLog_Vendor (VendorID, TransactionDate),
+    CONSTRAINT FK_TransactionErrorLog_WebService FOREIGN KEY (WebServiceID) REFERENCES IXLATOWebService (WebServiceID)
+);
+
+-- Each time a vendor's account read the assets of an organization.
+CREATE TABLE AssetLog (
+    AssetLogID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+    VendorSecurityID INT NOT NULL,
+    AssetOrganisation VARCHAR(50) NOT NULL,
+    TransactionDate DATETIME NOT NULL,
+    KEY IX_AssetLog_Account (VendorSecurityID, AssetOrganisation, TransactionDate),
+    CONSTRAINT FK_AssetLog_VendorSecurity FOREIGN KEY (VendorSecurityID) REFERENCES VendorSecurity (VendorSecurityID)
 );
 
 DELIMITER //
@@ -270,6 +294,122 @@ BEGIN
     SET p_TransactionDate = UTC_TIMESTAMP();
     INSERT INTO webservice.ServiceTransaction (GUID, VendorSecurityID, TransactionDate, IPAddress)
     VALUES (p_GUID, p_VendorSecurityID, p_TransactionDate, p_IPAddress);
+END //
+
+-- The accounts of a vendor (all accounts when none is given).
+CREATE PROCEDURE VendorGet(IN p_VendorID INT)
+BEGIN
+    CALL webservice.VendorSecurityGet(NULL, NULL, p_VendorID);
+END //
+
+-- Sign-ins of a vendor, of one outcome (p_EventName: 1 failed, 0 succeeded) and period; all of
+-- them when nothing is given. Returns how many went when any did, nothing otherwise.
+CREATE PROCEDURE VendorAuthenticationLogDelete(IN p_VendorID INT, IN p_EventName BOOLEAN, IN p_DateFrom DATETIME, IN p_DateTo DATETIME)
+BEGIN
+    DECLARE v_Deleted INT;
+    DELETE l FROM webservice.AuthenticationLog l
+      JOIN webservice.VendorSecurity s ON s.VendorSecurityID = l.VendorSecurityID
+     WHERE (p_VendorID IS NULL OR s.VendorID = p_VendorID)
+       AND (p_EventName IS NULL OR l.IsFailed = p_EventName)
+       AND (p_DateFrom IS NULL OR l.TransactionDateTime >= p_DateFrom)
+       AND (p_DateTo IS NULL OR l.TransactionDateTime <= p_DateTo);
+    SET v_Deleted = ROW_COUNT();
+    IF v_Deleted > 0 THEN
+        SELECT v_Deleted AS DeletedCount;
+    END IF;
+END //
+
+-- ---------------------------------------------------------------------------------------------
+-- Transaction errors
+-- ---------------------------------------------------------------------------------------------
+CREATE PROCEDURE TransactionErrorLogInsert(IN p_WebServiceID INT, IN p_VendorID INT, IN p_ErrorCode INT, IN p_CreatedByUserID INT,
+    IN p_TransactionDate DATETIME, IN p_ErrorMessage LONGTEXT)
+BEGIN
+    INSERT INTO webservice.TransactionErrorLog (WebServiceID, VendorID, ErrorCode, CreatedByUserID, TransactionDate, ErrorMessage)
+    VALUES (p_WebServiceID, p_VendorID, COALESCE(p_ErrorCode, 0), COALESCE(p_CreatedByUserID, 0),
+        COALESCE(p_TransactionDate, UTC_TIMESTAMP()), p_ErrorMessage);
+END //
+
+-- Errors by entry, or by vendor and period, newest first, with the service's and vendor's names
+-- (the message also as ErrorMessageProperty, the name the editable object reads);
+-- p_NumberOfRecord brings the most rows to return (0: all) and takes back how many matched.
+CREATE PROCEDURE TransactionErrorLogGet(IN p_TransactionErrorLogID INT, IN p_VendorID INT, IN p_DateFrom DATETIME,
+    IN p_DateTo DATETIME, INOUT p_NumberOfRecord INT)
+BEGIN
+    DECLARE v_Limit INT DEFAULT COALESCE(NULLIF(p_NumberOfRecord, 0), 2147483647);
+    SELECT COUNT(*) INTO p_NumberOfRecord
+      FROM webservice.TransactionErrorLog e
+     WHERE (p_TransactionErrorLogID IS NULL OR e.TransactionErrorLogID = p_TransactionErrorLogID)
+       AND (p_VendorID IS NULL OR e.VendorID = p_VendorID)
+       AND (p_DateFrom IS NULL OR e.TransactionDate >= p_DateFrom)
+       AND (p_DateTo IS NULL OR e.TransactionDate <= p_DateTo);
+    SELECT e.TransactionErrorLogID, e.WebServiceID, e.VendorID, e.ErrorCode, e.CreatedByUserID, e.TransactionDate,
+           e.ErrorMessage, e.ErrorMessage AS ErrorMessageProperty, w.WebServiceDesc, COALESCE(v.VendorName, '') AS VendorName
+      FROM webservice.TransactionErrorLog e
+      JOIN webservice.IXLATOWebService w ON w.WebServiceID = e.WebServiceID
+      LEFT JOIN vendor.Vendor v ON v.VendorID = e.VendorID
+     WHERE (p_TransactionErrorLogID IS NULL OR e.TransactionErrorLogID = p_TransactionErrorLogID)
+       AND (p_VendorID IS NULL OR e.VendorID = p_VendorID)
+       AND (p_DateFrom IS NULL OR e.TransactionDate >= p_DateFrom)
+       AND (p_DateTo IS NULL OR e.TransactionDate <= p_DateTo)
+     ORDER BY e.TransactionDate DESC, e.TransactionErrorLogID DESC
+     LIMIT v_Limit;
+END //
+
+-- Errors of a vendor and period (all of them when nothing is given). Returns how many went when
+-- any did, nothing otherwise.
+CREATE PROCEDURE TransactionErrorLogDelete(IN p_VendorID INT, IN p_DateFrom DATETIME, IN p_DateTo DATETIME)
+BEGIN
+    DECLARE v_Deleted INT;
+    DELETE FROM webservice.TransactionErrorLog
+     WHERE (p_VendorID IS NULL OR VendorID = p_VendorID)
+       AND (p_DateFrom IS NULL OR TransactionDate >= p_DateFrom)
+       AND (p_DateTo IS NULL OR TransactionDate <= p_DateTo);
+    SET v_Deleted = ROW_COUNT();
+    IF v_Deleted > 0 THEN
+        SELECT v_Deleted AS DeletedCount;
+    END IF;
+END //
+
+-- ---------------------------------------------------------------------------------------------
+-- Asset reads
+-- ---------------------------------------------------------------------------------------------
+CREATE PROCEDURE AssetLogInsert(IN p_VendorSecurityID INT, IN p_AssetOrganisation VARCHAR(50), OUT p_TransactionDate DATETIME,
+    OUT p_AssetLogID INT)
+BEGIN
+    SET p_TransactionDate = UTC_TIMESTAMP();
+    INSERT INTO webservice.AssetLog (VendorSecurityID, AssetOrganisation, TransactionDate)
+    VALUES (p_VendorSecurityID, p_AssetOrganisation, p_TransactionDate);
+    SET p_AssetLogID = LAST_INSERT_ID();
+END //
+
+-- Reads by entry, or an account's reads of an organization, newest first.
+CREATE PROCEDURE AssetLogGet(IN p_AssetLogID INT, IN p_VendorSecurityID INT, IN p_AssetOrganisation VARCHAR(50))
+BEGIN
+    SELECT AssetLogID, VendorSecurityID, AssetOrganisation, TransactionDate
+      FROM webservice.AssetLog
+     WHERE (p_AssetLogID IS NOT NULL OR p_VendorSecurityID IS NOT NULL OR p_AssetOrganisation IS NOT NULL)
+       AND (p_AssetLogID IS NULL OR AssetLogID = p_AssetLogID)
+       AND (p_VendorSecurityID IS NULL OR VendorSecurityID = p_VendorSecurityID)
+       AND (p_AssetOrganisation IS NULL OR AssetOrganisation = p_AssetOrganisation)
+     ORDER BY TransactionDate DESC, AssetLogID DESC;
+END //
+
+-- When an account last read the assets of an organization; no row when it never did.
+CREATE PROCEDURE AssetMaximumTransactionDateGet(IN p_VendorSecurityID INT, IN p_AssetOrganisation VARCHAR(50))
+BEGIN
+    SELECT MAX(TransactionDate) AS TransactionDate
+      FROM webservice.AssetLog
+     WHERE VendorSecurityID = p_VendorSecurityID AND AssetOrganisation = p_AssetOrganisation
+    HAVING MAX(TransactionDate) IS NOT NULL;
+END //
+
+-- The web services an integration may use.
+CREATE PROCEDURE faster.GetIXLATOWebServiceForIntegrations()
+BEGIN
+    SELECT WebServiceID, WebServiceDesc AS WebServiceName, COALESCE(WebServiceDescription, '') AS WebServiceDescription
+      FROM webservice.IXLATOWebService
+     ORDER BY WebServiceDesc;
 END //
 
 DELIMITER ;

@@ -600,5 +600,119 @@ namespace FASTER.Tests
             Assert.Equal("admin", latest.UserName);
             Assert.Equal(Function.GetCurrentUserID(), latest.CreatedUserID);
         }
+
+        /// <summary>A saved part of that status with the stock received at the unit cost on the date.</summary>
+        private static Business.Part.Part StockedPart(string status, DateTime received, decimal qty, decimal unitCost)
+        {
+            var part = ActivePart("Closeout " + Code(6));
+            part.PartStatus = status;
+            part = part.Save();
+            Business.Inventory.TransactionHelper.CreateInventoryInTransaction(InventoryTransactionType.StockReceive, received, part.PartID, 1, qty, unitCost, 0, 0);
+            return part;
+        }
+
+        [Fact]
+        public void PartCloseoutTakesOutTheIdleStockOfObsoleteParts()
+        {
+            // An obsolete part idle for two years and an active one: only the first is closed out.
+            var obsolete = StockedPart("O", DateTime.UtcNow.Date.AddYears(-2), 4, 2.5m);
+            var active = StockedPart("A", DateTime.UtcNow.Date.AddYears(-2), 3, 1m);
+
+            Assert.True(ProcessPartCloseout.Process(30, DateTime.Today.ToString(), (int)CostingMethodType.FIFO));
+            var closeout = PartCloseoutInfoList.GetInfoList().First();
+            Assert.Equal(closeout.PartCloseoutID, PartCloseoutInfo.GetInfo(closeout.PartCloseoutID).PartCloseoutID);
+            Assert.Equal(30, closeout.PartCloseoutDays);
+            Assert.Equal("FIFO", closeout.CostingMethod);
+
+            // Its 4 on hand went out at 2.50 (10.00 in all); the active part kept its stock.
+            Assert.Equal(0, BusinessInfo.Part.TransactionInfoList.GetAvailableQty(obsolete.PartID, (int)CostingMethodType.FIFO));
+            var taken = BusinessInfo.Part.TransactionInfoList.GetInfoList(obsolete.PartID, closeout.PartCloseoutID, (int)InventoryTransactionType.PerformInventory_Adjustment).Single();
+            Assert.Equal(10m, taken.Qty * taken.UnitCost);
+            Assert.Equal(3, BusinessInfo.Part.TransactionInfoList.GetAvailableQty(active.PartID, (int)CostingMethodType.FIFO));
+        }
+
+        [Fact]
+        public void CostingMethodChangeHoldsTheStockAtTheNewMethodsCost()
+        {
+            var fifo = ((int)CostingMethodType.FIFO).ToString();
+            var average = ((int)CostingMethodType.MovingAverage).ToString();
+            var part = StockedPart("A", DateTime.UtcNow.Date.AddDays(-2), 3, 10m);
+            Business.Inventory.TransactionHelper.CreateInventoryInTransaction(InventoryTransactionType.StockReceive, DateTime.UtcNow.Date.AddDays(-1), part.PartID, 2, 1, 14m, 0, 0);
+            Assert.Equal(10m, Business.Inventory.TransactionHelper.GetPartCost(part.PartID, 1).UnitCost);
+
+            var setting = Application.FieldConfiguration.ApplicationSettings.GetBySetting(ApplicationSetting.CostingMethod);
+            var costingMethod = setting.Value;
+            setting.Value = average;
+            setting = setting.Save();
+            try
+            {
+                // Into moving average: (3 x 10.00 + 1 x 14.00) / 4 = 11.00 for every unit.
+                Assert.True(ProcessCostingMethodChange.Process(fifo, average));
+                Assert.Equal(4, BusinessInfo.Part.TransactionInfoList.GetAvailableQty(part.PartID, (int)CostingMethodType.MovingAverage));
+                Assert.Equal(11m, Business.Inventory.TransactionHelper.GetPartCost(part.PartID, 1).UnitCost);
+            }
+            finally
+            {
+                Assert.True(ProcessCostingMethodChange.Process(average, fifo));
+                setting.Value = costingMethod;
+                setting.Save();
+            }
+
+            // Back to FIFO the stock stays at the average it was held at.
+            Assert.Equal(4, BusinessInfo.Part.TransactionInfoList.GetAvailableQty(part.PartID, (int)CostingMethodType.FIFO));
+            Assert.Equal(11m, Business.Inventory.TransactionHelper.GetPartCost(part.PartID, 4).UnitCost);
+        }
+
+        [Fact]
+        public void VeuAnalysisMeasuresTheLaborOfAnAssetByItsMeter()
+        {
+            // A pickup driven 4000 on its odometer with two hours of labor.
+            var asset = NewAsset();
+            var meter = Business.Asset.AssetMeter.NewAssetMeter();
+            meter.AssetID = asset.AssetID;
+            meter.MeterTypeID = 1;
+            meter.Digit = 6;
+            meter.AcquireReading = 1000;
+            meter.ActualReading = 5000;
+            meter.BeginFYReading = 1000;
+            meter.TransactionDate = DateTime.Today.AddDays(-10);
+            meter.Save();
+            var workOrder = OpenWorkOrder(asset.AssetID);
+            workOrder.InDate = DateTime.Now.AddDays(-1);
+            workOrder = workOrder.Save();
+            var repair = Business.Maintenance.Repair.GetRepair(OpenRepair(workOrder).Save().RepairID);
+            var labor = Business.Maintenance.Labor.NewLabor();
+            labor.RepairID = repair.RepairID;
+            labor.AssetID = asset.AssetID;
+            labor.TechnicianID = NewTechnician(Code(8), workOrder.MaintShopID);
+            labor.MaintShopID = workOrder.MaintShopID;
+            labor.LaborShiftID = 1;
+            labor.LaborRateType = 1;
+            labor.ChargeOvertime = (int)ChargeOvertimeOptions.NoHoursAsOvertime;
+            labor.TransactionDate = workOrder.InDate.AddHours(1);
+            labor.LaborEndDateTime = workOrder.InDate.AddHours(3);
+            labor.Save();
+
+            var schedule = VeuAnalysisSchedule.Get();
+            if (schedule.VeuAnalysisSettingsID == 0)
+            {
+                schedule = VeuAnalysisSchedule.NewVeuAnalysisSchedule();
+                schedule.NextRunDateTime = new DateTime(2030, 1, 1, 6, 0, 0);
+                schedule.EmailFrom = "veu@example.org";
+            }
+            schedule.VeuBasedOn = "Meter";
+            schedule.IncludeClosedDisposedAssets = false;
+            schedule.Save();
+            Assert.True(BusinessInfo.Helper.BussinessInfoHelper.VeuLaborHoursIsExists("Meter", "False"));
+
+            VeuAnalysisSchedule.PerformAnalysis();
+            var run = VeuAnalysisHistoryInfoList.GetInfoList().First();
+            Assert.Equal("Meter", run.VeuBasedOn);
+            Assert.True(run.TotalNumberOfAssets >= 1 && run.AverageLaborHours > 0);
+            var pickups = VeuAnalysisHistoryDetailsInfoList.GetInfoList(run.VeuAnalysisHistoryID).Single(d => d.VehicleEquivalencyClassCode == "P2");
+            Assert.Contains("PICKUP", pickups.ClassCodes);
+            Assert.True(pickups.NumberOfAssets >= 1 && pickups.VehicleEquivalencyUnit > 0);
+            Assert.Equal(pickups.VehicleEquivalencyUnit, BusinessInfo.Helper.BussinessInfoHelper.GetVeuValue(asset.AssetID));
+        }
     }
 }

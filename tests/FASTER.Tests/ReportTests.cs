@@ -2,6 +2,8 @@ using System;
 using System.Linq;
 using Csla;
 using FASTER.Application.Common;
+using FASTER.Application.Security;
+using FASTER.Application.TableLookup;
 using FASTER.Business.Reports;
 using FASTER.BusinessInfo.Reports;
 using Xunit;
@@ -113,6 +115,35 @@ namespace FASTER.Tests
             ex = Assert.Throws<DataPortalException>(() => stale.Save());
             Assert.Equal(string.Format(StringResources.ConcurrencyException, "Configuration"), ex.BusinessException.Message);
             Assert.Equal("office@example.org", ReportConfigurationInfo.GetInfo(export.ExportAndScheduleID).EmailTo);
+        }
+
+        /// <summary>
+        /// The database's own foreign keys tell whether a repair group's codes are still in use:
+        /// faster.ForeignKeyCheck answers for the group once a repair names one of its actions, and
+        /// deleting that action is refused with the code's message.
+        /// </summary>
+        [Fact]
+        public void RepairCodeInUseIsFoundThroughForeignKeysAndNotDeleted()
+        {
+            int groupID = Convert.ToInt32(TestData.Scalar(
+                "INSERT INTO faster.TLRepairGroup (`Group`, GroupDesc) VALUES (@p_0, 'Key check'); SELECT LAST_INSERT_ID();", TestData.Code(8)));
+            int groupComponentID = Convert.ToInt32(TestData.Scalar(
+                "INSERT INTO faster.TLRepairGroupComponent (RepairGroupID, RepairComponentID) VALUES (@p_0, 1); SELECT LAST_INSERT_ID();", groupID));
+            int actionID = Convert.ToInt32(TestData.Scalar(
+                "INSERT INTO faster.TLRepairGroupComponentAction (RepairGroupComponentID, RepairActionID) VALUES (@p_0, 1); SELECT LAST_INSERT_ID();",
+                groupComponentID));
+            Assert.False(ForeignKeyInfoList.CheckFKCountTLRepairGroupComponentActionIDScript(groupID));
+
+            var repair = TestData.OpenRepair(TestData.OpenWorkOrder(TestData.NewAsset().AssetID).Save());
+            repair.RepairGroupComponentActionID = actionID;
+            repair.Save();
+            Assert.True(ForeignKeyInfoList.CheckFKCountTLRepairGroupComponentActionIDScript(groupID));
+
+            var actions = TLRepairGroupComponentActionList.GetList(groupComponentID);
+            actions.RemoveAt(0);
+            var ex = Assert.Throws<DataPortalException>(() => actions.Save());
+            Assert.Equal(ExceptionResources.DatabaseForeignKeyError, ex.BusinessException.Message);
+            Assert.Single(TLRepairGroupComponentActionList.GetList(groupComponentID));
         }
     }
 }
