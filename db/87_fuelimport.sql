@@ -370,7 +370,18 @@ INSERT IGNORE INTO ApplicationSettingsFieldMapping (IntegrationID, Configuration
     (1, 94, 'CFIFileEvent', 'File Location', 1),
     (1, 95, 'CFI_Processing_File_Path', 'Network Folder', 1),
     (1, 101, 'Processed_File_Path', 'Processed Files Folder', 1),
-    (1, 107, 'VendorInterval', 'Vendor Fuel Site', 1);
+    (1, 107, 'VendorInterval', 'Vendor Fuel Site', 1),
+    (1, 96, 'NetworkLocation', 'FTP Server', 1),
+    (1, 97, 'NetworkPassword', 'FTP Password', 1),
+    (1, 98, 'NetworkPath', 'FTP Folder', 1),
+    (1, 99, 'NetworkPortNumber', 'FTP Port', 1),
+    (1, 100, 'NetworkUser', 'FTP User', 1),
+    (1, 89, 'SFTPPassword', 'SFTP Password', 1),
+    (1, 102, 'SFTPFingerPrintKey', 'SSH Host Key Fingerprint', 1),
+    (1, 103, 'SFTPPortNumber', 'SFTP Port', 1),
+    (1, 104, 'SFTPServerPath', 'SFTP Folder', 1),
+    (1, 105, 'SFTPSevrverName', 'SFTP Server', 1),
+    (1, 106, 'SFTPUserName', 'SFTP User', 1);
 
 USE inventory;
 

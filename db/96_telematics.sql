@@ -102,7 +102,13 @@ INSERT IGNORE INTO ConfigurationKey (ConfigurationKeyID, KeyName, Description) V
     (2706, 'FileLocation', 'Where the automatic import finds its files'),
     (2707, 'ImportFilePath', 'Folder the automatic import reads'),
     (2708, 'MeterImportFileNamePrefix', 'Prefix of the files to import'),
-    (2709, 'ProcessedFolderPath', 'Folder downloaded files are processed from');
+    (2709, 'ProcessedFolderPath', 'Folder downloaded files are processed from'),
+    (2710, 'FtpServer', 'FTP or SFTP server'),
+    (2711, 'FtpUserName', 'User on the server'),
+    (2712, 'FtpPassword', 'Password of that user'),
+    (2713, 'FtpPort', 'Port of the server'),
+    (2714, 'FtpDownloadPath', 'Folder on the server'),
+    (2715, 'SSHHostKeyFingerprint', 'Host key fingerprint of the SFTP server');
 
 INSERT IGNORE INTO IntegrationConfiguration (IntegrationID, ConfigurationKeyID, ConfigurationKeyValue, IsMandatory, OrderIndex)
 SELECT i.IntegrationID, k.ConfigurationKeyID, k.Value, 1, k.OrderIndex
@@ -111,4 +117,10 @@ SELECT i.IntegrationID, k.ConfigurationKeyID, k.Value, 1, k.OrderIndex
         UNION ALL SELECT 2703, '30', 4 UNION ALL SELECT 2704, 'No', 5 UNION ALL SELECT 2705, 'admin', 6
         UNION ALL SELECT 2706, 'Mobile', 7 UNION ALL SELECT 2707, '', 8 UNION ALL SELECT 2708, '', 9
         UNION ALL SELECT 2709, '', 10) k
+ WHERE i.IntegrationName = 'Asset Meter Readings Import via XML';
+
+-- The server settings, read when FileLocation is FTPServer or SFTPServer (the password as stored).
+INSERT IGNORE INTO IntegrationConfiguration (IntegrationID, ConfigurationKeyID, ConfigurationKeyValue, IsMandatory, OrderIndex)
+SELECT i.IntegrationID, k.ConfigurationKeyID, '', 0, k.ConfigurationKeyID - 2699
+  FROM Integration i JOIN ConfigurationKey k ON k.ConfigurationKeyID BETWEEN 2710 AND 2715
  WHERE i.IntegrationName = 'Asset Meter Readings Import via XML';

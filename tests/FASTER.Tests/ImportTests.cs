@@ -57,7 +57,7 @@ namespace FASTER.Tests
         }
 
         /// <summary>An asset of organization FLT with an odometer acquired at 1000.</summary>
-        private static AssetMeter NewOdometer()
+        internal static AssetMeter NewOdometer()
         {
             var asset = NewAsset();
 

@@ -550,8 +550,8 @@ namespace FASTER.Application.Common
         FTP = 2,
         SFTP = 3,
         NetworkPath = NetworkLocationPath,
-        FTP_SFTP = 4,
-        SharedFolder = 5
+        FTP_SFTP = SFTP,
+        SharedFolder = FTP
     }
 
     /// <summary>

@@ -774,7 +774,8 @@ namespace FASTER.Business.CFI
                             FTPOperationHelper ftpObj = new FTPOperationHelper(ftpPath, userName, serverPassword, string.Empty, ftpPortNumber, localServerPath,
                                     serverPath.ToString(), processfolderpath);
 
-                            ftpPath = @"ftp://" + ftpPath;
+                            // The download below goes to the configured port, as the helper's list and delete do.
+                            ftpPath = @"ftp://" + ftpPath + ":" + ftpPortNumber;
 
                             var fileList = ftpObj.GetFileList(pathDirectorySeparatorChar,
                                 fileNamePrefix.ToString(), true);

@@ -156,8 +156,9 @@ namespace FASTER.Business.Helper
                                     if (String.IsNullOrEmpty(fileFormat) || Path.GetExtension(fileName).Equals(fileFormat, StringComparison.OrdinalIgnoreCase))
                                     {
                                         string remoteFilePath = this._downloadPath + "/" + fileName;
-                                        // Path.Combine throws when _localStoragePath is null.
-                                        string localFilePath = Path.Combine(this._localStoragePath, fileName);
+                                        // Joined as SaveSFTPFile joins it (and the caller reads it), so
+                                        // _localStoragePath must end with a separator.
+                                        string localFilePath = this._localStoragePath + fileName;
 
                                         // The name is listed before the download runs, but a
                                         // failing download throws out of the method, so a partial

@@ -1000,7 +1000,7 @@ namespace FASTER.Business.TMI
             {
               // The trailing separator matters because downloaded files are later joined to this
               // path by plain concatenation.
-              successPathBuilder.Append(_backSlash);
+              successPathBuilder.Append(Path.DirectorySeparatorChar);
               errorMessage = CreateProcessFolder(successPathBuilder.ToString(), integrationID);
               if (!string.IsNullOrWhiteSpace(errorMessage))
               {
