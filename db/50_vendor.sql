@@ -342,11 +342,9 @@ BEGIN
      ORDER BY d.DiversityCode;
 END //
 
--- Vendors for the info lists: one (by ID, or by code and name), those of a status, those assigned
--- to a credit card (or, p_IsAssigned = 0, not assigned to it), or all.
-CREATE PROCEDURE VendorGet(IN p_VendorID INT, IN p_VendorStatusID INT, IN p_CreditCardID INT, IN p_IsAssigned BOOLEAN,
-    IN p_VendorCode VARCHAR(25), IN p_VendorName VARCHAR(40))
-BEGIN
+-- A vendor as the vendor info lists read it: with its status, rating, payment term, tax code,
+-- country and categories (one comma-separated list).
+CREATE OR REPLACE VIEW vendor.vVendorRow AS
     SELECT v.VendorID, v.VendorCode, v.VendorName, v.VendorBusinessName, v.FederalTaxID, v.VendorFax, v.VendorPhone,
            v.VendorWebsite, v.VendorStatusID, s.VendorStatus, v.ServiceRatingID, r.ServiceRating, v.PaymentTermID,
            p.PaymentTerm, v.TaxCodeID, t.TaxCode, t.TaxCodeDesc,
@@ -359,7 +357,15 @@ BEGIN
       LEFT JOIN faster.IXLATOServiceRating r ON r.ServiceRatingID = v.ServiceRatingID
       LEFT JOIN faster.TLPaymentTerm p ON p.PaymentTermID = v.PaymentTermID
       LEFT JOIN faster.TLTaxCode t ON t.TaxCodeID = v.TaxCodeID
-      LEFT JOIN faster.IXLATOCountry co ON co.CountryID = v.CountryID
+      LEFT JOIN faster.IXLATOCountry co ON co.CountryID = v.CountryID //
+
+-- Vendors for the info lists: one (by ID, or by code and name), those of a status, those assigned
+-- to a credit card (or, p_IsAssigned = 0, not assigned to it), or all.
+CREATE PROCEDURE VendorGet(IN p_VendorID INT, IN p_VendorStatusID INT, IN p_CreditCardID INT, IN p_IsAssigned BOOLEAN,
+    IN p_VendorCode VARCHAR(25), IN p_VendorName VARCHAR(40))
+BEGIN
+    SELECT v.*
+      FROM vendor.vVendorRow v
      WHERE (p_VendorID IS NULL OR v.VendorID = p_VendorID)
        AND (p_VendorStatusID IS NULL OR v.VendorStatusID = p_VendorStatusID)
        AND (p_VendorCode IS NULL OR v.VendorCode = p_VendorCode)

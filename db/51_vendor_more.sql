@@ -117,19 +117,8 @@ END //
 CREATE PROCEDURE VendorWithCategoryGet(IN p_VendorCategory VARCHAR(50), IN p_VendorStatusID INT, IN p_VendorCode VARCHAR(25),
     IN p_VendorName VARCHAR(40))
 BEGIN
-    SELECT v.VendorID, v.VendorCode, v.VendorName, v.VendorBusinessName, v.FederalTaxID, v.VendorFax, v.VendorPhone,
-           v.VendorWebsite, v.VendorStatusID, s.VendorStatus, v.ServiceRatingID, r.ServiceRating, v.PaymentTermID,
-           p.PaymentTerm, v.TaxCodeID, t.TaxCode, t.TaxCodeDesc,
-           (SELECT GROUP_CONCAT(c.VendorCategory ORDER BY c.VendorCategory SEPARATOR ', ')
-              FROM vendor.VendorCategory vc JOIN faster.TLVendorCategory c ON c.VendorCategoryID = vc.VendorCategoryID
-             WHERE vc.VendorID = v.VendorID) AS VendorCategory,
-           v.VendorDefaultSubletMarkup, v.VendorAddress, v.VendorState, v.VendorCity, v.VendorZip, co.CountryName
-      FROM vendor.Vendor v
-      LEFT JOIN faster.IXLATOVendorStatus s ON s.VendorStatusID = v.VendorStatusID
-      LEFT JOIN faster.IXLATOServiceRating r ON r.ServiceRatingID = v.ServiceRatingID
-      LEFT JOIN faster.TLPaymentTerm p ON p.PaymentTermID = v.PaymentTermID
-      LEFT JOIN faster.TLTaxCode t ON t.TaxCodeID = v.TaxCodeID
-      LEFT JOIN faster.IXLATOCountry co ON co.CountryID = v.CountryID
+    SELECT v.*
+      FROM vendor.vVendorRow v
      WHERE (p_VendorCategory IS NULL
             OR EXISTS (SELECT 1 FROM vendor.VendorCategory vc JOIN faster.TLVendorCategory c ON c.VendorCategoryID = vc.VendorCategoryID
                         WHERE vc.VendorID = v.VendorID AND c.VendorCategory = p_VendorCategory))
@@ -143,19 +132,8 @@ END //
 -- stocked parts whose stock and what is on order are at or below their reorder point.
 CREATE PROCEDURE ReorderVendorGet()
 BEGIN
-    SELECT v.VendorID, v.VendorCode, v.VendorName, v.VendorBusinessName, v.FederalTaxID, v.VendorFax, v.VendorPhone,
-           v.VendorWebsite, v.VendorStatusID, s.VendorStatus, v.ServiceRatingID, r.ServiceRating, v.PaymentTermID,
-           p.PaymentTerm, v.TaxCodeID, t.TaxCode, t.TaxCodeDesc,
-           (SELECT GROUP_CONCAT(c.VendorCategory ORDER BY c.VendorCategory SEPARATOR ', ')
-              FROM vendor.VendorCategory vc JOIN faster.TLVendorCategory c ON c.VendorCategoryID = vc.VendorCategoryID
-             WHERE vc.VendorID = v.VendorID) AS VendorCategory,
-           v.VendorDefaultSubletMarkup, v.VendorAddress, v.VendorState, v.VendorCity, v.VendorZip, co.CountryName
-      FROM vendor.Vendor v
-      LEFT JOIN faster.IXLATOVendorStatus s ON s.VendorStatusID = v.VendorStatusID
-      LEFT JOIN faster.IXLATOServiceRating r ON r.ServiceRatingID = v.ServiceRatingID
-      LEFT JOIN faster.TLPaymentTerm p ON p.PaymentTermID = v.PaymentTermID
-      LEFT JOIN faster.TLTaxCode t ON t.TaxCodeID = v.TaxCodeID
-      LEFT JOIN faster.IXLATOCountry co ON co.CountryID = v.CountryID
+    SELECT v.*
+      FROM vendor.vVendorRow v
      WHERE v.VendorID IN (SELECT r.VendorID FROM inventory.vPartReorder r WHERE r.VendorID IS NOT NULL)
      ORDER BY v.VendorCode;
 END //
