@@ -17,11 +17,6 @@ namespace FASTER.Tests
     [Collection("Database")]
     public class ListGetterTests
     {
-        /// <summary>The getters left out, each with why: they need a caller's context that no list of rows gives.</summary>
-        private static readonly Dictionary<string, string> LeftOut = new Dictionary<string, string>
-        {
-        };
-
         public ListGetterTests()
         {
             TestConfiguration.SignInAsAdmin();
@@ -53,10 +48,6 @@ namespace FASTER.Tests
             foreach (MethodInfo getter in Getters())
             {
                 string name = getter.DeclaringType.FullName + "." + getter.Name;
-                if (LeftOut.ContainsKey(name))
-                {
-                    continue;
-                }
                 try
                 {
                     getter.Invoke(null, null);
