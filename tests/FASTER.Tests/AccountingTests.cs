@@ -640,23 +640,20 @@ namespace FASTER.Tests
             Business.Inventory.TransactionHelper.CreateInventoryInTransaction(InventoryTransactionType.StockReceive, DateTime.UtcNow.Date.AddDays(-1), part.PartID, 2, 1, 14m, 0, 0);
             Assert.Equal(10m, Business.Inventory.TransactionHelper.GetPartCost(part.PartID, 1).UnitCost);
 
-            var setting = Application.FieldConfiguration.ApplicationSettings.GetBySetting(ApplicationSetting.CostingMethod);
-            var costingMethod = setting.Value;
-            setting.Value = average;
-            setting = setting.Save();
-            try
+            WithSetting(ApplicationSetting.CostingMethod, average, () =>
             {
-                // Into moving average: (3 x 10.00 + 1 x 14.00) / 4 = 11.00 for every unit.
-                Assert.True(ProcessCostingMethodChange.Process(fifo, average));
-                Assert.Equal(4, BusinessInfo.Part.TransactionInfoList.GetAvailableQty(part.PartID, (int)CostingMethodType.MovingAverage));
-                Assert.Equal(11m, Business.Inventory.TransactionHelper.GetPartCost(part.PartID, 1).UnitCost);
-            }
-            finally
-            {
-                Assert.True(ProcessCostingMethodChange.Process(average, fifo));
-                setting.Value = costingMethod;
-                setting.Save();
-            }
+                try
+                {
+                    // Into moving average: (3 x 10.00 + 1 x 14.00) / 4 = 11.00 for every unit.
+                    Assert.True(ProcessCostingMethodChange.Process(fifo, average));
+                    Assert.Equal(4, BusinessInfo.Part.TransactionInfoList.GetAvailableQty(part.PartID, (int)CostingMethodType.MovingAverage));
+                    Assert.Equal(11m, Business.Inventory.TransactionHelper.GetPartCost(part.PartID, 1).UnitCost);
+                }
+                finally
+                {
+                    Assert.True(ProcessCostingMethodChange.Process(average, fifo));
+                }
+            });
 
             // Back to FIFO the stock stays at the average it was held at.
             Assert.Equal(4, BusinessInfo.Part.TransactionInfoList.GetAvailableQty(part.PartID, (int)CostingMethodType.FIFO));

@@ -23,6 +23,7 @@ using Microsoft.Owin.Security.Infrastructure;
 using Owin;
 using SignInStandIn;
 using Xunit;
+using static FASTER.Tests.TestData;
 
 namespace FASTER.Tests
 {
@@ -49,10 +50,10 @@ namespace FASTER.Tests
             var saved = new Dictionary<ApplicationSetting, string>();
             try
             {
-                Set(saved, ApplicationSetting.AuthenticationMode, ((int)AuthenticationType.ADFSAuthentication).ToString());
-                Set(saved, ApplicationSetting.ADFSClientID, "faster-site");
-                Set(saved, ApplicationSetting.ADFSIssuerURL, issuer);
-                Set(saved, ApplicationSetting.ADFSFasterHostNameURL, "http://127.0.0.1");
+                SetSetting(ApplicationSetting.AuthenticationMode, ((int)AuthenticationType.ADFSAuthentication).ToString(), saved);
+                SetSetting(ApplicationSetting.ADFSClientID, "faster-site", saved);
+                SetSetting(ApplicationSetting.ADFSIssuerURL, issuer, saved);
+                SetSetting(ApplicationSetting.ADFSFasterHostNameURL, "http://127.0.0.1", saved);
                 using (new SignInServer(port, "admin"))
                 {
                     // The start runs on the site's first request, which gives the application path
@@ -104,10 +105,7 @@ namespace FASTER.Tests
             finally
             {
                 HttpContext.Current = null;
-                foreach (var setting in saved)
-                {
-                    Set(null, setting.Key, setting.Value);
-                }
+                RestoreSettings(saved);
             }
         }
 
@@ -124,12 +122,12 @@ namespace FASTER.Tests
             var saved = new Dictionary<ApplicationSetting, string>();
             try
             {
-                Set(saved, ApplicationSetting.EnableAuthenticationProvider, "True");
-                Set(saved, ApplicationSetting.AuthenticationProviderApiIdentifier, authority + "/api");
-                Set(saved, ApplicationSetting.AuthenticationProviderClientIdentifier, "faster-site");
-                Set(saved, ApplicationSetting.AuthenticationProviderApplicationHostName, "127.0.0.1");
-                Set(saved, ApplicationSetting.AuthenticationProviderOrganizationID, "org_1");
-                Set(saved, ApplicationSetting.AuthenticationProviderConnectionName, "fleet");
+                SetSetting(ApplicationSetting.EnableAuthenticationProvider, "True", saved);
+                SetSetting(ApplicationSetting.AuthenticationProviderApiIdentifier, authority + "/api", saved);
+                SetSetting(ApplicationSetting.AuthenticationProviderClientIdentifier, "faster-site", saved);
+                SetSetting(ApplicationSetting.AuthenticationProviderApplicationHostName, "127.0.0.1", saved);
+                SetSetting(ApplicationSetting.AuthenticationProviderOrganizationID, "org_1", saved);
+                SetSetting(ApplicationSetting.AuthenticationProviderConnectionName, "fleet", saved);
                 using (new SignInServer(port, "admin"))
                 {
                     var first = new HttpContext(new Request("Default.aspx", null, null));
@@ -165,10 +163,7 @@ namespace FASTER.Tests
             finally
             {
                 HttpContext.Current = null;
-                foreach (var setting in saved)
-                {
-                    Set(null, setting.Key, setting.Value);
-                }
+                RestoreSettings(saved);
             }
         }
 
@@ -197,14 +192,6 @@ namespace FASTER.Tests
             CompilerResults results = new CSharpCodeProvider().CompileAssemblyFromSource(options, code);
             Assert.Empty(results.Errors);
             return (IHttpHandler)Activator.CreateInstance(results.CompiledAssembly.GetType("ADFSHandler"));
-        }
-
-        private static void Set(Dictionary<ApplicationSetting, string> saved, ApplicationSetting setting, string value)
-        {
-            ApplicationSettings row = ApplicationSettings.GetBySetting(setting);
-            saved?.Add(setting, row.Value);
-            row.Value = value;
-            row.Save();
         }
 
         /// <summary>Collects the middleware a startup registers, in order, as the host's AppBuilder does.</summary>

@@ -271,11 +271,7 @@ namespace FASTER.Tests
             Reading(meter, 1800, Acquired.AddDays(30)).Save();
             var repair = NewPmRepair(asset.AssetID, "A");
 
-            var setting = ApplicationSettings.GetBySetting(ApplicationSetting.PmUseCurrent);
-            string before = setting.Value;
-            setting.Value = "True";
-            setting = setting.Save();
-            try
+            WithSetting(ApplicationSetting.PmUseCurrent, "True", () =>
             {
                 DateTime now = Function.GetCurrentLocalDate();
                 ChangeStatus(repair, RepairStatus.Closed);
@@ -284,12 +280,7 @@ namespace FASTER.Tests
                 var dateCycle = pm.PmDateCycleList.Single();
                 Assert.InRange(dateCycle.PreviousDue.Value, now.AddMinutes(-1), now.AddMinutes(1));
                 Assert.Equal(dateCycle.PreviousDue.Value.AddMonths(6), dateCycle.NextDue);
-            }
-            finally
-            {
-                setting.Value = before;
-                setting.Save();
-            }
+            });
         }
 
         [Fact]

@@ -13,6 +13,7 @@ using FASTER.Application.Security;
 using FASTER.Application.TableLookup;
 using FASTER.MembershipProvider;
 using Xunit;
+using static FASTER.Tests.TestData;
 
 namespace FASTER.Tests
 {
@@ -42,18 +43,13 @@ namespace FASTER.Tests
         {
             TestConfiguration.SignInAsAdmin();
             _domain = "127.0.0.1:" + StartDirectory();
-            Set(ApplicationSetting.AuthenticationMode, ((int)AuthenticationType.MixAuthentication).ToString());
-            Set(ApplicationSetting.LdapUserGroup, "FASTER Users");
+            SetSetting(ApplicationSetting.AuthenticationMode, ((int)AuthenticationType.MixAuthentication).ToString(), _saved);
+            SetSetting(ApplicationSetting.LdapUserGroup, "FASTER Users", _saved);
         }
 
         public void Dispose()
         {
-            foreach (var setting in _saved)
-            {
-                ApplicationSettings row = ApplicationSettings.GetBySetting(setting.Key);
-                row.Value = setting.Value;
-                row.Save();
-            }
+            RestoreSettings(_saved);
             ZENNOTIAPrincipal.Logout();
             string pidFile = Path.Combine(_folder, "slapd.pid");
             if (File.Exists(pidFile))
@@ -105,11 +101,11 @@ namespace FASTER.Tests
         [Fact]
         public void PersonSearchIsRefusedWithAHashedServicePasswordAndHasNoServerWithout()
         {
-            Set(ApplicationSetting.LdapUsername, _domain + "\\cn=preyes,dc=faster,dc=test");
+            SetSetting(ApplicationSetting.LdapUsername, _domain + "\\cn=preyes,dc=faster,dc=test", _saved);
             var refused = Assert.Throws<ProviderException>(() => _provider.UnEncodePassword(_provider.EncodePassword("Serv1ce!")));
             Assert.Equal("Cannot unencode a hashed password.", refused.Message);
 
-            Set(ApplicationSetting.LdapUsername, string.Empty);
+            SetSetting(ApplicationSetting.LdapUsername, string.Empty, _saved);
             Assert.Throws<IndexOutOfRangeException>(() => ZENNOTIAMembershipProvider.GetADProfileDetails("preyes", out _, out _, out _, out _));
         }
 
@@ -150,18 +146,6 @@ namespace FASTER.Tests
                 Assert.True(process.ExitCode == 0, error);
             }
             return port;
-        }
-
-        /// <summary>Saves a setting through ApplicationSettings (which clears the settings cache), keeping its first value to restore.</summary>
-        private void Set(ApplicationSetting setting, string value)
-        {
-            ApplicationSettings row = ApplicationSettings.GetBySetting(setting);
-            if (!_saved.ContainsKey(setting))
-            {
-                _saved.Add(setting, row.Value);
-            }
-            row.Value = value;
-            row.Save();
         }
     }
 }

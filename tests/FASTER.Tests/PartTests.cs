@@ -256,11 +256,7 @@ namespace FASTER.Tests
         [Fact]
         public void MovingAverageBlendsEveryReceipt()
         {
-            var setting = ApplicationSettings.GetBySetting(ApplicationSetting.CostingMethod);
-            var costingMethod = setting.Value;
-            setting.Value = ((int)CostingMethodType.MovingAverage).ToString();
-            setting = setting.Save();
-            try
+            WithSetting(ApplicationSetting.CostingMethod, ((int)CostingMethodType.MovingAverage).ToString(), () =>
             {
                 var part = NewPart();
                 var date = DateTime.UtcNow.Date;
@@ -272,22 +268,13 @@ namespace FASTER.Tests
                 TransactionHelper.CreateInventoryOutTransaction(InventoryTransactionType.IssueTransaction, part.PartID, 78, 3, date.AddHours(2));
                 Assert.Equal(11m, TransactionInfoList.GetInfoList(part.PartID, 78, (int)InventoryTransactionType.IssueTransaction).Single().UnitCost);
                 Assert.Equal(1, TransactionInfoList.GetAvailableQty(part.PartID, (int)CostingMethodType.MovingAverage));
-            }
-            finally
-            {
-                setting.Value = costingMethod;
-                setting.Save();
-            }
+            });
         }
 
         [Fact]
         public void MovingAverageLayersShowWhereEachReceiptWent()
         {
-            var setting = ApplicationSettings.GetBySetting(ApplicationSetting.CostingMethod);
-            var costingMethod = setting.Value;
-            setting.Value = ((int)CostingMethodType.MovingAverage).ToString();
-            setting = setting.Save();
-            try
+            WithSetting(ApplicationSetting.CostingMethod, ((int)CostingMethodType.MovingAverage).ToString(), () =>
             {
                 var part = NewPart();
                 var date = DateTime.UtcNow.Date;
@@ -303,12 +290,7 @@ namespace FASTER.Tests
                 Assert.Equal(11m, blended.UnitCost);
                 Assert.Equal(4m, blended.QtyLeft);
                 Assert.Equal(4m, TransactionInfo.GetPurchasedQty(part.PartID));
-            }
-            finally
-            {
-                setting.Value = costingMethod;
-                setting.Save();
-            }
+            });
         }
 
         /// <summary>A kit of a repair group/component associated by the given kind (RelationBy).</summary>

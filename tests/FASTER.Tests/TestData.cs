@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using FASTER.Application.Common;
+using FASTER.Application.FieldConfiguration;
 using FASTER.Business.Asset;
 using FASTER.Business.Maintenance;
 using FASTER.Business.Part;
@@ -30,6 +32,45 @@ namespace FASTER.Tests
                     cmd.Parameters.Add(ctx.CreateParameter("@p_" + i, values[i]));
                 }
                 return cmd.ExecuteScalar();
+            }
+        }
+
+        /// <summary>
+        /// Saves a setting through ApplicationSettings (which clears the settings cache); its first
+        /// value is kept in saved, when given, for RestoreSettings.
+        /// </summary>
+        public static void SetSetting(ApplicationSetting setting, string value, Dictionary<ApplicationSetting, string> saved = null)
+        {
+            ApplicationSettings row = ApplicationSettings.GetBySetting(setting);
+            if (saved != null && !saved.ContainsKey(setting))
+            {
+                saved.Add(setting, row.Value);
+            }
+            row.Value = value;
+            row.Save();
+        }
+
+        /// <summary>Puts back the settings SetSetting kept.</summary>
+        public static void RestoreSettings(Dictionary<ApplicationSetting, string> saved)
+        {
+            foreach (var setting in saved)
+            {
+                SetSetting(setting.Key, setting.Value);
+            }
+        }
+
+        /// <summary>Runs body with the setting at value, and puts its value back afterwards.</summary>
+        public static void WithSetting(ApplicationSetting setting, string value, Action body)
+        {
+            var saved = new Dictionary<ApplicationSetting, string>();
+            SetSetting(setting, value, saved);
+            try
+            {
+                body();
+            }
+            finally
+            {
+                RestoreSettings(saved);
             }
         }
 
