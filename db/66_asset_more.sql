@@ -417,91 +417,53 @@ BEGIN
 END //
 
 -- The meters of an asset as the meter grid shows them: the count on p_GetTotalRecords, else a page
--- (p_PageNum from 0, all rows without a page size) sorted by p_SortExpression (a column of the
--- result, optionally ASC/DESC) or by meter.
+-- (maint.GridPage) sorted by p_SortExpression (a column of the result, optionally ASC/DESC) or by
+-- meter.
 CREATE PROCEDURE AssetMeterGridGet(
     IN p_AssetID INT, IN p_PageSize INT, IN p_PageNum INT, IN p_SortExpression VARCHAR(100), IN p_GetTotalRecords BOOLEAN)
 BEGIN
-    DECLARE v_Order VARCHAR(120) DEFAULT 'MeterDesc';
-    DECLARE v_Column VARCHAR(100);
-    DECLARE v_Direction VARCHAR(10) DEFAULT '';
-
     IF COALESCE(p_GetTotalRecords, 0) THEN
         SELECT COUNT(*) AS TotalRecords FROM asset.Meter WHERE AssetID = p_AssetID;
     ELSE
-        IF NULLIF(TRIM(p_SortExpression), '') IS NOT NULL THEN
-            SET v_Column = SUBSTRING_INDEX(TRIM(p_SortExpression), ' ', 1);
-            IF UPPER(TRIM(SUBSTRING(TRIM(p_SortExpression), CHAR_LENGTH(v_Column) + 1))) IN ('ASC', 'DESC') THEN
-                SET v_Direction = UPPER(TRIM(SUBSTRING(TRIM(p_SortExpression), CHAR_LENGTH(v_Column) + 1)));
-            END IF;
-            -- Only a column of the result is spliced into the ORDER BY.
-            IF v_Column IN ('MeterID', 'MeterDesc', 'ActualReading', 'AcquireReading', 'Digit', 'LifeExpectancy', 'Offset',
-                            'BeginFYReading', 'LifeToDate', 'FleetToDate', 'YearToDate', 'Status') THEN
-                SET v_Order = CONCAT('`', v_Column, '` ', v_Direction);
-            END IF;
-        END IF;
-        SET @amg_sql = CONCAT('SELECT * FROM (SELECT m.MeterID, m.AssetID, m.ActualReading, m.AcquireReading, m.Digit, ',
-            'm.LifeExpectancy, m.`Offset`, m.BeginFYReading, m.ActualReading + m.`Offset` - m.AcquireReading AS LifeToDate, ',
-            'm.ActualReading + m.`Offset` AS FleetToDate, m.ActualReading - m.BeginFYReading AS YearToDate, ',
-            'CASE WHEN m.IsActive THEN ''Active'' ELSE ''Inactive'' END AS Status, t.MeterDesc ',
-            'FROM asset.Meter m JOIN faster.TLMeterType t ON t.MeterTypeID = m.MeterTypeID WHERE m.AssetID = ?) g ',
-            'ORDER BY ', v_Order, IF(COALESCE(p_PageSize, 0) > 0, ' LIMIT ? OFFSET ?', ''));
-        SET @amg_asset = p_AssetID;
-        SET @amg_size = COALESCE(p_PageSize, 0);
-        SET @amg_offset = GREATEST(COALESCE(p_PageNum, 0), 0) * COALESCE(p_PageSize, 0);
-        PREPARE amg_stmt FROM @amg_sql;
-        IF COALESCE(p_PageSize, 0) > 0 THEN
-            EXECUTE amg_stmt USING @amg_asset, @amg_size, @amg_offset;
-        ELSE
-            EXECUTE amg_stmt USING @amg_asset;
-        END IF;
-        DEALLOCATE PREPARE amg_stmt;
+        DROP TEMPORARY TABLE IF EXISTS faster.tmpAssetMeterGrid;
+        CREATE TEMPORARY TABLE faster.tmpAssetMeterGrid AS
+        SELECT m.MeterID, m.AssetID, m.ActualReading, m.AcquireReading, m.Digit, m.LifeExpectancy, m.`Offset`,
+               m.BeginFYReading, m.ActualReading + m.`Offset` - m.AcquireReading AS LifeToDate,
+               m.ActualReading + m.`Offset` AS FleetToDate, m.ActualReading - m.BeginFYReading AS YearToDate,
+               CASE WHEN m.IsActive THEN 'Active' ELSE 'Inactive' END AS Status, t.MeterDesc
+          FROM asset.Meter m JOIN faster.TLMeterType t ON t.MeterTypeID = m.MeterTypeID
+         WHERE m.AssetID = p_AssetID;
+        CALL maint.GridPage('faster.tmpAssetMeterGrid',
+            maint.GridOrderBy(p_SortExpression, 'meterid,meterdesc,actualreading,acquirereading,digit,lifeexpectancy,offset,beginfyreading,lifetodate,fleettodate,yeartodate,status', 'MeterDesc'),
+            p_PageSize, p_PageNum);
+        DROP TEMPORARY TABLE faster.tmpAssetMeterGrid;
     END IF;
 END //
 
 -- The readings of a meter as the reading grid shows them: the count on p_GetTotalRecords, else a
--- page (p_PageNum from 0) sorted by p_SortExpression (a column of the result) or newest first.
+-- page (maint.GridPage) sorted by p_SortExpression (a column of the result) or newest first.
 CREATE PROCEDURE AssetMeterTransactionGridGet(
     IN p_MeterID INT, IN p_PageSize INT, IN p_PageNum INT, IN p_SortExpression VARCHAR(100), IN p_GetTotalRecords BOOLEAN)
 BEGIN
-    DECLARE v_Order VARCHAR(120) DEFAULT 'TransactionDate DESC, MeterTransactionID DESC';
-    DECLARE v_Column VARCHAR(100);
-    DECLARE v_Direction VARCHAR(10) DEFAULT '';
-
     IF COALESCE(p_GetTotalRecords, 0) THEN
         SELECT COUNT(*) AS TotalRecords FROM asset.MeterTransaction WHERE MeterID = p_MeterID AND IsActive = 1;
     ELSE
-        IF NULLIF(TRIM(p_SortExpression), '') IS NOT NULL THEN
-            SET v_Column = SUBSTRING_INDEX(TRIM(p_SortExpression), ' ', 1);
-            IF UPPER(TRIM(SUBSTRING(TRIM(p_SortExpression), CHAR_LENGTH(v_Column) + 1))) IN ('ASC', 'DESC') THEN
-                SET v_Direction = UPPER(TRIM(SUBSTRING(TRIM(p_SortExpression), CHAR_LENGTH(v_Column) + 1)));
-            END IF;
-            -- Only a column of the result is spliced into the ORDER BY.
-            IF v_Column IN ('MeterTransactionID', 'Reading', 'TransactionDate', 'IsValid', 'IsOverride', 'SourceDesc',
-                            'Offset', 'CreatedDate', 'ModifiedDate', 'CreatedFullName', 'ModifiedFullName') THEN
-                SET v_Order = CONCAT('`', v_Column, '` ', v_Direction);
-            END IF;
-        END IF;
-        SET @amt_sql = CONCAT('SELECT * FROM (SELECT t.MeterTransactionID, t.MeterID, t.Reading, t.TransactionDate, ',
-            't.IsValid, t.IsOverride, COALESCE(s.SourceDesc, '''') AS SourceDesc, t.`Offset`, t.CreatedDate, t.ModifiedDate, ',
-            'CONCAT_WS('' '', cp.FirstName, cp.LastName) AS CreatedFullName, ',
-            'CONCAT_WS('' '', mp.FirstName, mp.LastName) AS ModifiedFullName ',
-            'FROM asset.MeterTransaction t ',
-            'LEFT JOIN faster.IXLATOMeterSource s ON s.MeterSourceID = t.MeterSourceID ',
-            'LEFT JOIN security.Users cu ON cu.UserID = t.CreatedUserID LEFT JOIN faster.Person cp ON cp.PersonID = cu.PersonID ',
-            'LEFT JOIN security.Users mu ON mu.UserID = t.ModifiedUserID LEFT JOIN faster.Person mp ON mp.PersonID = mu.PersonID ',
-            'WHERE t.MeterID = ? AND t.IsActive = 1) g ORDER BY ', v_Order,
-            IF(COALESCE(p_PageSize, 0) > 0, ' LIMIT ? OFFSET ?', ''));
-        SET @amt_meter = p_MeterID;
-        SET @amt_size = COALESCE(p_PageSize, 0);
-        SET @amt_offset = GREATEST(COALESCE(p_PageNum, 0), 0) * COALESCE(p_PageSize, 0);
-        PREPARE amt_stmt FROM @amt_sql;
-        IF COALESCE(p_PageSize, 0) > 0 THEN
-            EXECUTE amt_stmt USING @amt_meter, @amt_size, @amt_offset;
-        ELSE
-            EXECUTE amt_stmt USING @amt_meter;
-        END IF;
-        DEALLOCATE PREPARE amt_stmt;
+        DROP TEMPORARY TABLE IF EXISTS faster.tmpAssetMeterTransactionGrid;
+        CREATE TEMPORARY TABLE faster.tmpAssetMeterTransactionGrid AS
+        SELECT t.MeterTransactionID, t.MeterID, t.Reading, t.TransactionDate, t.IsValid, t.IsOverride,
+               COALESCE(s.SourceDesc, '') AS SourceDesc, t.`Offset`, t.CreatedDate, t.ModifiedDate,
+               CONCAT_WS(' ', cp.FirstName, cp.LastName) AS CreatedFullName,
+               CONCAT_WS(' ', mp.FirstName, mp.LastName) AS ModifiedFullName
+          FROM asset.MeterTransaction t
+          LEFT JOIN faster.IXLATOMeterSource s ON s.MeterSourceID = t.MeterSourceID
+          LEFT JOIN security.Users cu ON cu.UserID = t.CreatedUserID LEFT JOIN faster.Person cp ON cp.PersonID = cu.PersonID
+          LEFT JOIN security.Users mu ON mu.UserID = t.ModifiedUserID LEFT JOIN faster.Person mp ON mp.PersonID = mu.PersonID
+         WHERE t.MeterID = p_MeterID AND t.IsActive = 1;
+        CALL maint.GridPage('faster.tmpAssetMeterTransactionGrid',
+            maint.GridOrderBy(p_SortExpression, 'metertransactionid,reading,transactiondate,isvalid,isoverride,sourcedesc,offset,createddate,modifieddate,createdfullname,modifiedfullname',
+                'TransactionDate DESC, MeterTransactionID DESC'),
+            p_PageSize, p_PageNum);
+        DROP TEMPORARY TABLE faster.tmpAssetMeterTransactionGrid;
     END IF;
 END //
 

@@ -210,7 +210,8 @@ SELECT r.RepairID, r.DocumentID,
 
 -- ---------------------------------------------------------------------------------------------
 -- Grid paging: the sort a grid asks for, if it names one of the grid's columns (and ASC or
--- DESC), else the grid's default; one page of the rows a grid procedure put in a temporary table.
+-- DESC), else the grid's default; one page of the rows a grid procedure put in a temporary table
+-- (named with its schema when it is not maint's). The asset, part issue and fuel grids use it too.
 -- ---------------------------------------------------------------------------------------------
 
 DELIMITER //

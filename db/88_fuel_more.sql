@@ -449,16 +449,12 @@ END //
 -- The vendor's staged rows that came through with processing errors (not rejected), of the
 -- user's organizations (or none named), with how each meter reading stands against its meter and
 -- the fields in error as a string of 0/1 by field ID (IXLATOFuelImportField): the count on
--- p_GetTotalRecords, else a page (p_PageNum from 0) sorted by p_SortExpression (a column) or by
+-- p_GetTotalRecords, else a page (maint.GridPage) sorted by p_SortExpression (a column) or by
 -- row.
 CREATE PROCEDURE ProcessingErrorValidationGet(
     IN p_VendorID INT, IN p_PageSize INT, IN p_PageNum INT, IN p_SortExpression VARCHAR(100), IN p_UserID INT,
     IN p_GetTotalRecords BOOLEAN)
 BEGIN
-    DECLARE v_Order VARCHAR(120) DEFAULT 'RejectedKey, TransactionID';
-    DECLARE v_Column VARCHAR(100);
-    DECLARE v_Direction VARCHAR(10) DEFAULT '';
-
     IF COALESCE(p_GetTotalRecords, 0) THEN
         SELECT COUNT(*) AS TotalRecords
           FROM inventory.vTempFuelTransaction t
@@ -466,49 +462,34 @@ BEGIN
            AND (p_UserID IS NULL OR NULLIF(t.Organization, '') IS NULL
                 OR EXISTS (SELECT 1 FROM security.UserOrganization uo WHERE uo.UserID = p_UserID AND uo.Organization = t.Organization));
     ELSE
-        IF NULLIF(TRIM(p_SortExpression), '') IS NOT NULL THEN
-            SET v_Column = SUBSTRING_INDEX(TRIM(p_SortExpression), ' ', 1);
-            IF UPPER(TRIM(SUBSTRING(TRIM(p_SortExpression), CHAR_LENGTH(v_Column) + 1))) IN ('ASC', 'DESC') THEN
-                SET v_Direction = UPPER(TRIM(SUBSTRING(TRIM(p_SortExpression), CHAR_LENGTH(v_Column) + 1)));
-            END IF;
-            -- Only a column of the result is spliced into the ORDER BY.
-            IF v_Column IN ('TransactionID', 'TransactionNumber', 'AssetID', 'FuelNumber', 'TransactionDate', 'Qty',
-                            'CalculatedUnitCost', 'FuelSiteID', 'FuelPumpID', 'FuelProductID', 'FuelType', 'Organization',
-                            'RejectedKey', 'MeterReading1', 'MeterReading2', 'MeterReading3') THEN
-                SET v_Order = CONCAT('`', v_Column, '` ', v_Direction);
-            END IF;
-        END IF;
-        SET @pev_sql = CONCAT('SELECT * FROM (SELECT t.*, ',
-            'inventory.TempMeterReadingDiff(t.AssetID, t.Organization, t.MeterType1, t.MeterReading1, t.TransactionDate, ''Actual'') AS MeterReading1Diff, ',
-            'inventory.TempMeterReadingDiff(t.AssetID, t.Organization, t.MeterType2, t.MeterReading2, t.TransactionDate, ''Actual'') AS MeterReading2Diff, ',
-            'inventory.TempMeterReadingDiff(t.AssetID, t.Organization, t.MeterType3, t.MeterReading3, t.TransactionDate, ''Actual'') AS MeterReading3Diff, ',
-            'inventory.TempMeterReadingDiff(t.AssetID, t.Organization, t.MeterType1, t.MeterReading1, t.TransactionDate, ''Next'') AS NextMeterReading1Diff, ',
-            'inventory.TempMeterReadingDiff(t.AssetID, t.Organization, t.MeterType2, t.MeterReading2, t.TransactionDate, ''Next'') AS NextMeterReading2Diff, ',
-            'inventory.TempMeterReadingDiff(t.AssetID, t.Organization, t.MeterType3, t.MeterReading3, t.TransactionDate, ''Next'') AS NextMeterReading3Diff, ',
-            'inventory.TempMeterReadingDiff(t.AssetID, t.Organization, t.MeterType1, t.MeterReading1, t.TransactionDate, ''Max'') AS MaxMeterReading1Diff, ',
-            'inventory.TempMeterReadingDiff(t.AssetID, t.Organization, t.MeterType2, t.MeterReading2, t.TransactionDate, ''Max'') AS MaxMeterReading2Diff, ',
-            'inventory.TempMeterReadingDiff(t.AssetID, t.Organization, t.MeterType3, t.MeterReading3, t.TransactionDate, ''Max'') AS MaxMeterReading3Diff, ',
-            'inventory.TempMeterReadingDiff(t.AssetID, t.Organization, t.MeterType1, t.MeterReading1, t.TransactionDate, ''Acquire'') AS AcquireMeterReading1Diff, ',
-            'inventory.TempMeterReadingDiff(t.AssetID, t.Organization, t.MeterType2, t.MeterReading2, t.TransactionDate, ''Acquire'') AS AcquireMeterReading2Diff, ',
-            'inventory.TempMeterReadingDiff(t.AssetID, t.Organization, t.MeterType3, t.MeterReading3, t.TransactionDate, ''Acquire'') AS AcquireMeterReading3Diff, ',
-            '(SELECT GROUP_CONCAT(IF(EXISTS (SELECT 1 FROM inventory.TempFuelTransactionError e ',
-            'WHERE e.TransactionID = t.TransactionID AND e.ColumnID = f.FieldID), ''1'', ''0'') ORDER BY f.FieldID SEPARATOR '''') ',
-            'FROM faster.IXLATOFuelImportField f) AS RejectedRecordsBitsString ',
-            'FROM inventory.vTempFuelTransaction t WHERE (? IS NULL OR t.VendorID = ?) AND t.IsRejected = 0 AND t.IsValid = 0 ',
-            'AND (? IS NULL OR NULLIF(t.Organization, '''') IS NULL OR EXISTS (SELECT 1 FROM security.UserOrganization uo ',
-            'WHERE uo.UserID = ? AND uo.Organization = t.Organization))) g ORDER BY ', v_Order,
-            IF(COALESCE(p_PageSize, 0) > 0, ' LIMIT ? OFFSET ?', ''));
-        SET @pev_vendor = p_VendorID;
-        SET @pev_user = p_UserID;
-        SET @pev_size = COALESCE(p_PageSize, 0);
-        SET @pev_offset = GREATEST(COALESCE(p_PageNum, 0), 0) * COALESCE(p_PageSize, 0);
-        PREPARE pev_stmt FROM @pev_sql;
-        IF COALESCE(p_PageSize, 0) > 0 THEN
-            EXECUTE pev_stmt USING @pev_vendor, @pev_vendor, @pev_user, @pev_user, @pev_size, @pev_offset;
-        ELSE
-            EXECUTE pev_stmt USING @pev_vendor, @pev_vendor, @pev_user, @pev_user;
-        END IF;
-        DEALLOCATE PREPARE pev_stmt;
+        DROP TEMPORARY TABLE IF EXISTS inventory.tmpProcessingErrorValidation;
+        CREATE TEMPORARY TABLE inventory.tmpProcessingErrorValidation AS
+        SELECT t.*,
+               inventory.TempMeterReadingDiff(t.AssetID, t.Organization, t.MeterType1, t.MeterReading1, t.TransactionDate, 'Actual') AS MeterReading1Diff,
+               inventory.TempMeterReadingDiff(t.AssetID, t.Organization, t.MeterType2, t.MeterReading2, t.TransactionDate, 'Actual') AS MeterReading2Diff,
+               inventory.TempMeterReadingDiff(t.AssetID, t.Organization, t.MeterType3, t.MeterReading3, t.TransactionDate, 'Actual') AS MeterReading3Diff,
+               inventory.TempMeterReadingDiff(t.AssetID, t.Organization, t.MeterType1, t.MeterReading1, t.TransactionDate, 'Next') AS NextMeterReading1Diff,
+               inventory.TempMeterReadingDiff(t.AssetID, t.Organization, t.MeterType2, t.MeterReading2, t.TransactionDate, 'Next') AS NextMeterReading2Diff,
+               inventory.TempMeterReadingDiff(t.AssetID, t.Organization, t.MeterType3, t.MeterReading3, t.TransactionDate, 'Next') AS NextMeterReading3Diff,
+               inventory.TempMeterReadingDiff(t.AssetID, t.Organization, t.MeterType1, t.MeterReading1, t.TransactionDate, 'Max') AS MaxMeterReading1Diff,
+               inventory.TempMeterReadingDiff(t.AssetID, t.Organization, t.MeterType2, t.MeterReading2, t.TransactionDate, 'Max') AS MaxMeterReading2Diff,
+               inventory.TempMeterReadingDiff(t.AssetID, t.Organization, t.MeterType3, t.MeterReading3, t.TransactionDate, 'Max') AS MaxMeterReading3Diff,
+               inventory.TempMeterReadingDiff(t.AssetID, t.Organization, t.MeterType1, t.MeterReading1, t.TransactionDate, 'Acquire') AS AcquireMeterReading1Diff,
+               inventory.TempMeterReadingDiff(t.AssetID, t.Organization, t.MeterType2, t.MeterReading2, t.TransactionDate, 'Acquire') AS AcquireMeterReading2Diff,
+               inventory.TempMeterReadingDiff(t.AssetID, t.Organization, t.MeterType3, t.MeterReading3, t.TransactionDate, 'Acquire') AS AcquireMeterReading3Diff,
+               (SELECT GROUP_CONCAT(IF(EXISTS (SELECT 1 FROM inventory.TempFuelTransactionError e
+                                               WHERE e.TransactionID = t.TransactionID AND e.ColumnID = f.FieldID), '1', '0')
+                                    ORDER BY f.FieldID SEPARATOR '')
+                  FROM faster.IXLATOFuelImportField f) AS RejectedRecordsBitsString
+          FROM inventory.vTempFuelTransaction t
+         WHERE (p_VendorID IS NULL OR t.VendorID = p_VendorID) AND t.IsRejected = 0 AND t.IsValid = 0
+           AND (p_UserID IS NULL OR NULLIF(t.Organization, '') IS NULL
+                OR EXISTS (SELECT 1 FROM security.UserOrganization uo WHERE uo.UserID = p_UserID AND uo.Organization = t.Organization));
+        CALL maint.GridPage('inventory.tmpProcessingErrorValidation',
+            maint.GridOrderBy(p_SortExpression, 'transactionid,transactionnumber,assetid,fuelnumber,transactiondate,qty,calculatedunitcost,fuelsiteid,fuelpumpid,fuelproductid,fueltype,organization,rejectedkey,meterreading1,meterreading2,meterreading3',
+                'RejectedKey, TransactionID'),
+            p_PageSize, p_PageNum);
+        DROP TEMPORARY TABLE inventory.tmpProcessingErrorValidation;
     END IF;
 END //
 

@@ -192,15 +192,11 @@ END //
 -- The parts issued onto the repairs of an asset's work orders, one row per part and repair group:
 -- what is still out (issued less returned), what the storeroom has left, and the last issue.
 -- p_GetTotalRecords gives the number of such rows instead; otherwise p_PageNum (from 0) and
--- p_PageSize cut a page (all rows without a page size), sorted by p_SortExpression (a column of
--- the result, optionally ASC/DESC) or newest issue first.
+-- p_PageSize cut a page (maint.GridPage), sorted by p_SortExpression (a column of the result,
+-- optionally ASC/DESC) or newest issue first.
 CREATE PROCEDURE AssetPartIssueGet(IN p_AssetID INT, IN p_PageSize INT, IN p_PageNum INT, IN p_SortExpression VARCHAR(100),
     IN p_GetTotalRecords BOOLEAN)
 BEGIN
-    DECLARE v_Order VARCHAR(120) DEFAULT 'DateLastIssued DESC, PartNumber';
-    DECLARE v_Column VARCHAR(100);
-    DECLARE v_Direction VARCHAR(10) DEFAULT '';
-
     DROP TEMPORARY TABLE IF EXISTS tmp_AssetPartIssue;
     CREATE TEMPORARY TABLE tmp_AssetPartIssue AS
     SELECT p.PartNumber, p.Storeroom, p.BinLocation, p.PartDesc, p.PartName,
@@ -219,29 +215,10 @@ BEGIN
     IF COALESCE(p_GetTotalRecords, 0) THEN
         SELECT COUNT(*) AS TotalRecords FROM tmp_AssetPartIssue;
     ELSE
-        IF NULLIF(TRIM(p_SortExpression), '') IS NOT NULL THEN
-            SET v_Column = SUBSTRING_INDEX(TRIM(p_SortExpression), ' ', 1);
-            IF UPPER(TRIM(SUBSTRING(TRIM(p_SortExpression), CHAR_LENGTH(v_Column) + 1))) IN ('ASC', 'DESC') THEN
-                SET v_Direction = UPPER(TRIM(SUBSTRING(TRIM(p_SortExpression), CHAR_LENGTH(v_Column) + 1)));
-            END IF;
-            -- Only a column of the result is spliced into the ORDER BY.
-            IF v_Column IN ('PartNumber', 'Storeroom', 'BinLocation', 'PartDesc', 'PartName', 'NetIssuedQty', 'QtyLeft',
-                            'DateLastIssued', 'GroupDesc') THEN
-                SET v_Order = CONCAT(v_Column, ' ', v_Direction);
-            END IF;
-        END IF;
-        SET @api_sql = CONCAT('SELECT PartNumber, Storeroom, BinLocation, PartDesc, PartName, NetIssuedQty, QtyLeft, ',
-            'DateLastIssued, GroupDesc FROM tmp_AssetPartIssue ORDER BY ', v_Order,
-            IF(COALESCE(p_PageSize, 0) > 0, ' LIMIT ? OFFSET ?', ''));
-        SET @api_size = COALESCE(p_PageSize, 0);
-        SET @api_offset = GREATEST(COALESCE(p_PageNum, 0), 0) * COALESCE(p_PageSize, 0);
-        PREPARE api_stmt FROM @api_sql;
-        IF COALESCE(p_PageSize, 0) > 0 THEN
-            EXECUTE api_stmt USING @api_size, @api_offset;
-        ELSE
-            EXECUTE api_stmt;
-        END IF;
-        DEALLOCATE PREPARE api_stmt;
+        CALL maint.GridPage('faster.tmp_AssetPartIssue',
+            maint.GridOrderBy(p_SortExpression, 'partnumber,storeroom,binlocation,partdesc,partname,netissuedqty,qtyleft,datelastissued,groupdesc',
+                'DateLastIssued DESC, PartNumber'),
+            p_PageSize, p_PageNum);
     END IF;
     DROP TEMPORARY TABLE IF EXISTS tmp_AssetPartIssue;
 END //
