@@ -1,6 +1,6 @@
 // Part of the MariaDbBridge provider (stands in for System.Data.SqlClient over MySqlConnector):
 // the command. Before it runs, a stored-procedure call gets the procedure's omitted parameters
-// as NULL, an inline command's text gets MariaDB's forms of ISNULL(a, b) and TOP n (BridgeSql),
+// as NULL, an inline command's text gets MariaDB's forms of the T-SQL it uses (BridgeSql),
 // and DataTable values become JSON.
 using System;
 using System.Collections.Concurrent;
@@ -139,6 +139,11 @@ namespace MariaDbBridge
                 {
                     do
                     {
+                        // A statement of the batch that returns no rows (SET, CREATE, CALL) is no result set in T-SQL.
+                        if (reader.FieldCount == 0)
+                        {
+                            continue;
+                        }
                         var table = new DataTable();
                         for (int i = 0; i < reader.FieldCount; i++)
                         {
@@ -163,6 +168,10 @@ namespace MariaDbBridge
             finally
             {
                 Unbridge(added);
+            }
+            if (tables.Count == 0)
+            {
+                tables.Add(new DataTable());
             }
             if ((behavior & CommandBehavior.CloseConnection) != 0)
             {

@@ -26,7 +26,8 @@ namespace MariaDbBridge
         public override string ConnectionString
         {
             get { return _inner.ConnectionString; }
-            set { _inner.ConnectionString = value; }
+            // A T-SQL batch's DECLARE @x is a user variable here.
+            set { _inner.ConnectionString = new MySqlConnectionStringBuilder(value) { AllowUserVariables = true }.ConnectionString; }
         }
 
         public override int ConnectionTimeout

@@ -7,10 +7,9 @@
 //   information_schema.parameters and kept;
 // - a DataTable parameter value (a table-valued parameter on SQL Server) is handed on as JSON,
 //   an array of row objects that the procedure reads with JSON_TABLE;
-// - an inline (CommandType.Text) command's text, as written in T-SQL, gets two forms MariaDB
-//   lacks in MariaDB's own (BridgeSql.cs): a two-argument ISNULL(a, b) becomes IFNULL(a, b), and
-//   SELECT [DISTINCT] TOP n|TOP (n) becomes that select with LIMIT n at its end, where its end is
-//   sure (the end of the text, a ';' or its closing parenthesis); other forms stay as written.
+// - an inline (CommandType.Text) command's text, as written in T-SQL, gets the T-SQL forms it uses
+//   that MariaDB lacks in MariaDB's own (BridgeSql.cs), and its connection allows user variables
+//   (a batch's DECLARE @x); other forms stay as written.
 // Parameters, transactions and readers are MySqlConnector's own.
 using System;
 using System.Data.Common;
