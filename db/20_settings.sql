@@ -129,7 +129,7 @@ INSERT INTO ApplicationSettings (ApplicationSettingID, Setting, Value, FriendlyN
     (87, 'ServiceUserUsername', 'admin', 'Service User Username', 8),
     (88, 'FasterWebUrl', 'http://127.0.0.1/', 'Faster Web Url', 8),
     (89, 'TwsUrl', 'http://127.0.0.1/', 'Tws Url', 8),
-    (90, 'FasterWebApiUrl', 'http://127.0.0.1/', 'Faster Web Api Url', 8),
+    (90, 'FasterWebApiUrl', 'FASTERWebApi', 'Faster Web Api Url', 8),
     (91, 'CustomReportDevelopmentFolderPath', '', 'Custom Report Development Folder Path', 8),
     (92, 'RdpFolderPath', '', 'Rdp Folder Path', 8),
     (93, 'CustomReportDevelopmentApplicationsHostingScenario', '0', 'Custom Report Development Applications Hosting Scenario', 8),

@@ -1,21 +1,30 @@
 // Stand-in for the identity server the site's sign-in branch talks to (ADFS at the ADFSIssuerURL
 // setting, or the hosted provider Auth0 at the authority of AuthenticationProviderApiIdentifier):
-// a plain OpenID Connect server on 127.0.0.1. Under any path (the authority's own, e.g. /adfs) it
-// serves
+// a plain OpenID Connect server on 127.0.0.1, with the provider's user operations the security
+// classes call (User.CallAuthenticationProviderApi). Under any path (the authority's own, e.g.
+// /adfs) it serves
 //   <path>/.well-known/openid-configuration  the discovery document,
 //   <path>/keys                              its signing key (RSA, made at start) as a JWKS,
 //   <path>/authorize                         signs in the user named by login_hint, else its own
 //                                            user, and form-posts a code and an id_token (RS256,
 //                                            aud = client_id, iss = the authority) to redirect_uri,
-//   <path>/logout (Auth0: /v2/logout)        sends the browser on to the post-logout address.
+//   <path>/logout (Auth0: /v2/logout)        sends the browser on to the post-logout address,
+//   POST <path>/api/users, /api/user_invitations  the hosted provider's middleware API
+//                                            (AuthenticationProviderMiddlewareAPI): creates the
+//                                            user of the body's Email and OrganizationID, or
+//                                            invites it again; kept in UserOperations with the
+//                                            request's credential, and the body sent back.
 // No password is asked for.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IdentityModel.Tokens.Jwt;
+using System.IO;
 using System.Net;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
+using System.Web.Script.Serialization;
 using Microsoft.IdentityModel.Tokens;
 
 namespace SignInStandIn
@@ -36,6 +45,9 @@ namespace SignInStandIn
             this.listener.Start();
             new Thread(this.Serve) { IsBackground = true }.Start();
         }
+
+        /// <summary>The middleware API's user operations received, in order.</summary>
+        public ConcurrentQueue<UserOperation> UserOperations { get; } = new ConcurrentQueue<UserOperation>();
 
         public void Dispose()
         {
@@ -138,6 +150,19 @@ namespace SignInStandIn
                 context.Response.Redirect(back);
                 context.Response.Close();
             }
+            else if (context.Request.HttpMethod == "POST" && (path.EndsWith("/api/users", StringComparison.Ordinal) || path.EndsWith("/api/user_invitations", StringComparison.Ordinal)))
+            {
+                string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
+                var user = new JavaScriptSerializer().Deserialize<Dictionary<string, string>>(body);
+                this.UserOperations.Enqueue(new UserOperation
+                {
+                    Operation = path.Substring(path.LastIndexOf("/api/", StringComparison.Ordinal) + 1),
+                    Email = user["Email"],
+                    OrganizationID = user["OrganizationID"],
+                    Credential = context.Request.Headers["Authorization"]
+                });
+                Send(context.Response, path.EndsWith("/api/users", StringComparison.Ordinal) ? 201 : 200, "application/json", body);
+            }
             else
             {
                 Send(context.Response, 404, "text/plain", "Not found: " + path);
@@ -153,5 +178,17 @@ namespace SignInStandIn
             response.OutputStream.Write(body, 0, body.Length);
             response.Close();
         }
+    }
+
+    /// <summary>One call of the middleware API: api/users or api/user_invitations, for whom, with which credential.</summary>
+    public sealed class UserOperation
+    {
+        public string Operation { get; set; }
+
+        public string Email { get; set; }
+
+        public string OrganizationID { get; set; }
+
+        public string Credential { get; set; }
     }
 }
