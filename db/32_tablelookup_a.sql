@@ -210,7 +210,7 @@ CREATE TABLE IF NOT EXISTS IXLATOStatementType (
     StatementTypeDesc VARCHAR(100) NOT NULL
 );
 
--- The transaction kinds of the asset history details (HistoryDetail.TransactionTypeID), numbered
+-- The transaction kinds of the asset history details (asset.HistoryDetails.TransactionTypeID), numbered
 -- as Common.AssetHistoryCostType.
 CREATE TABLE IF NOT EXISTS IXLATOTransactionType (
     TransactionTypeID INT NOT NULL PRIMARY KEY,
@@ -1612,7 +1612,7 @@ END //
 -- Every vendor's code and name.
 CREATE PROCEDURE AssetVendorGetAll()
 BEGIN
-    SELECT VendorID, VendorCode, VendorName FROM vendor.Vendor ORDER BY VendorCode;
+    SELECT VendorID, VendorCode, VendorName FROM vendor.Vendors ORDER BY VendorCode;
 END //
 
 DELIMITER ;

@@ -28,7 +28,7 @@ CREATE TABLE IF NOT EXISTS TLClass (
     ClassID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
     Class VARCHAR(10) NOT NULL,
     ClassDesc VARCHAR(256) NOT NULL,
-    VehicleEquivalencyClassID INT NULL,
+    VehicleEquivalencyClassCode VARCHAR(10) NULL,
     IsObsolete BOOLEAN NOT NULL DEFAULT 0,
     SpecialUse1 VARCHAR(255) NULL,
     SpecialUse2 VARCHAR(255) NULL,
@@ -354,7 +354,7 @@ BEGIN
     SELECT c.ClassID, c.Class, c.ClassDesc, vec.VehicleEquivalencyClassCode, vec.VehicleEquivalencyClassDesc,
            vec.IsObsolete AS VECIsObsolete, c.IsObsolete, c.SpecialUse1, c.SpecialUse2, c.SpecialUse3, c.SpecialUse4
       FROM faster.TLClass c
-      LEFT JOIN faster.TLVehicleEquivalencyClass vec ON vec.VehicleEquivalencyClassID = c.VehicleEquivalencyClassID
+      LEFT JOIN faster.TLVehicleEquivalencyClass vec ON vec.VehicleEquivalencyClassCode = c.VehicleEquivalencyClassCode
      WHERE (p_ClassID IS NULL OR c.ClassID = p_ClassID)
        AND (p_Class IS NULL OR c.Class = p_Class)
        AND (p_ClassDesc IS NULL OR c.ClassDesc = p_ClassDesc)
@@ -370,9 +370,9 @@ CREATE PROCEDURE TLClassInsert(
     IN p_ClassSpecialUse4 VARCHAR(255), OUT p_ClassID INT)
 BEGIN
     SET p_ClassID = (SELECT COALESCE(MAX(ClassID), 0) + 1 FROM faster.TLClass);
-    INSERT INTO faster.TLClass (ClassID, Class, ClassDesc, VehicleEquivalencyClassID, IsObsolete, SpecialUse1, SpecialUse2, SpecialUse3, SpecialUse4)
+    INSERT INTO faster.TLClass (ClassID, Class, ClassDesc, VehicleEquivalencyClassCode, IsObsolete, SpecialUse1, SpecialUse2, SpecialUse3, SpecialUse4)
     VALUES (p_ClassID, p_Class, p_ClassDesc,
-            (SELECT MIN(VehicleEquivalencyClassID) FROM faster.TLVehicleEquivalencyClass WHERE VehicleEquivalencyClassCode = p_Code),
+            (SELECT MIN(VehicleEquivalencyClassCode) FROM faster.TLVehicleEquivalencyClass WHERE VehicleEquivalencyClassCode = p_Code),
             COALESCE(p_IsObsolete, 0), p_ClassSpecialUse1, p_ClassSpecialUse2, p_ClassSpecialUse3, p_ClassSpecialUse4);
 END //
 
@@ -383,7 +383,7 @@ CREATE PROCEDURE TLClassUpdate(
 BEGIN
     UPDATE faster.TLClass
        SET Class = p_Class, ClassDesc = p_ClassDesc, IsObsolete = COALESCE(p_IsObsolete, 0),
-           VehicleEquivalencyClassID = (SELECT MIN(VehicleEquivalencyClassID) FROM faster.TLVehicleEquivalencyClass
+           VehicleEquivalencyClassCode = (SELECT MIN(VehicleEquivalencyClassCode) FROM faster.TLVehicleEquivalencyClass
                                          WHERE VehicleEquivalencyClassCode = p_Code),
            SpecialUse1 = p_ClassSpecialUse1, SpecialUse2 = p_ClassSpecialUse2, SpecialUse3 = p_ClassSpecialUse3,
            SpecialUse4 = p_ClassSpecialUse4

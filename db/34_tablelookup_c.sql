@@ -94,7 +94,7 @@ CREATE TABLE TLPaymentTerm (
     IsObsolete BOOLEAN NOT NULL DEFAULT 0
 );
 
--- PM codes, one character each (asset.AssetPm.Pm holds the code).
+-- PM codes, one character each (asset.Pm.Pm holds the code).
 CREATE TABLE TLPm (
     PmID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
     Pm VARCHAR(1) NOT NULL,
@@ -540,7 +540,7 @@ BEGIN
 END //
 
 -- PM codes by ID, code or description (the duplicate checks), by obsolete flag, or those an
--- asset has a PM schedule for (asset.AssetPm).
+-- asset has a PM schedule for (asset.Pm).
 CREATE PROCEDURE TLPmGet(IN p_PmID INT, IN p_Pm VARCHAR(1), IN p_PmDesc VARCHAR(60), IN p_IsObsolete BOOLEAN, IN p_AssetID INT)
 BEGIN
     SELECT p.PmID, p.Pm, p.PmDesc, p.IsObsolete
@@ -549,7 +549,7 @@ BEGIN
        AND (p_Pm IS NULL OR p.Pm = p_Pm)
        AND (p_PmDesc IS NULL OR p.PmDesc = p_PmDesc)
        AND (p_IsObsolete IS NULL OR p.IsObsolete = p_IsObsolete)
-       AND (p_AssetID IS NULL OR EXISTS (SELECT 1 FROM asset.AssetPm ap WHERE ap.AssetID = p_AssetID AND ap.Pm = p.Pm))
+       AND (p_AssetID IS NULL OR EXISTS (SELECT 1 FROM asset.Pm ap WHERE ap.AssetID = p_AssetID AND ap.Pm = p.Pm))
      ORDER BY p.Pm;
 END //
 
@@ -1829,7 +1829,7 @@ BEGIN
     DECLARE v_Date DATETIME DEFAULT COALESCE(p_FilteringDate, UTC_TIMESTAMP());
     SELECT o.PurchaseOrderID, o.PurchaseOrderNumber, o.PurchaseOrderDesc, o.StartDate, o.ExpirationDate, o.VendorID,
            COALESCE(l.Available, 0) AS Available
-      FROM vendor.VendorPurchaseOrder o
+      FROM vendor.PurchaseOrder o
       LEFT JOIN (SELECT PurchaseOrderID, COUNT(*) AS LineCount, SUM(FundedAmount - Encumbered - Expended) AS Available
                    FROM vendor.PurchaseOrderAccount
                   WHERE IsObsolete = 0

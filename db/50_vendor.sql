@@ -93,9 +93,10 @@ INSERT IGNORE INTO faster.IXLATOProductType (ProductTypeID, ProductType) VALUES 
 -- Vendors. Rows that only describe a vendor (categories, diversity codes, addresses, contacts,
 -- notes, attachments) go with it on delete; rows that use a vendor (fuel sites, fuels, pumps of
 -- sites, purchase orders) refer to it through a declared key, so ForeignKeyInfoList counts them
--- and a vendor in use is not deleted.
+-- and a vendor in use is not deleted. The vendor's own address is its VendorAddress row without an
+-- address type; the rows with a type are its other addresses.
 
-CREATE TABLE Vendor (
+CREATE TABLE Vendors (
     VendorID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
     VendorCode VARCHAR(25) NOT NULL,
     VendorName VARCHAR(40) NOT NULL,
@@ -109,11 +110,6 @@ CREATE TABLE Vendor (
     PaymentTermID INT NULL,
     AddressTypeID INT NULL,
     TaxCodeID INT NULL,
-    VendorAddress VARCHAR(255) NULL,
-    CountryID INT NULL,
-    VendorState VARCHAR(50) NULL,
-    VendorCity VARCHAR(50) NULL,
-    VendorZip VARCHAR(20) NULL,
     VendorDefaultSubletMarkup DECIMAL(18,4) NOT NULL DEFAULT 0,
     SpecialUse1 VARCHAR(255) NULL,
     SpecialUse2 VARCHAR(255) NULL,
@@ -138,9 +134,9 @@ CREATE TABLE VendorDiversityCode (
 CREATE TABLE VendorAddress (
     VendorAddressID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
     VendorID INT NOT NULL,
-    AddressTypeID INT NOT NULL,
+    AddressTypeID INT NULL,
     VendorAddress VARCHAR(255) NULL,
-    CountryID INT NOT NULL,
+    CountryID INT NULL,
     VendorState VARCHAR(50) NOT NULL DEFAULT '',
     VendorCity VARCHAR(50) NULL,
     VendorZip VARCHAR(20) NULL,
@@ -202,7 +198,7 @@ CREATE TABLE faster.VendorAttachment (
 ALTER TABLE VendorFuelSite
     ADD COLUMN CreatedUserID INT NOT NULL DEFAULT 0,
     ADD COLUMN CreatedDate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
-    ADD CONSTRAINT FK_VendorFuelSite_Vendor FOREIGN KEY (VendorID) REFERENCES Vendor (VendorID);
+    ADD CONSTRAINT FK_VendorFuelSite_Vendor FOREIGN KEY (VendorID) REFERENCES Vendors (VendorID);
 
 CREATE TABLE VendorFuelPump (
     VendorFuelPumpID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
@@ -229,7 +225,7 @@ CREATE TABLE VendorFuel (
     CreatedDate DATETIME NOT NULL,
     ModifiedUserID INT NOT NULL DEFAULT 0,
     ModifiedDate DATETIME NOT NULL,
-    CONSTRAINT FK_VendorFuel_Vendor FOREIGN KEY (VendorID) REFERENCES Vendor (VendorID)
+    CONSTRAINT FK_VendorFuel_Vendor FOREIGN KEY (VendorID) REFERENCES Vendors (VendorID)
 );
 
 CREATE TABLE VendorFuelSitePump (
@@ -248,7 +244,7 @@ CREATE TABLE VendorFuelSitePump (
     CreatedDate DATETIME NOT NULL,
     ModifiedUserID INT NOT NULL DEFAULT 0,
     ModifiedDate DATETIME NOT NULL,
-    CONSTRAINT FK_VendorFuelSitePump_Vendor FOREIGN KEY (VendorID) REFERENCES Vendor (VendorID),
+    CONSTRAINT FK_VendorFuelSitePump_Vendor FOREIGN KEY (VendorID) REFERENCES Vendors (VendorID),
     CONSTRAINT FK_VendorFuelSitePump_Site FOREIGN KEY (VendorFuelSiteID) REFERENCES VendorFuelSite (VendorFuelSiteID),
     CONSTRAINT FK_VendorFuelSitePump_Pump FOREIGN KEY (VendorFuelPumpID) REFERENCES VendorFuelPump (VendorFuelPumpID),
     CONSTRAINT FK_VendorFuelSitePump_Fuel FOREIGN KEY (VendorFuelID) REFERENCES VendorFuel (VendorFuelID)
@@ -270,7 +266,7 @@ CREATE TABLE VendorFuelCost (
     CONSTRAINT FK_VendorFuelCost_SitePump FOREIGN KEY (VendorFuelSitePumpID) REFERENCES VendorFuelSitePump (VendorFuelSitePumpID)
 );
 
-CREATE TABLE VendorPurchaseOrder (
+CREATE TABLE PurchaseOrder (
     PurchaseOrderID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
     VendorID INT NOT NULL,
     PurchaseOrderNumber VARCHAR(15) NOT NULL,
@@ -282,7 +278,7 @@ CREATE TABLE VendorPurchaseOrder (
     ModifiedUserID INT NOT NULL DEFAULT 0,
     ModifiedDate DATETIME NOT NULL,
     UNIQUE KEY UX_VendorPurchaseOrder (VendorID, PurchaseOrderNumber),
-    CONSTRAINT FK_VendorPurchaseOrder_Vendor FOREIGN KEY (VendorID) REFERENCES Vendor (VendorID)
+    CONSTRAINT FK_VendorPurchaseOrder_Vendor FOREIGN KEY (VendorID) REFERENCES Vendors (VendorID)
 );
 
 -- Budget lines of a purchase order: the part of a budget (accounting.Budget) it is funded from.
@@ -301,7 +297,7 @@ CREATE TABLE PurchaseOrderAccount (
     ModifiedUserID INT NOT NULL DEFAULT 0,
     ModifiedDate DATETIME NOT NULL,
     UNIQUE KEY UX_PurchaseOrderAccount (PurchaseOrderID, BudgetID),
-    CONSTRAINT FK_PurchaseOrderAccount_PurchaseOrder FOREIGN KEY (PurchaseOrderID) REFERENCES VendorPurchaseOrder (PurchaseOrderID)
+    CONSTRAINT FK_PurchaseOrderAccount_PurchaseOrder FOREIGN KEY (PurchaseOrderID) REFERENCES PurchaseOrder (PurchaseOrderID)
 );
 
 DELIMITER //
@@ -311,22 +307,23 @@ DELIMITER //
 CREATE PROCEDURE VendorIdentificationGet(IN p_VendorID INT, IN p_VendorCode VARCHAR(25))
 BEGIN
     DECLARE v_VendorID INT;
-    SELECT VendorID INTO v_VendorID FROM vendor.Vendor
+    SELECT VendorID INTO v_VendorID FROM vendor.Vendors
      WHERE (p_VendorID IS NULL OR VendorID = p_VendorID)
        AND (p_VendorCode IS NULL OR VendorCode = p_VendorCode)
      LIMIT 1;
 
     SELECT v.VendorID, v.VendorCode, v.VendorName, v.VendorBusinessName, v.FederalTaxID, v.VendorFax, v.VendorPhone,
            v.VendorWebsite, v.VendorStatusID, s.VendorStatus, v.ServiceRatingID, r.ServiceRating, v.PaymentTermID,
-           p.PaymentTerm, v.TaxCodeID, t.TaxCode, t.TaxCodeDesc, v.VendorAddress, v.CountryID, c.CountryName,
-           v.VendorState, v.VendorCity, v.VendorZip, v.SpecialUse1, v.SpecialUse2, v.SpecialUse3, v.SpecialUse4,
+           p.PaymentTerm, v.TaxCodeID, t.TaxCode, t.TaxCodeDesc, va.VendorAddress, va.CountryID, c.CountryName,
+           va.VendorState, va.VendorCity, va.VendorZip, v.SpecialUse1, v.SpecialUse2, v.SpecialUse3, v.SpecialUse4,
            v.VendorDefaultSubletMarkup
-      FROM vendor.Vendor v
+      FROM vendor.Vendors v
       LEFT JOIN faster.IXLATOVendorStatus s ON s.VendorStatusID = v.VendorStatusID
       LEFT JOIN faster.IXLATOServiceRating r ON r.ServiceRatingID = v.ServiceRatingID
       LEFT JOIN faster.TLPaymentTerm p ON p.PaymentTermID = v.PaymentTermID
       LEFT JOIN faster.TLTaxCode t ON t.TaxCodeID = v.TaxCodeID
-      LEFT JOIN faster.IXLATOCountry c ON c.CountryID = v.CountryID
+      LEFT JOIN vendor.VendorAddress va ON va.VendorID = v.VendorID AND va.AddressTypeID IS NULL
+      LEFT JOIN faster.IXLATOCountry c ON c.CountryID = va.CountryID
      WHERE v.VendorID = v_VendorID;
 
     SELECT vc.VendorID, vc.VendorCategoryID, c.VendorCategory
@@ -351,13 +348,14 @@ CREATE OR REPLACE VIEW vendor.vVendorRow AS
            (SELECT GROUP_CONCAT(c.VendorCategory ORDER BY c.VendorCategory SEPARATOR ', ')
               FROM vendor.VendorCategory vc JOIN faster.TLVendorCategory c ON c.VendorCategoryID = vc.VendorCategoryID
              WHERE vc.VendorID = v.VendorID) AS VendorCategory,
-           v.VendorDefaultSubletMarkup, v.VendorAddress, v.VendorState, v.VendorCity, v.VendorZip, co.CountryName
-      FROM vendor.Vendor v
+           v.VendorDefaultSubletMarkup, va.VendorAddress, va.VendorState, va.VendorCity, va.VendorZip, co.CountryName
+      FROM vendor.Vendors v
       LEFT JOIN faster.IXLATOVendorStatus s ON s.VendorStatusID = v.VendorStatusID
       LEFT JOIN faster.IXLATOServiceRating r ON r.ServiceRatingID = v.ServiceRatingID
       LEFT JOIN faster.TLPaymentTerm p ON p.PaymentTermID = v.PaymentTermID
       LEFT JOIN faster.TLTaxCode t ON t.TaxCodeID = v.TaxCodeID
-      LEFT JOIN faster.IXLATOCountry co ON co.CountryID = v.CountryID //
+      LEFT JOIN vendor.VendorAddress va ON va.VendorID = v.VendorID AND va.AddressTypeID IS NULL
+      LEFT JOIN faster.IXLATOCountry co ON co.CountryID = va.CountryID //
 
 -- Vendors for the info lists: one (by ID, or by code and name), those of a status, those assigned
 -- to a credit card (or, p_IsAssigned = 0, not assigned to it), or all.
@@ -379,7 +377,7 @@ END //
 -- A row when another vendor has the code or the name.
 CREATE PROCEDURE VendorIsExists(IN p_VendorCode VARCHAR(25), IN p_VendorName VARCHAR(40))
 BEGIN
-    SELECT VendorID FROM vendor.Vendor
+    SELECT VendorID FROM vendor.Vendors
      WHERE VendorCode = p_VendorCode OR VendorName = p_VendorName
      LIMIT 1;
 END //
@@ -393,14 +391,15 @@ CREATE PROCEDURE VendorInsert(
     IN p_SpecialUse1 VARCHAR(255), IN p_SpecialUse2 VARCHAR(255), IN p_SpecialUse3 VARCHAR(255), IN p_SpecialUse4 VARCHAR(255),
     OUT p_VendorID INT)
 BEGIN
-    INSERT INTO vendor.Vendor (VendorCode, VendorName, VendorBusinessName, FederalTaxID, VendorFax, VendorPhone, VendorWebsite,
-        VendorStatusID, ServiceRatingID, PaymentTermID, AddressTypeID, TaxCodeID, VendorAddress, CountryID, VendorState,
-        VendorCity, VendorZip, VendorDefaultSubletMarkup, SpecialUse1, SpecialUse2, SpecialUse3, SpecialUse4)
+    INSERT INTO vendor.Vendors (VendorCode, VendorName, VendorBusinessName, FederalTaxID, VendorFax, VendorPhone, VendorWebsite,
+        VendorStatusID, ServiceRatingID, PaymentTermID, AddressTypeID, TaxCodeID, VendorDefaultSubletMarkup,
+        SpecialUse1, SpecialUse2, SpecialUse3, SpecialUse4)
     VALUES (p_VendorCode, p_VendorName, p_VendorBusinessName, p_FederalTaxID, p_VendorFax, p_VendorPhone, p_VendorWebsite,
-        p_VendorStatusID, p_ServiceRatingID, p_PaymentTermID, p_AddressTypeID, p_TaxCodeID, p_VendorAddress, p_CountryID,
-        p_VendorState, p_VendorCity, p_VendorZip, COALESCE(p_VendorDefaultSubletMarkup, 0),
+        p_VendorStatusID, p_ServiceRatingID, p_PaymentTermID, p_AddressTypeID, p_TaxCodeID, COALESCE(p_VendorDefaultSubletMarkup, 0),
         p_SpecialUse1, p_SpecialUse2, p_SpecialUse3, p_SpecialUse4);
     SET p_VendorID = LAST_INSERT_ID();
+    INSERT INTO vendor.VendorAddress (VendorID, VendorAddress, CountryID, VendorState, VendorCity, VendorZip)
+    VALUES (p_VendorID, p_VendorAddress, p_CountryID, COALESCE(p_VendorState, ''), p_VendorCity, p_VendorZip);
 END //
 
 CREATE PROCEDURE VendorUpdate(
@@ -412,16 +411,18 @@ CREATE PROCEDURE VendorUpdate(
     IN p_SpecialUse1 VARCHAR(255), IN p_SpecialUse2 VARCHAR(255), IN p_SpecialUse3 VARCHAR(255), IN p_SpecialUse4 VARCHAR(255),
     IN p_VendorID INT)
 BEGIN
-    UPDATE vendor.Vendor
+    UPDATE vendor.Vendors
        SET VendorCode = p_VendorCode, VendorName = p_VendorName, VendorBusinessName = p_VendorBusinessName,
            FederalTaxID = p_FederalTaxID, VendorFax = p_VendorFax, VendorPhone = p_VendorPhone, VendorWebsite = p_VendorWebsite,
            VendorStatusID = p_VendorStatusID, ServiceRatingID = p_ServiceRatingID, PaymentTermID = p_PaymentTermID,
-           AddressTypeID = p_AddressTypeID, TaxCodeID = p_TaxCodeID, VendorAddress = p_VendorAddress, CountryID = p_CountryID,
-           VendorState = p_VendorState, VendorCity = p_VendorCity, VendorZip = p_VendorZip,
+           AddressTypeID = p_AddressTypeID, TaxCodeID = p_TaxCodeID,
            VendorDefaultSubletMarkup = COALESCE(p_VendorDefaultSubletMarkup, 0),
            SpecialUse1 = p_SpecialUse1, SpecialUse2 = p_SpecialUse2, SpecialUse3 = p_SpecialUse3, SpecialUse4 = p_SpecialUse4,
            ModifiedDate = UTC_TIMESTAMP()
      WHERE VendorID = p_VendorID;
+    DELETE FROM vendor.VendorAddress WHERE VendorID = p_VendorID AND AddressTypeID IS NULL;
+    INSERT INTO vendor.VendorAddress (VendorID, VendorAddress, CountryID, VendorState, VendorCity, VendorZip)
+    VALUES (p_VendorID, p_VendorAddress, p_CountryID, COALESCE(p_VendorState, ''), p_VendorCity, p_VendorZip);
 END //
 
 -- The vendor with what only describes it.
@@ -435,7 +436,7 @@ BEGIN
     DELETE FROM vendor.VendorContact WHERE VendorID = p_VendorID;
     DELETE FROM vendor.VendorNote WHERE VendorID = p_VendorID;
     DELETE FROM faster.VendorAttachment WHERE VendorID = p_VendorID;
-    DELETE FROM vendor.Vendor WHERE VendorID = p_VendorID;
+    DELETE FROM vendor.Vendors WHERE VendorID = p_VendorID;
 END //
 
 CREATE PROCEDURE VendorCategoryInsert(IN p_VendorID INT, IN p_VendorCategoryID INT)
@@ -468,7 +469,7 @@ BEGIN
     DELETE FROM vendor.VendorDiversityCode WHERE VendorID = p_VendorID AND DiversityCodeID = p_DiversityCodeID;
 END //
 
--- Addresses: one by ID, or those of a vendor.
+-- Addresses: one by ID, or the other addresses of a vendor (not its own, which has no type).
 CREATE PROCEDURE VendorAddressGet(IN p_VendorAddressID INT, IN p_VendorID INT)
 BEGIN
     SELECT a.VendorAddressID, a.VendorID, a.AddressTypeID, t.AddressType, a.VendorAddress, a.CountryID, c.CountryName,
@@ -477,7 +478,7 @@ BEGIN
       LEFT JOIN faster.TLAddressType t ON t.AddressTypeID = a.AddressTypeID
       LEFT JOIN faster.IXLATOCountry c ON c.CountryID = a.CountryID
      WHERE (p_VendorAddressID IS NULL OR a.VendorAddressID = p_VendorAddressID)
-       AND (p_VendorID IS NULL OR a.VendorID = p_VendorID)
+       AND (p_VendorID IS NULL OR (a.VendorID = p_VendorID AND a.AddressTypeID IS NOT NULL))
      ORDER BY a.VendorAddressID;
 END //
 
@@ -636,7 +637,7 @@ BEGIN
     SELECT s.VendorFuelSiteID, s.FuelSite, s.FuelSiteDesc, s.IsObsolete, s.CreatedDate, s.ModifiedDate, s.CreatedUserID,
            s.ModifiedUserID, COALESCE(s.VendorID, 0) AS VendorID, v.VendorCode, v.VendorName
       FROM vendor.VendorFuelSite s
-      LEFT JOIN vendor.Vendor v ON v.VendorID = s.VendorID
+      LEFT JOIN vendor.Vendors v ON v.VendorID = s.VendorID
      WHERE (p_VendorFuelSiteID IS NULL OR s.VendorFuelSiteID = p_VendorFuelSiteID)
        AND (p_FuelSite IS NULL OR s.FuelSite = p_FuelSite)
        AND (p_VendorID IS NULL OR s.VendorID = p_VendorID)
@@ -837,7 +838,7 @@ BEGIN
       JOIN vendor.VendorFuelPump p ON p.VendorFuelPumpID = sp.VendorFuelPumpID
       JOIN vendor.VendorFuel f ON f.VendorFuelID = sp.VendorFuelID
       JOIN faster.TLFuel t ON t.FuelID = f.FuelID
-      JOIN vendor.Vendor v ON v.VendorID = sp.VendorID
+      JOIN vendor.Vendors v ON v.VendorID = sp.VendorID
       LEFT JOIN faster.IXLATOProductType pt ON pt.ProductTypeID = f.ProductTypeID
       LEFT JOIN inventory.Part part ON part.PartID = sp.PartID
       LEFT JOIN vendor.VendorFuelCost c ON c.VendorFuelCostID =
@@ -889,7 +890,7 @@ BEGIN
     SELECT o.PurchaseOrderID, o.StartDate, o.ExpirationDate, o.VendorID, o.PurchaseOrderNumber, o.PurchaseOrderDesc,
            o.CreatedUserID, o.CreatedDate, o.ModifiedUserID, o.ModifiedDate, COALESCE((SELECT SUM(l.FundedAmount - l.Encumbered - l.Expended) FROM vendor.PurchaseOrderAccount l
              WHERE l.PurchaseOrderID = o.PurchaseOrderID AND l.IsObsolete = 0), 0) AS AvailableAmount
-      FROM vendor.VendorPurchaseOrder o
+      FROM vendor.PurchaseOrder o
      WHERE (p_PurchaseOrderID IS NULL OR o.PurchaseOrderID = p_PurchaseOrderID)
        AND (p_VendorID IS NULL OR o.VendorID = p_VendorID)
        AND (p_PurchaseOrderNumber IS NULL
@@ -906,7 +907,7 @@ CREATE PROCEDURE VendorPurchaseOrderInsert(
 BEGIN
     SET p_CreatedDate = UTC_TIMESTAMP();
     SET p_ModifiedDate = p_CreatedDate;
-    INSERT INTO vendor.VendorPurchaseOrder (VendorID, PurchaseOrderNumber, PurchaseOrderDesc, StartDate, ExpirationDate,
+    INSERT INTO vendor.PurchaseOrder (VendorID, PurchaseOrderNumber, PurchaseOrderDesc, StartDate, ExpirationDate,
         CreatedUserID, CreatedDate, ModifiedUserID, ModifiedDate)
     VALUES (p_VendorID, p_PurchaseOrderNumber, p_PurchaseOrderDesc, p_StartDate, p_ExpirationDate,
         COALESCE(p_CreatedUserID, 0), p_CreatedDate, COALESCE(p_ModifiedUserID, 0), p_ModifiedDate);
@@ -918,7 +919,7 @@ CREATE PROCEDURE VendorPurchaseOrderUpdate(
     IN p_ExpirationDate DATETIME, IN p_ModifiedUserID INT, OUT p_ModifiedDate DATETIME, IN p_PurchaseOrderID INT)
 BEGIN
     SET p_ModifiedDate = UTC_TIMESTAMP();
-    UPDATE vendor.VendorPurchaseOrder
+    UPDATE vendor.PurchaseOrder
        SET PurchaseOrderNumber = p_PurchaseOrderNumber, PurchaseOrderDesc = p_PurchaseOrderDesc, StartDate = p_StartDate,
            ExpirationDate = p_ExpirationDate, ModifiedUserID = COALESCE(p_ModifiedUserID, 0), ModifiedDate = p_ModifiedDate
      WHERE PurchaseOrderID = p_PurchaseOrderID;
@@ -926,7 +927,7 @@ END //
 
 CREATE PROCEDURE VendorPurchaseOrderDelete(IN p_PurchaseOrderID INT)
 BEGIN
-    DELETE FROM vendor.VendorPurchaseOrder WHERE PurchaseOrderID = p_PurchaseOrderID;
+    DELETE FROM vendor.PurchaseOrder WHERE PurchaseOrderID = p_PurchaseOrderID;
 END //
 
 -- Budget lines: one by ID, that of an order and budget (the duplicate check), or those of an
@@ -942,7 +943,7 @@ BEGIN
       LEFT JOIN accounting.Budget b ON b.BudgetID = l.BudgetID
       LEFT JOIN accounting.Account a ON a.AccountID = b.AccountID
       LEFT JOIN faster.TLBudgetYear y ON y.BudgetYearID = b.BudgetYearID
-      LEFT JOIN faster.TLAccountStatus s ON s.AccountStatusID = a.AccountStatusID
+      LEFT JOIN faster.TLAccountStatus s ON s.AccountStatusID = a.Status
      WHERE (p_PurchaseOrderAccountID IS NULL OR l.PurchaseOrderAccountID = p_PurchaseOrderAccountID)
        AND (p_PurchaseOrderID IS NULL OR l.PurchaseOrderID = p_PurchaseOrderID)
        AND (p_BudgetID IS NULL OR l.BudgetID = p_BudgetID)

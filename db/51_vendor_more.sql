@@ -19,7 +19,7 @@ CREATE TABLE VendorPaymentCategory (
     ModifiedUserID INT NOT NULL DEFAULT 0,
     ModifiedDate DATETIME NOT NULL,
     KEY IX_VendorPaymentCategory_Vendor (VendorID, PaymentCategoryID),
-    CONSTRAINT FK_VendorPaymentCategory_Vendor FOREIGN KEY (VendorID) REFERENCES Vendor (VendorID)
+    CONSTRAINT FK_VendorPaymentCategory_Vendor FOREIGN KEY (VendorID) REFERENCES Vendors (VendorID)
 );
 
 DELIMITER //
@@ -32,7 +32,7 @@ CREATE PROCEDURE VendorPurchaseOrderTotalEncumberedGet(IN p_VendorID INT)
 BEGIN
     SELECT CAST(COALESCE(SUM(l.Encumbered), 0) AS DECIMAL(18,2)) AS Encumbered
       FROM vendor.PurchaseOrderAccount l
-      JOIN vendor.VendorPurchaseOrder o ON o.PurchaseOrderID = l.PurchaseOrderID
+      JOIN vendor.PurchaseOrder o ON o.PurchaseOrderID = l.PurchaseOrderID
      WHERE o.VendorID = p_VendorID;
 END //
 
@@ -41,7 +41,7 @@ CREATE PROCEDURE VendorPurchaseOrderTotalExpendedGet(IN p_VendorID INT)
 BEGIN
     SELECT CAST(COALESCE(SUM(l.Expended), 0) AS DECIMAL(18,2)) AS Expended
       FROM vendor.PurchaseOrderAccount l
-      JOIN vendor.VendorPurchaseOrder o ON o.PurchaseOrderID = l.PurchaseOrderID
+      JOIN vendor.PurchaseOrder o ON o.PurchaseOrderID = l.PurchaseOrderID
      WHERE o.VendorID = p_VendorID;
 END //
 
@@ -52,7 +52,7 @@ CREATE PROCEDURE VendorPurchaseOrderTotalAvailableGet(IN p_VendorID INT, IN p_Pu
 BEGIN
     SELECT CAST(COALESCE(SUM(l.FundedAmount - l.Encumbered - l.Expended), 0) AS DECIMAL(18,2)) AS AvailableAmount
       FROM vendor.PurchaseOrderAccount l
-      JOIN vendor.VendorPurchaseOrder o ON o.PurchaseOrderID = l.PurchaseOrderID
+      JOIN vendor.PurchaseOrder o ON o.PurchaseOrderID = l.PurchaseOrderID
      WHERE o.VendorID = p_VendorID
        AND l.IsObsolete = 0
        AND o.ExpirationDate >= UTC_DATE()
@@ -79,8 +79,8 @@ BEGIN
            CAST(COALESCE(SUM(l.Encumbered), 0) AS DECIMAL(18,2)) AS Encumbered,
            CAST(COALESCE(SUM(l.Expended), 0) AS DECIMAL(18,2)) AS Expended,
            CAST(COALESCE(SUM(CASE WHEN l.IsObsolete = 0 THEN l.FundedAmount - l.Encumbered - l.Expended END), 0) AS DECIMAL(18,2)) AS AvailableAmount
-      FROM vendor.VendorPurchaseOrder o
-      JOIN vendor.Vendor v ON v.VendorID = o.VendorID
+      FROM vendor.PurchaseOrder o
+      JOIN vendor.Vendors v ON v.VendorID = o.VendorID
       LEFT JOIN vendor.PurchaseOrderAccount l ON l.PurchaseOrderID = o.PurchaseOrderID
      WHERE (p_VendorName IS NULL OR v.VendorName = p_VendorName)
        AND (p_VendorCode IS NULL OR v.VendorCode = p_VendorCode)
@@ -93,8 +93,8 @@ CREATE PROCEDURE VendorTopTenGet()
 BEGIN
     SELECT v.VendorName, v.VendorCode, CONCAT(v.VendorName, ' - ', v.VendorCode) AS VendorNameCode,
            CAST(SUM(l.Encumbered) AS DECIMAL(18,2)) AS Encumbered, CAST(SUM(l.Expended) AS DECIMAL(18,2)) AS Expended
-      FROM vendor.Vendor v
-      JOIN vendor.VendorPurchaseOrder o ON o.VendorID = v.VendorID
+      FROM vendor.Vendors v
+      JOIN vendor.PurchaseOrder o ON o.VendorID = v.VendorID
       JOIN vendor.PurchaseOrderAccount l ON l.PurchaseOrderID = o.PurchaseOrderID
      GROUP BY v.VendorID, v.VendorName, v.VendorCode
     HAVING SUM(l.Expended) > 0 OR SUM(l.Encumbered) > 0
@@ -145,12 +145,13 @@ CREATE PROCEDURE VendorSearchGet(IN p_VendorName VARCHAR(255), IN p_VendorCode V
     IN p_NumberOfRecordToDisplay INT)
 BEGIN
     CREATE OR REPLACE TEMPORARY TABLE VendorSearchFound AS
-    SELECT v.VendorID, v.VendorName, v.VendorCode, v.VendorPhone, v.VendorCity, v.VendorState,
+    SELECT v.VendorID, v.VendorName, v.VendorCode, v.VendorPhone, va.VendorCity, va.VendorState,
            COALESCE(s.VendorStatus, '') AS VendorStatus,
            (SELECT GROUP_CONCAT(c.VendorCategory ORDER BY c.VendorCategory SEPARATOR ', ')
               FROM vendor.VendorCategory vc JOIN faster.TLVendorCategory c ON c.VendorCategoryID = vc.VendorCategoryID
              WHERE vc.VendorID = v.VendorID) AS VendorCategory
-      FROM vendor.Vendor v
+      FROM vendor.Vendors v
+      LEFT JOIN vendor.VendorAddress va ON va.VendorID = v.VendorID AND va.AddressTypeID IS NULL
       LEFT JOIN faster.IXLATOVendorStatus s ON s.VendorStatusID = v.VendorStatusID
      WHERE (p_IsExact AND (v.VendorName = p_VendorName OR v.VendorCode = p_VendorCode))
         OR (NOT p_IsExact AND (v.VendorName LIKE CONCAT('%', REPLACE(p_VendorName, '[[]', '['), '%')
@@ -189,10 +190,10 @@ BEGIN
            COALESCE(c.PaymentCategoryDesc, '') AS PaymentCategoryDesc, COALESCE(t.PaymentType, '') AS PaymentType,
            COALESCE(po.PurchaseOrderNumber, '') AS PurchaseOrderNumber, COALESCE(cc.LastFourDigits, '') AS LastFourDigits
       FROM vendor.VendorPaymentCategory pc
-      JOIN vendor.Vendor v ON v.VendorID = pc.VendorID
+      JOIN vendor.Vendors v ON v.VendorID = pc.VendorID
       LEFT JOIN faster.IXLATOPaymentCategory c ON c.PaymentCategoryID = pc.PaymentCategoryID
       LEFT JOIN faster.IXLATOPaymentType t ON t.PaymentTypeID = pc.PaymentTypeID
-      LEFT JOIN vendor.VendorPurchaseOrder po ON po.PurchaseOrderID = pc.PurchaseOrderID
+      LEFT JOIN vendor.PurchaseOrder po ON po.PurchaseOrderID = pc.PurchaseOrderID
       LEFT JOIN accounting.CreditCard cc ON cc.CreditCardID = pc.CreditCardID
      WHERE (p_VendorPaymentCategoryID IS NULL OR pc.VendorPaymentCategoryID = p_VendorPaymentCategoryID)
        AND (p_VendorID IS NULL OR pc.VendorID = p_VendorID)

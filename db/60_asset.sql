@@ -51,7 +51,7 @@ CREATE TABLE Asset (
 );
 
 -- The acquire, bill, dispose and replace tabs: one row per asset, made with the asset.
-CREATE TABLE AssetAcquire (
+CREATE TABLE Acquire (
     AssetID INT NOT NULL PRIMARY KEY,
     AcquisitionID INT NULL,
     AcquireDate DATETIME NULL,
@@ -65,7 +65,7 @@ CREATE TABLE AssetAcquire (
     CONSTRAINT FK_AssetAcquire_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID) ON DELETE CASCADE
 );
 
-CREATE TABLE AssetBill (
+CREATE TABLE Bill (
     AssetID INT NOT NULL PRIMARY KEY,
     BillCode VARCHAR(3) NOT NULL,
     BaseRate DECIMAL(18,4) NOT NULL DEFAULT 0,
@@ -95,7 +95,7 @@ CREATE TABLE AssetBill (
     CONSTRAINT FK_AssetBill_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID) ON DELETE CASCADE
 );
 
-CREATE TABLE AssetDispose (
+CREATE TABLE Dispose (
     AssetID INT NOT NULL PRIMARY KEY,
     DisposeCost DECIMAL(18,2) NOT NULL DEFAULT 0,
     DisposeDate DATETIME NULL,
@@ -109,7 +109,7 @@ CREATE TABLE AssetDispose (
     CONSTRAINT FK_AssetDispose_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID) ON DELETE CASCADE
 );
 
-CREATE TABLE AssetReplace (
+CREATE TABLE `Replace` (
     AssetID INT NOT NULL PRIMARY KEY,
     ConditionFactor DECIMAL(18,4) NOT NULL DEFAULT 0,
     DeprecLifeExpect INT NULL,
@@ -126,7 +126,7 @@ CREATE TABLE AssetReplace (
 );
 
 -- The usages an asset is put to (codes of faster.TLAssetUsage).
-CREATE TABLE AssetUsage (
+CREATE TABLE `Usage` (
     AssetID INT NOT NULL,
     AssetUsage VARCHAR(10) NOT NULL,
     PRIMARY KEY (AssetID, AssetUsage),
@@ -134,7 +134,7 @@ CREATE TABLE AssetUsage (
 );
 
 -- Notes on an asset (AssetNote, AssetNoteInfo/InfoList).
-CREATE TABLE AssetNote (
+CREATE TABLE Note (
     AssetNoteID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
     AssetID INT NOT NULL,
     AssetNoteSubject VARCHAR(60) NULL,
@@ -227,8 +227,7 @@ INSERT IGNORE INTO security.UserOrganization (UserID, Organization, RoleID, IsDe
 INSERT IGNORE INTO security.UserMaintShop (UserID, MaintShop, RoleID, IsDefault) VALUES (1, 'FLT', 1, 0);
 INSERT IGNORE INTO TLDepartment (Department, DepartmentDesc) VALUES ('ROADS', 'Roads'), ('PARKS', 'Parks');
 INSERT IGNORE INTO TLVehicleEquivalencyClass (VehicleEquivalencyClassCode, VehicleEquivalencyClassDesc) VALUES ('P2', 'Pickup');
-INSERT IGNORE INTO TLClass (Class, ClassDesc, VehicleEquivalencyClassID)
-SELECT 'PICKUP', 'Pickup truck', VehicleEquivalencyClassID FROM TLVehicleEquivalencyClass WHERE VehicleEquivalencyClassCode = 'P2';
+INSERT IGNORE INTO TLClass (Class, ClassDesc, VehicleEquivalencyClassCode) VALUES ('PICKUP', 'Pickup truck', 'P2');
 INSERT IGNORE INTO TLClass (Class, ClassDesc) VALUES ('SEDAN', 'Sedan');
 INSERT IGNORE INTO TLMake (MakeID, Make) VALUES (1, 'Ford'), (2, 'Chevrolet');
 INSERT IGNORE INTO TLModel (ModelID, MakeID, Model) VALUES (1, 1, 'F-150'), (2, 2, 'Silverado');
@@ -270,10 +269,10 @@ BEGIN
         p_BodySerialNumber, p_ChassisSerialNumber, p_Site, COALESCE(p_Year, 0), COALESCE(p_StateID, 0), p_ZipCode,
         p_FleetNumber, p_CreatedDate, COALESCE(p_CreatedUserID, 0), p_ModifiedDate, COALESCE(p_ModifiedUserID, 0));
     SET p_AssetID = LAST_INSERT_ID();
-    INSERT INTO asset.AssetAcquire (AssetID) VALUES (p_AssetID);
-    INSERT INTO asset.AssetBill (AssetID, BillCode) VALUES (p_AssetID, p_BillCode);
-    INSERT INTO asset.AssetDispose (AssetID) VALUES (p_AssetID);
-    INSERT INTO asset.AssetReplace (AssetID) VALUES (p_AssetID);
+    INSERT INTO asset.Acquire (AssetID) VALUES (p_AssetID);
+    INSERT INTO asset.Bill (AssetID, BillCode) VALUES (p_AssetID, p_BillCode);
+    INSERT INTO asset.Dispose (AssetID) VALUES (p_AssetID);
+    INSERT INTO asset.Replace (AssetID) VALUES (p_AssetID);
 END //
 
 -- The ID of the asset (not a template) holding this number in this organization; no row when free.
@@ -323,7 +322,7 @@ BEGIN
       LEFT JOIN faster.TLMaintShop s ON s.MaintShop = a.AssetShop
       LEFT JOIN faster.TLAvailability av ON av.Availability = a.Availability
       LEFT JOIN faster.TLClass c ON c.Class = a.Class
-      LEFT JOIN faster.TLVehicleEquivalencyClass vec ON vec.VehicleEquivalencyClassID = c.VehicleEquivalencyClassID
+      LEFT JOIN faster.TLVehicleEquivalencyClass vec ON vec.VehicleEquivalencyClassCode = c.VehicleEquivalencyClassCode
       LEFT JOIN faster.TLColor co ON co.ColorID = a.ColorID
       LEFT JOIN faster.TLDriveTrain dt ON dt.DriveTrain = a.DriveTrain
       LEFT JOIN faster.TLMake mk ON mk.MakeID = a.MakeID
@@ -333,7 +332,7 @@ BEGIN
      WHERE a.AssetID = p_AssetID;
 
     SELECT u.AssetID, u.AssetUsage, t.AssetUsageDesc
-      FROM asset.AssetUsage u
+      FROM asset.Usage u
       LEFT JOIN faster.TLAssetUsage t ON t.AssetUsage = u.AssetUsage
      WHERE u.AssetID = p_AssetID
      ORDER BY u.AssetUsage;
@@ -367,12 +366,12 @@ END //
 
 CREATE PROCEDURE AssetUsageInsert(IN p_AssetID INT, IN p_AssetUsage VARCHAR(10))
 BEGIN
-    INSERT INTO asset.AssetUsage (AssetID, AssetUsage) VALUES (p_AssetID, p_AssetUsage);
+    INSERT INTO asset.Usage (AssetID, AssetUsage) VALUES (p_AssetID, p_AssetUsage);
 END //
 
 CREATE PROCEDURE AssetUsageDelete(IN p_AssetID INT, IN p_AssetUsage VARCHAR(10))
 BEGIN
-    DELETE FROM asset.AssetUsage WHERE AssetID = p_AssetID AND AssetUsage = p_AssetUsage;
+    DELETE FROM asset.Usage WHERE AssetID = p_AssetID AND AssetUsage = p_AssetUsage;
 END //
 
 -- ---------------------------------------------------------------------------------------------
@@ -388,7 +387,7 @@ BEGIN
            CAST(NULL AS CHAR) AS VendorName, CAST(NULL AS CHAR) AS VendorCode,
            CAST(NULL AS CHAR) AS AcquisitionOrganization, CAST(NULL AS SIGNED) AS AcquisitionStatusID,
            CAST(NULL AS CHAR) AS AcquisitionNumber, aq.ReplacedAssetNumber
-      FROM asset.AssetAcquire aq
+      FROM asset.Acquire aq
       JOIN asset.Asset a ON a.AssetID = aq.AssetID
       LEFT JOIN faster.TLAcquireType t ON t.AcquireTypeID = aq.AcquireTypeID
      WHERE aq.AssetID = p_AssetID;
@@ -400,7 +399,7 @@ CREATE PROCEDURE AssetAcquireInsert(
     IN p_AcquireTitle VARCHAR(50), IN p_AcquireTypeID INT, IN p_ContextInfo VARCHAR(100), IN p_ReplacedAssetNumber VARCHAR(20))
 BEGIN
     UPDATE asset.Asset SET InServiceDate = p_InServiceDate WHERE AssetID = p_AssetID;
-    INSERT INTO asset.AssetAcquire (AssetID, AcquisitionID, AcquireDate, AcquireCost, AcquireCapitalizedCost,
+    INSERT INTO asset.Acquire (AssetID, AcquisitionID, AcquireDate, AcquireCost, AcquireCapitalizedCost,
         AcquireVendorID, PurchaseOrderID, AcquireTitle, AcquireTypeID, ReplacedAssetNumber)
     VALUES (p_AssetID, p_AcquisitionID, p_AcquireDate, COALESCE(p_AcquireCost, 0), COALESCE(p_AcquireCapitalizedCost, 0),
         p_AcquireVendorID, p_PurchaseOrderID, p_AcquireTitle, p_AcquireTypeID, p_ReplacedAssetNumber);
@@ -412,7 +411,7 @@ CREATE PROCEDURE AssetAcquireUpdate(
     IN p_AcquireCapitalizedCost DECIMAL(18,2), IN p_AcquireVendorID INT, IN p_AcquisitionID INT, IN p_PurchaseOrderID INT,
     IN p_AcquireTitle VARCHAR(50), IN p_AcquireTypeID INT, IN p_ContextInfo VARCHAR(100), IN p_ReplacedAssetNumber VARCHAR(20))
 BEGIN
-    UPDATE asset.AssetAcquire aq JOIN asset.Asset a ON a.AssetID = aq.AssetID
+    UPDATE asset.Acquire aq JOIN asset.Asset a ON a.AssetID = aq.AssetID
        SET aq.AcquireDate = p_AcquireDate, a.InServiceDate = p_InServiceDate, aq.AcquireCost = COALESCE(p_AcquireCost, 0),
            aq.AcquireCapitalizedCost = COALESCE(p_AcquireCapitalizedCost, 0), aq.AcquireVendorID = p_AcquireVendorID,
            aq.AcquisitionID = p_AcquisitionID, aq.PurchaseOrderID = p_PurchaseOrderID, aq.AcquireTitle = p_AcquireTitle,
@@ -422,7 +421,7 @@ END //
 
 CREATE PROCEDURE AssetAcquireDelete(IN p_AssetID INT)
 BEGIN
-    DELETE FROM asset.AssetAcquire WHERE AssetID = p_AssetID;
+    DELETE FROM asset.Acquire WHERE AssetID = p_AssetID;
 END //
 
 CREATE PROCEDURE AssetBillGet(IN p_AssetID INT)
@@ -443,7 +442,7 @@ BEGIN
            CAST(NULL AS CHAR) AS CustomRateTypeDesc, CAST(NULL AS DECIMAL(18,4)) AS RateOverrideRate,
            CAST(NULL AS DECIMAL(18,4)) AS RateOverrideIndirectRate, CAST(NULL AS CHAR) AS RateOverrideDesc,
            b.CostPerMeterTypeID, CAST(NULL AS CHAR) AS MeterDesc, CAST(NULL AS SIGNED) AS MeterID
-      FROM asset.AssetBill b
+      FROM asset.Bill b
       LEFT JOIN faster.TLBillCode bc ON bc.BillCode = b.BillCode
      WHERE b.AssetID = p_AssetID;
 END //
@@ -458,7 +457,7 @@ CREATE PROCEDURE AssetBillInsert(
     IN p_MeterRateOverride DECIMAL(18,4), IN p_IsAppliedPastResidualValue BOOLEAN, IN p_ContextInfo VARCHAR(100),
     IN p_CostPerMeterTypeID INT)
 BEGIN
-    INSERT INTO asset.AssetBill (AssetID, BaseRate, BaseRateDetails, BillCode, CustomRate, CustomRateType,
+    INSERT INTO asset.Bill (AssetID, BaseRate, BaseRateDetails, BillCode, CustomRate, CustomRateType,
         InsurCoverAmount, InsurPremiumRate, IsBillJan, IsBillFeb, IsBillMar, IsBillApr, IsBillMay, IsBillJun, IsBillJul,
         IsBillAug, IsBillSep, IsBillOct, IsBillNov, IsBillDec, LeasePenaltyRate, RepairRateOverride, ReplaceFundRate,
         MeterRateOverride, IsAppliedPastResidualValue, CostPerMeterTypeID)
@@ -480,7 +479,7 @@ CREATE PROCEDURE AssetBillUpdate(
     IN p_MeterRateOverride DECIMAL(18,4), IN p_IsAppliedPastResidualValue BOOLEAN, IN p_ContextInfo VARCHAR(100),
     IN p_CostPerMeterTypeID INT)
 BEGIN
-    UPDATE asset.AssetBill
+    UPDATE asset.Bill
        SET BaseRate = COALESCE(p_BaseRate, 0), BaseRateDetails = p_BaseRateDetails, BillCode = p_BillCode,
            CustomRate = COALESCE(p_CustomRate, 0), CustomRateType = p_CustomRateType,
            InsurCoverAmount = COALESCE(p_InsurCoverAmount, 0), InsurPremiumRate = COALESCE(p_InsurPremiumRate, 0),
@@ -496,7 +495,7 @@ END //
 
 CREATE PROCEDURE AssetBillDelete(IN p_AssetID INT, IN p_ContextInfo VARCHAR(100))
 BEGIN
-    DELETE FROM asset.AssetBill WHERE AssetID = p_AssetID;
+    DELETE FROM asset.Bill WHERE AssetID = p_AssetID;
 END //
 
 -- AssetNumber/AssetOrganization are those of the asset that replaces this one.
@@ -508,7 +507,7 @@ BEGIN
            CASE d.DisposeStatus WHEN 'S' THEN 'Sold' WHEN 'A' THEN 'Auctioned' WHEN 'T' THEN 'Transferred'
                 WHEN 'J' THEN 'Junked' ELSE d.DisposeStatus END AS DisposeStatusDesc,
            d.PurchaseOrderID
-      FROM asset.AssetDispose d
+      FROM asset.Dispose d
       LEFT JOIN asset.Asset r ON r.AssetID = d.ReplaceByAssetID
      WHERE d.AssetID = p_AssetID;
 END //
@@ -518,7 +517,7 @@ CREATE PROCEDURE AssetDisposeInsert(
     IN p_DisposeStatus VARCHAR(1), IN p_DisposeVendorID INT, IN p_OutServiceDate DATETIME, IN p_SaleProceeds DECIMAL(18,2),
     IN p_ReplaceByAssetID INT, IN p_ContextInfo VARCHAR(100))
 BEGIN
-    INSERT INTO asset.AssetDispose (AssetID, DisposeCost, DisposeDate, DisposePurchaseOrder, DisposeStatus,
+    INSERT INTO asset.Dispose (AssetID, DisposeCost, DisposeDate, DisposePurchaseOrder, DisposeStatus,
         DisposeVendorID, OutServiceDate, SaleProceeds, ReplaceByAssetID)
     VALUES (p_AssetID, COALESCE(p_DisposeCost, 0), p_DisposeDate, p_DisposePurchaseOrder, p_DisposeStatus,
         p_DisposeVendorID, p_OutServiceDate, COALESCE(p_SaleProceeds, 0), p_ReplaceByAssetID);
@@ -529,7 +528,7 @@ CREATE PROCEDURE AssetDisposeUpdate(
     IN p_DisposeStatus VARCHAR(1), IN p_DisposeVendorID INT, IN p_OutServiceDate DATETIME, IN p_SaleProceeds DECIMAL(18,2),
     IN p_ReplaceByAssetID INT, IN p_ContextInfo VARCHAR(100))
 BEGIN
-    UPDATE asset.AssetDispose
+    UPDATE asset.Dispose
        SET DisposeCost = COALESCE(p_DisposeCost, 0), DisposeDate = p_DisposeDate, DisposePurchaseOrder = p_DisposePurchaseOrder,
            DisposeStatus = p_DisposeStatus, DisposeVendorID = p_DisposeVendorID, OutServiceDate = p_OutServiceDate,
            SaleProceeds = COALESCE(p_SaleProceeds, 0), ReplaceByAssetID = p_ReplaceByAssetID
@@ -538,7 +537,7 @@ END //
 
 CREATE PROCEDURE AssetDisposeDelete(IN p_AssetID INT, IN p_ContextInfo VARCHAR(100))
 BEGIN
-    DELETE FROM asset.AssetDispose WHERE AssetID = p_AssetID;
+    DELETE FROM asset.Dispose WHERE AssetID = p_AssetID;
 END //
 
 CREATE PROCEDURE AssetReplaceGet(IN p_AssetID INT)
@@ -546,7 +545,7 @@ BEGIN
     SELECT r.AssetID, r.ConditionFactor, r.DeprecLifeExpect, r.ExpireDate, r.InflationRate, r.MeterID,
            r.ReplaceCollected, r.ReplaceFundID, r.ReplaceGroupID, r.ResidualValue, r.SalvageRate, r.UsefulLife,
            CAST(NULL AS CHAR) AS ReplaceFundDesc, CAST(NULL AS CHAR) AS ReplaceGroupDesc, CAST(NULL AS CHAR) AS MeterDesc
-      FROM asset.AssetReplace r
+      FROM asset.Replace r
      WHERE r.AssetID = p_AssetID;
 END //
 
@@ -556,7 +555,7 @@ CREATE PROCEDURE AssetReplaceInsert(
     IN p_ResidualValue DECIMAL(18,2), IN p_SalvageRate DECIMAL(18,4), IN p_UsefulLife INT, IN p_ContextInfo VARCHAR(100),
     IN p_MeterID INT)
 BEGIN
-    INSERT INTO asset.AssetReplace (AssetID, ConditionFactor, DeprecLifeExpect, ExpireDate, InflationRate,
+    INSERT INTO asset.Replace (AssetID, ConditionFactor, DeprecLifeExpect, ExpireDate, InflationRate,
         ReplaceCollected, ReplaceFundID, ReplaceGroupID, ResidualValue, SalvageRate, UsefulLife, MeterID)
     VALUES (p_AssetID, COALESCE(p_ConditionFactor, 0), p_DeprecLifeExpect, p_ExpireDate, COALESCE(p_InflationRate, 0),
         COALESCE(p_ReplaceCollected, 0), p_ReplaceFundID, p_ReplaceGroupID, COALESCE(p_ResidualValue, 0),
@@ -569,7 +568,7 @@ CREATE PROCEDURE AssetReplaceUpdate(
     IN p_ResidualValue DECIMAL(18,2), IN p_SalvageRate DECIMAL(18,4), IN p_UsefulLife INT, IN p_ContextInfo VARCHAR(100),
     IN p_MeterID INT)
 BEGIN
-    UPDATE asset.AssetReplace
+    UPDATE asset.Replace
        SET ConditionFactor = COALESCE(p_ConditionFactor, 0), DeprecLifeExpect = p_DeprecLifeExpect, ExpireDate = p_ExpireDate,
            InflationRate = COALESCE(p_InflationRate, 0), ReplaceCollected = COALESCE(p_ReplaceCollected, 0),
            ReplaceFundID = p_ReplaceFundID, ReplaceGroupID = p_ReplaceGroupID, ResidualValue = COALESCE(p_ResidualValue, 0),
@@ -579,7 +578,7 @@ END //
 
 CREATE PROCEDURE AssetReplaceDelete(IN p_AssetID INT, IN p_ContextInfo VARCHAR(100))
 BEGIN
-    DELETE FROM asset.AssetReplace WHERE AssetID = p_AssetID;
+    DELETE FROM asset.Replace WHERE AssetID = p_AssetID;
 END //
 
 -- ---------------------------------------------------------------------------------------------
@@ -591,7 +590,7 @@ BEGIN
     SELECT n.AssetNoteID, n.AssetID, n.AssetNoteText, n.AssetNoteSubject, n.CreatedDate, n.ModifiedDate,
            n.CreatedUserID, n.ModifiedUserID, COALESCE(p.FirstName, u.UserName, '') AS ModifiedUserFirstName,
            COALESCE(p.LastName, '') AS ModifiedUserLastName
-      FROM asset.AssetNote n
+      FROM asset.Note n
       LEFT JOIN security.Users u ON u.UserID = n.ModifiedUserID
       LEFT JOIN faster.Person p ON p.PersonID = u.PersonID
      WHERE (p_AssetNoteID IS NULL OR n.AssetNoteID = p_AssetNoteID)
@@ -606,7 +605,7 @@ CREATE PROCEDURE AssetNoteInsert(
 BEGIN
     SET p_CreatedDate = UTC_TIMESTAMP();
     SET p_ModifiedDate = p_CreatedDate;
-    INSERT INTO asset.AssetNote (AssetID, AssetNoteSubject, AssetNoteText, CreatedDate, CreatedUserID, ModifiedDate, ModifiedUserID)
+    INSERT INTO asset.Note (AssetID, AssetNoteSubject, AssetNoteText, CreatedDate, CreatedUserID, ModifiedDate, ModifiedUserID)
     VALUES (p_AssetID, p_AssetNoteSubject, COALESCE(p_AssetNoteText, ''), p_CreatedDate, COALESCE(p_CreatedUserID, 0),
         p_ModifiedDate, COALESCE(p_ModifiedUserID, 0));
     SET p_AssetNoteID = LAST_INSERT_ID();
@@ -617,7 +616,7 @@ CREATE PROCEDURE AssetNoteUpdate(
     IN p_ContextInfo VARCHAR(100), IN p_AssetNoteID INT)
 BEGIN
     SET p_ModifiedDate = UTC_TIMESTAMP();
-    UPDATE asset.AssetNote
+    UPDATE asset.Note
        SET AssetNoteText = COALESCE(p_AssetNoteText, ''), AssetNoteSubject = p_AssetNoteSubject,
            ModifiedDate = p_ModifiedDate, ModifiedUserID = COALESCE(p_ModifiedUserID, 0)
      WHERE AssetNoteID = p_AssetNoteID;
@@ -625,7 +624,7 @@ END //
 
 CREATE PROCEDURE AssetNoteDelete(IN p_AssetNoteID INT, IN p_ContextInfo VARCHAR(100))
 BEGIN
-    DELETE FROM asset.AssetNote WHERE AssetNoteID = p_AssetNoteID;
+    DELETE FROM asset.Note WHERE AssetNoteID = p_AssetNoteID;
 END //
 
 DELIMITER ;

@@ -377,7 +377,7 @@ INSERT IGNORE INTO IXLATODateCycle (DateCycleID, DateCycleDesc) VALUES
 
 USE asset;
 
-CREATE TABLE AssetPm (
+CREATE TABLE Pm (
     AssetPmID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
     AssetID INT NOT NULL,
     Pm VARCHAR(1) NOT NULL,
@@ -387,17 +387,17 @@ CREATE TABLE AssetPm (
     CONSTRAINT FK_AssetPm_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID) ON DELETE CASCADE
 );
 
-CREATE TABLE AssetPmMeterCycle (
+CREATE TABLE PmMeterCycle (
     AssetPmID INT NOT NULL,
     AssetMeterID INT NOT NULL,
     PmMeterLength INT NOT NULL,
     PmMeterPrevious INT NULL,
     PmMeterNext INT NULL,
     PRIMARY KEY (AssetPmID, AssetMeterID),
-    CONSTRAINT FK_AssetPmMeterCycle_AssetPm FOREIGN KEY (AssetPmID) REFERENCES asset.AssetPm (AssetPmID) ON DELETE CASCADE
+    CONSTRAINT FK_AssetPmMeterCycle_AssetPm FOREIGN KEY (AssetPmID) REFERENCES asset.Pm (AssetPmID) ON DELETE CASCADE
 );
 
-CREATE TABLE AssetPmDateCycle (
+CREATE TABLE PmDateCycle (
     AssetPmID INT NOT NULL,
     DateCycleID INT NOT NULL,
     PmDateLength INT NOT NULL,
@@ -406,10 +406,10 @@ CREATE TABLE AssetPmDateCycle (
     CreatedDate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
     ModifiedDate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
     PRIMARY KEY (AssetPmID, DateCycleID),
-    CONSTRAINT FK_AssetPmDateCycle_AssetPm FOREIGN KEY (AssetPmID) REFERENCES asset.AssetPm (AssetPmID) ON DELETE CASCADE
+    CONSTRAINT FK_AssetPmDateCycle_AssetPm FOREIGN KEY (AssetPmID) REFERENCES asset.Pm (AssetPmID) ON DELETE CASCADE
 );
 
-CREATE TABLE AssetPmFuelCycle (
+CREATE TABLE PmFuelCycle (
     AssetPmID INT NOT NULL,
     FuelID INT NOT NULL,
     PmFuelLength INT NOT NULL,
@@ -417,7 +417,7 @@ CREATE TABLE AssetPmFuelCycle (
     PmFuelNext INT NULL,
     IsPmFuelCycleDue BOOLEAN NOT NULL DEFAULT 0,
     PRIMARY KEY (AssetPmID, FuelID),
-    CONSTRAINT FK_AssetPmFuelCycle_AssetPm FOREIGN KEY (AssetPmID) REFERENCES asset.AssetPm (AssetPmID) ON DELETE CASCADE
+    CONSTRAINT FK_AssetPmFuelCycle_AssetPm FOREIGN KEY (AssetPmID) REFERENCES asset.Pm (AssetPmID) ON DELETE CASCADE
 );
 
 DELIMITER //
@@ -452,24 +452,24 @@ SELECT p.AssetPmID, p.AssetID, p.Pm, 'Meter' AS CycleKind, m.MeterID AS CycleTyp
        CAST(c.PmMeterPrevious AS CHAR) AS Previous, CAST(c.PmMeterNext AS CHAR) AS Next,
        CAST(NULL AS DATETIME) AS NextDate, CAST(c.PmMeterNext - m.ActualReading AS DECIMAL(18,3)) AS Remaining,
        (c.PmMeterNext <= m.ActualReading) AS IsDue, 0 AS IsPmFuelCycleDue
-  FROM asset.AssetPm p
-  JOIN asset.AssetPmMeterCycle c ON c.AssetPmID = p.AssetPmID
+  FROM asset.Pm p
+  JOIN asset.PmMeterCycle c ON c.AssetPmID = p.AssetPmID
   JOIN asset.Meter m ON m.MeterID = c.AssetMeterID
   JOIN faster.TLMeterType t ON t.MeterTypeID = m.MeterTypeID
 UNION ALL
 SELECT p.AssetPmID, p.AssetID, p.Pm, 'Date', c.DateCycleID, COALESCE(d.DateCycleDesc, ''), CAST(c.DateCycleID AS CHAR),
        c.PmDateLength, DATE_FORMAT(c.PmDatePreviousDate, '%Y-%m-%d'), DATE_FORMAT(c.PmDateNextDate, '%Y-%m-%d'),
        c.PmDateNextDate, DATEDIFF(c.PmDateNextDate, UTC_TIMESTAMP()), (c.PmDateNextDate <= UTC_TIMESTAMP()), 0
-  FROM asset.AssetPm p
-  JOIN asset.AssetPmDateCycle c ON c.AssetPmID = p.AssetPmID
+  FROM asset.Pm p
+  JOIN asset.PmDateCycle c ON c.AssetPmID = p.AssetPmID
   LEFT JOIN faster.IXLATODateCycle d ON d.DateCycleID = c.DateCycleID
 UNION ALL
 SELECT p.AssetPmID, p.AssetID, p.Pm, 'Fuel', c.FuelID, 'Fuel', COALESCE(f.Fuel, CAST(c.FuelID AS CHAR)), c.PmFuelLength,
        CAST(c.PmFuelPrevious AS CHAR), CAST(c.PmFuelNext AS CHAR), NULL,
        c.PmFuelNext - asset.FuelUsed(p.AssetID, c.FuelID),
        (c.IsPmFuelCycleDue = 1 OR asset.FuelUsed(p.AssetID, c.FuelID) >= c.PmFuelNext), c.IsPmFuelCycleDue
-  FROM asset.AssetPm p
-  JOIN asset.AssetPmFuelCycle c ON c.AssetPmID = p.AssetPmID
+  FROM asset.Pm p
+  JOIN asset.PmFuelCycle c ON c.AssetPmID = p.AssetPmID
   LEFT JOIN faster.TLFuel f ON f.FuelID = c.FuelID;
 
 USE faster;
@@ -480,7 +480,7 @@ DELIMITER //
 CREATE PROCEDURE AssetPmGet(IN p_AssetPmID INT, IN p_AssetID INT, IN p_Pm VARCHAR(1), IN p_Pm2 VARCHAR(1))
 BEGIN
     SELECT p.AssetPmID, p.AssetID, p.Pm, a.AssetNumber
-      FROM asset.AssetPm p
+      FROM asset.Pm p
       JOIN asset.Asset a ON a.AssetID = p.AssetID
      WHERE (p_AssetPmID IS NULL OR p.AssetPmID = p_AssetPmID)
        AND (p_AssetID IS NULL OR p.AssetID = p_AssetID)
@@ -491,13 +491,13 @@ END //
 -- The schedule of that type on the asset, if any (no row when there is none).
 CREATE PROCEDURE AssetPmIsExists(IN p_AssetID INT, IN p_Pm VARCHAR(1))
 BEGIN
-    SELECT AssetPmID FROM asset.AssetPm WHERE AssetID = p_AssetID AND Pm = p_Pm;
+    SELECT AssetPmID FROM asset.Pm WHERE AssetID = p_AssetID AND Pm = p_Pm;
 END //
 
 CREATE PROCEDURE AssetPmInsert(OUT p_AssetPmID INT, IN p_AssetID INT, IN p_Pm VARCHAR(1), IN p_ContextInfo VARCHAR(100))
 BEGIN
-    SET p_AssetPmID = (SELECT COALESCE(MAX(AssetPmID), 0) + 1 FROM asset.AssetPm);
-    INSERT INTO asset.AssetPm (AssetPmID, AssetID, Pm) VALUES (p_AssetPmID, p_AssetID, p_Pm);
+    SET p_AssetPmID = (SELECT COALESCE(MAX(AssetPmID), 0) + 1 FROM asset.Pm);
+    INSERT INTO asset.Pm (AssetPmID, AssetID, Pm) VALUES (p_AssetPmID, p_AssetID, p_Pm);
 END //
 
 -- A schedule with its first meter cycle (p_PmNext = previous + length).
@@ -505,9 +505,9 @@ CREATE PROCEDURE AssetPmWithMeterCycleInsert(
     OUT p_AssetPmID INT, IN p_Pm VARCHAR(1), IN p_AssetID INT, IN p_PmLength INT, IN p_ContextInfo VARCHAR(100),
     IN p_AssetMeterID INT, IN p_PmPrevious INT, IN p_PmNext INT)
 BEGIN
-    INSERT INTO asset.AssetPm (AssetID, Pm) VALUES (p_AssetID, p_Pm);
+    INSERT INTO asset.Pm (AssetID, Pm) VALUES (p_AssetID, p_Pm);
     SET p_AssetPmID = LAST_INSERT_ID();
-    INSERT INTO asset.AssetPmMeterCycle (AssetPmID, AssetMeterID, PmMeterLength, PmMeterPrevious, PmMeterNext)
+    INSERT INTO asset.PmMeterCycle (AssetPmID, AssetMeterID, PmMeterLength, PmMeterPrevious, PmMeterNext)
     VALUES (p_AssetPmID, p_AssetMeterID, p_PmLength, p_PmPrevious, p_PmNext);
 END //
 
@@ -516,9 +516,9 @@ CREATE PROCEDURE AssetPmWithDateCycleInsert(
     OUT p_AssetPmID INT, IN p_Pm VARCHAR(1), IN p_AssetID INT, IN p_PmLength INT, IN p_ContextInfo VARCHAR(100),
     IN p_DateCycleID INT, IN p_PmDateNextDate DATETIME, IN p_PmDatePreviousDate DATETIME)
 BEGIN
-    INSERT INTO asset.AssetPm (AssetID, Pm) VALUES (p_AssetID, p_Pm);
+    INSERT INTO asset.Pm (AssetID, Pm) VALUES (p_AssetID, p_Pm);
     SET p_AssetPmID = LAST_INSERT_ID();
-    INSERT INTO asset.AssetPmDateCycle (AssetPmID, DateCycleID, PmDateLength, PmDatePreviousDate, PmDateNextDate)
+    INSERT INTO asset.PmDateCycle (AssetPmID, DateCycleID, PmDateLength, PmDatePreviousDate, PmDateNextDate)
     VALUES (p_AssetPmID, p_DateCycleID, p_PmLength, p_PmDatePreviousDate, p_PmDateNextDate);
 END //
 
@@ -527,21 +527,21 @@ CREATE PROCEDURE AssetPmWithFuelCycleInsert(
     OUT p_AssetPmID INT, IN p_Pm VARCHAR(1), IN p_AssetID INT, IN p_PmLength INT, IN p_ContextInfo VARCHAR(100),
     IN p_FuelID INT, IN p_PmPrevious INT, IN p_PmNext INT, IN p_IsPmFuelCycleDue BOOLEAN)
 BEGIN
-    INSERT INTO asset.AssetPm (AssetID, Pm) VALUES (p_AssetID, p_Pm);
+    INSERT INTO asset.Pm (AssetID, Pm) VALUES (p_AssetID, p_Pm);
     SET p_AssetPmID = LAST_INSERT_ID();
-    INSERT INTO asset.AssetPmFuelCycle (AssetPmID, FuelID, PmFuelLength, PmFuelPrevious, PmFuelNext, IsPmFuelCycleDue)
+    INSERT INTO asset.PmFuelCycle (AssetPmID, FuelID, PmFuelLength, PmFuelPrevious, PmFuelNext, IsPmFuelCycleDue)
     VALUES (p_AssetPmID, p_FuelID, p_PmLength, p_PmPrevious, p_PmNext, COALESCE(p_IsPmFuelCycleDue, 0));
 END //
 
 CREATE PROCEDURE AssetPmUpdate(IN p_AssetPmID INT, IN p_Pm VARCHAR(1), IN p_ContextInfo VARCHAR(100))
 BEGIN
-    UPDATE asset.AssetPm SET Pm = p_Pm, ModifiedDate = UTC_TIMESTAMP() WHERE AssetPmID = p_AssetPmID;
+    UPDATE asset.Pm SET Pm = p_Pm, ModifiedDate = UTC_TIMESTAMP() WHERE AssetPmID = p_AssetPmID;
 END //
 
 -- The schedule goes with its cycles (cascade, so only the schedule counts as affected).
 CREATE PROCEDURE AssetPmDelete(IN p_AssetPmID INT, IN p_ContextInfo VARCHAR(100))
 BEGIN
-    DELETE FROM asset.AssetPm WHERE AssetPmID = p_AssetPmID;
+    DELETE FROM asset.Pm WHERE AssetPmID = p_AssetPmID;
 END //
 
 -- Meter cycles of a schedule (or one by meter), or those of an asset's schedules (AssetPmInfo's
@@ -549,8 +549,8 @@ END //
 CREATE PROCEDURE AssetPmMeterCycleGet(IN p_AssetPmID INT, IN p_AssetMeterID INT, IN p_AssetID INT)
 BEGIN
     SELECT c.AssetPmID, c.AssetMeterID, c.PmMeterLength, c.PmMeterPrevious, c.PmMeterNext, t.MeterDesc
-      FROM asset.AssetPmMeterCycle c
-      JOIN asset.AssetPm p ON p.AssetPmID = c.AssetPmID
+      FROM asset.PmMeterCycle c
+      JOIN asset.Pm p ON p.AssetPmID = c.AssetPmID
       LEFT JOIN asset.Meter m ON m.MeterID = c.AssetMeterID
       LEFT JOIN faster.TLMeterType t ON t.MeterTypeID = m.MeterTypeID
      WHERE (p_AssetPmID IS NULL OR c.AssetPmID = p_AssetPmID)
@@ -561,14 +561,14 @@ END //
 
 CREATE PROCEDURE AssetPmMeterCycleIsExists(IN p_AssetPmID INT, IN p_AssetMeterID INT)
 BEGIN
-    SELECT AssetPmID FROM asset.AssetPmMeterCycle WHERE AssetPmID = p_AssetPmID AND AssetMeterID = p_AssetMeterID;
+    SELECT AssetPmID FROM asset.PmMeterCycle WHERE AssetPmID = p_AssetPmID AND AssetMeterID = p_AssetMeterID;
 END //
 
 CREATE PROCEDURE AssetPmMeterCycleInsert(
     IN p_AssetPmID INT, IN p_AssetMeterID INT, IN p_PmLength INT, IN p_PmPrevious INT, IN p_PmNext INT,
     IN p_ContextInfo VARCHAR(100))
 BEGIN
-    INSERT INTO asset.AssetPmMeterCycle (AssetPmID, AssetMeterID, PmMeterLength, PmMeterPrevious, PmMeterNext)
+    INSERT INTO asset.PmMeterCycle (AssetPmID, AssetMeterID, PmMeterLength, PmMeterPrevious, PmMeterNext)
     VALUES (p_AssetPmID, p_AssetMeterID, p_PmLength, p_PmPrevious, p_PmNext);
 END //
 
@@ -576,14 +576,14 @@ CREATE PROCEDURE AssetPmMeterCycleUpdate(
     IN p_AssetPmID INT, IN p_AssetMeterID INT, IN p_PmLength INT, IN p_PmPrevious INT, IN p_PmNext INT,
     IN p_ContextInfo VARCHAR(100))
 BEGIN
-    UPDATE asset.AssetPmMeterCycle
+    UPDATE asset.PmMeterCycle
        SET PmMeterLength = p_PmLength, PmMeterPrevious = p_PmPrevious, PmMeterNext = p_PmNext
      WHERE AssetPmID = p_AssetPmID AND AssetMeterID = p_AssetMeterID;
 END //
 
 CREATE PROCEDURE AssetPmMeterCycleDelete(IN p_AssetPmID INT, IN p_AssetMeterID INT, IN p_ContextInfo VARCHAR(100))
 BEGIN
-    DELETE FROM asset.AssetPmMeterCycle WHERE AssetPmID = p_AssetPmID AND AssetMeterID = p_AssetMeterID;
+    DELETE FROM asset.PmMeterCycle WHERE AssetPmID = p_AssetPmID AND AssetMeterID = p_AssetMeterID;
 END //
 
 -- Date cycles of a schedule (or one by cycle), or those falling due between p_StartDate and
@@ -597,8 +597,8 @@ BEGIN
            COALESCE(d.DateCycleDesc, '') AS DateCycleDesc, c.CreatedDate, c.ModifiedDate, p.Pm, asset.PmDesc(p.Pm) AS PmDesc,
            a.AssetNumber, a.AssetDepartment AS Department, COALESCE(dp.DepartmentDesc, '') AS DepartmentDesc,
            a.AssetOrganization AS Organization, COALESCE(o.OrganizationDesc, '') AS OrganizationDesc
-      FROM asset.AssetPmDateCycle c
-      JOIN asset.AssetPm p ON p.AssetPmID = c.AssetPmID
+      FROM asset.PmDateCycle c
+      JOIN asset.Pm p ON p.AssetPmID = c.AssetPmID
       JOIN asset.Asset a ON a.AssetID = p.AssetID
       LEFT JOIN faster.IXLATODateCycle d ON d.DateCycleID = c.DateCycleID
       LEFT JOIN faster.TLDepartment dp ON dp.Department = a.AssetDepartment
@@ -613,14 +613,14 @@ END //
 
 CREATE PROCEDURE AssetPmDateCycleIsExists(IN p_AssetPmID INT, IN p_DateCycleID INT)
 BEGIN
-    SELECT AssetPmID FROM asset.AssetPmDateCycle WHERE AssetPmID = p_AssetPmID AND DateCycleID = p_DateCycleID;
+    SELECT AssetPmID FROM asset.PmDateCycle WHERE AssetPmID = p_AssetPmID AND DateCycleID = p_DateCycleID;
 END //
 
 CREATE PROCEDURE AssetPmDateCycleInsert(
     IN p_AssetPmID INT, IN p_DateCycleID INT, IN p_PmLength INT, IN p_PmDatePreviousDate DATETIME,
     IN p_PmDateNextDate DATETIME, IN p_ContextInfo VARCHAR(100))
 BEGIN
-    INSERT INTO asset.AssetPmDateCycle (AssetPmID, DateCycleID, PmDateLength, PmDatePreviousDate, PmDateNextDate)
+    INSERT INTO asset.PmDateCycle (AssetPmID, DateCycleID, PmDateLength, PmDatePreviousDate, PmDateNextDate)
     VALUES (p_AssetPmID, p_DateCycleID, p_PmLength, p_PmDatePreviousDate, p_PmDateNextDate);
 END //
 
@@ -628,7 +628,7 @@ CREATE PROCEDURE AssetPmDateCycleUpdate(
     IN p_AssetPmID INT, IN p_DateCycleID INT, IN p_PmLength INT, IN p_PmDatePreviousDate DATETIME,
     IN p_PmDateNextDate DATETIME, IN p_ContextInfo VARCHAR(100))
 BEGIN
-    UPDATE asset.AssetPmDateCycle
+    UPDATE asset.PmDateCycle
        SET PmDateLength = p_PmLength, PmDatePreviousDate = p_PmDatePreviousDate, PmDateNextDate = p_PmDateNextDate,
            ModifiedDate = UTC_TIMESTAMP()
      WHERE AssetPmID = p_AssetPmID AND DateCycleID = p_DateCycleID;
@@ -636,7 +636,7 @@ END //
 
 CREATE PROCEDURE AssetPmDateCycleDelete(IN p_AssetPmID INT, IN p_DateCycleID INT, IN p_ContextInfo VARCHAR(100))
 BEGIN
-    DELETE FROM asset.AssetPmDateCycle WHERE AssetPmID = p_AssetPmID AND DateCycleID = p_DateCycleID;
+    DELETE FROM asset.PmDateCycle WHERE AssetPmID = p_AssetPmID AND DateCycleID = p_DateCycleID;
 END //
 
 -- Fuel cycles of a schedule (or one by fuel, of an asset), with the schedule's asset and the
@@ -645,8 +645,8 @@ CREATE PROCEDURE AssetPmFuelCycleGet(IN p_AssetPmID INT, IN p_FuelID INT, IN p_A
 BEGIN
     SELECT c.AssetPmID, p.AssetID, c.FuelID, c.PmFuelLength, c.PmFuelPrevious, c.PmFuelNext, c.IsPmFuelCycleDue,
            f.FuelDesc
-      FROM asset.AssetPmFuelCycle c
-      JOIN asset.AssetPm p ON p.AssetPmID = c.AssetPmID
+      FROM asset.PmFuelCycle c
+      JOIN asset.Pm p ON p.AssetPmID = c.AssetPmID
       LEFT JOIN faster.TLFuel f ON f.FuelID = c.FuelID
      WHERE (p_AssetPmID IS NULL OR c.AssetPmID = p_AssetPmID)
        AND (p_FuelID IS NULL OR c.FuelID = p_FuelID)
@@ -668,8 +668,8 @@ END //
 CREATE PROCEDURE AssetPmFuelCycleIsExists(IN p_AssetPmID INT, IN p_AssetID INT, IN p_FuelID INT)
 BEGIN
     SELECT c.AssetPmID
-      FROM asset.AssetPmFuelCycle c
-      JOIN asset.AssetPm p ON p.AssetPmID = c.AssetPmID
+      FROM asset.PmFuelCycle c
+      JOIN asset.Pm p ON p.AssetPmID = c.AssetPmID
      WHERE c.AssetPmID = p_AssetPmID AND c.FuelID = p_FuelID
        AND (p_AssetID IS NULL OR p.AssetID = p_AssetID);
 END //
@@ -678,7 +678,7 @@ CREATE PROCEDURE AssetPmFuelCycleInsert(
     IN p_AssetPmID INT, IN p_AssetID INT, IN p_FuelID INT, IN p_PmLength INT, IN p_PmPrevious INT, IN p_PmNext INT,
     IN p_IsPmFuelCycleDue BOOLEAN, IN p_ContextInfo VARCHAR(100))
 BEGIN
-    INSERT INTO asset.AssetPmFuelCycle (AssetPmID, FuelID, PmFuelLength, PmFuelPrevious, PmFuelNext, IsPmFuelCycleDue)
+    INSERT INTO asset.PmFuelCycle (AssetPmID, FuelID, PmFuelLength, PmFuelPrevious, PmFuelNext, IsPmFuelCycleDue)
     VALUES (p_AssetPmID, p_FuelID, p_PmLength, p_PmPrevious, p_PmNext, COALESCE(p_IsPmFuelCycleDue, 0));
 END //
 
@@ -687,7 +687,7 @@ CREATE PROCEDURE AssetPmFuelCycleUpdate(
     IN p_AssetPmID INT, IN p_AssetID INT, IN p_FuelID INT, IN p_PmLength INT, IN p_PmPrevious INT, IN p_PmNext INT,
     IN p_IsPmFuelCycleDue BOOLEAN, IN p_ContextInfo VARCHAR(100))
 BEGIN
-    UPDATE asset.AssetPmFuelCycle
+    UPDATE asset.PmFuelCycle
        SET PmFuelLength = p_PmLength, PmFuelPrevious = p_PmPrevious, PmFuelNext = p_PmNext,
            IsPmFuelCycleDue = COALESCE(p_IsPmFuelCycleDue, 0)
      WHERE AssetPmID = p_AssetPmID AND FuelID = p_FuelID;
@@ -695,7 +695,7 @@ END //
 
 CREATE PROCEDURE AssetPmFuelCycleDelete(IN p_AssetPmID INT, IN p_AssetID INT, IN p_FuelID INT, IN p_ContextInfo VARCHAR(100))
 BEGIN
-    DELETE FROM asset.AssetPmFuelCycle WHERE AssetPmID = p_AssetPmID AND FuelID = p_FuelID;
+    DELETE FROM asset.PmFuelCycle WHERE AssetPmID = p_AssetPmID AND FuelID = p_FuelID;
 END //
 
 -- The due list of an asset's schedules: each cycle with its previous and next due and what is
@@ -1043,13 +1043,13 @@ CREATE PROCEDURE IF NOT EXISTS RepairPmDueGet(IN p_DocumentID INT)
 BEGIN
     SELECT MIN(gca.ComponentDesc) AS PmDesc, MIN(gca.RepairGroupComponentActionID) AS RepairGroupComponentActionID
       FROM maint.WorkOrder w
-      JOIN asset.AssetPm p ON p.AssetID = w.AssetID
+      JOIN asset.Pm p ON p.AssetID = w.AssetID
       JOIN maint.vRepairGroupComponentAction gca ON gca.`Group` = 'PM' AND gca.Component = p.Pm AND gca.IsObsolete = 0
      WHERE w.DocumentID = p_DocumentID
-       AND (EXISTS (SELECT 1 FROM asset.AssetPmMeterCycle c JOIN asset.Meter m ON m.MeterID = c.AssetMeterID
+       AND (EXISTS (SELECT 1 FROM asset.PmMeterCycle c JOIN asset.Meter m ON m.MeterID = c.AssetMeterID
                      WHERE c.AssetPmID = p.AssetPmID AND c.PmMeterNext <= m.ActualReading)
-         OR EXISTS (SELECT 1 FROM asset.AssetPmDateCycle c WHERE c.AssetPmID = p.AssetPmID AND c.PmDateNextDate <= UTC_TIMESTAMP())
-         OR EXISTS (SELECT 1 FROM asset.AssetPmFuelCycle c WHERE c.AssetPmID = p.AssetPmID AND c.IsPmFuelCycleDue = 1))
+         OR EXISTS (SELECT 1 FROM asset.PmDateCycle c WHERE c.AssetPmID = p.AssetPmID AND c.PmDateNextDate <= UTC_TIMESTAMP())
+         OR EXISTS (SELECT 1 FROM asset.PmFuelCycle c WHERE c.AssetPmID = p.AssetPmID AND c.IsPmFuelCycleDue = 1))
      GROUP BY p.AssetPmID, p.Pm
      ORDER BY p.Pm;
 END //

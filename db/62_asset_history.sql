@@ -1,6 +1,6 @@
 -- Asset history and warranties (asset schema): the monthly cost history of an asset
 -- (asset.History, posted by AssetHistory's work order and fuel commands, each posting logged in
--- asset.HistoryDetail so an edit or delete can take it back), the repair reason lists that pick
+-- asset.HistoryDetails so an edit or delete can take it back), the repair reason lists that pick
 -- the history category, and asset warranties with their date and meter terms. The code tables
 -- these point at are created here only when no earlier file made them (CREATE TABLE IF NOT EXISTS).
 
@@ -83,7 +83,7 @@ CREATE TABLE History (
 );
 
 -- One row per history column a posting touched, with the amount added to it.
-CREATE TABLE HistoryDetail (
+CREATE TABLE HistoryDetails (
     HistoryDetailID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
     HistoryID INT NOT NULL,
     TransactionID INT NOT NULL,
@@ -236,7 +236,7 @@ END //
 CREATE PROCEDURE AssetHistoryDetailGet(IN p_HistoryDetailID INT, IN p_TransactionID INT, IN p_TransactionTypeID INT)
 BEGIN
     SELECT d.HistoryDetailID, d.HistoryID, d.TransactionID, d.TransactionTypeID, d.AffectedColumnName, d.Cost
-      FROM asset.HistoryDetail d
+      FROM asset.HistoryDetails d
      WHERE (p_HistoryDetailID IS NULL OR d.HistoryDetailID = p_HistoryDetailID)
        AND (p_TransactionID IS NULL OR d.TransactionID = p_TransactionID)
        AND (p_TransactionTypeID IS NULL OR d.TransactionTypeID = p_TransactionTypeID)
@@ -248,7 +248,7 @@ CREATE PROCEDURE AssetHistoryDetailsInsert(
     IN p_AssetID INT, IN p_Year INT, IN p_Month INT, IN p_TransactionID INT, IN p_TransactionTypeID INT,
     IN p_AffectedColumnName VARCHAR(50), IN p_Cost DECIMAL(18,3), OUT p_HistoryDetailID INT)
 BEGIN
-    INSERT INTO asset.HistoryDetail (HistoryID, TransactionID, TransactionTypeID, AffectedColumnName, Cost)
+    INSERT INTO asset.HistoryDetails (HistoryID, TransactionID, TransactionTypeID, AffectedColumnName, Cost)
     SELECT HistoryID, p_TransactionID, p_TransactionTypeID, p_AffectedColumnName, p_Cost
       FROM asset.History
      WHERE AssetID = p_AssetID AND `Year` = p_Year AND `Month` = p_Month;
@@ -257,7 +257,7 @@ END //
 
 CREATE PROCEDURE AssetHistoryDetailDelete(IN p_HistoryDetailID INT)
 BEGIN
-    DELETE FROM asset.HistoryDetail WHERE HistoryDetailID = p_HistoryDetailID;
+    DELETE FROM asset.HistoryDetails WHERE HistoryDetailID = p_HistoryDetailID;
 END //
 
 -- The repair reasons of each history category, or one by its reason or its own ID.
@@ -393,7 +393,7 @@ BEGIN
       FROM asset.AssetWarranty w
       JOIN faster.TLAssetWarrantyType t ON t.AssetWarrantyTypeID = w.AssetWarrantyTypeID
       JOIN faster.TLAssetWarrantyCategory c ON c.AssetWarrantyCategoryID = w.AssetWarrantyCategoryID
-      LEFT JOIN vendor.Vendor v ON v.VendorID = w.AssetWarrantyVendorID
+      LEFT JOIN vendor.Vendors v ON v.VendorID = w.AssetWarrantyVendorID
      WHERE w.AssetID = p_AssetID
        AND (p_AssetWarrantyCategoryID IS NULL OR w.AssetWarrantyCategoryID = p_AssetWarrantyCategoryID)
        AND (p_CurrentDate IS NULL
@@ -1021,8 +1021,8 @@ BEGIN
       LEFT JOIN faster.TLAcquisitionStatus s ON s.AcquisitionStatusID = ap.AcquisitionStatusID
       LEFT JOIN faster.TLModel mo ON mo.ModelID = ap.ModelID
       LEFT JOIN faster.TLMake ma ON ma.MakeID = ap.MakeID
-      LEFT JOIN vendor.VendorPurchaseOrder po ON po.PurchaseOrderID = ap.PurchaseOrderID
-      LEFT JOIN vendor.Vendor v ON v.VendorID = ap.VendorID
+      LEFT JOIN vendor.PurchaseOrder po ON po.PurchaseOrderID = ap.PurchaseOrderID
+      LEFT JOIN vendor.Vendors v ON v.VendorID = ap.VendorID
       LEFT JOIN faster.IXLATOPurchaseType pt ON pt.PurchaseTypeID = ap.PurchaseTypeID
      WHERE p_AcquisitionID IS NULL OR ap.AcquisitionID = p_AcquisitionID
      ORDER BY ap.AcquisitionOrganization, ap.AcquisitionNumber;
@@ -1136,7 +1136,7 @@ BEGIN
       JOIN asset.Asset a ON a.AssetID = c.AssetID
       JOIN faster.IXLATOClaimStatus s ON s.ClaimStatusID = c.ClaimStatusID
       LEFT JOIN faster.TLOrganization o ON o.Organization = a.AssetOrganization
-      LEFT JOIN vendor.Vendor v ON v.VendorID = c.VendorID
+      LEFT JOIN vendor.Vendors v ON v.VendorID = c.VendorID
      WHERE a.AssetOrganization IN (SELECT Organization FROM security.UserOrganization WHERE UserID = p_UserID)
        AND (p_WarrantyClaimID IS NULL OR c.WarrantyClaimID = p_WarrantyClaimID)
        AND (p_DocumentID IS NULL OR c.DocumentID = p_DocumentID)

@@ -119,7 +119,7 @@ CREATE TABLE ContactRole (
     CONSTRAINT FK_ContactRole_Contact FOREIGN KEY (ContactID) REFERENCES asset.Contact (ContactID) ON DELETE CASCADE
 );
 
-CREATE TABLE AssetEngine (
+CREATE TABLE Engine (
     AssetEngineID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
     AssetID INT NOT NULL,
     EngineLocationID INT NULL,
@@ -132,7 +132,7 @@ CREATE TABLE AssetEngine (
     CONSTRAINT FK_AssetEngine_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID) ON DELETE CASCADE
 );
 
-CREATE TABLE AssetTransmission (
+CREATE TABLE Transmission (
     AssetTransmissionID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
     AssetID INT NOT NULL,
     Transmission VARCHAR(10) NOT NULL,
@@ -144,7 +144,7 @@ CREATE TABLE AssetTransmission (
     CONSTRAINT FK_AssetTransmission_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID) ON DELETE CASCADE
 );
 
-CREATE TABLE AssetTire (
+CREATE TABLE Tire (
     AssetTireID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
     AssetID INT NOT NULL,
     TirePositionID INT NULL,
@@ -158,7 +158,7 @@ CREATE TABLE AssetTire (
 );
 
 -- The fuels an asset takes: one row per fuel; HistoryQtyReference is the cost-history slot.
-CREATE TABLE AssetFuel (
+CREATE TABLE Fuel (
     AssetID INT NOT NULL,
     FuelID INT NOT NULL,
     FuelCapacity DECIMAL(18,2) NOT NULL DEFAULT 0,
@@ -168,7 +168,7 @@ CREATE TABLE AssetFuel (
     CONSTRAINT FK_AssetFuel_Asset FOREIGN KEY (AssetID) REFERENCES asset.Asset (AssetID) ON DELETE CASCADE
 );
 
-CREATE TABLE AssetCustomSpec (
+CREATE TABLE CustomSpec (
     CustomSpecID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
     AssetID INT NOT NULL,
     CustomSpecCategoryID INT NOT NULL,
@@ -182,7 +182,7 @@ CREATE TABLE AssetCustomSpec (
 );
 
 -- Files attached to an asset (the file itself in Image, or on the file system under GuidName).
-CREATE TABLE AssetAttachment (
+CREATE TABLE Attachment (
     AttachmentID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
     AssetID INT NOT NULL,
     CreatedDate DATETIME NOT NULL,
@@ -645,7 +645,7 @@ CREATE PROCEDURE AssetEngineGet(IN p_AssetEngineID INT, IN p_AssetID INT)
 BEGIN
     SELECT e.AssetEngineID, e.AssetID, e.EngineLocationID, e.EngineID, e.EngineSerialNumber, e.OilCapacity, e.OilID,
            e.OilUnitID, t.Engine, l.EngineLocation, o.Oil, u.UnitMeasure
-      FROM asset.AssetEngine e
+      FROM asset.Engine e
       JOIN faster.TLEngine t ON t.EngineID = e.EngineID
       LEFT JOIN faster.TLEngineLocation l ON l.EngineLocationID = e.EngineLocationID
       LEFT JOIN faster.TLOil o ON o.OilID = e.OilID
@@ -664,7 +664,7 @@ CREATE PROCEDURE AssetEngineInsert(
     OUT p_AssetEngineID INT, IN p_AssetID INT, IN p_EngineLocationID INT, IN p_EngineID INT,
     IN p_EngineSerialNumber VARCHAR(25), IN p_OilCapacity DECIMAL(5,2), IN p_OilID INT, IN p_OilUnitID INT)
 BEGIN
-    INSERT INTO asset.AssetEngine (AssetID, EngineLocationID, EngineID, EngineSerialNumber, OilCapacity, OilID, OilUnitID)
+    INSERT INTO asset.Engine (AssetID, EngineLocationID, EngineID, EngineSerialNumber, OilCapacity, OilID, OilUnitID)
     VALUES (p_AssetID, p_EngineLocationID, p_EngineID, COALESCE(p_EngineSerialNumber, ''), COALESCE(p_OilCapacity, 0),
         p_OilID, p_OilUnitID);
     SET p_AssetEngineID = LAST_INSERT_ID();
@@ -674,7 +674,7 @@ CREATE PROCEDURE AssetEngineUpdate(
     IN p_AssetEngineID INT, IN p_AssetID INT, IN p_EngineLocationID INT, IN p_EngineID INT,
     IN p_EngineSerialNumber VARCHAR(25), IN p_OilCapacity DECIMAL(5,2), IN p_OilID INT, IN p_OilUnitID INT)
 BEGIN
-    UPDATE asset.AssetEngine
+    UPDATE asset.Engine
        SET AssetID = p_AssetID, EngineLocationID = p_EngineLocationID, EngineID = p_EngineID,
            EngineSerialNumber = COALESCE(p_EngineSerialNumber, ''), OilCapacity = COALESCE(p_OilCapacity, 0),
            OilID = p_OilID, OilUnitID = p_OilUnitID
@@ -683,7 +683,7 @@ END //
 
 CREATE PROCEDURE AssetEngineDelete(IN p_AssetEngineID INT)
 BEGIN
-    DELETE FROM asset.AssetEngine WHERE AssetEngineID = p_AssetEngineID;
+    DELETE FROM asset.Engine WHERE AssetEngineID = p_AssetEngineID;
 END //
 
 -- ---------------------------------------------------------------------------------------------
@@ -695,7 +695,7 @@ CREATE PROCEDURE AssetTransmissionGet(IN p_AssetTransmissionID INT, IN p_AssetID
 BEGIN
     SELECT t.AssetTransmissionID, t.Transmission, t.AssetID, t.FluidCapacity, t.FluidID, t.FluidUnitID,
            t.TransmissionSerialNumber, tl.TransmissionDesc, o.Oil AS Fluid, u.UnitMeasure
-      FROM asset.AssetTransmission t
+      FROM asset.Transmission t
       LEFT JOIN faster.TLTransmission tl ON tl.Transmission = t.Transmission
       LEFT JOIN faster.TLOil o ON o.OilID = t.FluidID
       LEFT JOIN faster.TLUnit u ON u.UnitID = t.FluidUnitID
@@ -711,14 +711,14 @@ END //
 
 CREATE PROCEDURE AssetTransmissionIsExists(IN p_AssetTransmissionID INT)
 BEGIN
-    SELECT AssetTransmissionID FROM asset.AssetTransmission WHERE AssetTransmissionID = p_AssetTransmissionID;
+    SELECT AssetTransmissionID FROM asset.Transmission WHERE AssetTransmissionID = p_AssetTransmissionID;
 END //
 
 CREATE PROCEDURE AssetTransmissionInsert(
     OUT p_AssetTransmissionID INT, IN p_Transmission VARCHAR(10), IN p_AssetID INT, IN p_FluidCapacity DECIMAL(5,2),
     IN p_FluidID INT, IN p_FluidUnitID INT, IN p_TransmissionSerialNumber VARCHAR(25))
 BEGIN
-    INSERT INTO asset.AssetTransmission (AssetID, Transmission, FluidCapacity, FluidID, FluidUnitID, TransmissionSerialNumber)
+    INSERT INTO asset.Transmission (AssetID, Transmission, FluidCapacity, FluidID, FluidUnitID, TransmissionSerialNumber)
     VALUES (p_AssetID, p_Transmission, COALESCE(p_FluidCapacity, 0), p_FluidID, p_FluidUnitID,
         COALESCE(p_TransmissionSerialNumber, ''));
     SET p_AssetTransmissionID = LAST_INSERT_ID();
@@ -728,7 +728,7 @@ CREATE PROCEDURE AssetTransmissionUpdate(
     IN p_AssetTransmissionID INT, IN p_Transmission VARCHAR(10), IN p_AssetID INT, IN p_FluidCapacity DECIMAL(5,2),
     IN p_FluidID INT, IN p_FluidUnitID INT, IN p_TransmissionSerialNumber VARCHAR(25))
 BEGIN
-    UPDATE asset.AssetTransmission
+    UPDATE asset.Transmission
        SET Transmission = p_Transmission, AssetID = p_AssetID, FluidCapacity = COALESCE(p_FluidCapacity, 0),
            FluidID = p_FluidID, FluidUnitID = p_FluidUnitID, TransmissionSerialNumber = COALESCE(p_TransmissionSerialNumber, '')
      WHERE AssetTransmissionID = p_AssetTransmissionID;
@@ -736,7 +736,7 @@ END //
 
 CREATE PROCEDURE AssetTransmissionDelete(IN p_AssetTransmissionID INT)
 BEGIN
-    DELETE FROM asset.AssetTransmission WHERE AssetTransmissionID = p_AssetTransmissionID;
+    DELETE FROM asset.Transmission WHERE AssetTransmissionID = p_AssetTransmissionID;
 END //
 
 -- ---------------------------------------------------------------------------------------------
@@ -747,7 +747,7 @@ CREATE PROCEDURE AssetTireGet(IN p_AssetTireID INT, IN p_AssetID INT)
 BEGIN
     SELECT t.AssetTireID, t.TirePositionID, t.AssetID, t.AirPressure, t.AirPressureUnitID, t.TireID, t.TireSerialNumber,
            t.TreadDepth, p.TirePosition, u.UnitMeasure, tl.Tire
-      FROM asset.AssetTire t
+      FROM asset.Tire t
       JOIN faster.TLTire tl ON tl.TireID = t.TireID
       LEFT JOIN faster.TLTirePosition p ON p.TirePositionID = t.TirePositionID
       LEFT JOIN faster.TLUnit u ON u.UnitID = t.AirPressureUnitID
@@ -763,14 +763,14 @@ END //
 
 CREATE PROCEDURE AssetTireIsExists(IN p_AssetTireID INT)
 BEGIN
-    SELECT AssetTireID FROM asset.AssetTire WHERE AssetTireID = p_AssetTireID;
+    SELECT AssetTireID FROM asset.Tire WHERE AssetTireID = p_AssetTireID;
 END //
 
 CREATE PROCEDURE AssetTireInsert(
     OUT p_AssetTireID INT, IN p_TirePositionID INT, IN p_AssetID INT, IN p_AirPressure INT, IN p_AirPressureUnitID INT,
     IN p_TireID INT, IN p_TireSerialNumber VARCHAR(25), IN p_TreadDepth DECIMAL(8,5))
 BEGIN
-    INSERT INTO asset.AssetTire (AssetID, TirePositionID, AirPressure, AirPressureUnitID, TireID, TireSerialNumber, TreadDepth)
+    INSERT INTO asset.Tire (AssetID, TirePositionID, AirPressure, AirPressureUnitID, TireID, TireSerialNumber, TreadDepth)
     VALUES (p_AssetID, p_TirePositionID, p_AirPressure, p_AirPressureUnitID, p_TireID, p_TireSerialNumber,
         COALESCE(p_TreadDepth, 0));
     SET p_AssetTireID = LAST_INSERT_ID();
@@ -780,7 +780,7 @@ CREATE PROCEDURE AssetTireUpdate(
     IN p_AssetTireID INT, IN p_TirePositionID INT, IN p_AssetID INT, IN p_AirPressure INT, IN p_AirPressureUnitID INT,
     IN p_TireID INT, IN p_TireSerialNumber VARCHAR(25), IN p_TreadDepth DECIMAL(8,5))
 BEGIN
-    UPDATE asset.AssetTire
+    UPDATE asset.Tire
        SET TirePositionID = p_TirePositionID, AssetID = p_AssetID, AirPressure = p_AirPressure,
            AirPressureUnitID = p_AirPressureUnitID, TireID = p_TireID, TireSerialNumber = p_TireSerialNumber,
            TreadDepth = COALESCE(p_TreadDepth, 0)
@@ -789,7 +789,7 @@ END //
 
 CREATE PROCEDURE AssetTireDelete(IN p_AssetTireID INT)
 BEGIN
-    DELETE FROM asset.AssetTire WHERE AssetTireID = p_AssetTireID;
+    DELETE FROM asset.Tire WHERE AssetTireID = p_AssetTireID;
 END //
 
 -- ---------------------------------------------------------------------------------------------
@@ -801,7 +801,7 @@ END //
 CREATE PROCEDURE AssetFuelGet(IN p_AssetID INT, IN p_FuelID INT, IN p_HistoryQtyReference SMALLINT)
 BEGIN
     SELECT af.AssetID, af.FuelID, af.FuelCapacity, af.FuelUnitID, af.HistoryQtyReference, f.FuelDesc, u.UnitMeasure
-      FROM asset.AssetFuel af
+      FROM asset.Fuel af
       JOIN faster.TLFuel f ON f.FuelID = af.FuelID
       LEFT JOIN faster.TLUnit u ON u.UnitID = af.FuelUnitID
      WHERE (p_AssetID IS NULL OR af.AssetID = p_AssetID)
@@ -813,14 +813,14 @@ END //
 CREATE PROCEDURE AssetFuelInsert(IN p_AssetID INT, IN p_FuelID INT, IN p_FuelCapacity DECIMAL(18,2), IN p_FuelUnitID INT,
     IN p_HistoryQtyReference SMALLINT)
 BEGIN
-    INSERT INTO asset.AssetFuel (AssetID, FuelID, FuelCapacity, FuelUnitID, HistoryQtyReference)
+    INSERT INTO asset.Fuel (AssetID, FuelID, FuelCapacity, FuelUnitID, HistoryQtyReference)
     VALUES (p_AssetID, p_FuelID, COALESCE(p_FuelCapacity, 0), p_FuelUnitID, p_HistoryQtyReference);
 END //
 
 CREATE PROCEDURE AssetFuelUpdate(IN p_AssetID INT, IN p_FuelID INT, IN p_FuelCapacity DECIMAL(18,2), IN p_FuelUnitID INT,
     IN p_HistoryQtyReference SMALLINT, IN p_OriginalFuelID INT)
 BEGIN
-    UPDATE asset.AssetFuel
+    UPDATE asset.Fuel
        SET FuelID = p_FuelID, FuelCapacity = COALESCE(p_FuelCapacity, 0), FuelUnitID = p_FuelUnitID,
            HistoryQtyReference = p_HistoryQtyReference
      WHERE AssetID = p_AssetID AND FuelID = p_OriginalFuelID;
@@ -828,7 +828,7 @@ END //
 
 CREATE PROCEDURE AssetFuelDelete(IN p_AssetID INT, IN p_FuelID INT)
 BEGIN
-    DELETE FROM asset.AssetFuel WHERE AssetID = p_AssetID AND FuelID = p_FuelID;
+    DELETE FROM asset.Fuel WHERE AssetID = p_AssetID AND FuelID = p_FuelID;
 END //
 
 -- ---------------------------------------------------------------------------------------------
@@ -839,7 +839,7 @@ CREATE PROCEDURE AssetCustomSpecGet(IN p_CustomSpecID INT)
 BEGIN
     SELECT s.CustomSpecID, s.AssetID, s.CustomSpecCategoryID, s.CustomSpecTypeID, s.CustomSpecText, s.CustomSpecNumber,
            s.CustomSpecDesc, s.CustomSpecQty, c.CustomSpecCategory, t.CustomSpecType
-      FROM asset.AssetCustomSpec s
+      FROM asset.CustomSpec s
       JOIN faster.TLCustomSpecCategory c ON c.CustomSpecCategoryID = s.CustomSpecCategoryID
       JOIN faster.TLCustomSpecType t ON t.CustomSpecTypeID = s.CustomSpecTypeID
      WHERE s.CustomSpecID = p_CustomSpecID;
@@ -849,7 +849,7 @@ CREATE PROCEDURE AssetCustomSpecGetAll()
 BEGIN
     SELECT s.CustomSpecID, s.AssetID, s.CustomSpecCategoryID, s.CustomSpecTypeID, s.CustomSpecText, s.CustomSpecNumber,
            s.CustomSpecDesc, s.CustomSpecQty, c.CustomSpecCategory, t.CustomSpecType
-      FROM asset.AssetCustomSpec s
+      FROM asset.CustomSpec s
       JOIN faster.TLCustomSpecCategory c ON c.CustomSpecCategoryID = s.CustomSpecCategoryID
       JOIN faster.TLCustomSpecType t ON t.CustomSpecTypeID = s.CustomSpecTypeID
      ORDER BY s.AssetID, c.CustomSpecCategory, t.CustomSpecType;
@@ -859,7 +859,7 @@ CREATE PROCEDURE AssetCustomSpecGetAllByAssetID(IN p_AssetID INT)
 BEGIN
     SELECT s.CustomSpecID, s.AssetID, s.CustomSpecCategoryID, s.CustomSpecTypeID, s.CustomSpecText, s.CustomSpecNumber,
            s.CustomSpecDesc, s.CustomSpecQty, c.CustomSpecCategory, t.CustomSpecType
-      FROM asset.AssetCustomSpec s
+      FROM asset.CustomSpec s
       JOIN faster.TLCustomSpecCategory c ON c.CustomSpecCategoryID = s.CustomSpecCategoryID
       JOIN faster.TLCustomSpecType t ON t.CustomSpecTypeID = s.CustomSpecTypeID
      WHERE s.AssetID = p_AssetID
@@ -870,7 +870,7 @@ CREATE PROCEDURE AssetCustomSpecGetAllByCategory(IN p_AssetID INT, IN p_CustomSp
 BEGIN
     SELECT s.CustomSpecID, s.AssetID, s.CustomSpecCategoryID, s.CustomSpecTypeID, s.CustomSpecText, s.CustomSpecNumber,
            s.CustomSpecDesc, s.CustomSpecQty, c.CustomSpecCategory, t.CustomSpecType
-      FROM asset.AssetCustomSpec s
+      FROM asset.CustomSpec s
       JOIN faster.TLCustomSpecCategory c ON c.CustomSpecCategoryID = s.CustomSpecCategoryID
       JOIN faster.TLCustomSpecType t ON t.CustomSpecTypeID = s.CustomSpecTypeID
      WHERE s.AssetID = p_AssetID AND c.CustomSpecCategory = p_CustomSpecCategory
@@ -882,7 +882,7 @@ CREATE PROCEDURE AssetCustomSpecInsert(
     IN p_CustomSpecText VARCHAR(120), IN p_CustomSpecNumber VARCHAR(50), IN p_CustomSpecDesc VARCHAR(500),
     IN p_CustomSpecQty DECIMAL(8,2), IN p_CustomSpecType VARCHAR(60))
 BEGIN
-    INSERT INTO asset.AssetCustomSpec (AssetID, CustomSpecCategoryID, CustomSpecTypeID, CustomSpecText, CustomSpecNumber,
+    INSERT INTO asset.CustomSpec (AssetID, CustomSpecCategoryID, CustomSpecTypeID, CustomSpecText, CustomSpecNumber,
         CustomSpecDesc, CustomSpecQty)
     VALUES (p_AssetID, p_CustomSpecCategoryID, p_CustomSpecTypeID, p_CustomSpecText, p_CustomSpecNumber, p_CustomSpecDesc,
         p_CustomSpecQty);
@@ -894,7 +894,7 @@ CREATE PROCEDURE AssetCustomSpecUpdate(
     IN p_CustomSpecText VARCHAR(120), IN p_CustomSpecNumber VARCHAR(50), IN p_CustomSpecDesc VARCHAR(500),
     IN p_CustomSpecQty DECIMAL(8,2), IN p_CustomSpecType VARCHAR(60))
 BEGIN
-    UPDATE asset.AssetCustomSpec
+    UPDATE asset.CustomSpec
        SET AssetID = p_AssetID, CustomSpecCategoryID = p_CustomSpecCategoryID, CustomSpecTypeID = p_CustomSpecTypeID,
            CustomSpecText = p_CustomSpecText, CustomSpecNumber = p_CustomSpecNumber, CustomSpecDesc = p_CustomSpecDesc,
            CustomSpecQty = p_CustomSpecQty
@@ -903,7 +903,7 @@ END //
 
 CREATE PROCEDURE AssetCustomSpecDelete(IN p_CustomSpecID INT)
 BEGIN
-    DELETE FROM asset.AssetCustomSpec WHERE CustomSpecID = p_CustomSpecID;
+    DELETE FROM asset.CustomSpec WHERE CustomSpecID = p_CustomSpecID;
 END //
 
 -- ---------------------------------------------------------------------------------------------
@@ -914,7 +914,7 @@ CREATE PROCEDURE AssetAttachmentGet(IN p_AttachmentID INT, IN p_AssetID INT)
 BEGIN
     SELECT AttachmentID, AssetID, CreatedDate, CreatedUserID, ModifiedDate, ModifiedUserID, FileName, FileExtension,
            AttachCategoryID, Keywords, Description, Image, IsStoredOnFileSystem, FileSize, GuidName
-      FROM asset.AssetAttachment
+      FROM asset.Attachment
      WHERE (p_AttachmentID IS NULL OR AttachmentID = p_AttachmentID)
        AND (p_AssetID IS NULL OR AssetID = p_AssetID)
      ORDER BY AttachmentID;
@@ -928,7 +928,7 @@ CREATE PROCEDURE AssetAttachmentInsert(
 BEGIN
     SET p_CreatedDate = UTC_TIMESTAMP();
     SET p_ModifiedDate = p_CreatedDate;
-    INSERT INTO asset.AssetAttachment (AssetID, CreatedDate, CreatedUserID, ModifiedDate, ModifiedUserID, FileName,
+    INSERT INTO asset.Attachment (AssetID, CreatedDate, CreatedUserID, ModifiedDate, ModifiedUserID, FileName,
         FileExtension, AttachCategoryID, Keywords, Description, Image, IsStoredOnFileSystem, FileSize, GuidName)
     VALUES (p_AssetID, p_CreatedDate, COALESCE(p_CreatedUserID, 0), p_ModifiedDate, COALESCE(p_ModifiedUserID, 0), p_FileName,
         p_FileExtension, p_AttachCategoryID, COALESCE(p_Keywords, ''), COALESCE(p_Description, ''), p_Image,
@@ -943,7 +943,7 @@ CREATE PROCEDURE AssetAttachmentUpdate(
     IN p_AttachmentID INT)
 BEGIN
     SET p_ModifiedDate = UTC_TIMESTAMP();
-    UPDATE asset.AssetAttachment
+    UPDATE asset.Attachment
        SET AssetID = p_AssetID, ModifiedDate = p_ModifiedDate, ModifiedUserID = COALESCE(p_ModifiedUserID, 0),
            FileName = p_FileName, FileExtension = p_FileExtension, AttachCategoryID = p_AttachCategoryID,
            Keywords = COALESCE(p_Keywords, ''), Description = COALESCE(p_Description, ''), Image = p_Image,
@@ -954,7 +954,7 @@ END //
 
 CREATE PROCEDURE AssetAttachmentDelete(IN p_AttachmentID INT)
 BEGIN
-    DELETE FROM asset.AssetAttachment WHERE AttachmentID = p_AttachmentID;
+    DELETE FROM asset.Attachment WHERE AttachmentID = p_AttachmentID;
 END //
 
 DELIMITER ;
@@ -969,7 +969,7 @@ CREATE PROCEDURE IF NOT EXISTS AssetModifiedDateUserIDUpdate(IN p_AssetID INT, I
 BEGIN
     UPDATE asset.Asset
        SET ModifiedDate = UTC_TIMESTAMP(), ModifiedUserID = COALESCE(p_ModifiedUserID, 0)
-     WHERE AssetID = COALESCE(p_AssetID, (SELECT AssetID FROM asset.AssetCustomSpec WHERE CustomSpecID = p_CustomSpecID));
+     WHERE AssetID = COALESCE(p_AssetID, (SELECT AssetID FROM asset.CustomSpec WHERE CustomSpecID = p_CustomSpecID));
 END //
 
 DELIMITER ;
@@ -1007,7 +1007,7 @@ SELECT a.AssetID, a.AssetNumber, a.AssetOrganization, o.OrganizationDesc, a.Year
   LEFT JOIN faster.TLMake mk ON mk.MakeID = a.MakeID
   LEFT JOIN faster.TLModel md ON md.ModelID = a.ModelID
   LEFT JOIN faster.TLClass c ON c.Class = a.Class
-  LEFT JOIN asset.AssetAcquire aq ON aq.AssetID = a.AssetID;
+  LEFT JOIN asset.Acquire aq ON aq.AssetID = a.AssetID;
 
 USE faster;
 

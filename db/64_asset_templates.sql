@@ -62,7 +62,7 @@ BEGIN
       LEFT JOIN faster.TLMake mk ON mk.MakeID = a.MakeID
       LEFT JOIN faster.TLModel md ON md.ModelID = a.ModelID
       LEFT JOIN faster.TLClass c ON c.Class = a.Class
-      LEFT JOIN faster.TLVehicleEquivalencyClass vec ON vec.VehicleEquivalencyClassID = c.VehicleEquivalencyClassID
+      LEFT JOIN faster.TLVehicleEquivalencyClass vec ON vec.VehicleEquivalencyClassCode = c.VehicleEquivalencyClassCode
       LEFT JOIN security.Users cu ON cu.UserID = a.CreatedUserID
       LEFT JOIN faster.Person cp ON cp.PersonID = cu.PersonID
       LEFT JOIN security.Users mu ON mu.UserID = a.ModifiedUserID
@@ -94,7 +94,7 @@ BEGIN
            mg.MonitorGroupDesc, si.SiteDesc, a.IsTemplate, a.TemplateName, a.StateID, st.State, a.ZipCode,
            s.MaintShop, s.MaintShopDesc, a.FleetNumber, COALESCE(av.IsAllHours, 0) AS IsAllHours
       FROM asset.Asset a
-      LEFT JOIN asset.AssetBill b ON b.AssetID = a.AssetID
+      LEFT JOIN asset.Bill b ON b.AssetID = a.AssetID
       LEFT JOIN faster.TLOrganization o ON o.Organization = a.AssetOrganization
       LEFT JOIN faster.TLDepartment d ON d.Department = a.AssetDepartment
       LEFT JOIN faster.TLPriority p ON p.PriorityID = a.PriorityID
@@ -110,7 +110,7 @@ BEGIN
       LEFT JOIN faster.IXLATOState st ON st.StateID = a.StateID
      WHERE a.AssetID = p_AssetID;
     SELECT u.AssetID, u.AssetUsage, tu.AssetUsageDesc
-      FROM asset.AssetUsage u
+      FROM asset.Usage u
       LEFT JOIN faster.TLAssetUsage tu ON tu.AssetUsage = u.AssetUsage
      WHERE u.AssetID = p_AssetID
      ORDER BY u.AssetUsage;
@@ -120,7 +120,7 @@ END //
 CREATE PROCEDURE IF NOT EXISTS AssetUsageGet(IN p_AssetID INT, IN p_AssetUsage VARCHAR(10))
 BEGIN
     SELECT u.AssetID, u.AssetUsage, tu.AssetUsageDesc
-      FROM asset.AssetUsage u
+      FROM asset.Usage u
       LEFT JOIN faster.TLAssetUsage tu ON tu.AssetUsage = u.AssetUsage
      WHERE (p_AssetID IS NULL OR u.AssetID = p_AssetID)
        AND (p_AssetUsage IS NULL OR u.AssetUsage = p_AssetUsage)
@@ -131,7 +131,7 @@ END //
 CREATE PROCEDURE IF NOT EXISTS AssetPmGetAllByAssetID(IN p_AssetID INT)
 BEGIN
     SELECT pm.AssetPmID, pm.AssetID, pm.Pm
-      FROM asset.AssetPm pm
+      FROM asset.Pm pm
      WHERE pm.AssetID = p_AssetID
      ORDER BY pm.Pm;
 END //
@@ -168,10 +168,10 @@ BEGIN
            a.Year, dp.DisposeDate, r.UsefulLife, r.DeprecLifeExpect, COALESCE(r.InflationRate, 0) AS InflationRate,
            r.SalvageRate, COALESCE(r.ReplaceCollected, 0) AS ReplaceCollected
       FROM asset.Asset a
-      LEFT JOIN asset.AssetReplace r ON r.AssetID = a.AssetID
+      LEFT JOIN asset.Replace r ON r.AssetID = a.AssetID
       LEFT JOIN asset.Meter m ON m.MeterID = r.MeterID
-      LEFT JOIN asset.AssetAcquire ac ON ac.AssetID = a.AssetID
-      LEFT JOIN asset.AssetDispose dp ON dp.AssetID = a.AssetID
+      LEFT JOIN asset.Acquire ac ON ac.AssetID = a.AssetID
+      LEFT JOIN asset.Dispose dp ON dp.AssetID = a.AssetID
      WHERE a.AssetID = p_AssetID;
 END //
 

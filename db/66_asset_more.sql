@@ -26,8 +26,8 @@ SELECT a.AssetID, a.AssetNumber, a.AssetOrganization, a.AssetComment, a.AssetDep
        s.MaintShopDesc, b.BillCode, a.IsTemplate, a.IsIncomingAsset, a.TemplateName, aq.ReplacedAssetNumber,
        COALESCE(aq.AcquisitionID, 0) AS AcquisitionID, COALESCE(ap.AcquisitionNumber, '') AS AcquisitionNumber
   FROM asset.Asset a
-  LEFT JOIN asset.AssetBill b ON b.AssetID = a.AssetID
-  LEFT JOIN asset.AssetAcquire aq ON aq.AssetID = a.AssetID
+  LEFT JOIN asset.Bill b ON b.AssetID = a.AssetID
+  LEFT JOIN asset.Acquire aq ON aq.AssetID = a.AssetID
   LEFT JOIN asset.AcquisitionPlanning ap ON ap.AcquisitionID = aq.AcquisitionID
   LEFT JOIN faster.TLOrganization o ON o.Organization = a.AssetOrganization
   LEFT JOIN faster.TLDepartment d ON d.Department = a.AssetDepartment
@@ -35,7 +35,7 @@ SELECT a.AssetID, a.AssetNumber, a.AssetOrganization, a.AssetComment, a.AssetDep
   LEFT JOIN faster.TLMaintShop s ON s.MaintShop = a.AssetShop
   LEFT JOIN faster.TLAvailability av ON av.Availability = a.Availability
   LEFT JOIN faster.TLClass c ON c.Class = a.Class
-  LEFT JOIN faster.TLVehicleEquivalencyClass vec ON vec.VehicleEquivalencyClassID = c.VehicleEquivalencyClassID
+  LEFT JOIN faster.TLVehicleEquivalencyClass vec ON vec.VehicleEquivalencyClassCode = c.VehicleEquivalencyClassCode
   LEFT JOIN faster.TLColor co ON co.ColorID = a.ColorID
   LEFT JOIN faster.TLDriveTrain dt ON dt.DriveTrain = a.DriveTrain
   LEFT JOIN faster.TLMake mk ON mk.MakeID = a.MakeID
@@ -137,7 +137,7 @@ BEGIN
     SET v_DueBy = DATE_ADD(COALESCE(p_NextOccurrenceDate, p_CurrentOccurrenceDate, UTC_TIMESTAMP()), INTERVAL
         COALESCE((SELECT PMVariance FROM faster.AutoEmailTemplateBody WHERE AutoEmailTemplateID = p_AutoEmailTemplateID), 0) DAY);
     SELECT p.AssetPmID, p.AssetID, p.Pm, a.AssetNumber
-      FROM asset.AssetPm p
+      FROM asset.Pm p
       JOIN asset.Asset a ON a.AssetID = p.AssetID
      WHERE a.IsTemplate = 0 AND a.IsIncomingAsset = 0 AND a.AssetStatus NOT IN ('C', 'D')
        AND EXISTS (SELECT 1 FROM asset.vAssetPmCycle v
@@ -179,7 +179,7 @@ END //
 -- One PM schedule of a template.
 CREATE PROCEDURE AssetTemplatePmGet(IN p_AssetPmID INT)
 BEGIN
-    SELECT AssetPmID, AssetID, Pm FROM asset.AssetPm WHERE AssetPmID = p_AssetPmID;
+    SELECT AssetPmID, AssetID, Pm FROM asset.Pm WHERE AssetPmID = p_AssetPmID;
 END //
 
 -- A meter of a template: its type and digits, no readings.
@@ -348,7 +348,7 @@ BEGIN
       LEFT JOIN faster.TLMake mk ON mk.MakeID = a.MakeID
       LEFT JOIN faster.TLModel md ON md.ModelID = a.ModelID
       LEFT JOIN faster.TLClass c ON c.Class = a.Class
-      LEFT JOIN faster.TLVehicleEquivalencyClass vec ON vec.VehicleEquivalencyClassID = c.VehicleEquivalencyClassID
+      LEFT JOIN faster.TLVehicleEquivalencyClass vec ON vec.VehicleEquivalencyClassCode = c.VehicleEquivalencyClassCode
       LEFT JOIN security.Users cu ON cu.UserID = a.CreatedUserID
       LEFT JOIN faster.Person cp ON cp.PersonID = cu.PersonID
       LEFT JOIN security.Users mu ON mu.UserID = a.ModifiedUserID
@@ -378,7 +378,7 @@ BEGIN
       LEFT JOIN faster.TLMake mk ON mk.MakeID = a.MakeID
       LEFT JOIN faster.TLModel md ON md.ModelID = a.ModelID
       LEFT JOIN faster.TLClass c ON c.Class = a.Class
-      LEFT JOIN faster.TLVehicleEquivalencyClass vec ON vec.VehicleEquivalencyClassID = c.VehicleEquivalencyClassID
+      LEFT JOIN faster.TLVehicleEquivalencyClass vec ON vec.VehicleEquivalencyClassCode = c.VehicleEquivalencyClassCode
       LEFT JOIN security.Users cu ON cu.UserID = a.CreatedUserID
       LEFT JOIN faster.Person cp ON cp.PersonID = cu.PersonID
       LEFT JOIN security.Users mu ON mu.UserID = a.ModifiedUserID
@@ -564,8 +564,8 @@ BEGIN
                    COALESCE(a.InServiceDate, aq.AcquireDate) AS StartDate,
                    GREATEST(TIMESTAMPDIFF(MONTH, COALESCE(a.InServiceDate, aq.AcquireDate), UTC_TIMESTAMP()), 0) AS Months
               FROM asset.Asset a
-              LEFT JOIN asset.AssetAcquire aq ON aq.AssetID = a.AssetID
-              LEFT JOIN asset.AssetReplace r ON r.AssetID = a.AssetID
+              LEFT JOIN asset.Acquire aq ON aq.AssetID = a.AssetID
+              LEFT JOIN asset.Replace r ON r.AssetID = a.AssetID
              WHERE a.AssetID = p_AssetID) x;
 END //
 
@@ -803,7 +803,7 @@ CREATE PROCEDURE AssetGet(
     IN p_HasCUUsagePermission BOOLEAN, IN p_IncludeCUUsageAsset BOOLEAN, IN p_StatusList VARCHAR(200),
     IN p_License VARCHAR(10), IN p_SerialNumber VARCHAR(25), IN p_AssetNumber VARCHAR(20), IN p_AssetOrganization VARCHAR(3))
 BEGIN
-    SELECT i.*, EXISTS (SELECT 1 FROM asset.AssetUsage u WHERE u.AssetID = i.AssetID AND u.AssetUsage = 'CU') AS HasCUUsage
+    SELECT i.*, EXISTS (SELECT 1 FROM asset.Usage u WHERE u.AssetID = i.AssetID AND u.AssetUsage = 'CU') AS HasCUUsage
       FROM asset.vAssetInfo i
      WHERE (p_IsTemplate IS NULL OR i.IsTemplate = p_IsTemplate)
        AND (COALESCE(p_ExcludeIncomingAsset, 0) = 0 OR i.IsIncomingAsset = 0)
@@ -815,7 +815,7 @@ BEGIN
        AND (p_UserID IS NULL OR EXISTS (SELECT 1 FROM security.UserOrganization uo
                                          WHERE uo.UserID = p_UserID AND uo.Organization = i.AssetOrganization))
        AND (COALESCE(p_IncludeCUUsageAsset, 0) = 1 OR COALESCE(p_HasCUUsagePermission, 0) = 1
-            OR NOT EXISTS (SELECT 1 FROM asset.AssetUsage u WHERE u.AssetID = i.AssetID AND u.AssetUsage = 'CU'))
+            OR NOT EXISTS (SELECT 1 FROM asset.Usage u WHERE u.AssetID = i.AssetID AND u.AssetUsage = 'CU'))
      ORDER BY i.AssetNumber, i.AssetOrganization;
 END //
 

@@ -110,7 +110,7 @@ DELIMITER //
 -- capitalization costs its history holds (with their markup when asked).
 CREATE PROCEDURE IF NOT EXISTS asset.AcquireCapitalizedCostUpdate(IN p_RepairID INT, IN p_IncludeMarkup BOOLEAN)
 BEGIN
-    UPDATE asset.AssetAcquire aa
+    UPDATE asset.Acquire aa
       JOIN maint.WorkOrder w ON w.AssetID = aa.AssetID
       JOIN maint.Repair r ON r.DocumentID = w.DocumentID AND r.RepairID = p_RepairID
        SET aa.AcquireCapitalizedCost = aa.AcquireCost

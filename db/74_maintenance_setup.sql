@@ -506,7 +506,7 @@ BEGIN
        AND (p_Year IS NULL OR a.Year = p_Year)
        AND (p_MakeID IS NULL OR a.MakeID = p_MakeID)
        AND (p_ModelID IS NULL OR a.ModelID = p_ModelID)
-       AND (p_EngineID IS NULL OR EXISTS (SELECT 1 FROM asset.AssetEngine e WHERE e.AssetID = a.AssetID AND e.EngineID = p_EngineID))
+       AND (p_EngineID IS NULL OR EXISTS (SELECT 1 FROM asset.Engine e WHERE e.AssetID = a.AssetID AND e.EngineID = p_EngineID))
        AND (p_RepairGroupID IS NULL OR v.RepairGroupID = p_RepairGroupID)
        AND (p_RepairComponentID IS NULL OR v.RepairComponentID = p_RepairComponentID)
        AND (p_FromDate IS NULL OR i.TransactionDate >= p_FromDate)

@@ -214,7 +214,7 @@ END //
 CREATE PROCEDURE AssetReplacemantsIsExists(IN p_AssetID INT)
 BEGIN
     SELECT r.AssetID
-      FROM asset.AssetReplace r
+      FROM asset.Replace r
      WHERE r.AssetID = p_AssetID
        AND (r.ReplaceGroupID IS NOT NULL OR r.ExpireDate IS NOT NULL OR r.UsefulLife IS NOT NULL);
 END //

@@ -52,6 +52,7 @@ CREATE TABLE Part (
     PartDesc VARCHAR(120) NULL,
     BinLocation VARCHAR(20) NULL,
     AlternateLocation VARCHAR(20) NULL,
+    StoreroomDesc VARCHAR(255) NULL,
     CycleNumber INT NOT NULL DEFAULT 0,
     IsCycleDone BOOLEAN NOT NULL DEFAULT 0,
     PartVarianceID INT NULL,
@@ -534,7 +535,7 @@ BEGIN
       LEFT JOIN faster.TLPartType pt ON pt.PartTypeID = p.PartTypeID
       LEFT JOIN faster.IXLATOPartStockType st ON st.PartStockTypeID = p.PartStockTypeID
       LEFT JOIN faster.TLPartCategory pc ON pc.PartCategory = p.PartCategory
-      LEFT JOIN vendor.Vendor v ON v.VendorID = p.VendorID
+      LEFT JOIN vendor.Vendors v ON v.VendorID = p.VendorID
       LEFT JOIN faster.TLUnit uo ON uo.UnitID = pp.UnitOfOrder
       LEFT JOIN faster.TLUnit ui ON ui.UnitID = pp.UnitOfIssue
      WHERE (p_PartID IS NULL OR p.PartID = p_PartID)

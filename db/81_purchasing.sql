@@ -197,7 +197,7 @@ BEGIN
       FROM inventory.VendorPart vp
       LEFT JOIN inventory.Part p ON p.PartID = vp.PartID
       LEFT JOIN faster.TLStoreroom s ON s.Storeroom = p.Storeroom
-      LEFT JOIN vendor.Vendor v ON v.VendorID = vp.VendorID
+      LEFT JOIN vendor.Vendors v ON v.VendorID = vp.VendorID
      WHERE (p_VendorPartID IS NULL OR vp.VendorPartID = p_VendorPartID)
        AND (p_PartID IS NULL OR vp.PartID = p_PartID)
        AND (p_VendorID IS NULL OR vp.VendorID = p_VendorID)
@@ -240,21 +240,22 @@ BEGIN
     SELECT o.OrderID, o.LastReference, o.PurchaseOrderID, o.CreditCardID, o.OrderReceiveStatusID,
            COALESCE(rs.OrderReceiveStatus, '') AS OrderReceiveStatus, o.OrderDeliveryStatusID,
            COALESCE(ds.OrderDeliveryStatus, '') AS OrderDeliveryStatus, o.VendorID, v.VendorName, v.VendorCode,
-           NULL AS VendorAddressID, v.VendorAddress, v.VendorPhone, v.VendorCity, v.VendorState, v.VendorZip,
+           NULL AS VendorAddressID, va.VendorAddress, v.VendorPhone, va.VendorCity, va.VendorState, va.VendorZip,
            o.TaxCodeID, t.TaxCode, t.TaxCodeDesc, o.ShippingLocationID, COALESCE(s.ShippingLocationName, '') AS ShippingLocationName,
            s.Address AS ShippingLocationAddress, s.City AS ShippingLocationCity, s.State AS ShippingLocationState,
            s.ShippingLocationPhone, o.OrderDate, o.DeliveryDate, o.OrderedByUserID, COALESCE(pe.FirstName, '') AS FirstName,
            COALESCE(pe.LastName, '') AS LastName, po.PurchaseOrderNumber, ct.CreditCardType, cc.LastFourDigits,
            o.CreatedUserID, o.CreatedDate, o.ModifiedUserID, o.ModifiedDate
       FROM inventory.`Order` o
-      JOIN vendor.Vendor v ON v.VendorID = o.VendorID
+      JOIN vendor.Vendors v ON v.VendorID = o.VendorID
+      LEFT JOIN vendor.VendorAddress va ON va.VendorID = v.VendorID AND va.AddressTypeID IS NULL
       LEFT JOIN faster.IXLATOOrderReceiveStatus rs ON rs.OrderReceiveStatusID = o.OrderReceiveStatusID
       LEFT JOIN faster.IXLATOOrderDeliveryStatus ds ON ds.OrderDeliveryStatusID = o.OrderDeliveryStatusID
       LEFT JOIN faster.TLTaxCode t ON t.TaxCodeID = o.TaxCodeID
       LEFT JOIN faster.TLShippingLocation s ON s.ShippingLocationID = o.ShippingLocationID
       LEFT JOIN security.Users u ON u.UserID = o.OrderedByUserID
       LEFT JOIN faster.Person pe ON pe.PersonID = u.PersonID
-      LEFT JOIN vendor.VendorPurchaseOrder po ON po.PurchaseOrderID = o.PurchaseOrderID
+      LEFT JOIN vendor.PurchaseOrder po ON po.PurchaseOrderID = o.PurchaseOrderID
       LEFT JOIN accounting.CreditCard cc ON cc.CreditCardID = o.CreditCardID
       LEFT JOIN faster.TLCreditCardType ct ON ct.CreditCardTypeID = cc.CreditCardTypeID
      WHERE (p_OrderID IS NULL OR o.OrderID = p_OrderID)
@@ -458,10 +459,10 @@ BEGIN
            (SELECT MIN(a.CreditCardAccountID) FROM accounting.CreditCardAccount a WHERE a.CreditCardID = i.CreditCardID AND a.IsDefault = 1) AS CreditCardAccountID,
            i.CreatedUserID, i.CreatedDate, i.ModifiedUserID, i.ModifiedDate
       FROM inventory.Invoice i
-      JOIN vendor.Vendor v ON v.VendorID = i.VendorID
+      JOIN vendor.Vendors v ON v.VendorID = i.VendorID
       LEFT JOIN faster.IXLATOOrderReceiveStatus rs ON rs.OrderReceiveStatusID = i.OrderReceiveStatusID
       LEFT JOIN faster.TLPaymentTerm pt ON pt.PaymentTermID = i.PaymentTermID
-      LEFT JOIN vendor.VendorPurchaseOrder po ON po.PurchaseOrderID = i.PurchaseOrderID
+      LEFT JOIN vendor.PurchaseOrder po ON po.PurchaseOrderID = i.PurchaseOrderID
       LEFT JOIN accounting.CreditCard cc ON cc.CreditCardID = i.CreditCardID
       LEFT JOIN faster.TLCreditCardType ct ON ct.CreditCardTypeID = cc.CreditCardTypeID
      WHERE (p_InvoiceID IS NULL OR i.InvoiceID = p_InvoiceID)
@@ -605,7 +606,7 @@ BEGIN
       LEFT JOIN faster.TLUnit un ON un.UnitID = l.UnitID
       LEFT JOIN inventory.PackingSlipReceiveLineItem pr ON pr.ReceiveLineItemID = r.ReceiveLineItemID
       LEFT JOIN inventory.PackingSlip ps ON ps.PackingSlipID = pr.PackingSlipID
-      LEFT JOIN vendor.VendorPurchaseOrder po ON po.PurchaseOrderID = o.PurchaseOrderID
+      LEFT JOIN vendor.PurchaseOrder po ON po.PurchaseOrderID = o.PurchaseOrderID
      WHERE (p_ReceiveLineItemID IS NULL OR r.ReceiveLineItemID = p_ReceiveLineItemID)
        AND (p_OrderLineItemID IS NULL OR r.OrderLineItemID = p_OrderLineItemID)
        AND (p_InvoiceID IS NULL OR r.InvoiceID = p_InvoiceID)

@@ -110,17 +110,28 @@ CREATE TABLE IF NOT EXISTS faster.TLReturnReason (
 );
 INSERT IGNORE INTO faster.TLReturnReason (ReturnReasonID, ReturnReason) VALUES (1, 'Defective');
 
--- Warranty terms of a part (copied to the receiving part when a transfer is accepted).
+-- Warranty terms of a part (copied to the receiving part when a transfer is accepted), with its
+-- date cycle or its meter cycle.
 CREATE TABLE IF NOT EXISTS PartWarranty (
     PartWarrantyID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
     PartID INT NOT NULL,
     VendorID INT NULL,
     PartWarrantyDesc VARCHAR(500) NULL,
+    KEY IX_PartWarranty_Part (PartID)
+);
+
+CREATE TABLE IF NOT EXISTS PartWarrantyDateCycle (
+    PartWarrantyID INT NOT NULL PRIMARY KEY,
     DateCycleID INT NULL,
     WarrantyDateCycleLength INT NULL,
+    CONSTRAINT FK_PartWarrantyDateCycle_Warranty FOREIGN KEY (PartWarrantyID) REFERENCES PartWarranty (PartWarrantyID) ON DELETE CASCADE
+);
+
+CREATE TABLE IF NOT EXISTS PartWarrantyMeterCycle (
+    PartWarrantyID INT NOT NULL PRIMARY KEY,
     MeterTypeID INT NULL,
     WarrantyMeterCycleLength INT NULL,
-    KEY IX_PartWarranty_Part (PartID)
+    CONSTRAINT FK_PartWarrantyMeterCycle_Warranty FOREIGN KEY (PartWarrantyID) REFERENCES PartWarranty (PartWarrantyID) ON DELETE CASCADE
 );
 
 DELIMITER //
@@ -128,12 +139,14 @@ DELIMITER //
 -- One by ID or those of a part, with the vendor's code and name, the date cycle and the meter.
 CREATE PROCEDURE IF NOT EXISTS PartWarrantyGet(IN p_PartWarrantyID INT, IN p_PartID INT)
 BEGIN
-    SELECT w.PartWarrantyID, w.PartID, w.VendorID, v.VendorCode, v.VendorName, w.PartWarrantyDesc, w.DateCycleID,
-           dc.DateCycleDesc, w.WarrantyDateCycleLength, w.MeterTypeID, mt.MeterDesc, w.WarrantyMeterCycleLength
+    SELECT w.PartWarrantyID, w.PartID, w.VendorID, v.VendorCode, v.VendorName, w.PartWarrantyDesc, wd.DateCycleID,
+           dc.DateCycleDesc, wd.WarrantyDateCycleLength, wm.MeterTypeID, mt.MeterDesc, wm.WarrantyMeterCycleLength
       FROM inventory.PartWarranty w
-      LEFT JOIN vendor.Vendor v ON v.VendorID = w.VendorID
-      LEFT JOIN faster.IXLATODateCycle dc ON dc.DateCycleID = w.DateCycleID
-      LEFT JOIN faster.TLMeterType mt ON mt.MeterTypeID = w.MeterTypeID
+      LEFT JOIN inventory.PartWarrantyDateCycle wd ON wd.PartWarrantyID = w.PartWarrantyID
+      LEFT JOIN inventory.PartWarrantyMeterCycle wm ON wm.PartWarrantyID = w.PartWarrantyID
+      LEFT JOIN vendor.Vendors v ON v.VendorID = w.VendorID
+      LEFT JOIN faster.IXLATODateCycle dc ON dc.DateCycleID = wd.DateCycleID
+      LEFT JOIN faster.TLMeterType mt ON mt.MeterTypeID = wm.MeterTypeID
      WHERE (p_PartWarrantyID IS NULL OR w.PartWarrantyID = p_PartWarrantyID)
        AND (p_PartID IS NULL OR w.PartID = p_PartID);
 END //
@@ -299,7 +312,7 @@ BEGIN
            COALESCE(rr.ReturnReason, '') AS ReturnReason, COALESCE(u.UnitMeasure, '') AS UnitMeasure
       FROM inventory.ReturnItemFromInventory r
       JOIN inventory.Part p ON p.PartID = r.PartID
-      LEFT JOIN vendor.Vendor v ON v.VendorID = r.VendorID
+      LEFT JOIN vendor.Vendors v ON v.VendorID = r.VendorID
       LEFT JOIN inventory.VendorPart vp ON vp.VendorPartID = r.VendorPartID
       LEFT JOIN inventory.Invoice i ON i.InvoiceID = r.InvoiceID
       LEFT JOIN faster.TLReturnReason rr ON rr.ReturnReasonID = r.ReturnReasonID
@@ -429,7 +442,7 @@ BEGIN
            ct.OtherChargeType AS PartIssueOtherChargeType, COALESCE(u.UnitMeasure, '') AS UnitMeasure
       FROM inventory.ReturnCore r
       LEFT JOIN inventory.Part p ON p.PartID = r.PartID
-      LEFT JOIN vendor.Vendor v ON v.VendorID = r.VendorID
+      LEFT JOIN vendor.Vendors v ON v.VendorID = r.VendorID
       LEFT JOIN inventory.VendorPart vp ON vp.VendorPartID = r.VendorPartID
       LEFT JOIN inventory.Invoice i ON i.InvoiceID = r.InvoiceID
       LEFT JOIN maint.PartIssueOtherCharge oc ON oc.PartIssueOtherChargeID = r.PartIssueOtherChargeID
@@ -542,7 +555,7 @@ BEGIN
       FROM inventory.ReturnWarranty r
       LEFT JOIN inventory.ReturnWarrantyIssue i ON i.ReturnWarrantyID = r.ReturnWarrantyID
       LEFT JOIN inventory.Part p ON p.PartID = r.PartID
-      LEFT JOIN vendor.Vendor v ON v.VendorID = r.VendorID
+      LEFT JOIN vendor.Vendors v ON v.VendorID = r.VendorID
       LEFT JOIN inventory.VendorPart vp ON vp.VendorPartID = r.VendorPartID
       LEFT JOIN inventory.Invoice inv ON inv.InvoiceID = r.InvoiceID
       LEFT JOIN inventory.PartPriceSetting pp ON pp.PartID = r.PartID

@@ -348,7 +348,8 @@ BEGIN
 END //
 
 -- ---------------------------------------------------------------------------------------------
--- Warranty terms of a part (inventory.PartWarranty, db/82_inventory.sql): by date cycle or by meter.
+-- Warranty terms of a part (inventory.PartWarranty with PartWarrantyDateCycle or PartWarrantyMeterCycle,
+-- db/82_inventory.sql): by date cycle or by meter.
 -- ---------------------------------------------------------------------------------------------
 -- A row when the part has a warranty of the vendor with the same date cycle and length (or meter
 -- type and length).
@@ -357,26 +358,30 @@ CREATE PROCEDURE WarrantyIsExists(IN p_PartID INT, IN p_VendorID INT, IN p_DateC
 BEGIN
     SELECT w.PartWarrantyID
       FROM inventory.PartWarranty w
+      LEFT JOIN inventory.PartWarrantyDateCycle wd ON wd.PartWarrantyID = w.PartWarrantyID
+      LEFT JOIN inventory.PartWarrantyMeterCycle wm ON wm.PartWarrantyID = w.PartWarrantyID
      WHERE w.PartID = p_PartID AND w.VendorID <=> p_VendorID
-       AND ((p_DateCycleID IS NOT NULL AND w.DateCycleID = p_DateCycleID AND w.WarrantyDateCycleLength <=> p_WarrantyDateCycleLength)
-            OR (p_MeterTypeID IS NOT NULL AND w.MeterTypeID = p_MeterTypeID AND w.WarrantyMeterCycleLength <=> p_WarrantyMeterCycleLength))
+       AND ((p_DateCycleID IS NOT NULL AND wd.DateCycleID = p_DateCycleID AND wd.WarrantyDateCycleLength <=> p_WarrantyDateCycleLength)
+            OR (p_MeterTypeID IS NOT NULL AND wm.MeterTypeID = p_MeterTypeID AND wm.WarrantyMeterCycleLength <=> p_WarrantyMeterCycleLength))
      LIMIT 1;
 END //
 
 CREATE PROCEDURE PartWarrantyWithDateCycleInsert(IN p_PartID INT, IN p_VendorID INT, IN p_PartWarrantyDesc VARCHAR(500),
     IN p_ContextInfo VARCHAR(255), OUT p_PartWarrantyID INT, IN p_DateCycleID INT, IN p_WarrantyDateCycleLength INT)
 BEGIN
-    INSERT INTO inventory.PartWarranty (PartID, VendorID, PartWarrantyDesc, DateCycleID, WarrantyDateCycleLength)
-    VALUES (p_PartID, p_VendorID, p_PartWarrantyDesc, p_DateCycleID, p_WarrantyDateCycleLength);
+    INSERT INTO inventory.PartWarranty (PartID, VendorID, PartWarrantyDesc) VALUES (p_PartID, p_VendorID, p_PartWarrantyDesc);
     SET p_PartWarrantyID = LAST_INSERT_ID();
+    INSERT INTO inventory.PartWarrantyDateCycle (PartWarrantyID, DateCycleID, WarrantyDateCycleLength)
+    VALUES (p_PartWarrantyID, p_DateCycleID, p_WarrantyDateCycleLength);
 END //
 
 CREATE PROCEDURE PartWarrantyWithMeterCycleInsert(IN p_PartID INT, IN p_VendorID INT, IN p_PartWarrantyDesc VARCHAR(500),
     IN p_ContextInfo VARCHAR(255), OUT p_PartWarrantyID INT, IN p_MeterTypeID INT, IN p_WarrantyMeterCycleLength INT)
 BEGIN
-    INSERT INTO inventory.PartWarranty (PartID, VendorID, PartWarrantyDesc, MeterTypeID, WarrantyMeterCycleLength)
-    VALUES (p_PartID, p_VendorID, p_PartWarrantyDesc, p_MeterTypeID, p_WarrantyMeterCycleLength);
+    INSERT INTO inventory.PartWarranty (PartID, VendorID, PartWarrantyDesc) VALUES (p_PartID, p_VendorID, p_PartWarrantyDesc);
     SET p_PartWarrantyID = LAST_INSERT_ID();
+    INSERT INTO inventory.PartWarrantyMeterCycle (PartWarrantyID, MeterTypeID, WarrantyMeterCycleLength)
+    VALUES (p_PartWarrantyID, p_MeterTypeID, p_WarrantyMeterCycleLength);
 END //
 
 -- Neither cycle: the vendor and description only, the cycles cleared.
@@ -384,9 +389,10 @@ CREATE PROCEDURE PartWarrantyUpdate(IN p_PartID INT, IN p_VendorID INT, IN p_Par
     IN p_ContextInfo VARCHAR(255), IN p_PartWarrantyID INT)
 BEGIN
     UPDATE inventory.PartWarranty
-       SET PartID = p_PartID, VendorID = p_VendorID, PartWarrantyDesc = p_PartWarrantyDesc, DateCycleID = NULL,
-           WarrantyDateCycleLength = NULL, MeterTypeID = NULL, WarrantyMeterCycleLength = NULL
+       SET PartID = p_PartID, VendorID = p_VendorID, PartWarrantyDesc = p_PartWarrantyDesc
      WHERE PartWarrantyID = p_PartWarrantyID;
+    DELETE FROM inventory.PartWarrantyDateCycle WHERE PartWarrantyID = p_PartWarrantyID;
+    DELETE FROM inventory.PartWarrantyMeterCycle WHERE PartWarrantyID = p_PartWarrantyID;
 END //
 
 -- A warranty by date cycle (any meter cycle it had is cleared).
@@ -394,9 +400,11 @@ CREATE PROCEDURE PartWarrantyWithDateCycleUpdate(IN p_PartID INT, IN p_VendorID 
     IN p_ContextInfo VARCHAR(255), IN p_PartWarrantyID INT, IN p_DateCycleID INT, IN p_WarrantyDateCycleLength INT)
 BEGIN
     UPDATE inventory.PartWarranty
-       SET PartID = p_PartID, VendorID = p_VendorID, PartWarrantyDesc = p_PartWarrantyDesc, DateCycleID = p_DateCycleID,
-           WarrantyDateCycleLength = p_WarrantyDateCycleLength, MeterTypeID = NULL, WarrantyMeterCycleLength = NULL
+       SET PartID = p_PartID, VendorID = p_VendorID, PartWarrantyDesc = p_PartWarrantyDesc
      WHERE PartWarrantyID = p_PartWarrantyID;
+    DELETE FROM inventory.PartWarrantyMeterCycle WHERE PartWarrantyID = p_PartWarrantyID;
+    REPLACE INTO inventory.PartWarrantyDateCycle (PartWarrantyID, DateCycleID, WarrantyDateCycleLength)
+    VALUES (p_PartWarrantyID, p_DateCycleID, p_WarrantyDateCycleLength);
 END //
 
 -- A warranty by meter (any date cycle it had is cleared).
@@ -404,9 +412,11 @@ CREATE PROCEDURE PartWarrantyWithMeterCycleUpdate(IN p_PartID INT, IN p_VendorID
     IN p_ContextInfo VARCHAR(255), IN p_PartWarrantyID INT, IN p_MeterTypeID INT, IN p_WarrantyMeterCycleLength INT)
 BEGIN
     UPDATE inventory.PartWarranty
-       SET PartID = p_PartID, VendorID = p_VendorID, PartWarrantyDesc = p_PartWarrantyDesc, MeterTypeID = p_MeterTypeID,
-           WarrantyMeterCycleLength = p_WarrantyMeterCycleLength, DateCycleID = NULL, WarrantyDateCycleLength = NULL
+       SET PartID = p_PartID, VendorID = p_VendorID, PartWarrantyDesc = p_PartWarrantyDesc
      WHERE PartWarrantyID = p_PartWarrantyID;
+    DELETE FROM inventory.PartWarrantyDateCycle WHERE PartWarrantyID = p_PartWarrantyID;
+    REPLACE INTO inventory.PartWarrantyMeterCycle (PartWarrantyID, MeterTypeID, WarrantyMeterCycleLength)
+    VALUES (p_PartWarrantyID, p_MeterTypeID, p_WarrantyMeterCycleLength);
 END //
 
 CREATE PROCEDURE PartWarrantyDelete(IN p_PartWarrantyID INT, IN p_ContextInfo VARCHAR(255))
@@ -1316,7 +1326,7 @@ BEGIN
                            CAST(COALESCE((SELECT -SUM(pv.Variance) FROM inventory.PartVariance pv WHERE pv.PartID = p.PartID
                                            AND pv.Variance < 0 AND pv.CreatedDate BETWEEN v_From AND v_To), 0) AS DECIMAL(18,4)) AS AdjustDownQty
                       FROM inventory.Part p
-                      LEFT JOIN vendor.Vendor v ON v.VendorID = p.VendorID
+                      LEFT JOIN vendor.Vendors v ON v.VendorID = p.VendorID
                      WHERE v_AllRooms OR p.Storeroom IN (SELECT Storeroom FROM PartUsageRooms)) m) x
      WHERE COALESCE(p_NoNetChangeReturn, 0) OR x.NetChangeQty <> 0
      ORDER BY x.StoreRoom, x.PartNumber;

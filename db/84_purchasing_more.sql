@@ -209,8 +209,8 @@ BEGIN
                    cc.LastFourDigits AS CreditCard, rs.OrderReceiveStatus, CAST(NULL AS INT) AS PackingSlipID, i.InvoiceID,
                    1 AS RecordTypeID, i.InvoiceDate, i.InvoiceNumber
               FROM inventory.Invoice i
-              JOIN vendor.Vendor v ON v.VendorID = i.VendorID
-              LEFT JOIN vendor.VendorPurchaseOrder po ON po.PurchaseOrderID = i.PurchaseOrderID
+              JOIN vendor.Vendors v ON v.VendorID = i.VendorID
+              LEFT JOIN vendor.PurchaseOrder po ON po.PurchaseOrderID = i.PurchaseOrderID
               LEFT JOIN accounting.CreditCard cc ON cc.CreditCardID = i.CreditCardID
               LEFT JOIN faster.IXLATOOrderReceiveStatus rs ON rs.OrderReceiveStatusID = i.OrderReceiveStatusID
             UNION ALL
@@ -219,8 +219,8 @@ BEGIN
                    ps.PackingSlipID, i.InvoiceID, 2, i.InvoiceDate, i.InvoiceNumber
               FROM inventory.PackingSlip ps
               JOIN inventory.Invoice i ON i.InvoiceID = ps.InvoiceID
-              JOIN vendor.Vendor v ON v.VendorID = i.VendorID
-              LEFT JOIN vendor.VendorPurchaseOrder po ON po.PurchaseOrderID = i.PurchaseOrderID
+              JOIN vendor.Vendors v ON v.VendorID = i.VendorID
+              LEFT JOIN vendor.PurchaseOrder po ON po.PurchaseOrderID = i.PurchaseOrderID
               LEFT JOIN accounting.CreditCard cc ON cc.CreditCardID = i.CreditCardID
               LEFT JOIN faster.IXLATOOrderReceiveStatus rs ON rs.OrderReceiveStatusID = ps.OrderReceiveStatusID) x
      WHERE (COALESCE(p_VendorID, 0) = 0 OR x.VendorID = p_VendorID)
@@ -257,7 +257,7 @@ BEGIN
            r.OtherChargesTaxCost, r.CreditID
       FROM inventory.ReturnPartIssue r
       JOIN inventory.Part p ON p.PartID = r.PartID
-      LEFT JOIN vendor.Vendor v ON v.VendorID = r.VendorID
+      LEFT JOIN vendor.Vendors v ON v.VendorID = r.VendorID
       LEFT JOIN inventory.VendorPart vp ON vp.VendorPartID = r.VendorPartID
       LEFT JOIN inventory.Invoice i ON i.InvoiceID = r.InvoiceID
       LEFT JOIN faster.TLReturnReason rr ON rr.ReturnReasonID = r.ReturnReasonID
@@ -341,7 +341,7 @@ BEGIN
            r.OtherChargesTaxCost, r.CreditID
       FROM inventory.ReturnPartIssue r
       JOIN inventory.Part p ON p.PartID = r.PartID
-      LEFT JOIN vendor.Vendor v ON v.VendorID = r.VendorID
+      LEFT JOIN vendor.Vendors v ON v.VendorID = r.VendorID
       LEFT JOIN inventory.VendorPart vp ON vp.VendorPartID = r.VendorPartID
       LEFT JOIN inventory.Invoice i ON i.InvoiceID = r.InvoiceID
       LEFT JOIN faster.TLReturnReason rr ON rr.ReturnReasonID = r.ReturnReasonID
@@ -373,7 +373,7 @@ BEGIN
            COALESCE(rr.ReturnReason, '') AS ReturnReason, COALESCE(u.UnitMeasure, '') AS UnitMeasure
       FROM inventory.ReturnItemFromInventory r
       JOIN inventory.Part p ON p.PartID = r.PartID
-      LEFT JOIN vendor.Vendor v ON v.VendorID = r.VendorID
+      LEFT JOIN vendor.Vendors v ON v.VendorID = r.VendorID
       LEFT JOIN inventory.VendorPart vp ON vp.VendorPartID = r.VendorPartID
       LEFT JOIN inventory.Invoice i ON i.InvoiceID = r.InvoiceID
       LEFT JOIN faster.TLReturnReason rr ON rr.ReturnReasonID = r.ReturnReasonID
@@ -403,7 +403,7 @@ BEGIN
            ct.OtherChargeType AS PartIssueOtherChargeType, COALESCE(u.UnitMeasure, '') AS UnitMeasure
       FROM inventory.ReturnCore r
       JOIN inventory.Part p ON p.PartID = r.PartID
-      LEFT JOIN vendor.Vendor v ON v.VendorID = r.VendorID
+      LEFT JOIN vendor.Vendors v ON v.VendorID = r.VendorID
       LEFT JOIN inventory.VendorPart vp ON vp.VendorPartID = r.VendorPartID
       LEFT JOIN inventory.Invoice i ON i.InvoiceID = r.InvoiceID
       LEFT JOIN maint.PartIssueOtherCharge oc ON oc.PartIssueOtherChargeID = r.PartIssueOtherChargeID
@@ -438,7 +438,7 @@ BEGIN
       LEFT JOIN inventory.ReturnWarrantyIssue wi ON wi.ReturnWarrantyIssueID = (SELECT MIN(x.ReturnWarrantyIssueID)
                                                                                FROM inventory.ReturnWarrantyIssue x
                                                                               WHERE x.ReturnWarrantyID = r.ReturnWarrantyID)
-      LEFT JOIN vendor.Vendor v ON v.VendorID = r.VendorID
+      LEFT JOIN vendor.Vendors v ON v.VendorID = r.VendorID
       LEFT JOIN inventory.VendorPart vp ON vp.VendorPartID = r.VendorPartID
       LEFT JOIN inventory.Invoice i ON i.InvoiceID = r.InvoiceID
       LEFT JOIN inventory.PartPriceSetting pp ON pp.PartID = r.PartID
@@ -474,22 +474,23 @@ BEGIN
     SELECT o.OrderID, o.LastReference, o.PurchaseOrderID, o.CreditCardID, o.OrderReceiveStatusID,
            COALESCE(rs.OrderReceiveStatus, '') AS OrderReceiveStatus, o.OrderDeliveryStatusID,
            COALESCE(ds.OrderDeliveryStatus, '') AS OrderDeliveryStatus, o.VendorID, v.VendorName, v.VendorCode,
-           (SELECT MIN(a.VendorAddressID) FROM vendor.VendorAddress a WHERE a.VendorID = v.VendorID) AS VendorAddressID,
-           v.VendorAddress, v.VendorPhone, v.VendorCity, v.VendorState, v.VendorZip,
+           (SELECT MIN(a.VendorAddressID) FROM vendor.VendorAddress a WHERE a.VendorID = v.VendorID AND a.AddressTypeID IS NOT NULL) AS VendorAddressID,
+           va.VendorAddress, v.VendorPhone, va.VendorCity, va.VendorState, va.VendorZip,
            o.TaxCodeID, t.TaxCode, t.TaxCodeDesc, o.ShippingLocationID, COALESCE(s.ShippingLocationName, '') AS ShippingLocationName,
            s.Address AS ShippingLocationAddress, s.City AS ShippingLocationCity, s.State AS ShippingLocationState,
            s.ShippingLocationPhone, o.OrderDate, o.DeliveryDate, o.OrderedByUserID, COALESCE(pe.FirstName, '') AS FirstName,
            COALESCE(pe.LastName, '') AS LastName, po.PurchaseOrderNumber, ct.CreditCardType, cc.LastFourDigits,
            o.CreatedUserID, o.CreatedDate, o.ModifiedUserID, o.ModifiedDate
       FROM inventory.`Order` o
-      JOIN vendor.Vendor v ON v.VendorID = o.VendorID
+      JOIN vendor.Vendors v ON v.VendorID = o.VendorID
+      LEFT JOIN vendor.VendorAddress va ON va.VendorID = v.VendorID AND va.AddressTypeID IS NULL
       LEFT JOIN faster.IXLATOOrderReceiveStatus rs ON rs.OrderReceiveStatusID = o.OrderReceiveStatusID
       LEFT JOIN faster.IXLATOOrderDeliveryStatus ds ON ds.OrderDeliveryStatusID = o.OrderDeliveryStatusID
       LEFT JOIN faster.TLTaxCode t ON t.TaxCodeID = o.TaxCodeID
       LEFT JOIN faster.TLShippingLocation s ON s.ShippingLocationID = o.ShippingLocationID
       LEFT JOIN security.Users u ON u.UserID = o.OrderedByUserID
       LEFT JOIN faster.Person pe ON pe.PersonID = u.PersonID
-      LEFT JOIN vendor.VendorPurchaseOrder po ON po.PurchaseOrderID = o.PurchaseOrderID
+      LEFT JOIN vendor.PurchaseOrder po ON po.PurchaseOrderID = o.PurchaseOrderID
       LEFT JOIN accounting.CreditCard cc ON cc.CreditCardID = o.CreditCardID
       LEFT JOIN faster.TLCreditCardType ct ON ct.CreditCardTypeID = cc.CreditCardTypeID
      WHERE (p_OrderReceiveStatusID IS NULL OR o.OrderReceiveStatusID = p_OrderReceiveStatusID)
@@ -518,7 +519,7 @@ BEGIN
       LEFT JOIN faster.TLUnit un ON un.UnitID = l.UnitID
       LEFT JOIN inventory.PackingSlipReceiveLineItem pr ON pr.ReceiveLineItemID = r.ReceiveLineItemID
       LEFT JOIN inventory.PackingSlip ps ON ps.PackingSlipID = pr.PackingSlipID
-      LEFT JOIN vendor.VendorPurchaseOrder po ON po.PurchaseOrderID = o.PurchaseOrderID
+      LEFT JOIN vendor.PurchaseOrder po ON po.PurchaseOrderID = o.PurchaseOrderID
      WHERE p_ReceiveDate IS NULL OR r.ReceiveDate >= p_ReceiveDate
      ORDER BY r.ReceiveDate, r.ReceiveLineItemID;
 END //

@@ -123,7 +123,7 @@ BEGIN
       JOIN vendor.VendorFuelSitePump sp ON sp.VendorFuelSitePumpID = ft.VendorFuelSitePumpID
       JOIN vendor.VendorFuelSite s ON s.VendorFuelSiteID = sp.VendorFuelSiteID
       JOIN faster.TLFuel t ON t.FuelID = ft.FuelID
-      JOIN vendor.Vendor v ON v.VendorID = ft.VendorID
+      JOIN vendor.Vendors v ON v.VendorID = ft.VendorID
       LEFT JOIN inventory.Part pt ON pt.PartID = ft.PartID
       LEFT JOIN inventory.FuelMarkup m ON m.FuelMarkupID = ft.FuelMarkupID
       LEFT JOIN faster.IXLATOFuelMarkupValue mv ON mv.FuelMarkupValueID = m.FuelMarkupValueID

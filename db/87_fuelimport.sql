@@ -106,7 +106,7 @@ BEGIN
            c.SupportQuotedValue,
            (SELECT MAX(x.ModifiedDate) FROM FuelImportConfiguration x) AS MaxFuelImportConfigurationModifiedDate
     FROM FuelImportConfiguration c
-    JOIN vendor.Vendor v ON v.VendorID = c.VendorID
+    JOIN vendor.Vendors v ON v.VendorID = c.VendorID
     LEFT JOIN IXLATODelimeter d ON d.DelimeterID = c.DelimeterID
     LEFT JOIN IXLATODisbursement b ON b.DisbursementID = c.DisbursementID
     WHERE (p_FuelImportConfigurationID IS NULL OR c.FuelImportConfigurationID = p_FuelImportConfigurationID)

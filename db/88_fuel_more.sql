@@ -355,7 +355,7 @@ BEGIN
             IntegrationExecutionMode, IntegrationErrorMechanism, IntegrationApplicationTypeID, FuelVendorID, LogError)
         SELECT v_IntegrationID, CONCAT('Fuel Import ', v.VendorCode, ' (', v.VendorID, ')'),
                CONCAT('Imports the fuel transactions of ', v.VendorName), 'Import', 'Scheduled', 'Log', 1, v.VendorID, 1
-          FROM vendor.Vendor v
+          FROM vendor.Vendors v
          WHERE v.VendorID = p_VendorID;
         IF ROW_COUNT() = 1 THEN
             SELECT v_IntegrationID AS IntegrationID;
@@ -383,7 +383,7 @@ END //
 CREATE PROCEDURE FuelImportIntegrationVendorDetailUpdate(IN p_IntegrationID INT, IN p_NewVendorID INT)
 BEGIN
     UPDATE integration.Integration i
-      JOIN vendor.Vendor v ON v.VendorID = p_NewVendorID
+      JOIN vendor.Vendors v ON v.VendorID = p_NewVendorID
        SET i.FuelVendorID = v.VendorID, i.IntegrationName = CONCAT('Fuel Import ', v.VendorCode, ' (', v.VendorID, ')'),
            i.Description = CONCAT('Imports the fuel transactions of ', v.VendorName)
      WHERE i.IntegrationID = p_IntegrationID;

@@ -53,9 +53,9 @@ CREATE TABLE Account (
     AccountID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
     Number VARCHAR(100) NOT NULL,
     Name VARCHAR(255) NOT NULL,
-    AccountTypeID INT NOT NULL DEFAULT 0,
+    AccountType INT NOT NULL DEFAULT 0,
     Organization VARCHAR(50) NULL,
-    AccountStatusID INT NOT NULL DEFAULT 1,
+    Status INT NOT NULL DEFAULT 1,
     SubAccountOf INT NULL,
     TaxLineMapping INT NULL,
     Comment VARCHAR(1000) NULL,
@@ -201,8 +201,8 @@ DELIMITER //
 -- The columns every account reader takes; the budget columns are those of the account's latest
 -- budget year.
 CREATE VIEW AccountRow AS
-SELECT a.AccountID, a.Number, a.Name, a.AccountTypeID AS AccountType, a.Organization, o.OrganizationDesc,
-       a.AccountStatusID AS Status, s.AccountStatus, s.AccountStatusDesc,
+SELECT a.AccountID, a.Number, a.Name, a.AccountType, a.Organization, o.OrganizationDesc,
+       a.Status, s.AccountStatus, s.AccountStatusDesc,
        a.SubAccountOf AS SubaccountOf, a.TaxLineMapping, a.Comment, a.ExternalGroup, a.ExternalAccount,
        a.CreatedDate, a.CreatedUserID, a.ModifiedDate, a.ModifiedUserID,
        y.BudgetYear, COALESCE(b.Encumbrances, 0) AS Encumbrances,
@@ -210,7 +210,7 @@ SELECT a.AccountID, a.Number, a.Name, a.AccountTypeID AS AccountType, a.Organiza
        COALESCE((SELECT SUM(e.Amount) FROM accounting.BudgetExpenditure e WHERE e.BudgetID = b.BudgetID), 0) AS Expended
   FROM accounting.Account a
   LEFT JOIN faster.TLOrganization o ON o.Organization = a.Organization
-  LEFT JOIN faster.TLAccountStatus s ON s.AccountStatusID = a.AccountStatusID
+  LEFT JOIN faster.TLAccountStatus s ON s.AccountStatusID = a.Status
   LEFT JOIN accounting.Budget b ON b.BudgetID = (SELECT b2.BudgetID FROM accounting.Budget b2
                                                    JOIN faster.TLBudgetYear y2 ON y2.BudgetYearID = b2.BudgetYearID
                                                   WHERE b2.AccountID = a.AccountID ORDER BY y2.BudgetYear DESC LIMIT 1)
@@ -235,7 +235,7 @@ CREATE PROCEDURE AccountInsert(
     IN p_CreatedUserID INT, OUT p_CreateDate DATETIME, OUT p_AccountID INT)
 BEGIN
     SET p_CreateDate = UTC_TIMESTAMP(), p_ModifiedDate = p_CreateDate;
-    INSERT INTO accounting.Account (Number, Name, Organization, AccountTypeID, AccountStatusID, SubAccountOf, TaxLineMapping,
+    INSERT INTO accounting.Account (Number, Name, Organization, AccountType, Status, SubAccountOf, TaxLineMapping,
                                     Comment, ExternalGroup, ExternalAccount, CreatedUserID, CreatedDate, ModifiedUserID, ModifiedDate)
     VALUES (p_Number, p_Name, p_Organization, COALESCE(p_AccountTypeID, 0), COALESCE(p_AccountStatus, 1), p_SubAccountOf,
             p_TaxLineMapping, p_Comment, p_ExternalGroup, p_ExternalAccountCode, p_CreatedUserID, p_CreateDate, p_ModifiedUserID, p_ModifiedDate);
@@ -249,8 +249,8 @@ CREATE PROCEDURE AccountUpdate(
 BEGIN
     SET p_ModifiedDate = UTC_TIMESTAMP();
     UPDATE accounting.Account
-       SET Name = p_Name, Organization = p_Organization, AccountTypeID = COALESCE(p_AccountTypeID, 0),
-           AccountStatusID = COALESCE(p_AccountStatus, 1), SubAccountOf = p_SubAccountOf, TaxLineMapping = p_TaxLineMapping,
+       SET Name = p_Name, Organization = p_Organization, AccountType = COALESCE(p_AccountTypeID, 0),
+           Status = COALESCE(p_AccountStatus, 1), SubAccountOf = p_SubAccountOf, TaxLineMapping = p_TaxLineMapping,
            Comment = p_Comment, ExternalGroup = p_ExternalGroup, ExternalAccount = p_ExternalAccountCode,
            ModifiedUserID = p_ModifiedUserID, ModifiedDate = p_ModifiedDate
      WHERE AccountID = p_AcountID;
@@ -295,10 +295,10 @@ END //
 CREATE VIEW BudgetRow AS
 SELECT b.BudgetID, b.AccountID, a.Number, a.Name, s.AccountStatus, b.BudgetYearID, y.BudgetYear, y.ExpirationDate,
        b.BudgetStatus, bs.BudgetStatusDesc, b.Amount, b.AmendedAmount, b.Encumbrances,
-       a.AccountTypeID, b.CreatedDate, b.CreatedUserID, b.ModifiedDate, b.ModifiedUserID
+       a.AccountType AS AccountTypeID, b.CreatedDate, b.CreatedUserID, b.ModifiedDate, b.ModifiedUserID
   FROM accounting.Budget b
   JOIN accounting.Account a ON a.AccountID = b.AccountID
-  LEFT JOIN faster.TLAccountStatus s ON s.AccountStatusID = a.AccountStatusID
+  LEFT JOIN faster.TLAccountStatus s ON s.AccountStatusID = a.Status
   LEFT JOIN faster.TLBudgetYear y ON y.BudgetYearID = b.BudgetYearID
   LEFT JOIN faster.TLBudgetStatus bs ON bs.BudgetStatus = b.BudgetStatus //
 
@@ -576,17 +576,17 @@ BEGIN
     SELECT ca.CreditCardAccountID, ca.BudgetID, ca.CreditCardID, ca.Encumbered, ca.Expended, ca.MaxPurchaseLimit, ca.IsDefault,
            ca.IsObsolete, ca.CreatedDate, ca.CreatedUserID, ca.ModifiedDate, ca.ModifiedUserID,
            b.BudgetYearID, y.BudgetYear, b.Amount, b.AmendedAmount, b.Encumbrances, b.BudgetStatus,
-           a.AccountID, a.Number, a.Name, a.AccountStatusID AS Status, s.AccountStatusDesc AS AccountStatus
+           a.AccountID, a.Number, a.Name, a.Status, s.AccountStatusDesc AS AccountStatus
       FROM accounting.CreditCardAccount ca
       JOIN accounting.Budget b ON b.BudgetID = ca.BudgetID
       JOIN accounting.Account a ON a.AccountID = b.AccountID
       LEFT JOIN faster.TLBudgetYear y ON y.BudgetYearID = b.BudgetYearID
-      LEFT JOIN faster.TLAccountStatus s ON s.AccountStatusID = a.AccountStatusID
+      LEFT JOIN faster.TLAccountStatus s ON s.AccountStatusID = a.Status
      WHERE (p_CreditCardAccountID IS NULL OR ca.CreditCardAccountID = p_CreditCardAccountID)
        AND (p_CreditCardID IS NULL OR ca.CreditCardID = p_CreditCardID)
        AND (p_BudgetID IS NULL OR ca.BudgetID = p_BudgetID)
        AND (p_IsDefault IS NULL OR ca.IsDefault = p_IsDefault)
-       AND (p_AccountStatusID IS NULL OR a.AccountStatusID = p_AccountStatusID)
+       AND (p_AccountStatusID IS NULL OR a.Status = p_AccountStatusID)
        AND (p_AccountNumber IS NULL
             OR (COALESCE(p_IsExactMatch, 0) = 1 AND a.Number = p_AccountNumber)
             OR (COALESCE(p_IsExactMatch, 0) = 0 AND a.Number LIKE CONCAT('%', p_AccountNumber, '%')))
@@ -1085,7 +1085,7 @@ BEGIN
                    po.VendorID, '' AS CardHolderName, '' AS LastFourDigits, '' AS CreditCardAccountNumber, 0 AS CreditCardTypeID,
                    FALSE AS IsCreditCard, b.BudgetID, b.AccountID
               FROM vendor.PurchaseOrderAccount pa
-              JOIN vendor.VendorPurchaseOrder po ON po.PurchaseOrderID = pa.PurchaseOrderID
+              JOIN vendor.PurchaseOrder po ON po.PurchaseOrderID = pa.PurchaseOrderID
               JOIN accounting.Budget b ON b.BudgetID = pa.BudgetID
               JOIN accounting.Account a ON a.AccountID = b.AccountID
               JOIN faster.TLBudgetYear y ON y.BudgetYearID = b.BudgetYearID

@@ -433,7 +433,7 @@ BEGIN
       JOIN inventory.Invoice i ON i.InvoiceID = m.InvoiceID
       LEFT JOIN faster.TLManualInvoiceType t ON t.ManualInvoiceTypeID = m.ManualInvoiceTypeID
       LEFT JOIN faster.IXLATOOrderReceiveStatus rs ON rs.OrderReceiveStatusID = i.OrderReceiveStatusID
-      LEFT JOIN vendor.VendorPurchaseOrder po ON po.PurchaseOrderID = i.PurchaseOrderID
+      LEFT JOIN vendor.PurchaseOrder po ON po.PurchaseOrderID = i.PurchaseOrderID
       LEFT JOIN accounting.CreditCard cc ON cc.CreditCardID = i.CreditCardID
      WHERE (p_ManualInvoiceID IS NULL OR m.ManualInvoiceID = p_ManualInvoiceID)
        AND (p_InvoiceID IS NULL OR m.InvoiceID = p_InvoiceID)
@@ -664,7 +664,7 @@ SELECT 'Parts' AS RecordType, i.InvoiceID AS SourceID, i.VendorID, v.VendorName 
                   ORDER BY ca.IsDefault DESC, ca.CreditCardAccountID LIMIT 1)) AS AccountID,
        i.PayableID, p.CreatedDate AS PaidDate
   FROM inventory.Invoice i
-  JOIN vendor.Vendor v ON v.VendorID = i.VendorID
+  JOIN vendor.Vendors v ON v.VendorID = i.VendorID
   LEFT JOIN accounting.Payable p ON p.PayableID = i.PayableID
  WHERE i.InvoiceNumber IS NOT NULL
 UNION ALL
@@ -678,7 +678,7 @@ SELECT 'Sublet', s.SubletID, s.VenderID, v.VendorName, s.InvoiceNumber, 'Sublet'
                   WHERE ca.CreditCardAccountID = s.CreditCardAccountID)),
        s.PayableID, p.CreatedDate
   FROM maint.Sublet s
-  JOIN vendor.Vendor v ON v.VendorID = s.VenderID
+  JOIN vendor.Vendors v ON v.VendorID = s.VenderID
   LEFT JOIN accounting.Payable p ON p.PayableID = s.PayableID
  WHERE s.IsObsolete = 0 AND s.InvoiceNumber IS NOT NULL AND s.InvoiceNumber <> '' //
 
@@ -955,7 +955,7 @@ BEGIN
           LEFT JOIN faster.TLOtherCostType oct ON oct.OtherCostTypeID = oc.OtherCostTypeID
           LEFT JOIN inventory.FuelTransaction f ON f.TransactionID = t.FuelTransactionID
           LEFT JOIN faster.TLFuel fu ON fu.FuelID = f.FuelID
-          LEFT JOIN vendor.Vendor fv ON fv.VendorID = f.VendorID
+          LEFT JOIN vendor.Vendors fv ON fv.VendorID = f.VendorID
           LEFT JOIN vendor.VendorFuelSitePump sp ON sp.VendorFuelSitePumpID = f.VendorFuelSitePumpID
           LEFT JOIN vendor.VendorFuelSite fs ON fs.VendorFuelSiteID = sp.VendorFuelSiteID
          WHERE COALESCE(p_BillType, 'BOTH') = 'BOTH' OR (p_BillType = 'B' AND t.IsBillable) OR (p_BillType = 'NB' AND NOT t.IsBillable)) x
@@ -1008,9 +1008,9 @@ BEGIN
               JOIN inventory.OrderLineItem ol ON ol.OrderLineItemID = rl.OrderLineItemID
               JOIN inventory.`Order` o ON o.OrderID = ol.OrderID
               JOIN inventory.Invoice i ON i.InvoiceID = rl.InvoiceID
-              JOIN vendor.Vendor v ON v.VendorID = o.VendorID
+              JOIN vendor.Vendors v ON v.VendorID = o.VendorID
               JOIN inventory.Part p ON p.PartID = ol.PartID
-              LEFT JOIN vendor.VendorPurchaseOrder po ON po.PurchaseOrderID = o.PurchaseOrderID
+              LEFT JOIN vendor.PurchaseOrder po ON po.PurchaseOrderID = o.PurchaseOrderID
               LEFT JOIN faster.IXLATOOrderReceiveStatus rs ON rs.OrderReceiveStatusID = i.OrderReceiveStatusID
               LEFT JOIN security.Users u ON u.UserID = rl.CreatedUserID
               LEFT JOIN vendor.PurchaseOrderAccount pa ON pa.PurchaseOrderAccountID = COALESCE(rl.PurchaseOrderAccountID, ol.PurchaseOrderAccountID)
@@ -1029,8 +1029,8 @@ BEGIN
               FROM maint.Sublet s
               JOIN maint.Repair r ON r.RepairID = s.RepairID
               JOIN maint.Document d ON d.DocumentID = r.DocumentID
-              JOIN vendor.Vendor v ON v.VendorID = s.VenderID
-              LEFT JOIN vendor.VendorPurchaseOrder po ON po.PurchaseOrderID = s.PurchaseOrderID
+              JOIN vendor.Vendors v ON v.VendorID = s.VenderID
+              LEFT JOIN vendor.PurchaseOrder po ON po.PurchaseOrderID = s.PurchaseOrderID
               LEFT JOIN security.Users u ON u.UserID = s.CreatedUserID
               LEFT JOIN vendor.PurchaseOrderAccount pa ON pa.PurchaseOrderAccountID = s.PurchaseOrderAccountID
               LEFT JOIN accounting.CreditCardAccount ca ON ca.CreditCardAccountID = s.CreditCardAccountID
@@ -1111,12 +1111,12 @@ SELECT r.ReturnType, r.ReturnType AS ReturnTypeDesc, r.SourceRecordID, r.Documen
        r.RCOtherChargeID, r.RCOtherChargeType, r.Shipping, r.TaxCost, r.OtherChargesTaxCost, r.ReturnedToInventoryQty
   FROM accounting.VendorReturnBase r
   JOIN inventory.Part p ON p.PartID = r.PartID
-  JOIN vendor.Vendor v ON v.VendorID = r.VendorID
+  JOIN vendor.Vendors v ON v.VendorID = r.VendorID
   LEFT JOIN faster.IXLATOVendorStatus vs ON vs.VendorStatusID = v.VendorStatusID
   LEFT JOIN inventory.Invoice i ON i.InvoiceID = r.InvoiceID
-  LEFT JOIN vendor.Vendor iv ON iv.VendorID = i.VendorID
+  LEFT JOIN vendor.Vendors iv ON iv.VendorID = i.VendorID
   LEFT JOIN accounting.CreditCard cc ON cc.CreditCardID = i.CreditCardID
-  LEFT JOIN vendor.VendorPurchaseOrder po ON po.PurchaseOrderID = i.PurchaseOrderID
+  LEFT JOIN vendor.PurchaseOrder po ON po.PurchaseOrderID = i.PurchaseOrderID
   LEFT JOIN faster.IXLATOOrderReceiveStatus irs ON irs.OrderReceiveStatusID = i.OrderReceiveStatusID
   LEFT JOIN inventory.VendorPart vp ON vp.VendorPartID = r.VendorPartID
   LEFT JOIN faster.TLStoreroom sr ON sr.Storeroom = r.Storeroom
@@ -1199,7 +1199,7 @@ CREATE PROCEDURE VendorCreditVendorGet()
 BEGIN
     SELECT x.VendorID, x.Vendor, x.RecordType
       FROM (SELECT DISTINCT v.VendorID, CONCAT(v.VendorName, ' [', v.VendorCode, ']') AS Vendor, 'Vendor' AS RecordType
-              FROM accounting.VendorReturnBase r JOIN vendor.Vendor v ON v.VendorID = r.VendorID
+              FROM accounting.VendorReturnBase r JOIN vendor.Vendors v ON v.VendorID = r.VendorID
             UNION
             SELECT DISTINCT cc.CreditCardID, CONCAT(cc.CardHolderName, ' [', cc.LastFourDigits, ']'), 'CreditCard'
               FROM accounting.Credit c

@@ -798,7 +798,7 @@ CREATE PROCEDURE VendorCompliance(IN p_timeframe INT, IN p_Vendors VARCHAR(4000)
 BEGIN
     SELECT v.VendorID, v.VendorName, CAST(COUNT(*) AS SIGNED) AS NoOfOrdersOverDue
       FROM inventory.`Order` o
-      JOIN vendor.Vendor v ON v.VendorID = o.VendorID
+      JOIN vendor.Vendors v ON v.VendorID = o.VendorID
      WHERE o.OrderDeliveryStatusID IN (1, 3) AND o.DeliveryDate < NOW() - INTERVAL COALESCE(p_timeframe, 0) DAY
        AND dashboard.KpiInList(p_Vendors, v.VendorCode)
      GROUP BY v.VendorID, v.VendorName

@@ -608,15 +608,15 @@ SELECT a.AssetID, a.AssetOrganization, a.StateID, COALESCE(s.State, '') AS State
   LEFT JOIN faster.TLClass c ON c.Class = a.Class
   LEFT JOIN fast.TLVehicleType vt
     ON vt.VehicleTypeID = (SELECT MIN(v2.VehicleTypeID) FROM fast.TLVehicleType v2 WHERE v2.ClassID = c.ClassID)
-  LEFT JOIN asset.AssetFuel af
+  LEFT JOIN asset.Fuel af
     ON af.AssetID = a.AssetID
-   AND af.FuelID = (SELECT f2.FuelID FROM asset.AssetFuel f2 WHERE f2.AssetID = a.AssetID
+   AND af.FuelID = (SELECT f2.FuelID FROM asset.Fuel f2 WHERE f2.AssetID = a.AssetID
                      ORDER BY COALESCE(f2.HistoryQtyReference, 32767), f2.FuelID LIMIT 1)
   LEFT JOIN faster.TLFuel f ON f.FuelID = af.FuelID
-  LEFT JOIN asset.AssetAcquire aq ON aq.AssetID = a.AssetID
+  LEFT JOIN asset.Acquire aq ON aq.AssetID = a.AssetID
   LEFT JOIN faster.TLAcquireType t ON t.AcquireTypeID = aq.AcquireTypeID
-  LEFT JOIN asset.AssetReplace r ON r.AssetID = a.AssetID
-  LEFT JOIN asset.AssetDispose d ON d.AssetID = a.AssetID
+  LEFT JOIN asset.Replace r ON r.AssetID = a.AssetID
+  LEFT JOIN asset.Dispose d ON d.AssetID = a.AssetID
   LEFT JOIN fast.AssetAttribute x ON x.AssetID = a.AssetID
  WHERE a.IsTemplate = 0 AND a.IsIncomingAsset = 0;
 

@@ -121,7 +121,7 @@ BEGIN
            s.VendorValidFrom, s.VendorValidTill, s.IsObsolete, s.MeterReadingAdd, s.FuelTransactionAdd,
            s.DiagnosticTroubleCodeAdd, s.IdleHoursAdd, s.Parts, s.Accounting, s.Asset
       FROM webservice.VendorSecurity s
-      LEFT JOIN vendor.Vendor v ON v.VendorID = s.VendorID
+      LEFT JOIN vendor.Vendors v ON v.VendorID = s.VendorID
       LEFT JOIN security.Users u ON u.UserID = s.UserID
      WHERE (p_VendorSecurityID IS NULL OR s.VendorSecurityID = p_VendorSecurityID)
        AND (p_VendorUserName IS NULL OR s.VendorUserName = p_VendorUserName)
@@ -272,7 +272,7 @@ BEGIN
            l.WebServiceID, w.WebServiceDesc
       FROM webservice.AuthenticationLog l
       JOIN webservice.VendorSecurity s ON s.VendorSecurityID = l.VendorSecurityID
-      LEFT JOIN vendor.Vendor v ON v.VendorID = s.VendorID
+      LEFT JOIN vendor.Vendors v ON v.VendorID = s.VendorID
       LEFT JOIN webservice.IXLATOWebService w ON w.WebServiceID = l.WebServiceID
      WHERE (p_AuthenticationLogID IS NULL OR l.AuthenticationLogID = p_AuthenticationLogID)
        AND (p_VendorID IS NULL OR s.VendorID = p_VendorID)
@@ -347,7 +347,7 @@ BEGIN
            e.ErrorMessage, e.ErrorMessage AS ErrorMessageProperty, w.WebServiceDesc, COALESCE(v.VendorName, '') AS VendorName
       FROM webservice.TransactionErrorLog e
       JOIN webservice.IXLATOWebService w ON w.WebServiceID = e.WebServiceID
-      LEFT JOIN vendor.Vendor v ON v.VendorID = e.VendorID
+      LEFT JOIN vendor.Vendors v ON v.VendorID = e.VendorID
      WHERE (p_TransactionErrorLogID IS NULL OR e.TransactionErrorLogID = p_TransactionErrorLogID)
        AND (p_VendorID IS NULL OR e.VendorID = p_VendorID)
        AND (p_DateFrom IS NULL OR e.TransactionDate >= p_DateFrom)

@@ -288,7 +288,7 @@ BEGIN
     SELECT x.*,
            CASE WHEN p_VeuBasedOn = 'Meter' THEN CASE WHEN x.MeterUsage > 0 THEN (x.MaintenanceHours + x.RepairHours) * 1000 / x.MeterUsage END
                 ELSE (x.MaintenanceHours + x.RepairHours) / GREATEST(x.AgeOfAsset, 1) END AS LaborHoursMeasure
-      FROM (SELECT a.AssetID, c.VehicleEquivalencyClassID, a.Class,
+      FROM (SELECT a.AssetID, vec.VehicleEquivalencyClassID, a.Class,
                    COALESCE((SELECT m.ActualReading - m.AcquireReading FROM asset.Meter m
                               WHERE m.AssetID = a.AssetID AND m.IsActive = 1 ORDER BY m.MeterTypeID LIMIT 1), 0) AS MeterUsage,
                    COALESCE((SELECT SUM(l.Hours + l.OvertimeHours) FROM maint.Labor l
@@ -305,7 +305,8 @@ BEGIN
                         WHEN a.Year > 0 THEN YEAR(UTC_TIMESTAMP()) - a.Year
                         ELSE 0 END AS AgeOfAsset
               FROM asset.Asset a
-              JOIN faster.TLClass c ON c.Class = a.Class AND c.VehicleEquivalencyClassID IS NOT NULL
+              JOIN faster.TLClass c ON c.Class = a.Class
+              JOIN faster.TLVehicleEquivalencyClass vec ON vec.VehicleEquivalencyClassCode = c.VehicleEquivalencyClassCode
              WHERE a.IsTemplate = 0 AND a.IsIncomingAsset = 0
                AND (COALESCE(p_IncludeClosedDisposedAssets, 0) = 1 OR a.AssetStatus NOT IN ('C', 'D'))) x;
 END //
@@ -392,7 +393,7 @@ BEGIN
                (SELECT x.VehicleEquivalencyUnit FROM accounting.VeuAnalysisHistoryAsset x
                  WHERE x.AssetID = p_AssetID ORDER BY x.VeuAnalysisHistoryID DESC LIMIT 1),
                (SELECT d.VehicleEquivalencyUnit FROM accounting.VeuAnalysisHistoryDetails d
-                  JOIN faster.TLClass c ON c.VehicleEquivalencyClassID = d.VehicleEquivalencyClassID
+                  JOIN faster.TLClass c ON c.VehicleEquivalencyClassCode = d.VehicleEquivalencyClassCode
                   JOIN asset.Asset a ON a.Class = c.Class
                  WHERE a.AssetID = p_AssetID ORDER BY d.VeuAnalysisHistoryID DESC LIMIT 1),
                0) AS VehicleEquivalencyUnit;

@@ -260,7 +260,7 @@ namespace FASTER.Tests
             Assert.Equal(2m, Assert.Single(AverageAgeOfAssetClassWiseDetailsInfoList.GetInfoList(code, "FLT", "")).AverageOfAgeOfAssets);
             Assert.Equal("2.00", Assert.Single(AverageAgeOfAssetDetailsInfoList.GetInfoList("FLT", code, "")).AgeOfAsset);
 
-            int vendorID = Convert.ToInt32(Scalar("INSERT INTO vendor.Vendor (VendorCode, VendorName) VALUES (@p_0, @p_0); SELECT LAST_INSERT_ID();", code));
+            int vendorID = Convert.ToInt32(Scalar("INSERT INTO vendor.Vendors (VendorCode, VendorName) VALUES (@p_0, @p_0); SELECT LAST_INSERT_ID();", code));
             Scalar("INSERT INTO inventory.`Order` (VendorID, ShippingLocationID, OrderDate, DeliveryDate, OrderDeliveryStatusID, CreatedDate, ModifiedDate) " +
                    "VALUES (@p_0, 1, NOW() - INTERVAL 20 DAY, NOW() - INTERVAL 10 DAY, 1, NOW(), NOW()), (@p_0, 1, NOW() - INTERVAL 20 DAY, NOW() - INTERVAL 10 DAY, 2, NOW(), NOW())", vendorID);
             Assert.Equal(1, Assert.Single(VendorComplianceInfoList.GetInfoList(5, code)).NoOfOrdersOverDue);
