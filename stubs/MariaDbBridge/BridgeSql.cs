@@ -2,12 +2,14 @@
 // the text of an inline (CommandType.Text) command, written in T-SQL, with each T-SQL form that
 // MariaDB lacks written in MariaDB's own, once per form:
 // - expressions: ISNULL(a, b) as IFNULL, GETDATE()/GETUTCDATE(), DATEADD/DATEDIFF, CONVERT(type, x[, 101]),
-//   LEN, CAST(x AS BIT|NVARCHAR), STUFF((SELECT .. FOR XML PATH('')), ..) as INSERT(GROUP_CONCAT ..),
-//   string joins with + where an operand is a string literal as CONCAT, x += y, #Temp names;
+//   LEN, CAST(x AS BIT|NVARCHAR|VARCHAR), STUFF((SELECT .. FOR XML PATH('')), ..) as INSERT(GROUP_CONCAT ..),
+//   string joins with + where an operand is a string literal as CONCAT, x += y, #Temp names, a LIKE
+//   pattern's "[[]" as '[', a backslash in a literal (itself in T-SQL);
 // - a batch without separators is cut into statements; SET ROWCOUNT n caps the selects after it with
 //   LIMIT n, @@ROWCOUNT is ROW_COUNT() or FOUND_ROWS(), DECLARE @x and a parameter the batch assigns
 //   are user variables, IF .. BEGIN .. END [ELSE ..] is MariaDB's IF .. THEN .. END IF;
-// - SELECT .. INTO #T and CREATE TABLE #T are temporary tables; SELECT [DISTINCT] TOP n has LIMIT n;
+// - SELECT .. INTO #T and CREATE TABLE #T are temporary tables; SELECT [DISTINCT] TOP n has LIMIT n; the
+//   ORDER BY of a UNION names its columns without their tables;
 // - UPDATE/DELETE .. FROM .. and OUTPUT .. INTO #T are MariaDB's multi-table forms, the OUTPUT rows
 //   selected first by the same FROM/WHERE; a table-valued function in FROM/JOIN/APPLY is a procedure
 //   of the same name that fills a temporary table of that name (db/), called first and copied.
@@ -28,10 +30,11 @@ namespace MariaDbBridge
         private static readonly Regex AddTo = new Regex(@"([\w\.\[\]@`#]+)\s*\+=", Options);
         private static readonly Regex Word = new Regex(@"\G[A-Za-z_]\w*", Options);
         private static readonly Regex TableFunction = new Regex(@"\b(FROM|JOIN|(?:OUTER|CROSS)\s+APPLY)\s+((?:\[?\w+\]?\s*\.\s*)?\[?(\w+)\]?)\s*\(", Options);
+        private static readonly Regex FollowsTable = new Regex(@"^\s*(?:$|[),;]|(?:LEFT|RIGHT|INNER|OUTER|CROSS|FULL|JOIN|WHERE|GROUP|ORDER|HAVING|UNION)\b)", Options);
         private static readonly Regex Alias = new Regex(@"\G\s+(?:AS\s+)?(?!(?:LEFT|RIGHT|INNER|OUTER|CROSS|FULL|JOIN|ON|WHERE|AND|OR|GROUP|ORDER|HAVING|UNION|SET)\b)([A-Za-z_]\w*)", Options);
 
-        /// <summary>Words that start another statement or join another select to this one.</summary>
-        private static readonly Regex StatementWord = new Regex(@"\G(?:SELECT|INSERT|UPDATE|DELETE|DROP|DECLARE|SET|IF|CREATE|EXEC|EXECUTE|TRUNCATE|WHILE|PRINT|RETURN|UNION|EXCEPT|INTERSECT)\b", Options);
+        /// <summary>Words that start another statement or join another select to this one (not a call such as INSERT(..)).</summary>
+        private static readonly Regex StatementWord = new Regex(@"\G(?:SELECT|INSERT|UPDATE|DELETE|DROP|DECLARE|SET|IF|CREATE|EXEC|EXECUTE|TRUNCATE|WHILE|PRINT|RETURN|UNION|EXCEPT|INTERSECT)\b(?!\s*\()", Options);
 
         private static readonly HashSet<string> StatementStart = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
             { "SELECT", "INSERT", "UPDATE", "DELETE", "DROP", "DECLARE", "SET", "CREATE", "IF", "BEGIN", "END", "ELSE", "TRUNCATE" };
@@ -70,12 +73,14 @@ namespace MariaDbBridge
 
         private static string Expressions(string sql)
         {
+            sql = Backslashes(sql);
             sql = Outside(sql, TempName, m => "`#" + m.Groups[1].Value + "`");
             sql = Outside(sql, AddTo, m => m.Groups[1].Value + " = " + m.Groups[1].Value + " +");
             sql = Outside(sql, new Regex(@"\bGETDATE\s*\(\s*\)", Options), m => "NOW()");
             sql = Outside(sql, new Regex(@"\bGETUTCDATE\s*\(\s*\)", Options), m => "UTC_TIMESTAMP()");
             sql = Outside(sql, new Regex(@"(\bAS\s+)N?VARCHAR\s*\(\s*MAX\s*\)", Options), m => m.Groups[1].Value + "CHAR");
             sql = Outside(sql, new Regex(@"(\bAS\s+)NVARCHAR\b", Options), m => m.Groups[1].Value + "VARCHAR");
+            sql = Outside(sql, new Regex(@"(\bAS\s+)VARCHAR\b(?!\s*\()", Options), m => m.Groups[1].Value + "CHAR");
             sql = Outside(sql, new Regex(@"(\bAS\s+)BIT\b", Options), m => m.Groups[1].Value + "UNSIGNED");
 
             // A two-argument ISNULL only; ISNULL(a) is MariaDB's own test for NULL.
@@ -89,7 +94,28 @@ namespace MariaDbBridge
             sql = Calls(sql, new Regex(@"\bCONVERT(?=\s*\()", Options), Convert);
             sql = ForXmlPath(sql);
             sql = Calls(sql, new Regex(@"\bSTUFF(?=\s*\()", Options), a => a.Count == 4 ? "INSERT(" + string.Join(",", a) + ")" : null);
-            return Concat(sql);
+            sql = Concat(sql);
+
+            // T-SQL's LIKE takes a '[' in the pattern written as the class "[[]"; MariaDB's has no classes.
+            foreach (Match like in new Regex(@"\bLIKE\s+", Options).Matches(sql).Cast<Match>().Reverse().Where(m => !InLiteral(sql, m.Index)))
+            {
+                int start = like.Index + like.Length, end = OperandEnd(sql, start);
+                sql = sql.Substring(0, start) + "REPLACE(" + sql.Substring(start, end - start).TrimEnd() + ", '[[]', '[')" + sql.Substring(end);
+            }
+            return sql;
+        }
+
+        /// <summary>A backslash in a T-SQL literal is itself; in MariaDB's it escapes the next character, so it is doubled.</summary>
+        private static string Backslashes(string sql)
+        {
+            var text = new System.Text.StringBuilder();
+            for (int i = 0; i < sql.Length;)
+            {
+                int next = Past(sql, i);
+                text.Append(sql[i] == '\'' ? sql.Substring(i, next - i).Replace("\\", "\\\\") : sql.Substring(i, next - i));
+                i = next;
+            }
+            return text.ToString();
         }
 
         /// <summary>T-SQL takes 0 or a day count as a date: day 0 is 1900-01-01.</summary>
@@ -435,6 +461,7 @@ namespace MariaDbBridge
             statement = TableFunctions(statement, output, batch);
             statement = Regex.Replace(statement, @"@@ROWCOUNT\b", batch.LastWasSelect ? "FOUND_ROWS()" : "ROW_COUNT()", Options);
             statement = TopLimit(statement);
+            statement = UnionOrderBy(statement);
 
             List<Match> words = Words(statement);
             Func<string, Match> word = w => words.FirstOrDefault(m => m.Value.Equals(w, StringComparison.OrdinalIgnoreCase));
@@ -548,19 +575,40 @@ namespace MariaDbBridge
             {
                 int open = statement.IndexOf('(', match.Groups[2].Index + match.Groups[2].Length);
                 int close = Close(statement, open);
+                Match alias = Alias.Match(statement, close + 1);
+                int end = alias.Success ? alias.Index + alias.Length : close + 1;
+                // What T-SQL refuses after the function (e.g. "fn(..) A = A.Value") stays, for MariaDB to refuse too.
+                if (!FollowsTable.IsMatch(statement.Substring(end)))
+                {
+                    continue;
+                }
                 string copy = "`fx_" + ++batch.Functions + "`";
                 string function = match.Groups[2].Value.Replace("[", string.Empty).Replace("]", string.Empty).Replace(" ", string.Empty);
                 output.Add("CALL " + function + statement.Substring(open, close - open + 1));
                 output.Add("CREATE OR REPLACE TEMPORARY TABLE " + copy + " AS SELECT * FROM " + function);
                 string keyword = match.Groups[1].Value.ToUpperInvariant();
-                Match alias = Alias.Match(statement, close + 1);
-                int end = alias.Success ? alias.Index + alias.Length : close + 1;
                 string table = copy + (alias.Success ? " " + alias.Groups[1].Value : string.Empty);
                 string replaced = keyword.StartsWith("OUTER") ? "LEFT JOIN " + table + " ON 1 = 1"
                     : keyword.StartsWith("CROSS") ? "JOIN " + table + " ON 1 = 1" : keyword + " " + table;
                 statement = statement.Substring(0, match.Index) + replaced + statement.Substring(end);
             }
             return statement;
+        }
+
+        /// <summary>The ORDER BY of a UNION with its columns' table names left off (MariaDB takes none there).</summary>
+        private static string UnionOrderBy(string statement)
+        {
+            List<Match> words = Words(statement);
+            Match union = words.LastOrDefault(m => m.Value.Equals("UNION", StringComparison.OrdinalIgnoreCase));
+            Match order = union == null ? null : words.FirstOrDefault(m => m.Index > union.Index && m.Value.Equals("ORDER", StringComparison.OrdinalIgnoreCase));
+            if (order == null)
+            {
+                return statement;
+            }
+            Match limit = words.FirstOrDefault(m => m.Index > order.Index && m.Value.Equals("LIMIT", StringComparison.OrdinalIgnoreCase));
+            int end = limit != null ? limit.Index : statement.Length;
+            return statement.Substring(0, order.Index) + Regex.Replace(statement.Substring(order.Index, end - order.Index), @"(?:[\w\[\]`#]+\s*\.\s*)+(?=[\w\[`])", string.Empty)
+                + statement.Substring(end);
         }
 
         /// <summary>SELECT [DISTINCT] TOP n|TOP (n) as the same select with LIMIT n at its end; last first, so inner selects go first.</summary>

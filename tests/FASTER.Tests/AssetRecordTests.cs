@@ -20,8 +20,8 @@ namespace FASTER.Tests
     [Collection("Database")]
     public class AssetRecordTests
     {
-        private const int DriverRoleID = 1;
-        private const int SupervisorRoleID = 2;
+        internal const int DriverRoleID = 1;
+        internal const int SupervisorRoleID = 2;
 
         public AssetRecordTests()
         {
@@ -34,7 +34,7 @@ namespace FASTER.Tests
             return NewAsset().AssetID;
         }
 
-        private static Person NewPerson()
+        internal static Person NewPerson()
         {
             var person = Person.NewPerson();
             person.FirstName = "Driver";
@@ -44,7 +44,7 @@ namespace FASTER.Tests
             return person.Save();
         }
 
-        private static AssetContact NewContact(int assetID, int personID, params int[] roleIDs)
+        internal static AssetContact NewContact(int assetID, int personID, params int[] roleIDs)
         {
             var contact = AssetContact.NewAssetContact();
             contact.AssetID = assetID;
@@ -251,6 +251,34 @@ namespace FASTER.Tests
             same.FuelID = 1;
             var ex = Assert.Throws<DataPortalException>(() => same.Save());
             Assert.Equal(StringResources.EntityExist, ex.BusinessException.Message);
+        }
+
+        /// <summary>
+        /// A fuel moved to another cost-history slot takes the quantities of its old slot in the
+        /// asset's history, and the posting's detail with them: taking the posting back takes it from
+        /// the new slot.
+        /// </summary>
+        [Fact]
+        public void FuelMovedToAnotherHistorySlotTakesItsQuantities()
+        {
+            int assetID = NewAssetID();
+            var fuel = AssetFuel.NewAssetFuel();
+            fuel.AssetID = assetID;
+            fuel.FuelID = 2;
+            fuel.HistoryQtyReference = 1;
+            fuel.Save();
+            int fuelTransactionID = new Random().Next(100000000, int.MaxValue);
+            AssetHistory.CreateFuelHistory(assetID, new DateTime(2024, 3, 15), 60m, 20m, AssetHistoryDisbursementProductType.Fuel, fuelTransactionID, false, 1, 0m);
+
+            var moved = AssetFuel.Get(assetID, 2);
+            moved.HistoryQtyReference = 3;
+            moved.Save();
+            var history = AssetHistoryInfo.GetInfo(assetID, 3, 2024, false, false);
+            Assert.Equal(0m, history.QtyFuel1);
+            Assert.Equal(20m, history.QtyFuel3);
+
+            AssetHistory.DeleteFuelHistory(fuelTransactionID);
+            Assert.Equal(0m, AssetHistoryInfo.GetInfo(assetID, 3, 2024, false, false).QtyFuel3);
         }
 
         private static AssetParentChild NewLink(int parentAssetID, int childAssetID)

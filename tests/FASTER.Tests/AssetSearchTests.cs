@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using FASTER.Application.Common;
+using FASTER.Business.Asset;
 using FASTER.BusinessInfo.Asset;
 using Xunit;
 using static FASTER.Tests.TestData;
@@ -9,10 +11,11 @@ using static FASTER.Tests.TestData;
 namespace FASTER.Tests
 {
     /// <summary>
-    /// Job 12, search and mass update: the quick asset search (exact and contains), the part-list
-    /// asset search, the asset look-ups and the mass update list by asset IDs, against the loaded
-    /// database (db/start). The advanced, mass update and mass contact searches are inline T-SQL
-    /// (SET ROWCOUNT, SELECT INTO #temp, @@ROWCOUNT) and are not run here.
+    /// Job 12, search and mass update: the quick asset search (exact and contains), the advanced
+    /// search with an "other" filter, the part-list asset search, the asset look-ups, the mass update
+    /// list by asset IDs and by search, the mass update itself and the mass contact search, against
+    /// the loaded database (db/start). The advanced, mass update and mass contact searches are
+    /// inline T-SQL, which the provider (stubs/MariaDbBridge) writes in MariaDB's forms.
     /// </summary>
     [Collection("Database")]
     public class AssetSearchTests
@@ -53,6 +56,25 @@ namespace FASTER.Tests
             Assert.Empty(AssetSearchInfoList.GetInfoList(incoming.AssetIdentification.AssetNumber, true));
         }
 
+        /// <summary>
+        /// The advanced search by a current contact's name finds the asset the person is a contact
+        /// of, and not the asset whose contact with the person has ended.
+        /// </summary>
+        [Fact]
+        public void AdvancedSearchFindsTheAssetOfACurrentContact()
+        {
+            var person = AssetRecordTests.NewPerson();
+            int current = NewAsset().AssetID, past = NewAsset().AssetID;
+            AssetRecordTests.NewContact(current, person.PersonID);
+            var ended = AssetContact.Get(AssetRecordTests.NewContact(past, person.PersonID).ContactID);
+            ended.ContactEndDate = new DateTime(2024, 1, 31);
+            ended.Save();
+
+            var found = AssetSearchInfoList.GetInfoList(new AssetSearchCriteria("", false, false, "", 0, 0, 0, "", "", "", "Contact Name Current", person.LastName, 0, false, ""));
+            Assert.False(found.ExceedsMaxRecords);
+            Assert.Equal(current, Assert.Single(found).AssetID);
+        }
+
         [Fact]
         public void PartListSearchKeepsToItsOrganizations()
         {
@@ -76,6 +98,55 @@ namespace FASTER.Tests
             var list = AssetMassUpdateInfoList.GetInfoList(first.AssetID + "," + second.AssetID);
             Assert.Equal(new[] { first.AssetID, second.AssetID }.OrderBy(id => id), list.Select(a => a.AssetID).OrderBy(id => id));
             Assert.All(list, a => Assert.Equal("Fleet [FLT]", a.AssetOrganizationDescEx));
+        }
+
+        /// <summary>
+        /// The mass update search by asset number lists the chosen assets; the mass update of the
+        /// comments writes those listed whose comment is still empty (the current value given), not
+        /// one listed with a comment of its own nor one not listed, and says which it updated.
+        /// </summary>
+        [Fact]
+        public void MassUpdateWritesTheListedAssetsOnly()
+        {
+            var first = NewAsset();
+            var second = NewAsset();
+            int unlisted = NewAsset().AssetID;
+            Scalar("UPDATE asset.Asset SET AssetComment = 'Kept' WHERE AssetID = @p_0", second.AssetID);
+
+            var found = AssetMassUpdateInfoList.GetInfoList(new List<int> { (int)Fields.AssetNumber, (int)Fields.AssetNumber }, new List<string> { first.AssetNumber, second.AssetNumber },
+                new List<string> { "=", "=" }, new List<string> { "OR", "" }, new List<string> { "", "" }, new List<string> { "", "" }, new List<string>(), new List<string>(), new List<int> { 0, 0 });
+            Assert.Equal(new[] { first.AssetID, second.AssetID }.OrderBy(id => id), found.Select(a => a.AssetID).OrderBy(id => id));
+
+            // The filter the update takes after its own WHERE: here the search's test of the asset itself.
+            string comment = "Mass " + Code(8);
+            var updated = AssetMassUpdateList.UpdateAssets(string.Join(",", found.Select(a => a.AssetID)), ((int)Fields.Comments).ToString(), comment, "", null, null, null, null,
+                false, " WHERE ([IsTemplate] != 1) AND ([IsIncomingAsset] != 1) ", null, false);
+            Assert.True(updated.Single(a => a.AssetID == first.AssetID).IsUpdatedAsset);
+            Assert.False(updated.Single(a => a.AssetID == second.AssetID).IsUpdatedAsset);
+            Assert.Equal(comment, AssetInfo.Get(first.AssetID).AssetComment);
+            Assert.Equal("Kept", AssetInfo.Get(second.AssetID).AssetComment);
+            Assert.Equal(string.Empty, AssetInfo.Get(unlisted).AssetComment);
+        }
+
+        /// <summary>
+        /// The mass contact search of an asset by contact status and e-mail choice finds its current
+        /// contact, with its roles in one text, and not the contact that has ended.
+        /// </summary>
+        [Fact]
+        public void MassContactSearchFindsTheCurrentContact()
+        {
+            int assetID = NewAsset().AssetID;
+            int current = AssetRecordTests.NewContact(assetID, AssetRecordTests.NewPerson().PersonID, AssetRecordTests.DriverRoleID, AssetRecordTests.SupervisorRoleID).ContactID;
+            var ended = AssetContact.Get(AssetRecordTests.NewContact(assetID, AssetRecordTests.NewPerson().PersonID, AssetRecordTests.DriverRoleID).ContactID);
+            ended.ContactEndDate = new DateTime(2024, 1, 31);
+            ended.Save();
+
+            var found = AssetContactInfoList.GetAssetContactDetailInfoList(assetID, new List<string> { "AND" }, new List<int> { (int)Fields.ContactStatus, (int)Fields.CanEmailPM },
+                new List<string> { "=", "=" }, new List<string> { "Current", "True" });
+            var contact = Assert.Single(found);
+            Assert.Equal(current, contact.ContactID);
+            // STUFF(.., 1, 1, '') takes the first character off ", Driver, Supervisor".
+            Assert.Equal(" Driver, Supervisor", contact.AssetRoleDesc);
         }
 
         /// <summary>

@@ -15,8 +15,9 @@ namespace FASTER.Tests
     /// <summary>
     /// Job 25, fuel transactions: a fueling of an asset at a vendor's site pump with its odometer
     /// reading (validated against the meter's other readings), its cost with a markup, posted to the
-    /// asset's cost history; road tax of a site pump. Against the loaded database (db/start,
-    /// db/85_fuel.sql); each test makes its own asset, vendor and site pump.
+    /// asset's cost history; road tax of a site pump and of a fueling there; the advanced fuel
+    /// search. Against the loaded database (db/start, db/85_fuel.sql); each test makes its own
+    /// asset, vendor and site pump.
     /// </summary>
     [Collection("Database")]
     public class FuelTests
@@ -236,6 +237,50 @@ namespace FASTER.Tests
             fetched.IsObsolete = true;
             fetched.Save();
             overlapping.Save();
+        }
+
+        [Fact]
+        public void RoadTaxOfAFuelingIsTheRateInEffectAtItsPumpTimesItsQuantity()
+        {
+            var roadTax = FuelRoadTax.NewFuelRoadTax();
+            roadTax.VendorFuelSitePumpID = _sitePump.VendorFuelSitePumpID;
+            roadTax.UnitID = 3;
+            roadTax.FuelRoadTaxTypeID = 1;
+            roadTax.FuelRoadTaxValue = 0.184m;
+            roadTax.EffectiveStartDateTime = new DateTime(2024, 1, 1);
+            roadTax.EffectiveEndDateTime = new DateTime(2024, 12, 31);
+            roadTax.Save();
+
+            // Inline SQL over the table-valued function faster.fx_FuelRoadTax: 10 gallons at 0.184.
+            Assert.Equal(1.84m, FuelRoadTax.GetRoadTaxCost(10m, 3m, Fueled, _sitePump.VendorFuelSitePumpID));
+            Assert.Equal(0m, FuelRoadTax.GetRoadTaxCost(10m, 3m, new DateTime(2025, 2, 1), _sitePump.VendorFuelSitePumpID));
+        }
+
+        [Fact]
+        public void AdvancedSearchFindsTheFuelingsOfTheAssetOnTheDayWithTheirFueler()
+        {
+            var fueler = Person.NewPerson();
+            fueler.FirstName = "Fuel";
+            fueler.LastName = VendorTests.Code(10);
+            fueler.EmployeeNumber = "E" + VendorTests.Code(8);
+            fueler.EmployeeTitle = "Driver";
+            fueler.TimeZoneID = 1;
+            fueler = fueler.Save();
+            var fueling = NewFueling(Fueled, 1200);
+            fueling.DisbursementID = 2;
+            fueling.DisbursementDetail = fueler.EmployeeNumber;
+            fueling = fueling.Save();
+            NewFueling(Fueled.AddDays(1), 1300).Save();
+
+            // Issue 20: the search panel's inline SQL; a same-day range is that whole day.
+            string assetNumber = AssetInfo.Get(_odometer.AssetID).AssetNumber;
+            var list = FuelSearchInfoList.GetInfoList(new FuelSearchCriteria(assetNumber, true, string.Empty, 0, 0, 0,
+                Fueled.Date, Fueled.Date, string.Empty, string.Empty, string.Empty));
+            var row = Assert.Single(list);
+            Assert.Equal(fueling.TransactionID, row.TransactionID);
+            Assert.Equal("Fuel " + fueler.LastName, row.FullName);
+            Assert.Equal(" 1200 Odometer", row.MeterDesc);
+            Assert.False(list.ExceedsMaxRecords);
         }
 
         [Fact]

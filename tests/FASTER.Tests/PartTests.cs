@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Csla;
 using Csla.Rules;
@@ -231,6 +232,60 @@ namespace FASTER.Tests
             Assert.Equal(new[] { first.PartID, second.PartID }.OrderBy(id => id), list.Select(p => p.PartID).OrderBy(id => id));
             Assert.Equal(6m, list.Single(p => p.PartID == second.PartID).AvailableQty);
             Assert.Null(list.Single(p => p.PartID == first.PartID).AvailableQty);
+        }
+
+        /// <summary>A saved active part of that name in the bin.</summary>
+        private static Part NewPartInBin(string partName, string storeroom, string binLocation)
+        {
+            var part = ActivePart(partName, storeroom);
+            part.SetBinLocation(binLocation);
+            return part.Save();
+        }
+
+        [Fact]
+        public void PartSearchFindsThePartsOfItsCriteriaOnly()
+        {
+            // Two parts of one name in MAIN; the same name in PTS and another name in MAIN are left out.
+            string name = "Hose " + Code(8);
+            string bin = "B" + Code(8);
+            var first = NewPartInBin(name, "MAIN", "A-01");
+            var second = NewPartInBin(name, "MAIN", bin);
+            NewPartInBin(name, "PTS", bin);
+            NewPartInBin("Oil filter", "MAIN", bin);
+
+            // The advanced search: the storeroom and a part of the name.
+            var found = PartSearchInfoList.GetInfoList(new PartSearchCriteria(string.Empty, false, false, "MAIN", name.Substring(2), 0,
+                string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty));
+            Assert.Equal(new[] { first.PartID, second.PartID }.OrderBy(id => id), found.Select(p => p.PartID).OrderBy(id => id));
+            Assert.False(found.ExceedsMaxRecords);
+
+            // The barcode search: the MAIN storeroom (ID 1), one bin and a part of the number.
+            var barcode = PartSearchInfoList.GetInfoList(new BarcodePartSearchCriteria(1, 1, 0, 0, bin, bin, 0, 0, false, second.PartNumber.Substring(2), false));
+            Assert.Equal(second.PartID, Assert.Single(barcode).PartID);
+        }
+
+        [Fact]
+        public void MassUpdateChangesTheListedPartsOnly()
+        {
+            // The advanced search by name finds three parts in bin A-01; two of them are listed for bin C-07.
+            string name = "Belt " + Code(8);
+            var parts = Enumerable.Range(0, 3).Select(i => NewPartInBin(name, "MAIN", "A-01")).ToList();
+            var criteria = new PartsMassUpdateSearchCriteria(new List<int> { (int)Fields.PartName }, new List<string> { name },
+                new List<string> { "=" }, new List<string> { string.Empty });
+            Assert.Equal(3, PartMassUpdateInfoList.GetInfoList(criteria.AdvanceSearchFieldIDList, criteria.AdvanceSearchFieldValueList,
+                criteria.AdvanceSearchFieldOperatorList, criteria.AdvanceSearchFieldConditionList).Count);
+            string filterQuery;
+            PartMassUpdateInfoList.GetParameters(criteria, out filterQuery);
+            // The search's filter names the user's storerooms and their permission; the caller joins them as the search's own query does.
+            string advanceFilterQuery = " LEFT OUTER JOIN Security.UserStoreroom ON Security.UserStoreroom.Storeroom = Inventory.Part.Storeroom"
+                + " LEFT OUTER JOIN Security.RolePermission ON (Security.RolePermission.RoleID = Security.UserStoreroom.RoleID AND Security.RolePermission.PermissionID = 80055 ) "
+                + filterQuery;
+
+            var updated = PartMassUpdateList.UpdateParts(parts[0].PartID + "," + parts[1].PartID, ((int)Fields.BinLocation).ToString(), "C-07", "A-01",
+                advanceFilterQuery, PartMassUpdateInfoList.GetParametersString(criteria), false);
+            Assert.Equal(new[] { parts[0].PartID, parts[1].PartID }.OrderBy(id => id), updated.Select(p => p.PartID).OrderBy(id => id));
+            Assert.All(updated, p => Assert.True(p.IsUpdatedPart));
+            Assert.Equal(new[] { "C-07", "C-07", "A-01" }, parts.Select(p => PartIdentification.Get(p.PartID).BinLocation));
         }
 
         [Fact]

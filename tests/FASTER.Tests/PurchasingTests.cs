@@ -165,6 +165,60 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void OrderSearchFindsTheOrderOfItsPurchaseOrder()
+        {
+            var purchaseOrder = NewPurchaseOrder(400m, 100m);
+            var order = NewOrder(purchaseOrder, 4m, 2.5m);
+            NewOrder(NewPurchaseOrder(400m, 100m), 4m, 2.5m);
+
+            // A part of the purchase order's number, ordered into the MAIN storeroom.
+            var found = PartOrderSearchInfoList.GetInfoList(new PartOrderSearchCriteria(0, purchaseOrder.PurchaseOrderNumber.Substring(2, 6), string.Empty, 0, 0,
+                false, "Storeroom", "MAIN", null, null));
+            var line = Assert.Single(found);
+            Assert.Equal(order.OrderID, line.OrderID);
+            Assert.Equal("Purchase Order", line.PaymentType);
+            Assert.Equal(purchaseOrder.PurchaseOrderNumber, line.POCardNumber);
+        }
+
+        /// <summary>The order's line received in full on a new invoice of its purchase order with one packing slip.</summary>
+        private static void ReceiveOnPackingSlip(Order order, string packingSlipNumber)
+        {
+            var invoice = Invoice.NewInvoice();
+            invoice.VendorID = order.VendorID;
+            invoice.PurchaseOrderID = order.PurchaseOrderID;
+            invoice.InvoiceNumber = "INV-" + VendorTests.Code(8);
+            invoice.InvoiceType = InvoiceType.Final.ToString();
+            invoice.OrderReceiveStatusID = (int)OrderReceiveStatus.Open;
+            invoice.InvoiceDate = DateTime.Today;
+            invoice.AddPackingSlip(packingSlipNumber, (int)OrderReceiveStatus.Open, DateTime.Today, "Dock 2");
+            invoice = invoice.Save();
+            order = Order.GetOrder(order.OrderID);
+            var line = order.OrderLineItemList.Single();
+            order.OrderLineItemList.AddReceiveLineItem(line.OrderLineItemID, invoice.InvoiceID, null, line.OrderQty, 2.5m, 1m, 0m, 0.8m, 0.8m,
+                DateTime.Today, true, invoice.PackingSlipList.Single().PackingSlipID, order.PurchaseOrderAccountID, null, 0m, null);
+            order.Save();
+        }
+
+        [Fact]
+        public void ReceiveSearchFindsTheReceiptOfItsPackingSlip()
+        {
+            // Two orders on one purchase order, each received on its own packing slip.
+            var purchaseOrder = NewPurchaseOrder(400m, 100m);
+            var packingSlips = new[] { "PS-" + VendorTests.Code(8), "PS-" + VendorTests.Code(8) };
+            foreach (string packingSlip in packingSlips)
+            {
+                ReceiveOnPackingSlip(NewOrder(purchaseOrder, 4m, 2.5m), packingSlip);
+            }
+
+            var found = PartReceiveSearchInfoList.GetInfoList(new PartReceiveSearchCriteria(purchaseOrder.VendorID, 0, string.Empty, string.Empty, 0,
+                string.Empty, 0, true, "Packing Slip", packingSlips[0], null, null));
+            var receipt = Assert.Single(found);
+            Assert.Equal(packingSlips[0], receipt.PackingSlipNumber);
+            Assert.Equal(purchaseOrder.PurchaseOrderNumber, receipt.PurchaseOrderNumber);
+            Assert.Equal(4m, receipt.ReceiveQty);
+        }
+
+        [Fact]
         public void CancellingAnOrderReleasesItsEncumbrance()
         {
             var purchaseOrder = NewPurchaseOrder(400m, 100m);

@@ -6,6 +6,7 @@ using System.Web.Configuration;
 using Csla;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
+using FASTER.Application.TableLookup;
 using FASTER.MembershipProvider;
 using Xunit;
 
@@ -46,6 +47,26 @@ namespace FASTER.Tests
 
             UserInfo found = UserInfoList.SearchUserInfoList(user.UserName, null, Guid.NewGuid().ToString(), true).Single();
             Assert.Equal(user.UserID, found.UserID);
+        }
+
+        [Fact]
+        public void UserSearchByPartOfTheNameFindsTheUsersOfThatPerson()
+        {
+            TestConfiguration.SignInAsAdmin();
+            Person person = Person.NewPerson();
+            person.FirstName = "Robin";
+            person.MiddleInitial = "Q";
+            person.LastName = Unique("Last");
+            person.EmployeeTitle = "Clerk";
+            person.TimeZoneID = 1;
+            person = person.Save();
+            User user = User.GetUser(NewUser().UserID);
+            user.PersonID = person.PersonID;
+            user = user.Save();
+
+            string guid = Guid.NewGuid().ToString();
+            Assert.Equal(user.UserID, UserInfoList.SearchUserInfoList(null, "bin " + person.LastName.Substring(0, 9), guid, false).Single().UserID);
+            Assert.Equal(user.UserID, UserInfoList.SearchUserInfoList(null, "Robin Q " + person.LastName, guid, true).Single().UserID);
         }
 
         [Fact]

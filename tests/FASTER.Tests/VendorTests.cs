@@ -134,6 +134,30 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void AdvancedSearchFindsVendorsByPartOfNameCategoryAndCity()
+        {
+            string name = Code(10), city = "City " + Code(8);
+            var vendors = new[] { 1, 2 }.Select(categoryID =>
+            {
+                var vendor = Vendor.NewVendor();
+                vendor.VendorCode = Code(10);
+                vendor.VendorName = "Vendor [" + name + categoryID;
+                vendor.VendorStatusID = 1;
+                vendor.VendorCity = city;
+                vendor.CategoryList.AddVendorCatgoryItem(categoryID);
+                return vendor.Save();
+            }).ToArray();
+
+            var byCity = VendorSearchInfoList.GetAdvancedResultsInfoList(new VendorSearchCriteria("", false, 0, city.Substring(2), "", 1));
+            Assert.Equal(vendors.Select(v => v.VendorID), byCity.Select(v => v.VendorID));
+            var found = Assert.Single(VendorSearchInfoList.GetAdvancedResultsInfoList(new VendorSearchCriteria("[" + name, false, 1, city, "", 0)));
+            Assert.Equal(vendors[0].VendorID, found.VendorID);
+            Assert.Equal("Fuel", found.VendorCategory);
+            Assert.Equal(city, found.VendorCity);
+            Assert.Equal(vendors[1].VendorID, Assert.Single(VendorSearchInfoList.GetAdvancedResultsInfoList(new VendorSearchCriteria(vendors[1].VendorCode, true, 0, city, "", 0))).VendorID);
+        }
+
+        [Fact]
         public void SitePumpWithCostGivesBackWhatWasPutIn()
         {
             var vendor = NewVendor();

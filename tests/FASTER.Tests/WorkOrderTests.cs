@@ -14,7 +14,9 @@ namespace FASTER.Tests
     /// Job 16, work orders: a work order on an asset with its downtime and downtime statuses, a
     /// repair on it, a note, an attachment and the barcode image, and the status change to
     /// closed; the duplicate repair and the stale edit the code refuses. Each test makes its own
-    /// asset (the asset table is the asset area's; a plain row is enough here).
+    /// asset (the asset table is the asset area's; a plain row is enough here). Issue 20: the
+    /// advanced searches of work orders, direct charges and pending repairs, on assets of the
+    /// user's organization (TestData.NewAsset).
     /// </summary>
     [Collection("Database")]
     public class WorkOrderTests
@@ -145,6 +147,104 @@ namespace FASTER.Tests
             fetched.Delete();
             fetched.Save();
             Assert.Empty(RepairNoteInfoList.GetRepairNoteInfoList(repair.RepairID));
+        }
+
+        private static void AddOtherCost(int documentID)
+        {
+            var cost = OtherCost.NewOtherCost();
+            cost.DocumentID = documentID;
+            cost.OtherCostTypeID = 1;
+            cost.OtherCostCategoryID = 2;
+            cost.Desc = "Tow";
+            cost.Cost = 80m;
+            cost.Markup = 0.1m;
+            cost.TransactionDate = DateTime.Now.AddHours(-1);
+            cost.Save();
+        }
+
+        [Fact]
+        public void AdvancedSearchFindsTheWorkOrderByTheTextOfItsNote()
+        {
+            // Issue 20: the search panel's inline SQL, limited to the user's organizations and
+            // shops, totals each work order's costs (here an other cost of 80 with 10% markup).
+            WorkOrder NotedWorkOrder(string noteText)
+            {
+                var workOrder = OpenWorkOrder(TestData.NewAsset().AssetID).Save();
+                var note = MaintNote.NewMaintNote();
+                note.DocumentID = workOrder.DocumentID;
+                note.MaintNoteSubject = "Parts";
+                note.MaintNoteText = noteText;
+                note.Save();
+                AddOtherCost(workOrder.DocumentID);
+                return workOrder;
+            }
+            string text = Code(8);
+            var noted = NotedWorkOrder("Pads ordered " + text);
+            NotedWorkOrder("Pads fitted " + Code(8));
+
+            var list = WorkOrderSearchInfoList.GetInfoList(new WorkOrderSearchCriteria(string.Empty, false, false, string.Empty,
+                string.Empty, null, string.Empty, 0, 0, "Notes", text, null, null, false));
+            var row = Assert.Single(list);
+            Assert.Equal(noted.DocumentID, row.DocumentID);
+            Assert.Equal(88m, row.TotalCost);
+            Assert.False(list.ExceedsMaxRecords);
+        }
+
+        [Fact]
+        public void AdvancedSearchFindsTheDirectChargesOfADepartment()
+        {
+            DirectCharge NewDirectCharge(int? assetID, int departmentID)
+            {
+                var directCharge = DirectCharge.NewDirectCharge();
+                directCharge.AssetID = assetID;
+                directCharge.DepartmentID = departmentID;
+                directCharge.MaintShopID = 1;
+                directCharge.InDate = DateTime.Now.AddHours(-1);
+                directCharge.BillCode = "STD";
+                directCharge.Status = "A";
+                directCharge.Description = "Tires bought on the road";
+                return directCharge.Save();
+            }
+            string department = "D" + Code(8);
+            int searchedID = Convert.ToInt32(Scalar("INSERT INTO faster.TLDepartment (Department, DepartmentDesc) " +
+                "VALUES (@p_0, 'Searched'); SELECT LAST_INSERT_ID();", department));
+            var onAsset = NewDirectCharge(TestData.NewAsset().AssetID, searchedID);
+            AddOtherCost(onAsset.DocumentID);
+            var withoutAsset = NewDirectCharge(null, searchedID);
+            NewDirectCharge(TestData.NewAsset().AssetID, 1);
+
+            // Those without an asset come from a second select, limited by the user's shops only.
+            var rows = DirectChargeSearchInfoList.GetInfoList(new DirectChargeSearchCriteria(department, true, false, string.Empty,
+                string.Empty, null, string.Empty, 0, string.Empty, string.Empty, null, null, false)).OrderBy(r => r.DocumentID).ToList();
+            Assert.Equal(new[] { onAsset.DocumentID, withoutAsset.DocumentID }, rows.Select(r => r.DocumentID));
+            Assert.Equal(88m, rows[0].TotalCost);
+            Assert.Equal(string.Empty, rows[1].AssetNumber);
+        }
+
+        [Fact]
+        public void PendingRepairSearchFindsTheRepairScheduledOnTheUsersLocalDay()
+        {
+            var asset = TestData.NewAsset();
+            PendingRepair Scheduled(int repairGroupComponentActionID, DateTime start)
+            {
+                var pending = PendingRepair.NewPendingRepair();
+                pending.MaintShopID = 1;
+                pending.RepairReasonID = 1;
+                pending.RepairScheduleID = 1;
+                pending.RepairGroupComponentActionID = repairGroupComponentActionID;
+                pending.AddAsset(asset.AssetID);
+                pending.PendingRepairAssetList[0].EstimatedStartDate = start;
+                return pending.Save();
+            }
+            // 02:00 UTC on 1 July is still 30 June in New York (time zone 2); 12:00 UTC is not.
+            var lateEvening = Scheduled(1, new DateTime(2025, 7, 1, 2, 0, 0));
+            Scheduled(2, new DateTime(2025, 7, 1, 12, 0, 0));
+
+            var row = Assert.Single(PendingRepairSearchInfoList.GetInfoList(new PendingRepairSearchCriteria(asset.AssetNumber, true,
+                string.Empty, 0, 0, 0, string.Empty, 0, string.Empty, string.Empty, new DateTime(2025, 6, 30), string.Empty, false,
+                (short)PendingRepairFilter.Scheduled, 2)));
+            Assert.Equal(lateEvening.PendingRepairID, row.PendingRepairID);
+            Assert.Equal(@"Engine \ Oil Filter \ Replace", row.PendingRepairDesc);
         }
     }
 }

@@ -718,7 +718,7 @@ namespace FASTER.BusinessInfo.Asset
       // for example "@p_AcquireCost0" then "Decimal" then "1500" with the separator between them.
       // The entries are then joined by commas, so a comma inside a text value cannot be told apart
       // from the separator between entries.
-      string[] parameterList = (from p in cmd.Parameters.Cast<SqlParameter>()
+      string[] parameterList = (from p in cmd.Parameters.Cast<IDataParameter>()
                                 select String.Format("{1}{0}{2}{0}{3}", StringResources.MassUpdateFieldSeparator, p.ParameterName, p.DbType, p.Value)).ToArray();
       // When no field produced a parameter and the command started empty, this returns an empty
       // string.

@@ -300,8 +300,9 @@ namespace FASTER.BusinessInfo.Part
                             break;
 
                         case Fields.FacilityID:
-                        // FacilityID and StoreroomCode both produce an @p_Storeroom{i} parameter
-                        // holding the raw text.
+                            cmd.Parameters.Add(ctx.CreateParameter(string.Format("@p_StoreroomDesc{0}", i), fieldValueList[i].ToString()));
+                            break;
+
                         case Fields.StoreroomCode:
                             cmd.Parameters.Add(ctx.CreateParameter(string.Format("@p_Storeroom{0}", i), fieldValueList[i].ToString()));
                             break;
@@ -354,10 +355,9 @@ namespace FASTER.BusinessInfo.Part
                 }
             }
 
-            // Every parameter must be a SqlParameter, or Cast throws InvalidCastException. Each
-            // entry is written as name, DbType and value divided by MassUpdateFieldSeparator, and
-            // entries are divided by commas.
-            var param = cmd.Parameters.Cast<SqlParameter>()
+            // Each entry is written as name, DbType and value divided by MassUpdateFieldSeparator,
+            // and entries are divided by commas.
+            var param = cmd.Parameters.Cast<IDataParameter>()
                 .Select(p => string.Format("{1}{0}{2}{0}{3}",
                 StringResources.MassUpdateFieldSeparator, p.ParameterName, p.DbType, p.Value));
             return string.Join(",", param);
