@@ -53,14 +53,13 @@ namespace MariaDbBridge
             public int RowCount;
             public bool LastWasSelect;
             public int Functions;
-            public readonly HashSet<string> Declared = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         }
 
         public static string Rewrite(string sql)
         {
             List<string> statements = Split(sql).Select(Expressions).ToList();
             var batch = new Batch();
-            AssignedParameters(statements, batch);
+            AssignedParameters(statements);
             var output = new List<string>();
             for (int i = 0; i < statements.Count;)
             {
@@ -375,18 +374,19 @@ namespace MariaDbBridge
         }
 
         /// <summary>T-SQL may assign a parameter; MariaDB cannot, so the batch works on a user variable holding its value.</summary>
-        private static void AssignedParameters(List<string> statements, Batch batch)
+        private static void AssignedParameters(List<string> statements)
         {
+            var declared = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             var declare = new Regex(@"^DECLARE\s", Options);
             var set = new Regex(@"^SET\s+(@\w+)\s*=", Options);
             foreach (string statement in statements.Where(s => declare.IsMatch(s)))
             {
                 foreach (string item in Arguments(statement.Substring(7)))
                 {
-                    batch.Declared.Add(Regex.Match(item, @"@\w+").Value);
+                    declared.Add(Regex.Match(item, @"@\w+").Value);
                 }
             }
-            List<string> assigned = statements.Select(s => set.Match(s)).Where(m => m.Success && !batch.Declared.Contains(m.Groups[1].Value))
+            List<string> assigned = statements.Select(s => set.Match(s)).Where(m => m.Success && !declared.Contains(m.Groups[1].Value))
                 .Select(m => m.Groups[1].Value).Distinct(StringComparer.OrdinalIgnoreCase).ToList();
             foreach (string parameter in assigned)
             {
@@ -617,7 +617,7 @@ namespace MariaDbBridge
             foreach (Match match in Top.Matches(sql).Cast<Match>().Reverse().Where(m => !InLiteral(sql, m.Index)))
             {
                 Group top = match.Groups[1];
-                int end = End(sql, top.Index + top.Length, false);
+                int end = End(sql, top.Index + top.Length);
                 if (end >= 0)
                 {
                     string limit = match.Groups[2].Success ? match.Groups[2].Value : match.Groups[3].Value;
@@ -793,11 +793,10 @@ namespace MariaDbBridge
 
         /// <summary>
         /// From <paramref name="start"/> on, outside literals and inner parentheses: the index of the first ';',
-        /// of the ')' that closes the group around <paramref name="start"/>, or of a ',' when
-        /// <paramref name="comma"/>; the text's length if none; -1 at a word that starts another statement or
-        /// select first (there the end cannot be told for sure).
+        /// or of the ')' that closes the group around <paramref name="start"/>; the text's length if none; -1 at a
+        /// word that starts another statement or select first (there the end cannot be told for sure).
         /// </summary>
-        private static int End(string sql, int start, bool comma)
+        private static int End(string sql, int start)
         {
             int depth = 0;
             for (int i = start; i < sql.Length; i++)
@@ -811,7 +810,7 @@ namespace MariaDbBridge
                 {
                     depth++;
                 }
-                else if (c == ')' && depth-- == 0 || depth == 0 && (c == ';' || comma && c == ','))
+                else if (c == ')' && depth-- == 0 || depth == 0 && c == ';')
                 {
                     return i;
                 }
