@@ -1289,7 +1289,7 @@ VALUES (1, 'admin', 'JfwNZZRCKuTF7pi2WH0d9sPwPLE=', 'Administrator', 'Favourite 
 
 -- Its assignments, all with the Administrator role (codes seeded in tablelookup and vendor).
 INSERT INTO UserOrganization (UserID, Organization, RoleID, IsDefault) VALUES (1, 'MAIN', 1, 1);
-INSERT INTO UserStoreroom (UserID, Storeroom, RoleID, IsDefault) VALUES (1, 'MAIN', 1, 1);
+INSERT INTO UserStoreroom (UserID, Storeroom, RoleID, IsDefault) VALUES (1, 'MSR', 1, 1);
 INSERT INTO UserMaintShop (UserID, MaintShop, RoleID, IsDefault) VALUES (1, 'MAIN', 1, 1);
 INSERT INTO UserFuelSite (UserID, VendorFuelSiteID, RoleID, IsDefault) VALUES (1, 1, 1, 1);
 INSERT INTO UserDomain (UserID, DomainID, RoleID, IsDefault)

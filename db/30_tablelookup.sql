@@ -152,7 +152,7 @@ INSERT INTO Person (PersonID, FirstName, LastName, Email, EmployeeNumber, Employ
 VALUES (1, 'System', 'Administrator', 'admin@localhost', 'ADMIN', 'Administrator', 1, 1, 1);
 
 INSERT INTO TLOrganization (Organization, OrganizationDesc) VALUES ('MAIN', 'Main organization');
-INSERT INTO TLStoreroom (StoreroomID, Storeroom, StoreroomDesc) VALUES (1, 'MAIN', 'Main storeroom');
+INSERT INTO TLStoreroom (StoreroomID, Storeroom, StoreroomDesc) VALUES (1, 'MSR', 'Main storeroom');
 INSERT INTO TLMaintShop (MaintShopID, MaintShop, MaintShopDesc, TimeZoneID) VALUES (1, 'MAIN', 'Main shop', 1);
 
 -- ---------------------------------------------------------------------------------------------

@@ -828,10 +828,9 @@ END //
 DELIMITER ;
 
 -- ---------------------------------------------------------------------------------------------
--- A storeroom with a three-letter code, as the merge snapshot and part requests take them, and
--- the first user's access to it.
+-- A second storeroom, and the first user's access to it.
 -- ---------------------------------------------------------------------------------------------
-INSERT IGNORE INTO faster.TLStoreroom (Storeroom, StoreroomDesc) VALUES ('PTS', 'Parts room');
+INSERT IGNORE INTO faster.TLStoreroom (StoreroomID, Storeroom, StoreroomDesc) VALUES (2, 'PTS', 'Parts room');
 INSERT IGNORE INTO security.UserStoreroom (UserID, Storeroom, RoleID, IsDefault) VALUES (1, 'PTS', 1, 0);
 
 -- ---------------------------------------------------------------------------------------------

@@ -4,8 +4,8 @@
 
 USE faster;
 
--- A second storeroom to transfer parts into.
-INSERT IGNORE INTO TLStoreroom (StoreroomID, Storeroom, StoreroomDesc) VALUES (2, 'EAST', 'East storeroom');
+-- A third storeroom to transfer parts into.
+INSERT IGNORE INTO TLStoreroom (StoreroomID, Storeroom, StoreroomDesc) VALUES (3, 'EST', 'East storeroom');
 
 USE inventory;
 

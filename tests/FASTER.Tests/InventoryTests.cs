@@ -26,7 +26,7 @@ namespace FASTER.Tests
             TestConfiguration.SignInAsAdmin();
         }
 
-        private static Part NewPart(string storeroom = "MAIN", decimal stock = 5m)
+        private static Part NewPart(string storeroom = "MSR", decimal stock = 5m)
         {
             var part = ActivePart("Wiper blade", storeroom).Save();
             if (stock > 0)
@@ -60,7 +60,7 @@ namespace FASTER.Tests
         public void TransferLeavesOneStoreroomAndIsAcceptedIntoTheOther()
         {
             var from = NewPart();
-            var to = NewPart("EAST", 0m);
+            var to = NewPart("EST", 0m);
             var transfer = NewTransfer(from, to, 2m);
             Assert.Equal(3m, OnHand(from.PartID));
             Assert.Equal(0m, OnHand(to.PartID));
@@ -83,7 +83,7 @@ namespace FASTER.Tests
         [Fact]
         public void StaleTransferIsNotDeleted()
         {
-            var transfer = NewTransfer(NewPart(), NewPart("EAST", 0m), 1m);
+            var transfer = NewTransfer(NewPart(), NewPart("EST", 0m), 1m);
             var first = PartTransfer.Get(transfer.PartTransferID);
             var second = PartTransfer.Get(transfer.PartTransferID);
             first.TransferOutComment = "Left on the van";
@@ -154,9 +154,9 @@ namespace FASTER.Tests
         [Fact]
         public void CyclicalCountMovesToTheNextCycleUntilReset()
         {
-            var part = NewPart("EAST");
-            InventoryCount.ResetCycle("EAST");
-            Assert.Equal(1, InventoryCount.CalculateCyclicalDue("EAST"));
+            var part = NewPart("EST");
+            InventoryCount.ResetCycle("EST");
+            Assert.Equal(1, InventoryCount.CalculateCyclicalDue("EST"));
 
             var variance = PartVariance.NewPartVariance();
             variance.PartID = part.PartID;
@@ -164,10 +164,10 @@ namespace FASTER.Tests
             variance.Variance = 0;
             variance.CycleNumber = 2;
             variance.Save();
-            Assert.Equal(3, InventoryCount.CalculateCyclicalDue("EAST"));
+            Assert.Equal(3, InventoryCount.CalculateCyclicalDue("EST"));
 
-            InventoryCount.ResetCycle("EAST");
-            Assert.Equal(1, InventoryCount.CalculateCyclicalDue("EAST"));
+            InventoryCount.ResetCycle("EST");
+            Assert.Equal(1, InventoryCount.CalculateCyclicalDue("EST"));
         }
     
 

@@ -34,7 +34,7 @@ namespace FASTER.Tests
             TestConfiguration.SignInAsAdmin();
         }
 
-        private static Part NewPart(string partNumber = null, string storeroom = "MAIN")
+        private static Part NewPart(string partNumber = null, string storeroom = "MSR")
         {
             var part = ActivePart("Oil filter", storeroom);
             part.PartNumber = partNumber ?? part.PartNumber;
@@ -48,7 +48,7 @@ namespace FASTER.Tests
             var part = NewPart();
             Assert.True(part.PartID > 0);
 
-            var info = PartInfo.GetInfo(part.PartNumber, "MAIN");
+            var info = PartInfo.GetInfo(part.PartNumber, "MSR");
             Assert.Equal(part.PartID, info.PartID);
             Assert.Equal("Oil filter", info.PartName);
             Assert.Equal("Main storeroom", info.StoreroomDesc);
@@ -81,7 +81,7 @@ namespace FASTER.Tests
         public void DuplicatePartNumberInAStoreroomIsRefused()
         {
             var part = NewPart();
-            Assert.NotNull(Part.CheckExists(part.PartNumber, "MAIN"));
+            Assert.NotNull(Part.CheckExists(part.PartNumber, "MSR"));
             var ex = Assert.Throws<DataPortalException>(() => NewPart(part.PartNumber));
             Assert.Equal(StringResources.EntityExist, ex.BusinessException.Message);
         }
@@ -107,13 +107,13 @@ namespace FASTER.Tests
         {
             var part = Part.NewPart();
             part.PartNumber = "P-" + Code(10);
-            part.Storeroom = "MAIN";
+            part.Storeroom = "MSR";
             part.PartStatus = "A";
             part.PartName = partName;
             part.PartStockTypeID = partStockTypeID;
             var ex = Assert.Throws<ValidationException>(() => part.Save());
             Assert.Contains(message, ex.Message);
-            Assert.Null(Part.CheckExists(part.PartNumber, "MAIN"));
+            Assert.Null(Part.CheckExists(part.PartNumber, "MSR"));
         }
 
         /// <summary>A kit of the repair group/component 1 for organization FLT with the given parts and quantities.</summary>
@@ -248,13 +248,13 @@ namespace FASTER.Tests
             // Two parts of one name in MAIN; the same name in PTS and another name in MAIN are left out.
             string name = "Hose " + Code(8);
             string bin = "B" + Code(8);
-            var first = NewPartInBin(name, "MAIN", "A-01");
-            var second = NewPartInBin(name, "MAIN", bin);
+            var first = NewPartInBin(name, "MSR", "A-01");
+            var second = NewPartInBin(name, "MSR", bin);
             NewPartInBin(name, "PTS", bin);
-            NewPartInBin("Oil filter", "MAIN", bin);
+            NewPartInBin("Oil filter", "MSR", bin);
 
             // The advanced search: the storeroom and a part of the name.
-            var found = PartSearchInfoList.GetInfoList(new PartSearchCriteria(string.Empty, false, false, "MAIN", name.Substring(2), 0,
+            var found = PartSearchInfoList.GetInfoList(new PartSearchCriteria(string.Empty, false, false, "MSR", name.Substring(2), 0,
                 string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty));
             Assert.Equal(new[] { first.PartID, second.PartID }.OrderBy(id => id), found.Select(p => p.PartID).OrderBy(id => id));
             Assert.False(found.ExceedsMaxRecords);
@@ -269,7 +269,7 @@ namespace FASTER.Tests
         {
             // The advanced search by name finds three parts in bin A-01; two of them are listed for bin C-07.
             string name = "Belt " + Code(8);
-            var parts = Enumerable.Range(0, 3).Select(i => NewPartInBin(name, "MAIN", "A-01")).ToList();
+            var parts = Enumerable.Range(0, 3).Select(i => NewPartInBin(name, "MSR", "A-01")).ToList();
             var criteria = new PartsMassUpdateSearchCriteria(new List<int> { (int)Fields.PartName }, new List<string> { name },
                 new List<string> { "=" }, new List<string> { string.Empty });
             Assert.Equal(3, PartMassUpdateInfoList.GetInfoList(criteria.AdvanceSearchFieldIDList, criteria.AdvanceSearchFieldValueList,
@@ -410,11 +410,11 @@ namespace FASTER.Tests
         [Fact]
         public void PartRequestGivesBackWhatWasPutIn()
         {
-            var part = NewPart(storeroom: "PTS");
+            var part = NewPart();
             var saved = NewPartRequest(part, 4m);
 
             var request = PartRequest.GetPartRequest(saved.PartRequestID);
-            Assert.Equal((saved.RepairID, saved.TechnicianID, part.PartID, "PTS", 4m, "For the brakes"),
+            Assert.Equal((saved.RepairID, saved.TechnicianID, part.PartID, "MSR", 4m, "For the brakes"),
                 (request.RepairID, request.TechnicianID, request.PartID, request.Storeroom, request.RequestedQty, request.RequestComment));
             Assert.Equal((int)RequestPartStatus.Requested, request.RequestPartStatusID);
             Assert.Equal(saved.PartRequestID, PartRequest.GetPartRequest(saved.RepairID, part.PartID).PartRequestID);
@@ -624,7 +624,7 @@ namespace FASTER.Tests
                 (info.AssetID, info.PartNumber, info.PartName, info.RequestComment, info.RequestedQty, info.TechnicianID, info.RequestPartStatusID));
             Assert.Equal("[" + request.RepairID + "] Engine / Oil Filter / Replace", info.RepairDescEx);
             Assert.Contains(PartRequestInfoList.GetInfoListForWebService(null), r => r.PartRequestID == request.PartRequestID);
-            Assert.DoesNotContain(PartRequestInfoList.GetInfoListForWebService("MAIN"), r => r.PartRequestID == request.PartRequestID);
+            Assert.DoesNotContain(PartRequestInfoList.GetInfoListForWebService("MSR"), r => r.PartRequestID == request.PartRequestID);
         }
 
         [Fact]

@@ -70,7 +70,7 @@ namespace FASTER.Tests
             order.OrderReceiveStatusID = (int)OrderReceiveStatus.Open;
             order.OrderDeliveryStatusID = (int)OrderDeliveryStatus.OnOrder;
             // Vendor part 0: the line saves the vendor's part number first.
-            order.AddOrderLineItem(part.PartID, 1, 0, "Front axle", "MAIN", orderQty, unitPrice, 1m, 0m, 0.8m,
+            order.AddOrderLineItem(part.PartID, 1, 0, "Front axle", "MSR", orderQty, unitPrice, 1m, 0m, 0.8m,
                 DateTime.Today.AddDays(7), order.PurchaseOrderAccountID, null, 0m, "VP-" + VendorTests.Code(6));
             return order.Save();
         }
@@ -173,7 +173,7 @@ namespace FASTER.Tests
 
             // A part of the purchase order's number, ordered into the MAIN storeroom.
             var found = PartOrderSearchInfoList.GetInfoList(new PartOrderSearchCriteria(0, purchaseOrder.PurchaseOrderNumber.Substring(2, 6), string.Empty, 0, 0,
-                false, "Storeroom", "MAIN", null, null));
+                false, "Storeroom", "MSR", null, null));
             var line = Assert.Single(found);
             Assert.Equal(order.OrderID, line.OrderID);
             Assert.Equal("Purchase Order", line.PaymentType);
@@ -268,7 +268,7 @@ namespace FASTER.Tests
         {
             var nonStock = NonStockPart.NewNonStockPart();
             nonStock.PartNumber = partNumber;
-            nonStock.Storeroom = "MAIN";
+            nonStock.Storeroom = "MSR";
             nonStock.PartName = "Wiper blade";
             nonStock.PartTypeID = 1;
             nonStock.VendorID = purchaseOrder.VendorID;
@@ -291,7 +291,7 @@ namespace FASTER.Tests
             var nonStock = NewNonStockPart(purchaseOrder, "NS-" + VendorTests.Code(8));
 
             // A non-stock part in EACH, on an order of the purchase order with its line received.
-            var part = PartInfo.GetInfo(nonStock.PartNumber, "MAIN");
+            var part = PartInfo.GetInfo(nonStock.PartNumber, "MSR");
             Assert.Equal(nonStock.PartID, part.PartID);
             Assert.Equal((int)PartStockType.NonStock, part.PartStockTypeID);
             var orderInfo = Assert.Single(OrderInfoList.GetInfoList(purchaseOrder.VendorID, purchaseOrder.PurchaseOrderID));

@@ -95,7 +95,7 @@ namespace FASTER.Tests
         }
 
         /// <summary>An active stock part of that name under a fresh number; not saved.</summary>
-        public static Part ActivePart(string partName, string storeroom = "MAIN")
+        public static Part ActivePart(string partName, string storeroom = "MSR")
         {
             var part = Part.NewPart();
             part.PartNumber = "P-" + Code(10);

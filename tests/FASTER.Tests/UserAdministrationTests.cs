@@ -20,6 +20,7 @@ namespace FASTER.Tests
     public class UserAdministrationTests
     {
         private const string MainCode = "MAIN";
+        private const string MainStoreroom = "MSR";
         private const int MainFuelSiteID = 1;
 
         [Fact]
@@ -32,7 +33,7 @@ namespace FASTER.Tests
 
             User user = User.GetUser(NewUser().UserID);
             user.InsertOrganization(MainCode, role.RoleID);
-            user.InsertStoreroom(MainCode, role.RoleID);
+            user.InsertStoreroom(MainStoreroom, role.RoleID);
             user.InsertMaintShop(MainCode, role.RoleID);
             user.InsertFuelSite(MainFuelSiteID, role.RoleID);
             user.InsertDomain(setup.DomainID, role.RoleID);
@@ -40,7 +41,7 @@ namespace FASTER.Tests
 
             User saved = User.GetUser(user.UserName);
             Assert.Equal(role.RoleName, saved.UserOrganizationList.Single(o => o.Organization == MainCode && o.IsDefault).RoleName);
-            Assert.Equal(role.RoleID, saved.UserStoreroomList.Single(s => s.Storeroom == MainCode && s.IsDefault).RoleID);
+            Assert.Equal(role.RoleID, saved.UserStoreroomList.Single(s => s.Storeroom == MainStoreroom && s.IsDefault).RoleID);
             Assert.Equal(role.RoleID, saved.UserMaintShopList.Single(m => m.MaintShop == MainCode && m.IsDefault).RoleID);
             Assert.Equal(role.RoleID, saved.UserFuelSiteList.Single(f => f.VendorFuelSiteID == MainFuelSiteID && f.IsDefault).RoleID);
             Assert.Equal(setup.DomainName, saved.UserDomainList.Single(d => d.RoleID == role.RoleID && d.IsDefault).DomainName);
