@@ -90,6 +90,50 @@ INSERT INTO KpiDefaultSettings (KpiID, KpiSettingsID, Value, Type) VALUES
 INSERT INTO KpiIndividualSettings (KpiID, KpiSettingsID) VALUES
     (1, 2), (1, 3), (1, 4), (1, 5), (1, 6), (1, 7), (1, 16), (1, 17);
 
+-- The other indicators: each one's name and rank and the settings its list takes (with, as for
+-- asset availability, the threshold highlight, and for utilization the distance unit, which only
+-- the display uses); Assets to Vendors (13-20) have no list, so no setting a user may change.
+INSERT INTO KpiDefaultSettings (KpiID, KpiSettingsID, Value, Type) VALUES
+    (2, 0, 'Shop Turn Around', 'String'), (2, 1, '2', 'Int'), (2, 3, '30', 'Int'), (2, 4, 'false', 'Bool'),
+    (2, 6, '', 'String'), (2, 7, 'A', 'String'), (2, 8, 'true', 'Bool'), (2, 9, '80', 'Decimal'),
+    (2, 10, '15', 'Decimal'), (2, 11, '5', 'Decimal'),
+    (3, 0, 'PM Compliance', 'String'), (3, 1, '3', 'Int'), (3, 2, '90', 'Decimal'), (3, 3, '30', 'Int'),
+    (3, 4, 'false', 'Bool'), (3, 8, 'true', 'Bool'), (3, 12, '7', 'Int'), (3, 13, '10', 'Int'), (3, 17, '', 'String'),
+    (4, 0, 'Cost Per Meter', 'String'), (4, 1, '4', 'Int'), (4, 6, '', 'String'), (4, 7, 'A', 'String'),
+    (4, 14, 'LaborCost,PartCost,SubletCost,OtherCost,FuelCost', 'String'), (4, 15, '1', 'Int'),
+    (4, 16, '', 'String'), (4, 17, '', 'String'),
+    (5, 0, 'Utilization', 'String'), (5, 1, '5', 'Int'), (5, 3, '30', 'Int'), (5, 6, '', 'String'),
+    (5, 7, 'A', 'String'), (5, 15, '1', 'Int'), (5, 16, '', 'String'), (5, 17, '', 'String'),
+    (5, 18, 'Miles', 'String'),
+    (6, 0, 'Open WO by Status', 'String'), (6, 1, '6', 'Int'), (6, 19, '', 'String'),
+    (7, 0, 'Technicians Productivity', 'String'), (7, 1, '7', 'Int'), (7, 3, '30', 'Int'),
+    (8, 0, 'Scheduled / Non-Scheduled Repairs', 'String'), (8, 1, '8', 'Int'), (8, 2, '50', 'Decimal'),
+    (8, 3, '30', 'Int'), (8, 4, 'false', 'Bool'), (8, 8, 'true', 'Bool'), (8, 19, '', 'String'),
+    (9, 0, 'Comeback Repairs', 'String'), (9, 1, '9', 'Int'), (9, 3, '30', 'Int'), (9, 19, '', 'String'),
+    (9, 20, '', 'String'), (9, 21, '', 'String'), (9, 22, 'false', 'Bool'),
+    (10, 0, 'Vendor Compliance', 'String'), (10, 1, '10', 'Int'), (10, 3, '0', 'Int'), (10, 24, '', 'String'),
+    (11, 0, 'Inventory Turn', 'String'), (11, 1, '11', 'Int'), (11, 3, '365', 'Int'), (11, 23, '', 'String'),
+    (12, 0, 'Average Age of Asset', 'String'), (12, 1, '12', 'Int'), (12, 6, '', 'String'), (12, 7, 'A', 'String'),
+    (12, 16, '', 'String'),
+    (13, 0, 'Assets', 'String'), (13, 1, '13', 'Int'), (14, 0, 'Issued Inventory', 'String'), (14, 1, '14', 'Int'),
+    (15, 0, 'Received Inventory', 'String'), (15, 1, '15', 'Int'), (16, 0, 'Maintenance', 'String'), (16, 1, '16', 'Int'),
+    (17, 0, 'All Fuel Dispensed', 'String'), (17, 1, '17', 'Int'), (18, 0, 'Fuel Dollar Dispensed', 'String'),
+    (18, 1, '18', 'Int'), (19, 0, 'Accounting', 'String'), (19, 1, '19', 'Int'), (20, 0, 'Vendors', 'String'),
+    (20, 1, '20', 'Int');
+
+INSERT INTO KpiIndividualSettings (KpiID, KpiSettingsID) VALUES
+    (2, 3), (2, 4), (2, 6), (2, 7), (2, 9), (2, 10), (2, 11),
+    (3, 2), (3, 3), (3, 4), (3, 12), (3, 13), (3, 17),
+    (4, 6), (4, 7), (4, 14), (4, 15), (4, 16), (4, 17),
+    (5, 3), (5, 6), (5, 7), (5, 15), (5, 16), (5, 17),
+    (6, 19),
+    (7, 3),
+    (8, 2), (8, 3), (8, 4), (8, 19),
+    (9, 3), (9, 19), (9, 20), (9, 21), (9, 22),
+    (10, 3), (10, 24),
+    (11, 3), (11, 23),
+    (12, 6), (12, 7), (12, 16);
+
 DELIMITER //
 
 -- ---------------------------------------------------------------------------------------------

@@ -13,11 +13,11 @@ using static FASTER.Tests.TestData;
 namespace FASTER.Tests
 {
     /// <summary>
-    /// Job 29, dashboard: a user's saved views (one default at a time), his own value for an
-    /// indicator setting, and the asset availability indicator computed from the downtime of the
-    /// work orders of assets made here (in a class of their own, so no other rows count); the other
-    /// indicators computed from rows made here in a department, class or shop of their own; technician
-    /// productivity from labor and indirect labor saved through their classes.
+    /// Job 29, dashboard: a user's saved views (one default at a time), every indicator's defaults,
+    /// his own value for an indicator setting, and the asset availability indicator computed from
+    /// the downtime of the work orders of assets made here (in a class of their own, so no other rows
+    /// count); the other indicators computed from rows made here in a department, class or shop of
+    /// their own; technician productivity from labor and indirect labor saved through their classes.
     /// </summary>
     [Collection("Database")]
     public class DashboardTests
@@ -159,6 +159,26 @@ namespace FASTER.Tests
             list.Remove(list.Single(s => s.KpiIndividualSettingsID == individualID));
             list.Save();
             Assert.DoesNotContain(KpiSettingsList.Get((int)Kpi.AssetAvailability), s => s.KpiIndividualSettingsID == individualID);
+        }
+
+        [Fact]
+        public void EveryIndicatorHasDefaultsAndUtilizationRunsWithItsOwn()
+        {
+            Assert.All(Enum.GetValues(typeof(Kpi)).Cast<Kpi>(), kpi => Assert.True(KpiDefaultSettingsInfo.IsKpiExists((int)kpi)));
+
+            var defaults = KpiDefaultSettingsInfoList.GetInfoList((int)Kpi.Utilization).ToDictionary(s => s.KpiSettingDesc, s => s.Value);
+            Assert.Equal("Utilization", defaults["KpiName"]);
+            Assert.Equal("5", KpiDefaultSettingsInfo.GetInfo((int)Kpi.Utilization, (int)KpiSetting.Rank).Value);
+            Assert.Equal(new[] { "TimeFrame", "Organizations", "AssetStatus", "DefaultMeterType", "ClassCodes", "Departments" },
+                         KpiIndividualSettingsInfoList.GetInfoList((int)Kpi.Utilization).Select(s => s.KpiSettingDesc));
+            Assert.Equal("Utilization", KpiIndividualSettingsInfo.GetInfo((int)Kpi.Utilization, (int)KpiSetting.TimeFrame).KpiDesc);
+
+            // An active asset with an odometer counts under the defaults.
+            string classCode = Unique();
+            Scalar("INSERT INTO asset.Meter (AssetID, MeterTypeID, AcquireReading, CreatedDate, ModifiedDate) VALUES (@p_0, 1, 0, NOW(), NOW())", InsertAsset(classCode, "ROADS"));
+            var classes = UtilizationInfoList.GetInfoList(defaults["ClassCodes"], defaults["Organizations"], defaults["Departments"],
+                int.Parse(defaults["TimeFrame"]), defaults["AssetStatus"], int.Parse(defaults["DefaultMeterType"]));
+            Assert.Contains(classes, c => c.Class == classCode);
         }
 
         [Theory]
