@@ -188,37 +188,6 @@ CREATE TABLE DocumentAttachment (
     CONSTRAINT FK_DocumentAttachment_Document FOREIGN KEY (DocumentID) REFERENCES Document (DocumentID)
 );
 
--- The asset meters and readings a work order's meters join (the asset area's; made here only
--- with the columns the work order reads, if that area has not made them).
-CREATE TABLE IF NOT EXISTS asset.AssetMeter (
-    MeterID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
-    AssetID INT NOT NULL,
-    MeterTypeID INT NOT NULL,
-    MaxLimit INT NOT NULL DEFAULT 0
-);
-
-CREATE TABLE IF NOT EXISTS asset.AssetMeterTransaction (
-    MeterTransactionID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
-    MeterID INT NOT NULL,
-    Reading INT NOT NULL,
-    ActualReading INT NOT NULL DEFAULT 0,
-    MeterSourceID INT NOT NULL DEFAULT 0,
-    TransactionDate DATETIME NOT NULL,
-    IsValid BOOLEAN NOT NULL DEFAULT 1,
-    IsOverride BOOLEAN NOT NULL DEFAULT 0,
-    DepartmentID INT NOT NULL DEFAULT 0,
-    `Offset` INT NOT NULL DEFAULT 0,
-    CreatedUserID INT NOT NULL DEFAULT 0,
-    CreatedDate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
-    ModifiedUserID INT NOT NULL DEFAULT 0,
-    ModifiedDate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
-);
-
-CREATE TABLE IF NOT EXISTS faster.IXLATOMeterType (
-    MeterTypeID INT NOT NULL PRIMARY KEY,
-    MeterDesc VARCHAR(60) NOT NULL
-);
-
 -- Maintenance code tables the work order and repair paths read (faster schema). Created here
 -- only if the code-table area has not made them; seeded with a few rows.
 USE faster;
@@ -486,13 +455,13 @@ END //
 -- Meters read on a work order, through the asset's meter transactions.
 CREATE PROCEDURE WorkOrderMeterGet(IN p_DocumentID INT, IN p_MeterID INT)
 BEGIN
-    SELECT wm.DocumentID, m.MeterTypeID, wm.MeterTransactionID, mt.MeterDesc, t.Reading, t.ActualReading, m.MaxLimit,
+    SELECT wm.DocumentID, m.MeterTypeID, wm.MeterTransactionID, mt.MeterDesc, t.Reading, m.ActualReading, mt.MaxLimit,
            t.MeterID, t.MeterSourceID, t.TransactionDate, t.IsValid, t.IsOverride, t.DepartmentID, t.`Offset`,
            t.CreatedDate, t.ModifiedDate, t.CreatedUserID, t.ModifiedUserID
       FROM maint.WorkOrderMeter wm
-      JOIN asset.AssetMeterTransaction t ON t.MeterTransactionID = wm.MeterTransactionID
-      JOIN asset.AssetMeter m ON m.MeterID = t.MeterID
-      LEFT JOIN faster.IXLATOMeterType mt ON mt.MeterTypeID = m.MeterTypeID
+      JOIN asset.MeterTransaction t ON t.MeterTransactionID = wm.MeterTransactionID
+      JOIN asset.Meter m ON m.MeterID = t.MeterID
+      LEFT JOIN faster.TLMeterType mt ON mt.MeterTypeID = m.MeterTypeID
      WHERE wm.DocumentID = p_DocumentID
        AND (p_MeterID IS NULL OR t.MeterID = p_MeterID);
 END //

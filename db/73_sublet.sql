@@ -133,11 +133,18 @@ BEGIN
            COALESCE(dep.DepartmentDesc, '') AS DepartmentDesc, d.MaintShopID, COALESCE(d.BillCode, '') AS BillCode,
            d.InDate, d.Description, d.PersonID, d.CreatedUserID, d.CreatedDate, d.ModifiedUserID, d.ModifiedDate,
            d.IsApprovedAboveThreshold, d.ApprovedAboveThresholdUserID, d.ApprovedAboveThresholdDate, d.IsObsolete,
-           dc.AssetID, dc.Status, a.AssetNumber, a.AssetOrganization
+           dc.AssetID, dc.Status, s.StatusDesc, ms.MaintShop, ms.MaintShopDesc, COALESCE(bc.BillCodeDesc, '') AS BillCodeDesc,
+           p.FirstName, p.LastName, p.EmployeeNumber, a.AssetNumber, a.AssetOrganization, o.OrganizationDesc,
+           NULL AS StatementID
       FROM maint.Document d
       JOIN maint.DirectCharge dc ON dc.DocumentID = d.DocumentID
       LEFT JOIN faster.TLDepartment dep ON dep.DepartmentID = d.DepartmentID
+      LEFT JOIN faster.TLDirectChargeStatus s ON s.Status = dc.Status
       LEFT JOIN asset.Asset a ON a.AssetID = dc.AssetID
+      LEFT JOIN faster.TLMaintShop ms ON ms.MaintShopID = d.MaintShopID
+      LEFT JOIN faster.TLBillCode bc ON bc.BillCode = d.BillCode
+      LEFT JOIN faster.Person p ON p.PersonID = d.PersonID
+      LEFT JOIN faster.TLOrganization o ON o.Organization = a.AssetOrganization
      WHERE (p_DocumentID IS NULL OR d.DocumentID = p_DocumentID)
        AND (COALESCE(p_IncludeObsoleteDocument, 0) = 1 OR d.IsObsolete = 0)
      ORDER BY d.DocumentID;

@@ -2,7 +2,9 @@ using System;
 using System.Data;
 using Csla;
 using FASTER.Application.Common;
+using FASTER.Business.Inventory;
 using FASTER.Business.Maintenance;
+using FASTER.BusinessInfo.Part;
 using Xunit;
 using static FASTER.Tests.TestData;
 
@@ -12,7 +14,8 @@ namespace FASTER.Tests
     /// Job 18, sublets: a sublet on a work order's repair saved, read back, posted to the asset's
     /// history as sublet cost and deleted with its history; the same repair, vendor and delivered
     /// date twice is refused. A direct charge on an asset with a repair saved, read back and
-    /// deleted; the same repair twice on it is refused.
+    /// deleted; the same repair twice on it is refused. Issue 24: parts issued on a direct charge's
+    /// repair, taken from stock in storeroom PTS.
     /// </summary>
     [Collection("Database")]
     public class SubletTests
@@ -138,6 +141,27 @@ namespace FASTER.Tests
             directCharge.Save();
             ex = Assert.Throws<DataPortalException>(() => DirectCharge.GetDirectCharge(saved.DocumentID));
             Assert.Equal(ExceptionResources.DirectChargeGet, ex.BusinessException.Message);
+        }
+
+        [Fact]
+        public void PartsIssueOnADirectChargeTakesStock()
+        {
+            var directCharge = NewDirectCharge(TestData.NewAsset().AssetID);
+            var repair = NewDirectChargeRepair(directCharge);
+            var part = ActivePart("Wiper blade", "PTS").Save();
+            TransactionHelper.CreateInventoryInTransaction(InventoryTransactionType.StockReceive, DateTime.UtcNow.AddDays(-1), part.PartID, 1, 5m, 10m, 0, 0);
+
+            var issue = DirectChargePartsIssue.NewPartsIssue();
+            issue.PartID = part.PartID;
+            issue.RepairID = repair.RepairID;
+            issue.DocumentID = directCharge.DocumentID;
+            issue.MaintShopID = directCharge.MaintShopID;
+            issue.Qty = 2m;
+            issue.TransactionDate = DateTime.Now.AddMinutes(-30);
+            issue = issue.Save();
+
+            Assert.Equal(2m, DirectChargePartsIssue.GetPartsIssue(issue.PartsIssueID).Qty);
+            Assert.Equal(3m, TransactionInfoList.GetAvailableQty(part.PartID, (int)CostingMethodType.FIFO));
         }
     }
 }

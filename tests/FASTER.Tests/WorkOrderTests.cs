@@ -16,7 +16,8 @@ namespace FASTER.Tests
     /// closed; the duplicate repair and the stale edit the code refuses. Each test makes its own
     /// asset (the asset table is the asset area's; a plain row is enough here). Issue 20: the
     /// advanced searches of work orders, direct charges and pending repairs, on assets of the
-    /// user's organization (TestData.NewAsset).
+    /// user's organization (TestData.NewAsset). Issue 24: a meter reading saved with the work
+    /// order, read back from the asset's meter readings.
     /// </summary>
     [Collection("Database")]
     public class WorkOrderTests
@@ -147,6 +148,28 @@ namespace FASTER.Tests
             fetched.Delete();
             fetched.Save();
             Assert.Empty(RepairNoteInfoList.GetRepairNoteInfoList(repair.RepairID));
+        }
+
+        [Fact]
+        public void MeterReadingOfAWorkOrderIsReadBack()
+        {
+            var asset = TestData.NewAsset();
+            var meter = Business.Asset.AssetMeter.NewAssetMeter();
+            meter.AssetID = asset.AssetID;
+            meter.MeterTypeID = 1;
+            meter.Digit = 6;
+            meter.ActualReading = 41000;
+            meter.TransactionDate = DateTime.Today.AddDays(-10);
+            meter = meter.Save();
+
+            var workOrder = OpenWorkOrder(asset.AssetID);
+            workOrder.AddMeterReading(41650, meter.MeterID, 0, true, false, 1, (int)MeterSource.WorkOrder, false, string.Empty);
+            workOrder = workOrder.Save();
+
+            var reading = Assert.Single(WorkOrderMeterInfoList.GetInfoList(workOrder.DocumentID));
+            Assert.Equal(41650, reading.Reading);
+            Assert.Equal("Odometer", reading.MeterDesc);
+            Assert.Equal(41650, Assert.Single(WorkOrder.GetWorkOrder(workOrder.DocumentID).WorkOrderMeterList).Reading);
         }
 
         private static void AddOtherCost(int documentID)
