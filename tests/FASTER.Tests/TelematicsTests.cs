@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using Csla;
 using Csla.Rules;
 using FASTER.Application.Common;
@@ -8,6 +10,7 @@ using FASTER.Business.Asset;
 using FASTER.Business.Helper;
 using FASTER.Business.Telematics;
 using FASTER.BusinessInfo.Telematics;
+using SynoviaApi;
 using Xunit;
 using static FASTER.Tests.TestData;
 
@@ -17,7 +20,7 @@ namespace FASTER.Tests
     /// Job 32, telematics: an asset's reported positions (GpsLocation, GpsLocationList,
     /// GpsLocationInfo(List)) against db/96_telematics.sql, reported by the program or through the web
     /// API by VIN; and the engine-status download from the Synovia API (DownloadHelper) against a
-    /// local stand-in of that service (SynoviaApiStandIn) at the address the caller gives.
+    /// local stand-in of that service (stubs/SynoviaApi) at the address the caller gives.
     /// </summary>
     [Collection("Database")]
     public class TelematicsTests
@@ -98,7 +101,7 @@ namespace FASTER.Tests
         [Fact]
         public void EngineStatusIsDownloadedFromSynovia()
         {
-            using (var synovia = new SynoviaApiStandIn())
+            using (var synovia = new SynoviaApiServer(FreePort()))
             {
                 string apiKey = Code(12);
                 synovia.AddVehicle(apiKey, "V100");
@@ -120,7 +123,7 @@ namespace FASTER.Tests
         [InlineData("s0999", true, "V100", -1, "Synovia API s0999 is not supported")]
         public void DownloadWithUnknownKeyNoDataOrUnsupportedApiIsNotCounted(string apiID, bool knownKey, string vehicleID, int expected, string answer)
         {
-            using (var synovia = new SynoviaApiStandIn())
+            using (var synovia = new SynoviaApiServer(FreePort()))
             {
                 string apiKey = Code(12);
                 synovia.AddVehicle(apiKey, "V100");
@@ -130,6 +133,15 @@ namespace FASTER.Tests
                 Assert.Equal(expected, DownloadHelper.SynoviaApiDownloaderExecution(synovia.Url, apiID, parameters, ref json));
                 Assert.Contains(answer, json);
             }
+        }
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
         }
     }
 }
