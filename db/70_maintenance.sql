@@ -394,7 +394,7 @@ BEGIN
     VALUES (NULLIF(p_ReservedDocumentID, 0), 'W', p_DepartmentID, p_MaintShopID, p_BillCode, p_InDate, p_Description,
             p_PersonID, COALESCE(p_IsApprovedAboveThreshold, 0), p_ApprovedAboveThresholdUserID,
             p_ApprovedAboveThresholdDate, p_CreatedUserID, p_CreatedDate, p_ModifiedUserID, p_ModifiedDate);
-    SET p_DocumentID = LAST_INSERT_ID();
+    SET p_DocumentID = COALESCE(NULLIF(p_ReservedDocumentID, 0), LAST_INSERT_ID());
     INSERT INTO maint.WorkOrder (DocumentID, AssetID, OutDate, PromiseDate, PriorityID, Status, IsDisableDowntime)
     VALUES (p_DocumentID, p_AssetID, p_OutDate, p_PromiseDate, p_PriorityID, p_Status, COALESCE(p_IsDisableDowntime, 0));
 END //

@@ -158,7 +158,7 @@ BEGIN
     VALUES (NULLIF(p_ReservedDocumentID, 0), 'D', p_DepartmentID, p_MaintShopID, p_BillCode, p_InDate, p_Description,
             p_PersonID, COALESCE(p_IsApprovedAboveThreshold, 0), p_ApprovedAboveThresholdUserID,
             p_ApprovedAboveThresholdDate, p_CreatedUserID, p_CreatedDate, p_ModifiedUserID, p_ModifiedDate);
-    SET p_DocumentID = LAST_INSERT_ID();
+    SET p_DocumentID = COALESCE(NULLIF(p_ReservedDocumentID, 0), LAST_INSERT_ID());
     INSERT INTO maint.DirectCharge (DocumentID, AssetID, Status) VALUES (p_DocumentID, p_AssetID, p_Status);
 END //
 

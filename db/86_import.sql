@@ -203,7 +203,10 @@ DELIMITER ;
 
 -- ---------------------------------------------------------------------------------------------
 -- Imported rows keep the dates of the system they come from (BusinessHelper.UpdateAuthorship
--- after an import row is saved); here for work-order notes (Import/Note)
+-- after an import row of Import/ is saved): the row the object type names takes the created and
+-- modified dates (a count's is its variance); a part issue's return, the inventory rows it put
+-- back under the issue, the return dates; the variance and price adjustment the row made, the
+-- created date. The named row is written last, so the call counts its row.
 -- ---------------------------------------------------------------------------------------------
 USE maint;
 
@@ -214,10 +217,61 @@ CREATE PROCEDURE IF NOT EXISTS AuthorshipUpdate(
     IN p_ReturnCreatedDate DATETIME, IN p_ReturnModifiedDate DATETIME, IN p_IsWithReturn BOOLEAN,
     IN p_PartVarianceID INT, IN p_PartPriceAdjustmentId INT)
 BEGIN
+    -- Returned to inventory: 73 (ReturnFromInventory) from a work order, 54 (PartIssueReturned)
+    -- from a direct charge.
+    IF COALESCE(p_IsWithReturn, 0) = 1 THEN
+        UPDATE inventory.`Transaction` t
+          JOIN maint.PartsIssue i ON i.PartsIssueID = t.ReferenceID AND i.PartID = t.PartID
+           SET t.CreatedDate = p_ReturnCreatedDate, t.ModifiedDate = p_ReturnModifiedDate
+         WHERE i.PartsIssueID = p_ObjectID
+           AND t.InventoryTransactionTypeID = IF(p_ObjectType = 'WorkOrderPartIssue', 73, 54);
+    END IF;
+    IF COALESCE(p_PartVarianceID, 0) > 0 THEN
+        UPDATE inventory.PartVariance SET CreatedDate = p_CreatedDate WHERE PartVarianceID = p_PartVarianceID;
+    END IF;
+    IF COALESCE(p_PartPriceAdjustmentId, 0) > 0 THEN
+        UPDATE inventory.PartPriceAdjustment SET CreatedDate = p_CreatedDate
+         WHERE PartPriceAdjustmentID = p_PartPriceAdjustmentId;
+    END IF;
+
     IF p_ObjectType = 'Note' THEN
         UPDATE maint.MaintNote
            SET CreatedDate = p_CreatedDate, ModifiedDate = p_ModifiedDate
          WHERE MaintNoteID = p_ObjectID;
+    ELSEIF p_ObjectType IN ('WorkOrderMaster', 'DirectChargeMaster') THEN
+        UPDATE maint.Document
+           SET CreatedDate = p_CreatedDate, ModifiedDate = p_ModifiedDate
+         WHERE DocumentID = p_ObjectID;
+    ELSEIF p_ObjectType IN ('WorkOrderRepairMaster', 'DirectChargeRepairMaster') THEN
+        UPDATE maint.Repair
+           SET CreatedDate = p_CreatedDate, ModifiedDate = p_ModifiedDate
+         WHERE RepairID = p_ObjectID;
+    ELSEIF p_ObjectType = 'WorkOrderLabor' THEN
+        UPDATE maint.Labor
+           SET CreatedDate = p_CreatedDate, ModifiedDate = p_ModifiedDate
+         WHERE LaborID = p_ObjectID;
+    ELSEIF p_ObjectType IN ('WorkOrderOtherCost', 'DirectChargeOtherCost') THEN
+        UPDATE maint.OtherCost
+           SET CreatedDate = p_CreatedDate, ModifiedDate = p_ModifiedDate
+         WHERE OtherCostID = p_ObjectID;
+    ELSEIF p_ObjectType = 'SubletMaster' THEN
+        UPDATE maint.Sublet
+           SET CreatedDate = p_CreatedDate, ModifiedDate = p_ModifiedDate
+         WHERE SubletID = p_ObjectID;
+    ELSEIF p_ObjectType IN ('WorkOrderPartIssue', 'DirectChargePartIssue') THEN
+        UPDATE maint.PartsIssue
+           SET CreatedDate = p_CreatedDate, ModifiedDate = p_ModifiedDate
+         WHERE PartsIssueID = p_ObjectID;
+    ELSEIF p_ObjectType = 'PartInventoryLevel' THEN
+        UPDATE inventory.PartVariance SET CreatedDate = p_CreatedDate WHERE PartVarianceID = p_ObjectID;
+    ELSEIF p_ObjectType = 'PurchaseOrder' THEN
+        UPDATE vendor.PurchaseOrder
+           SET CreatedDate = p_CreatedDate, ModifiedDate = p_ModifiedDate
+         WHERE PurchaseOrderID = p_ObjectID;
+    ELSEIF p_ObjectType = 'PurchaseOrderAccount' THEN
+        UPDATE vendor.PurchaseOrderAccount
+           SET CreatedDate = p_CreatedDate, ModifiedDate = p_ModifiedDate
+         WHERE PurchaseOrderAccountID = p_ObjectID;
     END IF;
 END //
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -6,18 +7,22 @@ using System.Xml;
 using Csla;
 using Csla.Rules;
 using FASTER.Application.Common;
+using FASTER.Application.Common.Import;
 using FASTER.Application.TableLookup;
 using FASTER.Business.Asset;
 using FASTER.Business.Import;
 using FASTER.Business.ImportExport;
 using FASTER.Business.Integration;
+using FASTER.Business.Inventory;
 using FASTER.Business.Maintenance;
+using FASTER.Business.Part;
 using FASTER.Business.TMI;
 using FASTER.BusinessInfo.Asset;
 using FASTER.BusinessInfo.Import;
 using FASTER.BusinessInfo.ImportExport;
 using FASTER.BusinessInfo.Integration;
 using FASTER.BusinessInfo.Maintenance;
+using FASTER.BusinessInfo.Part;
 using Xunit;
 using ImportFiles = FASTER.Business.Import.Import;
 using static FASTER.Tests.TestData;
@@ -33,8 +38,8 @@ namespace FASTER.Tests
     /// db/96_telematics.sql) point at a folder of the test's own. The code joins paths with '\\', a
     /// plain character on Linux: a trailing '/' keeps its output inside that folder. Data import: a
     /// run of the import files recorded in the import history, a note row imported onto its work
-    /// order with its own dates, and the error file of a user's import logged once
-    /// (db/86_import.sql).
+    /// order and a work order row imported with their own dates, a part's counted stock imported
+    /// with its variance, and the error file of a user's import logged once (db/86_import.sql).
     /// </summary>
     [Collection("Database")]
     public class ImportTests : IDisposable
@@ -292,6 +297,56 @@ namespace FASTER.Tests
             orphan.NoteText = "Nowhere";
             var ex = Assert.Throws<ValidationException>(() => orphan.Save("NoteImportRuleSet"));
             Assert.Contains(string.Format(ImportStringResources.NotFoundMessage, ImportStringResources.WorkOrderColumnName), ex.Message);
+        }
+
+        [Fact]
+        public void WorkOrderRowIsImportedWithItsDates()
+        {
+            var asset = NewAsset();
+            DateTime opened = new DateTime(2023, 5, 2, 7, 30, 0);
+            var row = WorkOrderMaster.NewWorkOrderImport();
+            row.ImportBehaviour = ImportMode.Create;
+            row.Organization = "FLT";
+            row.AssetNumber = asset.AssetNumber;
+            row.DocumentID = Convert.ToInt32(Scalar("SELECT MAX(DocumentID) + 1 FROM maint.Document"));
+            row.MaintShopCode = "FLT";
+            row.Status = "A";
+            row.DepartmentCode = "ROADS";
+            row.BillCode = "STD";
+            row.DateTimeIn = DateTime.Now.AddHours(-2);
+            row.Description = "Imported " + Code(6);
+            row.WorkOrderMasterMeterReadingList = new List<WorkOrderMasterMeterReading>();
+            row.CreatedDate = opened;
+            row.ModifiedDate = opened.AddDays(1);
+            row.Save("WorkOrderMasterImportRuleSet");
+
+            var workOrder = WorkOrder.GetWorkOrder(row.DocumentID);
+            Assert.Equal(row.Description, workOrder.Description);
+            Assert.Equal(opened, workOrder.CreatedDate);
+            Assert.Equal(opened.AddDays(1), workOrder.ModifiedDate);
+        }
+
+        [Fact]
+        public void PartCountIsImportedWithItsVariance()
+        {
+            var part = ActivePart("Wiper blade", "PTS").Save();
+            TransactionHelper.CreateInventoryInTransaction(InventoryTransactionType.StockReceive, DateTime.UtcNow.AddDays(-1), part.PartID, 1, 5m, 10m, 0, 0);
+
+            DateTime counted = new DateTime(2023, 6, 1, 9, 0, 0);
+            var row = PartInventoryLevel.NewPartInventoryLevelImport();
+            row.PartNumber = part.PartNumber;
+            row.Storeroom = "PTS";
+            row.QtyInStock = 8m;
+            row.UnitCost = 10m;
+            row.AdjustmentReasonID = 1;
+            row.CreatedDate = counted;
+            row.Save("PartInventoryLevelImportRuleSet");
+
+            // The 3 counted over come in; the variance is dated as the import says.
+            Assert.Equal(8m, TransactionInfoList.GetAvailableQty(part.PartID, (int)CostingMethodType.FIFO));
+            var variance = PartVarianceList.GetPartVarianceList(part.PartID).Single();
+            Assert.Equal(3m, variance.Variance);
+            Assert.Equal(counted, variance.CreatedDate);
         }
     }
 }
