@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Configuration.Provider;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Runtime.CompilerServices;
 using System.Web.Security;
 using FASTER.Application.Common;
@@ -133,10 +131,7 @@ namespace FASTER.Tests
         /// <summary>Starts the directory stand-in on a free port in the test's folder; returns the port.</summary>
         private int StartDirectory([CallerFilePath] string sourceFile = "")
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
+            int port = FreePort();
             string script = Path.Combine(Path.GetDirectoryName(sourceFile), "..", "..", "stubs", "Directory", "start");
             var start = new ProcessStartInfo("bash", "\"" + script + "\" \"" + _folder + "\" " + port) { UseShellExecute = false, RedirectStandardError = true };
             using (Process process = Process.Start(start))

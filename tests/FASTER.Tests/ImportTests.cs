@@ -329,8 +329,7 @@ namespace FASTER.Tests
         [Fact]
         public void PartCountIsImportedWithItsVariance()
         {
-            var part = ActivePart("Wiper blade", "PTS").Save();
-            TransactionHelper.CreateInventoryInTransaction(InventoryTransactionType.StockReceive, DateTime.UtcNow.AddDays(-1), part.PartID, 1, 5m, 10m, 0, 0);
+            var part = ReceivedPart("PTS");
 
             DateTime counted = new DateTime(2023, 6, 1, 9, 0, 0);
             var row = PartInventoryLevel.NewPartInventoryLevelImport();

@@ -26,16 +26,6 @@ namespace FASTER.Tests
             TestConfiguration.SignInAsAdmin();
         }
 
-        private static Part NewPart(string storeroom = "MSR", decimal stock = 5m)
-        {
-            var part = ActivePart("Wiper blade", storeroom).Save();
-            if (stock > 0)
-            {
-                TransactionHelper.CreateInventoryInTransaction(InventoryTransactionType.StockReceive, DateTime.UtcNow.AddDays(-1), part.PartID, 1, stock, 10m, 0, 0);
-            }
-            return part;
-        }
-
         private static decimal OnHand(int partID)
         {
             return TransactionInfoList.GetAvailableQty(partID, (int)CostingMethodType.FIFO);
@@ -59,8 +49,8 @@ namespace FASTER.Tests
         [Fact]
         public void TransferLeavesOneStoreroomAndIsAcceptedIntoTheOther()
         {
-            var from = NewPart();
-            var to = NewPart("EST", 0m);
+            var from = ReceivedPart();
+            var to = ReceivedPart("EST", 0m);
             var transfer = NewTransfer(from, to, 2m);
             Assert.Equal(3m, OnHand(from.PartID));
             Assert.Equal(0m, OnHand(to.PartID));
@@ -83,7 +73,7 @@ namespace FASTER.Tests
         [Fact]
         public void StaleTransferIsNotDeleted()
         {
-            var transfer = NewTransfer(NewPart(), NewPart("EST", 0m), 1m);
+            var transfer = NewTransfer(ReceivedPart(), ReceivedPart("EST", 0m), 1m);
             var first = PartTransfer.Get(transfer.PartTransferID);
             var second = PartTransfer.Get(transfer.PartTransferID);
             first.TransferOutComment = "Left on the van";
@@ -98,7 +88,7 @@ namespace FASTER.Tests
         [Fact]
         public void PriceAdjustmentRepricesTheLayer()
         {
-            var part = NewPart();
+            var part = ReceivedPart();
             var layer = TransactionInfoList.GetInfoList(part.PartID, 1, (int)InventoryTransactionType.StockReceive).Single();
 
             var adjustment = PartPriceAdjustment.NewPartPriceAdjustment();
@@ -122,7 +112,7 @@ namespace FASTER.Tests
         [InlineData(8)]
         public void CountPostsItsVariance(int count)
         {
-            var part = NewPart();
+            var part = ReceivedPart();
             var variance = PartVariance.NewPartVariance();
             variance.PartID = part.PartID;
             variance.Count = count;
@@ -141,7 +131,7 @@ namespace FASTER.Tests
         [InlineData(1, 1000000000, "Variance")]
         public void CountOutOfRangeIsRefused(int count, int variance, string property)
         {
-            var part = NewPart();
+            var part = ReceivedPart();
             var adjustment = PartVariance.NewPartVariance();
             adjustment.PartID = part.PartID;
             adjustment.Count = count;
@@ -154,7 +144,7 @@ namespace FASTER.Tests
         [Fact]
         public void CyclicalCountMovesToTheNextCycleUntilReset()
         {
-            var part = NewPart("EST");
+            var part = ReceivedPart("EST");
             InventoryCount.ResetCycle("EST");
             Assert.Equal(1, InventoryCount.CalculateCyclicalDue("EST"));
 
@@ -188,7 +178,7 @@ namespace FASTER.Tests
         [Fact]
         public void VendorReturnTakesTheStockOutAtItsCost()
         {
-            var part = NewPart();
+            var part = ReceivedPart();
             var vendor = VendorTests.NewVendor();
             var vendorReturn = NewReturn(part, 2m, vendor.VendorID);
             Assert.Equal(3m, OnHand(part.PartID));
@@ -216,7 +206,7 @@ namespace FASTER.Tests
         [Fact]
         public void StaleVendorReturnIsRefused()
         {
-            var vendorReturn = NewReturn(NewPart(), 1m);
+            var vendorReturn = NewReturn(ReceivedPart(), 1m);
             var first = ReturnInventory.Get(vendorReturn.ReturnInventoryID);
             var second = ReturnInventory.Get(vendorReturn.ReturnInventoryID);
             first.RmaRgaNumber = "First";

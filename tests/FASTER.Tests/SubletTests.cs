@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using Csla;
 using FASTER.Application.Common;
-using FASTER.Business.Inventory;
 using FASTER.Business.Maintenance;
 using FASTER.BusinessInfo.Part;
 using Xunit;
@@ -148,8 +147,7 @@ namespace FASTER.Tests
         {
             var directCharge = NewDirectCharge(TestData.NewAsset().AssetID);
             var repair = NewDirectChargeRepair(directCharge);
-            var part = ActivePart("Wiper blade", "PTS").Save();
-            TransactionHelper.CreateInventoryInTransaction(InventoryTransactionType.StockReceive, DateTime.UtcNow.AddDays(-1), part.PartID, 1, 5m, 10m, 0, 0);
+            var part = ReceivedPart("PTS");
 
             var issue = DirectChargePartsIssue.NewPartsIssue();
             issue.PartID = part.PartID;

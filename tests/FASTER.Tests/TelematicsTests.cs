@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using Csla;
 using Csla.Rules;
 using FASTER.Application.Common;
@@ -133,15 +131,6 @@ namespace FASTER.Tests
                 Assert.Equal(expected, DownloadHelper.SynoviaApiDownloaderExecution(synovia.Url, apiID, parameters, ref json));
                 Assert.Contains(answer, json);
             }
-        }
-
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
     }
 }

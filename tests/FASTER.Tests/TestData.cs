@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Net;
+using System.Net.Sockets;
 using FASTER.Application.Common;
 using FASTER.Application.FieldConfiguration;
 using FASTER.Business.Asset;
+using FASTER.Business.Inventory;
 using FASTER.Business.Maintenance;
 using FASTER.Business.Part;
 
@@ -19,6 +22,16 @@ namespace FASTER.Tests
         public static string Code(int length)
         {
             return Guid.NewGuid().ToString("N").Substring(0, length).ToUpperInvariant();
+        }
+
+        /// <summary>A loopback port that nothing listens on, for a stand-in to take.</summary>
+        public static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
         }
 
         /// <summary>Runs a parameterized statement (@p_0, @p_1, ...) and returns its first value.</summary>
@@ -92,6 +105,17 @@ namespace FASTER.Tests
             asset.StateID = 1;
             asset.Year = 2020;
             return asset.Save();
+        }
+
+        /// <summary>A saved wiper blade with stock received at 10.00 the day before (none when stock is 0).</summary>
+        public static Part ReceivedPart(string storeroom = "MSR", decimal stock = 5m)
+        {
+            var part = ActivePart("Wiper blade", storeroom).Save();
+            if (stock > 0)
+            {
+                TransactionHelper.CreateInventoryInTransaction(InventoryTransactionType.StockReceive, DateTime.UtcNow.AddDays(-1), part.PartID, 1, stock, 10m, 0, 0);
+            }
+            return part;
         }
 
         /// <summary>An active stock part of that name under a fresh number; not saved.</summary>
