@@ -1,6 +1,6 @@
 // Part of the MariaDbBridge provider (stands in for System.Data.SqlClient over MySqlConnector):
 // the command. Before it runs, a stored-procedure call gets the procedure's omitted parameters
-// as NULL, an inline command's text gets MariaDB's forms of the T-SQL it uses (BridgeSql),
+// as NULL and is refused, as SQL Server refuses it, when it passes one the procedure does not declare, an inline command's text gets MariaDB's forms of the T-SQL it uses (BridgeSql),
 // and DataTable values become JSON.
 using System;
 using System.Collections.Concurrent;
@@ -217,7 +217,19 @@ namespace MariaDbBridge
             }
 
             var given = new HashSet<string>(_inner.Parameters.Cast<MySqlParameter>().Select(p => Bare(p.ParameterName)), StringComparer.OrdinalIgnoreCase);
-            foreach (KeyValuePair<string, ParameterDirection> declared in GetProcedureParameters())
+            IList<KeyValuePair<string, ParameterDirection>> procedureParameters = GetProcedureParameters();
+            if (procedureParameters == null)
+            {
+                return added;
+            }
+            foreach (string name in given)
+            {
+                if (!procedureParameters.Any(p => string.Equals(p.Key, name, StringComparison.OrdinalIgnoreCase)))
+                {
+                    throw new ArgumentException(string.Format("@{0} is not a parameter for procedure {1}.", name, _inner.CommandText));
+                }
+            }
+            foreach (KeyValuePair<string, ParameterDirection> declared in procedureParameters)
             {
                 if (!given.Contains(declared.Key))
                 {
@@ -252,8 +264,8 @@ namespace MariaDbBridge
             if (!ProcedureParameters.TryGetValue(key, out parameters))
             {
                 parameters = ReadProcedureParameters(schema, name);
-                // None found may mean the procedure is not there yet (a reload); ask again next time.
-                if (parameters.Count > 0)
+                // Not found may mean the procedure is not there yet (a reload); ask again next time.
+                if (parameters != null)
                 {
                     ProcedureParameters[key] = parameters;
                 }
@@ -261,21 +273,29 @@ namespace MariaDbBridge
             return parameters;
         }
 
+        /// <summary>The procedure's parameters, none for one that takes none, or null when there is no such procedure.</summary>
         private IList<KeyValuePair<string, ParameterDirection>> ReadProcedureParameters(string schema, string name)
         {
-            var result = new List<KeyValuePair<string, ParameterDirection>>();
+            List<KeyValuePair<string, ParameterDirection>> result = null;
             using (var command = _inner.Connection.CreateCommand())
             {
                 command.Transaction = _inner.Transaction;
-                command.CommandText = "SELECT PARAMETER_NAME, PARAMETER_MODE FROM information_schema.PARAMETERS " +
-                    "WHERE SPECIFIC_SCHEMA = @schema AND SPECIFIC_NAME = @name AND ROUTINE_TYPE = 'PROCEDURE' AND ORDINAL_POSITION > 0 " +
-                    "ORDER BY ORDINAL_POSITION";
+                command.CommandText = "SELECT p.PARAMETER_NAME, p.PARAMETER_MODE FROM information_schema.ROUTINES r " +
+                    "LEFT JOIN information_schema.PARAMETERS p ON p.SPECIFIC_SCHEMA = r.ROUTINE_SCHEMA AND p.SPECIFIC_NAME = r.ROUTINE_NAME " +
+                    "AND p.ROUTINE_TYPE = 'PROCEDURE' AND p.ORDINAL_POSITION > 0 " +
+                    "WHERE r.ROUTINE_SCHEMA = @schema AND r.ROUTINE_NAME = @name AND r.ROUTINE_TYPE = 'PROCEDURE' " +
+                    "ORDER BY p.ORDINAL_POSITION";
                 command.Parameters.AddWithValue("@schema", schema);
                 command.Parameters.AddWithValue("@name", name);
                 using (var reader = command.ExecuteReader())
                 {
                     while (reader.Read())
                     {
+                        result = result ?? new List<KeyValuePair<string, ParameterDirection>>();
+                        if (reader.IsDBNull(0))
+                        {
+                            continue;
+                        }
                         string mode = reader.IsDBNull(1) ? "IN" : reader.GetString(1);
                         ParameterDirection direction = mode.Equals("OUT", StringComparison.OrdinalIgnoreCase) ? ParameterDirection.Output
                             : mode.Equals("INOUT", StringComparison.OrdinalIgnoreCase) ? ParameterDirection.InputOutput
