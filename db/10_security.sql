@@ -1288,9 +1288,9 @@ VALUES (1, 'admin', 'JfwNZZRCKuTF7pi2WH0d9sPwPLE=', 'Administrator', 'Favourite 
     0, 1, NOW(), 1, 1, 0, 1, NOW(), 1, NOW());
 
 -- Its assignments, all with the Administrator role (codes seeded in tablelookup and vendor).
-INSERT INTO UserOrganization (UserID, Organization, RoleID, IsDefault) VALUES (1, 'MAIN', 1, 1);
+INSERT INTO UserOrganization (UserID, Organization, RoleID, IsDefault) VALUES (1, 'MN', 1, 1);
 INSERT INTO UserStoreroom (UserID, Storeroom, RoleID, IsDefault) VALUES (1, 'MSR', 1, 1);
-INSERT INTO UserMaintShop (UserID, MaintShop, RoleID, IsDefault) VALUES (1, 'MAIN', 1, 1);
+INSERT INTO UserMaintShop (UserID, MaintShop, RoleID, IsDefault) VALUES (1, 'MN', 1, 1);
 INSERT INTO UserFuelSite (UserID, VendorFuelSiteID, RoleID, IsDefault) VALUES (1, 1, 1, 1);
 INSERT INTO UserDomain (UserID, DomainID, RoleID, IsDefault)
 SELECT 1, DomainID, 1, CASE WHEN DomainID = 1 THEN 1 ELSE 0 END FROM Domain;

@@ -151,9 +151,9 @@ INSERT INTO IXLATOTimeZone (TimeZoneID, KeyName, DisplayName, StandardName, Dayl
 INSERT INTO Person (PersonID, FirstName, LastName, Email, EmployeeNumber, EmployeeTitle, TimeZoneID, CreatedUserID, ModifiedUserID)
 VALUES (1, 'System', 'Administrator', 'admin@localhost', 'ADMIN', 'Administrator', 1, 1, 1);
 
-INSERT INTO TLOrganization (Organization, OrganizationDesc) VALUES ('MAIN', 'Main organization');
+INSERT INTO TLOrganization (Organization, OrganizationDesc) VALUES ('MN', 'Main organization');
 INSERT INTO TLStoreroom (StoreroomID, Storeroom, StoreroomDesc) VALUES (1, 'MSR', 'Main storeroom');
-INSERT INTO TLMaintShop (MaintShopID, MaintShop, MaintShopDesc, TimeZoneID) VALUES (1, 'MAIN', 'Main shop', 1);
+INSERT INTO TLMaintShop (MaintShopID, MaintShop, MaintShopDesc, TimeZoneID) VALUES (1, 'MN', 'Main shop', 1);
 
 -- ---------------------------------------------------------------------------------------------
 -- Code tables kept through the TL* editable, Info and InfoList objects (TableLookup/): acquire

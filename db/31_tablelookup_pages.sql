@@ -44,7 +44,7 @@ CREATE TABLE IF NOT EXISTS TLControlChartsException (
     CONSTRAINT FK_TLControlChartsException_Chart FOREIGN KEY (ControlChartID) REFERENCES TLControlCharts (ControlChartID)
 );
 
-INSERT INTO TLAssetShop (AssetShop, AssetShopDesc) VALUES ('MAIN', 'Main asset shop');
+INSERT INTO TLAssetShop (AssetShop, AssetShopDesc) VALUES ('MN', 'Main asset shop');
 INSERT INTO TLControlCharts (ControlChart, ControlChartDesc, LowerControlLimit, UpperControlLimit)
 VALUES ('MPG', 'Miles per gallon', 5, 40);
 INSERT INTO TLControlChartsException (ControlChartID, ExceptionCode, ExceptionDesc)

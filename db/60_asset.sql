@@ -220,7 +220,7 @@ CREATE TABLE IF NOT EXISTS IXLATOState (
 
 -- A few codes of each kind for new assets. Asset organizations and shops are three characters
 -- at most (Asset rules), so the asset area gets organization and shop FLT, assigned to the
--- first user like MAIN.
+-- first user like MN.
 INSERT IGNORE INTO TLOrganization (Organization, OrganizationDesc) VALUES ('FLT', 'Fleet');
 INSERT IGNORE INTO TLMaintShop (MaintShop, MaintShopDesc, TimeZoneID) VALUES ('FLT', 'Fleet shop', 1);
 INSERT IGNORE INTO security.UserOrganization (UserID, Organization, RoleID, IsDefault) VALUES (1, 'FLT', 1, 0);
@@ -236,7 +236,7 @@ INSERT IGNORE INTO TLBillCode (BillCode, BillCodeDesc, IsBillLabor, IsBillPartIs
 INSERT IGNORE INTO TLColor (ColorID, Color) VALUES (1, 'White'), (2, 'Red');
 INSERT IGNORE INTO TLDriveTrain (DriveTrain, DriveTrainDesc) VALUES ('4X4', 'Four wheel drive');
 INSERT IGNORE INTO TLPriority (PriorityID, Priority, PriorityDesc) VALUES (1, 'HIGH', 'High');
-INSERT IGNORE INTO TLAssetUsage (AssetUsage, AssetUsageDesc) VALUES ('POL', 'Police'), ('SNOW', 'Snow removal');
+INSERT IGNORE INTO TLAssetUsage (AssetUsage, AssetUsageDesc) VALUES ('POL', 'Police'), ('SNW', 'Snow removal');
 INSERT IGNORE INTO IXLATOState (StateID, State) VALUES (1, 'Alabama'), (2, 'Alaska');
 
 DELIMITER //

@@ -264,7 +264,7 @@ CREATE TABLE IF NOT EXISTS TLRepairGroupComponentAction (
 INSERT IGNORE INTO TLWorkOrderStatus (WorkOrderStatusID, Status, StatusDesc, IsDowntime) VALUES
     (1, 'A', 'Active', 1), (2, 'F', 'Finished', 0), (3, 'M', 'Waiting for Parts', 1),
     (4, 'P', 'Pending', 1), (5, 'R', 'Road Call', 1), (6, 'W', 'Waiting', 1), (7, 'C', 'Closed', 0);
-INSERT IGNORE INTO TLPriority (PriorityID, Priority) VALUES (1, 'Normal'), (2, 'Urgent');
+INSERT IGNORE INTO TLPriority (PriorityID, Priority, PriorityDesc) VALUES (1, 'NRM', 'Normal'), (2, 'URG', 'Urgent');
 INSERT IGNORE INTO IXLATORepairStatus (RepairStatusID, Status) VALUES
     (1, 'Open'), (2, 'Working'), (3, 'Complete'), (4, 'Pending'), (5, 'Closed'), (6, 'Completed'),
     (7, 'In Process'), (8, 'Obsolete'), (9, 'Requested'), (10, 'Scheduled');

@@ -33,7 +33,7 @@ namespace FASTER.Tests
             var account = Account.NewAccount();
             account.Number = "ACC-" + Code(10);
             account.Name = "Account " + Code(6);
-            account.Organization = "MAIN";
+            account.Organization = "MN";
             account.AccountTypeID = 1;
             account.AccountStatusID = (int)AccountStatus.A;
             return account.Save();
@@ -132,7 +132,7 @@ namespace FASTER.Tests
                 var account = Account.NewAccount();
                 account.Number = number + i;
                 account.Name = "Account " + Code(6);
-                account.Organization = "MAIN";
+                account.Organization = "MN";
                 account.AccountTypeID = 1;
                 account.AccountStatusID = (int)AccountStatus.A;
                 account.Comment = comment + " purchases";
@@ -140,12 +140,12 @@ namespace FASTER.Tests
             }).ToArray();
             Scalar("INSERT INTO accounting.BudgetExpenditure (BudgetID, Amount) VALUES (@p_0, 150)", budgets[0].BudgetID);
 
-            var found = AccountSearchInfoList.GetAdvancedResultsInfoList(new AccountSearchCriteria(number.Substring(2), false, 0, 0, "MAIN", "", ""));
+            var found = AccountSearchInfoList.GetAdvancedResultsInfoList(new AccountSearchCriteria(number.Substring(2), false, 0, 0, "MN", "", ""));
             Assert.Equal(budgets.Select(b => b.AccountID), found.Select(a => a.AccountID));
             Assert.Equal(150m, found[0].ExpendedAmount);
             Assert.Equal(1000m, found[0].UnEncumberedAmount);
             Assert.Equal(budgets[0].AccountID, Assert.Single(AccountSearchInfoList.GetAdvancedResultsInfoList(new AccountSearchCriteria(number, false, 0, 0, "", "Comments", "uel purch"))).AccountID);
-            Assert.Equal(budgets[1].AccountID, Assert.Single(AccountSearchInfoList.GetAdvancedResultsInfoList(new AccountSearchCriteria(number + 1, true, 1, 1, "MAIN", "", ""))).AccountID);
+            Assert.Equal(budgets[1].AccountID, Assert.Single(AccountSearchInfoList.GetAdvancedResultsInfoList(new AccountSearchCriteria(number + 1, true, 1, 1, "MN", "", ""))).AccountID);
         }
 
         [Fact]

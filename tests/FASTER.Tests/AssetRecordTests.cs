@@ -374,14 +374,14 @@ namespace FASTER.Tests
         {
             int assetID = NewAssetID();
             var identification = AssetIdentification.Get(assetID);
-            identification.UsageList.AddUsageItem(assetID, "SNOW");
+            identification.UsageList.AddUsageItem(assetID, "SNW");
             identification.UsageList.AddUsageItem(assetID, "POL");
-            identification.UsageList.AddUsageItem(assetID, "SNOW");
+            identification.UsageList.AddUsageItem(assetID, "SNW");
             identification.Save();
-            Assert.Equal(new[] { "POL", "SNOW" }, AssetUsageInfoList.GetInfoList(assetID, null).Select(u => u.AssetUsage).ToArray());
+            Assert.Equal(new[] { "POL", "SNW" }, AssetUsageInfoList.GetInfoList(assetID, null).Select(u => u.AssetUsage).ToArray());
 
             var edited = AssetIdentification.Get(assetID);
-            edited.UsageList.RemoveUsageItem(assetID, "SNOW");
+            edited.UsageList.RemoveUsageItem(assetID, "SNW");
             edited.Save();
             Assert.Equal("POL", AssetUsageInfoList.GetInfoList(assetID, null).Single().AssetUsage);
         }

@@ -81,9 +81,9 @@ namespace FASTER.Tests
             var asset = NewAsset();
             string part = asset.AssetNumber.Substring(1, 8);
 
-            var found = AssetSearchInfoList.GetInfoList(new PartListAssetSearchCriteria(part, false, new StringBuilder("MAIN,FLT"), 2020, 1, 0, "PICKUP", 0, false));
+            var found = AssetSearchInfoList.GetInfoList(new PartListAssetSearchCriteria(part, false, new StringBuilder("MN,FLT"), 2020, 1, 0, "PICKUP", 0, false));
             Assert.Equal("Pickup truck [PICKUP]", found.Single(a => a.AssetID == asset.AssetID).ClassDescEx);
-            Assert.Empty(AssetSearchInfoList.GetInfoList(new PartListAssetSearchCriteria(part, false, new StringBuilder("MAIN"), 0, 0, 0, "", 0, false)));
+            Assert.Empty(AssetSearchInfoList.GetInfoList(new PartListAssetSearchCriteria(part, false, new StringBuilder("MN"), 0, 0, 0, "", 0, false)));
         }
 
         [Fact]
@@ -184,8 +184,8 @@ namespace FASTER.Tests
                 case "ActiveAssets": return AssetInfoList.GetInfoListByActiveAssets(null, "A", false);
                 case "NonClosed": return AssetInfoList.GetInfoListForNonCloseAsset(null, false);
                 case "NonTemplateNonClosedOfDepartment": return AssetInfoList.GetInfoListForNonTemplateAndNonClosedAssets(null, "ROADS", false);
-                case "OrganizationList": return AssetInfoList.GetInfoListByOrganizationList("MAIN,FLT", null, false, false);
-                case "YearMakeModelOfOrganizations": return AssetInfoList.GetInfoListByOrganizationList("MAIN,FLT", "A", true, false);
+                case "OrganizationList": return AssetInfoList.GetInfoListByOrganizationList("MN,FLT", null, false, false);
+                case "YearMakeModelOfOrganizations": return AssetInfoList.GetInfoListByOrganizationList("MN,FLT", "A", true, false);
                 default: return AssetInfoList.GetInfoListByOrganizationAndLicense(null, asset.License, Function.GetCurrentUserID());
             }
         }

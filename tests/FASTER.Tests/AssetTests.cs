@@ -41,7 +41,7 @@ namespace FASTER.Tests
 
             identification.AssetComment = "Edited";
             identification.AssetDepartment = "PARKS";
-            identification.UsageList.AddUsageItem(asset.AssetID, "SNOW");
+            identification.UsageList.AddUsageItem(asset.AssetID, "SNW");
             identification.Save();
 
             var edited = AssetIdentification.Get(asset.AssetID);

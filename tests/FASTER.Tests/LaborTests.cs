@@ -50,7 +50,7 @@ namespace FASTER.Tests
         {
             var workOrder = OpenWorkOrder(Convert.ToInt32(Scalar(
                 "INSERT INTO asset.Asset (AssetNumber, AssetOrganization, AssetDepartment, AssetShop, Availability, Class, MakeID, ModelID) " +
-                "VALUES (@p_0, 'ORG', 'ROADS', 'MAIN', 'AV', 'CLASS', 1, 1); SELECT LAST_INSERT_ID();", Code())));
+                "VALUES (@p_0, 'ORG', 'ROADS', 'MN', 'AV', 'CLASS', 1, 1); SELECT LAST_INSERT_ID();", Code())));
             workOrder.MaintShopID = ShopID();
             workOrder.InDate = DateTime.Now.AddDays(-1);
             workOrder.Description = "Labor";

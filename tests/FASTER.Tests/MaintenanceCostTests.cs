@@ -126,7 +126,7 @@ namespace FASTER.Tests
             return Repair.GetRepair(OpenRepair(NewWorkOrder(NewAsset().AssetID)).Save().RepairID);
         }
 
-        /// <summary>A part in MAIN stocked with 5 @ 10.00 plus a core deposit.</summary>
+        /// <summary>A part in MSR stocked with 5 @ 10.00 plus a core deposit.</summary>
         internal static Part NewStockedPart()
         {
             var part = ActivePart("Brake pad").Save();

@@ -22,7 +22,7 @@ namespace FASTER.Tests
     /// Jobs 21 and 23, the part master and inventory: Part.NewPart -> Save with its identification,
     /// stock and price settings, the searches, part lists (kits) and merges, the stock layers
     /// TransactionHelper keeps for a part, and part requests for a repair with their fills and
-    /// messages. Each test makes its own parts under fresh part numbers in the MAIN storeroom (PTS
+    /// messages. Each test makes its own parts under fresh part numbers in the MSR storeroom (PTS
     /// where a three-letter code is needed) and its own work order, repair and technician.
     /// </summary>
     [Collection("Database")]
@@ -245,7 +245,7 @@ namespace FASTER.Tests
         [Fact]
         public void PartSearchFindsThePartsOfItsCriteriaOnly()
         {
-            // Two parts of one name in MAIN; the same name in PTS and another name in MAIN are left out.
+            // Two parts of one name in MSR; the same name in PTS and another name in MSR are left out.
             string name = "Hose " + Code(8);
             string bin = "B" + Code(8);
             var first = NewPartInBin(name, "MSR", "A-01");
@@ -259,7 +259,7 @@ namespace FASTER.Tests
             Assert.Equal(new[] { first.PartID, second.PartID }.OrderBy(id => id), found.Select(p => p.PartID).OrderBy(id => id));
             Assert.False(found.ExceedsMaxRecords);
 
-            // The barcode search: the MAIN storeroom (ID 1), one bin and a part of the number.
+            // The barcode search: the MSR storeroom (ID 1), one bin and a part of the number.
             var barcode = PartSearchInfoList.GetInfoList(new BarcodePartSearchCriteria(1, 1, 0, 0, bin, bin, 0, 0, false, second.PartNumber.Substring(2), false));
             Assert.Equal(second.PartID, Assert.Single(barcode).PartID);
         }

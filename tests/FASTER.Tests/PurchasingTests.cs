@@ -30,7 +30,7 @@ namespace FASTER.Tests
             var account = Account.NewAccount();
             account.Number = "ACC-" + VendorTests.Code(10);
             account.Name = "Account " + VendorTests.Code(6);
-            account.Organization = "MAIN";
+            account.Organization = "MN";
             account.AccountTypeID = 1;
             account.AccountStatusID = (int)AccountStatus.A;
             account = account.Save();
@@ -171,7 +171,7 @@ namespace FASTER.Tests
             var order = NewOrder(purchaseOrder, 4m, 2.5m);
             NewOrder(NewPurchaseOrder(400m, 100m), 4m, 2.5m);
 
-            // A part of the purchase order's number, ordered into the MAIN storeroom.
+            // A part of the purchase order's number, ordered into the MSR storeroom.
             var found = PartOrderSearchInfoList.GetInfoList(new PartOrderSearchCriteria(0, purchaseOrder.PurchaseOrderNumber.Substring(2, 6), string.Empty, 0, 0,
                 false, "Storeroom", "MSR", null, null));
             var line = Assert.Single(found);

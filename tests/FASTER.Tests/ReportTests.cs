@@ -30,7 +30,7 @@ namespace FASTER.Tests
             export.ExportAndScheduleDesc = "Open work orders every morning";
             export.ReportName = "Open Work Orders";
             export.ReportPath = "/Maintenance/OpenWorkOrders";
-            export.ReportParameter = "Shop=MAIN";
+            export.ReportParameter = "Shop=MN";
             export.ReportType = "SSRS";
             export.Domain = "Maintenance";
             return export.Save();

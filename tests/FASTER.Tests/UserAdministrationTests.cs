@@ -19,7 +19,7 @@ namespace FASTER.Tests
     [Collection("Database")]
     public class UserAdministrationTests
     {
-        private const string MainCode = "MAIN";
+        private const string MainCode = "MN";
         private const string MainStoreroom = "MSR";
         private const int MainFuelSiteID = 1;
 

@@ -290,7 +290,7 @@ namespace FASTER.Tests
             var account = Account.NewAccount();
             account.Number = "ACC-" + Code(10);
             account.Name = "Account " + Code(6);
-            account.Organization = "MAIN";
+            account.Organization = "MN";
             account.AccountTypeID = 1;
             account.AccountStatusID = (int)AccountStatus.A;
             account = account.Save();

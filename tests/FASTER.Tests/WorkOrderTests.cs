@@ -31,7 +31,7 @@ namespace FASTER.Tests
         {
             return Convert.ToInt32(Scalar(
                 "INSERT INTO asset.Asset (AssetNumber, AssetOrganization, AssetDepartment, AssetShop, Availability, Class, MakeID, ModelID) " +
-                "VALUES (@p_0, 'ORG', 'ROADS', 'MAIN', 'AV', 'CLASS', 1, 1); SELECT LAST_INSERT_ID();",
+                "VALUES (@p_0, 'ORG', 'ROADS', 'MN', 'AV', 'CLASS', 1, 1); SELECT LAST_INSERT_ID();",
                 Guid.NewGuid().ToString("N").Substring(0, 12).ToUpperInvariant()));
         }
 
