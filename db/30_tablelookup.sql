@@ -102,13 +102,13 @@ BEGIN
      ORDER BY BaseUtcOffset, DisplayName;
 END //
 
--- Persons by ID, name (exact or part), employee numbers, user, e-mail or city/state; the user
--- columns come from the person's user, if any.
+-- Persons by ID, name (exact or part), employee numbers, title, user, e-mail or city/state; the
+-- user columns come from the person's user, if any.
 CREATE PROCEDURE PersonGet(
     IN p_PersonID INT, IN p_PersonName VARCHAR(255), IN p_IsExact BOOLEAN, IN p_FirstName VARCHAR(100),
     IN p_LastName VARCHAR(100), IN p_EmployeeNumber VARCHAR(50), IN p_VendorEmployeeNumber VARCHAR(50),
     IN p_UserID INT, IN p_Email VARCHAR(255), IN p_IsActiveDirectoryPerson BOOLEAN, IN p_IsNonMappedPerson BOOLEAN,
-    IN p_IsForFuelerID BOOLEAN, IN p_City VARCHAR(100), IN p_State VARCHAR(100))
+    IN p_IsForFuelerID BOOLEAN, IN p_City VARCHAR(100), IN p_State VARCHAR(100), IN p_EmployeeTitle VARCHAR(100))
 BEGIN
     SELECT p.PersonID, p.FirstName, p.MiddleInitial, p.LastName, p.PrimaryPhone, p.AlternatePhone, p.Fax, p.Email,
            p.EmployerName, p.EmployeeNumber, p.EmployeeTitle, p.TimeZoneID, tz.KeyName, tz.DisplayName,
@@ -128,6 +128,7 @@ BEGIN
        AND (p_LastName IS NULL OR p.LastName = p_LastName)
        AND (p_EmployeeNumber IS NULL OR p_EmployeeNumber = '' OR p.EmployeeNumber = p_EmployeeNumber)
        AND (p_VendorEmployeeNumber IS NULL OR p_VendorEmployeeNumber = '' OR p.VendorEmployeeNumber = p_VendorEmployeeNumber)
+       AND (p_EmployeeTitle IS NULL OR p_EmployeeTitle = '' OR p.EmployeeTitle = p_EmployeeTitle)
        AND (p_UserID IS NULL OR u.UserID = p_UserID)
        AND (p_Email IS NULL OR p_Email = '' OR p.Email = p_Email)
        AND (p_IsActiveDirectoryPerson IS NULL OR p.IsActiveDirectoryPerson = p_IsActiveDirectoryPerson)
@@ -273,14 +274,17 @@ CREATE TABLE PersonNotificationAssignment (
 DELIMITER //
 
 -- The tables and columns that refer to a key column (declared foreign keys of the application's
--- databases), as ForeignKeyInfoList counts references through them.
-CREATE PROCEDURE ForeignKeyGet(IN p_ForeignKey VARCHAR(128))
+-- databases), as ForeignKeyInfoList counts references through them. The list names the column
+-- p_ForeignKey, ForeignKeyInfo p_ColumnName: either one is the same column name.
+CREATE PROCEDURE ForeignKeyGet(IN p_ForeignKey VARCHAR(128), IN p_ColumnName VARCHAR(128))
 BEGIN
+    DECLARE v_Column VARCHAR(128) DEFAULT COALESCE(p_ForeignKey, p_ColumnName);
+
     SELECT k.COLUMN_NAME AS Column_Name, CONCAT(k.TABLE_SCHEMA, '.', k.TABLE_NAME) AS Table_Name
       FROM information_schema.KEY_COLUMN_USAGE k
      WHERE k.REFERENCED_TABLE_NAME IS NOT NULL
-       AND k.REFERENCED_COLUMN_NAME = p_ForeignKey
-       AND k.COLUMN_NAME = p_ForeignKey
+       AND k.REFERENCED_COLUMN_NAME = v_Column
+       AND k.COLUMN_NAME = v_Column
      ORDER BY k.TABLE_SCHEMA, k.TABLE_NAME;
 END //
 
@@ -337,9 +341,10 @@ BEGIN
      ORDER BY m.MaintShop;
 END //
 
-CREATE PROCEDURE TLMaintShopIDGet(IN p_MaintShop VARCHAR(50))
+-- The ID of the shop with that description (TLMaintShopInfo.GetMaintshopID); no row when none has it.
+CREATE PROCEDURE TLMaintShopIDGet(IN p_MaintShopDesc VARCHAR(255))
 BEGIN
-    SELECT MaintShopID FROM faster.TLMaintShop WHERE MaintShop = p_MaintShop;
+    SELECT MaintShopID FROM faster.TLMaintShop WHERE MaintShopDesc = p_MaintShopDesc ORDER BY MaintShopID;
 END //
 
 CREATE PROCEDURE TLMaintShopInsert(

@@ -476,8 +476,11 @@ USE faster;
 
 DELIMITER //
 
--- PM schedules by ID, or of an asset (one type, or the types up to p_Pm2).
-CREATE PROCEDURE AssetPmGet(IN p_AssetPmID INT, IN p_AssetID INT, IN p_Pm VARCHAR(1), IN p_Pm2 VARCHAR(1))
+-- PM schedules by ID, or of an asset (one type, or the types up to p_Pm2); only those with a
+-- meter cycle on the meter p_AssetMeterID, if given (a meter replacement shifts them); only those
+-- of the asset the work order p_DocumentID is for, if given (the PMs that work order completes).
+CREATE PROCEDURE AssetPmGet(IN p_AssetPmID INT, IN p_AssetID INT, IN p_Pm VARCHAR(1), IN p_Pm2 VARCHAR(1),
+    IN p_AssetMeterID INT, IN p_DocumentID INT)
 BEGIN
     SELECT p.AssetPmID, p.AssetID, p.Pm, a.AssetNumber
       FROM asset.Pm p
@@ -485,6 +488,9 @@ BEGIN
      WHERE (p_AssetPmID IS NULL OR p.AssetPmID = p_AssetPmID)
        AND (p_AssetID IS NULL OR p.AssetID = p_AssetID)
        AND (p_Pm IS NULL OR p.Pm = p_Pm OR (p_Pm2 IS NOT NULL AND p_Pm2 <> p_Pm AND p.Pm BETWEEN p_Pm AND p_Pm2))
+       AND (p_AssetMeterID IS NULL OR EXISTS (
+            SELECT 1 FROM asset.PmMeterCycle c WHERE c.AssetPmID = p.AssetPmID AND c.AssetMeterID = p_AssetMeterID))
+       AND (p_DocumentID IS NULL OR p.AssetID IN (SELECT w.AssetID FROM maint.WorkOrder w WHERE w.DocumentID = p_DocumentID))
      ORDER BY p.AssetID, p.Pm;
 END //
 
@@ -989,7 +995,9 @@ BEGIN
      WHERE AssetSaID = p_AssetSaID;
 END //
 
-CREATE PROCEDURE AssetSaWithMeterCycleGet(IN p_AssetSaID INT, IN p_AssetID INT)
+-- The meter cycles of a service action, or of an asset's service actions; only those on the meter
+-- p_AssetMeterID, if given (SaMeterCycleList.GetList, when a meter is replaced).
+CREATE PROCEDURE AssetSaWithMeterCycleGet(IN p_AssetSaID INT, IN p_AssetID INT, IN p_AssetMeterID INT)
 BEGIN
     SELECT s.AssetSaID, s.AssetID, s.SaID, c.AssetMeterID, c.SaMeterLength, c.SaMeterPrevious, c.SaMeterNext, t.MeterDesc, m.MeterTypeID
       FROM asset.Sa s
@@ -998,6 +1006,7 @@ BEGIN
       LEFT JOIN faster.TLMeterType t ON t.MeterTypeID = m.MeterTypeID
      WHERE (p_AssetSaID IS NULL OR s.AssetSaID = p_AssetSaID)
        AND (p_AssetID IS NULL OR s.AssetID = p_AssetID)
+       AND (p_AssetMeterID IS NULL OR c.AssetMeterID = p_AssetMeterID)
      ORDER BY s.AssetSaID;
 END //
 

@@ -214,8 +214,9 @@ DELIMITER //
 -- AssetContactList.MassAssetContactAdd)
 -- ---------------------------------------------------------------------------------------------
 
--- One contact with its person and its roles joined in AssetRoleDesc; then its roles.
-CREATE PROCEDURE AssetContactGet(IN p_ContactID INT)
+-- One contact (p_ContactID), or every contact of an asset (p_AssetID, AssetTemplateContactList),
+-- with its person and its roles joined in AssetRoleDesc; then those contacts' roles.
+CREATE PROCEDURE AssetContactGet(IN p_ContactID INT, IN p_AssetID INT)
 BEGIN
     SELECT c.ContactID, c.PersonID, c.AssetID, p.FirstName, p.LastName, p.MiddleInitial, p.PrimaryPhone,
            p.AlternatePhone, p.MobilePhone, p.MobilePhoneCarrierID, p.Fax, p.Email, p.EmployeeNumber, p.TimeZoneID,
@@ -226,13 +227,17 @@ BEGIN
              WHERE cr.ContactID = c.ContactID) AS AssetRoleDesc
       FROM asset.Contact c
       JOIN faster.Person p ON p.PersonID = c.PersonID
-     WHERE c.ContactID = p_ContactID;
+     WHERE (p_ContactID IS NULL OR c.ContactID = p_ContactID)
+       AND (p_AssetID IS NULL OR c.AssetID = p_AssetID)
+     ORDER BY c.ContactID;
 
     SELECT cr.ContactID, cr.AssetRoleID, r.AssetRoleDesc
       FROM asset.ContactRole cr
+      JOIN asset.Contact c ON c.ContactID = cr.ContactID
       JOIN faster.TLAssetRole r ON r.AssetRoleID = cr.AssetRoleID
-     WHERE cr.ContactID = p_ContactID
-     ORDER BY r.AssetRoleDesc;
+     WHERE (p_ContactID IS NULL OR cr.ContactID = p_ContactID)
+       AND (p_AssetID IS NULL OR c.AssetID = p_AssetID)
+     ORDER BY cr.ContactID, r.AssetRoleDesc;
 END //
 
 -- The contacts of an asset with their persons: one row per contact and role (a contact without
@@ -580,11 +585,13 @@ BEGIN
     DELETE FROM faster.TLCustomSpecCategory WHERE CustomSpecCategoryID = p_CustomSpecCategoryID;
 END //
 
--- TLCustomSpecType by ID or by name (the duplicate check), or all of them.
-CREATE PROCEDURE IF NOT EXISTS TLCustomSpecTypeGet(IN p_CustomSpecTypeID INT, IN p_CustomSpecType VARCHAR(60))
+-- TLCustomSpecType by ID or by name (the duplicate check), only those whose obsolete flag is
+-- p_IsObsolete when it is given, or all of them.
+CREATE PROCEDURE IF NOT EXISTS TLCustomSpecTypeGet(IN p_CustomSpecTypeID INT, IN p_CustomSpecType VARCHAR(60), IN p_IsObsolete BOOLEAN)
 BEGIN
     SELECT CustomSpecTypeID, CustomSpecType, IsObsolete FROM faster.TLCustomSpecType
      WHERE (p_CustomSpecTypeID IS NULL OR CustomSpecTypeID = p_CustomSpecTypeID) AND (p_CustomSpecType IS NULL OR CustomSpecType = p_CustomSpecType)
+       AND (p_IsObsolete IS NULL OR IsObsolete = p_IsObsolete)
      ORDER BY CustomSpecType;
 END //
 

@@ -127,22 +127,26 @@ BEGIN
      ORDER BY u.AssetID, u.AssetUsage;
 END //
 
--- The PMs of an asset.
-CREATE PROCEDURE IF NOT EXISTS AssetPmGetAllByAssetID(IN p_AssetID INT)
+-- The PMs of an asset with their descriptions; only those of the PM hierarchy (types 'A' up to
+-- p_HierarchyHighestPm, as PmHandler loads it), if p_HierarchyHighestPm is given.
+CREATE PROCEDURE IF NOT EXISTS AssetPmGetAllByAssetID(IN p_AssetID INT, IN p_HierarchyHighestPm VARCHAR(10))
 BEGIN
-    SELECT pm.AssetPmID, pm.AssetID, pm.Pm
+    SELECT pm.AssetPmID, pm.AssetID, pm.Pm, asset.PmDesc(pm.Pm) AS PmDesc
       FROM asset.Pm pm
      WHERE pm.AssetID = p_AssetID
+       AND (p_HierarchyHighestPm IS NULL OR p_HierarchyHighestPm = ''
+            OR pm.Pm BETWEEN 'A' AND p_HierarchyHighestPm)
      ORDER BY pm.Pm;
 END //
 
--- The service actions of an asset.
-CREATE PROCEDURE IF NOT EXISTS AssetSaGetAllByAssetID(IN p_AssetID INT)
+-- The service actions of an asset, or one by its ID (AssetTemplateSa's concurrency check).
+CREATE PROCEDURE IF NOT EXISTS AssetSaGetAllByAssetID(IN p_AssetID INT, IN p_AssetSaID INT)
 BEGIN
     SELECT sa.AssetSaID, sa.AssetID, sa.SaID, t.Sa
       FROM asset.Sa sa
       JOIN faster.TLSa t ON t.SaID = sa.SaID
-     WHERE sa.AssetID = p_AssetID
+     WHERE (p_AssetID IS NULL OR sa.AssetID = p_AssetID)
+       AND (p_AssetSaID IS NULL OR sa.AssetSaID = p_AssetSaID)
      ORDER BY t.Sa;
 END //
 
