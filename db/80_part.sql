@@ -219,11 +219,21 @@ DELIMITER //
 -- open layers (QtyLeft > 0) come back in draw order: FIFO/average oldest first, LIFO newest
 -- first; MethodB (last receipt) newest first, open layers only when p_IsQtyLeft is set. Under
 -- average costing the In layers include the average layer (status Completed, 9).
+-- The movements drawn from one receipt are asked for by naming their transaction types, one
+-- parameter a type, each carrying its InventoryTransactionType code (WorkOrder_Out 13,
+-- WorkOrder_In 14, DirectCharge_In 15, DirectCharge_Out 16, VendorReturnPartIssue_In 17, _Out 18,
+-- _ReturnBin 19, VendorReturnInventoryItem_Add 7, _ReturnToInventory 9, PartTransfer_Accepted 1,
+-- _Rejected 2, _Out 3, _ReturnToInventory 6): when any is set, only rows of the types set come back.
 -- ---------------------------------------------------------------------------------------------
 CREATE PROCEDURE TransactionGet(
     IN p_TransactionID INT, IN p_PartID INT, IN p_InventoryTransactionTypeID INT, IN p_ReferenceID INT,
     IN p_ReferenceTransactionID INT, IN p_ReceiptTransactionID INT, IN p_InOutStatus INT,
-    IN p_CostingMethod INT, IN p_IsQtyLeft BOOLEAN)
+    IN p_CostingMethod INT, IN p_IsQtyLeft BOOLEAN,
+    IN p_WorkOrder_In INT, IN p_WorkOrder_Out INT, IN p_DirectCharge_In INT, IN p_DirectCharge_Out INT,
+    IN p_VendorReturnPartIssue_In INT, IN p_VendorReturnPartIssue_Out INT, IN p_VendorReturnPartIssue_ReturnBin INT,
+    IN p_VendorReturnInventoryItem_Add INT, IN p_VendorReturnInventoryItem_ReturnToInventory INT,
+    IN p_PartTransfer_Out INT, IN p_PartTransfer_Accepted INT, IN p_PartTransfer_Rejected INT,
+    IN p_PartTransfer_ReturnToInventory INT)
 BEGIN
     SELECT t.TransactionID, t.TransactionDate, t.InventoryTransactionTypeID, t.PartID, t.ReferenceID, t.Qty, t.QtyLeft,
            t.UnitCost, t.Shipping, t.TaxCost, t.InOutStatus, t.ReferenceTransactionID, t.ReceiptTransactionID,
@@ -232,6 +242,14 @@ BEGIN
      WHERE (p_TransactionID IS NULL OR t.TransactionID = p_TransactionID)
        AND (p_PartID IS NULL OR t.PartID = p_PartID)
        AND (p_InventoryTransactionTypeID IS NULL OR t.InventoryTransactionTypeID = p_InventoryTransactionTypeID)
+       AND (COALESCE(p_WorkOrder_In, p_WorkOrder_Out, p_DirectCharge_In, p_DirectCharge_Out, p_VendorReturnPartIssue_In,
+                     p_VendorReturnPartIssue_Out, p_VendorReturnPartIssue_ReturnBin, p_VendorReturnInventoryItem_Add,
+                     p_VendorReturnInventoryItem_ReturnToInventory, p_PartTransfer_Out, p_PartTransfer_Accepted,
+                     p_PartTransfer_Rejected, p_PartTransfer_ReturnToInventory) IS NULL
+            OR t.InventoryTransactionTypeID IN (p_WorkOrder_In, p_WorkOrder_Out, p_DirectCharge_In, p_DirectCharge_Out,
+                     p_VendorReturnPartIssue_In, p_VendorReturnPartIssue_Out, p_VendorReturnPartIssue_ReturnBin,
+                     p_VendorReturnInventoryItem_Add, p_VendorReturnInventoryItem_ReturnToInventory, p_PartTransfer_Out,
+                     p_PartTransfer_Accepted, p_PartTransfer_Rejected, p_PartTransfer_ReturnToInventory))
        AND (p_ReferenceID IS NULL OR t.ReferenceID = p_ReferenceID)
        AND (p_ReferenceTransactionID IS NULL OR t.ReferenceTransactionID = p_ReferenceTransactionID)
        AND (p_ReceiptTransactionID IS NULL OR t.ReceiptTransactionID = p_ReceiptTransactionID)
@@ -517,8 +535,10 @@ DELIMITER //
 -- ---------------------------------------------------------------------------------------------
 -- Part master
 -- ---------------------------------------------------------------------------------------------
--- One reader for the part and its descriptions, by ID or by number and storeroom.
-CREATE PROCEDURE PartGet(IN p_PartID INT, IN p_PartNumber VARCHAR(50), IN p_Storeroom VARCHAR(50))
+-- One reader for the part and its descriptions, by ID or by number and storeroom; or the parts at
+-- a bin location, or those in the storerooms of a user (each filter when given).
+CREATE PROCEDURE PartGet(IN p_PartID INT, IN p_PartNumber VARCHAR(50), IN p_Storeroom VARCHAR(50),
+    IN p_BinLocation VARCHAR(20), IN p_UserID INT)
 BEGIN
     SELECT p.PartID, p.PartNumber, p.Storeroom, COALESCE(s.StoreroomDesc, '') AS StoreroomDesc, p.PartStatus,
            COALESCE(ps.PartStatusDesc, '') AS PartStatusDesc, p.PartName, p.PartTypeID, COALESCE(pt.PartTypeDesc, '') AS PartTypeDesc,
@@ -541,7 +561,9 @@ BEGIN
      WHERE (p_PartID IS NULL OR p.PartID = p_PartID)
        AND (p_PartNumber IS NULL OR p.PartNumber = p_PartNumber)
        AND (p_Storeroom IS NULL OR p.Storeroom = p_Storeroom)
-       AND (p_PartID IS NOT NULL OR p_PartNumber IS NOT NULL);
+       AND (p_BinLocation IS NULL OR p.BinLocation = p_BinLocation)
+       AND (p_UserID IS NULL OR EXISTS (SELECT 1 FROM security.UserStoreroom us WHERE us.UserID = p_UserID AND us.Storeroom = p.Storeroom))
+       AND (p_PartID IS NOT NULL OR p_PartNumber IS NOT NULL OR p_BinLocation IS NOT NULL OR p_UserID IS NOT NULL);
 END //
 
 -- The part ID when the number exists in the storeroom, else no row.
@@ -603,7 +625,7 @@ CREATE PROCEDURE PartIdentificationGet(IN p_PartID INT, IN p_PartNumber VARCHAR(
 BEGIN
     DECLARE v_PartID INT;
     SET v_PartID = COALESCE(p_PartID, (SELECT PartID FROM inventory.Part WHERE PartNumber = p_PartNumber AND Storeroom = p_Storeroom));
-    CALL inventory.PartGet(v_PartID, NULL, NULL);
+    CALL inventory.PartGet(v_PartID, NULL, NULL, NULL, NULL);
     SELECT u.PartID, u.PartUsage, t.PartUsageDesc, u.MergedIntoPartID
       FROM inventory.PartUsage u
       LEFT JOIN faster.TLPartUsage t ON t.PartUsage = u.PartUsage
@@ -627,16 +649,19 @@ BEGIN
      WHERE PartID = p_PartID;
 END //
 
-CREATE PROCEDURE PartUsageGet(IN p_PartID INT)
+-- The usage codes of a part, or the parts holding a usage code (the mass update), or both.
+CREATE PROCEDURE PartUsageGet(IN p_PartID INT, IN p_PartUsage VARCHAR(50))
 BEGIN
-    -- Without a part: every usage code, unassigned.
-    IF p_PartID IS NULL THEN
+    -- Without a part or a code: every usage code, unassigned.
+    IF p_PartID IS NULL AND p_PartUsage IS NULL THEN
         SELECT CAST(NULL AS INT) AS PartID, t.PartUsage, t.PartUsageDesc, CAST(NULL AS INT) AS MergedIntoPartID
           FROM faster.TLPartUsage t WHERE t.IsObsolete = 0 ORDER BY t.PartUsage;
     ELSE
         SELECT u.PartID, u.PartUsage, t.PartUsageDesc, u.MergedIntoPartID
           FROM inventory.PartUsage u LEFT JOIN faster.TLPartUsage t ON t.PartUsage = u.PartUsage
-         WHERE u.PartID = p_PartID ORDER BY u.PartUsage;
+         WHERE (p_PartID IS NULL OR u.PartID = p_PartID)
+           AND (p_PartUsage IS NULL OR u.PartUsage = p_PartUsage)
+         ORDER BY u.PartUsage, u.PartID;
     END IF;
 END //
 
@@ -745,8 +770,17 @@ CREATE TABLE PartListPart (
 
 DELIMITER //
 
--- One list or all, with its repair group and component and the name of its kind of association.
-CREATE PROCEDURE PartListGet(IN p_PartListID INT)
+-- One list or all, with its repair group and component and the name of its kind of association;
+-- each filter when given: the lists of a repair's group and component, and the search
+-- (PartListInfoList): repair group, component, kind of association, obsolete or not, a year/make/
+-- model/engine row, an associated asset (by number) or class, an organization using the list, and a
+-- part of the list (by number and name, in a storeroom). p_ExactMatchFlag = 0 matches the asset
+-- number, part number and part name anywhere in the text.
+CREATE PROCEDURE PartListGet(IN p_PartListID INT, IN p_RepairID INT,
+    IN p_RepairGroupID INT, IN p_RepairComponentID INT, IN p_RelationByID INT, IN p_Year SMALLINT, IN p_MakeID INT,
+    IN p_ModelID INT, IN p_EngineID INT, IN p_AssetNumber VARCHAR(20), IN p_PartNumber VARCHAR(50), IN p_PartName VARCHAR(40),
+    IN p_Storeroom VARCHAR(50), IN p_AssetClass VARCHAR(10), IN p_Organization VARCHAR(50), IN p_ExactMatchFlag BOOLEAN,
+    IN p_IsObselete BOOLEAN)
 BEGIN
     SELECT l.PartListID, l.RelationByID, l.RepairGroupComponentID, l.IsObsolete, g.GroupDesc, c.ComponentDesc,
            rb.RelationName
@@ -755,7 +789,42 @@ BEGIN
       LEFT JOIN faster.TLRepairGroup g ON g.RepairGroupID = gc.RepairGroupID
       LEFT JOIN faster.TLRepairComponent c ON c.RepairComponentID = gc.RepairComponentID
       LEFT JOIN faster.IXLATORelationBy rb ON rb.RelationByID = l.RelationByID
-     WHERE p_PartListID IS NULL OR l.PartListID = p_PartListID
+     WHERE (p_PartListID IS NULL OR l.PartListID = p_PartListID)
+       AND (p_RepairID IS NULL
+            OR l.RepairGroupComponentID = (SELECT gca.RepairGroupComponentID
+                                             FROM maint.Repair r
+                                             JOIN faster.TLRepairGroupComponentAction gca
+                                               ON gca.RepairGroupComponentActionID = r.RepairGroupComponentActionID
+                                            WHERE r.RepairID = p_RepairID))
+       AND (p_RepairGroupID IS NULL OR gc.RepairGroupID = p_RepairGroupID)
+       AND (p_RepairComponentID IS NULL OR gc.RepairComponentID = p_RepairComponentID)
+       AND (p_RelationByID IS NULL OR l.RelationByID = p_RelationByID)
+       AND (p_IsObselete IS NULL OR l.IsObsolete = p_IsObselete)
+       AND (COALESCE(p_Year, p_MakeID, p_ModelID, p_EngineID) IS NULL
+            OR EXISTS (SELECT 1 FROM inventory.PartListAssetDetail d
+                        WHERE d.PartListID = l.PartListID
+                          AND (p_Year IS NULL OR d.`Year` = p_Year)
+                          AND (p_MakeID IS NULL OR d.MakeID = p_MakeID)
+                          AND (p_ModelID IS NULL OR d.ModelID = p_ModelID)
+                          AND (p_EngineID IS NULL OR d.EngineID = p_EngineID)))
+       AND (p_AssetNumber IS NULL
+            OR EXISTS (SELECT 1 FROM inventory.PartListAsset la JOIN asset.Asset a ON a.AssetID = la.AssetID
+                        WHERE la.PartListID = l.PartListID
+                          AND (a.AssetNumber = p_AssetNumber
+                               OR (NOT p_ExactMatchFlag AND a.AssetNumber LIKE CONCAT('%', p_AssetNumber, '%')))))
+       AND (p_AssetClass IS NULL
+            OR EXISTS (SELECT 1 FROM inventory.PartListClass lc JOIN faster.TLClass cl ON cl.ClassID = lc.ClassID
+                        WHERE lc.PartListID = l.PartListID AND cl.Class = p_AssetClass))
+       AND (p_Organization IS NULL
+            OR EXISTS (SELECT 1 FROM inventory.PartListOrganization o WHERE o.PartListID = l.PartListID AND o.Organization = p_Organization))
+       AND (COALESCE(p_PartNumber, p_PartName, p_Storeroom) IS NULL
+            OR EXISTS (SELECT 1 FROM inventory.PartListPart lp JOIN inventory.Part p ON p.PartID = lp.PartID
+                        WHERE lp.PartListID = l.PartListID
+                          AND (p_PartNumber IS NULL OR p.PartNumber = p_PartNumber
+                               OR (NOT p_ExactMatchFlag AND p.PartNumber LIKE CONCAT('%', p_PartNumber, '%')))
+                          AND (p_PartName IS NULL OR p.PartName = p_PartName
+                               OR (NOT p_ExactMatchFlag AND p.PartName LIKE CONCAT('%', p_PartName, '%')))
+                          AND (p_Storeroom IS NULL OR p.Storeroom = p_Storeroom)))
      ORDER BY l.PartListID;
 END //
 

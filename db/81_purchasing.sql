@@ -188,9 +188,12 @@ CREATE TABLE ReceiveOtherCharge (
 DELIMITER //
 
 -- ---------------------------------------------------------------------------------------------
--- Vendor part numbers: one by ID, those of a part, or that of a vendor and part.
+-- Vendor part numbers: one by ID, those of a part, or that of a vendor and part; obsolete or not
+-- when asked. The search (VendorPartInfoList) sends the vendor part number, the part's storeroom
+-- and the part's status, each as '' when not searched on.
 -- ---------------------------------------------------------------------------------------------
-CREATE PROCEDURE VendorPartNumberGet(IN p_VendorPartID INT, IN p_PartID INT, IN p_VendorID INT, IN p_VendorPartNumber VARCHAR(50))
+CREATE PROCEDURE VendorPartNumberGet(IN p_VendorPartID INT, IN p_PartID INT, IN p_VendorID INT, IN p_VendorPartNumber VARCHAR(50),
+    IN p_StoreRoom VARCHAR(50), IN p_PartStatus VARCHAR(10), IN p_IsObsolete BOOLEAN)
 BEGIN
     SELECT vp.VendorPartID, vp.PartID, p.PartNumber, p.Storeroom, s.StoreroomDesc, vp.VendorID, v.VendorName, v.VendorCode,
            vp.VendorPartNumber, vp.Comment, vp.IsObsolete
@@ -201,7 +204,10 @@ BEGIN
      WHERE (p_VendorPartID IS NULL OR vp.VendorPartID = p_VendorPartID)
        AND (p_PartID IS NULL OR vp.PartID = p_PartID)
        AND (p_VendorID IS NULL OR vp.VendorID = p_VendorID)
-       AND (p_VendorPartNumber IS NULL OR vp.VendorPartNumber = p_VendorPartNumber)
+       AND (NULLIF(p_VendorPartNumber, '') IS NULL OR vp.VendorPartNumber = p_VendorPartNumber)
+       AND (NULLIF(p_StoreRoom, '') IS NULL OR p.Storeroom = p_StoreRoom)
+       AND (NULLIF(p_PartStatus, '') IS NULL OR p.PartStatus = p_PartStatus)
+       AND (p_IsObsolete IS NULL OR vp.IsObsolete = p_IsObsolete)
      ORDER BY vp.VendorPartID;
 END //
 
@@ -233,9 +239,12 @@ BEGIN
 END //
 
 -- ---------------------------------------------------------------------------------------------
--- Orders: one by ID, or those of a vendor (and purchase order or card), or those ordering a part.
+-- Orders: one by ID, or those of a vendor (and purchase order or card), or those ordering a part,
+-- or the order whose receipt posted an inventory transaction (its StockReceive row, 86, refers to
+-- the receive line).
 -- ---------------------------------------------------------------------------------------------
-CREATE PROCEDURE OrderGet(IN p_OrderID INT, IN p_VendorID INT, IN p_PurchaseOrderID INT, IN p_CreditCardID INT, IN p_PartID INT)
+CREATE PROCEDURE OrderGet(IN p_OrderID INT, IN p_VendorID INT, IN p_PurchaseOrderID INT, IN p_CreditCardID INT, IN p_PartID INT,
+    IN p_TransactionID INT)
 BEGIN
     SELECT o.OrderID, o.LastReference, o.PurchaseOrderID, o.CreditCardID, o.OrderReceiveStatusID,
            COALESCE(rs.OrderReceiveStatus, '') AS OrderReceiveStatus, o.OrderDeliveryStatusID,
@@ -263,6 +272,11 @@ BEGIN
        AND (p_PurchaseOrderID IS NULL OR o.PurchaseOrderID = p_PurchaseOrderID)
        AND (p_CreditCardID IS NULL OR o.CreditCardID = p_CreditCardID)
        AND (p_PartID IS NULL OR EXISTS (SELECT 1 FROM inventory.OrderLineItem l WHERE l.OrderID = o.OrderID AND l.PartID = p_PartID))
+       AND (p_TransactionID IS NULL
+            OR EXISTS (SELECT 1 FROM inventory.`Transaction` t
+                         JOIN inventory.ReceiveLineItem r ON r.ReceiveLineItemID = t.ReferenceID
+                         JOIN inventory.OrderLineItem l ON l.OrderLineItemID = r.OrderLineItemID
+                        WHERE t.TransactionID = p_TransactionID AND t.InventoryTransactionTypeID = 86 AND l.OrderID = o.OrderID))
      ORDER BY o.OrderID;
 END //
 

@@ -152,10 +152,20 @@ BEGIN
 END //
 
 -- ---------------------------------------------------------------------------------------------
--- Part transfers: one by ID, or those out of or into a part.
+-- Part transfers: one by ID, or those out of or into a part; or the search (PartTransferInfoList),
+-- each criterion when given: from and to storeroom, status, out date in p_TransferStartDate ..
+-- p_TransferEndDate, part number (out or in) and part name (p_IsExactMatch = 0 matches them
+-- anywhere in the text), and only transfers out of or into the storerooms of p_UserID, with
+-- p_TransferType 'Out' those out of them and 'In' those into them. With p_NumberOfRecordToDisplay
+-- the search answers the number found first, then at most that many, newest first. Empty strings
+-- count as not given.
 -- ---------------------------------------------------------------------------------------------
-CREATE PROCEDURE PartTransferGet(IN p_PartTransferID INT, IN p_PartID INT)
+CREATE PROCEDURE PartTransferGet(IN p_PartTransferID INT, IN p_PartID INT,
+    IN p_FromStoreroom VARCHAR(50), IN p_ToStoreroom VARCHAR(50), IN p_UserID INT, IN p_TransferType VARCHAR(50),
+    IN p_TransferStartDate DATETIME, IN p_TransferEndDate DATETIME, IN p_TransferStatus INT, IN p_PartNumber VARCHAR(50),
+    IN p_PartName VARCHAR(40), IN p_IsExactMatch BOOLEAN, IN p_NumberOfRecordToDisplay INT)
 BEGIN
+    CREATE OR REPLACE TEMPORARY TABLE PartTransferFound AS
     SELECT t.PartTransferID, t.FromPartID, t.ToPartID, t.TransferInPartNumber, t.TransferOutPartNumber,
            t.FromStoreroom, t.ToStoreroom, t.PartTransferStatusID, t.OutDate, t.InDate, t.Qty,
            p.PartName, COALESCE(u.UnitMeasure, '') AS UnitMeasurement, t.IsReturned,
@@ -167,7 +177,29 @@ BEGIN
       LEFT JOIN faster.TLUnit u ON u.UnitID = pp.UnitOfIssue
      WHERE (p_PartTransferID IS NULL OR t.PartTransferID = p_PartTransferID)
        AND (p_PartID IS NULL OR t.FromPartID = p_PartID OR t.ToPartID = p_PartID)
-     ORDER BY t.PartTransferID;
+       AND (NULLIF(p_FromStoreroom, '') IS NULL OR t.FromStoreroom = p_FromStoreroom)
+       AND (NULLIF(p_ToStoreroom, '') IS NULL OR t.ToStoreroom = p_ToStoreroom)
+       AND (p_TransferStatus IS NULL OR t.PartTransferStatusID = p_TransferStatus)
+       AND (p_TransferStartDate IS NULL OR t.OutDate >= p_TransferStartDate)
+       AND (p_TransferEndDate IS NULL OR t.OutDate <= p_TransferEndDate)
+       AND (NULLIF(p_PartNumber, '') IS NULL
+            OR t.TransferOutPartNumber = p_PartNumber OR t.TransferInPartNumber = p_PartNumber
+            OR (NOT p_IsExactMatch AND (t.TransferOutPartNumber LIKE CONCAT('%', p_PartNumber, '%')
+                                        OR t.TransferInPartNumber LIKE CONCAT('%', p_PartNumber, '%'))))
+       AND (NULLIF(p_PartName, '') IS NULL OR p.PartName = p_PartName
+            OR (NOT p_IsExactMatch AND p.PartName LIKE CONCAT('%', p_PartName, '%')))
+       AND (p_UserID IS NULL
+            OR (COALESCE(p_TransferType, '') <> 'In'
+                AND t.FromStoreroom IN (SELECT us.Storeroom FROM security.UserStoreroom us WHERE us.UserID = p_UserID))
+            OR (COALESCE(p_TransferType, '') <> 'Out'
+                AND t.ToStoreroom IN (SELECT us.Storeroom FROM security.UserStoreroom us WHERE us.UserID = p_UserID)));
+    IF p_NumberOfRecordToDisplay IS NULL THEN
+        SELECT * FROM PartTransferFound ORDER BY PartTransferID;
+    ELSE
+        SELECT COUNT(*) AS NumberOfRecord FROM PartTransferFound;
+        SELECT * FROM PartTransferFound ORDER BY PartTransferID DESC LIMIT p_NumberOfRecordToDisplay;
+    END IF;
+    DROP TEMPORARY TABLE PartTransferFound;
 END //
 
 CREATE PROCEDURE PartTransferInsert(
@@ -300,9 +332,12 @@ END //
 
 -- ---------------------------------------------------------------------------------------------
 -- Stock returned to the vendor, read with its vendor code, vendor part number, invoice number,
--- return reason (faster.TLReturnReason, made below) and the part's unit of issue.
+-- return reason (faster.TLReturnReason, made below) and the part's unit of issue: one by ID, those
+-- of a part or vendor, or those whose stock movements of a transaction type
+-- (p_InventoryTransactionTypeID) were drawn from a receipt transaction (p_TransactionID).
 -- ---------------------------------------------------------------------------------------------
-CREATE PROCEDURE ReturnItemFromInventoryGet(IN p_ReturnInventoryID INT, IN p_PartID INT, IN p_VendorID INT)
+CREATE PROCEDURE ReturnItemFromInventoryGet(IN p_ReturnInventoryID INT, IN p_PartID INT, IN p_VendorID INT,
+    IN p_InventoryTransactionTypeID INT, IN p_TransactionID INT)
 BEGIN
     SELECT r.ReturnInventoryID, r.PartID, p.PartNumber, p.PartName, r.VendorID, v.VendorName, r.ReturnQty,
            r.ReturnedToInventory, r.UnitPrice, r.OtherChargesUnitPrice, r.Shipping, r.TaxCost, r.OtherChargesTaxCost,
@@ -321,6 +356,10 @@ BEGIN
      WHERE (p_ReturnInventoryID IS NULL OR r.ReturnInventoryID = p_ReturnInventoryID)
        AND (p_PartID IS NULL OR r.PartID = p_PartID)
        AND (p_VendorID IS NULL OR r.VendorID = p_VendorID)
+       AND (p_TransactionID IS NULL
+            OR r.ReturnInventoryID IN (SELECT t.ReferenceID FROM inventory.`Transaction` t
+                                        WHERE t.ReceiptTransactionID = p_TransactionID
+                                          AND (p_InventoryTransactionTypeID IS NULL OR t.InventoryTransactionTypeID = p_InventoryTransactionTypeID)))
      ORDER BY r.ReturnInventoryID;
 END //
 

@@ -16,7 +16,8 @@ namespace FASTER.Tests
     /// <summary>
     /// Job 23, inventory movements (db/82_inventory.sql): a transfer between storerooms, a price
     /// adjustment, counts with their variances and the cyclical count, returns to vendors, cores
-    /// returned for their deposits and parts returned under their warranty. Each test makes its own parts, stocked with 5 @ 10.00 under FIFO.
+    /// returned for their deposits and parts returned under their warranty; issue 29: the transfer
+    /// search filters by storeroom. Each test makes its own parts, stocked with 5 @ 10.00 under FIFO.
     /// </summary>
     [Collection("Database")]
     public class InventoryTests
@@ -83,6 +84,18 @@ namespace FASTER.Tests
             var ex = Assert.Throws<DataPortalException>(() => second.Save());
             Assert.Equal(string.Format(StringResources.ConcurrencyException, "PartTransfer"), ex.BusinessException.Message);
             Assert.Equal(transfer.PartTransferID, PartTransfer.Get(transfer.PartTransferID).PartTransferID);
+        }
+
+        [Fact]
+        public void TransferSearchByStoreroomFindsOnlyItsTransfers()
+        {
+            var fromParts = NewTransfer(ReceivedPart("PTS"), ReceivedPart("EST", 0m), 1m);
+            var fromMain = NewTransfer(ReceivedPart("MSR"), ReceivedPart("EST", 0m), 1m);
+
+            var found = PartTransferInfoList.GetInfoList("PTS", null, null, null, null, null, null, null, false);
+            Assert.Contains(found, t => t.PartTransferID == fromParts.PartTransferID);
+            Assert.DoesNotContain(found, t => t.PartTransferID == fromMain.PartTransferID);
+            Assert.All(found, t => Assert.Equal("PTS", t.FromStoreroom));
         }
 
         [Fact]
