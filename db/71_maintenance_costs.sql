@@ -458,18 +458,48 @@ BEGIN
      WHERE RepairRelationID = p_RepairRelationID AND (p_RepairRelationTaskID IS NULL OR RepairRelationTaskID = p_RepairRelationTaskID);
 END //
 
--- The tasks on open repairs a rule applies to: repairs of the rule's repair on work orders of the
--- assets the rule holds.
-CREATE PROCEDURE IF NOT EXISTS RepairTaskGet(IN p_RepairRelationID INT)
+-- The tasks of repairs, with the rule task at the same step (its name and dates) and the result's
+-- name: those of one repair (p_RepairID; its rule is one of the repair's code that holds the
+-- asset), or those on repairs a rule applies to (p_RepairRelationID: repairs of the rule's repair
+-- on work orders of the assets the rule holds). Only open repairs (status not 3, 5, 6 or 8) unless
+-- p_GetAllRepairTask; no repair or rule given: no rows.
+CREATE PROCEDURE IF NOT EXISTS RepairTaskGet(IN p_RepairRelationID INT, IN p_RepairID INT, IN p_GetAllRepairTask BOOLEAN)
 BEGIN
-    SELECT t.RepairID, t.RepairTaskID, t.StepNumber, t.Instruction, t.ResultID, t.Comment
-      FROM maint.RepairTask t
-      JOIN maint.Repair p ON p.RepairID = t.RepairID
-      JOIN maint.WorkOrder w ON w.DocumentID = p.DocumentID
-      JOIN maint.RepairRelation r ON r.RepairGroupComponentActionID = p.RepairGroupComponentActionID
-     WHERE r.RepairRelationID = p_RepairRelationID
-       AND EXISTS (SELECT 1 FROM maint.RepairRelationValue rv WHERE rv.RepairRelationID = r.RepairRelationID AND rv.AssetID = w.AssetID)
-     ORDER BY t.RepairID, t.StepNumber;
+    IF p_RepairRelationID IS NOT NULL THEN
+        SELECT t.RepairID, t.RepairTaskID, COALESCE(rt.TaskName, '') AS TaskName, t.StepNumber, t.Instruction, t.ResultID,
+               res.ResultName, t.Comment, t.CreatedUserID, rt.CreatedDate, t.ModifiedUserID, rt.ModifiedDate,
+               r.RepairRelationID
+          FROM maint.RepairTask t
+          JOIN maint.Repair p ON p.RepairID = t.RepairID
+          JOIN maint.WorkOrder w ON w.DocumentID = p.DocumentID
+          JOIN maint.RepairRelation r ON r.RepairGroupComponentActionID = p.RepairGroupComponentActionID
+          LEFT JOIN maint.RepairRelationTask rt ON rt.RepairRelationID = r.RepairRelationID AND rt.StepNumber = t.StepNumber
+          LEFT JOIN faster.IXLATOResult res ON res.ResultID = t.ResultID
+         WHERE r.RepairRelationID = p_RepairRelationID
+           AND EXISTS (SELECT 1 FROM maint.RepairRelationValue rv WHERE rv.RepairRelationID = r.RepairRelationID AND rv.AssetID = w.AssetID)
+           AND (p_RepairID IS NULL OR t.RepairID = p_RepairID)
+           AND (COALESCE(p_GetAllRepairTask, 0) = 1 OR p.RepairStatusID NOT IN (3, 5, 6, 8))
+         ORDER BY t.RepairID, t.StepNumber;
+    ELSE
+        SELECT t.RepairID, t.RepairTaskID, COALESCE(rt.TaskName, '') AS TaskName, t.StepNumber, t.Instruction, t.ResultID,
+               res.ResultName, t.Comment, t.CreatedUserID, rt.CreatedDate, t.ModifiedUserID, rt.ModifiedDate,
+               COALESCE(rr.RepairRelationID, 0) AS RepairRelationID
+          FROM maint.RepairTask t
+          JOIN maint.Repair p ON p.RepairID = t.RepairID
+          LEFT JOIN maint.WorkOrder w ON w.DocumentID = p.DocumentID
+          LEFT JOIN maint.DirectCharge dc ON dc.DocumentID = p.DocumentID
+          LEFT JOIN (SELECT r.RepairGroupComponentActionID, rv.AssetID, MIN(r.RepairRelationID) AS RepairRelationID
+                       FROM maint.RepairRelation r
+                       JOIN maint.RepairRelationValue rv ON rv.RepairRelationID = r.RepairRelationID
+                      WHERE rv.AssetID IS NOT NULL
+                      GROUP BY r.RepairGroupComponentActionID, rv.AssetID) rr
+                 ON rr.RepairGroupComponentActionID = p.RepairGroupComponentActionID AND rr.AssetID = COALESCE(w.AssetID, dc.AssetID)
+          LEFT JOIN maint.RepairRelationTask rt ON rt.RepairRelationID = rr.RepairRelationID AND rt.StepNumber = t.StepNumber
+          LEFT JOIN faster.IXLATOResult res ON res.ResultID = t.ResultID
+         WHERE t.RepairID = p_RepairID
+           AND (COALESCE(p_GetAllRepairTask, 0) = 1 OR p.RepairStatusID NOT IN (3, 5, 6, 8))
+         ORDER BY t.StepNumber, t.RepairTaskID;
+    END IF;
 END //
 
 -- Rules found by their task names, repair (group/component), kind, or what they cover: an asset
@@ -1380,8 +1410,17 @@ CREATE TABLE IF NOT EXISTS PartIssueOtherCharge (
 
 DELIMITER //
 
--- One issue, with its part, storeroom, the part's stock on hand and the technician's name.
-CREATE PROCEDURE IF NOT EXISTS PartsIssueGet(IN p_PartsIssueID INT)
+-- Parts issues, with their part, storeroom, the part's stock on hand and the technician's name:
+-- one issue (p_PartsIssueID), or those of a part, of a document (only those under a warranty when
+-- p_IsItemUnderWarranty), of a repair, of an asset's work orders and direct charges (with
+-- p_IsCheckForYearMakeModel, of every asset of its year, make and model; part names holding
+-- p_PartName), or those whose stock of a transaction type came from a receipt (p_TransactionID,
+-- p_InventoryTransactionTypeID), each filter when given. No issue, part, document, repair, asset
+-- or receipt given: no rows.
+CREATE PROCEDURE IF NOT EXISTS PartsIssueGet(
+    IN p_PartsIssueID INT, IN p_PartID INT, IN p_DocumentID INT, IN p_IsItemUnderWarranty BOOLEAN, IN p_RepairID INT,
+    IN p_AssetID INT, IN p_IsCheckForYearMakeModel BOOLEAN, IN p_PartName VARCHAR(40), IN p_InventoryTransactionTypeID INT,
+    IN p_TransactionID INT)
 BEGIN
     SELECT i.PartsIssueID, i.RepairID, i.DocumentID, i.PartID, p.PartNumber, p.PartName, p.Storeroom,
            COALESCE(s.StoreroomDesc, '') AS StoreroomDesc, i.Qty, i.TechnicianID, pe.FirstName, pe.LastName,
@@ -1395,7 +1434,25 @@ BEGIN
       LEFT JOIN faster.TLStoreroom s ON s.Storeroom = p.Storeroom
       LEFT JOIN faster.TLTechnician tt ON tt.TechnicianID = i.TechnicianID
       LEFT JOIN faster.Person pe ON pe.PersonID = tt.PersonID
-     WHERE i.PartsIssueID = p_PartsIssueID;
+      LEFT JOIN maint.WorkOrder w ON w.DocumentID = i.DocumentID
+      LEFT JOIN maint.DirectCharge dc ON dc.DocumentID = i.DocumentID
+      LEFT JOIN asset.Asset a ON a.AssetID = COALESCE(w.AssetID, dc.AssetID)
+     WHERE COALESCE(p_PartsIssueID, p_PartID, p_DocumentID, p_RepairID, p_AssetID, p_TransactionID) IS NOT NULL
+       AND (p_PartsIssueID IS NULL OR i.PartsIssueID = p_PartsIssueID)
+       AND (p_PartID IS NULL OR i.PartID = p_PartID)
+       AND (p_DocumentID IS NULL OR i.DocumentID = p_DocumentID)
+       AND (COALESCE(p_IsItemUnderWarranty, 0) = 0 OR i.IssueWarrantyID IS NOT NULL)
+       AND (p_RepairID IS NULL OR i.RepairID = p_RepairID)
+       AND (p_AssetID IS NULL OR a.AssetID = p_AssetID
+            OR (COALESCE(p_IsCheckForYearMakeModel, 0) = 1 AND EXISTS (
+                  SELECT 1 FROM asset.Asset x
+                   WHERE x.AssetID = p_AssetID AND x.Year = a.Year AND x.MakeID = a.MakeID AND x.ModelID = a.ModelID)))
+       AND (p_PartName IS NULL OR p.PartName LIKE CONCAT('%', p_PartName, '%'))
+       AND (p_TransactionID IS NULL OR EXISTS (
+              SELECT 1 FROM inventory.`Transaction` t
+               WHERE t.ReferenceID = i.PartsIssueID AND t.ReceiptTransactionID = p_TransactionID
+                 AND (p_InventoryTransactionTypeID IS NULL OR t.InventoryTransactionTypeID = p_InventoryTransactionTypeID)))
+     ORDER BY i.TransactionDate, i.PartsIssueID;
 END //
 
 CREATE PROCEDURE IF NOT EXISTS PartsIssueInsert(

@@ -36,19 +36,26 @@ CREATE TABLE Sublet (
 
 DELIMITER //
 
--- One sublet by ID, or the sublets of a repair, vendor and delivered date (the duplicate check
--- reads the first column as a scalar), or a vendor's / invoice numbers' sublets.
+-- One sublet by ID, or the sublets of a document's repairs, of a repair, vendor and delivered date
+-- (the duplicate check reads the first column as a scalar), or a vendor's / invoice numbers'
+-- sublets, with the vendor's name, the purchase order number and the card's last digits.
 CREATE PROCEDURE SubletGet(
-    IN p_SubletID INT, IN p_RepairID INT, IN p_VendorID INT, IN p_DeliveredDate DATETIME,
+    IN p_SubletID INT, IN p_DocumentID INT, IN p_RepairID INT, IN p_VendorID INT, IN p_DeliveredDate DATETIME,
     IN p_PurchaseOrderIDs TEXT, IN p_CreditCardTypeID INT, IN p_CreditCardIDs TEXT, IN p_InvoiceNumbers TEXT)
 BEGIN
     SELECT s.SubletID, s.RepairID, s.VenderID, s.PaymentTypeID, s.PurchaseOrderID, s.CreditCardID,
            s.DeliveredDate, s.ReturnDate, s.InvoiceNumber, s.IsMarkedForPayment, s.LaborHours, s.LaborCost,
            s.PartCost, s.OtherCost, s.SubTotalCost, s.TaxCost, s.Markup, s.CreatedUserID, s.ModifiedDate,
            s.CreatedDate, s.ModifiedUserID, s.IsObsolete, s.CreditCardAccountID, s.PurchaseOrderAccountID,
-           s.PayableID
+           s.PayableID, COALESCE(v.VendorName, '') AS VendorName, po.PurchaseOrderNumber, cc.LastFourDigits,
+           NULL AS StatementID
       FROM maint.Sublet s
+      JOIN maint.Repair r ON r.RepairID = s.RepairID
+      LEFT JOIN vendor.Vendors v ON v.VendorID = s.VenderID
+      LEFT JOIN vendor.PurchaseOrder po ON po.PurchaseOrderID = s.PurchaseOrderID
+      LEFT JOIN accounting.CreditCard cc ON cc.CreditCardID = s.CreditCardID
      WHERE (p_SubletID IS NULL OR s.SubletID = p_SubletID)
+       AND (p_DocumentID IS NULL OR r.DocumentID = p_DocumentID)
        AND (p_RepairID IS NULL OR s.RepairID = p_RepairID)
        AND (p_VendorID IS NULL OR s.VenderID = p_VendorID)
        AND (p_DeliveredDate IS NULL OR s.DeliveredDate = p_DeliveredDate)
@@ -127,7 +134,13 @@ CREATE TABLE DirectCharge (
 
 DELIMITER //
 
-CREATE PROCEDURE DirectChargeGet(IN p_DocumentID INT, IN p_IncludeObsoleteDocument BOOLEAN)
+-- Direct charges with their department, shop, status, person and asset: one by document, or an
+-- asset's, a department's (each filter when given); obsolete documents only with
+-- p_IncludeObsoleteDocument, and with p_IsNonClosedNotObsoleted only those neither closed
+-- (status C) nor obsolete.
+CREATE PROCEDURE DirectChargeGet(
+    IN p_DocumentID INT, IN p_IncludeObsoleteDocument BOOLEAN, IN p_AssetID INT, IN p_DepartmentID INT,
+    IN p_IsNonClosedNotObsoleted BOOLEAN)
 BEGIN
     SELECT d.DocumentID, d.DepartmentID, COALESCE(dep.Department, '') AS Department,
            COALESCE(dep.DepartmentDesc, '') AS DepartmentDesc, d.MaintShopID, COALESCE(d.BillCode, '') AS BillCode,
@@ -146,7 +159,10 @@ BEGIN
       LEFT JOIN faster.Person p ON p.PersonID = d.PersonID
       LEFT JOIN faster.TLOrganization o ON o.Organization = a.AssetOrganization
      WHERE (p_DocumentID IS NULL OR d.DocumentID = p_DocumentID)
+       AND (p_AssetID IS NULL OR dc.AssetID = p_AssetID)
+       AND (p_DepartmentID IS NULL OR d.DepartmentID = p_DepartmentID)
        AND (COALESCE(p_IncludeObsoleteDocument, 0) = 1 OR d.IsObsolete = 0)
+       AND (COALESCE(p_IsNonClosedNotObsoleted, 0) = 0 OR (dc.Status <> 'C' AND d.IsObsolete = 0))
      ORDER BY d.DocumentID;
 END //
 
@@ -195,27 +211,41 @@ BEGIN
 END //
 
 -- A direct charge's repairs by ID, or the repair of a document, reason and group/component/action
--- (the duplicate check reads the first column as a scalar).
+-- (the duplicate check reads the first column as a scalar), or the repairs of the shops (a comma
+-- list of IDs) starting (estimated start, else created) from p_StartDate until before p_EndDate,
+-- complete (status 3, 6) with p_IsRepairStatusComplete, else open (not 3, 5, 6, 8); each filter
+-- when given. With the asset, its organization, department, serial number and license.
 CREATE PROCEDURE RepairDirectChargeGet(
     IN p_RepairID INT, IN p_IsFromRepairHistory BOOLEAN, IN p_DocumentID INT, IN p_RepairReasonID INT,
-    IN p_RepairGroupComponentActionID INT)
+    IN p_RepairGroupComponentActionID INT, IN p_MaintShopID VARCHAR(4000), IN p_StartDate DATETIME,
+    IN p_EndDate DATETIME, IN p_IsRepairStatusComplete BOOLEAN)
 BEGIN
     SELECT r.RepairID, r.DocumentID, r.RepairStatusID, r.TechnicianID, r.MaintShopID, r.PriorityID,
            r.RepairReasonID, r.RepairScheduleID, r.RepairGroupComponentActionID, r.IsBillable, r.LaborStandardID,
            COALESCE(gca.GroupDesc, '') AS GroupDesc, COALESCE(gca.ComponentDesc, '') AS ComponentDesc,
            COALESCE(gca.ActionDesc, '') AS ActionDesc, r.CreatedDate, r.ModifiedDate, r.CreatedUserID,
            r.ModifiedUserID, dc.AssetID, COALESCE(rs.Status, '') AS Status, COALESCE(rr.Reason, '') AS Reason,
-           COALESCE(sch.Schedule, '') AS Schedule
+           COALESCE(sch.Schedule, '') AS Schedule, a.AssetNumber, a.AssetOrganization AS Organization,
+           o.OrganizationDesc, COALESCE(ms.MaintShopDesc, '') AS MaintShopDesc, a.AssetDepartment, a.SerialNumber,
+           a.License, r.EstimatedStartDate
       FROM maint.Repair r
       JOIN maint.DirectCharge dc ON dc.DocumentID = r.DocumentID
       LEFT JOIN maint.vRepairGroupComponentAction gca ON gca.RepairGroupComponentActionID = r.RepairGroupComponentActionID
       LEFT JOIN faster.IXLATORepairStatus rs ON rs.RepairStatusID = r.RepairStatusID
       LEFT JOIN faster.TLRepairReason rr ON rr.RepairReasonID = r.RepairReasonID
       LEFT JOIN faster.TLRepairSchedule sch ON sch.RepairScheduleID = r.RepairScheduleID
+      LEFT JOIN asset.Asset a ON a.AssetID = dc.AssetID
+      LEFT JOIN faster.TLOrganization o ON o.Organization = a.AssetOrganization
+      LEFT JOIN faster.TLMaintShop ms ON ms.MaintShopID = r.MaintShopID
      WHERE (p_RepairID IS NULL OR r.RepairID = p_RepairID)
        AND (p_DocumentID IS NULL OR r.DocumentID = p_DocumentID)
        AND (p_RepairReasonID IS NULL OR r.RepairReasonID = p_RepairReasonID)
        AND (p_RepairGroupComponentActionID IS NULL OR r.RepairGroupComponentActionID = p_RepairGroupComponentActionID)
+       AND (NULLIF(p_MaintShopID, '') IS NULL OR FIND_IN_SET(r.MaintShopID, REPLACE(p_MaintShopID, ' ', '')) > 0)
+       AND (p_StartDate IS NULL OR COALESCE(r.EstimatedStartDate, r.CreatedDate) >= p_StartDate)
+       AND (p_EndDate IS NULL OR COALESCE(r.EstimatedStartDate, r.CreatedDate) < p_EndDate)
+       AND (p_IsRepairStatusComplete IS NULL
+            OR IF(p_IsRepairStatusComplete = 1, r.RepairStatusID IN (3, 6), r.RepairStatusID NOT IN (3, 5, 6, 8)))
      ORDER BY r.RepairID;
 END //
 

@@ -215,8 +215,8 @@ BEGIN
 END //
 
 -- ---------------------------------------------------------------------------------------------
--- Alerts on assets: the search (a count row, then the rows up to the display limit), by pending
--- repair or request, insert, update, delete
+-- Alerts on assets: the search (a count row, then the rows up to the display limit), the lists by
+-- pending repair, request, asset or cleared flag, insert, update, delete
 -- ---------------------------------------------------------------------------------------------
 CREATE PROCEDURE AlertGet(
     IN p_AlertID INT, IN p_Alert VARCHAR(40), IN p_AssetID INT, IN p_AssetNumber VARCHAR(20), IN p_Description TEXT,
@@ -255,7 +255,9 @@ BEGIN
     DROP TEMPORARY TABLE tmpAlertFound;
 END //
 
-CREATE PROCEDURE AlertGetAll(IN p_PendingRepairID INT, IN p_RequestID INT)
+-- Alerts with their asset: those of a pending repair, a service request, an asset, cleared or not
+-- (each filter when given).
+CREATE PROCEDURE AlertGetAll(IN p_PendingRepairID INT, IN p_RequestID INT, IN p_AssetID INT, IN p_IsCleared BOOLEAN)
 BEGIN
     SELECT al.AlertID, al.Alert, al.AssetID, a.AssetNumber, a.AssetOrganization, COALESCE(al.PendingRepairID, 0) AS PendingRepairID,
            al.IsAssetHistory, al.IsCleared, al.ImportedDate, al.Description, al.FirstOccurrenceDate, al.LastOccurrenceDate,
@@ -267,13 +269,15 @@ BEGIN
       LEFT JOIN faster.TLOrganization o ON o.Organization = a.AssetOrganization
      WHERE (p_PendingRepairID IS NULL OR al.PendingRepairID = p_PendingRepairID)
        AND (p_RequestID IS NULL OR al.RequestID = p_RequestID)
+       AND (p_AssetID IS NULL OR al.AssetID = p_AssetID)
+       AND (p_IsCleared IS NULL OR al.IsCleared = p_IsCleared)
      ORDER BY al.AlertID;
 END //
 
 -- The alerts that led to a pending repair.
 CREATE PROCEDURE AlertPendingRepairGet(IN p_PendingRepairID INT)
 BEGIN
-    CALL maint.AlertGetAll(p_PendingRepairID, NULL);
+    CALL maint.AlertGetAll(p_PendingRepairID, NULL, NULL, NULL);
 END //
 
 CREATE PROCEDURE AlertInsert(
@@ -360,9 +364,10 @@ END //
 -- ---------------------------------------------------------------------------------------------
 
 -- Pending repairs still waiting on an asset whose number, serial number or license is the text
--- (exact) or holds it (contains): one row per repair and estimated start date.
+-- (exact) or holds it (contains): one row per repair and estimated start date. The exact search
+-- also finds one pending repair (p_PendingRepairID, with or without the texts).
 CREATE PROCEDURE PendingRepairAssetSearchExactGetAll(
-    IN p_AssetNumber VARCHAR(50), IN p_SerialNumber VARCHAR(50), IN p_License VARCHAR(50))
+    IN p_AssetNumber VARCHAR(50), IN p_SerialNumber VARCHAR(50), IN p_License VARCHAR(50), IN p_PendingRepairID INT)
 BEGIN
     SELECT CONCAT(v.GroupDesc, ' \\ ', v.ComponentDesc, ' \\ ', v.ActionDesc) AS RepairDesc, p.PendingRepairID,
            pa.EstimatedStartDate, p.RecallNumber, CAST(NULL AS DECIMAL(18,2)) AS LaborStandardHours, m.MaintShop,
@@ -376,7 +381,9 @@ BEGIN
       LEFT JOIN maint.vRepairGroupComponentAction v ON v.RepairGroupComponentActionID = p.RepairGroupComponentActionID
       LEFT JOIN faster.TLMaintShop m ON m.MaintShopID = p.MaintShopID
      WHERE pa.RepairID IS NULL AND pa.IsCompleted = 0
-       AND (a.AssetNumber = p_AssetNumber OR a.SerialNumber = p_SerialNumber OR a.License = p_License)
+       AND (p_PendingRepairID IS NULL OR p.PendingRepairID = p_PendingRepairID)
+       AND ((p_PendingRepairID IS NOT NULL AND COALESCE(p_AssetNumber, p_SerialNumber, p_License) IS NULL)
+            OR a.AssetNumber = p_AssetNumber OR a.SerialNumber = p_SerialNumber OR a.License = p_License)
      GROUP BY p.PendingRepairID, pa.EstimatedStartDate
      ORDER BY pa.EstimatedStartDate, p.PendingRepairID;
 END //

@@ -26,7 +26,8 @@ namespace FASTER.Tests
     /// Jobs 19 and 20 against the loaded database (db/71_maintenance_costs.sql). Job 20: the
     /// portal configuration, portal requests with their services, customer appointments at a
     /// shop. Job 19: repair rules and the task list search, task templates, person
-    /// certifications, parts under warranty, the work order quick search. Each test makes its own
+    /// certifications, parts under warranty, the work order quick search. Issue 29: a work order's
+    /// parts issues are its own. Each test makes its own
     /// rows (assets in organization FLT as seeded in db/60_asset.sql) under fresh names; portal
     /// service item 1 and certification 1 are seeded.
     /// </summary>
@@ -186,6 +187,19 @@ namespace FASTER.Tests
             Assert.Equal(1m, PartsIssue.GetPartsIssue(issue.PartsIssueID).NetIssuedQty);
             Assert.Equal(25m, BussinessInfoHelper.CalculatePartIssueCost(issue.PartsIssueID));
             Assert.Equal(31.25m, History(repair, at).PartCost);
+        }
+
+        [Fact]
+        public void WorkOrderListsItsOwnPartsIssues()
+        {
+            var repair = NewRepair();
+            var part = NewStockedPart();
+            var issue = NewIssue(repair, part.PartID, 1m, DateTime.Now.AddHours(-1)).Save();
+            NewIssue(NewRepair(), part.PartID, 1m, DateTime.Now.AddHours(-1)).Save();
+
+            var issues = PartsIssueInfoList.GetInfoList(repair.DocumentID);
+            Assert.Equal(issue.PartsIssueID, issues.Single().PartsIssueID);
+            Assert.Empty(PartsIssueInfoList.GetInfoList(repair.DocumentID, true));
         }
 
         [Theory]

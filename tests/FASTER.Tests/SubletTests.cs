@@ -3,6 +3,7 @@ using System.Data;
 using Csla;
 using FASTER.Application.Common;
 using FASTER.Business.Maintenance;
+using FASTER.BusinessInfo.Maintenance;
 using FASTER.BusinessInfo.Part;
 using Xunit;
 using static FASTER.Tests.TestData;
@@ -14,7 +15,7 @@ namespace FASTER.Tests
     /// history as sublet cost and deleted with its history; the same repair, vendor and delivered
     /// date twice is refused. A direct charge on an asset with a repair saved, read back and
     /// deleted; the same repair twice on it is refused. Issue 24: parts issued on a direct charge's
-    /// repair, taken from stock in storeroom PTS.
+    /// repair, taken from stock in storeroom PTS. Issue 29: an asset's open direct charge is its own.
     /// </summary>
     [Collection("Database")]
     public class SubletTests
@@ -140,6 +141,21 @@ namespace FASTER.Tests
             directCharge.Save();
             ex = Assert.Throws<DataPortalException>(() => DirectCharge.GetDirectCharge(saved.DocumentID));
             Assert.Equal(ExceptionResources.DirectChargeGet, ex.BusinessException.Message);
+        }
+
+        [Fact]
+        public void AssetsOpenDirectChargeIsFound()
+        {
+            NewDirectCharge(TestData.NewAsset().AssetID);
+            var asset = TestData.NewAsset();
+            var closed = DirectCharge.GetDirectCharge(NewDirectCharge(asset.AssetID).DocumentID);
+            closed.Status = "C";
+            closed.Save();
+            var open = NewDirectCharge(asset.AssetID);
+
+            var found = DirectChargeInfo.GetInfo(open.DepartmentID, asset.AssetID);
+            Assert.Equal(open.DocumentID, found.DocumentID);
+            Assert.Equal(asset.AssetID, found.AssetID);
         }
 
         [Fact]
