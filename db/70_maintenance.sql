@@ -317,10 +317,14 @@ CREATE TABLE TechnicianDirect (
 DELIMITER //
 
 -- Work orders: one by ID (obsolete ones only when asked), or those of an asset department and
--- status. Two rows are written on insert and update: the document and its work order row.
+-- status, of an asset (by ID or number; on p_IsNonClosedNotObsoleted only those not closed and not
+-- obsolete), or for the barcode run (p_RegenerateBarcode given: every work order on 1, else those
+-- still without a barcode image). Two rows are written on insert and update: the document and its
+-- work order row.
 CREATE PROCEDURE WorkOrderGet(
     IN p_DocumentID INT, IN p_IsBarcodeGeneration BOOLEAN, IN p_IncludeObsoleteWorkOrder BOOLEAN,
-    IN p_AssetDepartment VARCHAR(10), IN p_WorkOrderStatus VARCHAR(10))
+    IN p_AssetDepartment VARCHAR(10), IN p_WorkOrderStatus VARCHAR(10), IN p_AssetID INT,
+    IN p_IsNonClosedNotObsoleted BOOLEAN, IN p_AssetNumber VARCHAR(50), IN p_RegenerateBarcode BOOLEAN)
 BEGIN
     SELECT d.DocumentID, d.DepartmentID, dep.Department, dep.DepartmentDesc, d.MaintShopID, d.BillCode, d.InDate,
            d.Description, d.PersonID, d.CreatedUserID, d.CreatedDate, d.ModifiedUserID, d.ModifiedDate,
@@ -344,6 +348,10 @@ BEGIN
        AND (COALESCE(p_IncludeObsoleteWorkOrder, 0) = 1 OR d.IsObsolete = 0)
        AND (p_AssetDepartment IS NULL OR a.AssetDepartment = p_AssetDepartment)
        AND (p_WorkOrderStatus IS NULL OR w.Status = p_WorkOrderStatus)
+       AND (p_AssetID IS NULL OR w.AssetID = p_AssetID)
+       AND (p_AssetNumber IS NULL OR a.AssetNumber = p_AssetNumber)
+       AND (COALESCE(p_IsNonClosedNotObsoleted, 0) = 0 OR (w.Status <> 'C' AND d.IsObsolete = 0))
+       AND (p_RegenerateBarcode IS NULL OR p_RegenerateBarcode = 1 OR w.BarcodeImage IS NULL)
      ORDER BY d.DocumentID;
 END //
 
@@ -398,14 +406,22 @@ BEGIN
     DELETE FROM maint.Document WHERE DocumentID = p_DocumentID;
 END //
 
--- Downtime intervals; the active one is the open interval of a document.
-CREATE PROCEDURE WorkOrderDowntimeGet(IN p_WorkOrderDowntimeID INT, IN p_DocumentID INT)
+-- Downtime intervals (with their status code and text): by ID or of a document, those counted as
+-- downtime or not (p_IsDowntime), of work orders whose downtime is disabled or not
+-- (p_IsDisableDowntime); the active one is the open interval of a document.
+CREATE PROCEDURE WorkOrderDowntimeGet(
+    IN p_WorkOrderDowntimeID INT, IN p_DocumentID INT, IN p_IsDowntime BOOLEAN, IN p_IsDisableDowntime BOOLEAN)
 BEGIN
-    SELECT WorkOrderDowntimeID, DocumentID, WorkOrderStatusID, StartDateTime, EndDateTime, IsDowntime
-      FROM maint.WorkOrderDowntime
-     WHERE (p_WorkOrderDowntimeID IS NULL OR WorkOrderDowntimeID = p_WorkOrderDowntimeID)
-       AND (p_DocumentID IS NULL OR DocumentID = p_DocumentID)
-     ORDER BY StartDateTime, WorkOrderDowntimeID;
+    SELECT t.WorkOrderDowntimeID, t.DocumentID, t.WorkOrderStatusID, t.StartDateTime, t.EndDateTime, t.IsDowntime,
+           COALESCE(s.Status, '') AS Status, COALESCE(s.StatusDesc, '') AS StatusDesc
+      FROM maint.WorkOrderDowntime t
+      LEFT JOIN faster.TLWorkOrderStatus s ON s.WorkOrderStatusID = t.WorkOrderStatusID
+      LEFT JOIN maint.WorkOrder w ON w.DocumentID = t.DocumentID
+     WHERE (p_WorkOrderDowntimeID IS NULL OR t.WorkOrderDowntimeID = p_WorkOrderDowntimeID)
+       AND (p_DocumentID IS NULL OR t.DocumentID = p_DocumentID)
+       AND (p_IsDowntime IS NULL OR t.IsDowntime = p_IsDowntime)
+       AND (p_IsDisableDowntime IS NULL OR COALESCE(w.IsDisableDowntime, 0) = p_IsDisableDowntime)
+     ORDER BY t.StartDateTime, t.WorkOrderDowntimeID;
 END //
 
 CREATE PROCEDURE WorkOrderDowntimeGetActive(IN p_DocumentID INT)
@@ -471,19 +487,40 @@ BEGIN
     INSERT INTO maint.WorkOrderMeter (DocumentID, MeterTransactionID) VALUES (p_DocumentID, p_MeterTransactionID);
 END //
 
+-- Deletes the document's meter readings: per reading its link row and the reading, and each
+-- meter read on the document put back to its latest valid (or overridden) reading left.
 CREATE PROCEDURE WorkOrderMeterDeleteUpdateAssetMeter(IN p_DocumentID INT)
 BEGIN
+    UPDATE asset.Meter m
+       SET m.ActualReading = COALESCE((SELECT mt.Reading FROM asset.MeterTransaction mt
+                                        WHERE mt.MeterID = m.MeterID AND (mt.IsValid = 1 OR mt.IsOverride = 1)
+                                          AND mt.MeterTransactionID NOT IN
+                                              (SELECT wm.MeterTransactionID FROM maint.WorkOrderMeter wm
+                                                WHERE wm.DocumentID = p_DocumentID)
+                                        ORDER BY mt.TransactionDate DESC, mt.MeterTransactionID DESC LIMIT 1), m.ActualReading)
+     WHERE m.MeterID IN (SELECT mt.MeterID FROM asset.MeterTransaction mt
+                           JOIN maint.WorkOrderMeter wm ON wm.MeterTransactionID = mt.MeterTransactionID
+                          WHERE wm.DocumentID = p_DocumentID);
+    DELETE mt FROM asset.MeterTransaction mt
+      JOIN maint.WorkOrderMeter wm ON wm.MeterTransactionID = mt.MeterTransactionID
+     WHERE wm.DocumentID = p_DocumentID;
     DELETE FROM maint.WorkOrderMeter WHERE DocumentID = p_DocumentID;
 END //
 
--- Notes of a document; the creator is a user or a technician.
-CREATE PROCEDURE MaintNoteGet(IN p_MaintNoteID INT, IN p_DocumentID INT)
+-- Notes of a document; the creator is a user or a technician. A search string finds the notes
+-- whose subject or text is it (p_IsExactMatch) or contains it.
+CREATE PROCEDURE MaintNoteGet(
+    IN p_MaintNoteID INT, IN p_DocumentID INT, IN p_SearchString VARCHAR(4000), IN p_IsExactMatch BOOLEAN)
 BEGIN
     SELECT MaintNoteID, DocumentID, MaintNoteSubject, MaintNoteText, CreatedUserID, CreatedDate, ModifiedUserID,
            ModifiedDate, CreatedTechnicianID, CreatedTechnicianDate, ModifiedTechnicianID, ModifiedTechnicianDate
       FROM maint.MaintNote
      WHERE (p_MaintNoteID IS NULL OR MaintNoteID = p_MaintNoteID)
        AND (p_DocumentID IS NULL OR DocumentID = p_DocumentID)
+       AND (NULLIF(p_SearchString, '') IS NULL
+            OR (COALESCE(p_IsExactMatch, 0) = 1 AND (MaintNoteSubject = p_SearchString OR MaintNoteText = p_SearchString))
+            OR (COALESCE(p_IsExactMatch, 0) = 0 AND (MaintNoteSubject LIKE CONCAT('%', p_SearchString, '%')
+                                                     OR MaintNoteText LIKE CONCAT('%', p_SearchString, '%'))))
      ORDER BY MaintNoteID;
 END //
 
@@ -550,16 +587,28 @@ BEGIN
     UPDATE maint.WorkOrder SET BarcodeImage = p_BarcodeImage WHERE DocumentID = p_DocumentID;
 END //
 
--- Repairs of a work order (or one by ID), with their code-table texts and the asset.
+-- Repairs of a work order (or one by ID), with their code-table texts and the asset. Filters:
+-- reason (ID or name), repair code (ID, group, component, or the task code 'Group-Component-Action'),
+-- status (ID or name), warranty claim, alert; the asset's repairs on its work orders, or on all its
+-- documents, direct charges too, for its repair history (p_IsFromRepairHistory); the shop's repairs
+-- starting (estimated, else created) in a span; complete (p_IsRepairStatusComplete 1: complete or
+-- completed) or open (0: neither those nor closed or obsolete); of a closed work order or not
+-- (p_IsWorkOrderStatusClose); the warranty type of the repair code, and the repair reasons warranty
+-- history records (p_IsFromWarrantyHistory).
 CREATE PROCEDURE RepairGet(
     IN p_RepairID INT, IN p_DocumentID INT, IN p_RepairReasonID INT, IN p_RepairGroupComponentActionID INT,
-    IN p_RepairGroup VARCHAR(10), IN p_RepairComponent VARCHAR(10), IN p_RepairStatusID INT, IN p_WarrantyClaimID INT)
+    IN p_RepairGroup VARCHAR(10), IN p_RepairComponent VARCHAR(10), IN p_RepairStatusID INT, IN p_WarrantyClaimID INT,
+    IN p_AlertID INT, IN p_Status VARCHAR(30), IN p_TaskCode VARCHAR(50), IN p_AssetID INT,
+    IN p_AssetWarrantyTypeID INT, IN p_IsFromWarrantyHistory BOOLEAN, IN p_StartDate DATETIME, IN p_EndDate DATETIME,
+    IN p_MaintShopID INT, IN p_IsRepairStatusComplete BOOLEAN, IN p_IsWorkOrderStatusClose BOOLEAN,
+    IN p_RepairReason VARCHAR(60), IN p_IsFromRepairHistory BOOLEAN)
 BEGIN
     SELECT r.RepairID, r.DocumentID, r.RepairStatusID, r.TechnicianID, r.MaintShopID, r.PriorityID, r.CreatedDate,
            r.RepairReasonID, r.RepairScheduleID, r.RepairGroupComponentActionID, r.IsBillable, r.LaborStandardID,
            gca.GroupDesc, gca.ComponentDesc, gca.ActionDesc, gca.`Group`, gca.Component, gca.Action,
-           rs.Status, rr.Reason, sch.Schedule, r.CreatedUserID, r.ModifiedUserID, r.ModifiedDate, w.AssetID,
-           r.WarrantyClaimID, a.AssetNumber, a.AssetStatus, NULL AS AssetWarrantyTypeID, d.InDate,
+           rs.Status, rr.Reason, sch.Schedule, r.CreatedUserID, r.ModifiedUserID, r.ModifiedDate,
+           COALESCE(w.AssetID, dc.AssetID) AS AssetID, r.WarrantyClaimID, a.AssetNumber, a.AssetStatus,
+           gc.AssetWarrantyTypeID, d.InDate,
            r.EstimatedStartDate, r.EstimatedHours, r.ShiftID, r.TimeStandardID, r.TimeStandardHours, r.AlertID,
            p.FirstName, p.LastName, gca.RepairGroupID, pr.Priority, pr.Priority AS PriorityDesc,
            ms.MaintShop, COALESCE(ms.MaintShopDesc, '') AS MaintShopDesc, ws.StatusDesc AS WorkOrderStatus,
@@ -569,8 +618,10 @@ BEGIN
       FROM maint.Repair r
       JOIN maint.Document d ON d.DocumentID = r.DocumentID
       LEFT JOIN maint.WorkOrder w ON w.DocumentID = r.DocumentID
-      LEFT JOIN asset.Asset a ON a.AssetID = w.AssetID
+      LEFT JOIN maint.DirectCharge dc ON dc.DocumentID = r.DocumentID
+      LEFT JOIN asset.Asset a ON a.AssetID = COALESCE(w.AssetID, dc.AssetID)
       LEFT JOIN maint.vRepairGroupComponentAction gca ON gca.RepairGroupComponentActionID = r.RepairGroupComponentActionID
+      LEFT JOIN faster.TLRepairGroupComponent gc ON gc.RepairGroupComponentID = gca.RepairGroupComponentID
       LEFT JOIN faster.IXLATORepairStatus rs ON rs.RepairStatusID = r.RepairStatusID
       LEFT JOIN faster.TLRepairReason rr ON rr.RepairReasonID = r.RepairReasonID
       LEFT JOIN faster.TLRepairSchedule sch ON sch.RepairScheduleID = r.RepairScheduleID
@@ -584,11 +635,26 @@ BEGIN
      WHERE (p_RepairID IS NULL OR r.RepairID = p_RepairID)
        AND (p_DocumentID IS NULL OR r.DocumentID = p_DocumentID)
        AND (p_RepairReasonID IS NULL OR r.RepairReasonID = p_RepairReasonID)
+       AND (p_RepairReason IS NULL OR rr.Reason = p_RepairReason)
        AND (p_RepairGroupComponentActionID IS NULL OR r.RepairGroupComponentActionID = p_RepairGroupComponentActionID)
        AND (p_RepairGroup IS NULL OR gca.`Group` = p_RepairGroup)
        AND (p_RepairComponent IS NULL OR gca.Component = p_RepairComponent)
+       AND (p_TaskCode IS NULL OR CONCAT(gca.`Group`, '-', gca.Component, '-', gca.Action) = p_TaskCode)
        AND (p_RepairStatusID IS NULL OR r.RepairStatusID = p_RepairStatusID)
+       AND (p_Status IS NULL OR rs.Status = p_Status)
        AND (p_WarrantyClaimID IS NULL OR r.WarrantyClaimID = p_WarrantyClaimID)
+       AND (p_AlertID IS NULL OR r.AlertID = p_AlertID)
+       AND (p_AssetID IS NULL OR w.AssetID = p_AssetID
+            OR (COALESCE(p_IsFromRepairHistory, 0) = 1 AND dc.AssetID = p_AssetID))
+       AND (p_MaintShopID IS NULL OR r.MaintShopID = p_MaintShopID)
+       AND (p_StartDate IS NULL OR COALESCE(r.EstimatedStartDate, r.CreatedDate) >= p_StartDate)
+       AND (p_EndDate IS NULL OR COALESCE(r.EstimatedStartDate, r.CreatedDate) < p_EndDate)
+       AND (p_IsRepairStatusComplete IS NULL
+            OR IF(p_IsRepairStatusComplete = 1, r.RepairStatusID IN (3, 6), r.RepairStatusID NOT IN (3, 5, 6, 8)))
+       AND (p_IsWorkOrderStatusClose IS NULL OR (COALESCE(w.Status, '') = 'C') = p_IsWorkOrderStatusClose)
+       AND (p_AssetWarrantyTypeID IS NULL OR gc.AssetWarrantyTypeID = p_AssetWarrantyTypeID)
+       AND (COALESCE(p_IsFromWarrantyHistory, 0) = 0
+            OR EXISTS (SELECT 1 FROM faster.TLWarrantyHistory wh WHERE wh.RepairReasonID = r.RepairReasonID))
      ORDER BY r.RepairID;
 END //
 
@@ -637,11 +703,19 @@ BEGIN
     DELETE FROM maint.Repair WHERE RepairID = p_RepairID;
 END //
 
--- The steps of a repair.
-CREATE PROCEDURE RepairTaskAllGet(IN p_RepairID INT)
+-- The steps of a repair, or one of them (p_RepairTaskID); p_IsObsolete 0 or 1 keeps them only while
+-- their repair is not, or is, obsolete; p_IsCheckResult keeps the steps still without a result.
+CREATE PROCEDURE RepairTaskAllGet(
+    IN p_RepairID INT, IN p_RepairTaskID INT, IN p_IsObsolete BOOLEAN, IN p_IsCheckResult BOOLEAN)
 BEGIN
-    SELECT RepairID, RepairTaskID, StepNumber, Instruction, ResultID, Comment
-      FROM maint.RepairTask WHERE RepairID = p_RepairID ORDER BY StepNumber;
+    SELECT t.RepairID, t.RepairTaskID, t.StepNumber, t.Instruction, t.ResultID, t.Comment
+      FROM maint.RepairTask t
+      JOIN maint.Repair r ON r.RepairID = t.RepairID
+     WHERE t.RepairID = p_RepairID
+       AND (p_RepairTaskID IS NULL OR t.RepairTaskID = p_RepairTaskID)
+       AND (p_IsObsolete IS NULL OR (r.RepairStatusID = 8) = p_IsObsolete)
+       AND (COALESCE(p_IsCheckResult, 0) = 0 OR t.ResultID IS NULL)
+     ORDER BY t.StepNumber;
 END //
 
 CREATE PROCEDURE RepairTaskListGet(IN p_RepairID INT)
@@ -741,10 +815,15 @@ BEGIN
     DELETE FROM maint.PendingRepairAsset WHERE AssetID = p_AssetID AND PendingRepairID = p_PendingRepairID;
 END //
 
+-- Pending repairs: one row a pending repair, or one an asset it waits on (of the asset asked for,
+-- or of each of its assets on p_IsAssetID). Filters: the code and reason fields, the shops (IDs),
+-- completed or not (the asset's row, else any of the repair's assets), and a span the repair was
+-- created in, or on p_IsEstimatedStartDate the asset's (any asset's) estimated start falls in.
 CREATE PROCEDURE PendingRepairGet(
     IN p_PendingRepairID INT, IN p_AssetID INT, IN p_RepairGroupComponentActionID INT, IN p_RecallNumber VARCHAR(50),
     IN p_RepairReasonID INT, IN p_IsCompleted BOOLEAN, IN p_RepairScheduleID INT, IN p_IsBillable BOOLEAN,
-    IN p_MaintShopID VARCHAR(4000))
+    IN p_MaintShopID VARCHAR(4000), IN p_StartDate DATETIME, IN p_EndDate DATETIME, IN p_IsAssetID BOOLEAN,
+    IN p_IsEstimatedStartDate BOOLEAN)
 BEGIN
     SELECT p.PendingRepairID, COALESCE(pa.TechnicianID, p.TechnicianID) AS TechnicianID, p.MaintShopID, p.PriorityID,
            p.RepairReasonID, p.RepairScheduleID, p.RepairGroupComponentActionID, p.IsBillable, p.CreatedDate,
@@ -759,7 +838,8 @@ BEGIN
            o.OrganizationDesc, r.DocumentID, pa.AssetID, pa.IsCompleted, COALESCE(rr.Reason, '') AS Reason,
            COALESCE(sch.Schedule, '') AS Schedule, pa.RepairID, a.AssetDepartment, a.SerialNumber, a.License
       FROM maint.PendingRepair p
-      LEFT JOIN maint.PendingRepairAsset pa ON pa.PendingRepairID = p.PendingRepairID AND pa.AssetID = p_AssetID
+      LEFT JOIN maint.PendingRepairAsset pa ON pa.PendingRepairID = p.PendingRepairID
+            AND (pa.AssetID = p_AssetID OR (p_AssetID IS NULL AND COALESCE(p_IsAssetID, 0) = 1))
       LEFT JOIN maint.vRepairGroupComponentAction gca ON gca.RepairGroupComponentActionID = p.RepairGroupComponentActionID
       LEFT JOIN faster.TLMaintShop ms ON ms.MaintShopID = p.MaintShopID
       LEFT JOIN faster.TLPriority pr ON pr.PriorityID = p.PriorityID
@@ -774,13 +854,25 @@ BEGIN
       LEFT JOIN faster.TLRepairSchedule sch ON sch.RepairScheduleID = p.RepairScheduleID
      WHERE (p_PendingRepairID IS NULL OR p.PendingRepairID = p_PendingRepairID)
        AND (p_AssetID IS NULL OR pa.AssetID IS NOT NULL)
+       AND (COALESCE(p_IsAssetID, 0) = 0 OR pa.AssetID IS NOT NULL)
        AND (p_RepairGroupComponentActionID IS NULL OR p.RepairGroupComponentActionID = p_RepairGroupComponentActionID)
        AND (p_RecallNumber IS NULL OR p.RecallNumber = p_RecallNumber)
        AND (p_RepairReasonID IS NULL OR p.RepairReasonID = p_RepairReasonID)
-       AND (p_IsCompleted IS NULL OR pa.IsCompleted = p_IsCompleted)
+       AND (p_IsCompleted IS NULL OR pa.IsCompleted = p_IsCompleted
+            OR (pa.AssetID IS NULL AND p_AssetID IS NULL
+                AND EXISTS (SELECT 1 FROM maint.PendingRepairAsset x
+                             WHERE x.PendingRepairID = p.PendingRepairID AND x.IsCompleted = p_IsCompleted)))
        AND (p_RepairScheduleID IS NULL OR p.RepairScheduleID = p_RepairScheduleID)
        AND (p_IsBillable IS NULL OR p.IsBillable = p_IsBillable)
-       AND (NULLIF(p_MaintShopID, '') IS NULL OR FIND_IN_SET(p.MaintShopID, REPLACE(p_MaintShopID, ' ', '')) > 0);
+       AND (NULLIF(p_MaintShopID, '') IS NULL OR FIND_IN_SET(p.MaintShopID, REPLACE(p_MaintShopID, ' ', '')) > 0)
+       AND (COALESCE(p_IsEstimatedStartDate, 0) = 1
+            OR ((p_StartDate IS NULL OR p.CreatedDate >= p_StartDate) AND (p_EndDate IS NULL OR p.CreatedDate < p_EndDate)))
+       AND (COALESCE(p_IsEstimatedStartDate, 0) = 0 OR (p_StartDate IS NULL AND p_EndDate IS NULL)
+            OR EXISTS (SELECT 1 FROM maint.PendingRepairAsset x
+                        WHERE x.PendingRepairID = p.PendingRepairID
+                          AND (pa.PendingRepairAssetID IS NULL OR x.PendingRepairAssetID = pa.PendingRepairAssetID)
+                          AND (p_StartDate IS NULL OR x.EstimatedStartDate >= p_StartDate)
+                          AND (p_EndDate IS NULL OR x.EstimatedStartDate < p_EndDate)));
 END //
 
 -- Technicians clocked on (by work order, repair, technician or ID).

@@ -17,7 +17,8 @@ namespace FASTER.Tests
     /// asset (the asset table is the asset area's; a plain row is enough here). Issue 20: the
     /// advanced searches of work orders, direct charges and pending repairs, on assets of the
     /// user's organization (TestData.NewAsset). Issue 24: a meter reading saved with the work
-    /// order, read back from the asset's meter readings.
+    /// order, read back from the asset's meter readings. Issue 29: an asset's repairs and work
+    /// orders are its own; a deleted work order's meter reading goes and the meter steps back.
     /// </summary>
     [Collection("Database")]
     public class WorkOrderTests
@@ -170,6 +171,53 @@ namespace FASTER.Tests
             Assert.Equal(41650, reading.Reading);
             Assert.Equal("Odometer", reading.MeterDesc);
             Assert.Equal(41650, Assert.Single(WorkOrder.GetWorkOrder(workOrder.DocumentID).WorkOrderMeterList).Reading);
+        }
+
+        [Fact]
+        public void RepairsOfAnAssetAreThoseOfItsOwnWorkOrders()
+        {
+            var first = NewWorkOrder();
+            var repair = NewRepair(first, 1);
+            NewRepair(NewWorkOrder(), 1);
+
+            var row = Assert.Single(RepairInfoList.GetInfoListByAssetID(first.AssetID, false, null));
+            Assert.Equal(repair.RepairID, row.RepairID);
+        }
+
+        [Fact]
+        public void WorkOrdersOfAnAssetAreItsOwn()
+        {
+            NewWorkOrder();
+            var second = NewWorkOrder();
+
+            var row = Assert.Single(WorkOrderInfoList.GetInfoList(second.AssetID));
+            Assert.Equal(second.DocumentID, row.DocumentID);
+        }
+
+        [Fact]
+        public void DeletedWorkOrderTakesItsMeterReadingAlong()
+        {
+            var asset = TestData.NewAsset();
+            var meter = Business.Asset.AssetMeter.NewAssetMeter();
+            meter.AssetID = asset.AssetID;
+            meter.MeterTypeID = 1;
+            meter.Digit = 6;
+            meter.ActualReading = 41000;
+            meter.TransactionDate = DateTime.Today.AddDays(-10);
+            meter = meter.Save();
+            var workOrder = OpenWorkOrder(asset.AssetID);
+            workOrder.AddMeterReading(41650, meter.MeterID, 0, true, false, 1, (int)MeterSource.WorkOrder, false, string.Empty);
+            workOrder = workOrder.Save();
+            Assert.Equal(41650, Business.Asset.AssetMeter.Get(meter.MeterID).ActualReading);
+
+            workOrder = WorkOrder.GetWorkOrder(workOrder.DocumentID);
+            workOrder.Delete();
+            workOrder.Save();
+
+            // The meter is back at the reading it had before the work order.
+            var reading = Assert.Single(BusinessInfo.Asset.AssetMeterTransactionInfoList.GetInfoList(meter.MeterID));
+            Assert.Equal(41000, reading.Reading);
+            Assert.Equal(41000, Business.Asset.AssetMeter.Get(meter.MeterID).ActualReading);
         }
 
         private static void AddOtherCost(int documentID)
