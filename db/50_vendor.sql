@@ -675,8 +675,10 @@ BEGIN
      WHERE VendorFuelSiteID = p_VendorFuelSiteID;
 END //
 
+-- Pumps by ID, by site, by the site's vendor, by pump code and site code (the pump of that code at
+-- the site of that code), and by obsolete flag.
 CREATE PROCEDURE VendorFuelPumpGet(IN p_VendorFuelPumpID INT, IN p_VendorFuelSiteID INT, IN p_VendorID INT,
-    IN p_AssetID INT, IN p_IsObsolete BOOLEAN)
+    IN p_AssetID INT, IN p_IsObsolete BOOLEAN, IN p_FuelPump VARCHAR(50), IN p_FuelSite VARCHAR(50))
 BEGIN
     SELECT p.VendorFuelPumpID, p.FuelPump, p.FuelPumpDesc, p.IsObsolete, p.CreatedDate, p.ModifiedDate, p.CreatedUserID,
            p.ModifiedUserID, p.VendorFuelSiteID
@@ -685,6 +687,8 @@ BEGIN
      WHERE (p_VendorFuelPumpID IS NULL OR p.VendorFuelPumpID = p_VendorFuelPumpID)
        AND (p_VendorFuelSiteID IS NULL OR p.VendorFuelSiteID = p_VendorFuelSiteID)
        AND (p_VendorID IS NULL OR s.VendorID = p_VendorID)
+       AND (p_FuelPump IS NULL OR p.FuelPump = p_FuelPump)
+       AND (p_FuelSite IS NULL OR s.FuelSite = p_FuelSite)
        AND (p_IsObsolete IS NULL OR p.IsObsolete = p_IsObsolete)
      ORDER BY p.FuelPump;
 END //

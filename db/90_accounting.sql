@@ -423,8 +423,11 @@ BEGIN
      WHERE ActiveID = p_ActiveID;
 END //
 
+-- Elements by ID, or of an activity, element type and obsolete flag; by position exactly, or with
+-- p_IsGreaterThan those after the position (1) or up to it (0).
 CREATE PROCEDURE ActiveElementGet(
-    IN p_ActiveElementID INT, IN p_ActiveID INT, IN p_AccountElementTypeID INT, IN p_Position INT, IN p_IsObsolete BOOLEAN)
+    IN p_ActiveElementID INT, IN p_ActiveID INT, IN p_AccountElementTypeID INT, IN p_Position INT, IN p_IsObsolete BOOLEAN,
+    IN p_IsGreaterThan BOOLEAN)
 BEGIN
     SELECT ae.ActiveElementID, ae.AccountElementTypeID, ae.ActiveID, ae.Position, ae.IsObsolete, ae.CreatedDate, ae.ModifiedDate,
            ae.CreatedUserID, ae.ModifiedUserID, COALESCE(et.ElementTypeDesc, '') AS ElementTypeDesc, ac.Organization,
@@ -437,7 +440,10 @@ BEGIN
      WHERE (p_ActiveElementID IS NULL OR ae.ActiveElementID = p_ActiveElementID)
        AND (p_ActiveID IS NULL OR ae.ActiveID = p_ActiveID)
        AND (p_AccountElementTypeID IS NULL OR ae.AccountElementTypeID = p_AccountElementTypeID)
-       AND (p_Position IS NULL OR ae.Position = p_Position)
+       AND (p_Position IS NULL
+            OR (p_IsGreaterThan IS NULL AND ae.Position = p_Position)
+            OR (p_IsGreaterThan = 1 AND ae.Position > p_Position)
+            OR (p_IsGreaterThan = 0 AND ae.Position <= p_Position))
        AND (p_IsObsolete IS NULL OR ae.IsObsolete = p_IsObsolete)
      ORDER BY ae.Position;
 END //
@@ -465,10 +471,12 @@ END //
 
 -- Charges by ID, or of an activity narrowed by asset, department (and the department's
 -- organization), level and charge type; the level-wide charge of an activity has neither asset
--- nor department. With their charge type, activity, organization, asset, department and level.
+-- nor department. For the manage-department-override screen (p_IsFormManageDepartmentOverride)
+-- the charges set for a department instead: those of the department given, else of every
+-- department. With their charge type, activity, organization, asset, department and level.
 CREATE PROCEDURE ChargeGet(
     IN p_ChargeID INT, IN p_ActiveID INT, IN p_AssetID INT, IN p_DepartmentID INT, IN p_Organization VARCHAR(50),
-    IN p_LevelID INT, IN p_AccountChargeTypeID INT, IN p_UserID INT)
+    IN p_LevelID INT, IN p_AccountChargeTypeID INT, IN p_UserID INT, IN p_IsFormManageDepartmentOverride BOOLEAN)
 BEGIN
     SELECT c.ChargeID, c.ActiveID, c.AccountChargeTypeID, c.LevelID, c.AssetID, c.DepartmentID, c.IsObsolete,
            c.CreatedUserID, c.CreatedDate, c.ModifiedUserID, c.ModifiedDate, a.Organization,
@@ -491,7 +499,9 @@ BEGIN
        AND (p_LevelID IS NULL OR c.LevelID = p_LevelID)
        AND (p_AccountChargeTypeID IS NULL OR c.AccountChargeTypeID = p_AccountChargeTypeID)
        AND (p_ChargeID IS NOT NULL OR p_LevelID IS NULL OR p_AssetID IS NOT NULL OR c.AssetID IS NULL)
-       AND (p_ChargeID IS NOT NULL OR p_LevelID IS NULL OR p_DepartmentID IS NOT NULL OR c.DepartmentID IS NULL)
+       AND (COALESCE(p_IsFormManageDepartmentOverride, 0) = 1
+            OR p_ChargeID IS NOT NULL OR p_LevelID IS NULL OR p_DepartmentID IS NOT NULL OR c.DepartmentID IS NULL)
+       AND (COALESCE(p_IsFormManageDepartmentOverride, 0) = 0 OR c.DepartmentID IS NOT NULL)
      ORDER BY c.LevelID, c.ChargeID;
 END //
 
@@ -523,9 +533,12 @@ END //
 -- CreditCardVendor(List) and their Info readers)
 -- ---------------------------------------------------------------------------------------------
 
--- Cards by ID, or by type, holder and last four digits (exactly, or holder and digits in part).
+-- Cards by ID, or by type, holder and last four digits (exactly, or holder and digits in part),
+-- vendor they may be used with, account number of one of their budget lines (exactly or in part,
+-- as the holder) and expiration date (from p_StartExpirationDate through p_EndExpirationDate).
 CREATE PROCEDURE CreditCardGet(
-    IN p_CreditCardID INT, IN p_CreditCardTypeID INT, IN p_CardHolderName VARCHAR(100), IN p_LastFourDigits VARCHAR(4), IN p_ExactMatch BOOLEAN)
+    IN p_CreditCardID INT, IN p_CreditCardTypeID INT, IN p_CardHolderName VARCHAR(100), IN p_LastFourDigits VARCHAR(4), IN p_ExactMatch BOOLEAN,
+    IN p_VendorID INT, IN p_AccountNumber VARCHAR(100), IN p_StartExpirationDate DATETIME, IN p_EndExpirationDate DATETIME)
 BEGIN
     SELECT c.CreditCardID, c.CreditCardTypeID, t.CreditCardType, c.CardHolderName, c.LastFourDigits, c.ExpirationDate,
            c.CreatedDate, c.CreatedUserID, c.ModifiedDate, c.ModifiedUserID
@@ -539,6 +552,18 @@ BEGIN
        AND (p_LastFourDigits IS NULL
             OR (COALESCE(p_ExactMatch, 0) = 1 AND c.LastFourDigits = p_LastFourDigits)
             OR (COALESCE(p_ExactMatch, 0) = 0 AND c.LastFourDigits LIKE CONCAT('%', p_LastFourDigits, '%')))
+       AND (p_VendorID IS NULL
+            OR EXISTS (SELECT 1 FROM accounting.CreditCardVendor cv WHERE cv.CreditCardID = c.CreditCardID AND cv.VendorID = p_VendorID))
+       AND (p_AccountNumber IS NULL
+            OR EXISTS (SELECT 1
+                         FROM accounting.CreditCardAccount ca
+                         JOIN accounting.Budget b ON b.BudgetID = ca.BudgetID
+                         JOIN accounting.Account a ON a.AccountID = b.AccountID
+                        WHERE ca.CreditCardID = c.CreditCardID
+                          AND ((COALESCE(p_ExactMatch, 0) = 1 AND a.Number = p_AccountNumber)
+                               OR (COALESCE(p_ExactMatch, 0) = 0 AND a.Number LIKE CONCAT('%', p_AccountNumber, '%')))))
+       AND (p_StartExpirationDate IS NULL OR c.ExpirationDate >= p_StartExpirationDate)
+       AND (p_EndExpirationDate IS NULL OR c.ExpirationDate <= p_EndExpirationDate)
      ORDER BY c.CardHolderName, c.LastFourDigits;
 END //
 
@@ -568,10 +593,11 @@ BEGIN
     DELETE FROM accounting.CreditCard WHERE CreditCardID = p_CreditCardID;
 END //
 
--- A card's budget lines with their budget and account.
+-- A card's budget lines with their budget and account, narrowed by account status, budget status
+-- and account number (exactly, or in part).
 CREATE PROCEDURE CreditCardAccountGet(
     IN p_CreditCardAccountID INT, IN p_CreditCardID INT, IN p_BudgetID INT, IN p_IsDefault BOOLEAN, IN p_AccountNumber VARCHAR(100),
-    IN p_AccountStatusID INT, IN p_IsExactMatch BOOLEAN)
+    IN p_AccountStatusID INT, IN p_IsExactMatch BOOLEAN, IN p_BudgetStatus VARCHAR(10))
 BEGIN
     SELECT ca.CreditCardAccountID, ca.BudgetID, ca.CreditCardID, ca.Encumbered, ca.Expended, ca.MaxPurchaseLimit, ca.IsDefault,
            ca.IsObsolete, ca.CreatedDate, ca.CreatedUserID, ca.ModifiedDate, ca.ModifiedUserID,
@@ -587,6 +613,7 @@ BEGIN
        AND (p_BudgetID IS NULL OR ca.BudgetID = p_BudgetID)
        AND (p_IsDefault IS NULL OR ca.IsDefault = p_IsDefault)
        AND (p_AccountStatusID IS NULL OR a.Status = p_AccountStatusID)
+       AND (p_BudgetStatus IS NULL OR b.BudgetStatus = p_BudgetStatus)
        AND (p_AccountNumber IS NULL
             OR (COALESCE(p_IsExactMatch, 0) = 1 AND a.Number = p_AccountNumber)
             OR (COALESCE(p_IsExactMatch, 0) = 0 AND a.Number LIKE CONCAT('%', p_AccountNumber, '%')))
@@ -634,14 +661,30 @@ BEGIN
     SELECT v_Cleared AS Cleared;
 END //
 
-CREATE PROCEDURE CreditCardVendorGet(IN p_CreditCardVendorID INT, IN p_CreditCardID INT, IN p_VendorID INT)
+-- A card's vendors, or a vendor's cards, with the vendor and the card: narrowed by the link's
+-- obsolete flag, cards not expired on p_FilterDate, and cards with (1) or without (0) an order of
+-- the vendor still outstanding (on order or partially received).
+CREATE PROCEDURE CreditCardVendorGet(
+    IN p_CreditCardVendorID INT, IN p_CreditCardID INT, IN p_VendorID INT, IN p_FilterDate DATETIME,
+    IN p_HavingOutstandingOrders BOOLEAN, IN p_IsObsolete BOOLEAN)
 BEGIN
-    SELECT CreditCardVendorID, CreditCardID, VendorID, IsObsolete, CreatedUserID, CreatedDate, ModifiedUserID, ModifiedDate
-      FROM accounting.CreditCardVendor
-     WHERE (p_CreditCardVendorID IS NULL OR CreditCardVendorID = p_CreditCardVendorID)
-       AND (p_CreditCardID IS NULL OR CreditCardID = p_CreditCardID)
-       AND (p_VendorID IS NULL OR VendorID = p_VendorID)
-     ORDER BY CreditCardVendorID;
+    SELECT cv.CreditCardVendorID, cv.CreditCardID, cv.VendorID, cv.IsObsolete, cv.CreatedUserID, cv.CreatedDate,
+           cv.ModifiedUserID, cv.ModifiedDate, v.VendorName, v.VendorCode, v.VendorPhone, v.VendorCity, v.VendorState,
+           v.VendorStatus, c.CreditCardTypeID, t.CreditCardType, c.CardHolderName, c.LastFourDigits
+      FROM accounting.CreditCardVendor cv
+      JOIN accounting.CreditCard c ON c.CreditCardID = cv.CreditCardID
+      LEFT JOIN faster.TLCreditCardType t ON t.CreditCardTypeID = c.CreditCardTypeID
+      LEFT JOIN vendor.vVendorRow v ON v.VendorID = cv.VendorID
+     WHERE (p_CreditCardVendorID IS NULL OR cv.CreditCardVendorID = p_CreditCardVendorID)
+       AND (p_CreditCardID IS NULL OR cv.CreditCardID = p_CreditCardID)
+       AND (p_VendorID IS NULL OR cv.VendorID = p_VendorID)
+       AND (p_IsObsolete IS NULL OR cv.IsObsolete = p_IsObsolete)
+       AND (p_FilterDate IS NULL OR c.ExpirationDate >= p_FilterDate)
+       AND (p_HavingOutstandingOrders IS NULL
+            OR p_HavingOutstandingOrders = EXISTS (SELECT 1 FROM inventory.`Order` o
+                                                    WHERE o.CreditCardID = cv.CreditCardID AND o.VendorID = cv.VendorID
+                                                      AND o.OrderDeliveryStatusID IN (1, 3)))
+     ORDER BY cv.CreditCardVendorID;
 END //
 
 CREATE PROCEDURE CreditCardVendorInsert(
@@ -820,7 +863,8 @@ BEGIN
 END //
 
 CREATE PROCEDURE BeginFYMeterReadingHistoryInsert(
-    OUT p_BeginFYMeterReadingID INT, IN p_CreatedUserID INT, IN p_ModifiedUserID INT, IN p_BeginFiscalMonth VARCHAR(20))
+    OUT p_BeginFYMeterReadingID INT, IN p_CreatedUserID INT, IN p_CreatedDate DATETIME, IN p_ModifiedUserID INT,
+    IN p_ModifiedDate DATETIME, IN p_BeginFiscalMonth VARCHAR(20))
 BEGIN
     INSERT INTO accounting.BeginFYMeterReadingHistory (BeginFiscalMonth, CreatedUserID, CreatedDate, ModifiedUserID, ModifiedDate)
     VALUES (p_BeginFiscalMonth, COALESCE(p_CreatedUserID, 0), UTC_TIMESTAMP(), COALESCE(p_ModifiedUserID, 0), UTC_TIMESTAMP());

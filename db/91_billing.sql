@@ -281,21 +281,34 @@ END //
 -- Receivables and their payments (ReceivableInfo(List), ReceivablePayment, ReceivablePaymentInfo(List))
 -- ---------------------------------------------------------------------------------------------
 
--- A receivable is paid in full once its payments reach its amount.
-CREATE PROCEDURE ReceivableGet(IN p_ReceivableID INT, IN p_StatementID INT, IN p_DepartmentID INT)
+-- A receivable is paid in full once its payments reach its amount. Narrowed by statement,
+-- department and account number: one of the receivable's accounts (expense, expense cash,
+-- revenue cash, revenue) is the number (p_ExactMatch) or holds it; an empty number is no filter.
+-- The database builds no account strings for a department, so those accounts are empty and an
+-- account number matches none.
+CREATE PROCEDURE ReceivableGet(IN p_ReceivableID INT, IN p_StatementID INT, IN p_DepartmentID INT, IN p_AccountNumber VARCHAR(100),
+    IN p_ExactMatch BOOLEAN)
 BEGIN
-    SELECT r.ReceivableID, r.StatementID, s.StartDate, s.EndDate, r.DepartmentID, COALESCE(d.Department, '') AS Department,
-           COALESCE(d.DepartmentDesc, '') AS DepartmentDesc, NULL AS AccountDesc, NULL AS AccountExpense, NULL AS AccountExpenseCash,
-           NULL AS AccountRevenueCash, NULL AS AccountRevenue, r.Amount,
-           COALESCE((SELECT SUM(p.PaymentAmount) FROM accounting.ReceivablePayment p WHERE p.ReceivableID = r.ReceivableID), 0) >= r.Amount AS IsPaidInFull,
-           r.CreatedDate, r.CreatedUserID, r.ModifiedDate, r.ModifiedUserID
-      FROM accounting.Receivable r
-      JOIN accounting.Statement s ON s.StatementID = r.StatementID
-      LEFT JOIN faster.TLDepartment d ON d.DepartmentID = r.DepartmentID
-     WHERE (p_ReceivableID IS NULL OR r.ReceivableID = p_ReceivableID)
-       AND (p_StatementID IS NULL OR r.StatementID = p_StatementID)
-       AND (p_DepartmentID IS NULL OR r.DepartmentID = p_DepartmentID)
-     ORDER BY r.StatementID, d.Department;
+    SELECT x.*
+      FROM (SELECT r.ReceivableID, r.StatementID, s.StartDate, s.EndDate, r.DepartmentID, COALESCE(d.Department, '') AS Department,
+                   COALESCE(d.DepartmentDesc, '') AS DepartmentDesc, CAST(NULL AS CHAR(255)) AS AccountDesc,
+                   CAST(NULL AS CHAR(100)) AS AccountExpense, CAST(NULL AS CHAR(100)) AS AccountExpenseCash,
+                   CAST(NULL AS CHAR(100)) AS AccountRevenueCash, CAST(NULL AS CHAR(100)) AS AccountRevenue, r.Amount,
+                   COALESCE((SELECT SUM(p.PaymentAmount) FROM accounting.ReceivablePayment p WHERE p.ReceivableID = r.ReceivableID), 0) >= r.Amount AS IsPaidInFull,
+                   r.CreatedDate, r.CreatedUserID, r.ModifiedDate, r.ModifiedUserID
+              FROM accounting.Receivable r
+              JOIN accounting.Statement s ON s.StatementID = r.StatementID
+              LEFT JOIN faster.TLDepartment d ON d.DepartmentID = r.DepartmentID
+             WHERE (p_ReceivableID IS NULL OR r.ReceivableID = p_ReceivableID)
+               AND (p_StatementID IS NULL OR r.StatementID = p_StatementID)
+               AND (p_DepartmentID IS NULL OR r.DepartmentID = p_DepartmentID)) x
+     WHERE p_AccountNumber IS NULL OR p_AccountNumber = ''
+        OR (COALESCE(p_ExactMatch, 0) = 1 AND p_AccountNumber IN (x.AccountExpense, x.AccountExpenseCash, x.AccountRevenueCash, x.AccountRevenue))
+        OR (COALESCE(p_ExactMatch, 0) = 0 AND (x.AccountExpense LIKE CONCAT('%', p_AccountNumber, '%')
+                                              OR x.AccountExpenseCash LIKE CONCAT('%', p_AccountNumber, '%')
+                                              OR x.AccountRevenueCash LIKE CONCAT('%', p_AccountNumber, '%')
+                                              OR x.AccountRevenue LIKE CONCAT('%', p_AccountNumber, '%')))
+     ORDER BY x.StatementID, x.Department;
 END //
 
 CREATE PROCEDURE ReceivablePaymentGet(IN p_ReceivablePaymentID INT, IN p_ReceivableID INT)

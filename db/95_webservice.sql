@@ -114,8 +114,10 @@ CREATE TABLE AssetLog (
 
 DELIMITER //
 
--- Accounts by id, by user name or by vendor; all accounts when none is given.
-CREATE PROCEDURE VendorSecurityGet(IN p_VendorSecurityID INT, IN p_VendorUserName VARCHAR(100), IN p_VendorID INT)
+-- Accounts by id, by user name, by vendor or by one of their sign-ins (the account that made
+-- authentication log entry p_AuthenticationLogID); all accounts when none is given.
+CREATE PROCEDURE VendorSecurityGet(IN p_VendorSecurityID INT, IN p_VendorUserName VARCHAR(100), IN p_VendorID INT,
+    IN p_AuthenticationLogID INT)
 BEGIN
     SELECT s.VendorSecurityID, s.VendorID, v.VendorName, s.UserID, u.UserName, s.VendorUserName, s.VendorPassword,
            s.VendorValidFrom, s.VendorValidTill, s.IsObsolete, s.MeterReadingAdd, s.FuelTransactionAdd,
@@ -126,6 +128,9 @@ BEGIN
      WHERE (p_VendorSecurityID IS NULL OR s.VendorSecurityID = p_VendorSecurityID)
        AND (p_VendorUserName IS NULL OR s.VendorUserName = p_VendorUserName)
        AND (p_VendorID IS NULL OR s.VendorID = p_VendorID)
+       AND (p_AuthenticationLogID IS NULL
+            OR EXISTS (SELECT 1 FROM webservice.AuthenticationLog l
+                        WHERE l.AuthenticationLogID = p_AuthenticationLogID AND l.VendorSecurityID = s.VendorSecurityID))
      ORDER BY s.VendorUserName;
 END //
 
@@ -299,7 +304,7 @@ END //
 -- The accounts of a vendor (all accounts when none is given).
 CREATE PROCEDURE VendorGet(IN p_VendorID INT)
 BEGIN
-    CALL webservice.VendorSecurityGet(NULL, NULL, p_VendorID);
+    CALL webservice.VendorSecurityGet(NULL, NULL, p_VendorID, NULL);
 END //
 
 -- Sign-ins of a vendor, of one outcome (p_EventName: 1 failed, 0 succeeded) and period; all of
