@@ -465,41 +465,27 @@ END //
 -- p_GetAllRepairTask; no repair or rule given: no rows.
 CREATE PROCEDURE IF NOT EXISTS RepairTaskGet(IN p_RepairRelationID INT, IN p_RepairID INT, IN p_GetAllRepairTask BOOLEAN)
 BEGIN
-    IF p_RepairRelationID IS NOT NULL THEN
-        SELECT t.RepairID, t.RepairTaskID, COALESCE(rt.TaskName, '') AS TaskName, t.StepNumber, t.Instruction, t.ResultID,
-               res.ResultName, t.Comment, t.CreatedUserID, rt.CreatedDate, t.ModifiedUserID, rt.ModifiedDate,
-               r.RepairRelationID
-          FROM maint.RepairTask t
-          JOIN maint.Repair p ON p.RepairID = t.RepairID
-          JOIN maint.WorkOrder w ON w.DocumentID = p.DocumentID
-          JOIN maint.RepairRelation r ON r.RepairGroupComponentActionID = p.RepairGroupComponentActionID
-          LEFT JOIN maint.RepairRelationTask rt ON rt.RepairRelationID = r.RepairRelationID AND rt.StepNumber = t.StepNumber
-          LEFT JOIN faster.IXLATOResult res ON res.ResultID = t.ResultID
-         WHERE r.RepairRelationID = p_RepairRelationID
-           AND EXISTS (SELECT 1 FROM maint.RepairRelationValue rv WHERE rv.RepairRelationID = r.RepairRelationID AND rv.AssetID = w.AssetID)
-           AND (p_RepairID IS NULL OR t.RepairID = p_RepairID)
-           AND (COALESCE(p_GetAllRepairTask, 0) = 1 OR p.RepairStatusID NOT IN (3, 5, 6, 8))
-         ORDER BY t.RepairID, t.StepNumber;
-    ELSE
-        SELECT t.RepairID, t.RepairTaskID, COALESCE(rt.TaskName, '') AS TaskName, t.StepNumber, t.Instruction, t.ResultID,
-               res.ResultName, t.Comment, t.CreatedUserID, rt.CreatedDate, t.ModifiedUserID, rt.ModifiedDate,
-               COALESCE(rr.RepairRelationID, 0) AS RepairRelationID
-          FROM maint.RepairTask t
-          JOIN maint.Repair p ON p.RepairID = t.RepairID
-          LEFT JOIN maint.WorkOrder w ON w.DocumentID = p.DocumentID
-          LEFT JOIN maint.DirectCharge dc ON dc.DocumentID = p.DocumentID
-          LEFT JOIN (SELECT r.RepairGroupComponentActionID, rv.AssetID, MIN(r.RepairRelationID) AS RepairRelationID
-                       FROM maint.RepairRelation r
-                       JOIN maint.RepairRelationValue rv ON rv.RepairRelationID = r.RepairRelationID
-                      WHERE rv.AssetID IS NOT NULL
-                      GROUP BY r.RepairGroupComponentActionID, rv.AssetID) rr
-                 ON rr.RepairGroupComponentActionID = p.RepairGroupComponentActionID AND rr.AssetID = COALESCE(w.AssetID, dc.AssetID)
-          LEFT JOIN maint.RepairRelationTask rt ON rt.RepairRelationID = rr.RepairRelationID AND rt.StepNumber = t.StepNumber
-          LEFT JOIN faster.IXLATOResult res ON res.ResultID = t.ResultID
-         WHERE t.RepairID = p_RepairID
-           AND (COALESCE(p_GetAllRepairTask, 0) = 1 OR p.RepairStatusID NOT IN (3, 5, 6, 8))
-         ORDER BY t.StepNumber, t.RepairTaskID;
-    END IF;
+    SELECT t.RepairID, t.RepairTaskID, COALESCE(rt.TaskName, '') AS TaskName, t.StepNumber, t.Instruction, t.ResultID,
+           res.ResultName, t.Comment, t.CreatedUserID, rt.CreatedDate, t.ModifiedUserID, rt.ModifiedDate,
+           COALESCE(rr.RepairRelationID, 0) AS RepairRelationID
+      FROM maint.RepairTask t
+      JOIN maint.Repair p ON p.RepairID = t.RepairID
+      LEFT JOIN maint.WorkOrder w ON w.DocumentID = p.DocumentID
+      LEFT JOIN maint.DirectCharge dc ON dc.DocumentID = p.DocumentID
+      LEFT JOIN (SELECT r.RepairGroupComponentActionID, rv.AssetID, MIN(r.RepairRelationID) AS RepairRelationID
+                   FROM maint.RepairRelation r
+                   JOIN maint.RepairRelationValue rv ON rv.RepairRelationID = r.RepairRelationID
+                  WHERE rv.AssetID IS NOT NULL AND (p_RepairRelationID IS NULL OR r.RepairRelationID = p_RepairRelationID)
+                  GROUP BY r.RepairGroupComponentActionID, rv.AssetID) rr
+             ON rr.RepairGroupComponentActionID = p.RepairGroupComponentActionID
+            AND rr.AssetID = IF(p_RepairRelationID IS NULL, COALESCE(w.AssetID, dc.AssetID), w.AssetID)
+      LEFT JOIN maint.RepairRelationTask rt ON rt.RepairRelationID = rr.RepairRelationID AND rt.StepNumber = t.StepNumber
+      LEFT JOIN faster.IXLATOResult res ON res.ResultID = t.ResultID
+     WHERE COALESCE(p_RepairRelationID, p_RepairID) IS NOT NULL
+       AND (p_RepairRelationID IS NULL OR rr.RepairRelationID IS NOT NULL)
+       AND (p_RepairID IS NULL OR t.RepairID = p_RepairID)
+       AND (COALESCE(p_GetAllRepairTask, 0) = 1 OR p.RepairStatusID NOT IN (3, 5, 6, 8))
+     ORDER BY t.RepairID, t.StepNumber, t.RepairTaskID;
 END //
 
 -- Rules found by their task names, repair (group/component), kind, or what they cover: an asset

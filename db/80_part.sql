@@ -235,6 +235,11 @@ CREATE PROCEDURE TransactionGet(
     IN p_PartTransfer_Out INT, IN p_PartTransfer_Accepted INT, IN p_PartTransfer_Rejected INT,
     IN p_PartTransfer_ReturnToInventory INT)
 BEGIN
+    DECLARE v_Types TEXT DEFAULT CONCAT_WS(',', p_WorkOrder_In, p_WorkOrder_Out, p_DirectCharge_In, p_DirectCharge_Out,
+        p_VendorReturnPartIssue_In, p_VendorReturnPartIssue_Out, p_VendorReturnPartIssue_ReturnBin,
+        p_VendorReturnInventoryItem_Add, p_VendorReturnInventoryItem_ReturnToInventory, p_PartTransfer_Out,
+        p_PartTransfer_Accepted, p_PartTransfer_Rejected, p_PartTransfer_ReturnToInventory);
+
     SELECT t.TransactionID, t.TransactionDate, t.InventoryTransactionTypeID, t.PartID, t.ReferenceID, t.Qty, t.QtyLeft,
            t.UnitCost, t.Shipping, t.TaxCost, t.InOutStatus, t.ReferenceTransactionID, t.ReceiptTransactionID,
            t.CreatedUserID, t.CreatedDate, t.ModifiedUserID, t.ModifiedDate
@@ -242,14 +247,7 @@ BEGIN
      WHERE (p_TransactionID IS NULL OR t.TransactionID = p_TransactionID)
        AND (p_PartID IS NULL OR t.PartID = p_PartID)
        AND (p_InventoryTransactionTypeID IS NULL OR t.InventoryTransactionTypeID = p_InventoryTransactionTypeID)
-       AND (COALESCE(p_WorkOrder_In, p_WorkOrder_Out, p_DirectCharge_In, p_DirectCharge_Out, p_VendorReturnPartIssue_In,
-                     p_VendorReturnPartIssue_Out, p_VendorReturnPartIssue_ReturnBin, p_VendorReturnInventoryItem_Add,
-                     p_VendorReturnInventoryItem_ReturnToInventory, p_PartTransfer_Out, p_PartTransfer_Accepted,
-                     p_PartTransfer_Rejected, p_PartTransfer_ReturnToInventory) IS NULL
-            OR t.InventoryTransactionTypeID IN (p_WorkOrder_In, p_WorkOrder_Out, p_DirectCharge_In, p_DirectCharge_Out,
-                     p_VendorReturnPartIssue_In, p_VendorReturnPartIssue_Out, p_VendorReturnPartIssue_ReturnBin,
-                     p_VendorReturnInventoryItem_Add, p_VendorReturnInventoryItem_ReturnToInventory, p_PartTransfer_Out,
-                     p_PartTransfer_Accepted, p_PartTransfer_Rejected, p_PartTransfer_ReturnToInventory))
+       AND (v_Types = '' OR FIND_IN_SET(t.InventoryTransactionTypeID, v_Types) > 0)
        AND (p_ReferenceID IS NULL OR t.ReferenceID = p_ReferenceID)
        AND (p_ReferenceTransactionID IS NULL OR t.ReferenceTransactionID = p_ReferenceTransactionID)
        AND (p_ReceiptTransactionID IS NULL OR t.ReceiptTransactionID = p_ReceiptTransactionID)

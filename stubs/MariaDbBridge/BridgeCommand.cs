@@ -1,7 +1,8 @@
 // Part of the MariaDbBridge provider (stands in for System.Data.SqlClient over MySqlConnector):
 // the command. Before it runs, a stored-procedure call gets the procedure's omitted parameters
-// as NULL and is refused, as SQL Server refuses it, when it passes one the procedure does not declare, an inline command's text gets MariaDB's forms of the T-SQL it uses (BridgeSql),
-// and DataTable values become JSON.
+// as NULL and is refused, as SQL Server refuses it, when it passes one the procedure does not
+// declare; an inline command's text gets MariaDB's forms of the T-SQL it uses (BridgeSql), and
+// DataTable values become JSON.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
