@@ -153,15 +153,18 @@ namespace FASTER.Application.AutoEmail
                     client.Credentials = new System.Net.NetworkCredential(userName.Value, new FASTER.MembershipProvider.ZENNOTIAMembershipProvider(System.Web.Security.MembershipPasswordFormat.Encrypted).UnEncodePassword(password.Value));
                 }
                 client.Send(email);
-                // Dispose runs only when sending succeeds, which also releases the attachment file
-                // handles.
-                email.Dispose();
             }
             catch (Exception ex)
             {
                 // Every send-stage error is wrapped with the To list in the message; the original
                 // is kept as InnerException.
                 throw new Exception(String.Format(ExceptionResources.EmailDeliveryFailed, _emailToListCommaSeperated.Trim()), ex);
+            }
+            finally
+            {
+                // Dispose runs whether or not sending succeeds, which also releases the attachment
+                // file handles.
+                email.Dispose();
             }
         }
         #endregion
