@@ -344,9 +344,9 @@ namespace FASTER.Application.AutoEmail
             // LoadProperty calls it should cover; CheckConcurrency compares this value with one
             // freshly computed from the stored row, and any field loaded after this line is left
             // out of that comparison.
-            LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
             using (BypassPropertyChecks)
               IsIncludeCalendarAppointment = dr.GetBoolean("IsIncludeCalendarAppointment");
+            LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
         }
 
         [Transactional(TransactionalTypes.TransactionScope)]
@@ -373,6 +373,7 @@ namespace FASTER.Application.AutoEmail
                     LoadProperty(CreatedDateProperty, (DateTime)cmd.Parameters["@p_CreatedDate"].Value);
                     // Reads the out parameter that SetValues added to the command.
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(OriginalAutoEmailTemplateIDProperty, ReadProperty(AutoEmailTemplateIDProperty));
                     // Recomputed after the new ID and dates are loaded so a later update's
                     // concurrency check matches the stored row.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -402,6 +403,7 @@ namespace FASTER.Application.AutoEmail
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.AutoEmailTemplateBodyUpdate, this);
 
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(OriginalAutoEmailTemplateIDProperty, ReadProperty(AutoEmailTemplateIDProperty));
                     // Recomputed with the new modification date so the next save compares against
                     // the state just written.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
