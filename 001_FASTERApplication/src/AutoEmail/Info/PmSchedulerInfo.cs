@@ -385,6 +385,10 @@ namespace FASTER.Application.AutoEmail.Info
                     {
                         occurrenceDates.Add(startDateOfRecurrenceRange);
                     }
+                    if (incrementDayofWeek == 0)
+                    {
+                        break;
+                    }
                     startDateOfRecurrenceRange = startDateOfRecurrenceRange.AddDays(incrementDayofWeek);
                 }
             }
@@ -432,6 +436,10 @@ namespace FASTER.Application.AutoEmail.Info
                 endDateOfRecurrenceRange =
                     Convert.ToDateTime(endDateOfRecurrenceRange.ToShortDateString())
                         .AddHours(startTime.Hour + startTime.Minute / 60f);
+                if (EndDate > endDateOfRecurrenceRange)
+                {
+                    EndDate = endDateOfRecurrenceRange;
+                }
                 // Each pass emits the selected days from StartDate through EndDate, then jumps to
                 // the next block.
                 while (StartDate <= endDateOfRecurrenceRange)
@@ -452,6 +460,10 @@ namespace FASTER.Application.AutoEmail.Info
                     // Subtracting the block span lands on the first selected day of the next
                     // block. Example: RecurEvery 2 with Mon..Wed selected gives 14 - 2 = 12 days,
                     // so Wednesday moves to Monday two weeks later.
+                    if (incrementDayofWeek == 0)
+                    {
+                        break;
+                    }
                     StartDate = StartDate.AddDays(incrementDayofWeek - (RecurrenceRangeEndDay - TempStartDay));
                     EndDate = StartDate.AddDays(RecurrenceRangeEndDay - TempStartDay);
                     // Clips the block to the range end so that no occurrence is added past
