@@ -118,6 +118,7 @@ namespace FASTER.Application.AutoEmail
             // The stored value is kept as it is. The Date getter converts it to local time on
             // read.
             LoadProperty(DateProperty, dr.GetDateTime("Date"));
+            LoadProperty(DateInUtcProperty, dr.GetDateTime("Date"));
             LoadProperty(FromProperty, dr.GetString("From"));
             LoadProperty(ToProperty, dr.GetString("To"));
             // The Description column is loaded into the Description property.
@@ -303,8 +304,8 @@ namespace FASTER.Application.AutoEmail
         {
             get
             {
-                // Returns the value registered under DateInUtcProperty. Fetch never loads it, so
-                // it returns the default DateTime.
+                // Returns the value registered under DateInUtcProperty. Fetch loads it with the
+                // stored, unconverted Date value.
                 return GetProperty(DateInUtcProperty);
             }
         }
