@@ -31,6 +31,11 @@ namespace FASTER.Application.Common
             try
             {
                 _dbProvider = ConfigurationManager.AppSettings[dbProviderKey];
+                if (_dbProvider == null)
+                {
+                    _dbProvider = "System.Data.SqlClient";
+                    Logger.Warning(string.Format("Unable to locate key [{0}] within section [appSettings], defaulting to [{1}]", dbProviderKey, _dbProvider));
+                }
             }
             catch (Exception ex)
             {
@@ -58,9 +63,12 @@ namespace FASTER.Application.Common
                 DbConnectionStringBuilder dbConnBuilder = _dbFactory.CreateConnectionStringBuilder();
 
                 // If Integrated Security is missing or empty, AddKey returns false and the User
-                // and Password entries are added instead. If it is set, credentials are never
-                // read.
-                if (AddKey(dbConnBuilder, "Integrated Security").Equals(false))
+                // and Password entries are added instead. They are also added when it is set to
+                // false or no.
+                string integratedSecurity = ConfigurationManager.AppSettings["Integrated Security"];
+                if (AddKey(dbConnBuilder, "Integrated Security").Equals(false)
+                    || integratedSecurity.Trim().Equals("false", StringComparison.OrdinalIgnoreCase)
+                    || integratedSecurity.Trim().Equals("no", StringComparison.OrdinalIgnoreCase))
                 {
                     AddKey(dbConnBuilder, "User");
                     AddKey(dbConnBuilder, "Password");
