@@ -1,5 +1,6 @@
 using System;
 using System.Security;
+using System.Web;
 using System.Web.UI.WebControls;
 using Csla;
 using Telerik.Web.UI;
@@ -53,7 +54,7 @@ namespace FASTER.Application.Common
             if (ex is DataPortalException)
             {
                 var caughtMessage = LastDataPortalMessage((DataPortalException)ex);
-                SetExceptionMessage(caughtMessage, exceptionLabelTop, exceptionLabelBottom);
+                SetExceptionMessage(HttpUtility.HtmlEncode(caughtMessage), exceptionLabelTop, exceptionLabelBottom);
 
                 // The plain warning list is checked first, then the asset meter foreign key case,
                 // then the info list; only a message matching none of them is logged as an error.
@@ -176,7 +177,7 @@ namespace FASTER.Application.Common
             if (ex is DataPortalException)
             {
                 var caughtMessage = LastDataPortalMessage((DataPortalException)ex);
-                SetExceptionMessageWithRadLabel(caughtMessage, exceptionLabelTop, exceptionLabelBottom);
+                SetExceptionMessageWithRadLabel(HttpUtility.HtmlEncode(caughtMessage), exceptionLabelTop, exceptionLabelBottom);
 
                 if (IsWarningMessage(caughtMessage))
                 {
