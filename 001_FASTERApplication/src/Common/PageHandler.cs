@@ -2011,8 +2011,8 @@ namespace FASTER.Application.Common
                 return;
 
             // Pairs are processed in hierarchy order, with the first one at level 0 unless this is
-            // a child grid. hierarchyLevel is incremented only on success, so a pair that throws
-            // leaves the next one at the same level.
+            // a child grid. hierarchyLevel is incremented for every pair, whether or not it
+            // throws.
             int hierarchyLevel = IsChildGrid ? 1 : 0;
 
             foreach (var pair in gridTableViewCollection)
@@ -2061,6 +2061,7 @@ namespace FASTER.Application.Common
                 catch (Exception ex)
                 {
                     FasterExceptionHandler.Instance.LogException(ex, ex.Message);
+                    hierarchyLevel++;
                 }
             }
         }
@@ -2252,7 +2253,7 @@ namespace FASTER.Application.Common
             // Each step descends through the first item's first nested view, taking the GUID at
             // that depth. Levels whose view has no items or child items are skipped, which leaves
             // their GUIDs unsaved.
-            for (int i = isPersistParent ? 1 : 0; i < userGridsGuid.Count; i++)
+            for (int i = 1; i < userGridsGuid.Count; i++)
             {
                 if (gridTableView.Items.Count > 0 && gridTableView.Items[0].HasChildItems)
                 {
