@@ -32,14 +32,23 @@ namespace FASTER.Application.Common
             public override int GetHashCode()
             {
                 // The four identifying fields are gathered into a synchronized, case-insensitive
-                // table, and the table's hash code is returned as this criteria's hash.
-                return Hashtable.Synchronized(new Hashtable(new CaseInsensitiveHashCodeProvider(), new CaseInsensitiveComparer())
+                // table, and the hash codes of its entries are combined into this criteria's hash.
+                Hashtable table = Hashtable.Synchronized(new Hashtable(new CaseInsensitiveHashCodeProvider(), new CaseInsensitiveComparer())
 				{
 					{BaseEntity.ExProperty.JavaClassName.ToString(), _javaClassName},
 					{BaseEntity.ExProperty.ListType.ToString(), _listType},
 					{BaseEntity.ExProperty.FilterName.ToString(), _filtername},
 					{BaseEntity.ExProperty.FilterValue.ToString(), _filtervalue}
-				}).GetHashCode();
+				});
+                int hash = 0;
+                foreach (DictionaryEntry entry in table)
+                {
+                    unchecked
+                    {
+                        hash += entry.Key.GetHashCode() * 31 + (entry.Value == null ? 0 : entry.Value.GetHashCode());
+                    }
+                }
+                return hash;
             }
             #endregion
 
