@@ -61,6 +61,7 @@ namespace FASTER.Application.Common
             // List-changed events are held off while rows are added, so listeners get no event per
             // row. They are turned back on at the end, but not if a read throws.
             this.RaiseListChangedEvents = false;
+            this.IsReadOnly = false;
             // The app-name prefix is stripped from the item type's full name to get a short name.
             // Only "TLValueList" is handled; rows for any other type are read and skipped, which
             // leaves the list empty.
@@ -75,6 +76,7 @@ namespace FASTER.Application.Common
                 }
             }
 
+            this.IsReadOnly = true;
             this.RaiseListChangedEvents = true;
         }
         #endregion
@@ -97,14 +99,23 @@ namespace FASTER.Application.Common
             public int GetHashCode(BaseEntity.Criteria obj)
             {   
                 // The four criteria fields are stored in a case-insensitive table, so key case
-                // does not affect the lookup. The result is the table object's own hash code.
+                // does not affect the lookup. The result is combined from the stored entries.
                 Hashtable tbl = new Hashtable(new CaseInsensitiveHashCodeProvider(), new CaseInsensitiveComparer());
                 tbl["javaClassName"] = obj.JavaClassName;
                 tbl["listType"] = (object)obj.ListType;
                 tbl["filtername"] = obj.FilterName;
                 tbl["filtervalue"] = obj.FilterValue;
 
-                return tbl.GetHashCode();
+                int hash = 0;
+                foreach (DictionaryEntry entry in tbl)
+                {
+                    unchecked
+                    {
+                        hash ^= (entry.Key.GetHashCode() * 397) ^ (entry.Value == null ? 0 : entry.Value.GetHashCode());
+                    }
+                }
+
+                return hash;
             }
             #endregion
         }
