@@ -39,11 +39,14 @@ namespace FASTER.MembershipProvider
         int _minRequiredNonAlphanumericCharacters;
         int _minRequiredPasswordLength;
         string _title;
-        bool _isDisabled;
+        [ThreadStatic]
+        static bool _isDisabled;
         bool _isLdapUser;
         bool _isUsingAuthenticationProvider;
-        bool _isLockedOut;
-        bool _isFirstTimeUser;
+        [ThreadStatic]
+        static bool _isLockedOut;
+        [ThreadStatic]
+        static bool _isFirstTimeUser;
         bool _isWebApiUser;
         #endregion
 
@@ -787,6 +790,7 @@ namespace FASTER.MembershipProvider
             //* Register a handler for new password check
             //* other than that specified in config.
             //*
+            Membership.ValidatingPassword -= new MembershipValidatePasswordEventHandler(OnValidatePassword);
             Membership.ValidatingPassword += new
             MembershipValidatePasswordEventHandler(OnValidatePassword);
 
@@ -818,6 +822,7 @@ namespace FASTER.MembershipProvider
             //* Register a handler for new password check
             //* other than that specified in config.
             //*
+            Membership.ValidatingPassword -= new MembershipValidatePasswordEventHandler(OnValidatePassword);
             Membership.ValidatingPassword += new
             MembershipValidatePasswordEventHandler(OnValidatePassword);
 
@@ -857,6 +862,7 @@ namespace FASTER.MembershipProvider
             //* Register a handler for new password check
             //* other than that specified in config.
             //*
+            Membership.ValidatingPassword -= new MembershipValidatePasswordEventHandler(OnValidatePassword);
             Membership.ValidatingPassword += new
             MembershipValidatePasswordEventHandler(OnValidatePassword);
 
@@ -1006,6 +1012,7 @@ namespace FASTER.MembershipProvider
             //*
             if (!_isLdapUser && !_isUsingAuthenticationProvider)
             {
+                Membership.ValidatingPassword -= new MembershipValidatePasswordEventHandler(OnValidatePassword);
                 Membership.ValidatingPassword += new MembershipValidatePasswordEventHandler(OnValidatePassword);
 
                 ValidatePasswordEventArgs e = new ValidatePasswordEventArgs(username, password, true);
