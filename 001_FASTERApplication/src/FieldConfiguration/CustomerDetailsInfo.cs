@@ -147,10 +147,9 @@ namespace FASTER.Application.FieldConfiguration
             if (!CanGetObject())
                 throw new SecurityException("You do not have permission to view this object.");
 
-            // The cache key is the setting name alone, while the criteria also carry the type; a
-            // later call for the same setting with another type may get the cached object with a
-            // different property filled.
-            return DataPortalCache.DataPortalFetch<CustomerDetailsInfo, DoubleCriteria<string, Type>>(setting, new DoubleCriteria<string, Type>(setting, typeof(T)));
+            // The cache key combines the setting name with the requested type, so each type gets
+            // its own cached object with the matching property filled.
+            return DataPortalCache.DataPortalFetch<CustomerDetailsInfo, DoubleCriteria<string, Type>>(setting + "|" + typeof(T).FullName, new DoubleCriteria<string, Type>(setting, typeof(T)));
         }
         #endregion
 
