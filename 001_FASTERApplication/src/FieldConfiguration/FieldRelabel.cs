@@ -192,7 +192,7 @@ namespace FASTER.Application.FieldConfiguration
                     cmd.Parameters.Add(ctx.CreateParameter("@p_LabelID", ReadProperty(LabelIDProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.FieldRelabelUpdate, this);
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
-                    if(CanRelabel)
+                    if(CanRelabel || FieldManager.IsFieldDirty(CanRelabelProperty))
                     {
                         TitleSetHelper.Instance.ClearFieldLabel();
                         Function.ClearDependentApplicationCache("FieldLabelCache", string.Empty);
