@@ -210,7 +210,8 @@ namespace FASTER.Application.Security
       using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager())
       {
         // Perform validation before continuing with the process
-        CheckConcurrency(domainID);
+        if (!IsNew)
+          CheckConcurrency(domainID);
 
         using (var cmd = ctx.CreateCommand(CommandType.StoredProcedure, "Security.DomainDelete"))
         {
