@@ -229,6 +229,8 @@ namespace FASTER.Application.Security
                 {
                     SetValues(cmd, ctx);
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), false, ExceptionResources.PermissionNew, this);
+                    LoadProperty(DomainProperty, Function.DomainName(ReadProperty(PermissionIDProperty)));
+                    LoadProperty(OriginalPermissionCodeProperty, ReadProperty(PermissionCodeProperty));
                     // After a save the token is recomputed so that a later save of this instance
                     // passes the concurrency check.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -263,6 +265,7 @@ namespace FASTER.Application.Security
                     // Passing true, unlike the insert, seems to make zero affected rows an error,
                     // such as a row deleted in between.
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.PermissionUpdate, this);
+                    LoadProperty(OriginalPermissionCodeProperty, ReadProperty(PermissionCodeProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
@@ -295,9 +298,10 @@ namespace FASTER.Application.Security
             using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager())
             {
                 // Only the self-delete path holds a loaded checksum. The static DeletePermission
-                // runs on a fresh object with a default checksum, so the comparison depends on
-                // what that default holds.
-                CheckConcurrency(permissionID);
+                // runs on a fresh object with a default checksum, so the comparison is skipped
+                // for it.
+                if (!IsNew)
+                    CheckConcurrency(permissionID);
 
                 using (var cmd = ctx.CreateCommand(CommandType.StoredProcedure, "Security.PermissionDelete"))
                 {
