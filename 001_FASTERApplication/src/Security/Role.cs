@@ -524,6 +524,9 @@ namespace FASTER.Application.Security
 
                     // The checksum is taken again after the save, so a later update on this same
                     // instance passes the concurrency check.
+                    LoadProperty(RolePermissionListProperty, Security.RolePermissionList.GetRolePermissionList(roleID));
+                    LoadProperty(OriginalRoleNameProperty, ReadProperty(RoleNameProperty));
+                    LoadProperty(OriginalRoleDescProperty, ReadProperty(RoleDescProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 
                     // Cached permission entries for this role ID are cleared so that permission
@@ -555,6 +558,9 @@ namespace FASTER.Application.Security
 
                     DataPortal.UpdateChild(ReadProperty(RolePermissionListProperty));
 
+                    LoadProperty(RolePermissionListProperty, Security.RolePermissionList.GetRolePermissionList(roleID));
+                    LoadProperty(OriginalRoleNameProperty, ReadProperty(RoleNameProperty));
+                    LoadProperty(OriginalRoleDescProperty, ReadProperty(RoleDescProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 
                     InvalidateCache(roleID);
@@ -587,6 +593,8 @@ namespace FASTER.Application.Security
         {
             using (ZennotiaConnectionManager connectionManager = ZennotiaConnectionManager.GetMultiTennantManager())
             {
+                if (IsNew)
+                    DataPortal_Fetch(roleID);
                 CheckConcurrency(roleID);
                 // Permission rows are removed through the child list before the role row, so the
                 // role is deleted only after its children are gone.
