@@ -194,7 +194,7 @@ namespace FASTER.Application.Security
         /// </summary>
         private void Child_DeleteSelf()
         {
-            // A delete does not clear the cache, unlike insert and update.
+            // A delete clears the cache after the write succeeds, like insert and update.
             using (ZennotiaConnectionManager ctx =
               ZennotiaConnectionManager.GetMultiTennantManager(null))
             { 
@@ -204,6 +204,8 @@ namespace FASTER.Application.Security
                     cmd.Parameters.Add(ctx.CreateParameter("@p_PermissionID", ReadProperty<Int32>(PermissionIDProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.RolePermissionDelete, this);
                 }
+
+                InvalidateCache();
             }
         }
 
