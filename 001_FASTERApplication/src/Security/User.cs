@@ -1203,7 +1203,8 @@ namespace FASTER.Application.Security
                         CallAuthenticationProviderApi(Email, UserOperationEndPoints.CreateUser);
                     }
 
-                    this.LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
+                    this.LoadProperty(OriginalUserNameProperty, this.ReadProperty(UserNameProperty));
+                    this.LoadProperty(Crc32Property, DataPortal.Fetch<User>(this.ReadProperty(UserIDProperty)).Crc32);
                 }
             }
         }
@@ -1230,7 +1231,8 @@ namespace FASTER.Application.Security
                     this.LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
                     this.UpdateChildren();
 
-                    this.LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
+                    this.LoadProperty(OriginalUserNameProperty, this.ReadProperty(UserNameProperty));
+                    this.LoadProperty(Crc32Property, DataPortal.Fetch<User>(this.ReadProperty(UserIDProperty)).Crc32);
                 }
             }
         }
@@ -1284,6 +1286,11 @@ namespace FASTER.Application.Security
         {
             using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager(null))
             {
+                if (this.IsNew)
+                {
+                    this.DataPortal_Fetch(userID);
+                }
+
                 this.CheckConcurrency(userID);
                 this.HandleChildren();
 
