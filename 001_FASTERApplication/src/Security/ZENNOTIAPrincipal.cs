@@ -903,7 +903,7 @@ namespace FASTER.Application.Security
       _phone1 = user.PrimaryPhone;
       _phone2 = user.AlternatePhone;
       _isLockedOut = user.IsLockedOut;
-      _isActive = user.IsDisabled;
+      _isActive = !user.IsDisabled;
       _creationDate = user.CreateDate;
       if (user.LastLoginDate.HasValue)
         _lastLoginDate = user.LastLoginDate.Value;
@@ -934,7 +934,7 @@ namespace FASTER.Application.Security
       _phone1 = userInfo.PersonInfo.PrimaryPhone;
       _phone2 = userInfo.PersonInfo.AlternatePhone;
       _isLockedOut = userInfo.IsLockedOut;
-      _isActive = userInfo.IsDisabled;
+      _isActive = !userInfo.IsDisabled;
       _creationDate = userInfo.CreateDate;
       _lastLoginDate = userInfo.LastLoginDate;
       _lastPasswordChangeDate = userInfo.LastPasswordChangeDate;
