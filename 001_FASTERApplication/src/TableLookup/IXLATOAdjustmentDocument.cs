@@ -233,7 +233,7 @@ namespace FASTER.Application.TableLookup
                         Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.IXLATOAdjustmentDocumentUpdate, this);
                         // Refreshed after a successful write so a later save compares against what
                         // was just written.
-                        LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+                        LoadProperty(Crc32Property, Get(AdjustmentDocumentID).Crc32);
                     }
                 }
             }
