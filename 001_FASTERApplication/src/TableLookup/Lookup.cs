@@ -725,6 +725,8 @@ namespace FASTER.Application.TableLookup
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLTaxCodeNew, this);
 
                     LoadProperty(TaxCodeIDProperty, (Int32)cmd.Parameters["@p_TaxCodeID"].Value);
+                    LoadProperty(OriginalTaxCodeProperty, ReadProperty(TaxCodeProperty));
+                    LoadProperty(OriginalTaxCodeDescProperty, ReadProperty(TaxCodeDescProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
@@ -762,6 +764,8 @@ namespace FASTER.Application.TableLookup
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLTaxCodeUpdate, this);
                     // The checksum is refreshed after a successful write, so the same instance can
                     // be saved again without a false conflict.
+                    LoadProperty(OriginalTaxCodeProperty, ReadProperty(TaxCodeProperty));
+                    LoadProperty(OriginalTaxCodeDescProperty, ReadProperty(TaxCodeDescProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
