@@ -239,6 +239,7 @@ namespace FASTER.Application.TableLookup.M
                     // insert.
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLMaintenanceHistoryNew, this);
                     LoadProperty(HistoryReasonIDProperty, (int)cmd.Parameters["@p_HistoryReasonID"].Value);
+                    LoadProperty(OriginalRepairReasonIDProperty, ReadProperty(RepairReasonIDProperty));
                     // Recomputed because HistoryReasonID has changed; otherwise the next delete
                     // would fail the concurrency check.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
