@@ -25,11 +25,11 @@ namespace FASTER.Application.TableLookup
         public static readonly PropertyInfo<string> SpecialUse4Property = RegisterProperty<string>(a => a.SpecialUse4);
 
         /// <summary>
-        /// The registered name "DefultMarkup" differs from the reader column "DefaultMarkup". The
-        /// loads use the PropertyInfo, so the two do not need to match.
+        /// The registered name "DefaultMarkup" matches the public property and the reader column.
+        /// The loads use the PropertyInfo.
         /// </summary>
         private static readonly PropertyInfo<decimal> DefaultMarkupProperty = RegisterProperty<decimal>(
-            new PropertyInfo<decimal>("DefultMarkup", "Default Markup"));
+            new PropertyInfo<decimal>("DefaultMarkup", "Default Markup"));
 
         private static readonly PropertyInfo<bool> IsObsoleteProperty = RegisterProperty<bool>(
             new PropertyInfo<bool>("IsObsolete", "Is Obsolete"));
@@ -181,7 +181,7 @@ namespace FASTER.Application.TableLookup
 		    new PropertyInfo<string>("StoreroomDesc", "Storeroom Description"));
 
 	    /// <summary>
-	    /// Carries the same "DefultMarkup" name as the editable class; reads go through the
+	    /// Registered as "DefultMarkup", unlike the editable class; reads go through the
 	    /// PropertyInfo, so the spelling has no effect.
 	    /// </summary>
 	    private static readonly PropertyInfo<decimal> DefaultMarkupProperty = RegisterProperty<decimal>(
