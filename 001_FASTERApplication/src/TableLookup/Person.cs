@@ -547,9 +547,9 @@ namespace FASTER.Application.TableLookup
                       // get back new Person ID
                       LoadProperty(PersonIDProperty, (int)cmd.Parameters["@p_PersonID"].Value);
                       // The new ID must be loaded before the checksum is taken, so the checksum
-                      // reflects the stored identity. The next update's concurrency check depends
+                      // is read back from the stored row. The next update's concurrency check depends
                       // on this value.
-                      LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+                      LoadProperty(Crc32Property, Get(ReadProperty(PersonIDProperty)).Crc32);
                 }
             }
             InvalidateCache();
@@ -617,10 +617,10 @@ namespace FASTER.Application.TableLookup
                       SetParameters(manager, cmd);
                       cmd.Parameters.Add(manager.CreateParameter("@p_PersonID", ReadProperty(PersonIDProperty)));
                       Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.PersonUpdate, this);
-                      // The checksum is recomputed from the values just written. A further save of
+                      // The checksum is read back from the row just written. A further save of
                       // this same instance then compares against the new row state, not the one
                       // first loaded.
-                      LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+                      LoadProperty(Crc32Property, Get(ReadProperty(PersonIDProperty)).Crc32);
                 }
                 
             }
