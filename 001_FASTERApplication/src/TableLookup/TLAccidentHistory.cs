@@ -146,6 +146,7 @@ namespace FASTER.Application.TableLookup
 					// The stored procedure hands back the new key through the output parameter;
 					// the checksum is taken again after it so that it covers the new ID.
 					LoadProperty(HistoryReasonIDProperty, (int)cmd.Parameters["@p_HistoryReasonID"].Value);
+					LoadProperty(OriginalRepairReasonIDProperty, ReadProperty(RepairReasonIDProperty));
 					LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 				}
 			}
