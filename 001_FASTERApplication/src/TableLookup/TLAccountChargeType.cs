@@ -199,6 +199,7 @@ namespace FASTER.Application.TableLookup
 					SetParameters(ctx, cmd);
 					Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLAccountChargeTypeNew, this);
 					LoadProperty(AccountChargeTypeIDProperty, (int)cmd.Parameters["@p_AccountChargeTypeID"].Value);
+					LoadProperty(OriginalChargeTypeDescProperty, ReadProperty(ChargeTypeDescProperty));
 					LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 				}
 			}
@@ -218,6 +219,7 @@ namespace FASTER.Application.TableLookup
 					cmd.Parameters.Add(ctx.CreateParameter("@p_AccountChargeTypeID", ReadProperty(AccountChargeTypeIDProperty)));
 					SetParameters(ctx, cmd);
 					Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLAccountChargeTypeUpdate, this);
+					LoadProperty(OriginalChargeTypeDescProperty, ReadProperty(ChargeTypeDescProperty));
 					// The checksum is recomputed after a successful update so that the next save
 					// compares against the values just written.
 					LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
