@@ -341,6 +341,7 @@ namespace FASTER.Application.TableLookup
                     // recomputed so a later update from this object compares against the saved
                     // state.
                     LoadProperty(AccountElementTypeIDProperty, (int)cmd.Parameters["@p_AccountElementTypeID"].Value);
+                    LoadProperty(OriginalElementTypeDescProperty, ReadProperty(ElementTypeDescProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(base.FieldManager));
                 }
             }
@@ -368,6 +369,7 @@ namespace FASTER.Application.TableLookup
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLAccountElementTypeUpdate, this);
                     // The checksum is refreshed so the next Save from this same object passes the
                     // concurrency check.
+                    LoadProperty(OriginalElementTypeDescProperty, ReadProperty(ElementTypeDescProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(base.FieldManager));
                 }
             }
