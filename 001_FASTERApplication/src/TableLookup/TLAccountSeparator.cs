@@ -263,6 +263,7 @@ namespace FASTER.Application.TableLookup
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLAccountSeparatorNew, this);
 
                     LoadProperty<int>(AccountSeparatorIDProperty, (int)cmd.Parameters["@p_AccountSeparatorID"].Value);
+                    LoadProperty<string>(OriginalSeparatorDescProperty, ReadProperty<string>(SeparatorDescProperty));
                     // The checksum is recomputed after the ID is loaded, so it matches a later
                     // fetch of the same row and the next update passes the concurrency check.
                     LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
@@ -287,6 +288,7 @@ namespace FASTER.Application.TableLookup
                     SetParameters(ctx, cmd);
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLAccountSeparatorUpdate, this);
+                    LoadProperty<string>(OriginalSeparatorDescProperty, ReadProperty<string>(SeparatorDescProperty));
 
                     // The checksum is refreshed so that the same object can be saved again without
                     // a false concurrency failure.
