@@ -232,6 +232,8 @@ namespace FASTER.Application.TableLookup
           // The new ID is read only after the row count is verified; the checksum is then
           // recomputed so a later save of this object passes the concurrency check.
           LoadProperty<int>(AccountStatusIDProperty, (int)cmd.Parameters["@p_AccountStatusID"].Value);
+          LoadProperty<string>(OriginalAccountStatusProperty, ReadProperty<string>(AccountStatusProperty));
+          LoadProperty<string>(OriginalAccountStatusDescProperty, ReadProperty<string>(AccountStatusDescProperty));
           LoadProperty<uint>(Crc32Property, Function.GetChecksum(this.FieldManager));
         }
       }
@@ -255,6 +257,8 @@ namespace FASTER.Application.TableLookup
           Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLAccountStatusUpdate, this);
           // Recomputed after the write so a further save of this same instance is not rejected as
           // a concurrent edit.
+          LoadProperty<string>(OriginalAccountStatusProperty, ReadProperty<string>(AccountStatusProperty));
+          LoadProperty<string>(OriginalAccountStatusDescProperty, ReadProperty<string>(AccountStatusDescProperty));
           LoadProperty<uint>(Crc32Property, Function.GetChecksum(this.FieldManager));
         }
       }
