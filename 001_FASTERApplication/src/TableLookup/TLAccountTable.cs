@@ -296,6 +296,8 @@ namespace FASTER.Application.TableLookup
 					// This keeps a later update's concurrency check consistent with what was
 					// saved.
 					LoadProperty<int>(AccountTableIDProperty, (int)cmd.Parameters["@p_AccountTableID"].Value);
+					LoadProperty<string>(OriginalTableNameProperty, ReadProperty<string>(TableNameProperty));
+					LoadProperty<string>(OriginalSchemaNameProperty, ReadProperty<string>(SchemaNameProperty));
 					LoadProperty<uint>(Crc32Property, FASTER.Application.Common.Function.GetChecksum(FieldManager));
 					
 				}
@@ -323,6 +325,8 @@ namespace FASTER.Application.TableLookup
 
 					// Refreshes the checksum so that a second save from this instance compares
 					// against the state it just wrote.
+					LoadProperty<string>(OriginalTableNameProperty, ReadProperty<string>(TableNameProperty));
+					LoadProperty<string>(OriginalSchemaNameProperty, ReadProperty<string>(SchemaNameProperty));
 					LoadProperty<uint>(Crc32Property, FASTER.Application.Common.Function.GetChecksum(FieldManager));
 					
 				}
