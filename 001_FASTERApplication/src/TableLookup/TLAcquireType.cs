@@ -219,6 +219,7 @@ namespace FASTER.Application.TableLookup
                     // The id comes back through the output parameter and is loaded before the
                     // checksum, so the checksum covers the new id.
                     LoadProperty(AcquireTypeIDProperty, (int)cmd.Parameters["@p_AcquireTypeID"].Value);
+                    LoadProperty(OriginalAcquireTypeProperty, ReadProperty(AcquireTypeProperty));
                     //** Load Checksum **
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
@@ -238,6 +239,7 @@ namespace FASTER.Application.TableLookup
                     SetValues(ctx, cmd);
                     cmd.Parameters.Add(ctx.CreateParameter("@p_AcquireTypeID", ReadProperty(AcquireTypeIDProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLAcquireTypeUpdate, this);
+                    LoadProperty(OriginalAcquireTypeProperty, ReadProperty(AcquireTypeProperty));
                     //** Load Checksum **
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
