@@ -338,6 +338,8 @@ namespace FASTER.Application.TableLookup
 					cmd.Parameters.Add(ctx.CreateOutParameter("@p_AcquisitionStatusID", DbType.Int32));
 					Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLAcquisitionStatusNew, this);
 					LoadProperty<int>(AcquisitionStatusIDProperty, (int)cmd.Parameters["@p_AcquisitionStatusID"].Value);
+					LoadProperty<string>(OriginalAcquisitionStatusProperty, ReadProperty<string>(AcquisitionStatusProperty));
+					LoadProperty<string>(OriginalAcquisitionStatusDescProperty, ReadProperty<string>(AcquisitionStatusDescProperty));
 					// The checksum is recomputed after the new ID is loaded, so a later update
 					// compares against the saved state.
 					LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
@@ -369,6 +371,8 @@ namespace FASTER.Application.TableLookup
 					SetValues(ctx, cmd);
 					cmd.Parameters.Add(ctx.CreateParameter("@p_AcquisitionStatusID", ReadProperty<int>(AcquisitionStatusIDProperty)));
 					Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLAcquisitionStatusUpdate, this);
+					LoadProperty<string>(OriginalAcquisitionStatusProperty, ReadProperty<string>(AcquisitionStatusProperty));
+					LoadProperty<string>(OriginalAcquisitionStatusDescProperty, ReadProperty<string>(AcquisitionStatusDescProperty));
 					// After a successful update the checksum is refreshed so a second save from
 					// this same object passes the concurrency check.
 					LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
