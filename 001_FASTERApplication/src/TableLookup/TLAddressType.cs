@@ -273,6 +273,7 @@ namespace FASTER.Application.TableLookup
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLAddressTypeNew, this);
                     LoadProperty(AddressTypeIDProperty, (int)cmd.Parameters["@p_AddressTypeID"].Value);
+                    LoadProperty(OriginalAddressTypeProperty, ReadProperty(AddressTypeProperty));
 
                     // assign new concurrency checksum
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -310,6 +311,7 @@ namespace FASTER.Application.TableLookup
                     cmd.Parameters.Add(ctx.CreateParameter("@p_AddressTypeID", this.ReadProperty(AddressTypeIDProperty)));
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLAddressTypeUpdate, this);
+                    LoadProperty(OriginalAddressTypeProperty, ReadProperty(AddressTypeProperty));
                     // assign new concurrency checksum
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
