@@ -360,6 +360,7 @@ namespace FASTER.Application.TableLookup
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLAdjustmentReasonNew, this);
                     LoadProperty(AdjustmentReasonIDProperty, (int)cmd.Parameters["@p_AdjustmentReasonID"].Value);
+                    LoadProperty(OriginalAdjustmentReasonProperty, ReadProperty(AdjustmentReasonProperty));
                     // The checksum is refreshed after the insert so a later update or delete on
                     // this same instance passes the concurrency check against the row just
                     // written.
@@ -387,6 +388,7 @@ namespace FASTER.Application.TableLookup
                     cmd.Parameters.Add(ctx.CreateParameter("@p_AdjustmentReasonID", ReadProperty(AdjustmentReasonIDProperty)));
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLAdjustmentReasonUpdate, this);
+                    LoadProperty(OriginalAdjustmentReasonProperty, ReadProperty(AdjustmentReasonProperty));
                     // Refreshing the checksum after the write keeps later saves of this instance
                     // from failing as if another user had changed the row.
                     LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
