@@ -278,6 +278,7 @@ namespace FASTER.Application.TableLookup
 					// The new key exists only after the procedure runs, so it is read back from
 					// the output parameter.
 					LoadProperty(AssetRoleIDProperty, (int)cmd.Parameters["@p_AssetRoleID"].Value);
+					LoadProperty(OriginalAssetRoleProperty, ReadProperty(AssetRoleDescProperty));
 					// Recomputed after the ID is set so the next save's concurrency check compares
 					// against the stored state.
 					LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -311,6 +312,7 @@ namespace FASTER.Application.TableLookup
 					SetParameters(ctx, cmd);
 					cmd.Parameters.Add(ctx.CreateParameter("@p_AssetRoleID", ReadProperty(AssetRoleIDProperty)));
 					Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, AppResources.TLAssetRoleUpdate, this);
+					LoadProperty(OriginalAssetRoleProperty, ReadProperty(AssetRoleDescProperty));
 					// Refreshed so a second save of the same object still passes the concurrency
 					// check.
 					LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
