@@ -322,6 +322,8 @@ namespace FASTER.Application.TableLookup
                     // again after the ID is set so that the next update compares against the saved
                     // state.
                     LoadProperty(AssetShopIDProperty, (int)cmd.Parameters["@p_AssetShopID"].Value);
+                    LoadProperty(OriginalAssetShopProperty, ReadProperty(AssetShopProperty));
+                    LoadProperty(OriginalAssetShopDescProperty, ReadProperty(AssetShopDescProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
@@ -363,6 +365,8 @@ namespace FASTER.Application.TableLookup
 
                     // The checksum is refreshed after a successful update, so a second save from
                     // the same object does not fail the concurrency check.
+                    LoadProperty(OriginalAssetShopProperty, ReadProperty(AssetShopProperty));
+                    LoadProperty(OriginalAssetShopDescProperty, ReadProperty(AssetShopDescProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
