@@ -349,6 +349,8 @@ namespace FASTER.Application.TableLookup
           // The new identity comes back through the output parameter; the cast fails if the
           // procedure leaves it null.
           LoadProperty(AssetStatusIDProperty, (int)cmd.Parameters["@p_AssetStatusID"].Value);
+          LoadProperty(OriginalAssetStatusProperty, ReadProperty(AssetStatusProperty));
+          LoadProperty(OriginalAssetStatusDescProperty, ReadProperty(AssetStatusDescProperty));
           // A freshly inserted object gets its checksum here so an immediate edit and save passes
           // the concurrency check.
           LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -390,6 +392,8 @@ namespace FASTER.Application.TableLookup
           cmd.Parameters.Add(ctx.CreateParameter("@p_AssetStatusID", ReadProperty(AssetStatusIDProperty)));
 
           Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLAssetStatusUpdate, this);
+          LoadProperty(OriginalAssetStatusProperty, ReadProperty(AssetStatusProperty));
+          LoadProperty(OriginalAssetStatusDescProperty, ReadProperty(AssetStatusDescProperty));
           // The checksum is recomputed after a successful update so a later save from this same
           // object compares against the values just written.
           LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
