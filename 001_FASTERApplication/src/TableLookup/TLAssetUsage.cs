@@ -357,6 +357,8 @@ namespace FASTER.Application.TableLookup
                     // The new ID is only known from the output parameter after the call, and the
                     // checksum is refreshed so a later update passes the concurrency check.
                     LoadProperty(AssetUsageIDProperty, (int)cmd.Parameters["@p_AssetUsageID"].Value);
+                    LoadProperty(OriginalAssetUsageProperty, ReadProperty(AssetUsageProperty));
+                    LoadProperty(OriginalAssetUsageDescProperty, ReadProperty(AssetUsageDescProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
                 }
             }
@@ -396,6 +398,8 @@ namespace FASTER.Application.TableLookup
                     cmd.Parameters.Add(ctx.CreateParameter("@p_AssetUsageID", ReadProperty(AssetUsageIDProperty)));
                     //Execute the Update Command
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLAssetUsageUpdate, this);
+                    LoadProperty(OriginalAssetUsageProperty, ReadProperty(AssetUsageProperty));
+                    LoadProperty(OriginalAssetUsageDescProperty, ReadProperty(AssetUsageDescProperty));
                     // The checksum is refreshed after the write so that a second save of this same
                     // instance is not taken as a concurrent edit.
                     LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
@@ -428,7 +432,7 @@ namespace FASTER.Application.TableLookup
                 CheckConcurrency(criteria);
 
                 // Test for foreign key violation
-                if (ForeignKeyInfoList.GetForeignKeyCount("AssetUsage", ReadProperty(AssetUsageProperty)) > 0)
+                if (ForeignKeyInfoList.GetForeignKeyCount("AssetUsage", ReadProperty(OriginalAssetUsageProperty)) > 0)
                 {
                     throw new DataPortalException(ExceptionResources.DatabaseForeignKeyError, this);
                 }
