@@ -274,6 +274,7 @@ namespace FASTER.Application.TableLookup
                     // The generated ID comes back through the output parameter. The checksum is
                     // taken afterwards so that it includes the new ID.
                     LoadProperty(AssetWarrantyCategoryIDProperty, (int)cmd.Parameters["@p_AssetWarrantyCategoryID"].Value);
+                    LoadProperty(OriginalAssetWarrantyCategoryProperty, ReadProperty(AssetWarrantyCategoryProperty));
                     LoadProperty(Crc32Property, FASTER.Application.Common.Function.GetChecksum(FieldManager));
                 }
             }
@@ -301,6 +302,7 @@ namespace FASTER.Application.TableLookup
                     SetParameters(ctx, cmd);
                     cmd.Parameters.Add(ctx.CreateParameter("@p_AssetWarrantyCategoryID", ReadProperty(AssetWarrantyCategoryIDProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLAssetWarrantyCategoryUpdate, this);
+                    LoadProperty(OriginalAssetWarrantyCategoryProperty, ReadProperty(AssetWarrantyCategoryProperty));
                     // Checksum refreshed so a second save of this instance compares against the
                     // values just written.
                     LoadProperty(Crc32Property, FASTER.Application.Common.Function.GetChecksum(FieldManager));
