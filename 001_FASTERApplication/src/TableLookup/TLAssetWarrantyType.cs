@@ -263,6 +263,7 @@ namespace FASTER.Application.TableLookup {
                     // The database assigns the key; it is read back from the output parameter
                     // after execution, so it is only valid once the command has succeeded.
                     LoadProperty(AssetWarrantyTypeIDProperty, (int)cmd.Parameters["@p_AssetWarrantyTypeID"].Value);
+                    LoadProperty(OriginalAssetWarrantyTypeProperty, ReadProperty(AssetWarrantyTypeProperty));
                     // Refreshes the checksum with the new key so a later update passes the
                     // concurrency check.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -298,6 +299,7 @@ namespace FASTER.Application.TableLookup {
                            "@p_AssetWarrantyTypeID", ReadProperty(AssetWarrantyTypeIDProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true,
                                                ExceptionResources.TLAssetWarrantyTypeUpdate, this);
+                    LoadProperty(OriginalAssetWarrantyTypeProperty, ReadProperty(AssetWarrantyTypeProperty));
                     // The stored row now equals these values, so the checksum is recomputed to
                     // allow further saves from this same object.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
