@@ -318,6 +318,7 @@ namespace FASTER.Application.TableLookup
 			// The checksum is taken right after the load, from the values as they came from the
 			// database. CheckConcurrency rebuilds an object through this same path, so both sides
 			// of its comparison are computed the same way.
+			LoadProperty(IsAllHoursProperty, dr.GetBoolean("IsAllHours"));
 			LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 
 
@@ -347,6 +348,8 @@ namespace FASTER.Application.TableLookup
 					// the row count is confirmed, then the checksum is recomputed so that a later
 					// save passes the concurrency check.
 					LoadProperty(AvailabilityIDProperty, (int)cmd.Parameters["@p_AvailabilityID"].Value);
+					LoadProperty(OriginalAvailabilityProperty, ReadProperty(AvailabilityProperty));
+					LoadProperty(OriginalAvailabilityDescProperty, ReadProperty(AvailabilityDescProperty));
 					LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
@@ -400,6 +403,8 @@ namespace FASTER.Application.TableLookup
 
 					// The checksum is recomputed from the values just written, so the next save of
 					// this same instance is not treated as a conflict.
+					LoadProperty(OriginalAvailabilityProperty, ReadProperty(AvailabilityProperty));
+					LoadProperty(OriginalAvailabilityDescProperty, ReadProperty(AvailabilityDescProperty));
 					LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
