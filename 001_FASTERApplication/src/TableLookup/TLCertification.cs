@@ -267,6 +267,7 @@ namespace FASTER.Application.TableLookup {
  				  	CertificationCertificationClassList.Update(CertificationID);
 					// Computed again after the save, so that this object can go on to a later
 					// update without a false concurrency error.
+					LoadProperty(OriginalCertificationNameProperty, CertificationName);
 					LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 				}
 			}
@@ -287,6 +288,7 @@ namespace FASTER.Application.TableLookup {
 					cmd.Parameters.Add(ctx.CreateParameter("@p_CertificationID", ReadProperty(CertificationIDProperty)));
 					Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLCertificationUpdate, this); 
   					CertificationCertificationClassList.Update(CertificationID);
+					LoadProperty(OriginalCertificationNameProperty, CertificationName);
 					LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 				}
 			}
