@@ -13,10 +13,12 @@ namespace FASTER.Application.TableLookup {
 		public void AddCertificationCertificationClassItem(int certificationClassID)
 		{
 			TLCertificationCertificationClass item = TLCertificationCertificationClass.NewTLCertificationCertificationClass(certificationClassID);
-			// Contains compares by the identity key. A new item has CertificationID 0, so it
-			// matches only other unsaved items with the same class.
-			if(this.Contains(item) == false)
-                this.Add(item);
+			// Compared by class only: a new item has CertificationID 0, so the identity key would
+			// not match items already loaded for this certification.
+			foreach (TLCertificationCertificationClass existing in this)
+				if (existing.CertificationClassID == certificationClassID)
+					return;
+			this.Add(item);
 		}
 
 		/// <summary>
