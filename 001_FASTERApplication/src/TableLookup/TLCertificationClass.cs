@@ -241,6 +241,7 @@ namespace FASTER.Application.TableLookup
                     cmd.Parameters.Add(mgr.CreateOutParameter("@p_CertificationClassID", DbType.Int32));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLCertificationClassNew, this);
                     LoadProperty(CertificationClassIDProperty, (int)cmd.Parameters["@p_CertificationClassID"].Value);
+                    LoadProperty(OriginalCertificationClassNameProperty, ReadProperty(CertificationClassNameProperty));
                     // Re-checksum after the save so the next update compares against the values
                     // just written.
                     LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
@@ -262,6 +263,7 @@ namespace FASTER.Application.TableLookup
                     SetValues(mgr, cmd);
                     cmd.Parameters.Add(mgr.CreateParameter("@p_CertificationClassID", ReadProperty(CertificationClassIDProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLCertificationClassUpdate, this);
+                    LoadProperty(OriginalCertificationClassNameProperty, ReadProperty(CertificationClassNameProperty));
                     // Refresh the checksum so later saves of this same instance do not see their
                     // own write as a conflict.
                     LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
