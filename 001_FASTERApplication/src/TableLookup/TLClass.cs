@@ -369,9 +369,11 @@ namespace FASTER.Application.TableLookup
                     // before UpdateChildren so the exception rows are saved against this class's
                     // ID.
                     LoadProperty(ClassIDProperty, (int)cmd.Parameters["@p_ClassID"].Value);
+                    LoadProperty(OriginalClassProperty, this.ReadProperty(ClassProperty));
+                    LoadProperty(OriginalClassDescProperty, this.ReadProperty(ClassDescProperty));
                     // Refreshes the checksum so it matches what was just written. Without this,
                     // the next save on this same instance would fail CheckConcurrency.
-                    LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
+                    LoadProperty(Crc32Property, Get(ReadProperty(ClassIDProperty)).Crc32);
                     UpdateChildren();
                 }
             }
@@ -391,8 +393,10 @@ namespace FASTER.Application.TableLookup
                     SetParameters(ctx, cmd);
                     cmd.Parameters.Add(ctx.CreateParameter("@p_ClassID", ReadProperty(ClassIDProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLClassUpdate, this);
+                    LoadProperty(OriginalClassProperty, this.ReadProperty(ClassProperty));
+                    LoadProperty(OriginalClassDescProperty, this.ReadProperty(ClassDescProperty));
                     // Refreshes the checksum after the write, for the same reason as on insert.
-                    LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
+                    LoadProperty(Crc32Property, Get(ReadProperty(ClassIDProperty)).Crc32);
                     UpdateChildren();
                 }
             }
