@@ -256,10 +256,10 @@ namespace FASTER.Application.TableLookup
                     // The ClassID is taken from the parent, not from this object's ClassID
                     // property, so a value set on the child is not written on insert.
                     cmd.Parameters.Add(ctx.CreateParameter("@p_ClassID", parent.ClassID));
-                    // The generated key comes back in this output parameter; nothing here reads it
-                    // back into ClassExceptionIDProperty, so a new row keeps its default ID until
-                    // it is fetched again.
-                    cmd.Parameters.Add(ctx.CreateOutParameter("@p_ClassExceptionID ", DbType.Int32));
+                    // The generated key comes back in this output parameter and is read back
+                    // into ClassExceptionIDProperty after the insert runs.
+                    var idParameter = ctx.CreateOutParameter("@p_ClassExceptionID", DbType.Int32);
+                    cmd.Parameters.Add(idParameter);
 
                     // Adds the seven shared threshold parameters after the key parameters, so
                     // insert and update send the same values.
@@ -270,6 +270,7 @@ namespace FASTER.Application.TableLookup
                     Function.CheckRowsAffected(
                         cmd.ExecuteNonQuery(), false, ExceptionResources.OrderLineItemNew,
                         this);
+                    LoadProperty(ClassExceptionIDProperty, Convert.ToInt32(idParameter.Value));
                 }
             }
         }
