@@ -307,6 +307,7 @@ namespace FASTER.Application.TableLookup
 
                     //load the out parameters to this specific object
                     LoadProperty(ColorIDProperty, (int)cmd.Parameters["@p_ColorID"].Value);
+                    LoadProperty(OriginalColorProperty, ReadProperty(ColorProperty));
                     // The checksum is recomputed after the ID is set, so a later update compares
                     // against the saved state.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -346,6 +347,7 @@ namespace FASTER.Application.TableLookup
                     cmd.Parameters.Add(ctx.CreateParameter("@p_ColorID", ReadProperty(ColorIDProperty)));
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLColorUpdate, this);
+                    LoadProperty(OriginalColorProperty, ReadProperty(ColorProperty));
                     // The checksum is refreshed so a second save of this same object does not fail
                     // the concurrency check.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
