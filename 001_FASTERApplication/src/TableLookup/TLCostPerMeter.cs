@@ -372,6 +372,9 @@ namespace FASTER.Application.TableLookup
                         // The new ID comes from the output parameter and is only available after
                         // ExecuteNonQuery; it has to be read before the checksum is taken.
                         LoadProperty(CostPerMeterIDProperty, (int)cmd.Parameters["@p_CostPerMeterID"].Value);
+                        LoadProperty(OriginalOrganizationProperty, ReadProperty(OrganizationProperty));
+                        LoadProperty(OriginalMeterTypeIDProperty, ReadProperty(MeterTypeIDProperty));
+                        LoadProperty(OriginalClassIDProperty, ReadProperty(ClassIDProperty));
                         // Recomputed after the save so a later update compares against the state
                         // that was just written.
                         LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -399,6 +402,9 @@ namespace FASTER.Application.TableLookup
                         cmd.Parameters.Add(ctx.CreateParameter("@p_CostPerMeterID", ReadProperty(CostPerMeterIDProperty)));
                         Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, 
                             ExceptionResources.TLCostPerMeterUpdate, this);
+                        LoadProperty(OriginalOrganizationProperty, ReadProperty(OrganizationProperty));
+                        LoadProperty(OriginalMeterTypeIDProperty, ReadProperty(MeterTypeIDProperty));
+                        LoadProperty(OriginalClassIDProperty, ReadProperty(ClassIDProperty));
                         LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                     }            
                 }
