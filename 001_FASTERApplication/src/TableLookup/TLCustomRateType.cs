@@ -286,9 +286,26 @@ namespace FASTER.Application.TableLookup
 					// taken again so that a later update of this instance passes the concurrency
 					// check.
 					this.LoadProperty<int>(CustomRateTypeIDProperty, (int)cmd.Parameters["@p_CustomRateTypeID"].Value);
-					this.LoadProperty<uint>(Crc32Property, Function.GetChecksum(this.FieldManager));
+					this.LoadProperty<string>(OriginalCustomRateTypeProperty, this.ReadProperty<string>(CustomRateTypeProperty));
+					this.LoadProperty<string>(OriginalCustomRateTypeDescProperty, this.ReadProperty<string>(CustomRateTypeDescProperty));
+					this.LoadProperty<uint>(Crc32Property, this.GetFetchChecksum());
 				}
 			}
+		}
+
+		/// <summary>
+		/// Takes the checksum over the same fields, in the same state, as Fetch does.
+		/// </summary>
+		private uint GetFetchChecksum()
+		{
+			TLCustomRateType copy = new TLCustomRateType();
+			copy.LoadProperty<int>(CustomRateTypeIDProperty, this.ReadProperty<int>(CustomRateTypeIDProperty));
+			copy.LoadProperty<string>(CustomRateTypeProperty, this.ReadProperty<string>(CustomRateTypeProperty));
+			copy.LoadProperty<string>(CustomRateTypeDescProperty, this.ReadProperty<string>(CustomRateTypeDescProperty));
+			copy.LoadProperty<bool>(IsObsoleteProperty, this.ReadProperty<bool>(IsObsoleteProperty));
+			copy.LoadProperty<string>(OriginalCustomRateTypeProperty, this.ReadProperty<string>(CustomRateTypeProperty));
+			copy.LoadProperty<string>(OriginalCustomRateTypeDescProperty, this.ReadProperty<string>(CustomRateTypeDescProperty));
+			return Function.GetChecksum(copy.FieldManager);
 		}
 
 		private void SetParameters(ZennotiaConnectionManager ctx, CommandWrapper cmd)
@@ -323,9 +340,11 @@ namespace FASTER.Application.TableLookup
 					cmd.Parameters.Add(ctx.CreateParameter("@p_CustomRateTypeID", this.ReadProperty<int>(CustomRateTypeIDProperty)));
 
 					Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLCustomRateTypeUpdate, this);
+					this.LoadProperty<string>(OriginalCustomRateTypeProperty, this.ReadProperty<string>(CustomRateTypeProperty));
+					this.LoadProperty<string>(OriginalCustomRateTypeDescProperty, this.ReadProperty<string>(CustomRateTypeDescProperty));
 					// The checksum is updated to match the saved state, so saving the same
 					// instance again does not report a conflict with itself.
-					this.LoadProperty<uint>(Crc32Property, Function.GetChecksum(this.FieldManager));
+					this.LoadProperty<uint>(Crc32Property, this.GetFetchChecksum());
 				}
 			}
 		}
