@@ -180,6 +180,7 @@ namespace FASTER.Application.TableLookup
                     // write raises an error under the given resource message.
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLCustomSpecCategoryNew, this);
                     LoadProperty<int>(CustomSpecCategoryIDProperty, (int)cmd.Parameters["@p_CustomSpecCategoryID"].Value);
+                    LoadProperty<string>(OriginalCustomSpecCategoryProperty, ReadProperty(CustomSpecCategoryProperty));
                     // The checksum is computed again after the ID is loaded, so it matches what a
                     // later reread would give.
                     LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
@@ -218,6 +219,7 @@ namespace FASTER.Application.TableLookup
                     cmd.Parameters.Add(ctx.CreateParameter("@p_CustomSpecCategoryID", ReadProperty(CustomSpecCategoryIDProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLCustomSpecCategoryUpdate, this);
 
+                    LoadProperty<string>(OriginalCustomSpecCategoryProperty, ReadProperty(CustomSpecCategoryProperty));
                     // The checksum is refreshed after a successful update, so the next save
                     // compares against the values just written.
                     LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
