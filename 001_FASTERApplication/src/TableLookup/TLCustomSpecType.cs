@@ -272,6 +272,7 @@ namespace FASTER.Application.TableLookup
                     // The new ID comes back through the output parameter and is read only after
                     // the command has run.
                     LoadProperty(CustomSpecTypeIDProperty, (int)cmd.Parameters["@p_CustomSpecTypeID"].Value);
+                    LoadProperty(OriginalCustomSpecTypeProperty, ReadProperty(CustomSpecTypeProperty));
                     // The checksum is recomputed after the ID is loaded, so a later update
                     // compares against the row as it now stands.
                     LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
@@ -307,6 +308,7 @@ namespace FASTER.Application.TableLookup
 
                     cmd.Parameters.Add(connMgr.CreateParameter("@p_CustomSpecTypeID", ReadProperty(CustomSpecTypeIDProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLCustomSpecTypeUpdate, this);
+                    LoadProperty(OriginalCustomSpecTypeProperty, ReadProperty(CustomSpecTypeProperty));
 
                     // The checksum is refreshed so that the same instance can be saved again
                     // without a false concurrency error.
