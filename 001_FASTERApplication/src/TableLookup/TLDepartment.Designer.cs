@@ -266,7 +266,6 @@ namespace FASTER.Application.TableLookup
 
             LoadProperty<string>(OriginalDepartmentProperty, ReadProperty(DepartmentProperty));
             LoadProperty<string>(OriginalDepartmentDescProperty, ReadProperty(DepartmentDescProperty));
-            LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
 
             using (BypassPropertyChecks)
             {
@@ -277,6 +276,7 @@ namespace FASTER.Application.TableLookup
                 SpecialUse3 = rdr.GetNullableString("SpecialUse3");
                 SpecialUse4 = rdr.GetNullableString("SpecialUse4");
             }
+            LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
         }
         #endregion
 
@@ -299,6 +299,9 @@ namespace FASTER.Application.TableLookup
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true,
                         ExceptionResources.TLDepartmentNew, this);
                     LoadProperty(DepartmentIDProperty, (int)cmd.Parameters["@p_DepartmentID"].Value);
+                    LoadProperty<string>(OriginalDepartmentProperty, ReadProperty(DepartmentProperty));
+                    LoadProperty<string>(OriginalDepartmentDescProperty, ReadProperty(DepartmentDescProperty));
+                    LoadProperty<string>(DepartmentDescExProperty, ReadProperty(DepartmentProperty) + " [" + ReadProperty(DepartmentDescProperty) + "]");
                     LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
                 }
             }
@@ -325,6 +328,9 @@ namespace FASTER.Application.TableLookup
                         ReadProperty(DepartmentIDProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true,
                         ExceptionResources.TLDepartmentUpdate, this);
+                    LoadProperty<string>(OriginalDepartmentProperty, ReadProperty(DepartmentProperty));
+                    LoadProperty<string>(OriginalDepartmentDescProperty, ReadProperty(DepartmentDescProperty));
+                    LoadProperty<string>(DepartmentDescExProperty, ReadProperty(DepartmentProperty) + " [" + ReadProperty(DepartmentDescProperty) + "]");
                     LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
                 }
             }
