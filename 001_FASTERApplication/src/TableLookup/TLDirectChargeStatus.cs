@@ -250,6 +250,8 @@ namespace FASTER.Application.TableLookup
                     // The new ID comes from the output parameter; the checksum is recomputed
                     // afterwards so that a subsequent update compares against the saved state.
                     LoadProperty<int>(DirectChargeStatusIDProperty, (int)cmd.Parameters["@p_DirectChargeStatusID"].Value);
+                    LoadProperty<string>(OriginalStatusProperty, Status);
+                    LoadProperty<string>(OriginalStatusDescProperty, StatusDesc);
                     LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
@@ -274,8 +276,10 @@ namespace FASTER.Application.TableLookup
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLDirectChargeStatusUpdate, this);
 
-                    // The originals are not reloaded here, so a second update from this same
-                    // instance still compares against the values from the first fetch.
+                    // The originals are reloaded here, so a second update from this same
+                    // instance compares against the values just saved.
+                    LoadProperty<string>(OriginalStatusProperty, Status);
+                    LoadProperty<string>(OriginalStatusDescProperty, StatusDesc);
                     LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
@@ -303,8 +307,9 @@ namespace FASTER.Application.TableLookup
             using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager())
             {
                 // For the static Delete the object is freshly constructed with a default checksum,
-                // so the comparison depends on what that default checksum is.
-                CheckConcurrency(criteria);
+                // so the comparison runs only for objects loaded from the database.
+                if (!IsNew)
+                    CheckConcurrency(criteria);
                 using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.TLDirectChargeStatusDelete"))
                 {
                     cmd.Parameters.Add(ctx.CreateParameter("@p_DirectChargeStatusID", criteria));
