@@ -342,6 +342,8 @@ namespace FASTER.Application.TableLookup
 					// checksum is recomputed so that a later update or delete compares against the
 					// saved state.
 					LoadProperty(DisposeStatusIDProperty, (int)cmd.Parameters["@p_DisposeStatusID"].Value);
+					LoadProperty(OriginalDisposeStatusProperty, ReadProperty(DisposeStatusProperty));
+					LoadProperty(OriginalDisposeStatusDescProperty, ReadProperty(DisposeStatusDescProperty));
 					LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 				}
 			}
@@ -370,6 +372,8 @@ namespace FASTER.Application.TableLookup
 
 					// The checksum is recomputed after the update so that a following save of this
 					// same instance passes the concurrency check against the row it just wrote.
+					LoadProperty(OriginalDisposeStatusProperty, ReadProperty(DisposeStatusProperty));
+					LoadProperty(OriginalDisposeStatusDescProperty, ReadProperty(DisposeStatusDescProperty));
 					LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 				}
 			}
