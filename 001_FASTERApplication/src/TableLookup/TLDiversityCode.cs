@@ -304,6 +304,8 @@ namespace FASTER.Application.TableLookup
 					// The new ID comes back through the output parameter and must be loaded before
 					// the checksum so the checksum matches what a later fetch will compute.
 					LoadProperty(DiversityCodeIDProperty, (int)cmd.Parameters["@p_DiversityCodeID"].Value);
+					LoadProperty(OriginalDiversityCodeProperty, ReadProperty(DiversityCodeProperty));
+					LoadProperty(OriginalDiversityCodeDescProperty, ReadProperty(DiversityCodeDescProperty));
 					LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 				}
 			}
@@ -344,6 +346,8 @@ namespace FASTER.Application.TableLookup
 
 					// The checksum is refreshed after a successful write so a second save of the
 					// same object passes CheckConcurrency.
+					LoadProperty(OriginalDiversityCodeProperty, ReadProperty(DiversityCodeProperty));
+					LoadProperty(OriginalDiversityCodeDescProperty, ReadProperty(DiversityCodeDescProperty));
 					LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 				}
 			}
