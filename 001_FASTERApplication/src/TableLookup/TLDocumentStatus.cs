@@ -267,6 +267,8 @@ namespace FASTER.Application.TableLookup
                         this);
 
                     LoadProperty 	( DocumentStatusIDProperty, (System.Int32)cmd.Parameters["@p_DocumentStatusID"].Value);
+                    LoadProperty(OriginalDocumentStatusProperty, ReadProperty(DocumentStatusProperty));
+                    LoadProperty(OriginalStatusDescProperty, ReadProperty(StatusDescProperty));
                     // The checksum is recomputed after the new ID is loaded, so a later update's
                     // concurrency check compares against the saved state.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));                   
@@ -295,6 +297,8 @@ namespace FASTER.Application.TableLookup
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLDocumentStatusUpdate, 
                         this);
 
+                    LoadProperty(OriginalDocumentStatusProperty, ReadProperty(DocumentStatusProperty));
+                    LoadProperty(OriginalStatusDescProperty, ReadProperty(StatusDescProperty));
                     // The checksum is refreshed after a successful update so the same instance can
                     // be saved again without a false conflict.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));                   
