@@ -251,6 +251,8 @@ namespace FASTER.Application.TableLookup
                     // The new ID comes back through the output parameter. The checksum is then
                     // recomputed so a save made right afterwards passes the concurrency check.
                     LoadProperty(DriveTrainIDProperty, (int)cmd.Parameters["@p_DriveTrainID"].Value);
+                    LoadProperty(OriginalDriveTrainProperty, ReadProperty(DriveTrainProperty));
+                    LoadProperty(OriginalDriveTrainDescProperty, ReadProperty(DriveTrainDescProperty));
                     LoadProperty(Crc32Property, (Function.GetChecksum(FieldManager)));
                 }
             }
@@ -279,6 +281,8 @@ namespace FASTER.Application.TableLookup
                     SetParameters(ctx, cmd);
                     cmd.Parameters.Add(ctx.CreateParameter("@p_DriveTrainID", ReadProperty(DriveTrainIDProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLDriveTrainUpdate, this);
+                    LoadProperty(OriginalDriveTrainProperty, ReadProperty(DriveTrainProperty));
+                    LoadProperty(OriginalDriveTrainDescProperty, ReadProperty(DriveTrainDescProperty));
                     LoadProperty(Crc32Property, (Function.GetChecksum(FieldManager)));
                 }
             }
