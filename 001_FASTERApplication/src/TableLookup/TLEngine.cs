@@ -253,7 +253,7 @@ namespace FASTER.Application.TableLookup
             LoadProperty<string>(EngineProperty, dr.GetString("Engine"));
             LoadProperty<bool>(IsObsoleteProperty, dr.GetBoolean("IsObsolete"));
             // OriginalEngine is copied from the value just loaded, so it holds the stored name
-            // until the next fetch; CheckUpdate compares against it to decide whether a rename
+            // until the next fetch or save; CheckUpdate compares against it to decide whether a rename
             // needs a duplicate check.
             LoadProperty<string>(OriginalEngineProperty, ReadProperty<string>(EngineProperty));
             // The checksum is taken over the field values after they are loaded, so it acts as the
@@ -288,6 +288,7 @@ namespace FASTER.Application.TableLookup
 
                     // Assign newly created id to current business object.
                     LoadProperty<int>(EngineIDProperty, (int)cmd.Parameters["@p_EngineID"].Value);
+                    LoadProperty<string>(OriginalEngineProperty, ReadProperty<string>(EngineProperty));
 
                     // The checksum is refreshed after the new ID is loaded so it matches what a
                     // later fetch of this row computes.
@@ -324,6 +325,7 @@ namespace FASTER.Application.TableLookup
                     SetParameters(cm, cmd);
                     cmd.Parameters.Add(cm.CreateParameter("@p_EngineID", ReadProperty<int>(EngineIDProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLEngineUpdate, this);
+                    LoadProperty<string>(OriginalEngineProperty, ReadProperty<string>(EngineProperty));
                     // Refreshing the checksum after a successful update lets the same instance be
                     // saved again without tripping its own concurrency check.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager)); // Store the row version.
