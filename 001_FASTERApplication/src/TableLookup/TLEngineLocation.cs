@@ -233,6 +233,7 @@ namespace FASTER.Application.TableLookup
           // The new ID comes back in the output parameter and must be loaded before the checksum,
           // because the checksum covers the ID too.
           LoadProperty(EngineLocationIDProperty, (int)cmd.Parameters["@p_EngineLocationID"].Value);
+          LoadProperty(OriginalEngineLocationProperty, ReadProperty(EngineLocationProperty));
           LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
         }
       }
@@ -273,6 +274,7 @@ namespace FASTER.Application.TableLookup
 
           // The checksum is refreshed after a successful write so that a later save from this same
           // object passes the concurrency check.
+          LoadProperty(OriginalEngineLocationProperty, ReadProperty(EngineLocationProperty));
           LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
         }
       }
