@@ -288,6 +288,8 @@ namespace FASTER.Application.TableLookup
           LoadProperty(ExternalGroupIDProperty, (int)cmd.Parameters["@p_ExternalGroupID"].Value);
           // The checksum is refreshed after saving so the next update compares against what was
           // just written, not the value from the earlier load.
+          LoadProperty(OriginalExternalGroupNameProperty, ReadProperty(ExternalGroupNameProperty));
+          LoadProperty(OriginalExternalGroupDescProperty, ReadProperty(ExternalGroupDescProperty));
           LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
         }
       }
@@ -323,6 +325,8 @@ namespace FASTER.Application.TableLookup
           cmd.Parameters.Add(ctx.CreateParameter("@p_ExternalGroupID", ReadProperty(ExternalGroupIDProperty)));
           this.SetParameters(ctx, cmd);
           Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.ExternalGroupUpdate, this);
+          LoadProperty(OriginalExternalGroupNameProperty, ReadProperty(ExternalGroupNameProperty));
+          LoadProperty(OriginalExternalGroupDescProperty, ReadProperty(ExternalGroupDescProperty));
           LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
         }
       }
