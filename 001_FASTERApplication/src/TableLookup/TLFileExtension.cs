@@ -314,6 +314,8 @@ namespace FASTER.Application.TableLookup
                     // refreshed so that a later update on this same instance passes
                     // CheckConcurrency.
                     LoadProperty(FileExtensionIDProperty, (int)cmd.Parameters["@p_FileExtensionID"].Value);
+                    LoadProperty(OriginalFileExtensionProperty, ReadProperty(FileExtensionProperty));
+                    LoadProperty(OriginalFileDescProperty, ReadProperty(FileDescProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
@@ -357,6 +359,8 @@ namespace FASTER.Application.TableLookup
 
                     // Re-taking the checksum after a successful update lets the same instance be
                     // saved again.
+                    LoadProperty(OriginalFileExtensionProperty, ReadProperty(FileExtensionProperty));
+                    LoadProperty(OriginalFileDescProperty, ReadProperty(FileDescProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
