@@ -231,6 +231,7 @@ namespace FASTER.Application.TableLookup
                     // The ID comes from the output parameter and is loaded before the checksum is
                     // taken again, so the checksum covers the new key.
                     LoadProperty(FluidIDProperty, (int)cmd.Parameters["@p_FluidID"].Value);
+                    LoadProperty(OriginalFluidProperty, ReadProperty(FluidProperty));
                     // Taking the checksum again after writing lets a later update or delete of
                     // this instance pass the concurrency check.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -260,6 +261,7 @@ namespace FASTER.Application.TableLookup
                     cmd.Parameters.Add(ctx.CreateParameter("@p_FluidID", ReadProperty(FluidIDProperty)));
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLFluidUpdate, this);
+                    LoadProperty(OriginalFluidProperty, ReadProperty(FluidProperty));
                     // The checksum is refreshed for the saved values so that later saves of this
                     // same instance are not refused as concurrent edits.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
