@@ -261,11 +261,6 @@ namespace FASTER.Application.TableLookup
 			LoadProperty(CarbonOutputProperty, dr.GetNullableDecimal("CarbonOutput"));
 
 			LoadProperty(FuelIDProperty, dr.GetInt32("FuelID"));
-			// The checksum is taken after the main fields and FuelID are loaded and before the
-			// SpecialUse fields are set. CheckConcurrency rebuilds a fresh copy through this same
-			// method and compares the two checksums, so moving this line changes which values take
-			// part in that comparison.
-			LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 			// The SpecialUse values go through the public setters, so property checks are bypassed
 			// while loading from the database.
 			using (BypassPropertyChecks)
@@ -275,6 +270,10 @@ namespace FASTER.Application.TableLookup
 				SpecialUse3 = dr.GetNullableString("SpecialUse3");
 				SpecialUse4 = dr.GetNullableString("SpecialUse4");
 			}
+			// The checksum is taken after all fields, including the SpecialUse values, are loaded.
+			// CheckConcurrency rebuilds a fresh copy through this same method and compares the two
+			// checksums, so moving this line changes which values take part in that comparison.
+			LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 		}
 
 		[Transactional(TransactionalTypes.TransactionScope)]
@@ -298,6 +297,8 @@ namespace FASTER.Application.TableLookup
 					// raises TLFuelNew instead of passing silently.
 					Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLFuelNew, this);
 					LoadProperty(FuelIDProperty, (int)cmd.Parameters["@p_FuelID"].Value);
+					LoadProperty(OriginalFuelProperty, ReadProperty(FuelProperty));
+					LoadProperty(OriginalFuelDescProperty, ReadProperty(FuelDescProperty));
 					// The checksum is recomputed once the ID is known, so the next update or
 					// delete compares against the saved state.
 					LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -321,6 +322,8 @@ namespace FASTER.Application.TableLookup
 					SetValues(ctx, cmd);
 					cmd.Parameters.Add(ctx.CreateParameter("@p_FuelID", ReadProperty(FuelIDProperty)));
 					Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLFuelUpdate, this);
+					LoadProperty(OriginalFuelProperty, ReadProperty(FuelProperty));
+					LoadProperty(OriginalFuelDescProperty, ReadProperty(FuelDescProperty));
 					// The checksum is refreshed after a successful update, so a second save of the
 					// same instance does not trip the concurrency check against its own earlier
 					// write.
