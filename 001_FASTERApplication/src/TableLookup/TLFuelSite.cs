@@ -18,8 +18,8 @@ namespace FASTER.Application.TableLookup
         private static readonly PropertyInfo<string> FuelSiteDescProperty = RegisterProperty<string>(typeof(TLFuelSite), new PropertyInfo<string>("FuelSiteDesc", "Fuel Site Description"));
         private static readonly PropertyInfo<bool> IsObsoleteProperty = RegisterProperty<bool>(typeof(TLFuelSite), new PropertyInfo<bool>("IsObsolete", "Obsolete Flag"));
         /// <summary>
-        /// The Original values are set only in Fetch and have no setter. For a new object they stay
-        /// unset.
+        /// The Original values are set in Fetch and after each insert or update and have no setter.
+        /// For a new object they stay unset until it is saved.
         /// </summary>
         private static readonly PropertyInfo<string> OriginalFuelSiteProperty = RegisterProperty<string>(typeof(TLFuelSite), new PropertyInfo<string>("OriginalFuelSite", "Original FuelSite"));
         private static readonly PropertyInfo<string> OriginalFuelSiteDescProperty = RegisterProperty<string>(typeof(TLFuelSite), new PropertyInfo<string>("OriginalFuelSiteDesc", "Original FuelSite Desc"));
@@ -151,6 +151,8 @@ namespace FASTER.Application.TableLookup
                     SetValues(cmd, ctx);
                     // Throws unless the insert reports affected rows.
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLFuelSiteNew, this);
+                    LoadProperty(OriginalFuelSiteProperty, ReadProperty(FuelSiteProperty));
+                    LoadProperty(OriginalFuelSiteDescProperty, ReadProperty(FuelSiteDescProperty));
                 }
             }
         }
@@ -170,6 +172,8 @@ namespace FASTER.Application.TableLookup
                     // in @p_FuelSite through SetValues.
                     cmd.Parameters.Add(ctx.CreateParameter("@p_OriginalFuelSite", ReadProperty(OriginalFuelSiteProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLFuelSiteUpdate, this);
+                    LoadProperty(OriginalFuelSiteProperty, ReadProperty(FuelSiteProperty));
+                    LoadProperty(OriginalFuelSiteDescProperty, ReadProperty(FuelSiteDescProperty));
                 }
             }
         }
@@ -184,8 +188,8 @@ namespace FASTER.Application.TableLookup
         [Transactional(TransactionalTypes.TransactionScope)]
         protected override void DataPortal_DeleteSelf()                         //called by the delete method when the object is set to be deleted
         {
-            // Deletes by the current code, not by OriginalFuelSite.
-            DataPortal_Delete(GetProperty(FuelSiteProperty));
+            // Deletes by OriginalFuelSite, or by the current code when no original was loaded.
+            DataPortal_Delete(ReadProperty(OriginalFuelSiteProperty) ?? ReadProperty(FuelSiteProperty));
         }
 
         [Transactional(TransactionalTypes.TransactionScope)]
