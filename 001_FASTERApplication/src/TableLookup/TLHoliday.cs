@@ -268,6 +268,8 @@ namespace FASTER.Application.TableLookup
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLHolidayNew, this);
 
                     LoadProperty<int>(HolidayIDProperty, (int)cmd.Parameters["@p_HolidayID"].Value);
+                    LoadProperty<DateTime>(OriginalHolidayProperty, ReadProperty(HolidayProperty));
+                    LoadProperty<string>(OriginalHolidayDescProperty, ReadProperty(HolidayDescProperty));
                     LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
@@ -296,6 +298,8 @@ namespace FASTER.Application.TableLookup
                     SetParameters(ctx, cmd);
                     cmd.Parameters.Add(ctx.CreateParameter("@p_HolidayID", ReadProperty<int>(HolidayIDProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLHolidayUpdate, this);
+                    LoadProperty<DateTime>(OriginalHolidayProperty, ReadProperty(HolidayProperty));
+                    LoadProperty<string>(OriginalHolidayDescProperty, ReadProperty(HolidayDescProperty));
                     LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
