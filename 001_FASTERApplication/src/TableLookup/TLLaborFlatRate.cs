@@ -435,9 +435,19 @@ namespace FASTER.Application.TableLookup
                     cmd.Parameters.Add(ctx.CreateOutParameter("@p_LaborFlatRateID", DbType.Int32));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLLaborFlatRateNew, this);
 
-                    // Crc32 is reset after the insert so that a later update of this same instance
-                    // passes CheckConcurrency.
+                    // The Original values are recorded and Crc32 is reset after the insert so that a
+                    // later update of this same instance passes CheckConcurrency.
                     LoadProperty(LaborFlatRateIDProperty, (int)cmd.Parameters["@p_LaborFlatRateID"].Value);
+                    LoadProperty(OriginalRepairGroupComponentActionIDProperty, ReadProperty(RepairGroupComponentActionIDProperty));
+                    LoadProperty(OriginalOrganizationProperty, string.IsNullOrEmpty(ReadProperty(OrganizationProperty)) ? null : ReadProperty(OrganizationProperty));
+                    LoadProperty(OriginalClassProperty, string.IsNullOrEmpty(ReadProperty(ClassProperty)) ? null : ReadProperty(ClassProperty));
+                    LoadProperty(OriginalAssetNumberProperty, string.IsNullOrEmpty(ReadProperty(AssetNumberProperty)) ? null : ReadProperty(AssetNumberProperty));
+                    LoadProperty(OriginalYearProperty, ReadProperty(YearProperty));
+                    LoadProperty(OriginalMakeIDProperty, ReadProperty(MakeIDProperty));
+                    LoadProperty(OriginalModelIDProperty, ReadProperty(ModelIDProperty));
+                    LoadProperty(OriginalEngineIDProperty, ReadProperty(EngineIDProperty));
+                    LoadProperty(OriginalMaintShopIDProperty, ReadProperty(MaintShopIDProperty));
+                    LoadProperty(OriginalLaborFlatRateTypeIDProperty, ReadProperty(LaborFlatRateTypeIDProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
@@ -469,8 +479,18 @@ namespace FASTER.Application.TableLookup
                     cmd.Parameters.Add(ctx.CreateParameter("@p_LaborFlatRateID", ReadProperty(LaborFlatRateIDProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLLaborFlatRateUpdate, this);
 
-                    // The checksum is refreshed to the saved state so the instance can be saved
-                    // again without a false concurrency error.
+                    // The Original values and the checksum are refreshed to the saved state so the
+                    // instance can be saved again without a false concurrency error.
+                    LoadProperty(OriginalRepairGroupComponentActionIDProperty, ReadProperty(RepairGroupComponentActionIDProperty));
+                    LoadProperty(OriginalOrganizationProperty, string.IsNullOrEmpty(ReadProperty(OrganizationProperty)) ? null : ReadProperty(OrganizationProperty));
+                    LoadProperty(OriginalClassProperty, string.IsNullOrEmpty(ReadProperty(ClassProperty)) ? null : ReadProperty(ClassProperty));
+                    LoadProperty(OriginalAssetNumberProperty, string.IsNullOrEmpty(ReadProperty(AssetNumberProperty)) ? null : ReadProperty(AssetNumberProperty));
+                    LoadProperty(OriginalYearProperty, ReadProperty(YearProperty));
+                    LoadProperty(OriginalMakeIDProperty, ReadProperty(MakeIDProperty));
+                    LoadProperty(OriginalModelIDProperty, ReadProperty(ModelIDProperty));
+                    LoadProperty(OriginalEngineIDProperty, ReadProperty(EngineIDProperty));
+                    LoadProperty(OriginalMaintShopIDProperty, ReadProperty(MaintShopIDProperty));
+                    LoadProperty(OriginalLaborFlatRateTypeIDProperty, ReadProperty(LaborFlatRateTypeIDProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
