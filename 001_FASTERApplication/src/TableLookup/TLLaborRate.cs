@@ -425,6 +425,8 @@ namespace FASTER.Application.TableLookup
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLLaborRateNew, this);
                     
                     LoadProperty(LaborRateIDProperty, (int)cmd.Parameters["@p_LaborRateID"].Value);
+                    LoadProperty(OriginalLaborRateDescProperty, ReadProperty(LaborRateDescProperty));
+                    LoadProperty(OriginalStandardRateProperty, ReadProperty(StandardRateProperty));
                     // The checksum is recalculated from the saved fields so that a later update or
                     // delete compares against what was just written.
                     LoadProperty(Crc32Property, Function.GetChecksum(base.FieldManager));
@@ -445,14 +447,19 @@ namespace FASTER.Application.TableLookup
             // before anything is written.
             using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager())
             {
-                // never check if the entity exists, just check concurrency
+                // check concurrency, then, as on insert, that a changed description is not used by
+                // another row
                 CheckConcurrency(this.ReadProperty(LaborRateIDProperty));
+                if (Function.GetChangeState(ReadProperty(OriginalLaborRateDescProperty), ReadProperty(LaborRateDescProperty)).Equals(ChangeState.Change))
+                    CheckInsert(ReadProperty(LaborRateDescProperty));
 
                 using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.TLLaborRateUpdate"))
                 {
                     SetParameters(ctx, cmd);
                     cmd.Parameters.Add(ctx.CreateParameter("@p_LaborRateID", ReadProperty(LaborRateIDProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLLaborRateUpdate, this);
+                    LoadProperty(OriginalLaborRateDescProperty, ReadProperty(LaborRateDescProperty));
+                    LoadProperty(OriginalStandardRateProperty, ReadProperty(StandardRateProperty));
                     
                     // The checksum is refreshed after a successful update so that a second save
                     // from this same instance still passes the concurrency check.
