@@ -720,6 +720,7 @@ namespace FASTER.Application.TableLookup
                     // The checksum is recomputed after the ID is loaded, so it covers the stored
                     // state. A later concurrency check compares against this value.
                     LoadProperty(LaborShiftIDProperty, (Int32)cmd.Parameters["@p_LaborShiftID"].Value);
+                    LoadOriginalValues();
                     LoadProperty(Crc32Property, FASTER.Application.Common.Function.GetChecksum(FieldManager));
                 }
             }
@@ -749,6 +750,7 @@ namespace FASTER.Application.TableLookup
                     // The checksum is refreshed after a successful update. Without this, the next
                     // save from the same instance would fail the concurrency check against its own
                     // changes.
+                    LoadOriginalValues();
                     LoadProperty(Crc32Property, FASTER.Application.Common.Function.GetChecksum(FieldManager));
                 }
             }
@@ -828,6 +830,23 @@ namespace FASTER.Application.TableLookup
         #endregion  // Data Access
 
 		#region Private Method
+
+        /// <summary>
+        /// Takes the Original* snapshots from the current values, as Fetch does.
+        /// </summary>
+        private void LoadOriginalValues()
+        {
+            LoadProperty(OriginalLaborShiftDescProperty, LaborShiftDesc);
+            LoadProperty(OriginalLaborShiftStartTimeProperty, LaborShiftStartTime);
+            LoadProperty(OriginalLaborShiftEndTimeProperty, LaborShiftEndTime);
+            LoadProperty(OriginalIsLaborShiftSunProperty, IsLaborShiftSun);
+            LoadProperty(OriginalIsLaborShiftMonProperty, IsLaborShiftMon);
+            LoadProperty(OriginalIsLaborShiftTueProperty, IsLaborShiftTue);
+            LoadProperty(OriginalIsLaborShiftWedProperty, IsLaborShiftWed);
+            LoadProperty(OriginalIsLaborShiftThuProperty, IsLaborShiftThu);
+            LoadProperty(OriginalIsLaborShiftFriProperty, IsLaborShiftFri);
+            LoadProperty(OriginalIsLaborShiftSatProperty, IsLaborShiftSat);
+        }
 
         /// <summary>
 		/// Validates on insert.
