@@ -221,10 +221,10 @@ namespace FASTER.Application.TableLookup
           // message.
           Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLLaborStandardNew, this);
 
-          // The ID comes from the output parameter. The checksum is then taken again so it
-          // includes the new ID before any later save.
+          // The ID comes from the output parameter. The snapshot and checksum are then taken
+          // from the stored row so a later save compares against the row as written.
           LoadProperty(LaborStandardIDProperty, (int)cmd.Parameters["@p_LaborStandardID"].Value);
-          LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+          LoadStoredSnapshot(ctx, ReadProperty(LaborStandardIDProperty));
         }
       }
     }
@@ -244,9 +244,31 @@ namespace FASTER.Application.TableLookup
           cmd.Parameters.Add(ctx.CreateParameter("@p_LaborStandardID", ReadProperty(LaborStandardIDProperty)));
           Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLLaborStandardUpdate, this);
 
-          // The checksum is taken again after a successful update so the next save compares
-          // against the values just written.
-          LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+          // The snapshot and checksum are taken from the stored row after a successful update so
+          // the next save compares against the values just written.
+          LoadStoredSnapshot(ctx, ReadProperty(LaborStandardIDProperty));
+        }
+      }
+    }
+
+    private void LoadStoredSnapshot(ZennotiaConnectionManager ctx, int laborStandardID)
+    {
+      using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.TLLaborStandardGet"))
+      {
+        cmd.Parameters.Add(ctx.CreateParameter("@p_LaborStandardID", laborStandardID));
+        using (var rdr = new NullableDataReader(cmd.ExecuteReader()))
+        {
+          if (rdr.Read())
+          {
+            var item = new TLLaborStandard(rdr);
+            LoadProperty(OriginalLaborStandardHoursProperty, item.OriginalLaborStandardHours);
+            LoadProperty(OriginalLaborStandardDescProperty, item.OriginalLaborStandardDesc);
+            LoadProperty(OriginalClassIDProperty, item.OriginalClassID);
+            LoadProperty(OriginalRepairGroupIDProperty, item.OriginalRepairGroupID);
+            LoadProperty(OriginalRepairComponentIDProperty, item.OriginalRepairComponentID);
+            LoadProperty(OriginalRepairActionIDProperty, item.OriginalRepairActionID);
+            LoadProperty(Crc32Property, item.Crc32);
+          }
         }
       }
     }
