@@ -557,7 +557,10 @@ namespace FASTER.Application.TableLookup
                     // satisfy the check.
                     Common.Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, Common.ExceptionResources.TLMaintShopNew, this);
                     LoadProperty(MaintShopIDProperty, (int)cmd.Parameters["@p_MaintShopID"].Value);
-                    LoadProperty(Crc32Property, Common.Function.GetChecksum(FieldManager));
+                    LoadProperty(OriginalMaintShopProperty, ReadProperty(MaintShopProperty));
+                    LoadProperty(OriginalMaintShopDescProperty, ReadProperty(MaintShopDescProperty));
+                    LoadProperty(OriginalTimeZoneIDProperty, ReadProperty(TimeZoneIDProperty));
+                    LoadProperty(Crc32Property, GetStoredCrc32(ReadProperty(MaintShopIDProperty)));
                 }
             }
         }
@@ -587,7 +590,7 @@ namespace FASTER.Application.TableLookup
 
                 using (BypassPropertyChecks)
                 {
-                    // OriginalTimeZoneID keeps the zone read at load time. When the shop has moved
+                    // OriginalTimeZoneID keeps the zone read at load time or last saved. When the shop has moved
                     // to another zone, the unavailability slots are shifted by a separate command,
                     // and only after the row update has succeeded.
                     if (OriginalTimeZoneID != TimeZoneID)
@@ -597,6 +600,10 @@ namespace FASTER.Application.TableLookup
                         UpdateMaintShopUnavailabilitySlotBasedOnTimeZone(OriginalTimeZoneID, TimeZoneID, MaintShopID);
                     }
                 }
+                LoadProperty(OriginalMaintShopProperty, ReadProperty(MaintShopProperty));
+                LoadProperty(OriginalMaintShopDescProperty, ReadProperty(MaintShopDescProperty));
+                LoadProperty(OriginalTimeZoneIDProperty, ReadProperty(TimeZoneIDProperty));
+                LoadProperty(Crc32Property, GetStoredCrc32(ReadProperty(MaintShopIDProperty)));
 			}
 		}
 
@@ -763,6 +770,25 @@ namespace FASTER.Application.TableLookup
             if (result)
                 throw new DataPortalException(Common.StringResources.EntityExist, this);
 		}
+
+        /// <summary>
+        /// The checksum of the row as stored, taken by Fetch as on a fresh load. The saved object
+        /// does not hold every fetched field (the zone's key name, the day times on today's date,
+        /// rounded amounts), so its own checksum would never match the next CheckConcurrency.
+        /// </summary>
+        private uint GetStoredCrc32(int maintShopID)
+        {
+            using (Common.ZennotiaConnectionManager ctx = Common.ZennotiaConnectionManager.GetMultiTennantManager())
+            using (Common.CommandWrapper cmd = ctx.CreateCommand(System.Data.CommandType.StoredProcedure, "faster.TLMaintShopGet"))
+            {
+                cmd.Parameters.Add(ctx.CreateParameter("@p_MaintShopID", maintShopID));
+                using (Common.NullableDataReader rdr = new Common.NullableDataReader(cmd.ExecuteReader(true)))
+                {
+                    rdr.Read();
+                    return new TLMaintShop(rdr).Crc32;
+                }
+            }
+        }
 
         /// <summary>
         /// Reloads the row by ID and compares its checksum with the one held since the last load or
@@ -1778,8 +1804,8 @@ namespace FASTER.Application.TableLookup
         }
 
         /// <summary>
-        /// The setter is private. The value is only loaded from the row, so it keeps the zone the
-        /// record had when it was read.
+        /// The setter is private. The value is loaded from the row and refreshed after each save,
+        /// so it keeps the zone the record last had in the database.
         /// </summary>
         public int OriginalTimeZoneID
         {
