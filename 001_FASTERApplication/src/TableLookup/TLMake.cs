@@ -273,6 +273,7 @@ namespace FASTER.Application.TableLookup {
                     // The new key comes back through the output parameter; the checksum is
                     // recomputed with the key in place.
                     LoadProperty<int>(MakeIDProperty, (int) cmd.Parameters["@p_MakeID"].Value);
+                    LoadProperty<string>(OriginalMakeProperty, ReadProperty<string>(MakeProperty));
                     LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
@@ -307,6 +308,7 @@ namespace FASTER.Application.TableLookup {
 
                     // Refreshes the checksum so a second save of this object matches the row just
                     // written.
+                    LoadProperty<string>(OriginalMakeProperty, ReadProperty<string>(MakeProperty));
                     LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
