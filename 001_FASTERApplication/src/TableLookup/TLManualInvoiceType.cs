@@ -239,6 +239,7 @@ namespace FASTER.Application.TableLookup
                         // The new ID comes back through the output parameter. It must be loaded
                         // before the checksum so the stored checksum covers the ID.
                         LoadProperty(ManualInvoiceTypeIDProperty, (int)cmd.Parameters["@p_ManualInvoiceTypeID"].Value);
+                        LoadProperty(OriginalManualInvoiceTypeDescProperty, ReadProperty(ManualInvoiceTypeDescProperty));
                         LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
                     }
                 }
@@ -270,6 +271,7 @@ namespace FASTER.Application.TableLookup
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, FASTER.Application.Common.ExceptionResources.TLManualInvoiceTypeUpdate, this); 
                     // The checksum is refreshed after a successful write so the next save compares
                     // against what was just stored.
+                    LoadProperty(OriginalManualInvoiceTypeDescProperty, ReadProperty(ManualInvoiceTypeDescProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
                 }
                }
