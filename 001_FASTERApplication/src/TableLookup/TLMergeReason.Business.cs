@@ -199,6 +199,7 @@ namespace FASTER.Application.TableLookup
                     // The new key comes back through the output parameter and must be read after
                     // the command has executed.
                     this.LoadProperty(MergeReasonIDProperty, (System.Int32)command.Parameters["@p_MergeReasonID"].Value);
+                    this.LoadProperty(OriginalMergeReasonProperty, this.ReadProperty<string>(MergeReasonProperty));
                     // The checksum is taken again after the key is assigned, so a later update
                     // compares against the saved state.
                     LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
@@ -229,6 +230,7 @@ namespace FASTER.Application.TableLookup
                     this.SetParameters(tennant, command);
                     command.Parameters.Add(tennant.CreateParameter("@p_MergeReasonID", this.ReadProperty(MergeReasonIDProperty)));
                     Function.CheckRowsAffected(command.ExecuteNonQuery(true), true, ExceptionResources.TLMergeReasonUpdate, this);
+                    this.LoadProperty(OriginalMergeReasonProperty, this.ReadProperty<string>(MergeReasonProperty));
                     // The checksum is refreshed so that the same instance can be saved again
                     // without a false concurrency error.
                     LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
