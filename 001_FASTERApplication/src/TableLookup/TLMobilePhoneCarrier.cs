@@ -251,6 +251,8 @@ namespace FASTER.Application.TableLookup
 
                     // now get the out parameters/return values
                     LoadProperty(MobilePhoneCarrierIDProperty, (int)cmd.Parameters["@p_MobilePhoneCarrierID"].Value);
+                    LoadProperty(OriginalMobileCarrierProperty, ReadProperty(MobileCarrierProperty));
+                    LoadProperty(OriginalMobileCarrierGatewayProperty, ReadProperty(MobileCarrierGatewayProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
@@ -294,6 +296,8 @@ namespace FASTER.Application.TableLookup
 
                     // The checksum is refreshed after a successful update so that a second Save on
                     // the same instance passes the concurrency check.
+                    LoadProperty(OriginalMobileCarrierProperty, ReadProperty(MobileCarrierProperty));
+                    LoadProperty(OriginalMobileCarrierGatewayProperty, ReadProperty(MobileCarrierGatewayProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
