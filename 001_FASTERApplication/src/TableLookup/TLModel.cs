@@ -363,6 +363,8 @@ namespace FASTER.Application.TableLookup
                     cmd.Parameters.Add(ctx.CreateOutParameter("@p_ModelID", DbType.Int32));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLModelNew, this);
                     LoadProperty(ModelIDProperty, (int)cmd.Parameters["@p_ModelID"].Value);
+                    LoadProperty(OriginalModelProperty, ReadProperty(ModelProperty));
+                    LoadProperty(OriginalMakeIDProperty, ReadProperty(MakeIDProperty));
                     // The checksum is recomputed after the generated ID is loaded, so a later
                     // update compares against the saved state.
                     LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
@@ -396,6 +398,8 @@ namespace FASTER.Application.TableLookup
 
                     cmd.Parameters.Add(ctx.CreateParameter("@p_ModelID", this.ReadProperty(ModelIDProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLModelUpdate, this);
+                    LoadProperty(OriginalModelProperty, ReadProperty(ModelProperty));
+                    LoadProperty(OriginalMakeIDProperty, ReadProperty(MakeIDProperty));
                     // The checksum is refreshed from the values just written, so a second save of
                     // this same object passes the concurrency check.
                     LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
