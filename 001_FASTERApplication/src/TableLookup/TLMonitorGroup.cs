@@ -272,10 +272,6 @@ namespace FASTER.Application.TableLookup
             LoadProperty(OriginalMonitorGroupProperty, ReadProperty(MonitorGroupProperty));
             LoadProperty(OriginalMonitorGroupDescProperty, ReadProperty(MonitorGroupDescProperty));
 
-            // The checksum is taken before the SpecialUse fields are set below. It therefore
-            // covers only the fields loaded above it, and moving this line would change every
-            // checksum compared in CheckConcurrency.
-            LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
             // BypassPropertyChecks lets the public setters assign without authorization, rule
             // checking or marking the object dirty during load.
             using (BypassPropertyChecks)
@@ -285,6 +281,9 @@ namespace FASTER.Application.TableLookup
                 SpecialUse3 = dr.GetNullableString("SpecialUse3");
                 SpecialUse4 = dr.GetNullableString("SpecialUse4");
             }
+            // The checksum is taken after the SpecialUse fields are set, so it covers the same
+            // fields as the checksum recomputed after a save.
+            LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
         }
 
         [Transactional(TransactionalTypes.TransactionScope)]
@@ -304,6 +303,8 @@ namespace FASTER.Application.TableLookup
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLMonitorGroupNew, this);
 
                     LoadProperty(MonitorGroupIDProperty, (int)cmd.Parameters["@p_MonitorGroupID"].Value);
+                    LoadProperty(OriginalMonitorGroupProperty, ReadProperty(MonitorGroupProperty));
+                    LoadProperty(OriginalMonitorGroupDescProperty, ReadProperty(MonitorGroupDescProperty));
                     // The checksum is recomputed after a save so that a later save of the same
                     // instance passes CheckConcurrency against the row just written.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -344,6 +345,8 @@ namespace FASTER.Application.TableLookup
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLMonitorGroupUpdate, this);
 
+                    LoadProperty(OriginalMonitorGroupProperty, ReadProperty(MonitorGroupProperty));
+                    LoadProperty(OriginalMonitorGroupDescProperty, ReadProperty(MonitorGroupDescProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
@@ -369,8 +372,9 @@ namespace FASTER.Application.TableLookup
                 CheckConcurrency(criteria);
 
                 // Refuses to delete a code that other records still reference, with a clear error
-                // instead of a database constraint failure.
-                if (FASTER.Application.Security.ForeignKeyInfoList.GetForeignKeyCount("MonitorGroup", ReadProperty(MonitorGroupProperty)) > 0)
+                // instead of a database constraint failure. The stored code is looked up, not an
+                // unsaved edit of it.
+                if (FASTER.Application.Security.ForeignKeyInfoList.GetForeignKeyCount("MonitorGroup", ReadProperty(OriginalMonitorGroupProperty)) > 0)
                     throw new DataPortalException(ExceptionResources.DatabaseForeignKeyError, this);
 
                 using (var cmd = ctx.CreateCommand(System.Data.CommandType.StoredProcedure, "faster.TLMonitorGroupDelete"))
