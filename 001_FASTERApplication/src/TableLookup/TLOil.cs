@@ -273,6 +273,7 @@ namespace FASTER.Application.TableLookup
                     // The new ID comes back only through the output parameter after the command
                     // has run; reading it earlier gives no value.
                     LoadProperty(OilIDProperty, (int)cmd.Parameters["@p_OilID"].Value);
+                    LoadProperty(OriginalOilProperty, ReadProperty(OilProperty));
 
                     // Recomputed after the ID is loaded so the baseline includes the
                     // database-assigned ID.
@@ -309,6 +310,8 @@ namespace FASTER.Application.TableLookup
                     cmd.Parameters.Add(ctx.CreateParameter("@p_OilID", ReadProperty(OilIDProperty)));
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLOilUpdate, this);
+
+                    LoadProperty(OriginalOilProperty, ReadProperty(OilProperty));
 
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
