@@ -272,10 +272,9 @@ namespace FASTER.Application.TableLookup
         SpecialUse4 = rdr.GetString("SpecialUse4");
       }
 
-      // MarkDirty(true) flags the object as changed without raising a property-changed event. A
-      // freshly fetched row therefore counts as dirty, and saving it runs an update even when
-      // nothing was edited.
-      MarkDirty(true);
+      // MarkClean() clears the changed flag. A freshly fetched row therefore does not count as
+      // dirty, and saving it runs no update unless something was edited.
+      MarkClean();
     }
 
     /// <summary>
@@ -298,6 +297,10 @@ namespace FASTER.Application.TableLookup
 
           // The insert must touch rows, and the check throws TLOrganizationNew when it does not.
           Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLOrganizationNew, this);
+          // The stored code and description become the originals, which a later update or
+          // delete of this instance looks the row up by.
+          LoadProperty(OriginalOrganizationProperty, ReadProperty(OrganizationProperty));
+          LoadProperty(OriginalOrganizationDescProperty, ReadProperty(OrganizationDescProperty));
         }
       }
     }
@@ -321,6 +324,8 @@ namespace FASTER.Application.TableLookup
           // row is currently stored under.
           cmd.Parameters.Add(ctx.CreateParameter("@p_OriginalOrganization", ReadProperty(OriginalOrganizationProperty)));
           Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLOrganizationUpdate, this);
+          LoadProperty(OriginalOrganizationProperty, ReadProperty(OrganizationProperty));
+          LoadProperty(OriginalOrganizationDescProperty, ReadProperty(OrganizationDescProperty));
         }
       }
     }
@@ -350,9 +355,9 @@ namespace FASTER.Application.TableLookup
     [Transactional(TransactionalTypes.TransactionScope)]
     protected override void DataPortal_DeleteSelf()
     {
-      // Deletes by the current code. If the code was edited but not saved, the lookup uses the
-      // edited value, not OriginalOrganization.
-      DataPortal_Delete(GetProperty(OrganizationProperty));
+      // Deletes by the stored code. If the code was edited but not saved, the lookup still uses
+      // OriginalOrganization, not the edited value.
+      DataPortal_Delete(ReadProperty(OriginalOrganizationProperty));
     }
 
     [Transactional(TransactionalTypes.TransactionScope)]
