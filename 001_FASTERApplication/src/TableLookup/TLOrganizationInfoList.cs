@@ -65,8 +65,8 @@ namespace FASTER.Application.TableLookup
       if (!CanGetObject())
         throw new SecurityException(string.Format(ExceptionResources.ObjectViewNotAllowed, "TLOrganizationInfoList"));
 
-      // A null isObsolete reaches the fetch below, where criteria.Value throws
-      // InvalidOperationException. Callers wanting all rows use the parameterless overload.
+      // A null isObsolete reaches the fetch below, where no parameter is sent, so
+      // every organization is returned, as with the parameterless overload.
       return Csla.DataPortal.Fetch<TLOrganizationInfoList>(isObsolete);
     }
 
@@ -112,7 +112,8 @@ namespace FASTER.Application.TableLookup
       {
         using (var cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.TLOrganizationGet"))
         {
-          cmd.Parameters.Add(ctx.CreateParameter("@p_IsObsolete", criteria.Value));
+          if (criteria.HasValue)
+            cmd.Parameters.Add(ctx.CreateParameter("@p_IsObsolete", criteria.Value));
 
           using (var rdr = new NullableDataReader(cmd.ExecuteReader()))
           {
