@@ -262,6 +262,7 @@ namespace FASTER.Application.TableLookup
 
                     // Load the identity column's value.
                     LoadProperty<int>(OtherChargeTypeIDProperty, (int)cmd.Parameters["@p_OtherChargeTypeID"].Value);
+                    LoadProperty<string>(OriginalOtherChargeTypeProperty, ReadProperty(OtherChargeTypeProperty));
                     // The checksum is recomputed after the id is loaded, so a later update
                     // compares against the saved state.
                     LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
@@ -305,6 +306,7 @@ namespace FASTER.Application.TableLookup
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLOtherChargeTypeUpdate, this);
 
+                    LoadProperty<string>(OriginalOtherChargeTypeProperty, ReadProperty(OtherChargeTypeProperty));
                     // Load the checksum's value
                     LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
                 }
