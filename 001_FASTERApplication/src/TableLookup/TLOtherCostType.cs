@@ -470,6 +470,8 @@ namespace FASTER.Application.TableLookup
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true,
                         ExceptionResources.TLOtherCostTypeNew, this);
                     LoadProperty(OtherCostTypeIDProperty, (int)cmd.Parameters["@p_OtherCostTypeID"].Value);
+                    LoadProperty(OriginalOtherCostProperty, ReadProperty(OtherCostProperty));
+                    LoadProperty(OriginalOtherCostCategoryIDProperty, ReadProperty(OtherCostCategoryIDProperty));
                     // The checksum is recomputed after the new id is loaded, so a later update's
                     // concurrency check compares against the saved state.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -503,6 +505,8 @@ namespace FASTER.Application.TableLookup
                         ExceptionResources.TLOtherCostTypeUpdate, this);
                     // The stored checksum is refreshed after a successful update, so the next save
                     // from this instance passes CheckConcurrency.
+                    LoadProperty(OriginalOtherCostProperty, ReadProperty(OtherCostProperty));
+                    LoadProperty(OriginalOtherCostCategoryIDProperty, ReadProperty(OtherCostCategoryIDProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
