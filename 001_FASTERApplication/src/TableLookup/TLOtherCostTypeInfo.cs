@@ -362,10 +362,10 @@ namespace FASTER.Application.TableLookup
             this.IsChargeAutomatically = rdr.GetBoolean("IsChargeAutomatically");
             this.IsObsolete = rdr.GetBoolean("IsObsolete");
             this.CostType = rdr.GetInt16("CostType");
-            // SafeDataReader returns 0 for a null column, so on this path a missing limit is
-            // loaded as 0 rather than null.
-            this.MinCharge = rdr.GetDecimal("MinCharge");
-            this.MaxCharge = rdr.GetDecimal("MaxCharge");
+            // SafeDataReader returns 0 for a null column, so a null limit is checked first and
+            // loaded as null rather than 0.
+            this.MinCharge = rdr.IsDBNull(rdr.GetOrdinal("MinCharge")) ? (decimal?)null : rdr.GetDecimal("MinCharge");
+            this.MaxCharge = rdr.IsDBNull(rdr.GetOrdinal("MaxCharge")) ? (decimal?)null : rdr.GetDecimal("MaxCharge");
             this.IsIncludePart = rdr.GetBoolean("IsIncludePart");
             this.IsIncludeLabor = rdr.GetBoolean("IsIncludeLabor");
             this.IsIncludeSublet = rdr.GetBoolean("IsIncludeSublet");
