@@ -345,6 +345,8 @@ namespace FASTER.Application.TableLookup
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLPartCategoryNew, this);
 
                     LoadProperty(PartCategoryIDProperty, (int)cmd.Parameters["@p_PartCategoryID"].Value);
+                    LoadProperty(OriginalPartCategoryProperty, ReadProperty(PartCategoryProperty));
+                    LoadProperty(OriginalPartCategoryDescProperty, ReadProperty(PartCategoryDescProperty));
                     // The checksum must be taken after the new ID is loaded, so it matches what a
                     // later fetch of the same row computes.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -386,6 +388,8 @@ namespace FASTER.Application.TableLookup
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLPartCategoryUpdate, this);
 
+                    LoadProperty(OriginalPartCategoryProperty, ReadProperty(PartCategoryProperty));
+                    LoadProperty(OriginalPartCategoryDescProperty, ReadProperty(PartCategoryDescProperty));
                     // The checksum is refreshed so that a second save of the same instance passes
                     // CheckConcurrency.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -406,14 +410,15 @@ namespace FASTER.Application.TableLookup
         {
             using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager(null))
             {
-                // Checks against this instance's own ID and checksum, not the criteria. On a fresh
-                // object from the static Delete, the ID and checksum are unset, so this check
-                // fails.
+                // Checks against this instance's own ID and checksum. A fresh object from the
+                // static Delete is loaded by the criteria first.
+                if (ReadProperty(PartCategoryIDProperty) != criteria)
+                    DataPortal_Fetch(criteria);
                 CheckConcurrency(ReadProperty(PartCategoryIDProperty));
 
                 // Refuses to delete a code that other tables still reference, before the delete
-                // procedure is called.
-                if (ForeignKeyInfoList.GetForeignKeyCount("PartCategory", ReadProperty(PartCategoryProperty)) > 0)
+                // procedure is called. The stored code is looked up, not an unsaved edit of it.
+                if (ForeignKeyInfoList.GetForeignKeyCount("PartCategory", ReadProperty(OriginalPartCategoryProperty)) > 0)
                     throw new DataPortalException(ExceptionResources.DatabaseForeignKeyError, this);
 
 
@@ -436,9 +441,6 @@ namespace FASTER.Application.TableLookup
             // hold the stored values.
             LoadProperty(OriginalPartCategoryProperty, ReadProperty(PartCategoryProperty));
             LoadProperty(OriginalPartCategoryDescProperty, ReadProperty(PartCategoryDescProperty));
-            // The checksum covers the fields loaded so far. The special-use fields are set after
-            // it and so are left out.
-            LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
             using (BypassPropertyChecks)
             {
                 SpecialUse1 = dr.GetNullableString("SpecialUse1");
@@ -446,6 +448,8 @@ namespace FASTER.Application.TableLookup
                 SpecialUse3 = dr.GetNullableString("SpecialUse3");
                 SpecialUse4 = dr.GetNullableString("SpecialUse4");
             }
+            // The checksum covers all loaded fields, including the special-use fields.
+            LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 
         }
 
