@@ -286,6 +286,7 @@ namespace FASTER.Application.TableLookup
           cmd.Parameters.Add(cm.CreateOutParameter("@p_PartCustomSpecTypeID", System.Data.DbType.Int32));
           Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLPartCustomSpecTypeNew, this);
           LoadProperty(PartCustomSpecTypeIDProperty, (int)cmd.Parameters["@p_PartCustomSpecTypeID"].Value);
+          LoadProperty(OriginalPartCustomSpecTypeProperty, ReadProperty(PartCustomSpecTypeProperty));
           // The checksum is recomputed so that a later update or delete of this same instance
           // passes CheckConcurrency.
           LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -317,6 +318,7 @@ namespace FASTER.Application.TableLookup
           SetParameters(cm, cmd);
           cmd.Parameters.Add(cm.CreateParameter("@p_PartCustomSpecTypeID", ReadProperty(PartCustomSpecTypeIDProperty)));
           Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLPartCustomSpecTypeUpdate, this);
+          LoadProperty(OriginalPartCustomSpecTypeProperty, ReadProperty(PartCustomSpecTypeProperty));
           // After the update the stored row matches these fields, so refreshing the checksum lets
           // a further save go through.
           LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
