@@ -196,6 +196,8 @@ namespace FASTER.Application.TableLookup
                     // through the output parameter.
                     LoadProperty(PartPriceAdjustmentReasonIDProperty, (int)cmd.Parameters["@p_PartPriceAdjustmentReasonID"].Value);
 
+                    LoadProperty<string>(OriginaPartPriceAdjustmentReasonProperty, ReadProperty(PartPriceAdjustmentReasonProperty));
+
                     // The checksum is recomputed after the ID is assigned. A later update or
                     // delete on this same instance is compared against this value.
                     LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
@@ -223,6 +225,8 @@ namespace FASTER.Application.TableLookup
                     cmd.Parameters.Add(contextManager.CreateParameter("@p_PartPriceAdjustmentReasonID", ReadProperty(PartPriceAdjustmentReasonIDProperty)));
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLPartPriceAdjustmentReasonUpdate, this);
+
+                    LoadProperty<string>(OriginaPartPriceAdjustmentReasonProperty, ReadProperty(PartPriceAdjustmentReasonProperty));
 
                     // After a successful update the stored checksum is refreshed, so the same
                     // instance can be saved again without a false concurrency error.
