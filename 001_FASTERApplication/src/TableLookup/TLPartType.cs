@@ -259,6 +259,7 @@ namespace FASTER.Application.TableLookup
 						ExceptionResources.TLPartTypeNew, this);
 
 					LoadProperty(PartTypeIDProperty, (int)cmd.Parameters["@" + "p_PartTypeID"].Value);
+					LoadProperty(OriginalPartTypeProperty, ReadProperty(PartTypeDescProperty));
 					// The checksum is taken again after saving, so a later update or delete
 					// compares against the data just written.
 					LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
@@ -302,6 +303,7 @@ namespace FASTER.Application.TableLookup
 					Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true,
 						ExceptionResources.TLPartTypeUpdate, this);
 
+					LoadProperty(OriginalPartTypeProperty, ReadProperty(PartTypeDescProperty));
 					LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
 				}
 			}
@@ -353,10 +355,6 @@ namespace FASTER.Application.TableLookup
 			LoadProperty(IsObsoleteProperty, dr.GetBoolean("IsObsolete"));
 			// Remembers the description as loaded, so CheckUpdate can tell whether it was renamed.
 			LoadProperty(OriginalPartTypeProperty, ReadProperty(PartTypeDescProperty));
-			// The checksum is computed here, before the SpecialUse fields below are loaded.
-			// CheckConcurrency builds its fresh copy through this same method, so the two
-			// checksums come from the same fields.
-			LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
 			// BypassPropertyChecks loads these through the public setters without authorization or
 			// rule checks.
 			using (BypassPropertyChecks)
@@ -366,6 +364,10 @@ namespace FASTER.Application.TableLookup
 				SpecialUse3 = dr.GetNullableString("SpecialUse3");
 				SpecialUse4 = dr.GetNullableString("SpecialUse4");
 			}
+			// The checksum is computed here, after the SpecialUse fields above are loaded.
+			// CheckConcurrency builds its fresh copy through this same method, so the two
+			// checksums come from the same fields.
+			LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
 		}
 
 		private void CheckInsert(string partTypeDesc)
