@@ -255,6 +255,9 @@ namespace FASTER.Application.TableLookup
                 // The ID is assigned by the database through the output parameter and is only
                 // valid after the command runs.
                 LoadProperty(PartUnitIDProperty, (int)cmd.Parameters["@p_PartUnitID"].Value);
+                LoadProperty(PartUnitDescExProperty, string.Format(" {0} [{1}]", ReadProperty(PartUnitDescProperty), ReadProperty(PartUnitProperty)));
+                LoadProperty(OriginalPartUnitProperty, ReadProperty(PartUnitProperty));
+                LoadProperty(OriginalPartUnitDescProperty, ReadProperty(PartUnitDescProperty));
                 // The checksum is recomputed after the new ID is loaded, so a later update's
                 // concurrency check matches the stored row.
                 LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -290,6 +293,9 @@ namespace FASTER.Application.TableLookup
                 Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLPartUnitUpdate, this);
                 // The checksum is refreshed so that the next save from this same object passes
                 // CheckConcurrency.
+                LoadProperty(PartUnitDescExProperty, string.Format(" {0} [{1}]", ReadProperty(PartUnitDescProperty), ReadProperty(PartUnitProperty)));
+                LoadProperty(OriginalPartUnitProperty, ReadProperty(PartUnitProperty));
+                LoadProperty(OriginalPartUnitDescProperty, ReadProperty(PartUnitDescProperty));
                 LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
             }
           }
@@ -357,8 +363,8 @@ namespace FASTER.Application.TableLookup
       {
           bool isExist = false;
 
-          // The original values are never loaded in the shown code, so the comparison depends on
-          // what GetChangeState does with them.
+          // The original values are loaded on fetch and refreshed after each save, so the
+          // comparison shows what changed since then.
           ChangeState changeState = Function.GetChangeState(ReadProperty(OriginalPartUnitProperty), partUnit,
                                                     ReadProperty(OriginalPartUnitDescProperty), partUnitDesc);
 
