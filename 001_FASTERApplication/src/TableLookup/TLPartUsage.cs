@@ -258,6 +258,8 @@ namespace FASTER.Application.TableLookup
 					Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLPartTypeNew, this);
 					// The new ID exists only after the insert runs, as an output parameter.
 					LoadProperty(PartUsageIDProperty, (int)cmd.Parameters["@p_PartUsageID"].Value);
+					LoadProperty(OriginalPartUsageProperty, ReadProperty(PartUsageProperty));
+					LoadProperty(OriginalPartUsageDescProperty, ReadProperty(PartUsageDescProperty));
 					// Taken after the ID is loaded so a later update's concurrency check matches
 					// what a fresh read gives.
 					LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -287,6 +289,8 @@ namespace FASTER.Application.TableLookup
 					SetParameters(ctx, cmd);
 					cmd.Parameters.Add(ctx.CreateParameter("@p_PartUsageID", ReadProperty(PartUsageIDProperty)));
 					Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLPartUsageUpdate, this);
+					LoadProperty(OriginalPartUsageProperty, ReadProperty(PartUsageProperty));
+					LoadProperty(OriginalPartUsageDescProperty, ReadProperty(PartUsageDescProperty));
 					// The checksum is refreshed after a successful update so the next save on this
 					// object compares against the values just written.
 					LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -305,6 +309,8 @@ namespace FASTER.Application.TableLookup
 		[Transactional(TransactionalTypes.TransactionScope)]
 		private void DataPortal_Delete(int criteria)
 		{
+			if (IsNew)
+				DataPortal_Fetch(criteria);
 			using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager(null))
 			{            
 				CheckConcurrency(criteria);
