@@ -225,6 +225,8 @@ namespace FASTER.Application.TableLookup
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLPaymentMethodNew, this);
 
                     LoadProperty(PaymentMethodIDProperty, (int)cmd.Parameters["@p_PaymentMethodID"].Value);
+                    LoadProperty(OriginalPaymentMethodProperty, ReadProperty(PaymentMethodProperty));
+                    LoadProperty(OriginalPaymentMethodDescProperty, ReadProperty(PaymentMethodDescProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
                 }
             }
@@ -244,6 +246,8 @@ namespace FASTER.Application.TableLookup
                     cmd.Parameters.Add(ctx.CreateParameter("@p_PaymentMethodID", ReadProperty(PaymentMethodIDProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLCertificationClassUpdate, this);
 
+                    LoadProperty(OriginalPaymentMethodProperty, ReadProperty(PaymentMethodProperty));
+                    LoadProperty(OriginalPaymentMethodDescProperty, ReadProperty(PaymentMethodDescProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
                 }
             }
