@@ -264,6 +264,7 @@ namespace FASTER.Application.TableLookup
                     cmd.Parameters.Add(ctx.CreateOutParameter("@p_PaymentTermID", DbType.Int32));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLPaymentTermNew, this);
                     LoadProperty<Int32>(PaymentTermIDProperty, (Int32)cmd.Parameters["@p_PaymentTermID"].Value);
+                    LoadProperty<String>(OriginalPaymentTermProperty, ReadProperty<String>(PaymentTermProperty));
                     // The checksum is recomputed so that it covers the new ID. Otherwise the next
                     // update of this instance would fail the concurrency check.
                     LoadProperty<UInt32>(Crc32Property, Function.GetChecksum(FieldManager));
@@ -296,8 +297,8 @@ namespace FASTER.Application.TableLookup
                     cmd.Parameters.Add(ctx.CreateParameter("@p_PaymentTermID", ReadProperty<Int32>(PaymentTermIDProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLPaymentTermUpdate, this);
                     // The checksum is refreshed so that this instance can be saved again.
-                    // OriginalPaymentTerm is not reloaded here, so a renamed term keeps its old
-                    // stored name until the next fetch.
+                    // OriginalPaymentTerm is reloaded first, so it matches the stored name.
+                    LoadProperty<String>(OriginalPaymentTermProperty, ReadProperty<String>(PaymentTermProperty));
                     LoadProperty<UInt32>(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
