@@ -252,6 +252,8 @@ namespace FASTER.Application.TableLookup
                     // The new identity comes back only through the output parameter, and the cast
                     // fails if the procedure leaves it null.
                     LoadProperty(PmIDProperty, (int)cmd.Parameters["@p_PmID"].Value);
+                    LoadProperty(OriginalPmProperty, ReadProperty(PmProperty));
+                    LoadProperty(OriginalPmDescProperty, ReadProperty(PmDescProperty));
                     // The checksum is recomputed after save so that a later update compares
                     // against the stored state.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -289,6 +291,9 @@ namespace FASTER.Application.TableLookup
                     cmd.Parameters.Add(ctx.CreateParameter("@p_PmID", ReadProperty(PmIDProperty)));
                     
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLPmUpdate, this);
+
+                    LoadProperty(OriginalPmProperty, ReadProperty(PmProperty));
+                    LoadProperty(OriginalPmDescProperty, ReadProperty(PmDescProperty));
 
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }   //	cmd disposes here
