@@ -318,6 +318,8 @@ namespace FASTER.Application.TableLookup
                     cmd.Parameters.Add(ctx.CreateOutParameter("@p_PriorityID", DbType.Int32));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLPriorityNew, this);
                     LoadProperty(PriorityIDProperty, (int)cmd.Parameters["@p_PriorityID"].Value);
+                    LoadProperty(OriginalPriorityProperty, ReadProperty(PriorityProperty));
+                    LoadProperty(OriginalPriorityDescProperty, ReadProperty(PriorityDescProperty));
                     // The checksum is refreshed after the write, so a second save of the same
                     // instance passes CheckConcurrency.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -344,6 +346,8 @@ namespace FASTER.Application.TableLookup
                     // The stored procedure must report affected rows. If it reports none,
                     // CheckRowsAffected raises TLPriorityUpdate.
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLPriorityUpdate, this);
+                    LoadProperty(OriginalPriorityProperty, ReadProperty(PriorityProperty));
+                    LoadProperty(OriginalPriorityDescProperty, ReadProperty(PriorityDescProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
