@@ -293,6 +293,8 @@ namespace FASTER.Application.TableLookup
                     // The new ID is known only after the procedure runs, so it is read from the
                     // output parameter.
                     LoadProperty(RateOverrideIDProperty, (int)cmd.Parameters["@p_RateOverrideID"].Value);
+                    LoadProperty(OriginalRateOverrideProperty, ReadProperty(RateOverrideProperty));
+                    LoadProperty(OriginalRateOverrideDescProperty, ReadProperty(RateOverrideDescProperty));
                     // The checksum is recomputed after saving, so that a second save of the same
                     // instance compares against the values just written.
                     LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
@@ -327,7 +329,9 @@ namespace FASTER.Application.TableLookup
                     cmd.Parameters.Add(ctx.CreateParameter("@p_RateOverrideID", ReadProperty(RateOverrideIDProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLRateOverrideUpdate, this);
                     // Refreshes the checksum so later saves of this instance match the row now
-                    // stored. The original code and description are not refreshed here.
+                    // stored. The original code and description are refreshed first.
+                    LoadProperty(OriginalRateOverrideProperty, ReadProperty(RateOverrideProperty));
+                    LoadProperty(OriginalRateOverrideDescProperty, ReadProperty(RateOverrideDescProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
                 }
             }
