@@ -375,6 +375,8 @@ namespace FASTER.Application.TableLookup
                     // The new ID exists only in the output parameter after the command runs.
                     // Reading it before ExecuteNonQuery would give no value.
                     LoadProperty(RepairActionIDProperty, (int)cmd.Parameters["@p_RepairActionID"].Value);
+                    LoadProperty<string>(OriginalActionProperty, this.Action);
+                    LoadProperty<string>(OriginalActionDescProperty, this.ActionDesc);
                     // The checksum is recomputed after the row is written, so a later save of this
                     // same instance compares against what was just stored.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -406,6 +408,8 @@ namespace FASTER.Application.TableLookup
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true,
                         ExceptionResources.TLRepairActionUpdate, this);
 
+                    LoadProperty<string>(OriginalActionProperty, this.Action);
+                    LoadProperty<string>(OriginalActionDescProperty, this.ActionDesc);
                     // Recomputed for the same reason as after an insert: without it, a second save
                     // from this instance would see a mismatch against its own write.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -449,8 +453,9 @@ namespace FASTER.Application.TableLookup
             using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager())
             {
                 // The checksum compared here comes from this instance. For a delete by ID through
-                // the static method, that is a blank instance, not one loaded from the row.
-                CheckConcurrency(criteria);
+                // the static method, that is a blank instance, so no comparison is made.
+                if (!IsNew)
+                    CheckConcurrency(criteria);
 
                 using (var cmd = ctx.CreateCommand(System.Data.CommandType.StoredProcedure, "faster.TLRepairActionDelete"))
                 {
