@@ -254,15 +254,15 @@ namespace FASTER.Application.TableLookup
             // see which fields the user changed.
             LoadProperty(OriginalComponentProperty, Component);
             LoadProperty(OriginalComponentDescProperty, ComponentDesc);
-            // The checksum is taken after all loaded fields are set, so it covers the row as read;
-            // SaID is set afterwards and is not part of it.
-            LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
             // SaID is assigned through its setter, so BypassPropertyChecks stops that assignment
             // from running rules or marking the object dirty during a load.
             using (BypassPropertyChecks)
             {
                 SaID = rdr.GetNullableInt32("SaID");
             }
+            // The checksum is taken after all loaded fields are set, SaID included, so it covers
+            // the row as read.
+            LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
         }
 
 
@@ -288,6 +288,8 @@ namespace FASTER.Application.TableLookup
                     // The new identity comes from the output parameter and is read only after the
                     // rows-affected check has passed.
                     LoadProperty(RepairComponentIDProperty, (int)cmd.Parameters["@p_RepairComponentID"].Value);
+                    LoadProperty(OriginalComponentProperty, Component);
+                    LoadProperty(OriginalComponentDescProperty, ComponentDesc);
                     // The checksum is set after the insert so the next update's concurrency check
                     // has a value to compare.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -316,6 +318,8 @@ namespace FASTER.Application.TableLookup
                     cmd.Parameters.Add(cm.CreateParameter("@p_RepairComponentID", ReadProperty(RepairComponentIDProperty)));
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLRepairComponentUpdate, this);
+                    LoadProperty(OriginalComponentProperty, Component);
+                    LoadProperty(OriginalComponentDescProperty, ComponentDesc);
                     // The checksum is worked out again after the write so the next save compares
                     // against the values just stored, not the ones first fetched.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -619,6 +623,7 @@ namespace FASTER.Application.TableLookup
             /// The deletes run child first: group component actions, then group components, then
             /// the component, so no link rows are left pointing at removed parents.
             /// </summary>
+            [Transactional(TransactionalTypes.TransactionScope)]
             protected override void DataPortal_Execute()
             {
                 using (ZennotiaConnectionManager cm = ZennotiaConnectionManager.GetMultiTennantManager(null))
@@ -644,8 +649,8 @@ namespace FASTER.Application.TableLookup
 
                         using (NullableDataReader rdr = new NullableDataReader(cmd.ExecuteReader(true)))
                         {
-                            // Only the first group component's actions are deleted here, while the
-                            // next statement deletes every group component of the component.
+                            // Only the first group component is read here; the action delete below
+                            // covers every group component of the component.
                             if (rdr.Read())
                             {
                                 _repairGroupComponentID = rdr.GetInt32("RepairGroupComponentID");
@@ -653,11 +658,11 @@ namespace FASTER.Application.TableLookup
                         }
                     }
 
-                    string sqlCommand = "DELETE FROM faster.TLRepairGroupComponentAction Where RepairGroupComponentID= @p_RepairGroupComponentID";
+                    string sqlCommand = "DELETE FROM faster.TLRepairGroupComponentAction Where RepairGroupComponentID IN (SELECT RepairGroupComponentID FROM faster.TLRepairGroupComponent Where RepairComponentID= @p_RepairComponentID)";
 
                     using (CommandWrapper cmd = cm.CreateCommand(CommandType.Text, sqlCommand))
                     {
-                        cmd.Parameters.Add(cm.CreateParameter("@p_RepairGroupComponentID", _repairGroupComponentID));
+                        cmd.Parameters.Add(cm.CreateParameter("@p_RepairComponentID", _repairComponentID));
                         cmd.ExecuteNonQuery(true);
                     }
 
