@@ -356,8 +356,8 @@ namespace FASTER.Application.TableLookup
 					// load object ID
 					this.LoadProperty(RepairGroupIDProperty, (int)cmd.Parameters["@p_RepairGroupID"].Value);
 
-					// update crc32
-					this.LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+					// reload stored values and crc32
+					this.DataPortal_Fetch(this.ReadProperty(RepairGroupIDProperty));
 				}
 			}
 		}
@@ -381,8 +381,8 @@ namespace FASTER.Application.TableLookup
 					// execute and fetch returned values
 					Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLRepairGroupUpdate, this);
 
-					// update crc32
-					this.LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+					// reload stored values and crc32
+					this.DataPortal_Fetch(this.ReadProperty(TLRepairGroup.RepairGroupIDProperty));
 				}
 
 			}
