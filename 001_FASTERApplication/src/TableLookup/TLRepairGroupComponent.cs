@@ -49,9 +49,9 @@ namespace FASTER.Application.TableLookup
 			this.LoadProperty(RepairGroupComponentIDProperty, rdr.GetInt32("RepairGroupComponentID"));
 			this.LoadProperty(RepairGroupIDProperty, rdr.GetInt32("RepairGroupID"));
 			this.LoadProperty(RepairComponentIDProperty, rdr.GetInt32("RepairComponentID"));
-			// The reader value loads into a nullable property; a null in the column depends on how
-			// this reader handles it.
-			this.LoadProperty(AssetWarrantyTypeIDProperty, rdr.GetInt32("AssetWarrantyTypeID"));
+			// The reader value loads into a nullable property; a null in the column loads as null.
+			int warrantyTypeOrdinal = rdr.GetOrdinal("AssetWarrantyTypeID");
+			this.LoadProperty(AssetWarrantyTypeIDProperty, rdr.IsDBNull(warrantyTypeOrdinal) ? (int?)null : rdr.GetInt32(warrantyTypeOrdinal));
 			this.LoadProperty(GroupDescProperty, rdr.GetString("GroupDesc"));
 			this.LoadProperty(ComponentProperty, rdr.GetString("Component"));
 			this.LoadProperty(ComponentDescProperty, rdr.GetString("ComponentDesc"));
