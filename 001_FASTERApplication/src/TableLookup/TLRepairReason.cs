@@ -327,7 +327,8 @@ namespace FASTER.Application.TableLookup
 					LoadProperty(RepairReasonIDProperty, (Int32) cmd.Parameters["@p_RepairReasonID"].Value);
 					// Checksum is refreshed after saving so a later update compares against the
 					// stored state.
-					LoadProperty(Crc32Property, Function.GetChecksum( FieldManager ));
+					LoadProperty(OriginalReasonProperty, ReadProperty(ReasonProperty));
+					LoadProperty(Crc32Property, GetStoredChecksum(ReadProperty(RepairReasonIDProperty)));
 				}
 			}
 		}
@@ -354,7 +355,8 @@ namespace FASTER.Application.TableLookup
 					Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLRepairReasonUpdate, this );
 
 					// Propagate core properties.
-					LoadProperty(Crc32Property, Function.GetChecksum( FieldManager ));
+					LoadProperty(OriginalReasonProperty, ReadProperty(ReasonProperty));
+					LoadProperty(Crc32Property, GetStoredChecksum(ReadProperty(RepairReasonIDProperty)));
 				}
 			}
 		}
@@ -398,9 +400,10 @@ namespace FASTER.Application.TableLookup
 		{
 			using( var ctx = ZennotiaConnectionManager.GetMultiTennantManager() )
 			{
-				// The comparison uses this instance's checksum, so deleting by ID from a fresh
-				// instance compares against its unloaded checksum.
-				CheckConcurrency(criteria);
+				// The comparison uses this instance's checksum, so only a loaded object is checked;
+				// deleting by ID from a fresh instance has no checksum to compare.
+				if (!IsNew)
+					CheckConcurrency(criteria);
 
 				using( var cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.TLRepairReasonDelete") )
 				{
@@ -452,6 +455,25 @@ namespace FASTER.Application.TableLookup
 			}
 			if (exists == true)
 				throw new DataPortalException(StringResources.EntityExist, this);
+		}
+
+		/// <summary>
+		/// Checksum of the stored record as a fresh fetch computes it; zero when the record is gone.
+		/// </summary>
+		private UInt32 GetStoredChecksum(int repairReasonID)
+		{
+			UInt32 crc = 0;
+
+			using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager())
+			using (var cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.TLRepairReasonGet"))
+			{
+				cmd.Parameters.Add(ctx.CreateParameter("@p_RepairReasonID", repairReasonID));
+
+				using (var rdr = new NullableDataReader(cmd.ExecuteReader()))
+					if (rdr.Read())
+						crc = new TLRepairReason(rdr).Crc32;
+			}
+			return crc;
 		}
 
 		/// <summary>
