@@ -346,11 +346,6 @@ namespace FASTER.Application.TableLookup
             LoadProperty(IsObsoleteProperty, rdr.GetBoolean("IsObsolete"));
             // Snapshot of the loaded name, compared later in CheckUpdate.
             LoadProperty(OriginalScheduleProperty, Schedule);
-            // The checksum is taken before the SpecialUse fields are set, so it covers only ID,
-            // Schedule, IsObsolete and OriginalSchedule. Keep this order: the fresh copy built in
-            // CheckConcurrency loads through the same method, and both checksums must cover the
-            // same fields to match.
-            LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
             // Property checks are bypassed so the nullable SpecialUse values can be assigned
             // through the setters while loading.
             using (BypassPropertyChecks)
@@ -360,6 +355,10 @@ namespace FASTER.Application.TableLookup
                 SpecialUse3 = rdr.GetNullableString("SpecialUse3");
                 SpecialUse4 = rdr.GetNullableString("SpecialUse4");
             }
+            // The checksum is taken after the SpecialUse fields are set, so it covers every loaded
+            // field. Keep this order: the fresh copy built in CheckConcurrency loads through the
+            // same method, and both checksums must cover the same fields to match.
+            LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
         }
 
         /// <summary>
@@ -388,6 +387,7 @@ namespace FASTER.Application.TableLookup
                     LoadProperty(RepairScheduleIDProperty, (int)cmd.Parameters["@p_RepairScheduleID"].Value);
                     // Re-taken after insert so a later update of this same instance passes the
                     // concurrency check.
+                    LoadProperty(OriginalScheduleProperty, Schedule);
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
@@ -415,6 +415,7 @@ namespace FASTER.Application.TableLookup
 
                     // Refreshed so that saving the same instance again compares against the values
                     // just written.
+                    LoadProperty(OriginalScheduleProperty, Schedule);
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
@@ -446,6 +447,7 @@ namespace FASTER.Application.TableLookup
         [Transactional(TransactionalTypes.TransactionScope)]
         protected override void DataPortal_DeleteSelf()
         {
+            CheckConcurrency(ReadProperty(RepairScheduleIDProperty));
             DataPortal_Delete(ReadProperty(RepairScheduleIDProperty));
         }
 
@@ -459,9 +461,7 @@ namespace FASTER.Application.TableLookup
             using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager())
             {
                 // Also reached from the static Delete(int); there the instance was never fetched,
-                // so its checksum is the default zero and must equal the stored row's checksum for
-                // the delete to proceed.
-                CheckConcurrency(criteria);
+                // so the checksum comparison is made only in DataPortal_DeleteSelf.
 
                 using (var cmd = ctx.CreateCommand(System.Data.CommandType.StoredProcedure, "faster.TLRepairScheduleDelete"))
                 {
