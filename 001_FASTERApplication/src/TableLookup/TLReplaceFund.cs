@@ -258,9 +258,6 @@ namespace FASTER.Application.TableLookup
             // that differs from the stored one is checked for duplicates.
             LoadProperty(OriginalReplaceFundProperty, ReadProperty(ReplaceFundProperty));
             LoadProperty(OriginalReplaceFundDescProperty, ReadProperty(ReplaceFundDescProperty));
-            // The checksum is taken from the field values as loaded. CheckConcurrency later
-            // recomputes it on a fresh read and compares the two.
-            LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
             // The SpecialUse fields are set through their setters with rule checks bypassed,
             // because the values come straight from the row.
             using (BypassPropertyChecks)
@@ -270,6 +267,9 @@ namespace FASTER.Application.TableLookup
                 SpecialUse3 = dr.GetNullableString("SpecialUse3");
                 SpecialUse4 = dr.GetNullableString("SpecialUse4");
             }
+            // The checksum is taken from the field values as loaded. CheckConcurrency later
+            // recomputes it on a fresh read and compares the two.
+            LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
         }
         #endregion
 
@@ -295,6 +295,8 @@ namespace FASTER.Application.TableLookup
                     // The checksum is recomputed after the ID is known, so a later update's
                     // concurrency check compares against what was just written.
                     LoadProperty(ReplaceFundIDProperty, (int)cmd.Parameters["@p_ReplaceFundID"].Value);
+                    LoadProperty(OriginalReplaceFundProperty, ReadProperty(ReplaceFundProperty));
+                    LoadProperty(OriginalReplaceFundDescProperty, ReadProperty(ReplaceFundDescProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
@@ -335,6 +337,8 @@ namespace FASTER.Application.TableLookup
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLReplaceFundUpdate, this);
 
+                    LoadProperty(OriginalReplaceFundProperty, ReadProperty(ReplaceFundProperty));
+                    LoadProperty(OriginalReplaceFundDescProperty, ReadProperty(ReplaceFundDescProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
