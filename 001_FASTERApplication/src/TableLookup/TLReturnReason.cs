@@ -179,6 +179,7 @@ namespace FASTER.Application.TableLookup
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLReturnReasonNew, this);
 
                     LoadProperty<int>(ReturnReasonIDProperty, (int)cmd.Parameters["@p_ReturnReasonID"].Value);
+                    LoadProperty<string>(OriginalReturnReasonProperty, ReadProperty(ReturnReasonProperty));
                     // The checksum is refreshed from the new state so a later save compares
                     // against what was just written.
                     LoadProperty<uint>(Crc32Property, Function.GetChecksum(this.FieldManager));
@@ -212,6 +213,7 @@ namespace FASTER.Application.TableLookup
                     this.SetParameters(ctx, cmd);
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLReturnReasonUpdate, this);
+                    LoadProperty<string>(OriginalReturnReasonProperty, ReadProperty(ReturnReasonProperty));
                     // Without refreshing the checksum, a second save of the same object would fail
                     // the concurrency check against its own write.
                     LoadProperty<uint>(Crc32Property, Function.GetChecksum(this.FieldManager));
