@@ -263,6 +263,7 @@ namespace FASTER.Application.TableLookup
                     // The new ID comes back through the output parameter and is only readable
                     // after ExecuteNonQuery has run.
                     LoadProperty<int>(SaIDProperty, (int)cmd.Parameters["@p_SaID"].Value);
+                    LoadProperty<string>(OriginalSaProperty, ReadProperty<string>(SaProperty));
                     // The checksum is recomputed after the new ID is loaded, so a later update
                     // compares against the saved state rather than the pre-insert state.
                     LoadProperty<uint>(Crc32Property, Function.GetChecksum(this.FieldManager));
@@ -293,6 +294,7 @@ namespace FASTER.Application.TableLookup
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLSaUpdate, this);
                     // The checksum is refreshed after a successful update, so a second save of
                     // this same instance still passes CheckConcurrency.
+                    LoadProperty<string>(OriginalSaProperty, ReadProperty<string>(SaProperty));
                     LoadProperty<uint>(Crc32Property, Function.GetChecksum(this.FieldManager));
                 }
             }
