@@ -458,6 +458,7 @@ namespace FASTER.Application.TableLookup
                     // The stored procedure returns the new key through the output parameter. The
                     // cast assumes it is always set when the row count check passes.
                     LoadProperty(ShippingLocationIDProperty, (int)cmd.Parameters["@p_ShippingLocationID"].Value);
+                    DataPortal_Fetch(ReadProperty(ShippingLocationIDProperty));
                     // Take the checksum only after the new ID has been loaded, because the ID is
                     // one of the fields it covers.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -507,6 +508,7 @@ namespace FASTER.Application.TableLookup
                     SetParameters(ctx, cmd);
                     cmd.Parameters.Add(ctx.CreateParameter("@p_ShippingLocationID", ReadProperty(ShippingLocationIDProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLShippingLocationUpdate, this);
+                    DataPortal_Fetch(ReadProperty(ShippingLocationIDProperty));
                     // Recompute the checksum after the write so that a later save of this same
                     // instance still passes the concurrency check.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
