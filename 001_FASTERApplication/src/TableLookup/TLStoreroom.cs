@@ -57,8 +57,8 @@ namespace FASTER.Application.TableLookup
             LoadProperty(IsObsoleteProperty, rdr.GetBoolean("IsObsolete"));
             LoadProperty(IsOutsourcedProperty, rdr.GetBoolean("IsOutsourced"));
 
-            // Snapshots the fetched code and description for CheckUpdate. They are not refreshed
-            // after Insert or Update.
+            // Snapshots the fetched code and description for CheckUpdate. Insert and Update
+            // refresh them.
             LoadProperty(OriginalStoreroomProperty, ReadProperty(StoreroomProperty));
             LoadProperty(OriginalStoreroomDescProperty, ReadProperty(StoreroomDescProperty));
 
@@ -108,6 +108,8 @@ namespace FASTER.Application.TableLookup
                     // is recomputed so the next update's concurrency check matches.
                     LoadProperty(StoreroomIDProperty, 
                             (int)cmd.Parameters["@p_StoreroomID"].Value);
+                    LoadProperty(OriginalStoreroomProperty, ReadProperty(StoreroomProperty));
+                    LoadProperty(OriginalStoreroomDescProperty, ReadProperty(StoreroomDescProperty));
                     LoadProperty(Crc32Property, 
                             Function.GetChecksum(this.FieldManager));
                 }
@@ -140,6 +142,8 @@ namespace FASTER.Application.TableLookup
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true,
                             ExceptionResources.TLStoreroomUpdate, this);
 
+                    LoadProperty(OriginalStoreroomProperty, ReadProperty(StoreroomProperty));
+                    LoadProperty(OriginalStoreroomDescProperty, ReadProperty(StoreroomDescProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
                 }
             }
