@@ -327,6 +327,7 @@ namespace FASTER.Application.TableLookup
                             ExceptionResources.TLTechnicianNew, this);
                     }
                     LoadProperty(TechnicianIDProperty, (int)cmd.Parameters["@p_TechnicianID"].Value);
+                    LoadProperty(OriginalPersonIDProperty, ReadProperty(PersonIDProperty));
                     
                     // The checksum is recomputed after the new ID is loaded, so that the next
                     // update's concurrency check matches the stored row.
