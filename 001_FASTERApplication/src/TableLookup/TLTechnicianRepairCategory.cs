@@ -221,6 +221,18 @@ namespace FASTER.Application.TableLookup
 							ExceptionResources.TLTechnicianRepairCategoryNew, this);
 					}
 
+					// Load the generated ID by the technician and category pair just written.
+					using (CommandWrapper idCmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.TLTechnicianRepairCategoryGet"))
+					{
+						idCmd.Parameters.Add(ctx.CreateParameter("@p_TechnicianID", this.ReadProperty(TechnicianIDProperty)));
+						idCmd.Parameters.Add(ctx.CreateParameter("@p_RepairCategoryID", this.ReadProperty(RepairCategoryIDProperty)));
+						using (NullableDataReader dr = new NullableDataReader(idCmd.ExecuteReader()))
+						{
+							if (dr.Read())
+								LoadProperty(TechnicianRepairCategoryIDProperty, dr.GetInt32("TechnicianRepairCategoryID"));
+						}
+					}
+
 					// Recompute after the write so a later update or delete from this same object
 					// compares against the values just saved.
 					LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
