@@ -209,6 +209,7 @@ namespace FASTER.Application.TableLookup
                     // The new key comes only from the output parameter; without it TireID stays
                     // zero and later updates and deletes target no row.
                     this.LoadProperty(TireIDProperty, (int)cmd.Parameters["@p_TireID"].Value);
+                    this.LoadProperty(OriginalTireProperty, this.ReadProperty(TireProperty));
                     // Taken after TireID is loaded so it matches a later fresh read of the
                     // inserted row.
                     this.LoadProperty(Crc32Property, Common.Function.GetChecksum(this.FieldManager));
@@ -243,6 +244,7 @@ namespace FASTER.Application.TableLookup
 
                     // Call Stored Procedure.
                     Common.Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, Common.ExceptionResources.TLTireUpdate, this);
+                    this.LoadProperty(OriginalTireProperty, this.ReadProperty(TireProperty));
                     // The checksum is refreshed after a successful update, otherwise the next save
                     // of this same instance would fail the concurrency check.
                     this.LoadProperty(Crc32Property, Common.Function.GetChecksum(this.FieldManager));
