@@ -183,6 +183,7 @@ namespace FASTER.Application.TableLookup
                     // The database assigns the ID through the output parameter, which is read only
                     // after the command has executed.
                     LoadProperty(TirePositionIDProperty, (int)cmd.Parameters["@p_TirePositionID"].Value);
+                    LoadProperty(OriginalTirePositionProperty, ReadProperty(TirePositionProperty));
                     // Recomputed so that the checksum matches the saved state, allowing a
                     // following save to pass CheckConcurrency.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -211,8 +212,9 @@ namespace FASTER.Application.TableLookup
                     SetParameters(ctx, cmd);
                     cmd.Parameters.Add(ctx.CreateParameter("@p_TirePositionID", ReadProperty(TirePositionIDProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLTirePositionUpdate, this);
-                    // The original name is not reloaded here, so after a rename CheckUpdate
-                    // compares against the name as first fetched.
+                    // The original name is reloaded here, so after a rename CheckUpdate
+                    // compares against the name as last saved.
+                    LoadProperty(OriginalTirePositionProperty, ReadProperty(TirePositionProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
