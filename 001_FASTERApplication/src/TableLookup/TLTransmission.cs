@@ -193,6 +193,8 @@ namespace FASTER.Application.TableLookup
 					// before the checksum is taken, or a later update would fail the concurrency
 					// check.
 					LoadProperty(TransmissionIDProperty, (int)cmd.Parameters["@p_TransmissionID"].Value);
+					LoadProperty(OriginalTransmissionProperty, ReadProperty(TransmissionProperty));
+					LoadProperty(OriginalTransmissionDescProperty, ReadProperty(TransmissionDescProperty));
 					// Recomputed after saving so the next update or delete compares against what
 					// is now stored, not against the state before this save.
 					LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -227,6 +229,8 @@ namespace FASTER.Application.TableLookup
 					Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLTransmissionUpdate, this);
 					// Same reason as after insert: without this, a second save of the same object
 					// would fail the concurrency check.
+					LoadProperty(OriginalTransmissionProperty, ReadProperty(TransmissionProperty));
+					LoadProperty(OriginalTransmissionDescProperty, ReadProperty(TransmissionDescProperty));
 					LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 				}
 			}
