@@ -303,6 +303,7 @@ namespace FASTER.Application.TableLookup
                     // The new ID comes back through the output parameter; the checksum is
                     // recomputed after it so later saves compare against the inserted state.
                     LoadProperty<int>(UnitIDProperty, Convert.ToInt32(cmd.Parameters["@p_UnitID"].Value));
+                    LoadProperty<string>(OriginalUnitMeasureProperty, ReadProperty<string>(UnitMeasureProperty));
                     LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
@@ -335,6 +336,7 @@ namespace FASTER.Application.TableLookup
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLUnitUpdate, this);
                     // Refreshed after writing so a second save of this same object passes the
                     // concurrency check.
+                    LoadProperty<string>(OriginalUnitMeasureProperty, ReadProperty<string>(UnitMeasureProperty));
                     LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
