@@ -345,11 +345,6 @@ namespace FASTER.Application.TableLookup
 				if (!rdr.IsDBNull("Numeric1")) Numeric1 = rdr.GetDecimal("Numeric1");
 				if (!rdr.IsDBNull("Numeric2")) Numeric2 = rdr.GetDecimal("Numeric2");
 				IsObsolete=rdr.GetBoolean("IsObsolete");
-
-				// The checksum is taken inside the block, after every field is set, so it covers
-				// exactly the loaded values; the Original* properties are loaded after it and so
-				// are left out of it.
-				Crc32 = Function.GetChecksum(FieldManager);
 			}
 
 			// The originals are taken from the loaded values and never from a later edit, so
@@ -357,6 +352,10 @@ namespace FASTER.Application.TableLookup
 			LoadProperty(OriginalUserCodeProperty, ReadProperty(UserCodeProperty));
 			LoadProperty(OriginalUserTypeProperty, ReadProperty(UserTypeProperty));
 			LoadProperty(OriginalUserIndexProperty, ReadProperty(UserIndexProperty));
+
+			// The checksum is taken after every field and the Original* properties are set, as
+			// after insert and update, so both cover the same values.
+			Crc32 = Function.GetChecksum(FieldManager);
 		}
 
 		/// <summary>
@@ -385,6 +384,9 @@ namespace FASTER.Application.TableLookup
 					// without marking the object dirty; the checksum is then recomputed so the
 					// next update's concurrency check matches this row.
 					LoadProperty(UserDefinedIDProperty, (Int32)cmd.Parameters["@p_UserDefinedID"].Value);
+					LoadProperty(OriginalUserCodeProperty, ReadProperty(UserCodeProperty));
+					LoadProperty(OriginalUserTypeProperty, ReadProperty(UserTypeProperty));
+					LoadProperty(OriginalUserIndexProperty, ReadProperty(UserIndexProperty));
 					LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 				}
 			}
@@ -413,6 +415,9 @@ namespace FASTER.Application.TableLookup
 					// The checksum is refreshed after a successful update; without it the next
 					// save of the same object would fail the concurrency check against its own
 					// write.
+					LoadProperty(OriginalUserCodeProperty, ReadProperty(UserCodeProperty));
+					LoadProperty(OriginalUserTypeProperty, ReadProperty(UserTypeProperty));
+					LoadProperty(OriginalUserIndexProperty, ReadProperty(UserIndexProperty));
 					LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 				}
 			}
