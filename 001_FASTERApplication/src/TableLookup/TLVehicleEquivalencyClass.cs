@@ -256,6 +256,8 @@ namespace FASTER.Application.TableLookup
                     // The new key comes back through the output parameter and is only valid after
                     // the command has run.
                     LoadProperty(VehicleEquivalencyClassIDProperty, (int)cmd.Parameters["@p_VehicleEquivalencyClassID"].Value);
+                    LoadProperty(OriginalCodeProperty, ReadProperty(VehicleEquivalencyClassCodeProperty));
+                    LoadProperty(OriginalDescriptionProperty, ReadProperty(VehicleEquivalencyClassDescProperty));
                     // The checksum is refreshed after saving so the next update compares against
                     // what was just written.
                     LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
@@ -281,6 +283,8 @@ namespace FASTER.Application.TableLookup
                     // output parameter and update as an input.
                     cmd.Parameters.Add(ctx.CreateParameter("@p_VehicleEquivalencyClassID", ReadProperty(VehicleEquivalencyClassIDProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLVehicleEquivalencyClassUpdate, this);
+                    LoadProperty(OriginalCodeProperty, ReadProperty(VehicleEquivalencyClassCodeProperty));
+                    LoadProperty(OriginalDescriptionProperty, ReadProperty(VehicleEquivalencyClassDescProperty));
 
                     // Refreshed so a second save of the same instance passes the concurrency
                     // check.
