@@ -1,5 +1,6 @@
 using System;
 using System.Security;
+using System.Web;
 using System.Web.UI.WebControls;
 using Csla;
 
@@ -30,7 +31,7 @@ namespace FASTER.Application.Common
             while (inner.InnerException != null)
                 inner = inner.InnerException;
 
-            SetExceptionMessage(inner.Message);
+            SetExceptionMessage(HttpUtility.HtmlEncode(inner.Message));
             Logger.Error(ex);
         }
 
