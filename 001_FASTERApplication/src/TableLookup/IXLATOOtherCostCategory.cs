@@ -258,10 +258,10 @@ namespace FASTER.Application.TableLookup
                         SetValues(ctx, cmd);
                         cmd.Parameters.Add(ctx.CreateParameter("@p_OtherCostCategoryID", OtherCostCategoryID));
                         Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.IXLATOOtherCostCategoryUpdate, this);
-                        // The checksum is recomputed from the saved values so that a later save of
+                        // The checksum is read back from the stored row so that a later save of
                         // this same object compares against what is now in the database, not
                         // against the values it was first loaded with.
-                        LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+                        LoadProperty(Crc32Property, Get(OtherCostCategoryID).Crc32);
                     }
                 }
             }
