@@ -204,9 +204,9 @@ namespace FASTER.Application.TableLookup
                             CommonApp.ExceptionResources.IXLATOPartStockTypeUpdate,
                             this);
 
-                        // The checksum is recomputed from the saved values, so a following save
+                        // The checksum is read back from the stored row, so a following save
                         // from this same copy passes the concurrency check.
-                        this.LoadProperty(Crc32Property, CommonApp.Function.GetChecksum(this.FieldManager));
+                        this.LoadProperty(Crc32Property, Get(PartStockTypeID).Crc32);
                     }
                 }
             }
