@@ -326,11 +326,6 @@ namespace FASTER.Application.TableLookup {
             // references under the old code, not the new one.
             LoadProperty<String>(OriginalBillCodeProperty, ReadProperty<String>(TLBillCode.BillCodeProperty));
             LoadProperty<String>(OriginalBillCodeDescProperty, ReadProperty<String>(TLBillCode.BillCodeDescProperty));
-            // The checksum is taken here, after the flags and the snapshots above are loaded and
-            // before the four special-use fields below are set. CheckConcurrency compares this
-            // value with one computed the same way from a fresh read, so both reads must run
-            // through this same method in this same order.
-            LoadProperty<UInt32>(Crc32Property, Function.GetChecksum(FieldManager));
             // The special-use fields go through their public setters, so property checks are
             // bypassed here to keep the load from being blocked by authorization or validation.
             using (BypassPropertyChecks) {
@@ -339,6 +334,10 @@ namespace FASTER.Application.TableLookup {
                 SpecialUse3 = rdr.GetNullableString("SpecialUse3");
                 SpecialUse4 = rdr.GetNullableString("SpecialUse4");
             }
+            // The checksum is taken last, over every loaded field, the special-use fields
+            // included, so it matches the one recomputed after a save. CheckConcurrency compares
+            // this value with one computed the same way from a fresh read.
+            LoadProperty<UInt32>(Crc32Property, Function.GetChecksum(FieldManager));
             /* </Load> */
 
 
@@ -364,6 +363,8 @@ namespace FASTER.Application.TableLookup {
                     // be loaded before the checksum below is computed, so the checksum covers the
                     // saved ID.
                     LoadProperty<Int32>(BillCodeIDProperty, (Int32)cmd.Parameters["@p_BillCodeID"].Value);
+                    LoadProperty<String>(OriginalBillCodeProperty, ReadProperty<String>(TLBillCode.BillCodeProperty));
+                    LoadProperty<String>(OriginalBillCodeDescProperty, ReadProperty<String>(TLBillCode.BillCodeDescProperty));
                     // The checksum is recomputed after the write so a later update's concurrency
                     // check matches this saved state.
                     LoadProperty<UInt32>(Crc32Property, Function.GetChecksum(FieldManager));
@@ -430,6 +431,8 @@ namespace FASTER.Application.TableLookup {
                         SetParameters(ctx, cmd);
                         cmd.Parameters.Add(ctx.CreateParameter("@p_BillCodeID", ReadProperty<Int32>(TLBillCode.BillCodeIDProperty)));
                         Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLBillCodeUpdate, this);
+                        LoadProperty<String>(OriginalBillCodeProperty, ReadProperty<String>(TLBillCode.BillCodeProperty));
+                        LoadProperty<String>(OriginalBillCodeDescProperty, ReadProperty<String>(TLBillCode.BillCodeDescProperty));
                         // The checksum is refreshed after a successful write. Without it, the next
                         // save of this same instance would fail CheckConcurrency against the row
                         // it just wrote.
@@ -461,8 +464,8 @@ namespace FASTER.Application.TableLookup {
                 // or vanished row fails first with the concurrency or not-exist error.
                 CheckConcurrency(criteria);
                 // Deleting is refused while any reference to the code exists. The count uses the
-                // current code value, which is the same as the stored one on a clean object.
-                if (ForeignKeyInfoList.GetForeignKeyCount("BillCode", ReadProperty<String>(BillCodeProperty)) > 0) {
+                // stored code, so an unsaved edit of the code does not hide its references.
+                if (ForeignKeyInfoList.GetForeignKeyCount("BillCode", ReadProperty<String>(OriginalBillCodeProperty)) > 0) {
                     throw new DataPortalException(ExceptionResources.DatabaseForeignKeyError, this);
                 } else {
                     using (var cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.TLBillCodeDelete")) {
