@@ -203,6 +203,7 @@ namespace FASTER.Application.TableLookup
 					// @p_ModifiedDate is added inside SetParameters. If SetParameters stops adding
 					// it, this lookup fails.
 					LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+					LoadProperty(OriginalBudgetYearProperty, ReadProperty(BudgetYearProperty));
 					// The checksum is recomputed after the database-assigned values are loaded, so
 					// the next save compares against the saved state.
 					LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -254,6 +255,7 @@ namespace FASTER.Application.TableLookup
 					// The server sets the modified date. Reading it back keeps the new checksum in
 					// step with the database row.
 					LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+					LoadProperty(OriginalBudgetYearProperty, ReadProperty(BudgetYearProperty));
 					LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 				}
 				
