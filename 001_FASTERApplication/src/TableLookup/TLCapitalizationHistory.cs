@@ -217,6 +217,7 @@ namespace FASTER.Application.TableLookup
           // The output parameter holds the new key only after the procedure ran; the cast throws
           // if it comes back DBNull, which CheckRowsAffected is expected to have caught first.
           LoadProperty(HistoryReasonIDProperty, (int)cmd.Parameters["@p_HistoryReasonID"].Value);
+          LoadProperty(OriginalRepairReasonIDProperty, ReadProperty(RepairReasonIDProperty));
 
           // Refresh checkSum
           LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
