@@ -280,6 +280,7 @@ namespace FASTER.Application.TableLookup
 					// The ID is only known after the insert, because the procedure returns it
 					// through the output parameter.
 					LoadProperty(CreditCardTypeIDProperty, (int)cmd.Parameters["@p_CreditCardTypeID"].Value);
+					LoadProperty(OriginalCreditCardTypeProperty, ReadProperty(CreditCardTypeProperty));
 					// Recomputed after the ID is loaded, so the next update compares against the
 					// saved state.
 					LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
@@ -312,6 +313,7 @@ namespace FASTER.Application.TableLookup
 					SetParameters(ctx, cmd);
 					cmd.Parameters.Add(ctx.CreateParameter("@p_CreditCardTypeID", ReadProperty(CreditCardTypeIDProperty)));
 					Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLCreditCardTypeUpdate, this);
+					LoadProperty(OriginalCreditCardTypeProperty, ReadProperty(CreditCardTypeProperty));
 					// Refreshes the checksum so a later save of the same instance passes the
 					// concurrency check.
 					LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
