@@ -263,15 +263,12 @@ namespace FASTER.Application.TableLookup
       LoadProperty(MaxLimitProperty, rdr.GetInt32("MaxLimit"));
       LoadProperty(MeterDescProperty, rdr.GetString("MeterDesc"));
       // Keeps the loaded description and repair action as the baseline that CheckUpdate compares
-      // against; these are not refreshed after Insert or Update.
+      // against; Insert and Update refresh them to the saved values.
       LoadProperty(OriginalMeterDescProperty, ReadProperty(MeterDescProperty));
       LoadProperty(IsObsoleteProperty, rdr.GetBoolean("IsObsolete"));
       LoadProperty(RepairGroupComponentActionIDProperty, rdr.GetInt32("RepairGroupComponentActionID"));
       LoadProperty(OriginalRepairGroupComponentActionIDProperty, ReadProperty(RepairGroupComponentActionIDProperty));
       LoadProperty(DefaultAcquireReadingProperty, rdr.GetNullableInt32("DefaultAcquireReading"));
-      // The checksum is taken after the core fields are loaded but before the special-use fields,
-      // so those four fields do not feed into it.
-      LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 
       // The special-use fields are set through their public setters, so property checks are
       // bypassed while loading.
@@ -282,6 +279,8 @@ namespace FASTER.Application.TableLookup
         SpecialUse3 = rdr.GetNullableString("SpecialUse3");
         SpecialUse4 = rdr.GetNullableString("SpecialUse4");
       }
+      // The checksum is taken after every field, the special-use fields included, as after a save.
+      LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
     }
 
     [Transactional(TransactionalTypes.TransactionScope)]
@@ -303,6 +302,8 @@ namespace FASTER.Application.TableLookup
 
           // The new key is only available from the output parameter after the procedure runs.
           LoadProperty(MeterTypeIDProperty, (Int32)cmd.Parameters["@p_MeterTypeID"].Value);
+          LoadProperty(OriginalMeterDescProperty, ReadProperty(MeterDescProperty));
+          LoadProperty(OriginalRepairGroupComponentActionIDProperty, ReadProperty(RepairGroupComponentActionIDProperty));
           // Recomputed after a successful insert so a later update's concurrency check compares
           // against the saved state.
           LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -327,6 +328,8 @@ namespace FASTER.Application.TableLookup
 
           cmd.Parameters.Add(ctx.CreateParameter("@p_MeterTypeID", ReadProperty(MeterTypeIDProperty)));
           Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ErrorDescriptions.TLMeterTypeUpdate, this);
+          LoadProperty(OriginalMeterDescProperty, ReadProperty(MeterDescProperty));
+          LoadProperty(OriginalRepairGroupComponentActionIDProperty, ReadProperty(RepairGroupComponentActionIDProperty));
 
           // Recomputed after the update; without this a second save from the same instance would
           // always fail the concurrency check.
