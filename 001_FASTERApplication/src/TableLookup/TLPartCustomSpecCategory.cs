@@ -311,6 +311,7 @@ namespace FASTER.Application.TableLookup
                     // is only valid after this succeeds.
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLPartCustomSpecCategoryNew, this);
                     LoadProperty(PartCustomSpecCategoryIDProperty, (int)cmd.Parameters["@p_PartCustomSpecCategoryID"].Value);
+                    LoadProperty(OriginalPartCustomSpecCategoryProperty, ReadProperty(PartCustomSpecCategoryProperty));
                     // The checksum is recomputed after the new ID is loaded so a later update
                     // compares against the saved state.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -348,6 +349,7 @@ namespace FASTER.Application.TableLookup
                     SetParameters(zennotiaConnectionManager, cmd);
                     cmd.Parameters.Add(zennotiaConnectionManager.CreateParameter("@p_PartCustomSpecCategoryID", ReadProperty(PartCustomSpecCategoryIDProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLPartCustomSpecCategoryUpdate, this);
+                    LoadProperty(OriginalPartCustomSpecCategoryProperty, ReadProperty(PartCustomSpecCategoryProperty));
 
                     // The checksum is refreshed after a successful update; without it the next
                     // save of the same object would fail its concurrency check.
