@@ -582,15 +582,13 @@ namespace FASTER.Application.TableLookup
                 ModifiedDate = dr.GetDateTime("ModifiedDate");
                 ModifiedUserID = dr.GetInt32("ModifiedUserID");
 
-                // The checksum is taken before StartDateTime and EndDateTime are loaded, so it
-                // covers the audit fields and IDs but not the period's times; CheckConcurrency
-                // compares two checksums taken at this same point, so moving this line changes
-                // what counts as a concurrent edit.
-                Crc32 = Function.GetChecksum(FieldManager);
-
                 var timeZone = Function.GetMaintShopTimeZone(MaintShopID);
                 StartDateTime = Function.ToLocalTime(dr.GetDateTime("StartDateTime"), timeZone);
                 EndDateTime = Function.ToLocalTime(dr.GetDateTime("EndDateTime"), timeZone);
+
+                // The checksum is taken after the period's times are loaded, so it covers the
+                // same fields as the checksum recomputed after an insert or update.
+                Crc32 = Function.GetChecksum(FieldManager);
             }
         }
 
