@@ -321,6 +321,8 @@ namespace FASTER.Application.TableLookup
                     cmd.Parameters.Add(mgr.CreateParameter("@p_IsObsolete", _isObsolete));
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLPumpNew, this);
+                    LoadProperty(OriginalPumpProperty, _pump);
+                    LoadProperty(OriginalPumpDescProperty, _pumpDesc);
                 }
             }
         }
@@ -345,6 +347,8 @@ namespace FASTER.Application.TableLookup
                     cmd.Parameters.Add(mgr.CreateParameter("@p_IsObsolete", _isObsolete));
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLPumpUpdate, this);
+                    LoadProperty(OriginalPumpProperty, _pump);
+                    LoadProperty(OriginalPumpDescProperty, _pumpDesc);
                 }
             }
         }
