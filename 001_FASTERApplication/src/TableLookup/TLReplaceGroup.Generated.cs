@@ -347,6 +347,8 @@ namespace FASTER.Application.TableLookup
           // The new key comes back only through the output parameter; the checksum is then
           // recomputed so a later update passes the concurrency check.
           LoadProperty(ReplaceGroupIDProperty, (int)cmd.Parameters["@p_ReplaceGroupID"].Value);
+          LoadProperty(OriginalReplaceGroupProperty, ReadProperty(ReplaceGroupProperty));
+          LoadProperty(OriginalReplaceGroupDescProperty, ReadProperty(ReplaceGroupDescProperty));
           LoadProperty<uint>(Crc32Property, FASTER.Application.Common.Function.GetChecksum(FieldManager));
         }
       }
@@ -387,6 +389,8 @@ namespace FASTER.Application.TableLookup
           FASTER.Application.Common.Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, FASTER.Application.Common.ExceptionResources.TLReplaceGroupUpdate, this);
           // Refreshing the checksum after a successful update lets the same object be saved again
           // without a false concurrency error.
+          LoadProperty(OriginalReplaceGroupProperty, ReadProperty(ReplaceGroupProperty));
+          LoadProperty(OriginalReplaceGroupDescProperty, ReadProperty(ReplaceGroupDescProperty));
           LoadProperty<uint>(Crc32Property, FASTER.Application.Common.Function.GetChecksum(FieldManager));
         }
       }
