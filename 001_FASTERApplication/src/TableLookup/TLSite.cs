@@ -377,10 +377,6 @@ namespace FASTER.Application.TableLookup
             // checked for duplicates.
             LoadProperty(OriginalSiteProperty, ReadProperty(SiteProperty));
             LoadProperty(OriginalSiteDescProperty, ReadProperty(SiteDescProperty));
-            // The checksum is taken here, before the SpecialUse fields are loaded.
-            // CheckConcurrency compares two values that were both produced at this same step of
-            // Fetch.
-            LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
 
             // Assigning through the public setters would normally run the rules and mark the
             // object dirty. Bypassing the checks keeps a freshly loaded object clean.
@@ -391,6 +387,9 @@ namespace FASTER.Application.TableLookup
                 SpecialUse3 = dr.GetNullableString("SpecialUse3");
                 SpecialUse4 = dr.GetNullableString("SpecialUse4");
             }
+            // The checksum is taken after every field, the SpecialUse ones included, is loaded,
+            // so it covers the same fields as the one taken after insert or update.
+            LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
         }
 
         /// <summary>
@@ -418,6 +417,8 @@ namespace FASTER.Application.TableLookup
                         // The checksum is recomputed after the insert, so a following update's
                         // concurrency check starts from the saved state.
                         LoadProperty(SiteIDProperty, (int)cmd.Parameters["@p_SiteID"].Value);
+                        LoadProperty(OriginalSiteProperty, ReadProperty(SiteProperty));
+                        LoadProperty(OriginalSiteDescProperty, ReadProperty(SiteDescProperty));
 
                         // insert done, set Crc32
                         LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
@@ -473,6 +474,8 @@ namespace FASTER.Application.TableLookup
                         Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLSiteUpdate, this);
 
                         // update done, set Crc32
+                        LoadProperty(OriginalSiteProperty, ReadProperty(SiteProperty));
+                        LoadProperty(OriginalSiteDescProperty, ReadProperty(SiteDescProperty));
                         LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
                     }
                 }
@@ -503,7 +506,7 @@ namespace FASTER.Application.TableLookup
                     // refused even when nothing refers to the site.
                     CheckConcurrency(criteria);
                     // Any record elsewhere that still refers to this site code blocks the delete.
-                    if (ForeignKeyInfoList.GetForeignKeyCount("Site", ReadProperty(SiteProperty)) > 0)
+                    if (ForeignKeyInfoList.GetForeignKeyCount("Site", ReadProperty(OriginalSiteProperty)) > 0)
                         throw new DataPortalException(ExceptionResources.DatabaseForeignKeyError, this);
 
                     using (var cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.TLSiteDelete"))
