@@ -307,9 +307,9 @@ namespace FASTER.Application.TableLookup
                 SpecialUse3 = rdr.GetString("SpecialUse3");
                 SpecialUse4 = rdr.GetString("SpecialUse4");
                 IsObsolete = rdr.GetBoolean("IsObsolete");
-                Crc32 = Function.GetChecksum(FieldManager);
             }
             LoadProperty(OriginalUtilizationAccountCodeProperty, ReadProperty(UtilizationAccountCodeProperty));
+            Crc32 = Function.GetChecksum(FieldManager);
         }
 
         [Transactional(TransactionalTypes.TransactionScope)]
@@ -328,6 +328,7 @@ namespace FASTER.Application.TableLookup
 
                     // load the new id
                     LoadProperty(UtilizationAccountCodeIDProperty, (int)cmd.Parameters["@p_UtilizationAccountCodeID"].Value);
+                    LoadProperty(OriginalUtilizationAccountCodeProperty, ReadProperty(UtilizationAccountCodeProperty));
                     // update (load) the timestamp value
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
@@ -348,6 +349,7 @@ namespace FASTER.Application.TableLookup
                     cmd.Parameters.Add(ctx.CreateParameter("@p_UtilizationAccountCodeID", ReadProperty(UtilizationAccountCodeIDProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLUtilizationAccountCodeUpdate, this);
 
+                    LoadProperty(OriginalUtilizationAccountCodeProperty, ReadProperty(UtilizationAccountCodeProperty));
                     // update (load) the timestamp value
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
