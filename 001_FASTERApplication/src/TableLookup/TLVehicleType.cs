@@ -261,6 +261,8 @@ namespace FASTER.Application.TableLookup
                     // covers the field values and a later concurrency check recomputes it from a
                     // row that has the real ID.
                     LoadProperty(VehicleTypeIDProperty, (int)cmd.Parameters["@p_VehicleTypeID"].Value);
+                    LoadProperty(OriginalVehicleTypeDescProperty, ReadProperty(VehicleTypeDescProperty));
+                    LoadProperty(OriginalClassIDProperty, ReadProperty(ClassIDProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
@@ -288,6 +290,8 @@ namespace FASTER.Application.TableLookup
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLVehicleTypeUpdate, this);
                     // The checksum is refreshed after a successful write so the next save compares
                     // against the values just stored, not the ones first loaded.
+                    LoadProperty(OriginalVehicleTypeDescProperty, ReadProperty(VehicleTypeDescProperty));
+                    LoadProperty(OriginalClassIDProperty, ReadProperty(ClassIDProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
