@@ -220,6 +220,7 @@ namespace FASTER.Application.TableLookup
                     // The new ID can only be read from the output parameter after ExecuteNonQuery
                     // has run.
                     LoadProperty(VendorCategoryIDProperty, (int)cm.Parameters["@p_VendorCategoryID"].Value);
+                    LoadProperty(OriginalVendorCategoryProperty, this.ReadProperty(VendorCategoryProperty));
                     // The checksum is recomputed after the ID is set. Without this, a later save
                     // from the same object would fail the concurrency check against its own row.
                     LoadProperty(Crc32Property, FASTER.Application.Common.Function.GetChecksum(this.FieldManager));
@@ -253,6 +254,7 @@ namespace FASTER.Application.TableLookup
                     Function.CheckRowsAffected(cm.ExecuteNonQuery(), true, ExceptionResources.TLVendorCategoryUpdate, this);
                     // The checksum is refreshed from the values just saved, so the object can be
                     // saved again without reloading.
+                    LoadProperty(OriginalVendorCategoryProperty, this.ReadProperty(VendorCategoryProperty));
                     LoadProperty(Crc32Property, FASTER.Application.Common.Function.GetChecksum(this.FieldManager));
                 }
             }
