@@ -276,8 +276,7 @@ namespace FASTER.Application.TableLookup
                     // The new key only exists after ExecuteNonQuery; the checksum is then
                     // recomputed so an immediate update of this object passes CheckConcurrency.
                     LoadProperty(VendorRoleIDProperty, (int)cmd.Parameters["@p_VendorRoleID"].Value);
-                    // OriginalVendorRole is not refreshed here, so it still holds its earlier
-                    // value after an insert.
+                    LoadProperty(OriginalVendorRoleProperty, ReadProperty(VendorRoleProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
@@ -311,6 +310,7 @@ namespace FASTER.Application.TableLookup
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLVendorRoleUpdate, this);
                     // Recomputed after a successful update so the next save compares against the
                     // values just written.
+                    LoadProperty(OriginalVendorRoleProperty, ReadProperty(VendorRoleProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
