@@ -184,6 +184,7 @@ namespace FASTER.Application.TableLookup
                     // The key is known only after the insert runs; the checksum is then recomputed
                     // so a later delete passes CheckConcurrency.
                     LoadProperty(HistoryReasonIDProperty, (int)cmd.Parameters["@p_HistoryReasonID"].Value);
+                    LoadProperty(OriginalRepairReasonIDProperty, ReadProperty(RepairReasonIDProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
