@@ -344,6 +344,8 @@ namespace FASTER.Application.TableLookup
                     LoadProperty(WorkOrderStatusIDProperty, (Int32)cmd.Parameters["@p_WorkOrderStatusID"].Value);
                     // The checksum is recomputed after the save so that the next update compares
                     // against the values just written.
+                    LoadProperty(OriginalStatusProperty, Status);
+                    LoadProperty(OriginalStatusDescProperty, StatusDesc);
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
@@ -368,6 +370,8 @@ namespace FASTER.Application.TableLookup
                     // insert gets it as an output parameter instead.
                     cmd.Parameters.Add(ctx.CreateParameter("@p_WorkOrderStatusID", ReadProperty(WorkOrderStatusIDProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLWorkOrderStatusUpdate, this);
+                    LoadProperty(OriginalStatusProperty, Status);
+                    LoadProperty(OriginalStatusDescProperty, StatusDesc);
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
@@ -391,6 +395,8 @@ namespace FASTER.Application.TableLookup
         [Transactional(TransactionalTypes.TransactionScope)]
         protected override void DataPortal_DeleteSelf()
         {
+            // Only a loaded object holds a checksum to compare; the static Delete does not.
+            CheckConcurrency(ReadProperty(WorkOrderStatusIDProperty));
             DataPortal_Delete(ReadProperty(WorkOrderStatusIDProperty));
         }
 
@@ -403,9 +409,6 @@ namespace FASTER.Application.TableLookup
         {
             using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager())
             {
-                // Deletion also verifies the checksum, so a row changed by someone else since it
-                // was read cannot be deleted.
-                CheckConcurrency(workOrderStatusID);
                 using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.TLWorkOrderStatusDelete"))
                 {
                    
