@@ -30,8 +30,8 @@ namespace FASTER.Application.TableLookup {
 		private static readonly PropertyInfo<bool> IsBillableProperty = RegisterProperty<bool>(new PropertyInfo<bool>("IsBillable", "Is Billable"));
 		private static readonly PropertyInfo<bool> IsObsoleteProperty = RegisterProperty<bool>(new PropertyInfo<bool>("IsObsolete", "Is Obsolete"));
 		/// <summary>
-		/// The Original* values are copied from the loaded row in Fetch and are never set
-		/// elsewhere, so CheckUpdate can tell whether the duplicate key changed since load.
+		/// The Original* values are copied from the loaded row in Fetch and refreshed after insert
+		/// and update, so CheckUpdate can tell whether the duplicate key changed since load.
 		/// </summary>
 		private static readonly PropertyInfo<int> OriginalRepairScheduleIDProperty = RegisterProperty<int>(new PropertyInfo<int>("OriginalRepairScheduleID", "Original Repair Schedule ID"));
 		private static readonly PropertyInfo<int> OriginalRepairGroupComponentActionIDProperty = RegisterProperty<int>(new PropertyInfo<int>("OriginalRepairGroupComponentActionID", "Original Repair Group Component Action ID"));
@@ -219,6 +219,9 @@ namespace FASTER.Application.TableLookup {
 					// The new ID is read back from the output parameter, and the checksum is
 					// refreshed so a later save compares against the stored state.
 					LoadProperty(RepairRequestIDProperty, (int)cmd.Parameters["@p_RepairRequestID"].Value);
+					LoadProperty(OriginalRepairScheduleIDProperty, ReadProperty(RepairScheduleIDProperty));
+					LoadProperty(OriginalRepairGroupComponentActionIDProperty, ReadProperty(RepairGroupComponentActionIDProperty));
+					LoadProperty(OriginalIsBillableProperty, ReadProperty(IsBillableProperty));
 					LoadProperty(Crc32Property, Common.Function.GetChecksum(FieldManager));
 				}
 			}
@@ -246,6 +249,9 @@ namespace FASTER.Application.TableLookup {
 
 					// The checksum is recalculated from the saved values, otherwise the next save
 					// of this same instance would fail the concurrency check.
+					LoadProperty(OriginalRepairScheduleIDProperty, ReadProperty(RepairScheduleIDProperty));
+					LoadProperty(OriginalRepairGroupComponentActionIDProperty, ReadProperty(RepairGroupComponentActionIDProperty));
+					LoadProperty(OriginalIsBillableProperty, ReadProperty(IsBillableProperty));
 					LoadProperty(Crc32Property, Common.Function.GetChecksum(FieldManager));
 				}
 			}
