@@ -292,6 +292,7 @@ namespace FASTER.Application.TableLookup
                     cmd.Parameters.Add(ctx.CreateOutParameter("@p_AttachCategoryID", DbType.Int32));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLAttachCategoryNew, this);
                     this.LoadProperty(AttachCategoryIDProperty, (int)cmd.Parameters["@p_AttachCategoryID"].Value);
+                    this.LoadProperty(OriginalCategoryNameProperty, this.ReadProperty(CategoryNameProperty));
                     // The checksum is taken over the field values after the new ID is loaded, so
                     // it matches what a later Get of the same row would compute, and the next
                     // update's concurrency check passes.
@@ -330,6 +331,7 @@ namespace FASTER.Application.TableLookup
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLAttachCategoryUpdate, this);
                     // The checksum is refreshed after a successful write so a second save of the
                     // same instance compares against the row as now stored.
+                    this.LoadProperty(OriginalCategoryNameProperty, this.ReadProperty(CategoryNameProperty));
                     this.LoadProperty<uint>(Crc32Property, Function.GetChecksum(this.FieldManager));
                 }
             }
