@@ -269,6 +269,8 @@ namespace FASTER.Application.TableLookup
                     cmd.Parameters.Add(ctx.CreateOutParameter("@p_BudgetStatusID", DbType.Int32));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLBudgetStatusNew, this);
                     LoadProperty(BudgetStatusIDProperty, (int)cmd.Parameters["@p_BudgetStatusID"].Value);
+                    LoadProperty(OriginalBudgetStatusProperty, ReadProperty(BudgetStatusProperty));
+                    LoadProperty(OriginalBudgetStatusDescProperty, ReadProperty(BudgetStatusDescProperty));
                     // The checksum is rebuilt after the ID is loaded, so a later update sees the
                     // saved state rather than the new, unsaved one.
                     LoadProperty(_Crc32Property, Function.GetChecksum(this.FieldManager));
@@ -301,6 +303,8 @@ namespace FASTER.Application.TableLookup
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLBudgetStatusUpdate, this);
                     // The checksum is recomputed from the saved values, so a second save of this
                     // instance can pass the concurrency check.
+                    LoadProperty(OriginalBudgetStatusProperty, ReadProperty(BudgetStatusProperty));
+                    LoadProperty(OriginalBudgetStatusDescProperty, ReadProperty(BudgetStatusDescProperty));
                     LoadProperty(_Crc32Property, Function.GetChecksum(this.FieldManager));
                 }
             }
