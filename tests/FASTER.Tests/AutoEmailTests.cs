@@ -123,6 +123,26 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void TemplateBodyWithACalendarAppointmentIsSavedAgain()
+        {
+            AutoEmailTemplateBody body = AutoEmailTemplateBody.NewAutoEmailTemplateBody();
+            body.AutoEmailTemplateID = NewTemplate("Job 8 " + Guid.NewGuid().ToString("N"));
+            body.Message = "<p>first</p>";
+            body.EmailFrom = "fleet@localhost";
+            body.IsIncludeCalendarAppointment = true;
+            body = body.Save();
+            body.Message = "<p>second</p>";
+            body.Save();
+
+            AutoEmailTemplateBody fetched = AutoEmailTemplateBody.Get(body.AutoEmailTemplateBodyID);
+            fetched.Message = "<p>third</p>";
+            fetched = fetched.Save();
+            fetched.Message = "<p>fourth</p>";
+            fetched.Save();
+            Assert.Equal("<p>fourth</p>", AutoEmailTemplateBody.Get(body.AutoEmailTemplateBodyID).Message);
+        }
+
+        [Fact]
         public void NotificationLogListLoadsTheContactAnEntryWasSentTo()
         {
             string token = Guid.NewGuid().ToString("N");
@@ -162,6 +182,15 @@ namespace FASTER.Tests
             PmSchedulerInfo schedule = SaveSchedule(RecurrenceType.Weekly, 2, mondayAndWednesday, null, new DateTime(2024, 3, 7), new DateTime(2024, 3, 31), 9, 30);
             Assert.Equal(Dates(9, 30, new DateTime(2024, 3, 11), new DateTime(2024, 3, 13), new DateTime(2024, 3, 25), new DateTime(2024, 3, 27)),
                 schedule.GerRecurrenceDates());
+        }
+
+        [Fact]
+        public void WeeklyRecurrenceEndingInsideItsFirstWeekStopsAtTheRangeEnd()
+        {
+            int mondayAndWednesday = PmScheduler.NewPmScheduler().CalculateWeekDaysBitMask(false, true, false, true, false, false, false);
+            // Monday 4 March 2024 to Tuesday 5 March 2024, every week at 09:30.
+            PmSchedulerInfo schedule = SaveSchedule(RecurrenceType.Weekly, 1, mondayAndWednesday, null, new DateTime(2024, 3, 4), new DateTime(2024, 3, 5), 9, 30);
+            Assert.Equal(Dates(9, 30, new DateTime(2024, 3, 4)), schedule.GerRecurrenceDates());
         }
 
         private static PmSchedulerInfo SaveSchedule(RecurrenceType type, int? recurEvery, int? weekDays, bool? dayType,

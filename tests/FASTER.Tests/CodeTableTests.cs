@@ -125,6 +125,105 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void CodesAreSavedAgainFromTheCopyTheirSaveGaveBack()
+        {
+            // After an insert and after a rename, the copy a save gives back holds the stored
+            // row's original codes and checksum, so saving it again is neither a duplicate of its
+            // own row nor a concurrent change.
+            var acquireType = NewAcquireType();
+            acquireType.AcquireType = "Renamed " + Code(8);
+            acquireType = acquireType.Save();
+            acquireType.IsObsolete = true;
+            acquireType.Save();
+            Assert.True(TLAcquireType.Get(acquireType.AcquireTypeID).IsObsolete);
+
+            var status = TLAccountStatus.NewTLAccountStatus();
+            status.AccountStatus = Code(4);
+            status.AccountStatusDesc = "Status " + Code(8);
+            status = status.Save();
+            status.AccountStatusDesc = "Renamed " + Code(8);
+            status = status.Save();
+            status.IsObsolete = true;
+            status.Save();
+            Assert.True(TLAccountStatus.Get(status.AccountStatusID).IsObsolete);
+
+            var added = TLClass.NewTLClass();
+            added.Class = Code(8);
+            added.ClassDesc = "Class " + Code(8);
+            added = added.Save();
+            added.ClassDesc = "Renamed " + Code(8);
+            added = added.Save();
+            added.IsObsolete = true;
+            added.Save();
+            Assert.True(TLClass.Get(added.ClassID).IsObsolete);
+
+            var department = TLDepartment.NewTLDepartment();
+            department.Department = Code(8);
+            department.DepartmentDesc = "Department " + Code(8);
+            department = department.Save();
+            department.DepartmentDesc = "Renamed " + Code(8);
+            department = department.Save();
+            department.IsObsolete = true;
+            department.Save();
+            Assert.True(TLDepartment.Get(department.DepartmentID).IsObsolete);
+
+            var rate = TLLaborFlatRate.NewTLLaborFlatRate();
+            rate.RepairGroupComponentActionID = 1;
+            rate.LaborFlatRateTypeID = 1;
+            rate.AssetNumber = Code(10);
+            rate.Rate = 10m;
+            rate = rate.Save();
+            rate.AssetNumber = Code(10);
+            rate = rate.Save();
+            rate.Rate = 14m;
+            rate.Save();
+            Assert.Equal(14m, TLLaborFlatRate.Get(rate.LaborFlatRateID).Rate);
+
+            var shop = NewShop(1);
+            shop.TimeZoneID = 2;
+            shop = shop.Save();
+            shop.MaintShopDesc = "Renamed " + Code(12);
+            shop.Save();
+            Assert.Equal(shop.MaintShopDesc, TLMaintShop.Get(shop.MaintShopID).MaintShopDesc);
+
+            var person = Person.NewPerson();
+            person.FirstName = "Pat";
+            person.LastName = Code(10);
+            person.EmployeeTitle = "Clerk";
+            person.TimeZoneID = 1;
+            person = person.Save();
+            person.LastName = Code(10);
+            person = person.Save();
+            person.EmployeeTitle = "Driver";
+            person.Save();
+            Assert.Equal("Driver", Person.Get(person.PersonID).EmployeeTitle);
+        }
+
+        [Fact]
+        public void CodeIsDeletedByItsIDAndUnderItsStoredCode()
+        {
+            var action = TLRepairAction.NewTLRepairAction();
+            action.Action = Code(3);
+            action.ActionDesc = "Action " + Code(8);
+            action = action.Save();
+            TLRepairAction.Delete(action.RepairActionID);
+            Assert.Throws<DataPortalException>(() => TLRepairAction.Get(action.RepairActionID));
+
+            // A code edited and then deleted without a save goes under the code it is stored by.
+            var site = TLFuelSite.NewTLFuelSite();
+            site.FuelSite = Code(8);
+            site.FuelSiteDesc = "Site " + Code(8);
+            site = site.Save();
+            site.FuelSite = Code(8);
+            site = site.Save();
+            string stored = site.FuelSite;
+            site.FuelSite = Code(8);
+            site.Delete();
+            site.Save();
+            Assert.Throws<DataPortalException>(() => TLFuelSite.Get(stored));
+        }
+
+        [Fact]
         public void ShopInUseCannotBeDeleted()
         {
             var shop = NewShop(1);

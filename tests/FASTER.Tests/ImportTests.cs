@@ -115,6 +115,25 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void ErrorLogIsSavedAgainAndDeletedByItsID()
+        {
+            string name = "Readings" + Code(6) + ".csv";
+            var log = ImportExportErrorLog.NewImportExportErrorLog();
+            log.Ief = Encoding.UTF8.GetBytes("AssetNumber,Reading\n" + Code(8) + ",100");
+            log.IefFileName = name;
+            log.ErrorFileName = "Error" + name;
+            log.IsImport = true;
+            log = log.Save();
+            log.ErrorFileName = "Errors" + name;
+            log = log.Save();
+            Assert.Equal("Errors" + name, ImportExportErrorLog.Get(log.ImportExportErrorLogID).ErrorFileName);
+
+            ImportExportErrorLog.DeleteImportExportErrorLog(log.ImportExportErrorLogID);
+            var ex = Assert.Throws<DataPortalException>(() => ImportExportErrorLog.Get(log.ImportExportErrorLogID));
+            Assert.Equal(ExceptionResources.ImportExportErrorLogGet, ex.BusinessException.Message);
+        }
+
+        [Fact]
         public void MeterReadingsAreImportedFromAFile()
         {
             var meter = NewOdometer();

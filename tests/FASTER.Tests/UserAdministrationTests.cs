@@ -142,6 +142,40 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void UserIsSavedAgainFromTheCopyItsSaveGaveBack()
+        {
+            TestConfiguration.SignInAsAdmin();
+            User user = NewUser();
+            user.UserDesc = Unique("Desc");
+            user = user.Save();
+            user.UserName = Unique("user");
+            user = user.Save();
+            user.UserDesc = Unique("Desc");
+            user.Save();
+            Assert.Equal(user.UserDesc, User.GetUser(user.UserID).UserDesc);
+        }
+
+        [Fact]
+        public void RoleIsSavedAgainAndDeletedByItsID()
+        {
+            TestConfiguration.SignInAsAdmin();
+            Role role = NewRole();
+            role.RoleDesc = Unique("Desc");
+            role = role.Save();
+            Role stale = Role.GetRole(role.RoleID);
+            role.RoleName = Unique("Role");
+            role = role.Save();
+            role.RoleDesc = Unique("Desc");
+            role = role.Save();
+
+            // A copy loaded before those saves is still refused.
+            stale.Delete();
+            Assert.Throws<DataPortalException>(() => stale.Save());
+            Role.DeleteRole(role.RoleID);
+            Assert.Throws<DataPortalException>(() => Role.GetRole(role.RoleID));
+        }
+
+        [Fact]
         public void ApplyToUserGivesEveryListedUserTheAssignments()
         {
             TestConfiguration.SignInAsAdmin();
