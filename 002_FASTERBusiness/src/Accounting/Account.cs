@@ -335,6 +335,8 @@ namespace FASTER.Business.Accounting
                     LoadProperty(AccountIDProperty, (int)cmd.Parameters["@p_AccountID"].Value);
                     LoadProperty(CreatedDateProperty, (DateTime)cmd.Parameters["@p_CreateDate"].Value);
                     
+                    LoadProperty(OriginalNameProperty, ReadProperty(NameProperty));
+                    LoadProperty(OriginalAccountNumberProperty, ReadProperty(NumberProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 
                 }
@@ -376,6 +378,8 @@ namespace FASTER.Business.Accounting
 
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
                   
+                    LoadProperty(OriginalNameProperty, ReadProperty(NameProperty));
+                    LoadProperty(OriginalAccountNumberProperty, ReadProperty(NumberProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
