@@ -387,6 +387,9 @@ namespace FASTER.Business.Accounting
                     LoadProperty(CreatedDateProperty, (DateTime)cmd.Parameters["@p_CreatedDate"].Value);
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
 
+                    LoadProperty(OriginalAccountElementTypeIDProperty, ReadProperty(AccountElementTypeIDProperty));
+                    LoadProperty(OriginalActiveIDProperty, ReadProperty(ActiveIDProperty));
+                    LoadProperty(OriginalPositionProperty, ReadProperty(PositionProperty));
                     // The checksum is recomputed after the new ID and dates are loaded, so a later
                     // update compares against the saved state.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -418,6 +421,9 @@ namespace FASTER.Business.Accounting
 
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
 
+                    LoadProperty(OriginalAccountElementTypeIDProperty, ReadProperty(AccountElementTypeIDProperty));
+                    LoadProperty(OriginalActiveIDProperty, ReadProperty(ActiveIDProperty));
+                    LoadProperty(OriginalPositionProperty, ReadProperty(PositionProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
