@@ -212,6 +212,9 @@ namespace FASTER.Business.Accounting
 					// The modified date comes from the output parameter that was added in the
 					// shared value setup.
 					LoadProperty(ModifiedDateProperty, ((DateTime)cmd.Parameters["@p_ModifiedDate"].Value));
+					LoadProperty(OriginalCreditCardTypeIDProperty, ReadProperty(CreditCardTypeIDProperty));
+					LoadProperty(OriginalCardHolderNameProperty, ReadProperty(CardHolderNameProperty));
+					LoadProperty(OriginalLastFourDigitsProperty, ReadProperty(LastFourDigitsProperty));
 					LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 				}
 			}
@@ -234,6 +237,9 @@ namespace FASTER.Business.Accounting
 
 					Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.CreditCardUpdate, this);
 					LoadProperty(ModifiedDateProperty, ((DateTime)cmd.Parameters["@p_ModifiedDate"].Value));
+					LoadProperty(OriginalCreditCardTypeIDProperty, ReadProperty(CreditCardTypeIDProperty));
+					LoadProperty(OriginalCardHolderNameProperty, ReadProperty(CardHolderNameProperty));
+					LoadProperty(OriginalLastFourDigitsProperty, ReadProperty(LastFourDigitsProperty));
 					LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 				}
 			}
