@@ -596,6 +596,10 @@ namespace FASTER.Business.Accounting
                     LoadProperty(CreatedDateProperty, (DateTime)cmd.Parameters["@p_CreatedDate"].Value);
                     // @p_ModifiedDate is the out parameter added in SetParameters.
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(OriginalIsDefaultProperty, ReadProperty(IsDefaultProperty));
+                    LoadProperty(OriginalBudgetIDProperty, ReadProperty(BudgetIDProperty));
+                    LoadProperty(OriginalCreditCardIDProperty, ReadProperty(CreditCardIDProperty));
+                    LoadProperty(OriginalEncumberedProperty, ReadProperty(EncumberedProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 } // cmd is closed and disposed here
             } // ctx is closed and disposed here
@@ -655,6 +659,10 @@ namespace FASTER.Business.Accounting
 
                     // Retrieve values from OUT parameters
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(OriginalIsDefaultProperty, ReadProperty(IsDefaultProperty));
+                    LoadProperty(OriginalBudgetIDProperty, ReadProperty(BudgetIDProperty));
+                    LoadProperty(OriginalCreditCardIDProperty, ReadProperty(CreditCardIDProperty));
+                    LoadProperty(OriginalEncumberedProperty, ReadProperty(EncumberedProperty));
                     // Recomputes the checksum after the save so that a later save on this instance
                     // passes CheckConcurrency.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
