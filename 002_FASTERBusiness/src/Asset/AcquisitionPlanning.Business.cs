@@ -769,6 +769,8 @@ namespace FASTER.Business.Asset
                     // The recipients are saved under the new ID inside the same transaction scope.
                     // If this fails, the inserted row is rolled back with it.
                     ReadProperty(AcquisitionEmailNotificationListProperty).Update(ReadProperty(AcquisitionIDProperty));
+                    LoadProperty(OriginalAcquisitionNumberProperty, ReadProperty(AcquisitionNumberProperty));
+                    LoadProperty(OriginalAcquisitionOrganizationProperty, ReadProperty(AcquisitionOrganizationProperty));
                     // The checksum is recomputed after the save so that a later update or delete
                     // through this same instance matches the stored row and passes
                     // CheckConcurrency.
@@ -801,6 +803,8 @@ namespace FASTER.Business.Asset
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.AcquisitionPlanningUpdate, this);
 
                     ReadProperty(AcquisitionEmailNotificationListProperty).Update(ReadProperty(AcquisitionIDProperty));
+                    LoadProperty(OriginalAcquisitionNumberProperty, ReadProperty(AcquisitionNumberProperty));
+                    LoadProperty(OriginalAcquisitionOrganizationProperty, ReadProperty(AcquisitionOrganizationProperty));
                     // The checksum is refreshed for the same reason as on insert: the next save
                     // through this instance compares against it.
                     LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
