@@ -570,6 +570,9 @@ namespace FASTER.Business.Asset
 
                     ReadProperty(ContactRoleListProperty).Update(ReadProperty(ContactIDProperty));
 
+                    LoadProperty(OriginalPersonIDProperty, ReadProperty(PersonIDProperty));
+                    LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
+                    LoadProperty(OriginalContactStartDateProperty, ReadProperty(ContactStartDateProperty));
                     // The checksum is recomputed after the insert and role update, so the next
                     // save is checked against the state just written.
                     LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
@@ -602,6 +605,9 @@ namespace FASTER.Business.Asset
 
                     ReadProperty(ContactRoleListProperty).Update(ReadProperty(ContactIDProperty));
 
+                    LoadProperty(OriginalPersonIDProperty, ReadProperty(PersonIDProperty));
+                    LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
+                    LoadProperty(OriginalContactStartDateProperty, ReadProperty(ContactStartDateProperty));
                     // The checksum is refreshed for the same reason as on insert. Without this, a
                     // second save of the same object would fail the concurrency check.
                     LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
