@@ -416,6 +416,8 @@ namespace FASTER.Business.Asset
                     // inside the same transaction.
                     ReadProperty(UsageListProperty).Update(this);
 
+                    LoadProperty(OriginalAssetNumberProperty, ReadProperty(AssetNumberProperty));
+                    LoadProperty(OriginalAssetOrganizationProperty, ReadProperty(AssetOrganizationProperty));
                     // Refreshed after a successful write, so the next Save compares against the
                     // row just written rather than the row first fetched. ModifiedDate is loaded
                     // just before this, so the new date is part of the checksum.
