@@ -574,16 +574,14 @@ namespace FASTER.Business.Asset
             LoadProperty(OriginalAssetIDProperty, rdr.GetInt32("AssetID"));
             LoadProperty(MeterTypeIDProperty, rdr.GetInt32("MeterTypeID"));
             LoadProperty(RepairGroupComponentActionIDProperty, rdr.GetInt32("RepairGroupComponentActionID"));
-            // The checksum is taken at this point of the load, before the four flag fields below
-            // are read. CheckConcurrency compares this value with one from a freshly fetched copy
-            // that goes through this same method, so both sides are built the same way. Moving
-            // this line, or adding fields above it, changes every stored checksum and makes
-            // objects already held in memory fail the concurrency check on their next save.
-            LoadProperty(Crc32Property, FASTER.Application.Common.Function.GetChecksum(FieldManager));
             LoadProperty(IsRequiredWorkOrderProperty, rdr.GetBoolean("IsRequiredWorkOrder"));
             LoadProperty(IsRequiredFuelProperty, rdr.GetBoolean("IsRequiredFuel"));
             LoadProperty(IsRequiredTelematicsProperty, rdr.GetBoolean("IsRequiredTelematics"));
             LoadProperty(ValidateOnImportProperty, rdr.GetBoolean("ValidateOnImport"));
+            // The checksum is taken after every field, the four flags included, as it is after a
+            // save. CheckConcurrency compares this value with one from a freshly fetched copy
+            // that goes through this same method, so both sides are built the same way.
+            LoadProperty(Crc32Property, FASTER.Application.Common.Function.GetChecksum(FieldManager));
         }
 
         [Transactional(TransactionalTypes.TransactionScope)]
@@ -618,6 +616,8 @@ namespace FASTER.Business.Asset
                         //insert meter transaction
                         MeterTransactionInsert(MeterSource);
 
+                        LoadProperty(OriginalMeterTypeIDProperty, ReadProperty(MeterTypeIDProperty));
+                        LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
                         // The checksum is computed last, after MeterID and the dates are set, so
                         // it matches what a later fetch of this row produces.
                         Crc32 = Function.GetChecksum(FieldManager);
@@ -713,6 +713,8 @@ namespace FASTER.Business.Asset
                     // The new ModifiedDate and checksum are stored so that the next save of this
                     // same object passes CheckConcurrency against the row it just wrote.
                     LoadProperty(ModifiedDateProperty, (DateTime)(cmd.Parameters["@p_ModifiedDate"].Value));
+                    LoadProperty(OriginalMeterTypeIDProperty, ReadProperty(MeterTypeIDProperty));
+                    LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
                     LoadProperty(Crc32Property, FASTER.Application.Common.Function.GetChecksum(FieldManager));
                 }
                 ApplicationContext.LocalContext.Remove("conn");
