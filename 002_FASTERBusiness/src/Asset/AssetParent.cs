@@ -287,6 +287,7 @@ namespace FASTER.Business.Asset
                 cm.Parameters.Add(cmw.CreateParameter("@p_LinkStatusID", ReadProperty(LinkStatusIDProperty)));
                 
                 Function.CheckRowsAffected(cm.ExecuteNonQuery(), false, ExceptionResources.AssetParentNew, this);
+                LoadProperty(OriginalChildAssetIDProperty, ReadProperty(ChildAssetIDProperty));
                 // Takes the checksum again so a later update on this instance compares against the
                 // state just inserted.
                 LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -308,6 +309,7 @@ namespace FASTER.Business.Asset
                     cm.Parameters.Add(cmw.CreateParameter("@p_AssetID", ReadProperty(AssetIDProperty)));
                     
                     Function.CheckRowsAffected(cm.ExecuteNonQuery(), true, ExceptionResources.AssetParentUpdate, this);
+                    LoadProperty(OriginalChildAssetIDProperty, ReadProperty(ChildAssetIDProperty));
                     // Takes the checksum again after the write so a second Save on the same
                     // instance passes CheckConcurrency.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
