@@ -310,6 +310,8 @@ namespace FASTER.Business.Asset
                         LoadProperty(AssetPmIDProperty, (int)cmd.Parameters["@p_AssetPmID"].Value);
                     }
                 }                               
+                LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
+                LoadProperty(OriginalPmProperty, ReadProperty(PmProperty));
                 // Refreshed so a later update or delete of this same instance passes
                 // CheckConcurrency without being reloaded.
                 LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
@@ -342,6 +344,8 @@ namespace FASTER.Business.Asset
                     cmd.Parameters.Add(ctx.CreateParameter("@p_Pm", ReadProperty(PmProperty)));
                     cmd.Parameters.Add(ctx.CreateParameter("@p_ContextInfo", ApplicationContext.User.Identity.Name));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.AssetPmUpdate, this);
+                    LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
+                    LoadProperty(OriginalPmProperty, ReadProperty(PmProperty));
                     this.LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
                 }
             }
