@@ -295,6 +295,9 @@ namespace FASTER.Business.Asset
                     SetValues(ctx, cmd);
                     // An insert that affects no rows raises AssetPmFuelCycleNew.
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.AssetPmFuelCycleNew, this);
+                    LoadProperty(OriginalAssetPmIDProperty, ReadProperty(AssetPmIDProperty));
+                    LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
+                    LoadProperty(OriginalFuelIDProperty, ReadProperty(FuelIDProperty));
                     // The checksum is recomputed from the values just written so that a later
                     // update or delete of this same instance passes CheckConcurrency. Without it
                     // the stored checksum would describe the old values.
@@ -338,6 +341,9 @@ namespace FASTER.Business.Asset
                 {
                     SetValues(ctx, cmd);
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.AssetPmFuelCycleUpdate, this);
+                    LoadProperty(OriginalAssetPmIDProperty, ReadProperty(AssetPmIDProperty));
+                    LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
+                    LoadProperty(OriginalFuelIDProperty, ReadProperty(FuelIDProperty));
                     // Refreshing the checksum here lets the same instance be saved again without a
                     // false concurrency failure.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
