@@ -373,6 +373,8 @@ namespace FASTER.Business.Asset
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true,
                         ExceptionResources.AssetPmMeterCycleNew, this);
 
+                    LoadProperty<int>(OriginalAssetPmIDProperty, ReadProperty<int>(AssetPmIDProperty));
+                    LoadProperty<int>(OriginalAssetMeterIDProperty, ReadProperty<int>(AssetMeterIDProperty));
                     LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
@@ -410,6 +412,8 @@ namespace FASTER.Business.Asset
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true,
                         ExceptionResources.AssetPmMeterCycleUpdate,this);
 
+                    LoadProperty<int>(OriginalAssetPmIDProperty, ReadProperty<int>(AssetPmIDProperty));
+                    LoadProperty<int>(OriginalAssetMeterIDProperty, ReadProperty<int>(AssetMeterIDProperty));
                     LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
