@@ -696,6 +696,8 @@ namespace FASTER.Business.Asset
                         LoadProperty(AssetSaIDProperty, cmd.Parameters["@p_AssetSaID"].Value);
                     }
                 }
+                LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
+                LoadProperty(OriginalSaIDProperty, ReadProperty(SaIDProperty));
                 // Calculate the checksum and storing
                 LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
             }
@@ -842,6 +844,8 @@ namespace FASTER.Business.Asset
                     }
                 }
 
+                LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
+                LoadProperty(OriginalSaIDProperty, ReadProperty(SaIDProperty));
                 // Calculate the checksum and storing
                 LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
             }
