@@ -711,6 +711,8 @@ namespace FASTER.Business.Asset
 
                     ReadProperty(ContactRoleListProperty).Update(ReadProperty(ContactIDProperty));
 
+                    LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
+                    LoadProperty(OriginalPersonIDProperty, ReadProperty(PersonIDProperty));
                     // The checksum is recomputed after saving so the next update compares against
                     // the state just written, not the state first loaded.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -769,6 +771,8 @@ namespace FASTER.Business.Asset
                     // failure rolls back the contact update too.
                     ReadProperty(ContactRoleListProperty).Update(ReadProperty(ContactIDProperty));
 
+                    LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
+                    LoadProperty(OriginalPersonIDProperty, ReadProperty(PersonIDProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
