@@ -291,6 +291,8 @@ namespace FASTER.Business.Asset
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true,
                        ExceptionResources.AssetFuelNew, this);
 
+                    LoadProperty(OriginalHistoryQtyReferenceProperty, ReadProperty(HistoryQtyReferenceProperty));
+                    LoadProperty(OriginalFuelIDProperty, ReadProperty(FuelIDProperty));
                     // Recomputes the checksum so that a later save of the returned object passes
                     // the concurrency check against the row just written.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -319,9 +321,6 @@ namespace FASTER.Business.Asset
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true,
                        ExceptionResources.AssetFuelNew, this);
 
-                    // Same reason as the insert: the new checksum must match the row as it is now
-                    // stored.
-                    LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                     // History columns are moved only when a slot is set and differs from the
                     // loaded one. This runs after the row update inside the same transaction
                     // scope, so a failure rolls both back.
@@ -332,6 +331,11 @@ namespace FASTER.Business.Asset
                             UpdateHistoryQtyRefInHistory();
                         }
                     }
+                    LoadProperty(OriginalHistoryQtyReferenceProperty, ReadProperty(HistoryQtyReferenceProperty));
+                    LoadProperty(OriginalFuelIDProperty, ReadProperty(FuelIDProperty));
+                    // Same reason as the insert: the new checksum must match the row as it is now
+                    // stored.
+                    LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
         }
