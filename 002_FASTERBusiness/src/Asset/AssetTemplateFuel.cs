@@ -284,6 +284,8 @@ namespace FASTER.Business.Asset
 					// The insert must affect rows, otherwise an exception is thrown and the
 					// transaction scope rolls back.
 					Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.AssetFuelNew, this);
+					LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
+					LoadProperty(OriginalFuelIDProperty, ReadProperty(FuelIDProperty));
 					// update crc
 					LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 				}
@@ -303,6 +305,8 @@ namespace FASTER.Business.Asset
 					// FuelID has been changed; there is no original asset ID parameter.
 					cmd.Parameters.Add(ctx.CreateParameter("@p_OriginalFuelID", ReadProperty(OriginalFuelIDProperty)));
 					Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.AssetFuelUpdate, this);
+					LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
+					LoadProperty(OriginalFuelIDProperty, ReadProperty(FuelIDProperty));
 					// update crc
 					LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 				}
@@ -325,7 +329,7 @@ namespace FASTER.Business.Asset
         [Transactional(TransactionalTypes.TransactionScope)]
         protected override void DataPortal_DeleteSelf()
         {
-            DataPortal_Delete(new Criteria(ReadProperty(AssetIDProperty), ReadProperty(FuelIDProperty)));
+            DataPortal_Delete(new Criteria(ReadProperty(OriginalAssetIDProperty), ReadProperty(OriginalFuelIDProperty)));
         }
 
         [Transactional(TransactionalTypes.TransactionScope)]
@@ -333,7 +337,7 @@ namespace FASTER.Business.Asset
         {
             // Called when the parent list removes this child; it uses the same delete path as a
             // standalone delete.
-            DataPortal_Delete(new Criteria(ReadProperty(AssetIDProperty), ReadProperty(FuelIDProperty)));
+            DataPortal_Delete(new Criteria(ReadProperty(OriginalAssetIDProperty), ReadProperty(OriginalFuelIDProperty)));
         }
 
         [Transactional(TransactionalTypes.TransactionScope)]
@@ -344,10 +348,8 @@ namespace FASTER.Business.Asset
 			{
 				using (var cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.AssetFuelDelete"))
 				{
-                    // Keys are read from the object's own properties, not from the criteria, so
-                    // the criteria values are not used here.
-                    cmd.Parameters.Add(ctx.CreateParameter("@p_AssetID", ReadProperty(AssetIDProperty)));
-                    cmd.Parameters.Add(ctx.CreateParameter("@p_FuelID", ReadProperty(FuelIDProperty)));
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_AssetID", criteria.AssetID));
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_FuelID", criteria.FuelID));
 					
 					Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.AssetFuelDelete, this);
 				}
