@@ -270,15 +270,14 @@ namespace FASTER.Business.Asset
             // duplicate lookup when neither has changed.
             LoadProperty(OriginalMeterTypeIDProperty, ReadProperty(MeterTypeIDProperty));
             LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
-            // The checksum is taken before the four flags below are loaded, so it covers only the
-            // fields read so far. Insert and update recompute it after the flags are set, so a
-            // freshly saved object and one fetched from the database can disagree.
-            LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
 
             LoadProperty(IsRequiredWorkOrderProperty, rdr.GetBoolean("IsRequiredWorkOrder"));
             LoadProperty(IsRequiredFuelProperty, rdr.GetBoolean("IsRequiredFuel"));
             LoadProperty(IsRequiredTelematicsProperty, rdr.GetBoolean("IsRequiredTelematics"));
             LoadProperty(ValidateOnImportProperty, rdr.GetBoolean("ValidateOnImport"));
+            // The checksum is taken after the four flags, as insert and update take it, so a
+            // freshly saved object and one fetched from the database agree.
+            LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
         }
 
         [Transactional(TransactionalTypes.TransactionScope)]
@@ -306,6 +305,8 @@ namespace FASTER.Business.Asset
                     // @p_ModifiedDate is an output parameter added in SetValues, so the insert
                     // reads it back as well.
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(OriginalMeterTypeIDProperty, ReadProperty(MeterTypeIDProperty));
+                    LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
                 }
             }
@@ -341,6 +342,8 @@ namespace FASTER.Business.Asset
                     cmd.Parameters.Add(ctx.CreateParameter("@p_AssetMeterID", ReadProperty(AssetMeterIDProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.AssetMeterUpdate, this);
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(OriginalMeterTypeIDProperty, ReadProperty(MeterTypeIDProperty));
+                    LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
                 }
             }
