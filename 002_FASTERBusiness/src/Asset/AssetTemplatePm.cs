@@ -405,6 +405,8 @@ namespace FASTER.Business.Asset
                 }
 
 
+                LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
+                LoadProperty(OriginalPmProperty, ReadProperty(PmProperty));
                 // Computed after AssetPmID is loaded from the output parameter, so the checksum
                 // matches what a fetch of the new row yields.
                 LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -445,6 +447,8 @@ namespace FASTER.Business.Asset
                     // The true flag here and in delete sets how the affected row count is checked,
                     // unlike the false passed on insert.
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.AssetPmUpdate, this);
+                    LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
+                    LoadProperty(OriginalPmProperty, ReadProperty(PmProperty));
                     // The checksum is refreshed after a successful update so that a later save or
                     // delete of this same instance passes CheckConcurrency.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
