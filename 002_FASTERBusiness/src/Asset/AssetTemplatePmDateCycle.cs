@@ -262,6 +262,8 @@ namespace FASTER.Business.Asset
                     SetValues(ctx, cmd);
                     
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.AssetPmDateCycleNew, this);
+                    LoadProperty(OriginalDateCycleIDProperty, ReadProperty(DateCycleIDProperty));
+                    LoadProperty(OriginalAssetPmIDProperty, ReadProperty(AssetPmIDProperty));
                     // Recomputed after a successful write. The next save then compares against the
                     // state just stored, not the state first loaded.
                     LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
@@ -297,6 +299,8 @@ namespace FASTER.Business.Asset
                     
                     // The update must touch a row, or CheckRowsAffected raises the update error.
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.AssetPmDateCycleUpdate, this);
+                    LoadProperty(OriginalDateCycleIDProperty, ReadProperty(DateCycleIDProperty));
+                    LoadProperty(OriginalAssetPmIDProperty, ReadProperty(AssetPmIDProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
                 }
             }
