@@ -380,6 +380,9 @@ namespace FASTER.Business.Asset
                     }
                 }
 
+                LoadProperty<int>(OriginalAssetWarrantyCategoryIDProperty, ReadProperty(AssetWarrantyCategoryIDProperty));
+                LoadProperty<int>(OriginalAssetWarrantyTypeIDProperty, ReadProperty(AssetWarrantyTypeIDProperty));
+                LoadProperty<int>(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
                 // Recomputed after the new ID is loaded so a later update or delete matches the
                 // checksum of the row as re-fetched.
                 LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
@@ -420,6 +423,9 @@ namespace FASTER.Business.Asset
                       true, ExceptionResources.AssetWarrantyUpdate,
                       this);
 
+                    LoadProperty<int>(OriginalAssetWarrantyCategoryIDProperty, ReadProperty(AssetWarrantyCategoryIDProperty));
+                    LoadProperty<int>(OriginalAssetWarrantyTypeIDProperty, ReadProperty(AssetWarrantyTypeIDProperty));
+                    LoadProperty<int>(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
                     // Refreshed so a second save on this same instance passes CheckConcurrency
                     // against the row it just wrote.
                     LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
