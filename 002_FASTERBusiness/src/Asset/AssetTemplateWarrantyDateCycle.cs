@@ -278,6 +278,8 @@ namespace FASTER.Business.Asset
                     // The output value is loaded directly and not passed through the UTC
                     // conversion, so it is kept exactly as the database returned it.
                     LoadProperty(WarrantyDateStartDateProperty, (DateTime?)cmd.Parameters["@p_WarrantyDateStartDate"].Value);
+                    LoadProperty(OriginalDateCycleIDProperty, ReadProperty(DateCycleIDProperty));
+                    LoadProperty(OriginalAssetWarrantyIDProperty, ReadProperty(AssetWarrantyIDProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
                 }
             }
@@ -321,6 +323,8 @@ namespace FASTER.Business.Asset
                     // The fields are not reloaded after the update. The new checksum reflects the
                     // values held in memory only.
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.AssetWarrantyDateCycleUpdate, this);
+                    LoadProperty(OriginalDateCycleIDProperty, ReadProperty(DateCycleIDProperty));
+                    LoadProperty(OriginalAssetWarrantyIDProperty, ReadProperty(AssetWarrantyIDProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
                 }
             }
