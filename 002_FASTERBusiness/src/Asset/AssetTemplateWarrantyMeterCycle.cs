@@ -207,6 +207,8 @@ namespace FASTER.Business.Asset {
 
           Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.AssetWarrantyMeterCycleNew, this);
 
+          LoadProperty<Int32>(OriginalAssetMeterIDProperty, ReadProperty<Int32>(AssetMeterIDProperty));
+          LoadProperty<Int32>(OriginalAssetWarrantyIDProperty, ReadProperty<Int32>(AssetWarrantyIDProperty));
           // The checksum is refreshed after a successful write so that a later save of this same
           // object compares against the saved state rather than the loaded one.
           LoadProperty<UInt32>(Crc32Property, Function.GetChecksum(FieldManager));
@@ -241,6 +243,8 @@ namespace FASTER.Business.Asset {
 
           Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.AssetWarrantyMeterCycleUpdate, this);
 
+          LoadProperty<Int32>(OriginalAssetMeterIDProperty, ReadProperty<Int32>(AssetMeterIDProperty));
+          LoadProperty<Int32>(OriginalAssetWarrantyIDProperty, ReadProperty<Int32>(AssetWarrantyIDProperty));
           LoadProperty<UInt32>(Crc32Property, Function.GetChecksum(FieldManager));
         }
       }
