@@ -350,8 +350,7 @@ namespace FASTER.Business.Asset
 			LoadProperty(ReferenceNumberProperty, rdr.GetNullableString("ReferenceNumber"));
 			
 			// Snapshot of asset, category and type as stored, so CheckUpdate can tell whether the
-			// duplicate check must run again. These are set only on fetch, not after insert or
-			// update.
+			// duplicate check must run again. Insert and update refresh them after saving.
 			LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
 			LoadProperty(OriginalAssetWarrantyCategoryIDProperty, ReadProperty(AssetWarrantyCategoryIDProperty));
 			LoadProperty(OriginalAssetWarrantyTypeIDProperty, ReadProperty(AssetWarrantyTypeIDProperty));
@@ -373,6 +372,9 @@ namespace FASTER.Business.Asset
 				CheckInsert(
 					ReadProperty(AssetIDProperty),ReadProperty(AssetWarrantyCategoryIDProperty),ReadProperty(AssetWarrantyTypeIDProperty));
 
+                LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
+                LoadProperty(OriginalAssetWarrantyCategoryIDProperty, ReadProperty(AssetWarrantyCategoryIDProperty));
+                LoadProperty(OriginalAssetWarrantyTypeIDProperty, ReadProperty(AssetWarrantyTypeIDProperty));
                 // A meter term takes precedence: when AssetMeterID is set, DateCycleID and the
                 // start date are not sent. When neither is set, no insert runs and no ID is
                 // assigned.
@@ -444,6 +446,9 @@ namespace FASTER.Business.Asset
 					// Passing true makes CheckRowsAffected require affected rows, unlike the
 					// insert calls, which pass false.
 					cmd.ExecuteNonQuery(true).CheckRowsAffected(true, ExceptionResources.AssetWarrantyUpdate, this);
+					LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
+					LoadProperty(OriginalAssetWarrantyCategoryIDProperty, ReadProperty(AssetWarrantyCategoryIDProperty));
+					LoadProperty(OriginalAssetWarrantyTypeIDProperty, ReadProperty(AssetWarrantyTypeIDProperty));
 					LoadProperty(Crc32Property, FieldManager.GetChecksum());
 				}
 			}
