@@ -303,6 +303,8 @@ namespace FASTER.Business.Asset
 					// Reloads the stored start date, then recomputes the checksum so a later
 					// update of this same instance passes the concurrency check.
 					LoadProperty(WarrantyDateStartDateProperty, (DateTime)cmd.Parameters["@p_WarrantyDateStartDate"].Value);
+					LoadProperty(OriginalAssetWarrantyIDProperty, ReadProperty(AssetWarrantyIDProperty));
+					LoadProperty(OriginalDateCycleIDProperty, ReadProperty(DateCycleIDProperty));
 					LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 				}
 			}
@@ -342,6 +344,8 @@ namespace FASTER.Business.Asset
 
 
 					Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.AssetWarrantyDateCycleUpdate, this);
+					LoadProperty(OriginalAssetWarrantyIDProperty, ReadProperty(AssetWarrantyIDProperty));
+					LoadProperty(OriginalDateCycleIDProperty, ReadProperty(DateCycleIDProperty));
 					LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 				}
 			}
