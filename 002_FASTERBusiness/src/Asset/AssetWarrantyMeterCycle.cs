@@ -380,6 +380,8 @@ namespace FASTER.Business.Asset
                 {
                     this.SetValues(ctx, cmd);
                     FASTER.Application.Common.Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, FASTER.Application.Common.ExceptionResources.AssetWarrantyMeterCycleNew, this);
+                    LoadProperty(OriginalAssetWarrantyIDProperty, ReadProperty(AssetWarrantyIDProperty));
+                    LoadProperty(OriginalAssetMeterIDProperty, ReadProperty(AssetMeterIDProperty));
                     // Recomputed after the write so a later update or delete compares against what
                     // was just saved.
                     LoadProperty(Crc32Property, FASTER.Application.Common.Function.GetChecksum(this.FieldManager));
@@ -416,6 +418,8 @@ namespace FASTER.Business.Asset
                 {
                     this.SetValues(ctx, cmd);
                     FASTER.Application.Common.Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, FASTER.Application.Common.ExceptionResources.AssetWarrantyMeterCycleUpdate, this);
+                    LoadProperty(OriginalAssetWarrantyIDProperty, ReadProperty(AssetWarrantyIDProperty));
+                    LoadProperty(OriginalAssetMeterIDProperty, ReadProperty(AssetMeterIDProperty));
                     LoadProperty(Crc32Property, FASTER.Application.Common.Function.GetChecksum(this.FieldManager));
                 }
             }
@@ -439,6 +443,8 @@ namespace FASTER.Business.Asset
         {
             using (FASTER.Application.Common.ZennotiaConnectionManager ctx = FASTER.Application.Common.ZennotiaConnectionManager.GetMultiTennantManager())
             {
+                if (this.IsNew)
+                    this.DataPortal_Fetch(criteriaMeter);
                 // The stored row must still match this object's checksum before it can be removed.
                 this.CheckConcurrency(ReadProperty(AssetWarrantyIDProperty), ReadProperty(AssetMeterIDProperty));
                 using (FASTER.Application.Common.CommandWrapper cmd = ctx.CreateCommand(System.Data.CommandType.StoredProcedure, "faster.AssetWarrantyMeterCycleDelete"))
