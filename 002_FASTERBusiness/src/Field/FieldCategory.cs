@@ -214,6 +214,7 @@ namespace FASTER.Business.Field
                     // The new ID and then the checksum are loaded after the insert, so a following
                     // update's concurrency check compares against this saved state.
                     LoadProperty(FieldCategoryIDProperty, (int)cmd.Parameters["@p_FieldCategoryID"].Value);
+                    LoadProperty(OriginalFieldCategoryProperty, ReadProperty(FieldCategoryProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
@@ -233,6 +234,7 @@ namespace FASTER.Business.Field
                     SetValues(ctx, cmd);
                     cmd.Parameters.Add(ctx.CreateParameter("@p_FieldCategoryID", this.ReadProperty(FieldCategoryIDProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.FieldCategoryUpdate, this);
+                    LoadProperty(OriginalFieldCategoryProperty, ReadProperty(FieldCategoryProperty));
                     // The checksum is refreshed after saving, so the next save compares against
                     // the state just written and not the one first fetched.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -258,8 +260,10 @@ namespace FASTER.Business.Field
         {
             using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager())
             {
-                // A delete by ID through the static Delete runs on a new object whose checksum is
-                // still the default. It only passes when that matches the stored row's checksum.
+                if (IsNew)
+                    DataPortal_Fetch(criteria);
+                // A delete by ID through the static Delete runs on a new object, which is loaded
+                // first so that its checksum matches the stored row's checksum.
                 CheckConcurrency(criteria);
                 using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.FieldCategoryDelete"))
                 {
