@@ -222,6 +222,10 @@ namespace FASTER.Business.Fuel
                     // @p_ModifiedDate is the output parameter added by SetValues, not by this
                     // method.
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(OriginalFuelImportOperatorIDProperty, ReadProperty(FuelImportOperatorIDProperty));
+                    LoadProperty(OriginalStartingPositionProperty, ReadProperty(StartingPositionProperty));
+                    LoadProperty(OriginalLengthProperty, ReadProperty(LengthProperty));
+                    LoadProperty(OriginalValueProperty, ReadProperty(ValueProperty));
                     // The checksum is recomputed after the new ID and dates are loaded, so it
                     // matches what a later fetch of this row would produce.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -249,6 +253,10 @@ namespace FASTER.Business.Fuel
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.FuelImportRecordValidationUpdate, this);
 
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(OriginalFuelImportOperatorIDProperty, ReadProperty(FuelImportOperatorIDProperty));
+                    LoadProperty(OriginalStartingPositionProperty, ReadProperty(StartingPositionProperty));
+                    LoadProperty(OriginalLengthProperty, ReadProperty(LengthProperty));
+                    LoadProperty(OriginalValueProperty, ReadProperty(ValueProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
@@ -296,6 +304,10 @@ namespace FASTER.Business.Fuel
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.FuelImportRecordValidationUpdate, this);
 
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(OriginalFuelImportOperatorIDProperty, ReadProperty(FuelImportOperatorIDProperty));
+                    LoadProperty(OriginalStartingPositionProperty, ReadProperty(StartingPositionProperty));
+                    LoadProperty(OriginalLengthProperty, ReadProperty(LengthProperty));
+                    LoadProperty(OriginalValueProperty, ReadProperty(ValueProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
