@@ -393,6 +393,9 @@ namespace FASTER.Business.Fuel
                     LoadProperty(CreatedDateProperty, (DateTime)cmd.Parameters["@p_CreatedDate"].Value);
                     // @p_ModifiedDate is an output parameter added in SetValues.
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(OriginalFromValueProperty, ReadProperty(FromValueProperty));
+                    LoadProperty(OriginalToValueProperty, ReadProperty(ToValueProperty));
+                    LoadProperty(OriginalFuelImportOperatorIDProperty, ReadProperty(FuelImportOperatorIDProperty));
                     // Recomputed after the generated values are loaded, so a later update's
                     // concurrency check matches the newly stored row.
                     LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
@@ -434,6 +437,9 @@ namespace FASTER.Business.Fuel
 
                     //*** Update local properties if needed
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(OriginalFromValueProperty, ReadProperty(FromValueProperty));
+                    LoadProperty(OriginalToValueProperty, ReadProperty(ToValueProperty));
+                    LoadProperty(OriginalFuelImportOperatorIDProperty, ReadProperty(FuelImportOperatorIDProperty));
                     // Refreshing the checksum keeps the object usable for a further save without a
                     // false concurrency failure.
                     LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
@@ -481,6 +487,8 @@ namespace FASTER.Business.Fuel
             //*** Get the context
             using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager())
             {
+                if (IsNew)
+                    DataPortal_Fetch(fuelImportValidationID);
                 //*** Check checksum
                 CheckConcurrency(fuelImportValidationID);
 
