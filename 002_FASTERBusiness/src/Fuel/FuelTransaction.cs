@@ -576,6 +576,12 @@ namespace FASTER.Business.Fuel
                     // The modified-date output parameter is added by SetParameters, so it is
                     // available here although not declared in this method.
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
+                    LoadProperty(OriginalFuelIDProperty, ReadProperty(FuelIDProperty));
+                    LoadProperty(OriginalVendorFuelSitePumpIDProperty, ReadProperty(VendorFuelSitePumpIDProperty));
+                    LoadProperty(OriginalTransactionDateProperty, ReadProperty(TransactionDateProperty));
+                    LoadProperty(OriginalQtyProperty, ReadProperty(QtyProperty));
+                    LoadProperty(OriginalMarkupProperty, ReadProperty(MarkupProperty));
                     // The checksum is taken after the generated ID and dates are loaded so a later
                     // concurrency check compares against the saved state.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -618,6 +624,12 @@ namespace FASTER.Business.Fuel
                     LoadProperty(TransactionIDProperty, Convert.ToInt32(cmd.Parameters["@p_TransactionID"].Value));
                     LoadProperty(CreatedDateProperty, (DateTime)cmd.Parameters["@p_CreatedDate"].Value);
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
+                    LoadProperty(OriginalFuelIDProperty, ReadProperty(FuelIDProperty));
+                    LoadProperty(OriginalVendorFuelSitePumpIDProperty, ReadProperty(VendorFuelSitePumpIDProperty));
+                    LoadProperty(OriginalTransactionDateProperty, ReadProperty(TransactionDateProperty));
+                    LoadProperty(OriginalQtyProperty, ReadProperty(QtyProperty));
+                    LoadProperty(OriginalMarkupProperty, ReadProperty(MarkupProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                     UpdateChildren();
                     if (ReadProperty(PartIDProperty) > 0)
@@ -715,9 +727,6 @@ namespace FASTER.Business.Fuel
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
 
                     UpdateChildren();
-                    // The checksum is refreshed after the update so a further save from this same
-                    // instance passes the concurrency check.
-                    LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 
                     if (ReadProperty(PartIDProperty) > 0)
                     {
@@ -725,6 +734,15 @@ namespace FASTER.Business.Fuel
                     }
                     InsertFuelAdjustment(false, oldFuelCost);
                     EditHistoryTransaction();
+                    LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
+                    LoadProperty(OriginalFuelIDProperty, ReadProperty(FuelIDProperty));
+                    LoadProperty(OriginalVendorFuelSitePumpIDProperty, ReadProperty(VendorFuelSitePumpIDProperty));
+                    LoadProperty(OriginalTransactionDateProperty, ReadProperty(TransactionDateProperty));
+                    LoadProperty(OriginalQtyProperty, ReadProperty(QtyProperty));
+                    LoadProperty(OriginalMarkupProperty, ReadProperty(MarkupProperty));
+                    // The checksum is refreshed after the update so a further save from this same
+                    // instance passes the concurrency check.
+                    LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
         }
@@ -865,9 +883,6 @@ namespace FASTER.Business.Fuel
             LoadProperty(OriginalFuelIDProperty, ReadProperty(FuelIDProperty));
             LoadProperty(OriginalVendorFuelSitePumpIDProperty, ReadProperty(VendorFuelSitePumpIDProperty));
             LoadProperty(OriginalTransactionDateProperty, ReadProperty(TransactionDateProperty));
-            // The checksum covers the loaded field values and is compared by CheckConcurrency; it
-            // must be taken after all persisted fields are loaded.
-            LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
             // Cost is quantity times unit cost rounded to three places: 10.5 × 2.3456 = 24.6288,
             // stored as 24.629.
             LoadProperty(CostProperty, Math.Round(ReadProperty(QtyProperty) * ReadProperty(CalculatedUnitCostProperty), 3));
@@ -886,6 +901,9 @@ namespace FASTER.Business.Fuel
                 OriginalMarkup = rdr.GetNullableDecimal("Markup");
                 CostWithMarkup = SetCostWithMarkup(FuelMarkupValueDesc, Cost, Qty, Markup);
             }
+            // The checksum covers the loaded field values and is compared by CheckConcurrency; it
+            // must be taken after all persisted fields are loaded.
+            LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
         }
 
         private void CheckConcurrency(int fuelTransactionID)
