@@ -341,6 +341,8 @@ namespace FASTER.Business.ImportExport
                     LoadProperty(ImportExportErrorLogIDProperty, (int)cmd.Parameters["@p_ImportExportErrorLogID"].Value);
                     LoadProperty(CreatedDateProperty, (DateTime)cmd.Parameters["@p_CreatedDate"].Value);
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(OriginalIefProperty, ReadProperty(IefProperty));
+                    LoadProperty(OriginalIefFileNameProperty, ReadProperty(IefFileNameProperty));
                     // Crc32 for concurrency checking
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
@@ -374,6 +376,8 @@ namespace FASTER.Business.ImportExport
                     cmd.Parameters.Add(ctx.CreateParameter("@p_ModifiedDate", ReadProperty(ModifiedDateProperty)));
                     SetParameter(ctx, cmd);
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.ImportExportErrorLogUpdate, this);
+                    LoadProperty(OriginalIefProperty, ReadProperty(IefProperty));
+                    LoadProperty(OriginalIefFileNameProperty, ReadProperty(IefFileNameProperty));
                     // Crc32 for concurrency checking
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
@@ -394,9 +398,10 @@ namespace FASTER.Business.ImportExport
         {
             using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager())
             {
-                // When called through the static DeleteImportExportErrorLog, this instance was
-                // never fetched, so its Crc32 is zero. The comparison then decides the outcome
-                // rather than a real snapshot.
+                if (IsNew)
+                    DataPortal_Fetch(criteria);
+                // When called through the static DeleteImportExportErrorLog, this instance is
+                // loaded first, so the comparison uses a real snapshot.
                 CheckConcurrency(criteria);
                 using (var cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.ImportExportErrorLogDelete"))
                 {
