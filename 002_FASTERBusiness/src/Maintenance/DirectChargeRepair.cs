@@ -311,6 +311,8 @@ namespace FASTER.Business.Maintenance
                     LoadProperty<DateTime>(CreatedDateProperty, (DateTime)cmd.Parameters["@p_CreatedDate"].Value);
                     LoadProperty<DateTime>(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
 
+                    LoadProperty<int>(OriginalRepairReasonIDProperty, RepairReasonID);
+                    LoadProperty<int>(OriginalRepairGroupComponentActionIDProperty, RepairGroupComponentActionID);
                     // The checksum is recomputed after the database-assigned values are loaded, so
                     // a later update compares against the saved state.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -337,6 +339,8 @@ namespace FASTER.Business.Maintenance
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.RepairUpdate, this);
 
                     LoadProperty<DateTime>(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty<int>(OriginalRepairReasonIDProperty, RepairReasonID);
+                    LoadProperty<int>(OriginalRepairGroupComponentActionIDProperty, RepairGroupComponentActionID);
                     // Refreshing the checksum with the new ModifiedDate lets a second save from
                     // this same object pass the concurrency check.
                     LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
