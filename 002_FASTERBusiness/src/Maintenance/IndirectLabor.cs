@@ -639,6 +639,9 @@ namespace FASTER.Business.Maintenance
         			this.LoadProperty(IndirectLaborIDProperty, (int)cmd.Parameters["@p_IndirectLaborID"].Value);
 					this.LoadProperty(CreatedDateProperty, (DateTime)cmd.Parameters["@p_CreatedDate"].Value);
 					this.LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+					this.LoadProperty(OriginalIndirectRepairIDProperty, this.ReadProperty(IndirectRepairIDProperty));
+					this.LoadProperty(OriginalTransactionDateProperty, this.ReadProperty(TransactionDateProperty));
+					this.LoadProperty(OriginalTechnicianIDProperty, this.ReadProperty(TechnicianIDProperty));
 					this.LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
 				}
 			}
@@ -677,6 +680,9 @@ namespace FASTER.Business.Maintenance
 					// The checksum is refreshed after every update, so a later save from this same
 					// instance passes the concurrency check.
 					this.LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+					this.LoadProperty(OriginalIndirectRepairIDProperty, this.ReadProperty(IndirectRepairIDProperty));
+					this.LoadProperty(OriginalTransactionDateProperty, this.ReadProperty(TransactionDateProperty));
+					this.LoadProperty(OriginalTechnicianIDProperty, this.ReadProperty(TechnicianIDProperty));
 					this.LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
 				}
 			}
