@@ -396,6 +396,10 @@ namespace FASTER.Business.Maintenance
                     LoadProperty(IndirectRepairIDProperty, (int)cmd.Parameters["@p_IndirectRepairID"].Value);
                     LoadProperty(CreatedDateProperty, (DateTime)cmd.Parameters["@p_CreatedDate"].Value);
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(OriginalRepairScheduleIDProperty, ReadProperty(RepairScheduleIDProperty));
+                    LoadProperty(OriginalRepairReasonIDProperty, ReadProperty(RepairReasonIDProperty));
+                    LoadProperty(OriginalRepairGroupComponentActionIDProperty, ReadProperty(RepairGroupComponentActionIDProperty));
+                    LoadProperty(OriginalIsBillableProperty, ReadProperty(IsBillableProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
@@ -423,6 +427,10 @@ namespace FASTER.Business.Maintenance
                         Function.CheckRowsAffected(cmd.ExecuteNonQuery(EnableDeadlockRetry), true, ExceptionResources.IndirectRepairUpdate, this);
                     }
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(OriginalRepairScheduleIDProperty, ReadProperty(RepairScheduleIDProperty));
+                    LoadProperty(OriginalRepairReasonIDProperty, ReadProperty(RepairReasonIDProperty));
+                    LoadProperty(OriginalRepairGroupComponentActionIDProperty, ReadProperty(RepairGroupComponentActionIDProperty));
+                    LoadProperty(OriginalIsBillableProperty, ReadProperty(IsBillableProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
