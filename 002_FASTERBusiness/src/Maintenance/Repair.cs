@@ -677,12 +677,6 @@ namespace FASTER.Business.Maintenance
             this.LoadProperty(AssetNumberProperty, rdr.GetNullableString("AssetNumber"));
             this.LoadProperty(AssetStatusProperty, rdr.GetNullableString("AssetStatus"));
             this.LoadProperty(AssetWarrantyTypeIDProperty, rdr.GetNullableInt32("AssetWarrantyTypeID"));
-            // The checksum covers only the fields loaded above this line. InDate, Group and the
-            // estimate and time-standard fields are loaded afterwards, so they are not part of the
-            // fetched checksum. CheckConcurrency compares against this value, so moving a load
-            // across this line changes which edits count as conflicts.
-            this.LoadProperty(Crc32Property, FASTER.Application.Common.Function.GetChecksum(this.FieldManager));
-
             if (rdr["InDate"] != DBNull.Value)
                 this.LoadProperty(WorkOrderInDateProperty, rdr.GetDateTime("InDate"));
             this.LoadProperty(RepairGroupProperty, rdr.GetString("Group"));
@@ -697,6 +691,9 @@ namespace FASTER.Business.Maintenance
                 this.TimeStandardID = rdr.GetNullableInt32("TimeStandardID");
                 this.TimeStandardHours = rdr.GetNullableDecimal("TimeStandardHours");
             }
+            // The checksum is taken last, over every loaded field, as the checksum taken after a
+            // save is. CheckConcurrency compares against this value.
+            this.LoadProperty(Crc32Property, FASTER.Application.Common.Function.GetChecksum(this.FieldManager));
         }
 
         /// <summary>
@@ -762,6 +759,9 @@ namespace FASTER.Business.Maintenance
                     // Children are saved after the parent row exists, so the tasks can refer to
                     // the new RepairID.
                     this.UpdateChildren();
+                    this.LoadProperty(OriginalRepairStatusIDProperty, this.ReadProperty(RepairStatusIDProperty));
+                    this.LoadProperty(OriginalRepairReasonIDProperty, this.RepairReasonID);
+                    this.LoadProperty(OriginalRepairGroupComponentActionIDProperty, this.RepairGroupComponentActionID);
                     // The checksum is taken again after the save. Later concurrency checks then
                     // compare against the state just written, not the state from before the
                     // insert.
@@ -892,15 +892,18 @@ namespace FASTER.Business.Maintenance
                     // The task list is saved after any replacement above, so new tasks for a
                     // changed action are inserted in this same transaction.
                     this.UpdateChildren();
-                    // The checksum is refreshed after all writes so the next save compares against
-                    // current state.
-                    LoadProperty(Crc32Property, FASTER.Application.Common.Function.GetChecksum(this.FieldManager));
                     // The capitalized cost and asset history are recalculated after the repair row
                     // and its tasks are written, so they see the new reason and costs.
                     UpdateAssetAcquireCapitalizedCost();
 
                     // Update maintenance, capitalization, warranty, accident history
                     HandleAssetHistory();                    
+                    this.LoadProperty(OriginalRepairStatusIDProperty, this.ReadProperty(RepairStatusIDProperty));
+                    this.LoadProperty(OriginalRepairReasonIDProperty, this.RepairReasonID);
+                    this.LoadProperty(OriginalRepairGroupComponentActionIDProperty, this.RepairGroupComponentActionID);
+                    // The checksum is refreshed after all writes so the next save compares against
+                    // current state.
+                    LoadProperty(Crc32Property, FASTER.Application.Common.Function.GetChecksum(this.FieldManager));
                 }
             }
         }
