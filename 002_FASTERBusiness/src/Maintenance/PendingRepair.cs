@@ -673,6 +673,8 @@ namespace FASTER.Business.Maintenance
                                 DeleteRepair();
                             }
                         }
+                        LoadProperty(OriginalRepairGroupComponentActionIDProperty, ReadProperty(RepairGroupComponentActionIDProperty));
+                        LoadProperty(OriginalRecallNumberProperty, ReadProperty(RecallNumberProperty));
                         // Get timestamp
                         LoadProperty(Crc32Property, FASTER.Application.Common.Function.GetChecksum(this.FieldManager));
                     }
@@ -756,6 +758,8 @@ namespace FASTER.Business.Maintenance
 
                     //Update PendingRepairAssetList
                     UpdateChildren();
+                    LoadProperty(OriginalRepairGroupComponentActionIDProperty, ReadProperty(RepairGroupComponentActionIDProperty));
+                    LoadProperty(OriginalRecallNumberProperty, ReadProperty(RecallNumberProperty));
                     // get timestamp
                     LoadProperty(Crc32Property, FASTER.Application.Common.Function.GetChecksum(this.FieldManager));
                 }
