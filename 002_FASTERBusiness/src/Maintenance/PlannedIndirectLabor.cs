@@ -543,6 +543,10 @@ namespace FASTER.Business.Maintenance
                         CreatedDate = (DateTime)cmd.Parameters["@p_CreatedDate"].Value;
                         ModifiedDate = (DateTime)cmd.Parameters["@p_ModifiedDate"].Value;
 
+                        OriginalIndirectRepairID = IndirectRepairID;
+                        OriginalTransactionStartDate = TransactionStartDate;
+                        OriginalTransactionEndDate = TransactionEndDate;
+                        OriginalTechnicianID = TechnicianID;
                         // Save original CRC32
                         Crc32 = Function.GetChecksum(FieldManager);
                     }
@@ -574,6 +578,10 @@ namespace FASTER.Business.Maintenance
                         this.SetParameters(ctx, cmd);
                         Function.CheckRowsAffected(cmd.ExecuteNonQuery(this.EnableDeadlockRetry), true, ExceptionResources.PlannedIndirectLaborUpdate, this);
                         ModifiedDate = (DateTime)cmd.Parameters["@p_ModifiedDate"].Value;
+                        OriginalIndirectRepairID = IndirectRepairID;
+                        OriginalTransactionStartDate = TransactionStartDate;
+                        OriginalTransactionEndDate = TransactionEndDate;
+                        OriginalTechnicianID = TechnicianID;
                         // Save original CRC32
                         Crc32 = Function.GetChecksum(FieldManager);
                     }
