@@ -434,6 +434,7 @@ namespace FASTER.Business.Maintenance
 					// of zero.
 					UpdateChildren();
 
+					LoadProperty(OriginalTemplateNameProperty, ReadProperty(TemplateNameProperty));
 					// Recomputed after UpdateChildren so the stored checksum matches the saved
 					// state, including new IDs and dates, and the next save's concurrency check
 					// compares against what is now in the database.
@@ -470,6 +471,7 @@ namespace FASTER.Business.Maintenance
 					// child save rolls back the header change too.
 					UpdateChildren();
 
+					LoadProperty(OriginalTemplateNameProperty, ReadProperty(TemplateNameProperty));
 					// Recomputed after the children are saved, for the same reason as on insert;
 					// without it the next update on this instance would fail the concurrency check
 					// against its own changes.
@@ -517,8 +519,7 @@ namespace FASTER.Business.Maintenance
 			LoadProperty(TaskTemplateIDProperty, dr.GetInt32("TaskTemplateID"));
 			LoadProperty(TemplateNameProperty, dr.GetString("TemplateName"));
 			// Captures the name as loaded so CheckUpdate can tell whether the user renamed the
-			// template; it is only refreshed on fetch, so it still holds the loaded name after a
-			// successful update.
+			// template; insert and update refresh it with the saved name.
 			LoadProperty(OriginalTemplateNameProperty, ReadProperty(TemplateNameProperty));
 			LoadProperty(TemplateDescProperty, dr.GetNullableString("TemplateDesc"));
 			LoadProperty(CreatedUserIDProperty, dr.GetInt32("CreatedUserID"));
