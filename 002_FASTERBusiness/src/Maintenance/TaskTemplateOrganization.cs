@@ -197,6 +197,8 @@ namespace FASTER.Business.Maintenance
                     // The insert must affect rows or an exception with the given message is
                     // raised.
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TaskTemplateOrganizationNew, this);
+                    LoadProperty(OriginalTaskTemplateIDProperty, ReadProperty(TaskTemplateIDProperty));
+                    LoadProperty(OriginalOrganizationProperty, ReadProperty(OrganizationProperty));
 
                     return;
                 }
@@ -223,6 +225,8 @@ namespace FASTER.Business.Maintenance
                     cmd.Parameters.Add(cm.CreateParameter("@p_Organization", ReadProperty(OrganizationProperty)));
                     
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TaskTemplateOrganizationUpdate, this);
+                    LoadProperty(OriginalTaskTemplateIDProperty, ReadProperty(TaskTemplateIDProperty));
+                    LoadProperty(OriginalOrganizationProperty, ReadProperty(OrganizationProperty));
 
                     return;
                 }
