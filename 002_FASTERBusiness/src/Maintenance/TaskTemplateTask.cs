@@ -148,6 +148,8 @@ namespace FASTER.Business.Maintenance
                 {
                     SetParameters(ctx, cmd);
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TaskTemplateTaskNew, this);
+                    LoadProperty(OriginalTaskTemplateIDProperty, ReadProperty(TaskTemplateIDProperty));
+                    LoadProperty(OriginalTaskIDProperty, ReadProperty(TaskIDProperty));
                 }
             }
         }
@@ -169,6 +171,8 @@ namespace FASTER.Business.Maintenance
                 {
                     SetParameters(ctx, cmd);
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TaskTemplateTaskUpdate, this);
+                    LoadProperty(OriginalTaskTemplateIDProperty, ReadProperty(TaskTemplateIDProperty));
+                    LoadProperty(OriginalTaskIDProperty, ReadProperty(TaskIDProperty));
                 }
             }
         }
