@@ -514,6 +514,8 @@ namespace FASTER.Business.Maintenance
                     // exists here even though this method never adds it; moving that line out of
                     // SetParameters would make this lookup fail on insert and on update.
                     LoadProperty(ModifiedDateProperty, (DateTime) cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(OriginalRepairIDProperty, ReadProperty(RepairIDProperty));
+                    LoadProperty(OriginalTechnicianIDProperty, ReadProperty(TechnicianIDProperty));
                     // The checksum is recomputed after the generated ID and dates are loaded so
                     // that a later update or delete of this same instance passes CheckConcurrency.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -583,6 +585,8 @@ namespace FASTER.Business.Maintenance
                             ExceptionResources.TechnicianDirectUpdate, this);
                     }
                     LoadProperty(ModifiedDateProperty, (DateTime) cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(OriginalRepairIDProperty, ReadProperty(RepairIDProperty));
+                    LoadProperty(OriginalTechnicianIDProperty, ReadProperty(TechnicianIDProperty));
                     // Refreshing the checksum after the new modified date is loaded keeps this
                     // instance usable for a further save without a concurrency failure.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
