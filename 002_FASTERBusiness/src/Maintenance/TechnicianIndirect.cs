@@ -427,6 +427,8 @@ namespace FASTER.Business.Maintenance
                     LoadProperty(IndirectIDProperty, (Int32)cmd.Parameters["@p_IndirectID"].Value);
                     LoadProperty(CreatedDateProperty, (DateTime)cmd.Parameters["@p_CreatedDate"].Value);
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(OriginalIndirectRepairIDProperty, ReadProperty(IndirectRepairIDProperty));
+                    LoadProperty(OriginalTechnicianIDProperty, ReadProperty(TechnicianIDProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             
@@ -489,6 +491,8 @@ namespace FASTER.Business.Maintenance
                     // afterwards so that a second save of the same object still passes
                     // CheckConcurrency.
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(OriginalIndirectRepairIDProperty, ReadProperty(IndirectRepairIDProperty));
+                    LoadProperty(OriginalTechnicianIDProperty, ReadProperty(TechnicianIDProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));            
                 }
 
