@@ -256,6 +256,7 @@ namespace FASTER.Business.Maintenance
                     {
                         SetParameters(ctx, cmd);
                         Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.WarrantyDateCycleNew, this);
+                        LoadProperty(OriginalIssueWarrantyIDProperty, ReadProperty(IssueWarrantyIDProperty));
                         // determine the checksum
                         LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                     }
@@ -290,6 +291,7 @@ namespace FASTER.Business.Maintenance
                 {
                     SetParameters(ctx, cmd);
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.WarrantyDateCycleUpdate, this);
+                    LoadProperty(OriginalIssueWarrantyIDProperty, ReadProperty(IssueWarrantyIDProperty));
                     // determine the checksum
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
