@@ -247,6 +247,7 @@ namespace FASTER.Business.Maintenance
                     {
                         SetParameters(ctx, cmd);
                         Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.WarrantyMeterCycleNew, this);
+                        LoadProperty(OriginalIssueWarrantyIDProperty, ReadProperty(IssueWarrantyIDProperty));
                         // determine the checksum
                         LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                     }
@@ -279,6 +280,7 @@ namespace FASTER.Business.Maintenance
                 {
                     SetParameters(ctx, cmd);
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.WarrantyMeterCycleUpdate, this);
+                    LoadProperty(OriginalIssueWarrantyIDProperty, ReadProperty(IssueWarrantyIDProperty));
                     // determine the checksum
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
