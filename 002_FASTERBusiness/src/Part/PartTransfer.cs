@@ -374,7 +374,7 @@ namespace FASTER.Business.Part
             LoadProperty<DateTime?>(OriginalTransferInDateProperty, rdr.GetNullableDateTime("InDate"));
 
             LoadProperty<decimal>(QtyProperty, rdr.GetDecimal("Qty"));
-            // OriginalQty is read-only after fetch, and the update and delete paths use it as the
+            // OriginalQty is refreshed after each save; the update and delete paths use it as the
             // quantity already posted to inventory.
             LoadProperty<decimal>(OriginalQtyProperty, rdr.GetDecimal("Qty"));
             LoadProperty<string>(PartNameProperty, rdr.GetString("PartName"));
@@ -384,11 +384,11 @@ namespace FASTER.Business.Part
             LoadProperty<int>(ModifiedUserIDProperty, rdr.GetInt32("ModifiedUserID"));
             LoadProperty<int>(CreatedUserIDProperty, rdr.GetInt32("CreatedUserID"));
             LoadProperty<bool>(IsReturnedProperty, rdr.GetBoolean("IsReturned"));
-            // The checksum is taken before the two comment fields are loaded. CheckConcurrency
-            // compares it with a fresh fetch, so both sides go through this same order.
-            LoadProperty<uint>(Crc32Property, this.FieldManager.GetChecksum());
             LoadProperty<string>(TransferOutCommentProperty, rdr.GetNullableString("TransferOutComment"));
             LoadProperty<string>(TransferInCommentProperty, rdr.GetNullableString("TransferInComment"));
+            // The checksum is taken after every field is loaded. CheckConcurrency compares it with
+            // a fresh fetch, so both sides go through this same order.
+            LoadProperty<uint>(Crc32Property, this.FieldManager.GetChecksum());
         }
 
         [Transactional(TransactionalTypes.TransactionScope)]
@@ -411,6 +411,9 @@ namespace FASTER.Business.Part
                     // exists on the insert command too.
                     LoadProperty<DateTime>(ModifiedDateProperty, ((DateTime)cmd.Parameters["@p_ModifiedDate"].Value));
                     LoadProperty<int>(PartTransferIDProperty, ((int)cmd.Parameters["@p_PartTransferID"].Value));
+                    LoadProperty<DateTime?>(OriginalTransferOutDateProperty, ReadProperty<DateTime?>(TransferOutDateProperty));
+                    LoadProperty<DateTime?>(OriginalTransferInDateProperty, ReadProperty<DateTime?>(TransferInDateProperty));
+                    LoadProperty<decimal>(OriginalQtyProperty, ReadProperty<decimal>(QtyProperty));
                     this.LoadProperty<uint>(Crc32Property, this.FieldManager.GetChecksum());
                     // The inventory out transaction needs the new PartTransferID, so it is created
                     // only after the output parameters are read.
@@ -457,8 +460,6 @@ namespace FASTER.Business.Part
                     // inventory work below runs.
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), 1, ExceptionResources.PartTransferUpdate, this);   
 
-                    LoadProperty<uint>(Crc32Property, this.FieldManager.GetChecksum());
-
                     // Warranties are copied only when the transfer is being accepted, and the copy
                     // finishes before the inventory transactions change.
                     if (ReadProperty<bool>(IsAcceptProperty) == true)
@@ -479,6 +480,10 @@ namespace FASTER.Business.Part
                 // changed date rewrites the XFR transaction date for the source part.
                 if (ReadProperty<DateTime?>(OriginalTransferOutDateProperty) != ReadProperty<DateTime?>(TransferOutDateProperty))
                     TransactionHelper.UpdateTransactionDate(ReadProperty<int>(FromPartIDProperty), FASTER.Application.Common.InventoryTransactionType.XFR, ReadProperty<int>(PartTransferIDProperty), Convert.ToDateTime(ReadProperty<DateTime?>(TransferOutDateProperty)));
+                LoadProperty<DateTime?>(OriginalTransferOutDateProperty, ReadProperty<DateTime?>(TransferOutDateProperty));
+                LoadProperty<DateTime?>(OriginalTransferInDateProperty, ReadProperty<DateTime?>(TransferInDateProperty));
+                LoadProperty<decimal>(OriginalQtyProperty, ReadProperty<decimal>(QtyProperty));
+                LoadProperty<uint>(Crc32Property, this.FieldManager.GetChecksum());
             }
         }
         /// <summary>
