@@ -766,6 +766,8 @@ namespace FASTER.Business.Part
                     //Step:  Start inserting child records.
                     UpdateChildrenInsert();
 
+                    LoadProperty<string>(OriginalInvoiceNumberProperty, ReadProperty(InvoiceNumberProperty));
+                    LoadProperty<string>(OriginalInvoiceTypeProperty, ReadProperty(InvoiceTypeProperty));
                     LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
                     Logger.Bug("Fetch Crc32: {0}", ReadProperty(Crc32Property));
                 }
@@ -810,6 +812,8 @@ namespace FASTER.Business.Part
                     //Step:  //Execute the non query and check for concurrency.
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.InvoiceUpdate, this);
 
+                    LoadProperty<string>(OriginalInvoiceNumberProperty, ReadProperty(InvoiceNumberProperty));
+                    LoadProperty<string>(OriginalInvoiceTypeProperty, ReadProperty(InvoiceTypeProperty));
                     LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
                     Logger.Bug("Fetch Crc32: {0}", ReadProperty(Crc32Property));
                 }
