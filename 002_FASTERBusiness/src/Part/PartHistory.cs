@@ -322,16 +322,14 @@ namespace FASTER.Business.Part
             LoadProperty(OriginalPartIDProperty, ReadProperty(PartIDProperty));
             LoadProperty(OriginalYearProperty, ReadProperty(YearProperty));
             LoadProperty(OriginalMonthProperty, ReadProperty(MonthProperty));
-            // Checksum of the field values as loaded. CheckConcurrency compares it against a fresh
-            // read of the same row, so it must be taken after every other field is loaded,
-            // PartPriceAdjustmentQty excepted.
-            LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
             using (BypassPropertyChecks)
             {
                 // Set through the property inside BypassPropertyChecks rather than LoadProperty.
-                // It comes after the checksum, so it is not part of the value just stored.
                 PartPriceAdjustmentQty = dr.GetNullableDecimal("PartPriceAdjustmentQty");
             }           
+            // Checksum of the field values as loaded. CheckConcurrency compares it against a fresh
+            // read of the same row, so it must be taken after every other field is loaded.
+            LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
         }
         #endregion
 
@@ -356,6 +354,9 @@ namespace FASTER.Business.Part
                     // has run. The checksum is then refreshed so a later update's concurrency
                     // check matches the row just written.
                     LoadProperty(PartHistoryIDProperty, (int)cmd.Parameters["@p_PartHistoryID"].Value);
+                    LoadProperty(OriginalPartIDProperty, ReadProperty(PartIDProperty));
+                    LoadProperty(OriginalYearProperty, ReadProperty(YearProperty));
+                    LoadProperty(OriginalMonthProperty, ReadProperty(MonthProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
@@ -404,6 +405,9 @@ namespace FASTER.Business.Part
                     // inserts.
                     cmd.Parameters.Add(connManager.CreateParameter("@p_ContextInfo", Csla.ApplicationContext.User.Identity.Name));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.PartHistoryUpdate, this);
+                    LoadProperty(OriginalPartIDProperty, ReadProperty(PartIDProperty));
+                    LoadProperty(OriginalYearProperty, ReadProperty(YearProperty));
+                    LoadProperty(OriginalMonthProperty, ReadProperty(MonthProperty));
                     // Refreshed after a successful write, so saving the same object again does not
                     // fail the concurrency check against its own change.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
