@@ -518,6 +518,7 @@ namespace FASTER.Business.Part
           LoadProperty(ModifiedDateProperty, ModifiedDateDB);
 
           LoadProperty(ReturnCoreIDProperty, (int) cmd.Parameters["@p_ReturnCoreID"].Value);
+          LoadProperty(OriginalCreditIDProperty, ReadProperty(CreditIDProperty));
           // After an insert the new ID and dates are loaded first, and only then is the checksum
           // taken. This keeps it aligned with what a later ReturnCoreGet returns.
           LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -570,6 +571,7 @@ namespace FASTER.Business.Part
                                             ["@p_ModifiedDate"].
                                               Value;
           LoadProperty(ModifiedDateProperty, ModifiedDateDB);
+          LoadProperty(OriginalCreditIDProperty, ReadProperty(CreditIDProperty));
           // The checksum is recomputed from the values just saved. The next save or delete is then
           // checked against this state and not the one originally loaded.
           LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
