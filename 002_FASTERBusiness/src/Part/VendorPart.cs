@@ -268,8 +268,8 @@ namespace FASTER.Business.Part
             LoadProperty(OriginalVendorIDProperty, ReadProperty(VendorIDProperty));
             LoadProperty(OriginalPartIDProperty, ReadProperty(PartIDProperty));
             LoadProperty(OriginalVendorPartNumberProperty, ReadProperty(VendorPartNumberProperty));
-            LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
             LoadProperty(IsObsoleteProperty, dr.GetBoolean("IsObsolete"));
+            LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
         }
         
         [Transactional(TransactionalTypes.TransactionScope)]
@@ -287,6 +287,9 @@ namespace FASTER.Business.Part
                     cmd.Parameters.Add(ctx.CreateParameter("@p_VendorID", ReadProperty(VendorIDProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.VendorPartNew, this);
                     LoadProperty(VendorPartIDProperty, (int)cmd.Parameters["@p_VendorPartID"].Value);
+                    LoadProperty(OriginalVendorIDProperty, ReadProperty(VendorIDProperty));
+                    LoadProperty(OriginalPartIDProperty, ReadProperty(PartIDProperty));
+                    LoadProperty(OriginalVendorPartNumberProperty, ReadProperty(VendorPartNumberProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
@@ -315,6 +318,9 @@ namespace FASTER.Business.Part
                     cmd.Parameters.Add(ctx.CreateParameter("@p_PartID", ReadProperty(PartIDProperty)));
                     cmd.Parameters.Add(ctx.CreateParameter("@p_VendorPartID", ReadProperty(VendorPartIDProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.VendorPartUpdate, this);
+                    LoadProperty(OriginalVendorIDProperty, ReadProperty(VendorIDProperty));
+                    LoadProperty(OriginalPartIDProperty, ReadProperty(PartIDProperty));
+                    LoadProperty(OriginalVendorPartNumberProperty, ReadProperty(VendorPartNumberProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
