@@ -474,6 +474,8 @@ namespace FASTER.Business.Parts
                     // @p_ModifiedDate is an output added by SetParameters. It must be read after
                     // execution.
                     LoadProperty(ModifiedDateProperty, cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(OriginalPartRequestIDProperty, ReadProperty(PartRequestIDProperty));
+                    LoadProperty(OriginalPartIDProperty, ReadProperty(PartIDProperty));
                     // The checksum is recomputed after the generated values load, so a later
                     // concurrency check matches the saved state.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -540,6 +542,8 @@ namespace FASTER.Business.Parts
                     // Only ModifiedDate comes back from the update. The checksum is then refreshed
                     // so the object can be saved again.
                     LoadProperty(ModifiedDateProperty, cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(OriginalPartRequestIDProperty, ReadProperty(PartRequestIDProperty));
+                    LoadProperty(OriginalPartIDProperty, ReadProperty(PartIDProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
