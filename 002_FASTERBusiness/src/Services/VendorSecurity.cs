@@ -266,6 +266,7 @@ namespace FASTER.Business.Services
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, FASTER.Application.Common.ExceptionResources.VendorSecurityNew, this);
 					LoadProperty(VendorSecurityIDProperty, (int)cmd.Parameters["@p_VendorSecurityID"].Value);
                     UpdateChildren();
+                    LoadProperty(OriginalVendorUserNameProperty, ReadProperty(VendorUserNameProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 				}
 			}
@@ -311,6 +312,7 @@ namespace FASTER.Business.Services
                     SetParameters(ctx, cmd);
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, FASTER.Application.Common.ExceptionResources.VendorSecurityUpdate, this);
                     UpdateChildren();
+                    LoadProperty(OriginalVendorUserNameProperty, ReadProperty(VendorUserNameProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
