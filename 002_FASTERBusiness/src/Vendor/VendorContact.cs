@@ -165,8 +165,8 @@ namespace FASTER.Business.Vendor
         }
 
         /// <summary>
-        /// Original values are captured once at fetch and never set again, so CheckUpdate can tell
-        /// whether the duplicate key (vendor, first name, last name) was changed by this edit.
+        /// Original values are captured at fetch and refreshed after each save, so CheckUpdate can
+        /// tell whether the duplicate key (vendor, first name, last name) was changed by this edit.
         /// </summary>
         private static PropertyInfo<int> OriginalVendorIDProperty = RegisterProperty<int>(new PropertyInfo<int>("OriginalVendorID", "Original Vendor ID"));
         ///<summary>
@@ -471,6 +471,9 @@ namespace FASTER.Business.Vendor
 					// Roles are written only after the contact id exists, because each role row
 					// needs it.
 					ReadProperty(ContactRoleListProperty).Update(ReadProperty(VendorContactIDProperty));
+                    LoadProperty(OriginalVendorIDProperty, ReadProperty(VendorIDProperty));
+                    LoadProperty(OriginalContactFirstNameProperty, ReadProperty(ContactFirstNameProperty));
+                    LoadProperty(OriginalContactLastNameProperty, ReadProperty(ContactLastNameProperty));
                     // Rebuilt after saving so a later update compares against the state just
                     // written rather than the loaded state.
                     LoadProperty(Crc32Property, FASTER.Application.Common.Function.GetChecksum(this.FieldManager));
@@ -516,6 +519,9 @@ namespace FASTER.Business.Vendor
 					// Role changes are saved in the same transaction scope as the contact, so a
 					// failed role write undoes the contact update.
 					ReadProperty(ContactRoleListProperty).Update(ReadProperty(VendorContactIDProperty));
+                    LoadProperty(OriginalVendorIDProperty, ReadProperty(VendorIDProperty));
+                    LoadProperty(OriginalContactFirstNameProperty, ReadProperty(ContactFirstNameProperty));
+                    LoadProperty(OriginalContactLastNameProperty, ReadProperty(ContactLastNameProperty));
                     LoadProperty(Crc32Property, FASTER.Application.Common.Function.GetChecksum(this.FieldManager));
                 }
             }
