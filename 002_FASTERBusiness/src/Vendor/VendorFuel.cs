@@ -553,6 +553,8 @@ namespace FASTER.Business.Vendor
                     LoadProperty<int>(VendorFuelIDProperty, Convert.ToInt32(cmd.Parameters["@p_VendorFuelID"].Value));
                     LoadProperty<DateTime>(CreatedDateProperty, (DateTime)cmd.Parameters["@p_CreatedDate"].Value);
                     LoadProperty<DateTime>(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty<int>(OriginalVendorIDProperty, ReadProperty<int>(VendorIDProperty));
+                    LoadProperty<int>(OriginalFuelIDProperty, ReadProperty<int>(FuelIDProperty));
                     // The checksum is taken again after the database-assigned values are loaded,
                     // so the next update compares against the saved state.
                     LoadProperty<UInt32>(Crc32Property, FASTER.Application.Common.Function.GetChecksum(FieldManager));
@@ -604,6 +606,8 @@ namespace FASTER.Business.Vendor
                     // Only the modified date is returned by an update; the created values stay as
                     // they were loaded.
                     LoadProperty<DateTime>(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty<int>(OriginalVendorIDProperty, ReadProperty<int>(VendorIDProperty));
+                    LoadProperty<int>(OriginalFuelIDProperty, ReadProperty<int>(FuelIDProperty));
                     LoadProperty<UInt32>(Crc32Property, FASTER.Application.Common.Function.GetChecksum(FieldManager));
                 }
             }
