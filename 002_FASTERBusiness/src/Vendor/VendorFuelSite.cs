@@ -363,6 +363,9 @@ namespace FASTER.Business.Vendor
                     // @p_ModifiedDate is added by SetParameters, not by this method, so
                     // SetParameters must run before this read.
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(OriginalFuelSiteProperty, ReadProperty(FuelSiteProperty));
+                    LoadProperty(OriginalFuelSiteDescProperty, ReadProperty(FuelSiteDescProperty));
+                    LoadProperty(OriginalVendorIDProperty, ReadProperty(VendorIDProperty));
                     // The checksum is recomputed after the new ID and dates are loaded, so a later
                     // update of this same instance passes the concurrency check.
                     LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
@@ -386,6 +389,9 @@ namespace FASTER.Business.Vendor
                     //check concurrency
                     Function.CheckRowsAffected(result, true, ExceptionResources.VendorFuelSiteUpdate, this);
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(OriginalFuelSiteProperty, ReadProperty(FuelSiteProperty));
+                    LoadProperty(OriginalFuelSiteDescProperty, ReadProperty(FuelSiteDescProperty));
+                    LoadProperty(OriginalVendorIDProperty, ReadProperty(VendorIDProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
                 }
             }
