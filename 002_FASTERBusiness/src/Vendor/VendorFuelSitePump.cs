@@ -550,6 +550,9 @@ namespace FASTER.Business.Vendor
                         // @p_ModifiedDate is not added in this method; it comes from
                         // SetParameters, so SetParameters must run before this read.
                         LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                        LoadProperty(OriginalVendorFuelSiteIDProperty, ReadProperty(VendorFuelSiteIDProperty));
+                        LoadProperty(OriginalVendorFuelPumpIDProperty, ReadProperty(VendorFuelPumpIDProperty));
+                        LoadProperty(OriginalVendorIDProperty, ReadProperty(VendorIDProperty));
                         LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                     }
                 }
@@ -636,6 +639,9 @@ namespace FASTER.Business.Vendor
                         SetParameters(ctx, cmd);
                         Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.VendorFuelSitePumpUpdate, this);
                         LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                        LoadProperty(OriginalVendorFuelSiteIDProperty, ReadProperty(VendorFuelSiteIDProperty));
+                        LoadProperty(OriginalVendorFuelPumpIDProperty, ReadProperty(VendorFuelPumpIDProperty));
+                        LoadProperty(OriginalVendorIDProperty, ReadProperty(VendorIDProperty));
                         LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                     }
                 }
