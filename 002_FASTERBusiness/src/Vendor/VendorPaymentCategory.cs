@@ -341,6 +341,9 @@ namespace FASTER.Business.Vendor
                     // The ModifiedDate out parameter is not added here; SetValues adds it, so
                     // SetValues must run before this read or the indexer lookup fails.
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(OriginalPaymentCategoryIDProperty, ReadProperty(PaymentCategoryIDProperty));
+                    LoadProperty(OriginalPaymentTypeIDProperty, ReadProperty(PaymentTypeIDProperty));
+                    LoadProperty(OriginalVendorIDProperty, ReadProperty(VendorIDProperty));
                     // The checksum is refreshed after the new ID and dates are loaded, so a later
                     // update compares against the saved state.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -365,6 +368,9 @@ namespace FASTER.Business.Vendor
                     cmd.Parameters.Add(manager.CreateParameter("@p_VendorPaymentCategoryID", ReadProperty(VendorPaymentCategoryIDProperty)));
                     FASTER.Application.Common.Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.VendorPaymentCategoryUpdate, this);
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(OriginalPaymentCategoryIDProperty, ReadProperty(PaymentCategoryIDProperty));
+                    LoadProperty(OriginalPaymentTypeIDProperty, ReadProperty(PaymentTypeIDProperty));
+                    LoadProperty(OriginalVendorIDProperty, ReadProperty(VendorIDProperty));
                     // Recomputed after the new ModifiedDate is loaded so the next update's
                     // concurrency check matches the stored row.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
