@@ -524,6 +524,8 @@ namespace FASTER.Business.Vendor
                     // SetParameters registers @p_ModifiedDate as an output parameter; it is read
                     // here only because that call already added it.
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(OriginalVendorIDProperty, ReadProperty(VendorIDProperty));
+                    LoadProperty(OriginalPurchaseOrderNumberProperty, ReadProperty(PurchaseOrderNumberProperty));
                     // Recomputed after the generated ID and dates are loaded so that the next
                     // update's concurrency check matches a reload of the new row.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -589,6 +591,8 @@ namespace FASTER.Business.Vendor
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, FASTER.Application.Common.ExceptionResources.VendorPurchaseOrderUpdate, this);
 
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(OriginalVendorIDProperty, ReadProperty(VendorIDProperty));
+                    LoadProperty(OriginalPurchaseOrderNumberProperty, ReadProperty(PurchaseOrderNumberProperty));
                     // Refreshed after the new ModifiedDate is loaded so that a later save compares
                     // against the row as it now stands.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -619,6 +623,8 @@ namespace FASTER.Business.Vendor
         {
             using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager(null))
             {
+                if (IsNew)
+                    DataPortal_Fetch(criteria);
                 // The delete is rejected if the stored row changed or disappeared since this
                 // object was loaded.
                 CheckConcurrency(criteria);
