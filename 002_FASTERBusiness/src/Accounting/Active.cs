@@ -279,11 +279,10 @@ namespace FASTER.Business.Accounting
 			LoadProperty(ModifiedDateProperty, dr.GetDateTime("ModifiedDate"));
 			LoadProperty(CreatedUserIDProperty, dr.GetInt32("CreatedUserID"));
 			LoadProperty(ModifiedUserIDProperty, dr.GetInt32("ModifiedUserID"));
-			// The checksum is computed over the just-loaded fields before the element list is
-			// loaded, so the same field set is hashed here, in CheckConcurrency's fresh read and
-			// after a save; changing what is loaded above this line changes every stored checksum.
-			LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
 			LoadProperty(ActiveElementListProperty, ActiveElementList.GetActiveElementList(this.ReadProperty(ActiveIDProperty)));
+			// The checksum is computed over every loaded field, the element list included, as it is
+			// in CheckConcurrency's fresh read and after a save.
+			LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
 		}
 
 		/// <summary>
@@ -311,6 +310,7 @@ namespace FASTER.Business.Accounting
 					// Children are saved after the parent's ID is loaded and before the checksum
 					// is taken, all inside the same transaction scope.
 					UpdateChildren();
+					LoadProperty(OldNumberOfElementsProperty, ReadProperty(NumberOfElementsProperty));
 					LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
 				}
 			}
@@ -383,6 +383,7 @@ namespace FASTER.Business.Accounting
 					// Charge elements are adjusted only on update; a new Active has no charges to
 					// adjust.
 					AddOrUpdateChargeElement();
+					LoadProperty(OldNumberOfElementsProperty, ReadProperty(NumberOfElementsProperty));
 					LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
 				}
 			}
