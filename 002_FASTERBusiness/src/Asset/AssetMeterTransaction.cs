@@ -575,6 +575,8 @@ namespace FASTER.Business.Asset
                             UpdateChildren();
                         }
 
+                        LoadProperty(OriginalReadingProperty, ReadProperty(ReadingProperty));
+                        LoadProperty(OriginalTransactionDateProperty, ReadProperty(TransactionDateProperty));
                         LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                     }
                 }
@@ -627,6 +629,8 @@ namespace FASTER.Business.Asset
                         // reading. The order matters because both save the same AssetMeter record.
                         UpdateAcquireReading();
                         UpdateActualReading();
+                        LoadProperty(OriginalReadingProperty, ReadProperty(ReadingProperty));
+                        LoadProperty(OriginalTransactionDateProperty, ReadProperty(TransactionDateProperty));
                         LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                     }
                 }
