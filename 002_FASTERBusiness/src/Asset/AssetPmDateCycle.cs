@@ -347,6 +347,8 @@ namespace FASTER.Business.Asset
 					
 					Function.CheckRowsAffected(rows, true, ExceptionResources.AssetPmDateCycleNew, this);
 
+					LoadProperty(OriginalAssetPmIDProperty, ReadProperty(AssetPmIDProperty));
+					LoadProperty(OriginalDateCycleIDProperty, ReadProperty(DateCycleIDProperty));
 					// The checksum is refreshed after a successful write so the next update or
 					// delete compares against what was just saved.
 					LoadProperty(Crc32Property, FieldManager.GetChecksum());
@@ -404,6 +406,8 @@ namespace FASTER.Business.Asset
 					
 					Function.CheckRowsAffected(rows, true, ExceptionResources.AssetPmDateCycleUpdate, this);
 					
+					LoadProperty(OriginalAssetPmIDProperty, ReadProperty(AssetPmIDProperty));
+					LoadProperty(OriginalDateCycleIDProperty, ReadProperty(DateCycleIDProperty));
 					// Refreshed after the update so a second save of the same object does not fail
 					// the concurrency check.
 					LoadProperty(Crc32Property, FieldManager.GetChecksum());
