@@ -398,14 +398,13 @@ namespace FASTER.Business.Maintenance
                 FileName = dr.GetNullableString("FileName");
                 FileExtension = dr.GetNullableString("FileExtension");
             }
-            // The checksum is taken before the certificate bytes are loaded, so the file content
-            // never affects concurrency detection. Keep this order, or a CRC taken at a different
-            // point will not match.
-            LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
             if (dr["Certificate"] != DBNull.Value)
             {
                 LoadProperty(CertificateProperty, (Byte[])dr["Certificate"]);
             }
+            // The checksum is taken after every field, the certificate bytes included, as it is
+            // after a save.
+            LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
         }
         #endregion
 
@@ -440,6 +439,7 @@ namespace FASTER.Business.Maintenance
                     else LoadProperty(ExpiryDateProperty, null);
                     LoadProperty(CreatedDateProperty, (DateTime)cmd.Parameters["@p_CreatedDate"].Value);
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(OriginalCertificationDateProperty, ReadProperty(CertificationDateProperty));
                     // Recomputed from the values just written, so a save that follows right away
                     // passes the concurrency check.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -497,6 +497,7 @@ namespace FASTER.Business.Maintenance
                         LoadProperty(ExpiryDateProperty, (DateTime?)cmd.Parameters["@p_ExpiryDate"].Value);
                     else LoadProperty(ExpiryDateProperty, null);
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(OriginalCertificationDateProperty, ReadProperty(CertificationDateProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
