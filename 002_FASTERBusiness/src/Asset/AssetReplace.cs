@@ -356,6 +356,7 @@ namespace FASTER.Business.Asset
                     // object.
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true,
                         ExceptionResources.AssetReplaceNew, this);
+                    LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
                     // The checksum is refreshed after the write so the next update's concurrency
                     // check compares against what was just saved.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -379,6 +380,7 @@ namespace FASTER.Business.Asset
                     cmd.Parameters.Add(ctx.CreateParameter("@p_MeterID", ReadProperty(MeterIDProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true,
                         ExceptionResources.AssetReplaceUpdate, this);
+                    LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
                     // The checksum is refreshed after the write. Without this, a second save of
                     // the same object would fail the concurrency check against its own earlier
                     // write.
