@@ -472,6 +472,7 @@ namespace FASTER.Business.Asset
                     // raised.
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.AssetReplaceNew, this);
 
+                    LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
                     // Without a fresh checksum the first update after an insert would compare
                     // against zero and fail the concurrency check.
                     LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
@@ -509,6 +510,7 @@ namespace FASTER.Business.Asset
 
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.AssetReplaceUpdate, this);
+                    LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
                     // Refreshes the checksum from the saved values so a later save by this same
                     // object is not taken as a concurrent edit.
                     LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
