@@ -569,6 +569,10 @@ namespace FASTER.Business.Maintenance {
                     if (LaborFlatRate != null && LaborFlatRate.LaborFlatRateTypeID > 0) {
                         UpdateChild();
                     }
+                    LoadProperty(OriginalRateTypeIDProperty, ReadProperty(RateTypeIDProperty));
+                    LoadProperty(OriginalRepairIDProperty, ReadProperty(RepairIDProperty));
+                    LoadProperty(OriginalTransactionDateProperty, ReadProperty(TransactionDateProperty));
+                    LoadProperty(OriginalTechnicianIDProperty, ReadProperty(TechnicianIDProperty));
                     // The checksum is refreshed after the save so that the next update's
                     // concurrency check compares it with the newly stored row.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -647,6 +651,10 @@ namespace FASTER.Business.Maintenance {
                         Function.CheckRowsAffected(cmd.ExecuteNonQuery(EnableDeadlockRetry), true, ExceptionResources.LaborUpdate, this);
                     }
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(OriginalRateTypeIDProperty, ReadProperty(RateTypeIDProperty));
+                    LoadProperty(OriginalRepairIDProperty, ReadProperty(RepairIDProperty));
+                    LoadProperty(OriginalTransactionDateProperty, ReadProperty(TransactionDateProperty));
+                    LoadProperty(OriginalTechnicianIDProperty, ReadProperty(TechnicianIDProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                     int docID = CreateOrEditHistoryTransaction(true);
                     UpdateAssetAcquireCapitalizedCost();
