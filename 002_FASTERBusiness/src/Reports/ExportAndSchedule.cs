@@ -476,6 +476,7 @@ namespace FASTER.Business.Reports
                         CreatedDate = Application.Common.Function.ToLocalTime((DateTime)cmd.Parameters["@p_CreatedDate"].Value);
                         ModifiedDate = Application.Common.Function.ToLocalTime((DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
 
+                        OriginalExportAndScheduleName = ExportAndScheduleName;
                         // The checksum is recomputed after the ID and dates change, so a later
                         // update from this same instance passes the concurrency check.
                         Crc32 = CSBLO.Function.GetChecksum(FieldManager);
@@ -515,6 +516,7 @@ namespace FASTER.Business.Reports
                         // as they were.
                         ModifiedDate = Application.Common.Function.ToLocalTime((DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
 
+                        OriginalExportAndScheduleName = ExportAndScheduleName;
                         Crc32 = CSBLO.Function.GetChecksum(FieldManager);
                     }
                 }
