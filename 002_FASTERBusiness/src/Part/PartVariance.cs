@@ -508,6 +508,7 @@ namespace FASTER.Business.Part
                 {
                     CreatePerpetualLayer();
                 }
+                LoadProperty(OriginalVarianceProperty, ReadProperty(VarianceProperty));
                 // The checksum is recomputed after the server-assigned ID and created date are
                 // loaded, so it reflects the stored row's identity. Otherwise a delete on this
                 // same instance would compare against stale values.
