@@ -556,11 +556,15 @@ namespace FASTER.Business.Vendor
                     // The modified date comes back through the output parameter that SetParameters
                     // added.
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+
+                    UpdateBudget();
+                    LoadProperty(OldFundedAmountProperty, ReadProperty(FundedAmountProperty));
+                    LoadProperty(OriginalIsDefaultProperty, ReadProperty(IsDefaultProperty));
+                    LoadProperty(OriginalBudgetIDProperty, ReadProperty(BudgetIDProperty));
+                    LoadProperty(OriginalPurchaseOrderIDProperty, ReadProperty(PurchaseOrderIDProperty));
                     // Recomputed after the save so that the next save compares against the values
                     // now stored.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
-
-                    UpdateBudget();
                 }
             }
         }
@@ -615,11 +619,15 @@ namespace FASTER.Business.Vendor
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.PurchaseOrderAccountUpdate, this);
 
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+
+                    UpdateBudget();
+                    LoadProperty(OldFundedAmountProperty, ReadProperty(FundedAmountProperty));
+                    LoadProperty(OriginalIsDefaultProperty, ReadProperty(IsDefaultProperty));
+                    LoadProperty(OriginalBudgetIDProperty, ReadProperty(BudgetIDProperty));
+                    LoadProperty(OriginalPurchaseOrderIDProperty, ReadProperty(PurchaseOrderIDProperty));
                     // Same as after insert: keeps the checksum in line with the row just written,
                     // so a second save from this object does not look stale.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
-
-                    UpdateBudget();
                 }
             }
         }
