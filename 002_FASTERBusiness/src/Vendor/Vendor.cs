@@ -530,6 +530,8 @@ namespace FASTER.Business.Vendor
                     // scope, so a failure in either list rolls back the vendor row as well.
                     this.ReadProperty(CategoryListProperty).Update(this.ReadProperty(VendorIDProperty));
                     this.ReadProperty(DiversityCodeListProperty).Update(this.ReadProperty(VendorIDProperty));
+                    LoadProperty(OriginalVendorCodeProperty, ReadProperty(VendorCodeProperty));
+                    LoadProperty(OriginalVendorNameProperty, ReadProperty(VendorNameProperty));
                     // Same reason as after an update: without a fresh checksum, the first edit
                     // after insert would be seen as a concurrent change.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -588,6 +590,8 @@ namespace FASTER.Business.Vendor
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), false, ExceptionResources.VendorUpdate, this);
                     this.ReadProperty(CategoryListProperty).Update(this.ReadProperty(VendorIDProperty));
                     this.ReadProperty(DiversityCodeListProperty).Update(this.ReadProperty(VendorIDProperty));
+                    LoadProperty(OriginalVendorCodeProperty, ReadProperty(VendorCodeProperty));
+                    LoadProperty(OriginalVendorNameProperty, ReadProperty(VendorNameProperty));
                     // The checksum is refreshed after the child lists are written so that a second
                     // save of this same instance passes CheckConcurrency instead of clashing with
                     // its own earlier write.
