@@ -267,6 +267,8 @@ namespace FASTER.Business.Vendor
                     // The @p_ModifiedDate output parameter is added by SetParameters. That call
                     // has to come before this read.
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(OriginalFuelPumpProperty, ReadProperty(FuelPumpProperty));
+                    LoadProperty(OriginalVendorFuelSiteIDProperty, ReadProperty(VendorFuelSiteIDProperty));
                     // Refreshed after the write so the next CheckConcurrency compares against the
                     // values just saved.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -284,6 +286,8 @@ namespace FASTER.Business.Vendor
                     SetParameters(ctx, cmd);
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.VendorFuelPumpUpdate, this);
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(OriginalFuelPumpProperty, ReadProperty(FuelPumpProperty));
+                    LoadProperty(OriginalVendorFuelSiteIDProperty, ReadProperty(VendorFuelSiteIDProperty));
                     // Refreshed after the write, as in ChildInsert, so a later save from this same
                     // object passes the concurrency check.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
