@@ -551,16 +551,13 @@ namespace FASTER.Business.Asset
             LoadProperty(VendorIDProperty, rdr.GetNullableInt32("AcquireVendorID"));
             LoadProperty(VendorNameProperty, rdr.GetNullableString("VendorName"));
             LoadProperty(VendorCodeProperty, rdr.GetNullableString("VendorCode"));
-            // The checksum is computed from FieldManager at this point, before
-            // AcquisitionOrganization, AcquisitionStatusID, AcquisitionNumber and
-            // ReplacedAssetNumber are loaded, so only the fields loaded above it feed the
-            // fetch-time value. Moving this line changes which fields take part in the concurrency
-            // comparison.
-            LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
             LoadProperty(AcquisitionOrganizationProperty, rdr.GetNullableString("AcquisitionOrganization"));
             LoadProperty(AcquisitionStatusIDProperty, rdr.GetNullableInt32("AcquisitionStatusID"));
             LoadProperty(AcquisitionNumberProperty, rdr.GetNullableString("AcquisitionNumber"));
             LoadProperty(ReplacedAssetNumberProperty, rdr.GetNullableString("ReplacedAssetNumber"));
+            // The checksum is computed from FieldManager after every field is loaded, as it is after a
+            // save, so CheckConcurrency compares like with like.
+            LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 
         }
 
