@@ -260,11 +260,11 @@ namespace FASTER.Business.Asset
             LoadProperty<string>(AssetNumberExProperty, ReadProperty(AssetNumberProperty) != null && ReadProperty(AssetOrganizationProperty) != null ? String.Format("{0} [{1}]", ReadProperty(AssetNumberProperty), ReadProperty(AssetOrganizationProperty)) : String.Empty);
             LoadProperty<string>(VendorNameProperty, rdr.GetNullableString("VendorName"));
             LoadProperty<string>(DisposeStatusDescProperty, rdr.GetNullableString("DisposeStatusDesc"));
+            LoadProperty<int?>(PurchaseOrderIDProperty, rdr.GetNullableInt32("PurchaseOrderID"));
             // The checksum is taken from the field values loaded so far. CheckConcurrency fetches
             // a fresh copy through this same method and compares its checksum with this one, so
             // any change to the load order or the field set changes both values alike.
             LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
-            LoadProperty<int?>(PurchaseOrderIDProperty, rdr.GetNullableInt32("PurchaseOrderID"));
         }
 
         /// <summary>
