@@ -453,11 +453,6 @@ namespace FASTER.Business.Asset
         ModifiedUserID = reader.GetInt32("ModifiedUserID");
         CreatedDate = Function.ToLocalTime(reader.GetDateTime("CreatedDate"));
         ModifiedDate = Function.ToLocalTime(reader.GetDateTime("ModifiedDate"));
-        // The checksum is taken before the display-only "Ex" and lookup fields below are loaded.
-        // CheckConcurrency builds its comparison object through the same Fetch, so both checksums
-        // are made at the same point. If fields are reordered here, they must stay in step on both
-        // sides.
-        Crc32 = Function.GetChecksum(FieldManager);
 
         OrganizationEx = reader.GetString("OrganizationEx");
         DepartmentEx = reader.GetString("DepartmentEx");
@@ -470,6 +465,10 @@ namespace FASTER.Business.Asset
         BeginMeterReadingEx = reader.GetNullableString("BeginMeterReadingEx");
         EndMeterReadingEx = reader.GetNullableString("EndMeterReadingEx");
         RateEx = reader.GetString("RateEx");
+        // The checksum is taken after every field, the display-only "Ex" and lookup fields
+        // included, as it is after a save. CheckConcurrency builds its comparison object through
+        // the same Fetch.
+        Crc32 = Function.GetChecksum(FieldManager);
       }
     }
 
