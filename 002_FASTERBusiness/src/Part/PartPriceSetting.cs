@@ -242,11 +242,10 @@ namespace FASTER.Business.Part
             LoadProperty(UnitMultiplierProperty, dr.GetInt32("UnitMultiplier"));
             LoadProperty(MarkupProperty, dr.GetDecimal("Markup"));
             LoadProperty(IsTaxExemptProperty, dr.GetBoolean("IsTaxExempt"));
-            // The checksum is taken from the field manager before MarkupBy is loaded. The
-            // comparison in CheckConcurrency stays consistent only because both sides are built
-            // through this same method in the same order.
-            LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
             LoadProperty(MarkupByProperty, dr.GetInt16("MarkupBy"));
+            // The checksum is taken from the field manager after every field, MarkupBy included,
+            // as it is after a save; CheckConcurrency builds its side through this same method.
+            LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 
         }
 
