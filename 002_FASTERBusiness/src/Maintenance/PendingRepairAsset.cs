@@ -438,12 +438,6 @@ namespace FASTER.Business.Maintenance
             LoadProperty(IsCompletedProperty, rdr.GetBoolean("IsCompleted"));
             LoadProperty(RepairIDProperty, rdr.GetNullableInt32("RepairID"));
             LoadProperty(PersonIDProperty, rdr.GetNullableInt32("PersonID"));
-            // The checksum is taken at this exact point in the load order, after the first six
-            // fields are loaded and before ConvertedToPendingCount and the fields set below.
-            // CheckConcurrency compares this stored value with one rebuilt by this same Fetch, so
-            // moving this line or reordering the loads changes what a concurrent edit is judged
-            // against.
-            LoadProperty(Crc32Property, this.FieldManager.GetChecksum());
             LoadProperty(ConvertedToPendingCountProperty, rdr.GetInt32("ConvertedToPendingCount"));
             // The remaining values go through the public setters. BypassPropertyChecks lets them
             // be set during a load without authorization or rule checks.
@@ -456,6 +450,9 @@ namespace FASTER.Business.Maintenance
                 // UTC internally.
                 CreatedDate = rdr.GetDateTime("CreatedDate").ToLocalTime();
             }
+            // The checksum is taken after every field is loaded, as it is after a save.
+            // CheckConcurrency compares this stored value with one rebuilt by this same Fetch.
+            LoadProperty(Crc32Property, this.FieldManager.GetChecksum());
             // A freshly read row is neither new nor dirty, so a later Save runs an update unless
             // the object is changed or deleted.
             this.MarkOld();
