@@ -373,13 +373,13 @@ namespace FASTER.Business.Maintenance
             LoadProperty(ModifiedUserIDProperty, rdr.GetInt32("ModifiedUserID"));
             LoadProperty(IsAssetHistoryProperty, rdr.GetBoolean("IsAssetHistory"));
 
-            // check sum
-            LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
-
             using (BypassPropertyChecks)
             {
                 RequestID = rdr.GetInt32("RequestID");
             }
+
+            // check sum
+            LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 
         }
 
