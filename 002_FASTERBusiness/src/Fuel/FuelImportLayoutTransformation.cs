@@ -199,10 +199,6 @@ namespace FASTER.Business.Fuel
             LoadProperty(FuelImportLayoutTransformationIDProperty, dr.GetInt32("FuelImportLayoutTransformationID"));
             LoadProperty(FuelImportLayoutIDProperty, dr.GetInt32("FuelImportLayoutID"));
             LoadProperty(TransformationTypeIDProperty, dr.GetInt32("TransformationTypeID"));
-            // The checksum is taken after the three IDs are loaded but before the other fields.
-            // Moving this line changes which values it covers, and therefore whether it matches
-            // the checksum computed in Insert, Update and CheckConcurrency.
-            LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
             // The transformation type ID is used as the key of the leading-zero setting, so this
             // makes a second fetch for every row read.
             LoadProperty(FuelImportLeadingZeroTransformationProperty, FuelImportLeadingZeroTransformation.Get(ReadProperty(TransformationTypeIDProperty)));
@@ -211,6 +207,9 @@ namespace FASTER.Business.Fuel
             // The data transformation type is not stored in the row and is always reset to Default
             // on load.
             LoadProperty(FuelImportDataTransformationProperty, DataTransformationType.Default);
+            // The checksum is taken after every field is loaded, as it is in Insert, Update and
+            // CheckConcurrency, so the values match.
+            LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
         }
 
         /// <summary>
