@@ -289,16 +289,16 @@ namespace FASTER.Business.Fuel
 			LoadProperty(ModifiedDateProperty, dr.GetDateTime("ModifiedDate"));
 			LoadProperty(CreatedUserIDProperty, dr.GetInt32("CreatedUserID"));
 			LoadProperty(ModifiedUserIDProperty, dr.GetInt32("ModifiedUserID"));
-			// The checksum is taken before FieldDesc loads, so FieldDesc is not covered unless the
-			// checksum includes it.
-			LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
-
 			// FieldDesc is assigned through its setter, so property checks are bypassed to keep a
 			// fetched object from running rules while loading.
 			using (BypassPropertyChecks)
 			{
 				FieldDesc = dr.GetString("FieldDesc");
 			}
+
+			// The checksum is taken after FieldDesc loads, so FieldDesc is covered, as it is after
+			// a save.
+			LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 		}
 
 		#endregion
