@@ -586,12 +586,6 @@ namespace FASTER.Business.CustomerPortal
             LoadProperty(RequestOtherServiceListProperty, RequestOtherServiceList.GetRequestOtherServiceList(ReadProperty(RequestIDProperty)));
             LoadProperty(RequestOtherServiceIDProperty, rdr.GetNullableInt32("RequestOtherServiceID"));
 
-            // The checksum is taken after every field and both child lists are loaded, so it
-            // covers the whole loaded state. CheckConcurrency compares against a freshly fetched
-            // copy built by this same method, so anything loaded after this line is left out of
-            // the comparison on both sides.
-            LoadProperty(Crc32Property, FieldManager.GetChecksum());
-
             #region PermaBuilder
             LoadProperty(OrganizationProperty, rdr.GetString("Organization"));
             LoadProperty(OrganizationDescProperty, rdr.GetString("OrganizationDesc"));
@@ -614,6 +608,10 @@ namespace FASTER.Business.CustomerPortal
             }
             LoadProperty(CustomDataProperty, rdr.GetString("CustomData"));
             #endregion
+            // The checksum is taken after every field and both child lists are loaded, so it
+            // covers the whole loaded state, as it does after a save. CheckConcurrency compares
+            // against a freshly fetched copy built by this same method.
+            LoadProperty(Crc32Property, FieldManager.GetChecksum());
         }
 
         private void SetParameters(ZennotiaConnectionManager ctx, CommandWrapper cmd)
