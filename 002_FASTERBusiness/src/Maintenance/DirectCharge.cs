@@ -348,6 +348,8 @@ namespace FASTER.Business.Maintenance
         {
             using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager())
             {
+                if (IsNew)
+                    DataPortal_Fetch(criteria);
                 CheckConcurrency(criteria);
 
                 MaintNote.DeleteDocumentNote(criteria);
