@@ -677,6 +677,8 @@ namespace FASTER.Business.Part
         {
             using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager())
             {
+                if (IsNew)
+                    DataPortal_Fetch(criteria);
                 // A stale or missing row throws before the delete and the reversal of the
                 // perpetual quantity.
                 CheckConcurrency(criteria);
