@@ -225,8 +225,7 @@ namespace FASTER.Business.Part
                     // raises instead of silently continuing.
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.ReturnWarrantyNew, this);
 
-                    // The output ID parameter is not read back, so ReturnWarrantyIssueID keeps its
-                    // prior value after insert; only the checksum is refreshed.
+                    LoadProperty(ReturnWarrantyIssueIDProperty, (int)cmd.Parameters["@p_ReturnWarrantyIssueID"].Value);
                     LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
                 } // disposes command
             } // disposes connection
