@@ -299,6 +299,9 @@ namespace FASTER.Business.Maintenance
 
                         Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.RepairRelationTaskNew, this);
 
+                        LoadProperty(RepairRelationTaskIDProperty, (int)cmd.Parameters["@p_RepairRelationTaskID"].Value);
+                        LoadProperty(OriginalRepairRelationIDProperty, ReadProperty(RepairRelationIDProperty));
+                        LoadProperty(OriginalRepairRelationTaskIDProperty, ReadProperty(RepairRelationTaskIDProperty));
                         LoadProperty(CreatedDateProperty, (DateTime)cmd.Parameters["@p_CreatedDate"].Value);
                         LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
                     }
