@@ -112,13 +112,12 @@ namespace FASTER.Business.CustomerPortal
             {
                 using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "Maint.RequestOtherServiceInsert"))
                 {
-                    // The output ID is never read back, so RequestOtherServiceID stays 0 after
-                    // this insert and after Child_Insert.
                     cmd.Parameters.Add(ctx.CreateOutParameter("@p_RequestOtherServiceID", DbType.Int32));
                     cmd.Parameters.Add(ctx.CreateParameter("@p_RequestID", ReadProperty(RequestIDProperty)));
                     cmd.Parameters.Add(ctx.CreateParameter("@p_OtherServiceDesc", ReadProperty(OtherServiceDescProperty)));
                     cmd.Parameters.Add(ctx.CreateParameter("@p_IsPending", ReadProperty(IsPendingProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.RequestOtherServiceNew, this);
+                    LoadProperty(RequestOtherServiceIDProperty, (int)cmd.Parameters["@p_RequestOtherServiceID"].Value);
                 }
             }
 
@@ -181,6 +180,7 @@ namespace FASTER.Business.CustomerPortal
                     cmd.Parameters.Add(ctx.CreateParameter("@p_OtherServiceDesc", ReadProperty(OtherServiceDescProperty)));
                     cmd.Parameters.Add(ctx.CreateParameter("@p_IsPending", ReadProperty(IsPendingProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.RequestOtherServiceNew, this);
+                    LoadProperty(RequestOtherServiceIDProperty, (int)cmd.Parameters["@p_RequestOtherServiceID"].Value);
                 }
             }
             // Marking it old makes the next parent save call Child_Update instead of inserting it
