@@ -438,16 +438,7 @@ namespace FASTER.Application.TableLookup
                     // The Original values are recorded and Crc32 is reset after the insert so that a
                     // later update of this same instance passes CheckConcurrency.
                     LoadProperty(LaborFlatRateIDProperty, (int)cmd.Parameters["@p_LaborFlatRateID"].Value);
-                    LoadProperty(OriginalRepairGroupComponentActionIDProperty, ReadProperty(RepairGroupComponentActionIDProperty));
-                    LoadProperty(OriginalOrganizationProperty, string.IsNullOrEmpty(ReadProperty(OrganizationProperty)) ? null : ReadProperty(OrganizationProperty));
-                    LoadProperty(OriginalClassProperty, string.IsNullOrEmpty(ReadProperty(ClassProperty)) ? null : ReadProperty(ClassProperty));
-                    LoadProperty(OriginalAssetNumberProperty, string.IsNullOrEmpty(ReadProperty(AssetNumberProperty)) ? null : ReadProperty(AssetNumberProperty));
-                    LoadProperty(OriginalYearProperty, ReadProperty(YearProperty));
-                    LoadProperty(OriginalMakeIDProperty, ReadProperty(MakeIDProperty));
-                    LoadProperty(OriginalModelIDProperty, ReadProperty(ModelIDProperty));
-                    LoadProperty(OriginalEngineIDProperty, ReadProperty(EngineIDProperty));
-                    LoadProperty(OriginalMaintShopIDProperty, ReadProperty(MaintShopIDProperty));
-                    LoadProperty(OriginalLaborFlatRateTypeIDProperty, ReadProperty(LaborFlatRateTypeIDProperty));
+                    LoadOriginalValues();
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
@@ -481,16 +472,7 @@ namespace FASTER.Application.TableLookup
 
                     // The Original values and the checksum are refreshed to the saved state so the
                     // instance can be saved again without a false concurrency error.
-                    LoadProperty(OriginalRepairGroupComponentActionIDProperty, ReadProperty(RepairGroupComponentActionIDProperty));
-                    LoadProperty(OriginalOrganizationProperty, string.IsNullOrEmpty(ReadProperty(OrganizationProperty)) ? null : ReadProperty(OrganizationProperty));
-                    LoadProperty(OriginalClassProperty, string.IsNullOrEmpty(ReadProperty(ClassProperty)) ? null : ReadProperty(ClassProperty));
-                    LoadProperty(OriginalAssetNumberProperty, string.IsNullOrEmpty(ReadProperty(AssetNumberProperty)) ? null : ReadProperty(AssetNumberProperty));
-                    LoadProperty(OriginalYearProperty, ReadProperty(YearProperty));
-                    LoadProperty(OriginalMakeIDProperty, ReadProperty(MakeIDProperty));
-                    LoadProperty(OriginalModelIDProperty, ReadProperty(ModelIDProperty));
-                    LoadProperty(OriginalEngineIDProperty, ReadProperty(EngineIDProperty));
-                    LoadProperty(OriginalMaintShopIDProperty, ReadProperty(MaintShopIDProperty));
-                    LoadProperty(OriginalLaborFlatRateTypeIDProperty, ReadProperty(LaborFlatRateTypeIDProperty));
+                    LoadOriginalValues();
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
@@ -590,6 +572,24 @@ namespace FASTER.Application.TableLookup
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLLaborFlatRateDelete, this);
                 }
             }
+        }
+
+        /// <summary>
+        /// Takes the Original* snapshots from the saved values, as Fetch loads them (an empty
+        /// organization, class or asset number as null).
+        /// </summary>
+        private void LoadOriginalValues()
+        {
+            LoadProperty(OriginalRepairGroupComponentActionIDProperty, ReadProperty(RepairGroupComponentActionIDProperty));
+            LoadProperty(OriginalOrganizationProperty, string.IsNullOrEmpty(ReadProperty(OrganizationProperty)) ? null : ReadProperty(OrganizationProperty));
+            LoadProperty(OriginalClassProperty, string.IsNullOrEmpty(ReadProperty(ClassProperty)) ? null : ReadProperty(ClassProperty));
+            LoadProperty(OriginalAssetNumberProperty, string.IsNullOrEmpty(ReadProperty(AssetNumberProperty)) ? null : ReadProperty(AssetNumberProperty));
+            LoadProperty(OriginalYearProperty, ReadProperty(YearProperty));
+            LoadProperty(OriginalMakeIDProperty, ReadProperty(MakeIDProperty));
+            LoadProperty(OriginalModelIDProperty, ReadProperty(ModelIDProperty));
+            LoadProperty(OriginalEngineIDProperty, ReadProperty(EngineIDProperty));
+            LoadProperty(OriginalMaintShopIDProperty, ReadProperty(MaintShopIDProperty));
+            LoadProperty(OriginalLaborFlatRateTypeIDProperty, ReadProperty(LaborFlatRateTypeIDProperty));
         }
 
         /// <summary>

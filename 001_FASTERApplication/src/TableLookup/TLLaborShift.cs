@@ -672,20 +672,11 @@ namespace FASTER.Application.TableLookup
             LoadProperty(IsLaborShiftChargeOverTimeProperty, rdr.GetBoolean("IsLaborShiftChargeOverTime"));
             LoadProperty(IsLaborShiftPromptOverTimeProperty, rdr.GetBoolean("IsLaborShiftPromptOverTime"));
             LoadProperty(IsObsoleteProperty, rdr.GetBoolean("IsObsolete"));
-            // These copies read the public getters. The description is copied as is; the times go
-            // through ToLocalTime here, while the setters store UTC.
-            LoadProperty(OriginalLaborShiftDescProperty, LaborShiftDesc);
-            LoadProperty(OriginalLaborShiftStartTimeProperty, LaborShiftStartTime);
             // The Original* values are snapshots taken at fetch time. CheckUpdate compares against
-            // them to decide which duplicate lookups are needed.
-            LoadProperty(OriginalLaborShiftEndTimeProperty, LaborShiftEndTime);
-            LoadProperty(OriginalIsLaborShiftSunProperty, IsLaborShiftSun);
-            LoadProperty(OriginalIsLaborShiftMonProperty, IsLaborShiftMon);
-            LoadProperty(OriginalIsLaborShiftTueProperty, IsLaborShiftTue);
-            LoadProperty(OriginalIsLaborShiftWedProperty, IsLaborShiftWed);
-            LoadProperty(OriginalIsLaborShiftThuProperty, IsLaborShiftThu);
-            LoadProperty(OriginalIsLaborShiftFriProperty, IsLaborShiftFri);
-            LoadProperty(OriginalIsLaborShiftSatProperty, IsLaborShiftSat);
+            // them to decide which duplicate lookups are needed. These copies read the public
+            // getters. The description is copied as is; the times go through ToLocalTime here,
+            // while the setters store UTC.
+            LoadOriginalValues();
 
             // The checksum is computed only after every field, including the Original* snapshots,
             // has been loaded. Adding a field after this line would leave it outside the
@@ -832,7 +823,7 @@ namespace FASTER.Application.TableLookup
 		#region Private Method
 
         /// <summary>
-        /// Takes the Original* snapshots from the current values, as Fetch does.
+        /// Takes the Original* snapshots from the current values, for Fetch and after each save.
         /// </summary>
         private void LoadOriginalValues()
         {

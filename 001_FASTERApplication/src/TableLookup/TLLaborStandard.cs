@@ -224,7 +224,7 @@ namespace FASTER.Application.TableLookup
           // The ID comes from the output parameter. The snapshot and checksum are then taken
           // from the stored row so a later save compares against the row as written.
           LoadProperty(LaborStandardIDProperty, (int)cmd.Parameters["@p_LaborStandardID"].Value);
-          LoadStoredSnapshot(ctx, ReadProperty(LaborStandardIDProperty));
+          LoadStoredSnapshot(ReadProperty(LaborStandardIDProperty));
         }
       }
     }
@@ -246,31 +246,21 @@ namespace FASTER.Application.TableLookup
 
           // The snapshot and checksum are taken from the stored row after a successful update so
           // the next save compares against the values just written.
-          LoadStoredSnapshot(ctx, ReadProperty(LaborStandardIDProperty));
+          LoadStoredSnapshot(ReadProperty(LaborStandardIDProperty));
         }
       }
     }
 
-    private void LoadStoredSnapshot(ZennotiaConnectionManager ctx, int laborStandardID)
+    private void LoadStoredSnapshot(int laborStandardID)
     {
-      using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.TLLaborStandardGet"))
-      {
-        cmd.Parameters.Add(ctx.CreateParameter("@p_LaborStandardID", laborStandardID));
-        using (var rdr = new NullableDataReader(cmd.ExecuteReader()))
-        {
-          if (rdr.Read())
-          {
-            var item = new TLLaborStandard(rdr);
-            LoadProperty(OriginalLaborStandardHoursProperty, item.OriginalLaborStandardHours);
-            LoadProperty(OriginalLaborStandardDescProperty, item.OriginalLaborStandardDesc);
-            LoadProperty(OriginalClassIDProperty, item.OriginalClassID);
-            LoadProperty(OriginalRepairGroupIDProperty, item.OriginalRepairGroupID);
-            LoadProperty(OriginalRepairComponentIDProperty, item.OriginalRepairComponentID);
-            LoadProperty(OriginalRepairActionIDProperty, item.OriginalRepairActionID);
-            LoadProperty(Crc32Property, item.Crc32);
-          }
-        }
-      }
+      TLLaborStandard item = Get(laborStandardID);
+      LoadProperty(OriginalLaborStandardHoursProperty, item.OriginalLaborStandardHours);
+      LoadProperty(OriginalLaborStandardDescProperty, item.OriginalLaborStandardDesc);
+      LoadProperty(OriginalClassIDProperty, item.OriginalClassID);
+      LoadProperty(OriginalRepairGroupIDProperty, item.OriginalRepairGroupID);
+      LoadProperty(OriginalRepairComponentIDProperty, item.OriginalRepairComponentID);
+      LoadProperty(OriginalRepairActionIDProperty, item.OriginalRepairActionID);
+      LoadProperty(Crc32Property, item.Crc32);
     }
 
     private void SetParameters(ZennotiaConnectionManager ctx, CommandWrapper cmd)

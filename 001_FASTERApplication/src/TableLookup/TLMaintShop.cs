@@ -560,7 +560,9 @@ namespace FASTER.Application.TableLookup
                     LoadProperty(OriginalMaintShopProperty, ReadProperty(MaintShopProperty));
                     LoadProperty(OriginalMaintShopDescProperty, ReadProperty(MaintShopDescProperty));
                     LoadProperty(OriginalTimeZoneIDProperty, ReadProperty(TimeZoneIDProperty));
-                    LoadProperty(Crc32Property, GetStoredCrc32(ReadProperty(MaintShopIDProperty)));
+                    // The checksum is read back from the stored row: the saved object does not hold
+                    // every field Fetch fills (the zone's key name, the day times, rounded amounts).
+                    LoadProperty(Crc32Property, Get(ReadProperty(MaintShopIDProperty)).Crc32);
                 }
             }
         }
@@ -603,7 +605,7 @@ namespace FASTER.Application.TableLookup
                 LoadProperty(OriginalMaintShopProperty, ReadProperty(MaintShopProperty));
                 LoadProperty(OriginalMaintShopDescProperty, ReadProperty(MaintShopDescProperty));
                 LoadProperty(OriginalTimeZoneIDProperty, ReadProperty(TimeZoneIDProperty));
-                LoadProperty(Crc32Property, GetStoredCrc32(ReadProperty(MaintShopIDProperty)));
+                LoadProperty(Crc32Property, Get(ReadProperty(MaintShopIDProperty)).Crc32);
 			}
 		}
 
@@ -770,25 +772,6 @@ namespace FASTER.Application.TableLookup
             if (result)
                 throw new DataPortalException(Common.StringResources.EntityExist, this);
 		}
-
-        /// <summary>
-        /// The checksum of the row as stored, taken by Fetch as on a fresh load. The saved object
-        /// does not hold every fetched field (the zone's key name, the day times on today's date,
-        /// rounded amounts), so its own checksum would never match the next CheckConcurrency.
-        /// </summary>
-        private uint GetStoredCrc32(int maintShopID)
-        {
-            using (Common.ZennotiaConnectionManager ctx = Common.ZennotiaConnectionManager.GetMultiTennantManager())
-            using (Common.CommandWrapper cmd = ctx.CreateCommand(System.Data.CommandType.StoredProcedure, "faster.TLMaintShopGet"))
-            {
-                cmd.Parameters.Add(ctx.CreateParameter("@p_MaintShopID", maintShopID));
-                using (Common.NullableDataReader rdr = new Common.NullableDataReader(cmd.ExecuteReader(true)))
-                {
-                    rdr.Read();
-                    return new TLMaintShop(rdr).Crc32;
-                }
-            }
-        }
 
         /// <summary>
         /// Reloads the row by ID and compares its checksum with the one held since the last load or

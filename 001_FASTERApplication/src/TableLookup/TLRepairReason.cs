@@ -328,7 +328,7 @@ namespace FASTER.Application.TableLookup
 					// Checksum is refreshed after saving so a later update compares against the
 					// stored state.
 					LoadProperty(OriginalReasonProperty, ReadProperty(ReasonProperty));
-					LoadProperty(Crc32Property, GetStoredChecksum(ReadProperty(RepairReasonIDProperty)));
+					LoadProperty(Crc32Property, Get(ReadProperty(RepairReasonIDProperty)).Crc32);
 				}
 			}
 		}
@@ -356,7 +356,7 @@ namespace FASTER.Application.TableLookup
 
 					// Propagate core properties.
 					LoadProperty(OriginalReasonProperty, ReadProperty(ReasonProperty));
-					LoadProperty(Crc32Property, GetStoredChecksum(ReadProperty(RepairReasonIDProperty)));
+					LoadProperty(Crc32Property, Get(ReadProperty(RepairReasonIDProperty)).Crc32);
 				}
 			}
 		}
@@ -455,25 +455,6 @@ namespace FASTER.Application.TableLookup
 			}
 			if (exists == true)
 				throw new DataPortalException(StringResources.EntityExist, this);
-		}
-
-		/// <summary>
-		/// Checksum of the stored record as a fresh fetch computes it; zero when the record is gone.
-		/// </summary>
-		private UInt32 GetStoredChecksum(int repairReasonID)
-		{
-			UInt32 crc = 0;
-
-			using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager())
-			using (var cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.TLRepairReasonGet"))
-			{
-				cmd.Parameters.Add(ctx.CreateParameter("@p_RepairReasonID", repairReasonID));
-
-				using (var rdr = new NullableDataReader(cmd.ExecuteReader()))
-					if (rdr.Read())
-						crc = new TLRepairReason(rdr).Crc32;
-			}
-			return crc;
 		}
 
 		/// <summary>
