@@ -145,9 +145,8 @@ namespace FASTER.Application.Utility
         }
 
         /// <summary>
-        /// Failures are caught twice. OnProcessWorkItem swallows exceptions from the handler and
-        /// records them, but then returns normally, so line 312 can set success back to true after
-        /// a handler failure.
+        /// Failures are caught twice. OnProcessWorkItem records exceptions from the handler and
+        /// rethrows them, so ThreadFunc marks the run as failed after a handler failure.
         /// </summary>
         public void ThreadFunc()
         {
@@ -194,6 +193,7 @@ namespace FASTER.Application.Utility
             {
                 _isImportedSuccessFully = false;
                 _exceptionOccured = ex;
+                throw;
             }
         }
     }
