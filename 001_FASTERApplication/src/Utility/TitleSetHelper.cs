@@ -68,7 +68,7 @@ namespace FASTER.Application.Utility
                     if (cntrl.GetType().ToString() == "System.Web.UI.WebControls.Label")
                     {
 
-                        if (!string.IsNullOrEmpty(cntrl.ID))
+                        if (!string.IsNullOrEmpty(cntrl.ID) && (labels == null || Array.IndexOf(labels, cntrl) < 0))
                         {
                             var fieldLabel = GetFieldLabel(cntrl.ID, true);
                             if (!string.IsNullOrEmpty(fieldLabel)) 
