@@ -297,14 +297,23 @@ namespace FASTER.Business.Accounting
         }
 
         /// <summary>
-        /// Creates a child and then marks it old, so a later save goes through the update path
-        /// rather than insert.
+        /// Creates a child and keeps it marked new, so a later save goes through the insert path
+        /// rather than update.
         /// </summary>
         [RunLocal]
         private void Child_Create(bool isList)
         {
             Child_Create();
-            MarkOld();
+            LoadProperty(CreatedUserIDProperty, ((ZENNOTIAIdentity)(ApplicationContext.User.Identity)).UserId);
+            MarkNew();
+        }
+
+        /// <summary>
+        /// A new child budget is saved with the same duplicate check and insert as a root budget.
+        /// </summary>
+        private void Child_Insert()
+        {
+            DataPortal_Insert();
         }
 
         /// <summary>
