@@ -262,6 +262,7 @@ namespace FASTER.Business.Accounting
                     LoadProperty(DatePostedProperty, (DateTime)cmd.Parameters["@p_DatePosted"].Value);
                     LoadProperty(CreatedDateProperty, (DateTime)cmd.Parameters["@p_CreateDate"].Value);
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(AmendmentIDProperty, (int)cmd.Parameters["@p_BudgetAmendmentID"].Value);
                 }
             }
         }
