@@ -302,8 +302,8 @@ namespace FASTER.Business.Accounting
         }
 
         /// <summary>
-        /// Position is read-only and is loaded only from fetched rows. It is never sent to the
-        /// insert or update procedures.
+        /// Position is read-only and is loaded from fetched rows and after an insert. It is never
+        /// sent to the insert or update procedures.
         /// </summary>
         private static readonly PropertyInfo<int> PositionProperty = RegisterProperty(typeof(ChargeElement), new PropertyInfo<int>("Position", "Position"));
         public int Position
@@ -549,6 +549,7 @@ namespace FASTER.Business.Accounting
             LoadProperty(ModifiedUserIDProperty, dr.GetInt32("ModifiedUserID"));
             LoadProperty(ModifiedDateProperty, dr.GetDateTime("ModifiedDate"));
             LoadProperty(PositionProperty, dr.GetInt32("Position"));
+            LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
         }
 
         /// <summary>
@@ -590,6 +591,8 @@ namespace FASTER.Business.Accounting
                     // has already run. If that parameter moves out of SetParameters, this lookup
                     // has nothing to read.
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    // Position is the active element's position, as a fresh read returns it.
+                    LoadProperty(PositionProperty, FASTER.BusinessInfo.Accounting.ActiveElementInfo.GetInfo(this.ReadProperty(ActiveElementIDProperty)).Position);
                     // The checksum is taken over the field values after the server-assigned ID and
                     // dates are loaded. CheckConcurrency later compares this Crc32 with the one on
                     // a freshly read copy, so every value that feeds the checksum must be final
