@@ -185,7 +185,7 @@ namespace FASTER.Business.Accounting
       chargePercent.ChargeID = chargeID;
       chargePercent.PercentOfCharge = percentOfCharge;
       chargePercent.IsObsolete = isObsolete;
-      chargePercent.Save();
+      chargePercent = chargePercent.Save();
       Add(chargePercent);
     }
     #endregion
