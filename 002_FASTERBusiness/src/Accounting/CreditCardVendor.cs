@@ -256,6 +256,7 @@ namespace FASTER.Business.Accounting
             // "not changed" until a setter alters them.
             LoadProperty(OriginalCreditCardIDProperty, ReadProperty(CreditCardIDProperty));
             LoadProperty(OriginalVendorIDProperty, ReadProperty(VendorIDProperty));
+            LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
         }
 
         /// <summary>
@@ -341,6 +342,8 @@ namespace FASTER.Business.Accounting
                     LoadProperty(CreditCardVendorIDProperty, (int)cmd.Parameters["@p_CreditCardVendorID"].Value);
                     LoadProperty(CreatedDateProperty, (DateTime)cmd.Parameters["@p_CreatedDate"].Value);
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(OriginalCreditCardIDProperty, ReadProperty(CreditCardIDProperty));
+                    LoadProperty(OriginalVendorIDProperty, ReadProperty(VendorIDProperty));
                     // The checksum is taken over the full field state after the output values are
                     // loaded. CheckConcurrency later compares it with a fresh load of the same
                     // row.
