@@ -254,9 +254,9 @@ namespace FASTER.Business.Accounting
                     // with EncumbranceAdjustmentsNew, and the transaction scope rolls the insert
                     // back.
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), 2, ExceptionResources.EncumbranceAdjustmentsNew, this);
-                    // Only the audit dates are read back from the output parameters; EncumbranceID
-                    // and DatePosted are output parameters too but are not loaded, so after Save
-                    // they keep their defaults until the object is fetched again.
+                    // The ID, posting date and audit dates are read back from the output parameters.
+                    LoadProperty<int>(EncumbranceIDProperty, (int)cmd.Parameters["@p_EncumbranceID"].Value);
+                    LoadProperty<DateTime>(DatePostedProperty, (DateTime)cmd.Parameters["@p_DatePosted"].Value);
                     LoadProperty<DateTime>(CreatedDateProperty, (DateTime)cmd.Parameters["@p_CreateDate"].Value);
                     LoadProperty<DateTime>(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
                 }
