@@ -241,6 +241,8 @@ namespace FASTER.Business.Accounting
             LoadProperty(CommentsProperty, rdr.GetString("Comments"));
             LoadProperty(ModifiedUserIDProperty, rdr.GetInt32("ModifiedUserID"));
             LoadProperty(CreatedUserIDProperty, rdr.GetInt32("CreatedUserID"));
+            LoadProperty(CreatedDateProperty, rdr.GetDateTime("CreatedDate"));
+            LoadProperty(ModifiedDateProperty, rdr.GetDateTime("ModifiedDate"));
 			// The checksum is taken over every loaded field, so it must stay the last load.
 			// CheckConcurrency compares it with a fresh read of the row before a delete goes
 			// ahead.
@@ -291,6 +293,7 @@ namespace FASTER.Business.Accounting
 			  
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true),
                         true, ExceptionResources.ManualInvoiceUpdate, this);
+                    LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
 
                     // The checksum is refreshed after the update for the same reason as after the
                     // insert. A stale value would make a later delete of this instance fail the
@@ -352,7 +355,7 @@ namespace FASTER.Business.Accounting
                     cmd.Parameters.Add(ctx.CreateParameter("@p_CreditCardAccountID", CreditCardAccountID));
             }
 
-			// This output parameter is added on both insert and update. The insert reads its value
+			// This output parameter is added on both insert and update. Both read its value
 			// afterwards.
 			cmd.Parameters.Add(ctx.CreateOutParameter("@p_ModifiedDate", DbType.DateTime));
         }
