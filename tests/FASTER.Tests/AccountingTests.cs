@@ -422,24 +422,21 @@ namespace FASTER.Tests
             var receivable = Assert.Single(ReceivableInfoList.GetInfoList(statementID), r => r.DepartmentID == department);
             Assert.Equal(100m, receivable.Amount);
 
-            // Payments of 60 and 50 are taken; the next finds the balance already overpaid.
-            foreach (var amount in new[] { 60m, 50m })
+            // Payments of 60 and 40 are taken; 50 after the 60, or 1 after both, would overpay.
+            foreach (var amount in new[] { 60m, 50m, 40m, 1m })
             {
                 var payment = ReceivablePayment.NewReceivablePayment();
                 payment.ReceivableID = receivable.ReceivableID;
                 payment.PaymentMethodID = 1;
                 payment.PaymentAmount = amount;
                 payment.Reference = "CHK-" + Code(6);
-                payment.Save();
+                if (amount == 50m || amount == 1m)
+                    Assert.Equal(StringResources.BalanceDueMessage, Assert.Throws<DataPortalException>(() => payment.Save()).BusinessException.Message);
+                else
+                    payment.Save();
             }
-            Assert.Equal(110m, ReceivablePaymentInfoList.GetInfoList(receivable.ReceivableID).Sum(p => p.PaymentAmount));
+            Assert.Equal(100m, ReceivablePaymentInfoList.GetInfoList(receivable.ReceivableID).Sum(p => p.PaymentAmount));
             Assert.True(ReceivableInfo.GetInfo(receivable.ReceivableID).IsPaidInFull);
-            var last = ReceivablePayment.NewReceivablePayment();
-            last.ReceivableID = receivable.ReceivableID;
-            last.PaymentMethodID = 1;
-            last.PaymentAmount = 1m;
-            var ex = Assert.Throws<DataPortalException>(() => last.Save());
-            Assert.Equal(StringResources.BalanceDueMessage, ex.BusinessException.Message);
         }
 
         [Fact]

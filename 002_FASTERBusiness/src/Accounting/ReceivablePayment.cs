@@ -287,9 +287,8 @@ namespace FASTER.Business.Accounting
             
             using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager())
             {
-                // The balance check runs before the insert, so it counts only the payments already
-                // saved. A new payment that pushes the receivable below zero is not caught until a
-                // later update.
+                // The balance check runs before the insert and counts the payments already saved
+                // plus the amount being inserted now.
                 CheckBalanceDue(this.ReadProperty(ReceivableIDProperty));
                 using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "Accounting.ReceivablePaymentInsert"))
                 {
@@ -329,8 +328,8 @@ namespace FASTER.Business.Accounting
         {
             using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager())
             {
-                // Like the insert, the balance check sees the amounts stored in the database, not
-                // the amount being saved now.
+                // Like the insert, the balance check counts the amount being saved now, in place
+                // of this payment's stored amount.
                 CheckBalanceDue(this.ReadProperty(ReceivableIDProperty));
                 // Rejects the update if the stored row no longer matches this object's checksum,
                 // or if the row is missing.
@@ -349,6 +348,7 @@ namespace FASTER.Business.Accounting
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.ReceivablePaymentUpdate, this);
 
                     //Set the expected return values
+                    LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
@@ -449,10 +449,26 @@ namespace FASTER.Business.Accounting
         {
             var receivable = ReceivableInfo.GetInfo(receivableID);
             var payments = ReceivablePaymentInfoList.GetInfoList(receivableID);
-            // Balance = receivable amount minus all saved payments. For example, 100 minus
-            // payments of 60 and 50 gives −10, which is rejected. An empty payment list gives a
-            // sum of 0.
-            var currentBalance = receivable.Amount - payments.Sum(receivablePaymentInfo => receivablePaymentInfo.PaymentAmount);
+            decimal storedAmount = 0M;
+            if (!IsNew)
+            {
+                using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager())
+                {
+                    using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "Accounting.ReceivablePaymentGet"))
+                    {
+                        cmd.Parameters.Add(ctx.CreateParameter("@p_ReceivablePaymentID", ReadProperty(ReceivablePaymentIDProperty)));
+                        using (NullableDataReader rdr = new NullableDataReader(cmd.ExecuteReader()))
+                        {
+                            if (rdr.Read())
+                                storedAmount = rdr.GetDecimal("PaymentAmount");
+                        }
+                    }
+                }
+            }
+            // Balance = receivable amount minus all saved payments, with this payment counted at
+            // the amount being saved. For example, 100 minus payments of 60 and 50 gives −10,
+            // which is rejected. An empty payment list gives a sum of 0.
+            var currentBalance = receivable.Amount - payments.Sum(receivablePaymentInfo => receivablePaymentInfo.PaymentAmount) + storedAmount - ReadProperty(PaymentAmountProperty);
             // A balance of exactly zero is allowed. Only overpayment is rejected.
             if (currentBalance < 0)
             {
