@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using Csla;
 using Csla.Data;
 using FASTER.Application.Common;
@@ -17,8 +18,8 @@ namespace FASTER.Business.Accounting
         {
             var newVeuEmailNotification = VeuEmailNotification.NewVeuEmailNotification(personID);
 
-            // The duplicate check relies on the item's equality, which this class does not define.
-            if (!Contains(newVeuEmailNotification))
+            // The duplicate check compares the person of each recipient already in the list.
+            if (!this.Any(veuEmailNotification => veuEmailNotification.PersonID == personID))
                 Add(newVeuEmailNotification);
         }
 
