@@ -1234,11 +1234,11 @@ namespace FASTER.Business.Asset
                     // A drive train of "-1" is treated as unset and is replaced with the decoded
                     // drive train. A value that differs from the decoded one is also replaced, so
                     // the decoded value wins whenever one is present. If the field is "-1" and no
-                    // drive train was decoded, the next line reads through a null DriveTrain.
+                    // drive train was decoded, the field is cleared.
                     if (AssetCriteria.Asset.DriveTrain == "-1" || (AssetCriteria.DriveTrain != null &&
                         AssetCriteria.Asset.DriveTrain != AssetCriteria.DriveTrain.DriveTrain))
                     {
-                        AssetCriteria.Asset.DriveTrain = AssetCriteria.DriveTrain.DriveTrain;
+                        AssetCriteria.Asset.DriveTrain = AssetCriteria.DriveTrain != null ? AssetCriteria.DriveTrain.DriveTrain : null;
                     }
                 }
 
@@ -1302,7 +1302,7 @@ namespace FASTER.Business.Asset
                     if (AssetCriteria.AssetFromTemplate.AssetIdentification.DriveTrain == "-1" || 
                         (AssetCriteria.DriveTrain != null && AssetCriteria.AssetFromTemplate.AssetIdentification.DriveTrain != AssetCriteria.DriveTrain.DriveTrain))
                     {
-                        AssetCriteria.AssetFromTemplate.AssetIdentification.DriveTrain = AssetCriteria.DriveTrain.DriveTrain;
+                        AssetCriteria.AssetFromTemplate.AssetIdentification.DriveTrain = AssetCriteria.DriveTrain != null ? AssetCriteria.DriveTrain.DriveTrain : null;
                     }
                 }
 
@@ -1362,7 +1362,7 @@ namespace FASTER.Business.Asset
                     if (AssetCriteria.IncomingAsset.AssetIdentification.DriveTrain == "-1" ||
                         (AssetCriteria.DriveTrain != null && AssetCriteria.IncomingAsset.AssetIdentification.DriveTrain != AssetCriteria.DriveTrain.DriveTrain))
                     {
-                        AssetCriteria.IncomingAsset.AssetIdentification.DriveTrain = AssetCriteria.DriveTrain.DriveTrain;
+                        AssetCriteria.IncomingAsset.AssetIdentification.DriveTrain = AssetCriteria.DriveTrain != null ? AssetCriteria.DriveTrain.DriveTrain : null;
                     }
                 }
 
