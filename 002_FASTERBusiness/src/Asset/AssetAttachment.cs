@@ -415,7 +415,7 @@ namespace FASTER.Business.Asset
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
                     // A new record gets its first checksum here, so a later update or delete of
                     // this same instance passes CheckConcurrency.
-                    LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
+                    LoadProperty(Crc32Property, GetStoredChecksum(ReadProperty(AttachmentIDProperty)));
                 }
             }
 
@@ -453,9 +453,11 @@ namespace FASTER.Business.Asset
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
                     // Recomputed after the write so a second save of the same instance compares
                     // against the state just stored, not the one first loaded.
-                    LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
+                    LoadProperty(Crc32Property, GetStoredChecksum(ReadProperty(AttachmentIDProperty)));
                 }
             }
+
+            InvalidateCache();
         }
 
         #endregion Update
@@ -576,6 +578,23 @@ namespace FASTER.Business.Asset
             // was loaded, and the save or delete stops.
             if (ReadProperty(Crc32Property).Equals(temp.Crc32).Equals(false))
                 throw new DataPortalException(String.Format(StringResources.ConcurrencyException, "AssetAttachment"), this);
+        }
+
+        private uint GetStoredChecksum(int attachmentID)
+        {
+            using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager())
+            {
+                using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.AssetAttachmentGet"))
+                {
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_AttachmentID", attachmentID));
+                    using (NullableDataReader dr = new NullableDataReader(cmd.ExecuteReader(true)))
+                    {
+                        if (!dr.Read())
+                            throw new DataPortalException(String.Format(StringResources.EntityNotExist, "AssetAttachment"), this);
+                        return new AssetAttachment(dr).Crc32;
+                    }
+                }
+            }
         }
 
         #endregion CheckConcurrency
