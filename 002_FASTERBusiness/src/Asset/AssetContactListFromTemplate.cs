@@ -25,9 +25,9 @@ namespace FASTER.Business.Asset
 			// assetID argument is not applied to it.
 			AssetContactFromTemplate assetContact = AssetContactFromTemplate.NewAssetContact();
 
-			// Identity is ContactID, which is 0 for every unsaved contact, so this check can match
-			// an unsaved contact that is already in the list.
-			if (!Contains(assetContact))
+			// Identity is ContactID, which is 0 for every unsaved contact, so Contains could match
+			// an unsaved contact that is already in the list; new contacts are added without it.
+			if (assetContact.IsNew || !Contains(assetContact))
 			{
 				Add(assetContact);
 			}
