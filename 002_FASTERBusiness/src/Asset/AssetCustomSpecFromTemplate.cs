@@ -67,8 +67,7 @@ namespace FASTER.Business.Asset
         }
 
         /// <summary>
-        /// Null means no quantity; the 9999.99 ceiling is applied only when a value was present at
-        /// rule setup.
+        /// Null means no quantity; the 9999.99 ceiling is applied whenever a value is present.
         /// </summary>
         public decimal? CustomSpecQty
         {
@@ -127,13 +126,8 @@ namespace FASTER.Business.Asset
             BusinessRules.AddRule(new MaxLength(CustomSpecTextProperty, 120));
             BusinessRules.AddRule(new MaxLength(CustomSpecNumberProperty, 120));
             BusinessRules.AddRule(new MaxLength(CustomSpecDescProperty, 500));
-            // This check reads the quantity when the rules are registered, not on each validation.
-            // If the quantity is null at that point, no ceiling is added and later values are not
-            // range-checked.
-            if (ReadProperty(CustomSpecQtyProperty).HasValue)
-            {
-                BusinessRules.AddRule(new MaxValue<decimal>(CustomSpecQtyProperty, 9999.99M));
-            }
+            // The rule checks the quantity on each validation; a null quantity is not range-checked.
+            BusinessRules.AddRule(new MaxValue<decimal>(CustomSpecQtyProperty, 9999.99M));
         }
 
         #endregion
