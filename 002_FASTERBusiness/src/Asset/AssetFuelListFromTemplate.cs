@@ -16,10 +16,9 @@ namespace FASTER.Business.Asset
         public void AddFuel(int assetID)
         {
             AssetFuelFromTemplate af = AssetFuelFromTemplate.NewAssetFuel();
-            // Contains uses the object's equality; the new entry is added only if it does not
-            // match one already in the list.
-            if (!Contains(af))
-                Add(af);
+            // Every call adds an entry; a new entry's identity is "0:0", so Contains would refuse
+            // it while an earlier entry has no fuel set.
+            Add(af);
         }
 
         internal static AssetFuelListFromTemplate NewAssetFuelList()
