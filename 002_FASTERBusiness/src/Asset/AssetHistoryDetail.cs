@@ -245,9 +245,16 @@ namespace FASTER.Business.Asset
 				    // The output parameter is read only after ExecuteNonQuery; the cast assumes
 				    // the procedure always sets it, and a null value would throw here.
 				    LoadProperty(HistoryDetailIDProperty, (int) cmd.Parameters["@p_HistoryDetailID"].Value);
-				    // The checksum is taken after the new ID is loaded, so it matches what a later
-				    // fetch of the same row would compute in CheckConcurrency.
-				    LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+				    // The checksum is taken from a read of the inserted row, so it matches what a
+				    // later fetch of the same row would compute in CheckConcurrency.
+				    using (CommandWrapper getCmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.AssetHistoryDetailGet"))
+				    {
+					    getCmd.Parameters.Add(ctx.CreateParameter("@p_HistoryDetailID", ReadProperty(HistoryDetailIDProperty)));
+					    using (NullableDataReader rdr = new NullableDataReader(getCmd.ExecuteReader()))
+					    {
+						    if (rdr.Read()) LoadProperty(Crc32Property, new AssetHistoryDetail(rdr).Crc32);
+					    }
+				    }
                 }
             }
 		}
