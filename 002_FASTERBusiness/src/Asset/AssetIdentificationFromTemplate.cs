@@ -642,7 +642,9 @@ namespace FASTER.Business.Asset
             // Rules are switched back on here because creation suppresses them; checking the whole
             // object before any connection opens means a broken rule surfaces before the database
             // is touched.
-            CheckObjectRules();
+            BusinessRules.CheckRules();
+            if (!IsValid)
+                throw new Csla.Rules.ValidationException(BrokenRulesCollection.ToString());
 
             using (ZennotiaConnectionManager connectionManager = ZennotiaConnectionManager.GetMultiTennantManager())
             {
