@@ -1386,6 +1386,10 @@ namespace FASTER.Business.Asset
                         string param = itemFilterQuery.Substring(itemFilterQuery.IndexOf("WHERE ")) + " AND ";
                         GetParameters(param,ref query);
                     }
+                    else
+                    {
+                        GetParameters(" WHERE ", ref query);
+                    }
 
                     query.Append(" =  A.Value");
 
@@ -1956,7 +1960,7 @@ namespace FASTER.Business.Asset
                             {
                                 query.Append(" LEFT OUTER JOIN faster.TLPm ON faster.TLPm.Pm = Asset.Pm.Pm ");
                             }
-                            advanceParameterList.Append(" [faster].[TLPm].[Pm] <> @p_Pm ");
+                            advanceParameterList.Append(" [faster].[TLPm].[Pm] <> @p_Pm AND Asset.Pm.AssetID ");
                             break;
 						case Fields.ConditionFactor:
                             if (!query.ToString().Contains("Asset.Replace.AssetID"))
@@ -2483,7 +2487,7 @@ namespace FASTER.Business.Asset
                             }
                             advanceParameterList.Append(" [faster].[TLAssetRole].[AssetRoleID] ");
 							advanceParameterList.Append(oper);
-                            advanceParameterList.Append(" @p_AssetRoleID ");
+                            advanceParameterList.Append(" <> @p_AssetRoleID AND Asset.Contact.AssetID ");
                             break;
 						case Fields.EngineLocationID:
                             if (!query.ToString().Contains("Asset.Engine.AssetID"))
@@ -2962,6 +2966,23 @@ namespace FASTER.Business.Asset
 									advanceParameterList.Append(" [Asset].[SaFuelCycle].[SaFuelLength] = @p_CurrentSACycleLength) AND Asset.Sa.AssetID ");
 								}
 							}
+                            break;
+                        case Fields.AssetMeterIsRequiredTelematicsInterface:
+                            if (!query.ToString().Contains("Asset.Meter.AssetID"))
+                            {
+                                query.Append(" INNER JOIN Asset.Meter ON Asset.Asset.AssetID = Asset.Meter.AssetID ");
+                            }
+                            advanceParameterList.Append(" ( ");
+                            if (selectedMeterTypes.Any())
+                            {
+                                advanceParameterList.Append(" ( ");
+                                for (int i = 0; i < selectedMeterTypes.Count(); i++)
+                                {
+                                    advanceParameterList.Append(string.Format(" [Asset].[Meter].[MeterTypeID] = @p_MeterTypeIDValue{0} ", i));
+                                    advanceParameterList.Append(i != selectedMeterTypes.Count() - 1 ? " OR " : " ) AND ");
+                                }
+                            }
+                            advanceParameterList.Append(" [Asset].[Meter].[IsRequiredTelematics] = @p_CurrentIsRequiredTelematics) AND Asset.Meter.AssetID ");
                             break;
                         default:
                             advanceParameterList.Append(" AND Asset.Asset.AssetID ");
