@@ -302,6 +302,7 @@ namespace FASTER.Business.Asset
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
+            InvalidateCache();
         }
 
         [Transactional(TransactionalTypes.TransactionScope)]
