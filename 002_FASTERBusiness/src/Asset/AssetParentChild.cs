@@ -384,9 +384,9 @@ namespace FASTER.Business.Asset
         [Transactional(TransactionalTypes.TransactionScope)]
         protected override void DataPortal_DeleteSelf()
         {
-            // The asset ID property is passed as the delete criteria and is sent as the child
+            // The child asset ID property is passed as the delete criteria and is sent as the child
             // asset ID parameter.
-            DataPortal_Delete(ReadProperty<int>(AssetIDProperty));
+            DataPortal_Delete(ReadProperty<int>(ChildAssetIDProperty));
         }
 
         /// <summary>
