@@ -97,8 +97,8 @@ namespace FASTER.Business.Asset
         }
 
         /// <summary>
-        /// The list is created only in DataPortal_Create and Child_Create. Insert and
-        /// FetchWithPmCycle read it without a null check.
+        /// The list is created in DataPortal_Create, Child_Create and the data-reader constructor.
+        /// Insert and FetchWithPmCycle read it without a null check.
         /// </summary>
         private static readonly PropertyInfo<AssetPmCycleListFromTemplate> AssetPmCycleListProperty = RegisterProperty<AssetPmCycleListFromTemplate>(c => c.AssetPmCycleList);
         public AssetPmCycleListFromTemplate AssetPmCycleList
@@ -138,8 +138,8 @@ namespace FASTER.Business.Asset
             // belongs to its parent list, and MarkOld comes last, so rows read from the database
             // are not treated as new. Because of that, the parent list's Insert skips them.
             MarkAsChild();
-            // This constructor never loads the cycle list, so FetchWithPmCycle receives a null
-            // list property when it reaches the cycle fetch.
+            // The empty cycle list is created here so that FetchWithPmCycle can load it.
+            LoadProperty(AssetPmCycleListProperty, AssetPmCycleListFromTemplate.NewAssetPmCycleList());
             FetchWithPmCycle(dr);
             MarkOld();
         }
