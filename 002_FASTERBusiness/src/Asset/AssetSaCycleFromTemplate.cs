@@ -125,7 +125,9 @@ namespace FASTER.Business.Asset
             }
             // The object is created through the data portal, so DataPortal_Create runs and checks
             // the rules before the caller gets it.
-            return DataPortal.Create<AssetSaCycleFromTemplate>();
+            AssetSaCycleFromTemplate item = DataPortal.Create<AssetSaCycleFromTemplate>();
+            item.MarkAsChild();
+            return item;
         }
         #endregion
 
