@@ -324,10 +324,10 @@ namespace FASTER.Business.Asset
                     // Insert passes false and delete passes true to the rows-affected check; the
                     // meaning of that flag lives in the shared helper.
                     Application.Common.Function.CheckRowsAffected(cmd.ExecuteNonQuery(), false, ExceptionResources.AssetAcquireNew, this);
-                    // The checksum is recomputed after a successful write so that a later save
+                    // The stored record is reread after a successful write so that a later save
                     // from this same instance compares against what was just stored, not against
                     // the state before the write.
-                    LoadProperty(Crc32Property, Application.Common.Function.GetChecksum(FieldManager));
+                    DataPortal_Fetch(ReadProperty(AssetIDProperty));
                 }
             }
         }
@@ -370,7 +370,7 @@ namespace FASTER.Business.Asset
                     Application.Common.Function.CheckRowsAffected(cmd.ExecuteNonQuery(), false, ExceptionResources.AssetAcquireUpdate, this);
                     // Without this refresh, a second save of the same instance would fail the
                     // concurrency check against its own earlier write.
-                    LoadProperty(Crc32Property, Application.Common.Function.GetChecksum(FieldManager));
+                    DataPortal_Fetch(ReadProperty(AssetIDProperty));
                 }
             }
         }
