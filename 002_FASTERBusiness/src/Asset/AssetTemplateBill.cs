@@ -489,7 +489,7 @@ namespace FASTER.Business.Asset
                 throw new SecurityException(string.Format(ExceptionResources.ObjectDeleteNotAllowed, "AssetTemplateBill"));
             if (IsNew && !CanAddObject())
                 throw new SecurityException(string.Format(ExceptionResources.ObjectAddNotAllowed, "AssetTemplateBill"));
-            else if (!CanEditObject())
+            else if (!IsDeleted && !CanEditObject())
                 throw new SecurityException(string.Format(ExceptionResources.ObjectUpdateNotAllowed, "AssetTemplateBill"));
 
             return base.Save();
@@ -743,9 +743,9 @@ namespace FASTER.Business.Asset
                     ExceptionResources.AssetBillNew,
                     this);
 
-                // Taken after the insert so that the first update of this instance has a baseline
-                // for CheckConcurrency.
-                LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
+                // Reloaded from the stored row after the insert so that the first update of this
+                // instance has a baseline for CheckConcurrency.
+                RefreshFromStore();
             }
         }
 
@@ -772,10 +772,27 @@ namespace FASTER.Business.Asset
                         ExceptionResources.AssetBillUpdate,
                         this);
 
-                    // Re-taken after a successful write so that a later save of this same instance
+                    // Reloaded after a successful write so that a later save of this same instance
                     // is compared against what it has just stored.
-                    LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
+                    RefreshFromStore();
                 }
+            }
+        }
+
+        private void RefreshFromStore()
+        {
+            using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager())
+            using (CommandWrapper command = ctx.CreateCommand(CommandType.StoredProcedure, "faster.AssetBillGet"))
+            {
+                command.Parameters
+                    .Add(ctx.CreateParameter("@p_AssetID", ReadProperty(AssetIDProperty)));
+
+                using (NullableDataReader rdr = new NullableDataReader(command.ExecuteReader()))
+                    if (rdr.Read())
+                    {
+                        LoadProperty(Crc32Property, 0u);
+                        Fetch(rdr);
+                    }
             }
         }
 
