@@ -289,9 +289,9 @@ namespace FASTER.Business.Asset
                     // successful insert.
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.AssetTransmissionNew, this);
                     LoadProperty(AssetTransmissionIDProperty, (int)cmd.Parameters["@p_AssetTransmissionID"].Value);
-                    // A new checksum from the saved values lets a later update of this same
-                    // instance pass the concurrency check.
-                    LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+                    // Reloading the saved row takes a new checksum, so a later update of this same
+                    // instance passes the concurrency check.
+                    DataPortal_Fetch(ReadProperty(AssetTransmissionIDProperty));
                 }
             }
         }
@@ -323,9 +323,9 @@ namespace FASTER.Business.Asset
                     SetValues(zennotiaConnection, cmd);
                     cmd.Parameters.Add(zennotiaConnection.CreateParameter("@p_AssetTransmissionID", ReadProperty(AssetTransmissionIDProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.AssetTransmissionUpdate, this);
-                    // Re-taken after the update so a second save of this instance compares against
-                    // the values just written.
-                    LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+                    // Reloaded after the update so a second save of this instance compares against
+                    // the row just written.
+                    DataPortal_Fetch(ReadProperty(AssetTransmissionIDProperty));
                 }
             }
         }
