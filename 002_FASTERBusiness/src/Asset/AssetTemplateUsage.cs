@@ -142,6 +142,8 @@ namespace FASTER.Business.Asset
                     cmd.Parameters.Add(zennotiaConnection.CreateParameter("@p_AssetID", assetID));
                     cmd.Parameters.Add(zennotiaConnection.CreateParameter("@p_AssetUsage", ReadProperty(AssetUsageProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.AssetUsageNew, this);
+                    LoadProperty(AssetIDProperty, assetID);
+                    MarkOld();
                 }
             }
         }
