@@ -13,13 +13,13 @@ namespace FASTER.Business.Asset
 	public class AssetTemplateUsageList : BusinessListBase<AssetTemplateUsageList, AssetTemplateUsage>
 	{
 		/// <summary>
-		/// The Contains check uses the new item's identity. An item with the same usage but an
-		/// asset ID set counts as different, so the same usage may end up in the list twice.
+		/// The check compares the usage only. An item with the same usage, with or without an
+		/// asset ID set, counts as present, so the same usage is not added to the list twice.
 		/// </summary>
 		public void AddAssetTemplateUsage(string assetUsage)
 		{
 			AssetTemplateUsage item = AssetTemplateUsage.NewAssetTemplateUsage(assetUsage);
-			if (!this.Contains(item))
+			if (!this.Any(u => u.AssetUsage == item.AssetUsage))
             {
                 this.Add(item);
             }
