@@ -298,16 +298,16 @@ namespace FASTER.Business.Asset
         public new AssetTire Save()
         {
             // Checks run in order deleted, new, then edit, so a deleted object needs only delete
-            // permission and a new one needs add permission first.
+            // permission and a new one needs only add permission.
             if (IsDeleted && !CanDeleteObject())
             {
                 throw new SecurityException(string.Format(ExceptionResources.ObjectDeleteNotAllowed, "AssetTire"));
             }
-            else if (IsNew && !CanAddObject())
+            else if (!IsDeleted && IsNew && !CanAddObject())
             {
                 throw new SecurityException(string.Format(ExceptionResources.ObjectAddNotAllowed, "AssetTire"));
             }
-            else if (!CanEditObject())
+            else if (!IsDeleted && !IsNew && !CanEditObject())
             {
                 throw new SecurityException(string.Format(ExceptionResources.ObjectUpdateNotAllowed, "AssetTire"));
             }
