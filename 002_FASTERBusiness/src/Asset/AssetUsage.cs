@@ -213,6 +213,7 @@ namespace FASTER.Business.Asset
                 {
                     SetValues(ctx, cmd);
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.AssetUsageNew, this);
+                    MarkOld();
                 }
             }
         }
