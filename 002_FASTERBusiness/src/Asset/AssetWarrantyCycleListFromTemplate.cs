@@ -27,10 +27,10 @@ namespace FASTER.Business.Asset
         /// </summary>
         public void AddWarrantyCycle(int assetID)
         {
-            // Every new cycle has the default ID 0, so once one unsaved cycle is in the list,
-            // Contains treats each further new cycle as equal and it is not added.
+            // Every new cycle has the default ID 0 and compares equal to other unsaved cycles,
+            // so a new cycle is added without the Contains check.
             var item = AssetWarrantyCycleFromTemplate.NewAssetWarrantyCycle();
-            if (!Contains(item))
+            if (item.IsNew || !Contains(item))
             {
                 Add(item);
             }
