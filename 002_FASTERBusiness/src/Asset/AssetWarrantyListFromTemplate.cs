@@ -20,7 +20,7 @@ namespace FASTER.Business.Asset
             AssetWarrantyFromTemplate warranty = AssetWarrantyFromTemplate.NewAssetWarranty();
 
             // Items match by GetIdValue. Every new warranty has ID 0 until it is saved.
-            if (!this.Contains(warranty))
+            if (warranty.IsNew || !this.Contains(warranty))
             {
                 this.Add(warranty);
             }
