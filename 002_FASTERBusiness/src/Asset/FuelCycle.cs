@@ -421,8 +421,8 @@ namespace FASTER.Business.Asset
         /// </summary>
         public int CalculateNextDue()
         {
-            // The cast throws InvalidOperationException when PreviousDue is null.
-            return (int)PreviousDue + CycleLength;
+            // A cycle with no previous value yet counts from zero.
+            return PreviousDue.GetValueOrDefault() + CycleLength;
         }
 
         #endregion
