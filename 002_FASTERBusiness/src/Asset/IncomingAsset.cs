@@ -379,6 +379,7 @@ namespace FASTER.Business.Asset
                 // key every other child row is inserted under.
                 ReadProperty(AssetIdentificationProperty).Insert();
                 int id = ReadProperty(AssetIdentificationProperty).AssetID;
+                LoadProperty(IncomingAssetIDProperty, id);
                 Logger.Bug("Inserted new Incoming Asset: ", id.ToString());
             
 
@@ -413,7 +414,7 @@ namespace FASTER.Business.Asset
                 ReadProperty(AssetContactListProperty).Insert(id);
                 // The checksum is taken only after every insert, so it covers the saved state and
                 // a later update can be checked against it.
-                LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+                LoadStoredChecksum();
             }
         }
 
@@ -442,7 +443,7 @@ namespace FASTER.Business.Asset
                 // The checksum is recomputed after the write so that a following Save by the same
                 // instance compares against what it just stored, not against the state it was
                 // loaded with.
-                LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+                LoadStoredChecksum();
             }
         }
 
@@ -472,6 +473,20 @@ namespace FASTER.Business.Asset
                 // if selected object has different checksum, the record has been updated
                 if (!ReadProperty(Crc32Property).Equals(existsObject.Crc32))
                     throw new DataPortalException(String.Format(StringResources.ConcurrencyException, "IncomingAsset"), this);
+            }
+        }
+
+        private void LoadStoredChecksum()
+        {
+            using (var dalManager = ZennotiaConnectionManager.GetMultiTennantManager())
+            {
+                using (var cmd = dalManager.CreateCommand(CommandType.StoredProcedure, "faster.IncomingAssetGet"))
+                {
+                    cmd.Parameters.Add(dalManager.CreateParameter("@p_AssetID", ReadProperty(IncomingAssetIDProperty)));
+                    using (var dr = new NullableDataReader(cmd.ExecuteReader()))
+                        if (dr.Read())
+                            LoadProperty(Crc32Property, new IncomingAsset(dr).Crc32);
+                }
             }
         }
 
