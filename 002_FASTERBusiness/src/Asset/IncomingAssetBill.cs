@@ -362,7 +362,6 @@ namespace FASTER.Business.Asset
 			BusinessRules.AddRule(new MaxLength(RepairRateOverrideProperty, 3));
 			// The meter override is the only nullable rate that gets a limit here. Its cap of
 			// 999.999 allows three decimal places, while the other caps allow two.
-			if (ReadProperty(MeterRateOverrideProperty) != null)
 			BusinessRules.AddRule(new MaxValue<System.Decimal>(MeterRateOverrideProperty, (decimal)999.999));
 		}
 
