@@ -147,6 +147,7 @@ namespace FASTER.Business.Asset
                     // Passing true here, unlike the contact insert, changes how CheckRowsAffected
                     // treats the row count for this insert.
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.AssetContactRoleNew, this);
+                    MarkOld();
                 }
             }
         }
