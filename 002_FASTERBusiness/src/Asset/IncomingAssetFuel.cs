@@ -250,6 +250,7 @@ namespace FASTER.Business.Asset
                 // If the affected-row count does not match what is expected, this throws
                 // ExcMsg.AssetFuelNew, and the loop in the list stops at this item.
                 NetTrim.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExcMsg.AssetFuelNew, this);
+                MarkOld();
             }
         }
 
