@@ -695,11 +695,8 @@ namespace FASTER.Business.Asset
             BusinessRules.AddRule(new MaxLength(AvailabilityProperty, 4));
             BusinessRules.AddRule(new MaxLength(AssetStatusProperty, 1));
 
-            if (ReadProperty(GrossVehicleWeightProperty).HasValue) // this is Nullable<int>
-            {
-                // Weights up to 9999999 pass; 10000000 fails.
-                BusinessRules.AddRule(new MaxValue<int>(GrossVehicleWeightProperty, 9999999));
-            }
+            // Weights up to 9999999 pass; 10000000 fails; an empty weight is not checked.
+            BusinessRules.AddRule(new MaxValue<int>(GrossVehicleWeightProperty, 9999999));
 
             // DriveTrain 4, Location 6, MonitorGroup 4, Site 10, ZipCode 10 and FleetNumber 20
             // characters at most.
