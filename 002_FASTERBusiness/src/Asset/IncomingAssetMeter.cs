@@ -309,6 +309,10 @@ namespace FASTER.Business.Asset
             LoadProperty(MeterYearToDateProperty, rdr.GetNullableInt32("YearToDate"));
             LoadProperty(MeterFleetToDateProperty, rdr.GetNullableInt32("FleetToDate"));
             LoadProperty(IsActiveProperty, rdr.GetBoolean("IsActive"));
+            LoadProperty(IsRequiredWorkOrderProperty, rdr.GetBoolean("IsRequiredWorkOrder"));
+            LoadProperty(IsRequiredFuelProperty, rdr.GetBoolean("IsRequiredFuel"));
+            LoadProperty(IsRequiredTelematicsProperty, rdr.GetBoolean("IsRequiredTelematics"));
+            LoadProperty(ValidateOnImportProperty, rdr.GetBoolean("ValidateOnImport"));
 
             LoadProperty(CreatedUserIDProperty, rdr.GetInt32("CreatedUserID"));
             LoadProperty(ModifiedUserIDProperty, rdr.GetInt32("ModifiedUserID"));
