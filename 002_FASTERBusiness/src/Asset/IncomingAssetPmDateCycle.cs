@@ -121,6 +121,7 @@ namespace FASTER.Business.Asset
         {
             // Rules are checked as soon as the item is created, so any broken rule shows up
             // straight away, before the item is filled in.
+            MarkAsChild();
             CheckObjectRules();
         }
 
