@@ -219,6 +219,7 @@ namespace FASTER.Business.Asset
 					// The row count returned by the procedure is passed to CheckRowsAffected
 					// together with the AssetPmFuelCycleNew error resource and this object.
 					Function.CheckRowsAffected(vCmd.ExecuteNonQuery(), true, ExceptionResources.AssetPmFuelCycleNew, this);
+					MarkOld();
 				}
 			}
                 
