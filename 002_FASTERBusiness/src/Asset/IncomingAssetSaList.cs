@@ -125,6 +125,12 @@ namespace FASTER.Business.Asset
             // state was read before any delete ran.
             var LoopList = this.Clone();
 
+            // Items removed from the list have their stored rows deleted as well.
+            foreach (var Object in DeletedList)
+            {
+                Object.Delete(Object.AssetSaID);
+            }
+
             foreach (var Object in this)
             {
                 // Deletes by each item's own AssetSaID, so the stored rows removed are the ones
@@ -138,6 +144,15 @@ namespace FASTER.Business.Asset
             {
                 Object.Insert(incomingAssetID, incomingAssetMeterList);
             }
+
+            // The inserted copies take the place of the old items, so the list holds the stored
+            // rows as they now are.
+            for (int i = 0; i < LoopList.Count; i++)
+            {
+                this[i] = LoopList[i];
+            }
+
+            DeletedList.Clear();
 
             this.RaiseListChangedEvents = true;
         }
