@@ -388,6 +388,7 @@ namespace FASTER.Business.Asset
                     // The output parameter holds the key the database gave the new row; the cast
                     // to int throws if the value came back null.
                     this.LoadProperty(AssetTireIDProperty, (int)command.Parameters["@p_AssetTireID"].Value);
+                    MarkOld();
                 }
             }
         }
