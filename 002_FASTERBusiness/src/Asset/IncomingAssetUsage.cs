@@ -220,6 +220,7 @@ namespace FASTER.Business.Asset
                     // duplicate pair.
                     Function.CheckRowsAffected(
                       command.ExecuteNonQuery(true), true, ExceptionResources.AssetUsageNew, this);
+                    MarkOld();
                 }
             }
         }
