@@ -18,6 +18,13 @@ namespace FASTER.Business.Asset
         /// <param name="assetUsage"></param>
         public void AddIncomingAssetUsage(string assetUsage)
         {
+            foreach (var existingUsageItem in this)
+            {
+                if (existingUsageItem.AssetUsage == assetUsage)
+                {
+                    return;
+                }
+            }
             //Get the template and add it. If not already there, it will be added
             var templateUsageItem = IncomingAssetUsage.NewIncomingAssetUsage(assetUsage);
             // Duplicate detection depends on how IncomingAssetUsage defines equality. When
@@ -126,7 +133,10 @@ namespace FASTER.Business.Asset
             foreach (IncomingAssetUsage item in DeletedList)
             {
                 // Each deletion uses the item's own AssetID rather than the assetID argument.
-                item.DeleteSelf(Convert.ToInt32(item.AssetID), item.AssetUsage);
+                if (!item.IsNew)
+                {
+                    item.DeleteSelf(Convert.ToInt32(item.AssetID), item.AssetUsage);
+                }
             }
             // Cleared so a later Update does not issue the same deletes again.
             DeletedList.Clear();
