@@ -261,6 +261,7 @@ namespace FASTER.Business.Asset
                     // the value is loaded as returned, without the UTC conversion the setter of
                     // the other dates applies.
                     LoadProperty(WarrantyDateStartDateProperty, (DateTime)cmd.Parameters["@p_WarrantyDateStartDate"].Value);
+                    MarkOld();
 
                 } //using
             } //using
