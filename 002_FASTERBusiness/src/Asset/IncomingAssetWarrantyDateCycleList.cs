@@ -23,10 +23,9 @@ namespace FASTER.Business.Asset
             // The assetID argument is not used.
             IncomingAssetWarrantyDateCycle item = IncomingAssetWarrantyDateCycle.NewAssetWarrantyDateCycle();
 
-            // A new item has IDs of zero, giving the identity 0:0, so a second new item matches
-            // the first and is not added.
-            if (!this.Contains(item))
-                Add(item);
+            // A new item has IDs of zero, giving the identity 0:0 that every other new item has
+            // too, so it is added without an identity check.
+            Add(item);
         } //Add
 
 
