@@ -94,7 +94,10 @@ public class IncomingAssetWarrantyList
 
         foreach (IncomingAssetWarranty child in this)
         {
-            child.Insert(incomingAssetID, incomingAssetMeterList);
+            if (child.IsNew)
+            {
+                child.Insert(incomingAssetID, incomingAssetMeterList);
+            }
         }
 
         RaiseListChangedEvents = true;
