@@ -322,6 +322,8 @@ namespace FASTER.Business.Asset
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.AssetPmNew, this);
 
+                    LoadProperty<int>(PmIDProperty, (int)cmd.Parameters["@p_AssetPmID"].Value);
+
                     // Children are saved after the parent row exists, and before MarkOld, so the
                     // parent is still treated as new while its children are written.
                     UpdateChildren();
@@ -344,7 +346,12 @@ namespace FASTER.Business.Asset
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.AssetPmNew, this);
 
                     // The generated id can be read only after the command has executed.
-                    LoadProperty<int>(AssetPmIDProperty, (int)cmd.Parameters["@p_AssetPmID"].Value);
+                    LoadProperty<int>(PmIDProperty, (int)cmd.Parameters["@p_AssetPmID"].Value);
+
+                    UpdateChildren();
+
+                    // The checksum is taken from the stored row, as CheckConcurrency reads it.
+                    LoadProperty<uint>(Crc32Property, GetStoredChecksum(ReadProperty<int>(PmIDProperty)));
                 }
             }
         }
@@ -435,6 +442,24 @@ namespace FASTER.Business.Asset
                 }
             }
 
+        }
+
+        private uint GetStoredChecksum(int assetPmID)
+        {
+            using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager())
+            {
+                using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.AssetPmGet"))
+                {
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_AssetPmID", assetPmID));
+
+                    using (NullableDataReader rdr = new NullableDataReader(cmd.ExecuteReader()))
+                    {
+                        if (rdr.Read())
+                            return new Pm(rdr).Crc32;
+                    }
+                }
+            }
+            return Function.GetChecksum(FieldManager);
         }
 
         /// <summary>
