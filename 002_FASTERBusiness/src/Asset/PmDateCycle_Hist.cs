@@ -92,8 +92,8 @@ namespace FASTER.Business.Asset
             // columns.
             LoadProperty(CycleLengthProperty, rdr.GetInt32("CycleLength"));
             LoadProperty(PreviousDueProperty, rdr.GetNullableDateTime("PreviousDue"));
-            // Fetch does not read DoneAt, so loaded history rows leave it at its default.
             LoadProperty(NextDueProperty, rdr.GetDateTime("NextDue"));
+            LoadProperty(DoneAtProperty, rdr.GetNullableDateTime("DoneAt"));
 
             // Call MarkOld() because we were created by the GetObject Get statement
             MarkOld();
