@@ -116,7 +116,7 @@ namespace FASTER.Business.Asset
 
         /// <summary>
         /// Reads the current reader row only; the caller owns the reader and advances it.
-        /// PreviousDue may be null, the other columns must not be.
+        /// PreviousDue and DoneAt may be null, the other columns must not be.
         /// </summary>
         private void Fetch(NullableDataReader rdr)
         {
@@ -125,6 +125,7 @@ namespace FASTER.Business.Asset
             this.LoadProperty(CycleLengthProperty, rdr.GetInt32("CycleLength"));
             this.LoadProperty(PreviousDueProperty, rdr.GetNullableInt32("PreviousDue"));
             this.LoadProperty(NextDueProperty, rdr.GetInt32("NextDue"));
+            this.LoadProperty(DoneAtProperty, rdr.GetNullableInt32("DoneAt"));
 
             // Loaded rows already exist in the database, so they must not be inserted again on
             // save.
