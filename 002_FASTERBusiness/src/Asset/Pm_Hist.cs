@@ -370,6 +370,7 @@ namespace FASTER.Business.Asset
             this.LoadProperty(AssetPmIDProperty, rdr.GetInt32("AssetPmID"));
             this.LoadProperty(AssetIDProperty, rdr.GetInt32("AssetID"));
             this.LoadProperty(DocumentIDProperty, rdr.GetInt32("DocumentID"));
+            this.LoadProperty(SeqNoProperty, rdr.GetInt32("SeqNo"));
             this.LoadProperty(PmProperty, rdr.GetString("Pm"));
             this.LoadProperty(MaintShopIDProperty, rdr.GetInt32("MaintShopID"));
             this.LoadProperty(UpdateAppProperty, rdr.GetString("UpdateApp"));
