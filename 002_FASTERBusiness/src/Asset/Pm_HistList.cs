@@ -78,7 +78,11 @@ namespace FASTER.Business.Asset
         /// </summary>
         public Pm_HistList Save()
         {
-            DataPortal.UpdateChild(this);
+            using (var scope = new System.Transactions.TransactionScope())
+            {
+                DataPortal.UpdateChild(this);
+                scope.Complete();
+            }
             return this;
         }
 
