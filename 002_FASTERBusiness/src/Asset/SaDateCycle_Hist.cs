@@ -169,6 +169,9 @@ namespace FASTER.Business.Asset
 			// Load NextDue
 			LoadProperty(NextDueProperty, rdr.GetDateTime("NextDue"));
 
+			// Load DoneAt
+			LoadProperty(DoneAtProperty, rdr.GetNullableDateTime("DoneAt"));
+
 			MarkOld();
 		}
 
