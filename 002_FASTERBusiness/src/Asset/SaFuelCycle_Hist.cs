@@ -107,8 +107,8 @@ namespace FASTER.Business.Asset
         #region Data Access
 
         /// <summary>
-        /// Reads the current reader row only; PreviousDue may be null, the other columns must not
-        /// be.
+        /// Reads the current reader row only; PreviousDue and DoneAt may be null, the other columns
+        /// must not be.
         /// </summary>
         private void Fetch(NullableDataReader rdr)
         {
@@ -117,6 +117,7 @@ namespace FASTER.Business.Asset
             this.LoadProperty(CycleLengthProperty, rdr.GetInt32("CycleLength"));
             this.LoadProperty(PreviousDueProperty, rdr.GetNullableInt32("PreviousDue"));
             this.LoadProperty(NextDueProperty, rdr.GetInt32("NextDue"));
+            this.LoadProperty(DoneAtProperty, rdr.GetNullableInt32("DoneAt"));
 
             this.MarkOld();
         }
