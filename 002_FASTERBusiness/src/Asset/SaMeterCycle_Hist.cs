@@ -105,6 +105,7 @@ namespace FASTER.Business.Asset
             LoadProperty<int>(CycleLengthProperty, rdr.GetInt32("CycleLength"));
             LoadProperty<int?>(PreviousDueProperty, rdr.GetInt32("PreviousDue"));
             LoadProperty<int>(NextDueProperty, rdr.GetInt32("NextDue"));
+            LoadProperty<int?>(DoneAtProperty, rdr.GetNullableInt32("DoneAt"));
 
             // Marking old last means the loaded values are not treated as pending changes.
             MarkOld();
