@@ -335,7 +335,7 @@ namespace FASTER.Business.Asset
                     LoadProperty(WarrantyClaimAttachmentIDProperty, (int)cmd.Parameters["@p_WarrantyClaimAttachmentID"].Value);
                     LoadProperty(CreatedDateProperty, (DateTime)cmd.Parameters["@p_CreatedDate"].Value);
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
-                    LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+                    LoadProperty(Crc32Property, GetStoredChecksum(ReadProperty(WarrantyClaimAttachmentIDProperty)));
                 }
             }
 
@@ -358,7 +358,7 @@ namespace FASTER.Business.Asset
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.WarrantyClaimAttachmentUpdate, this);
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
-                    LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+                    LoadProperty(Crc32Property, GetStoredChecksum(ReadProperty(WarrantyClaimAttachmentIDProperty)));
                 }
             }
         }
@@ -424,6 +424,24 @@ namespace FASTER.Business.Asset
         {
             using (BypassPropertyChecks)
                 WarrantyClaimAttachmentInfo.InvalidateCache(WarrantyClaimID);
+        }
+
+        private UInt32 GetStoredChecksum(int warrantyClaimAttachmentID)
+        {
+            using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager())
+            {
+                using (var cmd = ctx.CreateCommand(CommandType.StoredProcedure, "Asset.WarrantyClaimAttachmentGet"))
+                {
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_WarrantyClaimAttachmentID", warrantyClaimAttachmentID));
+
+                    using (var dr = new NullableDataReader(cmd.ExecuteReader(true)))
+                    {
+                        if (dr.Read())
+                            return new WarrantyClaimAttachment(dr).Crc32;
+                    }
+                }
+            }
+            return Function.GetChecksum(FieldManager);
         }
 
         private void CheckConcurrency(int warrantyClaimAttachmentID)
