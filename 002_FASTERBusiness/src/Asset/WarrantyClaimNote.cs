@@ -257,6 +257,7 @@ namespace FASTER.Business.Asset
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
+            InvalidateCache();
         }
 
         private void SetParameters(ZennotiaConnectionManager ctx, CommandWrapper cmd)
