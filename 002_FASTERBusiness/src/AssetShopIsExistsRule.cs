@@ -127,7 +127,8 @@ namespace FASTER.Business
 
         #region Business Rule Properties 
 
-        private AssetIdentification _assetIdentification;
+        [System.ThreadStatic]
+        private static AssetIdentification _assetIdentification;
 
         #endregion
     }
