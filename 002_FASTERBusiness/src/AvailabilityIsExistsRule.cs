@@ -129,7 +129,8 @@ namespace FASTER.Business
 
         #region Business Rule Properties 
 
-        private AssetIdentification _assetIdentification;
+        [ThreadStatic]
+        private static AssetIdentification _assetIdentification;
 
         #endregion
     }
