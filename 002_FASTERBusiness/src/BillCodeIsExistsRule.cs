@@ -36,6 +36,8 @@ namespace FASTER.Business
 
         protected override void Execute(IRuleContext context)
         {
+            lock (_executeLock)
+            {
             // This assumes the rule is only attached to an AssetBill. Any other target gives null
             // here, and the next lines then throw.
             _assetBill = context.Target as AssetBill;
@@ -67,8 +69,6 @@ namespace FASTER.Business
                 {
                     context.AddErrorResult(string.Format(StringResources.MaxLengthValidationMessage, "BillCodeDesc", _descriptionMaxLength));
                 }
-                else if (IsCodeValid != false && IsDescValid != false) { }
-                else { context.AddErrorResult(ExceptionResources.TLBillCodeInfoGet); }
 
                 // The code is looked up before the description. A code that resolves returns at
                 // once, so the description lookup is skipped and its text is overwritten.
@@ -82,6 +82,11 @@ namespace FASTER.Business
                     IsDescValid = ValidateBillCodeDesc();
                     if ((bool)IsDescValid) { return; }
                 }
+                if (isCodeExceedsMaxLength && isDescExceedsMaxLength && (IsCodeValid == false || IsDescValid == false))
+                {
+                    context.AddErrorResult(ExceptionResources.TLBillCodeInfoGet);
+                }
+            }
             }
         }
 
@@ -130,6 +135,7 @@ namespace FASTER.Business
         #region Business Rule Properties 
 
         private AssetBill _assetBill;
+        private readonly object _executeLock = new object();
 
         #endregion
     }
