@@ -376,6 +376,7 @@ namespace FASTER.Business.CFI
                                     {
                                         WriteIntegrationLog(integrationID, IntegrationLogLevel.Error,
                                             IntegrationLogMessageType.Nothing, SetExceptionDetail(exp), string.Empty);
+                                        streamReader.Close();
                                         // A configuration lookup failure ends the whole run at
                                         // once. Remaining files stay in the network folder and
                                         // this file stays in the processing folder.
@@ -428,7 +429,8 @@ namespace FASTER.Business.CFI
                                             {
 
                                                 // Returning here leaves this and later files
-                                                // unprocessed and the file reader still open.
+                                                // unprocessed.
+                                                streamReader.Close();
                                                 return StringResources.FuelImportFailedStatus;
                                             }
                                         }
@@ -573,6 +575,7 @@ namespace FASTER.Business.CFI
                     {
                         // Any failure inside the network branch, including a move clash, ends the
                         // whole run after marking history Failed.
+                        streamReader?.Close();
                         WriteIntegrationLog(integrationID, IntegrationLogLevel.Error,
                                             IntegrationLogMessageType.Nothing, SetExceptionDetail(exp), string.Empty);
                         FailedImportList(integrationExecutionHistItem);
@@ -621,12 +624,11 @@ namespace FASTER.Business.CFI
                                             // OpenText fails if it is not.
                                             if (!ftpObj._isSftp)
                                             {
-                                                // An existing local copy is not overwritten; the
-                                                // download goes to a timestamped name. The line
-                                                // count below still opens the original name.
+                                                // An existing local copy is overwritten, so the
+                                                // line count below opens the new download.
                                                 if (File.Exists(processfolderpath + sftpFileItem))
                                                     webClient.DownloadFile(sftpHostName + sftpPath + _forwardSlash + sftpFileItem,
-                                                    processfolderpath + Path.GetFileNameWithoutExtension(sftpFileItem) + string.Format("{0:yyyy-MM-dd_hh-mm-ss}", DateTime.Now) + Path.GetExtension(sftpFileItem));
+                                                    processfolderpath + sftpFileItem);
                                                 else
                                                     webClient.DownloadFile(sftpHostName + sftpPath + _forwardSlash + sftpFileItem,
                                                     processfolderpath + sftpFileItem);
@@ -688,6 +690,7 @@ namespace FASTER.Business.CFI
                                                                 IntegrationLogMessageType.Nothing
                                                                 , SetExceptionDetail(exp), sftpFileItem);
                                                 Logger.Error(SetExceptionDetail(exp));
+                                                streamReader?.Close();
 
                                                 // The configuration lookup failure is recognised by
                                                 // its message text. Changing that resource string
@@ -849,6 +852,7 @@ namespace FASTER.Business.CFI
                                                 WriteIntegrationLog(integrationID, IntegrationLogLevel.Error,
                                                             IntegrationLogMessageType.Nothing, SetExceptionDetail(exp), fileItems);
                                                 Logger.Error(SetExceptionDetail(exp));
+                                                streamReader?.Close();
                                                 if (exp.Message.Contains(ExceptionResources.FuelImportConfigurationInfoGet))
                                                 {
                                                     return StringResources.FuelVendorObsoleteMessageForScheduler;
@@ -1170,6 +1174,8 @@ namespace FASTER.Business.CFI
                         returnMessage = StringResources.CFIProcessCompletedWithRejectedRecords;
                     }
                 }
+
+                fileStreamReader.Close();
 
                 #endregion Import Process
             }
