@@ -83,6 +83,7 @@ namespace FASTER.Business
                     IsDescValid = ValidateClassDesc();
                     if ((bool)IsDescValid) { return; }
                 }
+                if (isCodeExceedsMaxLength && isDescExceedsMaxLength && (IsCodeValid == false || IsDescValid == false)) { context.AddErrorResult(ExceptionResources.TLClassInfoGet); }
             }
         }
 
@@ -130,7 +131,8 @@ namespace FASTER.Business
 
         #region Business Rule Properties 
 
-        private AssetIdentification _assetIdentification;
+        [ThreadStatic]
+        private static AssetIdentification _assetIdentification;
 
         #endregion
     }
