@@ -150,15 +150,21 @@ namespace FASTER.Business.CustomerPortal
             {
                 using (CommandWrapper cmd = mgr.CreateCommand(CommandType.StoredProcedure, "Maint.RequestServiceGet"))
                 {
-                    // Only the request ID is sent; the repair request ID in the criteria is never
-                    // used, and only the first row returned is loaded.
+                    // Only the request ID is sent; the first row matching the repair request ID in
+                    // the criteria is loaded, or the first row returned when none is given.
                     cmd.Parameters.Add((mgr.CreateParameter("@p_RequestID", criteria.RequestID)));
                     using (NullableDataReader rdr = new NullableDataReader(cmd.ExecuteReader()))
                     {
-                        // If no row comes back, the object keeps its defaults and is still marked
-                        // new.
-                        if (rdr.Read())
-                            Fetch(rdr);
+                        // If no matching row comes back, the object keeps its defaults and is still
+                        // marked new.
+                        while (rdr.Read())
+                        {
+                            if (!criteria.RepairRequestID.HasValue || rdr.GetNullableInt32("RepairRequestID") == criteria.RepairRequestID)
+                            {
+                                Fetch(rdr);
+                                break;
+                            }
+                        }
                     }
                 }
             }
