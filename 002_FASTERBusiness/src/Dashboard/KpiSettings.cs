@@ -180,7 +180,6 @@ namespace FASTER.Business.Dashboard
                          if (dr.Read())
                          {
                              Fetch(dr);
-                             MarkAsChild();
                          }
                          else
                              throw new DataPortalException(ExceptionResources.KpiSettingsGet, this);
