@@ -339,7 +339,7 @@ namespace FASTER.Business.Dashboard
                     cmd.Parameters.Add(ctx.CreateParameter("@p_ViewID", ReadProperty(ViewIDProperty)));
                     SetParameters(ctx, cmd);
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.KpiViewsUpdate, this);
-                    LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+                    DataPortal_Fetch(ReadProperty(ViewIDProperty));
                 }
             }
         }
