@@ -18,6 +18,7 @@ namespace FASTER.Business
             // Input indexes: 0 in date, 1 out date, 2 created, 3 modified, 4 start, 5 end, 6
             // import mode.
             InputProperties = new System.Collections.Generic.List<IPropertyInfo> { workOrderInDateProperty, workOrderOutDateProperty, createdDateProperty, modifiedDateProperty, startDateTimeProperty, endDateTimeProperty, importBehaviourProperty };
+            AffectedProperties.Add(startDateTimeProperty);
         }
 
         protected override void Execute(IRuleContext context)
@@ -53,27 +54,22 @@ namespace FASTER.Business
                     // order of priority.
                     if (startDateTime > endDateTime)
                     {
-                        AffectedProperties.Add(InputProperties[4]);
                         context.AddErrorResult(InputProperties[4], ImportStringResources.StartDateTimeGreaterThanEndDateTime);
                     }
                     else if (startDateTime < workOrderInDate)
                     {
-                        AffectedProperties.Add(InputProperties[4]);
                         context.AddErrorResult(InputProperties[4], string.Format(ImportStringResources.LaborStartDateTimeValidation, workOrderInDate));
                     }
                     else if (endDateTime < workOrderInDate)
                     {
-                        AffectedProperties.Add(InputProperties[5]);
                         context.AddErrorResult(InputProperties[5], string.Format(ImportStringResources.LaborEndDateTimeValidation, workOrderInDate));
                     }
                     else if (startDateTime > workOrderOutDate)
                     {
-                        AffectedProperties.Add(InputProperties[4]);
                         context.AddErrorResult(InputProperties[4], string.Format(ImportStringResources.LaborFutureStartDateTimeValidation, workOrderOutDate));
                     }
                     else if (importBehaviour == ImportMode.Default && endDateTime > workOrderOutDate)
                     {
-                        AffectedProperties.Add(InputProperties[5]);
                         context.AddErrorResult(InputProperties[5], string.Format(ImportStringResources.LaborFutureEndDateTimeValidation, workOrderOutDate));
                     }
                 }
@@ -82,7 +78,6 @@ namespace FASTER.Business
             {
                 // Any failure, such as a null value failing a cast, is reported against the start
                 // time.
-                AffectedProperties.Add(InputProperties[4]);
                 context.AddErrorResult(InputProperties[4], exception.GetBaseException().Message);
                 Logger.Error(exception);
             }
