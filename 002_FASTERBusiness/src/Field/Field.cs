@@ -738,6 +738,13 @@ namespace FASTER.Business.Field
         [Transactional(TransactionalTypes.TransactionScope)]
         private void DataPortal_Delete(int criteria)
         {
+            // When deleting by ID the instance holds no loaded state yet, so the stored row is
+            // read first to give the checksum and control list to work on.
+            if (this.ReadProperty(FieldControlListProperty) == null)
+            {
+                this.DataPortal_Fetch(criteria);
+            }
+
             using (ZennotiaConnectionManager cm = ZennotiaConnectionManager.GetMultiTennantManager())
             {   
             // The concurrency check also covers delete, so a record changed elsewhere since it was
