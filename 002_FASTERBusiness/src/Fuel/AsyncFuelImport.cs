@@ -474,8 +474,8 @@ namespace FASTER.Business.Fuel
         }
 		
 		/// <summary>
-		/// The fresh copy is fetched by the current user only, so the comparison is against that
-		/// user's first returned import, not necessarily this object's ID.
+		/// The fresh copy is fetched by the current user, and the comparison is against the
+		/// returned import whose ID matches this object's ID.
 		/// </summary>
 		private void CheckConcurrency()
         {
@@ -488,11 +488,16 @@ namespace FASTER.Business.Fuel
                     spCommand.Parameters.Add(zennotiaConnectionManager.CreateParameter("@p_CreatedUserID", Function.GetCurrentUserID()));
                     using (var dr = new FASTER.Application.Common.NullableDataReader(spCommand.ExecuteReader(true)))
                     {
-                        if (dr.Read())
+                        while (dr.Read())
                         {
+                            if (dr.GetInt32("AsyncFuelImportID") != ReadProperty(AsyncFuelImportIDProperty))
+                            {
+                                continue;
+                            }
                             // The reader constructor marks the copy as old and computes its
                             // checksum, so Crc32 values can be compared directly.
                             objPortal = new AsyncFuelImport(dr);
+                            break;
                         }
                     }
                 }
