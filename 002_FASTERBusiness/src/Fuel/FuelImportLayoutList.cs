@@ -56,9 +56,8 @@ namespace FASTER.Business.Fuel
 			{
 				using (var cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.FuelImportLayoutGet"))
 				{
-					// criteria.Value throws when no configuration ID is given, even though the
-					// parameter is nullable.
-					cmd.Parameters.Add(ctx.CreateParameter("@p_FuelImportConfigurationID", criteria.Value));
+					// When no configuration ID is given, a database null is passed instead.
+					cmd.Parameters.Add(ctx.CreateParameter("@p_FuelImportConfigurationID", (object)criteria ?? DBNull.Value));
 					using (var dr = new NullableDataReader(cmd.ExecuteReader(true)))
 					{
 						while (dr.Read())
