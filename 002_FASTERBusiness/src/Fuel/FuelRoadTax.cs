@@ -294,6 +294,9 @@ namespace FASTER.Business.Fuel
                         // later CheckConcurrency matches the stored row.
                         Crc32 = Function.GetChecksum(this.FieldManager);
                     }
+
+                    // Reload the stored row so display fields and the checksum match a fresh read.
+                    DataPortal_Fetch(FuelRoadTaxID);
                 }
             }
         }
@@ -326,6 +329,9 @@ namespace FASTER.Business.Fuel
                         // concurrency check.
                         Crc32 = Function.GetChecksum(this.FieldManager);
                     }
+
+                    // Reload the stored row so display fields and the checksum match a fresh read.
+                    DataPortal_Fetch(FuelRoadTaxID);
                 }
             }
         }
