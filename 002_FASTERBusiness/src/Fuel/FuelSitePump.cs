@@ -49,7 +49,7 @@ namespace FASTER.Business.Fuel
             set => SetProperty(PumpProperty, value);
         }
 
-        private static readonly PropertyInfo<int> FuelCostIDProperty = RegisterProperty<int>(typeof(FuelCost), new PropertyInfo<int>("FuelCostID", "Fuel Cost ID"));
+        private static readonly PropertyInfo<int> FuelCostIDProperty = RegisterProperty<int>(typeof(FuelSitePump), new PropertyInfo<int>("FuelCostID", "Fuel Cost ID"));
 
         public int FuelCostID
         {
