@@ -136,28 +136,28 @@ namespace FASTER.Business.Fuel
             if (fuelTransaction.FuelMeterList != null && fuelTransaction.FuelMeterList.Count > 0)
             {
                 //check if there is fuelTransaction with same date
-                var sameDateFuelTransaction = this.SingleOrDefault(fuelTransactionItem =>
+                var sameDateFuelTransaction = this.FirstOrDefault(fuelTransactionItem =>
                 fuelTransactionItem.TransactionDate == fuelTransaction.TransactionDate && fuelTransactionItem.AssetID == fuelTransaction.AssetID);
 
                 // Any entry for the same asset at the exact same date rejects the new one.
-                // SingleOrDefault throws if the list already holds two such entries.
+                // This holds even if the list already holds two such entries.
                 if (sameDateFuelTransaction != null)
                     return false;
                 //check that the fuelmeter reading lies between the previous and next readings
-                if (previousFuelTransaction != null && fuelTransaction.FuelMeterList[0].Reading < previousFuelTransaction.FuelMeterList[0].Reading)
+                if (previousFuelTransaction != null && previousFuelTransaction.FuelMeterList?.Count > 0 && fuelTransaction.FuelMeterList[0].Reading < previousFuelTransaction.FuelMeterList[0].Reading)
                     return false;
 
                 // A reading equal to a neighbour's passes both bounds, so the meter may stay
                 // unchanged between fill-ups. Only the first meter of each entry is compared, and
-                // the neighbour is assumed to have at least one reading.
-                if (nextFuelTransaction != null && fuelTransaction.FuelMeterList[0].Reading > nextFuelTransaction.FuelMeterList[0].Reading)
+                // a neighbour without readings is not compared.
+                if (nextFuelTransaction != null && nextFuelTransaction.FuelMeterList?.Count > 0 && fuelTransaction.FuelMeterList[0].Reading > nextFuelTransaction.FuelMeterList[0].Reading)
                     return false;
                 //valdate the max limit of the diferenet between the current reading value and last reading valude is not more than the Max limit
                 AssetMeterInfo assetMeterInfo = AssetMeterInfo.GetInfo(fuelTransaction.FuelMeterList[0].MeterID);
                 // The jump allowed from the previous reading is the meter's MaxLimit. For example,
                 // with a previous reading of 1000 and a MaxLimit of 500, 1500 passes and 1501
                 // fails. When there is no previous entry, no limit applies.
-                if (previousFuelTransaction != null && fuelTransaction.FuelMeterList[0].Reading > (previousFuelTransaction.FuelMeterList[0].Reading + assetMeterInfo.MaxLimit))
+                if (previousFuelTransaction != null && previousFuelTransaction.FuelMeterList?.Count > 0 && fuelTransaction.FuelMeterList[0].Reading > (previousFuelTransaction.FuelMeterList[0].Reading + assetMeterInfo.MaxLimit))
                     return false;
             }
 
