@@ -512,6 +512,7 @@ namespace FASTER.Business.Fuel
             LoadProperty(GuidProperty, dr.GetGuid("Guid"));
             LoadProperty(IsValidTempFuelTransactionProperty, dr.GetBoolean("IsValid"));
             LoadProperty(RejectedKeyProperty, dr.GetInt32("RejectedKey"));
+            LoadProperty(IntegrationIDProperty, dr.GetNullableInt32("IntegrationID") ?? 0);
             // Each fetched entry loads its own error list by transaction ID, which costs one extra
             // query per row.
             LoadProperty(TempFuelTransactionErrorListProperty, TempFuelTransactionErrorsList.GetTempFuelTransactionErrorList(transactionID));
