@@ -8,7 +8,7 @@ using Csla.Rules.CommonRules;
 namespace FASTER.Business
 {
     /// <summary>
-    /// The comparison is left to CommonBusinessRule, and Limit is also added to the rule URI. For
+    /// The value must be greater than Limit, and Limit is also added to the rule URI. For
     /// example, with Limit = 0 the message reads "X must be greater than 0."
     /// </summary>
     public class GreaterThan<T> : CommonBusinessRule where T : IComparable
@@ -29,6 +29,19 @@ namespace FASTER.Business
         protected override string GetMessage()
         {
             return "{0} must be greater than {1}.";
+        }
+
+        protected override void Execute(IRuleContext context)
+        {
+            var value = context.InputPropertyValues[PrimaryProperty];
+            if (Limit.CompareTo(value) >= 0)
+            {
+                string outValue = string.IsNullOrEmpty(Format)
+                    ? Limit.ToString()
+                    : string.Format("{0:" + Format + "}", Limit);
+                var message = string.Format(GetMessage(), PrimaryProperty.FriendlyName, outValue);
+                context.Results.Add(new RuleResult(RuleName, PrimaryProperty, message) { Severity = Severity });
+            }
         }
     }
 }
