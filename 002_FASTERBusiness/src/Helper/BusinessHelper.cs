@@ -228,7 +228,7 @@ namespace FASTER.Business.Helper
                         if (actualCredit != null)
                         {
                             //// Update Transaction
-                            CreateHistoryTransaction(returnCore.PartIssueID.Value, (decimal)actualCredit);
+                            CreateHistoryTransaction(returnCore.PartIssueID.Value, -(decimal)actualCredit);
                         }
                     }
                     else if (actualCredit != null)
