@@ -261,14 +261,15 @@ namespace FASTER.Business.Import
             }
             catch (Exception ex)
             {
-                // A ValidationException from the inner save is caught and not rethrown, so an
-                // invalid row ends the insert without an exception reaching the caller. Every
+                // A ValidationException from the inner save is rethrown without logging, so an
+                // invalid row ends the insert with that exception reaching the caller. Every
                 // other exception is logged and rethrown unchanged.
                 if (!(ex is ValidationException))
                 {
                     Logger.Error(ex);
                     throw;
                 }
+                throw;
             }
         }
         #endregion
