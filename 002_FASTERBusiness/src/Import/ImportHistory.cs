@@ -255,10 +255,9 @@ namespace FASTER.Business.Import
                 // them back with ToUtc, so the two sides must stay paired or times shift by the
                 // zone offset on each round trip.
                 StartDate = Function.ToLocalTime(reader.GetDateTime("StartDate"));
-                // EndDate is nullable in the object, but the reader's GetDateTime is read here
-                // directly, so a run still in progress comes back with whatever value the reader
-                // gives for a null column rather than null.
-                EndDate = Function.ToLocalTime(reader.GetDateTime("EndDate"));
+                // EndDate is nullable in the object, so a run still in progress, whose column is
+                // null, comes back as null.
+                EndDate = reader.IsDBNull("EndDate") ? (System.DateTime?)null : Function.ToLocalTime(reader.GetDateTime("EndDate"));
                 Status = reader.GetString("Status");
                 TotalRecords = reader.GetInt32("TotalRecords");
                 SuccessRecords = reader.GetInt32("SuccessRecords");
