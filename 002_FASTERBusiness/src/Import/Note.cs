@@ -237,8 +237,8 @@ namespace FASTER.Business.Import
             }
             catch (global::System.Exception exception)
             {
-                // A ValidationException is caught and not rethrown, so a row that fails validation
-                // during the insert ends without an error reaching the caller. Every other
+                // A ValidationException is rethrown without logging, so a row that fails validation
+                // during the insert reports the error to the caller. Every other
                 // exception is logged and then rethrown, which lets the TransactionScope roll
                 // back.
                 if (!(exception is global::Csla.Rules.ValidationException))
@@ -246,6 +246,7 @@ namespace FASTER.Business.Import
                     FASTER.Application.Common.Logger.Error(exception);
                     throw;
                 }
+                throw;
             }
         }
 
