@@ -414,14 +414,14 @@ namespace FASTER.Business.Import
             }
             catch (global::System.Exception exception)
             {
-                // As with Note, validation exceptions are swallowed and everything else is logged
-                // and rethrown. A rethrow rolls back the variance, the identification record and
+                // Validation exceptions are not logged, everything else is logged, and all are
+                // rethrown. A rethrow rolls back the variance, the identification record and
                 // the adjustment together.
                 if (!(exception is global::Csla.Rules.ValidationException))
                 {
                     FASTER.Application.Common.Logger.Error(exception);
-                    throw;
                 }
+                throw;
             }
         }
 
