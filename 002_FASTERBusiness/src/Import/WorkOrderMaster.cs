@@ -238,10 +238,7 @@ namespace FASTER.Business.Import
             BusinessRules.AddRule(new BillCodeValidRule(BillCodeProperty));
 
             BusinessRules.AddRule(new Required(DateTimeInProperty, string.Format(ImportStringResources.IsRequiredMessage, ImportStringResources.DatetimeInColumnName)));
-            if (WorkOrderMasterMeterReadingList != null && WorkOrderMasterMeterReadingList.Count > 0)
-            {
-                BusinessRules.AddRule(new DateTimeValidationRule(DateTimeInProperty, true));
-            }
+            BusinessRules.AddRule(new MeterReadingDateTimeInRule(new DateTimeValidationRule(DateTimeInProperty, true)));
             
             // This compares the in-date with the asset found by the asset rule, so it depends on
             // AssetID having been resolved.
@@ -263,6 +260,27 @@ namespace FASTER.Business.Import
             // The extra 125 passed to Format is only used if the message text has a placeholder
             // for it.
             BusinessRules.AddRule(new MaxLength(DescriptionProperty, 125, string.Format(ImportStringResources.MaxLengthMessage, ImportStringResources.DescriptionColumnName, 125)));
+        }
+
+        private class MeterReadingDateTimeInRule : BusinessRule
+        {
+            private readonly IBusinessRule _innerRule;
+
+            public MeterReadingDateTimeInRule(IBusinessRule innerRule)
+                : base(innerRule.PrimaryProperty)
+            {
+                _innerRule = innerRule;
+                InputProperties = innerRule.InputProperties;
+            }
+
+            protected override void Execute(IRuleContext context)
+            {
+                var target = (WorkOrderMaster)context.Target;
+                if (target.WorkOrderMasterMeterReadingList != null && target.WorkOrderMasterMeterReadingList.Count > 0)
+                {
+                    _innerRule.Execute(context);
+                }
+            }
         }
 
         #endregion Business Rules
@@ -430,13 +448,13 @@ namespace FASTER.Business.Import
             }
             catch (Exception ex)
             {
-                // A ValidationException is not logged or rethrown here. Every other exception is
-                // logged and then rethrown with its original stack.
+                // A ValidationException is not logged here. Every other exception is logged, and
+                // all are rethrown with their original stack.
                 if (!(ex is Csla.Rules.ValidationException))
                 {
                     Logger.Error(ex);
-                    throw;
                 }
+                throw;
             }
         }
 
