@@ -129,14 +129,15 @@ namespace FASTER.Business.Import
             }
             catch (Exception ex)
             {
-                // Validation exceptions are swallowed without logging or rethrow, so the row ends
-                // with nothing saved and no error reaching the caller. Every other exception is
-                // logged and rethrown so the transaction scope rolls back.
+                // Validation exceptions are rethrown without logging, so the error reaches the
+                // caller. Every other exception is logged and rethrown so the transaction scope
+                // rolls back.
                 if (!(ex is Csla.Rules.ValidationException))
                 {
                     Logger.Error(ex);
                     throw;
                 }
+                throw;
             }
         }
     }
