@@ -496,9 +496,9 @@ namespace FASTER.Business.Import
 
 			{
 
-				// A ValidationException from the inner save is swallowed here without logging or
-				// rethrowing, so Insert returns normally and no other-cost entry or authorship is
-				// written for that row; every other exception is logged and rethrown.
+				// A ValidationException from the inner save is rethrown without logging, so the
+				// row's insert fails rather than returning normally; every other exception is
+				// logged and rethrown.
 				if (!(ex is Csla.Rules.ValidationException))
 
 				{
@@ -508,6 +508,8 @@ namespace FASTER.Business.Import
 					throw;
 
 				}
+
+				throw;
 
 			}
 
