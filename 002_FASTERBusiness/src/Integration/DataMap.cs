@@ -375,6 +375,7 @@ namespace FASTER.Business.Integration
 					SetValues(ctx, cmd);
 					cmd.Parameters.Add(ctx.CreateParameter("@p_DataMapID", DataMapID));
 					Application.Common.Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, "DataMap could not be updated.", this);
+					DataType = BusinessInfo.InformationSchemaInfo.GetInfo(TableSchema, TableName, ColumnName).DataType;
 					Crc32 = Application.Common.Function.GetChecksum(FieldManager);
 				}
 				}
