@@ -309,7 +309,7 @@ namespace FASTER.Business.Integration
                         }
 
                         // Add results to message collection
-                        Messages.Add(new MessageData(null, jobStepSqlAgent.Command));
+                        Messages.Add(new MessageData(null, MaskSecrets(jobStepSqlAgent.Command, ftp.Password, webApi.Password)));
 
                         // Create job step
                         jobStepSqlAgent.Create();
@@ -580,6 +580,24 @@ namespace FASTER.Business.Integration
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Replaces each non-empty secret value in the text with a placeholder.
+        /// </summary>
+        /// <param name="text">The text.</param>
+        /// <param name="secrets">The secret values.</param>
+        /// <returns></returns>
+        private static string MaskSecrets(string text, params string[] secrets)
+        {
+            foreach (string secret in secrets)
+            {
+                if (string.IsNullOrEmpty(secret).Equals(false))
+                {
+                    text = text.Replace(secret, "********");
+                }
+            }
+            return text;
         }
 
         /// <summary>
