@@ -238,7 +238,7 @@ namespace FASTER.Application.Utility
                     if (cntrl.GetType().ToString() == "Telerik.Web.UI.RadLabel")
                     {
 
-                        if (!string.IsNullOrEmpty(cntrl.ID))
+                        if (!string.IsNullOrEmpty(cntrl.ID) && (labels == null || Array.IndexOf(labels, cntrl) < 0))
                         {
                             var fieldLabel = GetFieldLabel(cntrl.ID, true);
                             if (!string.IsNullOrEmpty(fieldLabel))
