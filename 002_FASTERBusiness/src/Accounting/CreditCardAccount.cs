@@ -387,8 +387,8 @@ namespace FASTER.Business.Accounting
             if (!CanAddObject())
                 throw new System.Security.SecurityException(string.Format(ExceptionResources.ObjectAddNotAllowed, "CreditCardAccount"));
 
-            // Creates the object as a child through Child_Create(bool), which marks it old. A save
-            // then takes the update path rather than insert.
+            // Creates the object as a child through Child_Create(bool), which marks it new. A save
+            // through the parent then takes the insert path.
             return DataPortal.CreateChild<CreditCardAccount>(isList);
         }
 
@@ -461,10 +461,16 @@ namespace FASTER.Business.Accounting
         [RunLocal]
         private void Child_Create(bool isList)
         {
-            // Runs default child creation, then MarkOld. Child saves then go through Child_Update
-            // and DataPortal_Update, which needs a CreditCardAccountID and a matching checksum.
+            // Runs default child creation, then MarkNew. The first child save then goes through
+            // Child_Insert and DataPortal_Insert.
             Child_Create();
-            MarkOld();
+            LoadProperty(CreatedUserIDProperty, ((ZENNOTIAIdentity)ApplicationContext.User.Identity).UserId);
+            MarkNew();
+        }
+
+        private void Child_Insert()
+        {
+            DataPortal_Insert();
         }
 
         private void Child_Update()
