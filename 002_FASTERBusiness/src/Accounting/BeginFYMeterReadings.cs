@@ -157,13 +157,14 @@ namespace FASTER.Business.Accounting
 			{
 				using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "Accounting.BeginFYMeterReadingHistoryInsert"))
 				{
-					// Output parameter for the new row's key; its value is not read back into
-					// BeginFYMeterReadingID here.
+					// Output parameter for the new row's key; its value is read back into
+					// BeginFYMeterReadingID after the insert.
 					cmd.Parameters.Add(ctx.CreateOutParameter("@p_BeginFYMeterReadingID", DbType.Int32));
 					SetParameters(ctx, cmd);
 					// Raises the BeginFYMeterReadingNew error when the row count is not as
 					// expected, so a silent no-op insert surfaces as a failure.
 					Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), false, ExceptionResources.BeginFYMeterReadingNew, this);
+					LoadProperty(BeginFYMeterReadingIDProperty, (int)cmd.Parameters["@p_BeginFYMeterReadingID"].Value);
 				}
 			}
 		}
