@@ -149,6 +149,7 @@ namespace FASTER.Application.Security
           Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.DomainNew, this);
 
           // set the checksum value
+          LoadProperty<string>(OriginalDomainNameProperty, this.ReadProperty(DomainNameProperty));
           LoadProperty<uint>(Crc32Property, Function.GetChecksum(this.FieldManager));
         }
       }
@@ -174,6 +175,7 @@ namespace FASTER.Application.Security
           Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.DomainUpdate, this);
 
           // set the checksum value
+          LoadProperty<string>(OriginalDomainNameProperty, this.ReadProperty(DomainNameProperty));
           LoadProperty<uint>(Crc32Property, Function.GetChecksum(this.FieldManager));
         }
       }
