@@ -79,8 +79,9 @@ namespace FASTER.Application.TableLookup
         #region " Original Values "
 
         /// <summary>
-        /// The original values are taken when the object is fetched. CheckUpdate compares against
-        /// them, so it only looks for duplicates of the fields that changed.
+        /// The original values are taken when the object is fetched, inserted or updated.
+        /// CheckUpdate compares against them, so it only looks for duplicates of the fields that
+        /// changed.
         /// </summary>
         private static PropertyInfo<string> OriginalTaxLineNameProperty = RegisterProperty<string>(typeof(TLTaxLine), new PropertyInfo<string>("OriginalTaxLine", "Original TaxLine Name"));
         /// <summary>
@@ -316,6 +317,8 @@ namespace FASTER.Application.TableLookup
                     cmd.Parameters.Add(ctx.CreateOutParameter("@p_TaxLineID", DbType.Int32));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLTaxLineNew, this);
                     LoadProperty(TaxLineIDProperty, (int)cmd.Parameters["@p_TaxLineID"].Value);
+                    LoadProperty(OriginalTaxLineNameProperty, ReadProperty(TaxLineNameProperty));
+                    LoadProperty(OriginalTaxLineDescProperty, ReadProperty(TaxLineDescProperty));
                     // The checksum is taken again after the ID is set, so a later update on this
                     // same instance passes CheckConcurrency.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -347,6 +350,8 @@ namespace FASTER.Application.TableLookup
                     cmd.Parameters.Add(ctx.CreateParameter("@p_TaxLineID", ReadProperty(TaxLineIDProperty)));
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLTaxLineUpdate, this);
+                    LoadProperty(OriginalTaxLineNameProperty, ReadProperty(TaxLineNameProperty));
+                    LoadProperty(OriginalTaxLineDescProperty, ReadProperty(TaxLineDescProperty));
                     // The checksum is refreshed after the update, so this instance can be saved
                     // again without a false concurrency error.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
