@@ -204,6 +204,31 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void EditOfAStaleChargeElementIsRefused()
+        {
+            var active = Active.NewActive();
+            active.AccountActivityID = 1;
+            active.Organization = Code(3);
+            active.AccountSeparatorID = 1;
+            active.NumberOfElements = 1;
+            active.ActiveElementList.Add(1, 1);
+            var percent = ChargePercent.NewChargePercent();
+            percent.ChargeID = NewCharge(active.Save().ActiveID).ChargeID;
+            percent.PercentOfCharge = 50m;
+            percent.Save();
+            int elementID = Assert.Single(percent.ChargeElementList).ChargeElementID;
+
+            var first = ChargeElement.Get(percent.ChargePercentID, elementID);
+            var second = ChargeElement.Get(percent.ChargePercentID, elementID);
+            first.StaticText = "Changed first";
+            first.Save();
+            second.StaticText = "Changed second";
+            var ex = Assert.Throws<DataPortalException>(() => second.Save());
+            Assert.Equal(string.Format(StringResources.ConcurrencyException, "ChargeElement"), ex.BusinessException.Message);
+            Assert.Equal("Changed first", ChargeElement.Get(percent.ChargePercentID, elementID).StaticText);
+        }
+
+        [Fact]
         public void CardLineBeyondTheBudgetIsRefused()
         {
             var budget = NewBudget(NewAccount().AccountID, 1000m);
