@@ -314,5 +314,20 @@ namespace FASTER.Tests
             var ex = Assert.Throws<Exception>(() => layouts.AddFuelImportLayoutItem(0, QuantityField, "Quantity", null, null, null));
             Assert.Equal(string.Format(StringResources.EntityExist, "FuelImportLayout"), ex.Message);
         }
+
+        [Fact]
+        public void ImportRunWhoseWorkFailsIsNotReportedSuccessful()
+        {
+            var task = new FASTER.Application.Utility.AsyncTaskItem<int>();
+            var failure = new InvalidOperationException("Import failed");
+            var completed = new System.Threading.ManualResetEventSlim();
+            task.ProcessWorkItem += args => { throw failure; };
+            task.ProcessWorkCompleted += ex => completed.Set();
+            task.RunTask();
+
+            Assert.True(completed.Wait(TimeSpan.FromSeconds(30)));
+            Assert.False(task.IsImportedSuccessFully);
+            Assert.Same(failure, task.ExceptionOccured);
+        }
     }
 }
