@@ -639,7 +639,7 @@ namespace FASTER.Business.Asset
             {
                 throw new System.Security.SecurityException(string.Format(ExceptionResources.ObjectAddNotAllowed, "AcquisitionPlanning"));
             }
-            else if (!CanEditObject())
+            else if (!IsDeleted && !IsNew && !CanEditObject())
             {
                 throw new System.Security.SecurityException(string.Format(ExceptionResources.ObjectUpdateNotAllowed, "AcquisitionPlanning"));
             }
@@ -771,9 +771,10 @@ namespace FASTER.Business.Asset
                     ReadProperty(AcquisitionEmailNotificationListProperty).Update(ReadProperty(AcquisitionIDProperty));
                     LoadProperty(OriginalAcquisitionNumberProperty, ReadProperty(AcquisitionNumberProperty));
                     LoadProperty(OriginalAcquisitionOrganizationProperty, ReadProperty(AcquisitionOrganizationProperty));
-                    // The checksum is recomputed after the save so that a later update or delete
-                    // through this same instance matches the stored row and passes
-                    // CheckConcurrency.
+                    // The saved row is read back, refreshing the descriptions, and the checksum is
+                    // recomputed so that a later update or delete through this same instance
+                    // matches the stored row and passes CheckConcurrency.
+                    DataPortal_Fetch(ReadProperty(AcquisitionIDProperty));
                     LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
@@ -805,8 +806,9 @@ namespace FASTER.Business.Asset
                     ReadProperty(AcquisitionEmailNotificationListProperty).Update(ReadProperty(AcquisitionIDProperty));
                     LoadProperty(OriginalAcquisitionNumberProperty, ReadProperty(AcquisitionNumberProperty));
                     LoadProperty(OriginalAcquisitionOrganizationProperty, ReadProperty(AcquisitionOrganizationProperty));
-                    // The checksum is refreshed for the same reason as on insert: the next save
-                    // through this instance compares against it.
+                    // The row is read back and the checksum refreshed for the same reason as on
+                    // insert: the next save through this instance compares against it.
+                    DataPortal_Fetch(ReadProperty(AcquisitionIDProperty));
                     LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
