@@ -317,8 +317,8 @@ namespace FASTER.Business.Asset
                 LoadProperty(AssetThumbnailProperty, (byte[])rdr["AssetThumbnail"]);
 
             // The fetched number and organization are kept separately so that CheckUpdate can tell
-            // whether either one was edited. They have no public setters, and are reset only by a
-            // fetch.
+            // whether either one was edited. They have no public setters, and are reset by a
+            // fetch, which also follows a successful update.
             LoadProperty(OriginalAssetNumberProperty, ReadProperty(AssetNumberProperty));
             LoadProperty(OriginalAssetOrganizationProperty, ReadProperty(AssetOrganizationProperty));
             LoadProperty(StateIDProperty, rdr.GetInt32("StateID"));
@@ -418,9 +418,10 @@ namespace FASTER.Business.Asset
 
                     LoadProperty(OriginalAssetNumberProperty, ReadProperty(AssetNumberProperty));
                     LoadProperty(OriginalAssetOrganizationProperty, ReadProperty(AssetOrganizationProperty));
-                    // Refreshed after a successful write, so the next Save compares against the
-                    // row just written rather than the row first fetched. ModifiedDate is loaded
-                    // just before this, so the new date is part of the checksum.
+                    // The row just written is read back, refreshing the descriptions derived from
+                    // it (DepartmentDesc, DepartmentDescEx, ...), so the next Save compares
+                    // against that row rather than the row first fetched.
+                    DataPortal_Fetch(ReadProperty(AssetIDProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
