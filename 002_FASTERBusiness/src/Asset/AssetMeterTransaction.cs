@@ -352,8 +352,7 @@ namespace FASTER.Business.Asset
         {
             MarkOld();
 
-            // IsActive is loaded only by this path and by the fetch-by-id path. The
-            // last-transaction fetch leaves it at false.
+            // IsActive is loaded by this path and by both fetch paths.
             LoadProperty(IsActiveProperty, rdr.GetBoolean("IsActive"));
 
             Fetch(rdr);
@@ -429,10 +428,10 @@ namespace FASTER.Business.Asset
 
         public AssetMeterTransaction Save()
         {
-            // A delete is checked against the add permission, and every save also needs the edit
+            // A delete is checked against the delete permission, and every save also needs the edit
             // permission.
-            if (IsDeleted && !CanAddObject())
-                throw new SecurityException(string.Format(ExceptionResources.ObjectAddNotAllowed, "Asset Meter Transaction"));
+            if (IsDeleted && !CanDeleteObject())
+                throw new SecurityException(string.Format(ExceptionResources.ObjectDeleteNotAllowed, "Asset Meter Transaction"));
 
             if (IsNew && !CanAddObject())
                 throw new SecurityException(string.Format(ExceptionResources.ObjectAddNotAllowed, "Asset Meter Transaction"));
@@ -495,6 +494,8 @@ namespace FASTER.Business.Asset
                     {
                         if (rdr.Read())
                         {
+                            LoadProperty(IsActiveProperty, rdr.GetBoolean("IsActive"));
+
                             Fetch(rdr);
                         }
                         else
