@@ -199,7 +199,7 @@ namespace FASTER.Business.Asset
                 throw new System.Security.SecurityException(string.Format(ExceptionResources.ObjectDeleteNotAllowed, "AssetPm"));
             else if (IsNew && !CanAddObject())
                 throw new System.Security.SecurityException(string.Format(ExceptionResources.ObjectAddNotAllowed, "AssetPm"));
-            else if (!CanEditObject())
+            else if (!IsDeleted && !IsNew && !CanEditObject())
                 throw new System.Security.SecurityException(string.Format(ExceptionResources.ObjectUpdateNotAllowed, "AssetPm"));
 
             return base.Save();
@@ -259,9 +259,11 @@ namespace FASTER.Business.Asset
             using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager())
             {
                 CheckInsert(ReadProperty(AssetIDProperty), ReadProperty(PmProperty));
+                if (ReadProperty(AssetMeterIDProperty) == null && ReadProperty(FuelIDProperty) == null && ReadProperty(DateCycleIDProperty) == null)
+                    throw new DataPortalException(ExceptionResources.AssetPmNew, this);
                 
                 // Only one cycle kind is stored, checked in the order meter, fuel, date. If none
-                // of the three IDs is set, no insert is run, yet the checksum is still computed.
+                // of the three IDs is set, the insert is refused above.
                 if (ReadProperty(AssetMeterIDProperty) != null)
                 {
                     using (var cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.AssetPmWithMeterCycleInsert"))
@@ -312,9 +314,9 @@ namespace FASTER.Business.Asset
                 }                               
                 LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
                 LoadProperty(OriginalPmProperty, ReadProperty(PmProperty));
-                // Refreshed so a later update or delete of this same instance passes
-                // CheckConcurrency without being reloaded.
-                LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
+                // Taken from the stored row, as CheckConcurrency reads it, so a later update or
+                // delete of this same instance passes CheckConcurrency without being reloaded.
+                LoadProperty(Crc32Property, GetStoredChecksum(ReadProperty(AssetPmIDProperty)));
             }
         }
 
@@ -346,7 +348,7 @@ namespace FASTER.Business.Asset
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.AssetPmUpdate, this);
                     LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
                     LoadProperty(OriginalPmProperty, ReadProperty(PmProperty));
-                    this.LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
+                    this.LoadProperty(Crc32Property, GetStoredChecksum(ReadProperty(AssetPmIDProperty)));
                 }
             }
         }
@@ -387,6 +389,23 @@ namespace FASTER.Business.Asset
                 pmHists.Clear();
                 pmHists.Save();
             }
+        }
+
+        private UInt32 GetStoredChecksum(int assetPmID)
+        {
+            using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager())
+            {
+                using (var cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.AssetPmGet"))
+                {
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_AssetPmID", assetPmID));
+
+                    using (var rdr = new NullableDataReader(cmd.ExecuteReader()))
+                        if (rdr.Read())
+                            return new AssetPm(rdr).Crc32;
+                }
+            }
+
+            throw new DataPortalException(string.Format(StringResources.EntityNotExist, "AssetPm"), this);
         }
 
         private void CheckConcurrency(int assetPmID)
