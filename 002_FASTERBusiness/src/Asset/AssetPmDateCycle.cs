@@ -366,18 +366,19 @@ namespace FASTER.Business.Asset
 		    cmd.Parameters.Add(ctx.CreateParameter("@p_AssetPmID", ReadProperty(AssetPmIDProperty)));
 		    cmd.Parameters.Add(ctx.CreateParameter("@p_PmLength", ReadProperty(PmLengthProperty)));
 
-            // The next date is passed unchanged only when UsePmNextDateAsIs is true and a next
-            // date exists. In every other case it is calculated from DateCycleID, the previous
-            // date in local time and PmLength, then turned back into UTC.
+            // The next date is passed unchanged (the field already holds UTC) only when
+            // UsePmNextDateAsIs is true and a next date exists. In every other case it is
+            // calculated from DateCycleID, the previous date in local time and PmLength, then
+            // turned back into UTC and kept on the object.
             if (ReadProperty(UsePmNextDateAsIsProperty))
                 if (ReadProperty(PmDateNextDateProperty) != null)
-		            cmd.Parameters.Add(ctx.CreateParameter("@p_PmDateNextDate",         ReadProperty(PmDateNextDateProperty).ToUtc())); 
+		            cmd.Parameters.Add(ctx.CreateParameter("@p_PmDateNextDate",         ReadProperty(PmDateNextDateProperty))); 
                 else
-                    cmd.Parameters.Add(ctx.CreateParameter("@p_PmDateNextDate",         (Convert.ToDateTime(Function.CalculateNextDate(ReadProperty(DateCycleIDProperty), 
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_PmDateNextDate",         StoreNextDate(Convert.ToDateTime(Function.CalculateNextDate(ReadProperty(DateCycleIDProperty), 
                                                                                                                                         Function.ToLocalTime(ReadProperty(PmDatePreviousDateProperty)),           
                                                                                                                                         ReadProperty(PmLengthProperty))).ToUtc()))); 
             else
-                cmd.Parameters.Add(ctx.CreateParameter("@p_PmDateNextDate",         (Convert.ToDateTime(Function.CalculateNextDate(ReadProperty(DateCycleIDProperty), 
+                cmd.Parameters.Add(ctx.CreateParameter("@p_PmDateNextDate",         StoreNextDate(Convert.ToDateTime(Function.CalculateNextDate(ReadProperty(DateCycleIDProperty), 
                                                                                                                                         Function.ToLocalTime(ReadProperty(PmDatePreviousDateProperty)),           
                                                                                                                                         ReadProperty(PmLengthProperty))).ToUtc()))); 
 
@@ -386,6 +387,13 @@ namespace FASTER.Business.Asset
 		    cmd.Parameters.Add(ctx.CreateParameter("@p_ContextInfo", ApplicationContext.User.Identity.Name));            
 		}
 		
+		// The calculated next date is kept on the object, so its checksum matches the stored row.
+		private DateTime StoreNextDate(DateTime nextDate)
+		{
+			LoadProperty(PmDateNextDateProperty, (DateTime?)nextDate);
+			return nextDate;
+		}
+
 		[Transactional(TransactionalTypes.TransactionScope)]
 		protected override void DataPortal_Update()
 		{
