@@ -298,10 +298,10 @@ namespace FASTER.Business.Asset
                     LoadProperty(OriginalAssetPmIDProperty, ReadProperty(AssetPmIDProperty));
                     LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
                     LoadProperty(OriginalFuelIDProperty, ReadProperty(FuelIDProperty));
-                    // The checksum is recomputed from the values just written so that a later
-                    // update or delete of this same instance passes CheckConcurrency. Without it
-                    // the stored checksum would describe the old values.
-                    LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+                    // The checksum is taken from the row just written so that a later update or
+                    // delete of this same instance passes CheckConcurrency. Without it the stored
+                    // checksum would describe the old values.
+                    LoadProperty(Crc32Property, GetStoredChecksum());
                 }
             }
         }
@@ -344,9 +344,9 @@ namespace FASTER.Business.Asset
                     LoadProperty(OriginalAssetPmIDProperty, ReadProperty(AssetPmIDProperty));
                     LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
                     LoadProperty(OriginalFuelIDProperty, ReadProperty(FuelIDProperty));
-                    // Refreshing the checksum here lets the same instance be saved again without a
-                    // false concurrency failure.
-                    LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+                    // Refreshing the checksum from the row just written lets the same instance be
+                    // saved again without a false concurrency failure.
+                    LoadProperty(Crc32Property, GetStoredChecksum());
                 }
             }
         }
@@ -397,6 +397,25 @@ namespace FASTER.Business.Asset
             }
             if (entityExists)
                 throw new DataPortalException(StringResources.EntityExist, this);
+        }
+
+        private uint GetStoredChecksum()
+        {
+            using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager())
+            {
+                using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.AssetPmFuelCycleGet"))
+                {
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_AssetPmID", ReadProperty(AssetPmIDProperty)));
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_AssetID", ReadProperty(AssetIDProperty)));
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_FuelID", ReadProperty(FuelIDProperty)));
+                    using (NullableDataReader rdr = new NullableDataReader(cmd.ExecuteReader(true)))
+                    {
+                        if (rdr.Read())
+                            return new AssetPmFuelCycle(rdr).Crc32;
+                    }
+                }
+            }
+            throw new DataPortalException(string.Format(StringResources.EntityNotExist, "AssetPmFuelCycle"), this);
         }
 
         private void CheckConcurrency(int assetPmID, int assetID, int fuelID)
