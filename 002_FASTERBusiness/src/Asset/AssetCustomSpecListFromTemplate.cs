@@ -17,13 +17,13 @@ namespace FASTER.Business.Asset
         #region Factory Methods
 
         /// <summary>
-        /// The assetID argument is not used. Each call creates a new entry with ID 0, so whether
-        /// Contains rejects it depends on how CSLA compares items.
+        /// The assetID argument is not used. Each call creates a new entry with ID 0, the identity
+        /// of every unsaved entry, so a new entry is added without the Contains check.
         /// </summary>
         public void AddCustomSpec(int assetID)
         {
             AssetCustomSpecFromTemplate assetCustomSpec = AssetCustomSpecFromTemplate.NewAssetCustomSpec();
-            if(!base.Contains(assetCustomSpec))
+            if(assetCustomSpec.IsNew || !base.Contains(assetCustomSpec))
             {
                 base.Add(assetCustomSpec);
             }
