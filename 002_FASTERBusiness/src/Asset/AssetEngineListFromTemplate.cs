@@ -15,7 +15,8 @@ namespace FASTER.Business.Asset
         public void AddEngine(int assetID)
         {
             AssetEngineFromTemplate engine = AssetEngineFromTemplate.NewAssetEngine();
-            if (!this.Contains(engine))
+            // Every unsaved engine has ID 0, so a new one is added without the Contains check.
+            if (engine.IsNew || !this.Contains(engine))
                 this.Add(engine);
         }
 
