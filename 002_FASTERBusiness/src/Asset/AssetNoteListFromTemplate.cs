@@ -14,7 +14,8 @@ namespace FASTER.Business.Asset
         {
             // create a new note and add to the list
             AssetNoteFromTemplate obj = AssetNoteFromTemplate.NewAssetNote();
-            if (!this.Contains(obj))
+            // Every unsaved note has ID 0, so a new one is added without the Contains check.
+            if (obj.IsNew || !this.Contains(obj))
             {
                 Add(obj);
             }
