@@ -15,7 +15,8 @@ namespace FASTER.Business.Asset
         {
             // create a new pm cycle and add to the list
             AssetPmCycleFromTemplate obj = AssetPmCycleFromTemplate.NewAssetPmCycle();
-            if (!this.Contains(obj))
+            // Every unsaved cycle has AssetPmID 0, so a new one is added without the Contains check.
+            if (obj.IsNew || !this.Contains(obj))
             {
                 Add(obj);
             }
