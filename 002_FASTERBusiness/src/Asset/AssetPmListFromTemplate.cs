@@ -25,8 +25,8 @@ namespace FASTER.Business.Asset
             // The new object comes from the data portal factory and has an ID of 0.
             AssetPmFromTemplate assetPm = AssetPmFromTemplate.NewAssetPm();
 
-            // this only prevents empty blank row
-            if (!this.Contains(assetPm))
+            // Every unsaved PM has ID 0, so a new one is added without the Contains check.
+            if (assetPm.IsNew || !this.Contains(assetPm))
                 this.Add(assetPm);
         }
 
