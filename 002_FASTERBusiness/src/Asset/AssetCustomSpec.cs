@@ -165,12 +165,9 @@ namespace FASTER.Business.Asset
 			BusinessRules.AddRule(new MaxLength(CustomSpecTextProperty, 120));
 			BusinessRules.AddRule(new MaxLength(CustomSpecNumberProperty, 50));
 			BusinessRules.AddRule(new MaxLength(CustomSpecDescProperty, 500));
-			if (this.ReadProperty(CustomSpecQtyProperty) != null)
-			{
-				// The limit is 999999 scaled by 2 decimal places, which is 9999.99. The rule is
-				// registered only when the quantity is non-null at the moment rules are added.
-				BusinessRules.AddRule(new MaxValue<Decimal>(CustomSpecQtyProperty, new Decimal(999999, 0, 0, false, (Byte)2)));
-			}
+			// The limit is 999999 scaled by 2 decimal places, which is 9999.99. A null quantity is
+			// not range-checked.
+			BusinessRules.AddRule(new MaxValue<Decimal>(CustomSpecQtyProperty, new Decimal(999999, 0, 0, false, (Byte)2)));
 		}
 
 		#endregion Base overrides
