@@ -359,13 +359,8 @@ namespace FASTER.Business.Asset
             BusinessRules.AddRule(new Csla.Rules.CommonRules.MaxValue<decimal>(InsurCoverAmountProperty, 9999999.99m));
             BusinessRules.AddRule(new Csla.Rules.CommonRules.MaxValue<decimal>(ReplaceFundRateProperty, 999999.99m));
             BusinessRules.AddRule(new Csla.Rules.CommonRules.MaxLength(RepairRateOverrideProperty, 3));
-            // This rule is added only when MeterRateOverride already holds a value at the time
-            // rules are registered. If the override is empty then, it is never limited to 999.999,
-            // even if a value is set later.
-            if (ReadProperty(MeterRateOverrideProperty).HasValue)
-            {
-                BusinessRules.AddRule(new Csla.Rules.CommonRules.MaxValue<decimal>(MeterRateOverrideProperty, 999.999m));
-            }
+            // An empty override is not range-checked.
+            BusinessRules.AddRule(new Csla.Rules.CommonRules.MaxValue<decimal>(MeterRateOverrideProperty, 999.999m));
         }
 
         #endregion
