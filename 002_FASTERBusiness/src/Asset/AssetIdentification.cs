@@ -1000,11 +1000,8 @@ namespace FASTER.Business.Asset
             //AssetStatus
             BusinessRules.AddRule(new Csla.Rules.CommonRules.MaxLength(AssetStatusProperty, 1));
 
-            //GrossVehicleWeight
-            if (ReadProperty(GrossVehicleWeightProperty).HasValue)
-            {
-                BusinessRules.AddRule(new Csla.Rules.CommonRules.MaxValue<int>(GrossVehicleWeightProperty, 9999999));
-            }
+            //GrossVehicleWeight (an empty weight is not range-checked)
+            BusinessRules.AddRule(new Csla.Rules.CommonRules.MaxValue<int>(GrossVehicleWeightProperty, 9999999));
 
             //DriveTrain
             BusinessRules.AddRule(new Csla.Rules.CommonRules.MaxLength(DriveTrainProperty, 4));
