@@ -539,13 +539,10 @@ namespace FASTER.Business.Asset
             BusinessRules.AddRule(new Csla.Rules.CommonRules.MaxLength(AvailabilityProperty, 4));
             // The status holds a single character; a longer string breaks the rule.
             BusinessRules.AddRule(new Csla.Rules.CommonRules.MaxLength(AssetStatusProperty, 1));
-            // only if has a value
-            if (ReadProperty(GrossVehicleWeightProperty).HasValue)
-            {
-                // The limit of 9999999 is the largest seven-digit value; for example 10000000
-                // breaks the rule while 9999999 passes.
-                BusinessRules.AddRule(new Csla.Rules.CommonRules.MaxValue<int>(GrossVehicleWeightProperty, 9999999));
-            }
+            // only if has a value: an empty weight is not range-checked.
+            // The limit of 9999999 is the largest seven-digit value; for example 10000000
+            // breaks the rule while 9999999 passes.
+            BusinessRules.AddRule(new Csla.Rules.CommonRules.MaxValue<int>(GrossVehicleWeightProperty, 9999999));
             BusinessRules.AddRule(new Csla.Rules.CommonRules.MaxLength(DriveTrainProperty, 4));
             BusinessRules.AddRule(new Csla.Rules.CommonRules.MaxLength(LocationProperty, 6));
             BusinessRules.AddRule(new Csla.Rules.CommonRules.MaxLength(MonitorGroupProperty, 4));
