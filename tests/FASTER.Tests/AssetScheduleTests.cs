@@ -163,6 +163,24 @@ namespace FASTER.Tests
             Assert.Equal(StringResources.EntityExist, ex.BusinessException.Message);
         }
 
+        /// <summary>A PM schedule just added is deleted through the object the save returned.</summary>
+        [Fact]
+        public void NewPmScheduleIsDeletedWithoutReloading()
+        {
+            var asset = NewAsset();
+            var pm = AssetPm.NewAssetPm();
+            pm.AssetID = asset.AssetID;
+            pm.Pm = "A";
+            pm.AssetMeterID = NewOdometer(asset.AssetID).MeterID;
+            pm.PmPrevious = 1000;
+            pm.PmLength = 5000;
+            pm = pm.Save();
+
+            pm.Delete();
+            pm.Save();
+            Assert.Empty(AssetPmCyclesInfoList.GetInfoList(asset.AssetID));
+        }
+
         /// <summary>The repair code (group PM, component the PM type, action RPL), added once.</summary>
         private static int PmRepairCode(string pm)
         {

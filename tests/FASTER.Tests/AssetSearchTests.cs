@@ -129,6 +129,26 @@ namespace FASTER.Tests
         }
 
         /// <summary>
+        /// A mass update given no advance filter writes the listed assets whose comment is still
+        /// empty, as it does with one.
+        /// </summary>
+        [Fact]
+        public void MassUpdateWithoutAFilterWritesTheListedAssets()
+        {
+            var first = NewAsset();
+            var second = NewAsset();
+            Scalar("UPDATE asset.Asset SET AssetComment = 'Kept' WHERE AssetID = @p_0", second.AssetID);
+
+            string comment = "Mass " + Code(8);
+            var updated = AssetMassUpdateList.UpdateAssets(first.AssetID + "," + second.AssetID, ((int)Fields.Comments).ToString(), comment, "", null, null, null, null,
+                false, "", null, false);
+            Assert.True(updated.Single(a => a.AssetID == first.AssetID).IsUpdatedAsset);
+            Assert.False(updated.Single(a => a.AssetID == second.AssetID).IsUpdatedAsset);
+            Assert.Equal(comment, AssetInfo.Get(first.AssetID).AssetComment);
+            Assert.Equal("Kept", AssetInfo.Get(second.AssetID).AssetComment);
+        }
+
+        /// <summary>
         /// The mass contact search of an asset by contact status and e-mail choice finds its current
         /// contact, with its roles in one text, and not the contact that has ended.
         /// </summary>
