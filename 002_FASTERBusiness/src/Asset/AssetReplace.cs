@@ -172,22 +172,15 @@ namespace FASTER.Business.Asset
             // ConditionFactor must stay within -2.0 to 2.0 inclusive.
             BusinessRules.AddRule(new MinValue<decimal>(ConditionFactorProperty, -2.0m));
             BusinessRules.AddRule(new MaxValue<decimal>(ConditionFactorProperty, 2.0m));
-            // The 9999 cap is added only when the value is present at the moment the rules are
-            // registered.
-            if (ReadProperty(DeprecLifeExpectProperty).HasValue)
-            {
-                BusinessRules.AddRule(new MaxValue<int>(DeprecLifeExpectProperty, 9999));
-            }
+            // DeprecLifeExpect and UsefulLife are capped at 9999.
+            BusinessRules.AddRule(new MaxValue<int>(DeprecLifeExpectProperty, 9999));
             // These maximums cap values at what the stored columns appear sized for. For example,
             // ResidualValue and SalvageRate allow up to 9.99999.
             BusinessRules.AddRule(new MaxValue<decimal>(ReplaceCollectedProperty, 9999999.99m));
             BusinessRules.AddRule(new MaxValue<decimal>(ResidualValueProperty, 9.99999m));
             BusinessRules.AddRule(new MaxValue<decimal>(SalvageRateProperty, 9.99999m));
             BusinessRules.AddRule(new MaxValue<decimal>(InflationRateProperty, 999999.99999m));
-            if (ReadProperty(UsefulLifeProperty).HasValue)
-            {
-                BusinessRules.AddRule(new MaxValue<int>(UsefulLifeProperty, 9999));
-            }
+            BusinessRules.AddRule(new MaxValue<int>(UsefulLifeProperty, 9999));
         }
         #endregion
 
