@@ -255,12 +255,8 @@ namespace FASTER.Business.Asset
             this.BusinessRules.AddRule(new MinValue<decimal>(ConditionFactorProperty, -2.0M));
             this.BusinessRules.AddRule(new MaxValue<decimal>(ConditionFactorProperty, 2.0M));
 
-            // Business rules are added once per type, so this null test sees only whatever
-            // instance is current when rules are first registered, not each object's value.
-            if (ReadProperty(DeprecLifeExpectProperty) != null)
-            {
-                this.BusinessRules.AddRule(new MaxValue<int>(DeprecLifeExpectProperty, 9999));
-            }
+            // DeprecLifeExpect and UsefulLife are capped at 9999.
+            this.BusinessRules.AddRule(new MaxValue<int>(DeprecLifeExpectProperty, 9999));
 
             // Limits match the stored column ranges; for example ReplaceCollected tops out at
             // 9,999,999.99 and each rate at 9.99999.
@@ -268,10 +264,7 @@ namespace FASTER.Business.Asset
             this.BusinessRules.AddRule(new MaxValue<decimal>(ResidualValueProperty, 9.99999M));
             this.BusinessRules.AddRule(new MaxValue<decimal>(SalvageRateProperty, 9.99999M));
             this.BusinessRules.AddRule(new MaxValue<decimal>(InflationRateProperty, 9.99999M));
-            if (ReadProperty(UsefulLifeProperty) != null)
-            {
-                this.BusinessRules.AddRule(new MaxValue<int>(UsefulLifeProperty, 9999));
-            }
+            this.BusinessRules.AddRule(new MaxValue<int>(UsefulLifeProperty, 9999));
         }
         #region Factory Methods
 
