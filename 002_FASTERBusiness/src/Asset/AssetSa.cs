@@ -458,7 +458,7 @@ namespace FASTER.Business.Asset
                 throw new System.Security.SecurityException(string.Format(ExceptionResources.ObjectDeleteNotAllowed, "AssetSa"));
             else if (IsNew && !CanAddObject())
                 throw new System.Security.SecurityException(string.Format(ExceptionResources.ObjectAddNotAllowed, "AssetSa"));
-            else if (!CanEditObject())
+            else if (!IsDeleted && !CanEditObject())
                 throw new System.Security.SecurityException(string.Format(ExceptionResources.ObjectUpdateNotAllowed, "AssetSa"));
 
             return base.Save();
@@ -700,6 +700,7 @@ namespace FASTER.Business.Asset
                 LoadProperty(OriginalSaIDProperty, ReadProperty(SaIDProperty));
                 // Calculate the checksum and storing
                 LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
+                ReloadSaved();
             }
         }
 
@@ -848,7 +849,22 @@ namespace FASTER.Business.Asset
                 LoadProperty(OriginalSaIDProperty, ReadProperty(SaIDProperty));
                 // Calculate the checksum and storing
                 LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
+                ReloadSaved();
             }
+        }
+
+        /// <summary>
+        /// Reads the row just written back the way CheckConcurrency reads it, so the next value,
+        /// the description, the original IDs and the checksum match a fresh read.
+        /// </summary>
+        private void ReloadSaved()
+        {
+            if (ReadProperty(DateCycleIDProperty) != null)
+                DataPortal_Fetch(new CriteriaDate(ReadProperty(AssetSaIDProperty)));
+            else if (ReadProperty(FuelIDProperty) != null)
+                DataPortal_Fetch(new CriteriaFuel(ReadProperty(AssetSaIDProperty)));
+            else if (ReadProperty(AssetMeterIDProperty) != null)
+                DataPortal_Fetch(new CriteriaMeter(ReadProperty(AssetSaIDProperty)));
         }
 
         /// <summary>
