@@ -403,13 +403,17 @@ namespace FASTER.Business.Asset
                         LoadProperty(AssetPmIDProperty, (int)cmd.Parameters["@p_AssetPmID"].Value);
                     }
                 }
+                else
+                {
+                    throw new DataPortalException(ExceptionResources.AssetPmNew, this);
+                }
 
 
                 LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
                 LoadProperty(OriginalPmProperty, ReadProperty(PmProperty));
-                // Computed after AssetPmID is loaded from the output parameter, so the checksum
-                // matches what a fetch of the new row yields.
-                LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+                // Taken from a fresh read of the new row, so the checksum matches what a fetch
+                // yields; the cycle fields a fetch never loads stay out of it.
+                LoadProperty(Crc32Property, GetStoredChecksum(ReadProperty(AssetPmIDProperty)));
             }
         }
 
@@ -449,9 +453,9 @@ namespace FASTER.Business.Asset
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.AssetPmUpdate, this);
                     LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
                     LoadProperty(OriginalPmProperty, ReadProperty(PmProperty));
-                    // The checksum is refreshed after a successful update so that a later save or
-                    // delete of this same instance passes CheckConcurrency.
-                    LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+                    // The checksum is refreshed from the stored row after a successful update so
+                    // that a later save or delete of this same instance passes CheckConcurrency.
+                    LoadProperty(Crc32Property, GetStoredChecksum(ReadProperty(AssetPmIDProperty)));
                 }
             }
         }
@@ -496,6 +500,26 @@ namespace FASTER.Business.Asset
         #endregion
 
         #region Check Methods
+
+        /// <summary>
+        /// The checksum of the stored row, built through the same Fetch as CheckConcurrency's copy.
+        /// </summary>
+        private uint GetStoredChecksum(int assetPmID)
+        {
+            using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager())
+            {
+                using (var cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.AssetTemplatePmGet"))
+                {
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_AssetPmID", assetPmID));
+                    using (var rdr = new NullableDataReader(cmd.ExecuteReader()))
+                    {
+                        if (rdr.Read())
+                            return new AssetTemplatePm(rdr).Crc32;
+                    }
+                }
+            }
+            return Function.GetChecksum(FieldManager);
+        }
 
         /// <summary>
         /// Check concurrent  task that modify the concurrent task information.
