@@ -262,11 +262,10 @@ namespace FASTER.Business.Asset
                     SetValues(ctx, cmd);
                     
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.AssetPmDateCycleNew, this);
-                    LoadProperty(OriginalDateCycleIDProperty, ReadProperty(DateCycleIDProperty));
-                    LoadProperty(OriginalAssetPmIDProperty, ReadProperty(AssetPmIDProperty));
-                    // Recomputed after a successful write. The next save then compares against the
-                    // state just stored, not the state first loaded.
-                    LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
+                    // Reloaded after a successful write. The next save then compares against the
+                    // state just stored (next date and description included), not the state first
+                    // loaded.
+                    DataPortal_Fetch(new CriteriaDate(ReadProperty(AssetPmIDProperty), ReadProperty(DateCycleIDProperty)));
                 }
             }
         }
@@ -299,9 +298,7 @@ namespace FASTER.Business.Asset
                     
                     // The update must touch a row, or CheckRowsAffected raises the update error.
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.AssetPmDateCycleUpdate, this);
-                    LoadProperty(OriginalDateCycleIDProperty, ReadProperty(DateCycleIDProperty));
-                    LoadProperty(OriginalAssetPmIDProperty, ReadProperty(AssetPmIDProperty));
-                    LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
+                    DataPortal_Fetch(new CriteriaDate(ReadProperty(AssetPmIDProperty), ReadProperty(DateCycleIDProperty)));
                 }
             }
         }
