@@ -270,12 +270,9 @@ namespace FASTER.Business.Asset
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true,
                                                ExceptionResources.AssetPmFuelCycleNew, this);
 
-                    LoadProperty(OriginalFuelIDProperty, ReadProperty(FuelIDProperty));
-                    LoadProperty(OriginalAssetPmIDProperty, ReadProperty(AssetPmIDProperty));
-                    LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
-                    // The checksum is refreshed after a successful write so a later save from this
-                    // object passes CheckConcurrency.
-                    LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+                    // The row is read back after a successful write (fuel description and next
+                    // value included) so a later save from this object passes CheckConcurrency.
+                    DataPortal_Fetch(new CriteriaFuel(ReadProperty(AssetPmIDProperty), ReadProperty(AssetIDProperty), ReadProperty(FuelIDProperty)));
                 }
             }
         }
@@ -315,12 +312,9 @@ namespace FASTER.Business.Asset
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true,
                                                ExceptionResources.AssetPmFuelCycleUpdate, this);
 
-                    LoadProperty(OriginalFuelIDProperty, ReadProperty(FuelIDProperty));
-                    LoadProperty(OriginalAssetPmIDProperty, ReadProperty(AssetPmIDProperty));
-                    LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
-                    // Without this refresh the next save would compare against the checksum from
+                    // Without this reload the next save would compare against the checksum from
                     // before this update and fail.
-                    LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+                    DataPortal_Fetch(new CriteriaFuel(ReadProperty(AssetPmIDProperty), ReadProperty(AssetIDProperty), ReadProperty(FuelIDProperty)));
                 }
             }
         }
