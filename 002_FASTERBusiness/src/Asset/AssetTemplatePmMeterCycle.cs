@@ -401,11 +401,10 @@ namespace FASTER.Business.Asset
                     // error is raised with this object attached.
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.AssetPmMeterCycleNew, this);
 
-                    LoadProperty<int>(OriginalAssetMeterIDProperty, ReadProperty<int>(AssetMeterIDProperty));
-                    LoadProperty<int>(OriginalAssetPmIDProperty, ReadProperty<int>(AssetPmIDProperty));
-                    // The checksum is recomputed after a successful insert so that a later update
-                    // or delete of this same instance passes the concurrency check.
-                    LoadProperty<UInt32>(Crc32Property, FASTER.Application.Common.Function.GetChecksum(FieldManager));
+                    // The row is read back after a successful insert (next reading and description
+                    // included) so that a later update or delete of this same instance passes the
+                    // concurrency check.
+                    DataPortal_Fetch(new CriteriaMeter(ReadProperty<int>(AssetPmIDProperty), ReadProperty<int>(AssetMeterIDProperty)));
                 }
             }
         }
@@ -449,11 +448,9 @@ namespace FASTER.Business.Asset
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.AssetPmMeterCycleUpdate, this);
 
-                    LoadProperty<int>(OriginalAssetMeterIDProperty, ReadProperty<int>(AssetMeterIDProperty));
-                    LoadProperty<int>(OriginalAssetPmIDProperty, ReadProperty<int>(AssetPmIDProperty));
-                    // The checksum is refreshed after the update so that a further save of this
+                    // The row is read back after the update so that a further save of this
                     // instance compares against the values just written.
-                    LoadProperty<UInt32>(Crc32Property, FASTER.Application.Common.Function.GetChecksum(FieldManager));
+                    DataPortal_Fetch(new CriteriaMeter(ReadProperty<int>(AssetPmIDProperty), ReadProperty<int>(AssetMeterIDProperty)));
                 }
             }
         }
