@@ -269,24 +269,23 @@ namespace FASTER.Business.Asset
                 using (var cmd = ctx.CreateCommand(System.Data.CommandType.StoredProcedure, "faster.AssetWarrantyDateCycleInsert"))
                 {
                     this.SetValues(ctx, cmd);
-                    // The procedure returns the start date it stored, which may have been computed
-                    // by the database. The value is read back below, before the checksum is taken.
-                    cmd.Parameters.Add(ctx.CreateOutParameter("@p_WarrantyDateStartDate", System.Data.DbType.DateTime));
+                    // The entered start date goes in and the procedure returns the start date it
+                    // stored, which may have been computed by the database. The value is read back
+                    // below, before the checksum is taken.
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_WarrantyDateStartDate", System.Data.DbType.DateTime, System.Data.ParameterDirection.InputOutput, 0, this.ReadProperty(WarrantyDateStartDateProperty)));
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.AssetWarrantyDateCycleNew, this);
 
                     // The output value is loaded directly and not passed through the UTC
                     // conversion, so it is kept exactly as the database returned it.
                     LoadProperty(WarrantyDateStartDateProperty, (DateTime?)cmd.Parameters["@p_WarrantyDateStartDate"].Value);
-                    LoadProperty(OriginalDateCycleIDProperty, ReadProperty(DateCycleIDProperty));
-                    LoadProperty(OriginalAssetWarrantyIDProperty, ReadProperty(AssetWarrantyIDProperty));
-                    LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
+                    this.Reload();
                 }
             }
         }
         /// <summary>
         /// These are the parameters shared by insert and update. The start date is added by each
-        /// caller because insert reads it back and update sends it.
+        /// caller because insert sends it and reads it back and update only sends it.
         /// </summary>
         private void SetValues(ZennotiaConnectionManager ctx, CommandWrapper cmd)
         {
@@ -302,15 +301,16 @@ namespace FASTER.Business.Asset
         {
             using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager())
             {
-                // The concurrency check must come first and uses the current keys. If the keys
-                // were changed since the fetch, the row looked up is the target row, not the
-                // original one.
-                this.CheckConcurrency(ReadProperty(AssetWarrantyIDProperty), ReadProperty(DateCycleIDProperty));
+                // The concurrency check must come first and uses the original keys, so the row
+                // looked up is the one this instance was loaded from or last saved as.
+                this.CheckConcurrency(ReadProperty(OriginalAssetWarrantyIDProperty), ReadProperty(OriginalDateCycleIDProperty));
                 this.CheckUpdate(ReadProperty(AssetWarrantyIDProperty), ReadProperty(DateCycleIDProperty));
 
                 using (var cmd = ctx.CreateCommand(System.Data.CommandType.StoredProcedure, "faster.AssetWarrantyDateCycleUpdate"))
                 {
                     this.SetValues(ctx, cmd);
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_OriginalAssetWarrantyID", this.ReadProperty(OriginalAssetWarrantyIDProperty)));
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_OriginalDateCycleID", this.ReadProperty(OriginalDateCycleIDProperty)));
 
                     if (this.ReadProperty(IsWarrantyDateStartDateInputProperty))
                     {
@@ -320,14 +320,24 @@ namespace FASTER.Business.Asset
                     {
                         cmd.Parameters.Add(ctx.CreateParameter("@p_WarrantyDateStartDate", System.Data.DbType.DateTime));
                     }
-                    // The fields are not reloaded after the update. The new checksum reflects the
-                    // values held in memory only.
+                    // The fields are reloaded after the update, so the new checksum matches a fresh
+                    // read of the row.
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.AssetWarrantyDateCycleUpdate, this);
-                    LoadProperty(OriginalDateCycleIDProperty, ReadProperty(DateCycleIDProperty));
-                    LoadProperty(OriginalAssetWarrantyIDProperty, ReadProperty(AssetWarrantyIDProperty));
-                    LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
+                    this.Reload();
                 }
             }
+        }
+
+        /// <summary>
+        /// Reads the row just written back through Fetch. The input flag, which Fetch does not
+        /// load, is left out of the checksum as it is for a fetched copy, and then kept.
+        /// </summary>
+        private void Reload()
+        {
+            bool isInput = this.ReadProperty(IsWarrantyDateStartDateInputProperty);
+            LoadProperty(IsWarrantyDateStartDateInputProperty, false);
+            DataPortal_Fetch(new CriteriaDate(ReadProperty(AssetWarrantyIDProperty), ReadProperty(DateCycleIDProperty)));
+            LoadProperty(IsWarrantyDateStartDateInputProperty, isInput);
         }
 
         //================== Delete Methods =====================
