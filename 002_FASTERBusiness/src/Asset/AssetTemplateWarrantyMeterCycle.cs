@@ -207,11 +207,10 @@ namespace FASTER.Business.Asset {
 
           Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.AssetWarrantyMeterCycleNew, this);
 
-          LoadProperty<Int32>(OriginalAssetMeterIDProperty, ReadProperty<Int32>(AssetMeterIDProperty));
-          LoadProperty<Int32>(OriginalAssetWarrantyIDProperty, ReadProperty<Int32>(AssetWarrantyIDProperty));
-          // The checksum is refreshed after a successful write so that a later save of this same
-          // object compares against the saved state rather than the loaded one.
-          LoadProperty<UInt32>(Crc32Property, Function.GetChecksum(FieldManager));
+          // The row is read back after a successful write (next reading and description included)
+          // so that a later save of this same object compares against the saved state rather than
+          // the loaded one.
+          DataPortal_Fetch(new CriteriaMeter(ReadProperty<Int32>(AssetWarrantyIDProperty), ReadProperty<Int32>(AssetMeterIDProperty)));
         }
       }
     }
@@ -231,21 +230,21 @@ namespace FASTER.Business.Asset {
     [Transactional(TransactionalTypes.TransactionScope)]
     protected override void DataPortal_Update() {
       using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager(null)) {
-        // Concurrency is checked against the key pair the object holds now, before the duplicate
+        // Concurrency is checked against the key pair loaded or last saved, before the duplicate
         // check and before the update runs, so a stale object never reaches the update procedure.
-        CheckConcurrency(ReadProperty<Int32>(AssetWarrantyIDProperty),ReadProperty<Int32>(AssetMeterIDProperty));
+        CheckConcurrency(ReadProperty<Int32>(OriginalAssetWarrantyIDProperty),ReadProperty<Int32>(OriginalAssetMeterIDProperty));
 
         CheckUpdate(ReadProperty<Int32>(AssetWarrantyIDProperty), ReadProperty<Int32>(AssetMeterIDProperty));
 
         using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure,
                                                    "faster.AssetWarrantyMeterCycleUpdate")) {
           SetValues(ctx, cmd);
+          cmd.Parameters.Add(ctx.CreateParameter("@p_OriginalAssetWarrantyID", ReadProperty<Int32>(OriginalAssetWarrantyIDProperty)));
+          cmd.Parameters.Add(ctx.CreateParameter("@p_OriginalAssetMeterID", ReadProperty<Int32>(OriginalAssetMeterIDProperty)));
 
           Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.AssetWarrantyMeterCycleUpdate, this);
 
-          LoadProperty<Int32>(OriginalAssetMeterIDProperty, ReadProperty<Int32>(AssetMeterIDProperty));
-          LoadProperty<Int32>(OriginalAssetWarrantyIDProperty, ReadProperty<Int32>(AssetWarrantyIDProperty));
-          LoadProperty<UInt32>(Crc32Property, Function.GetChecksum(FieldManager));
+          DataPortal_Fetch(new CriteriaMeter(ReadProperty<Int32>(AssetWarrantyIDProperty), ReadProperty<Int32>(AssetMeterIDProperty)));
         }
       }
     }
