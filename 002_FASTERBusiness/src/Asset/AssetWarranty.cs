@@ -376,8 +376,7 @@ namespace FASTER.Business.Asset
                 LoadProperty(OriginalAssetWarrantyCategoryIDProperty, ReadProperty(AssetWarrantyCategoryIDProperty));
                 LoadProperty(OriginalAssetWarrantyTypeIDProperty, ReadProperty(AssetWarrantyTypeIDProperty));
                 // A meter term takes precedence: when AssetMeterID is set, DateCycleID and the
-                // start date are not sent. When neither is set, no insert runs and no ID is
-                // assigned.
+                // start date are not sent. When neither is set, the insert is refused.
                 if (ReadProperty(AssetMeterIDProperty) != null)
                 {
                     using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.AssetWarrantyWithMeterCycleInsert"))
@@ -391,10 +390,10 @@ namespace FASTER.Business.Asset
                         cmd.ExecuteNonQuery(true).CheckRowsAffected(false, ExceptionResources.AssetWarrantyNew, this);
 
                         // The new ID comes back through the output parameter; the checksum is
-                        // taken after the ID is loaded so it matches a later fetch of the same
-                        // row.
+                        // taken from a fetch of the new row, so the term fields a fetch never
+                        // loads stay out of it.
                         LoadProperty(AssetWarrantyIDProperty, (int)cmd.Parameters["@p_AssetWarrantyID"].Value);
-                        LoadProperty(Crc32Property, FieldManager.GetChecksum());
+                        LoadProperty(Crc32Property, GetStoredCrc32(ReadProperty(AssetWarrantyIDProperty)));
                     }
                 }
                 else if (ReadProperty(DateCycleIDProperty) != null)
@@ -410,9 +409,11 @@ namespace FASTER.Business.Asset
                         cmd.ExecuteNonQuery(true).CheckRowsAffected(false, ExceptionResources.AssetWarrantyNew, this);
 
                         LoadProperty(AssetWarrantyIDProperty, (int)cmd.Parameters["@p_AssetWarrantyID"].Value);
-                        LoadProperty(Crc32Property, FieldManager.GetChecksum());
+                        LoadProperty(Crc32Property, GetStoredCrc32(ReadProperty(AssetWarrantyIDProperty)));
                     }
                 }
+                else
+                    throw new DataPortalException(ExceptionResources.AssetWarrantyNew, this);
 			}
 		}
 		
@@ -449,7 +450,7 @@ namespace FASTER.Business.Asset
 					LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
 					LoadProperty(OriginalAssetWarrantyCategoryIDProperty, ReadProperty(AssetWarrantyCategoryIDProperty));
 					LoadProperty(OriginalAssetWarrantyTypeIDProperty, ReadProperty(AssetWarrantyTypeIDProperty));
-					LoadProperty(Crc32Property, FieldManager.GetChecksum());
+					LoadProperty(Crc32Property, GetStoredCrc32(ReadProperty(AssetWarrantyIDProperty)));
 				}
 			}
 		}
@@ -509,6 +510,26 @@ namespace FASTER.Business.Asset
 		/// Crc32 is computed by the same Fetch, so both checksums are taken over the same set of
 		/// fields.
 		/// </summary>
+		/// <summary>
+		/// The checksum of the stored row, built by the same Fetch as CheckConcurrency's copy.
+		/// </summary>
+		private uint GetStoredCrc32(int assetWarrantyID)
+		{
+			using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager())
+			{
+				using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.AssetWarrantyGet"))
+				{
+					cmd.Parameters.Add(ctx.CreateParameter("@p_AssetWarrantyID", assetWarrantyID));
+					using (NullableDataReader rdr = new NullableDataReader(cmd.ExecuteReader(true)))
+					{
+						if (rdr.Read())
+							return new AssetWarranty(rdr).Crc32;
+					}
+				}
+			}
+			return FieldManager.GetChecksum();
+		}
+
 		private void CheckConcurrency(int assetWarrantyID)
 		{
 			AssetWarranty current = null;
