@@ -300,12 +300,9 @@ namespace FASTER.Business.Asset
 					// given message.
 					Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.AssetWarrantyDateCycleNew, this);
 
-					// Reloads the stored start date, then recomputes the checksum so a later
-					// update of this same instance passes the concurrency check.
-					LoadProperty(WarrantyDateStartDateProperty, (DateTime)cmd.Parameters["@p_WarrantyDateStartDate"].Value);
-					LoadProperty(OriginalAssetWarrantyIDProperty, ReadProperty(AssetWarrantyIDProperty));
-					LoadProperty(OriginalDateCycleIDProperty, ReadProperty(DateCycleIDProperty));
-					LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+					// Reloads the stored row, so a later update of this same instance passes the
+					// concurrency check.
+					Reload();
 				}
 			}
 		}
@@ -329,7 +326,7 @@ namespace FASTER.Business.Asset
 			{
 				// The checksum taken at fetch must equal one recomputed from the current row, so
 				// any change by another user since loading fails here before anything is written.
-				CheckConcurrency(ReadProperty(AssetWarrantyIDProperty), ReadProperty(DateCycleIDProperty));
+				CheckConcurrency(ReadProperty(OriginalAssetWarrantyIDProperty), ReadProperty(OriginalDateCycleIDProperty));
 				// Runs after the concurrency check: when either key part was edited, the new pair
 				// must not already exist, otherwise the update would collide with another cycle.
 				CheckUpdate(ReadProperty(AssetWarrantyIDProperty), ReadProperty(DateCycleIDProperty));
@@ -341,14 +338,25 @@ namespace FASTER.Business.Asset
 					// On update the start date is always sent as input, whatever the input flag
 					// says.
 					cmd.Parameters.Add(ctx.CreateParameter("@p_WarrantyDateStartDate", ReadProperty(WarrantyDateStartDateProperty)));
+					// The row is found by the keys it was loaded or last saved with.
+					cmd.Parameters.Add(ctx.CreateParameter("@p_OriginalAssetWarrantyID", ReadProperty(OriginalAssetWarrantyIDProperty)));
+					cmd.Parameters.Add(ctx.CreateParameter("@p_OriginalDateCycleID", ReadProperty(OriginalDateCycleIDProperty)));
 
 
 					Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.AssetWarrantyDateCycleUpdate, this);
-					LoadProperty(OriginalAssetWarrantyIDProperty, ReadProperty(AssetWarrantyIDProperty));
-					LoadProperty(OriginalDateCycleIDProperty, ReadProperty(DateCycleIDProperty));
-					LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+					Reload();
 				}
 			}
+		}
+
+		/// <summary>
+		/// Reads the row just written back through Fetch. The input flag, which Fetch does not
+		/// load, is cleared as on a fetched copy; an update sends the start date either way.
+		/// </summary>
+		private void Reload()
+		{
+			LoadProperty(IsWarrantyDateStartDateInputProperty, false);
+			DataPortal_Fetch(new CriteriaDate(ReadProperty(AssetWarrantyIDProperty), ReadProperty(DateCycleIDProperty)));
 		}
 
 		[Transactional(TransactionalTypes.TransactionScope)]
