@@ -21,9 +21,9 @@ namespace FASTER.Business.Asset
         public void AddTire(int assetID)
         {
             AssetTireFromTemplate newAssetTire = AssetTireFromTemplate.NewAssetTire();
-            // New tires all share the ID 0 before they are saved, so Contains may report a match
-            // and skip adding the item.
-            if (!Contains(newAssetTire))
+            // New tires all share the ID 0 before they are saved, so a new tire is added without
+            // the Contains check.
+            if (newAssetTire.IsNew || !Contains(newAssetTire))
             {
                 Add(newAssetTire);
             }
