@@ -18,9 +18,9 @@ namespace FASTER.Business.Asset
         public void AddTransmission(int assetID)
         {
             AssetTransmissionFromTemplate newAssetTransmission = AssetTransmissionFromTemplate.NewAssetTransmission();
-            // Unsaved items share the identity value 0, so Contains may treat a new item as
-            // already present.
-            if (!Contains(newAssetTransmission))
+            // Unsaved items share the identity value 0, so a new item is added without the
+            // Contains check.
+            if (newAssetTransmission.IsNew || !Contains(newAssetTransmission))
             {
                 Add(newAssetTransmission);
             }
