@@ -20,7 +20,7 @@ namespace FASTER.Business.Asset
         /// </summary>
         public void AddTire(int assetID)
         {
-            AssetTireFromTemplate newAssetTire = AssetTireFromTemplate.NewAssetTire();
+            AssetTireFromTemplate newAssetTire = AssetTireFromTemplate.NewChildAssetTire();
             // New tires all share the ID 0 before they are saved, so a new tire is added without
             // the Contains check.
             if (newAssetTire.IsNew || !Contains(newAssetTire))
