@@ -17,7 +17,7 @@ namespace FASTER.Business.Asset
 
         public void AddTransmission(int assetID)
         {
-            AssetTransmissionFromTemplate newAssetTransmission = AssetTransmissionFromTemplate.NewAssetTransmission();
+            AssetTransmissionFromTemplate newAssetTransmission = AssetTransmissionFromTemplate.NewChildAssetTransmission();
             // Unsaved items share the identity value 0, so a new item is added without the
             // Contains check.
             if (newAssetTransmission.IsNew || !Contains(newAssetTransmission))
