@@ -17,7 +17,7 @@ namespace FASTER.Business.Asset
     {
         public void AddWarranty(int assetID)
         {
-            AssetWarrantyFromTemplate warranty = AssetWarrantyFromTemplate.NewAssetWarranty();
+            AssetWarrantyFromTemplate warranty = AssetWarrantyFromTemplate.NewChildAssetWarranty();
 
             // Items match by GetIdValue. Every new warranty has ID 0 until it is saved.
             if (warranty.IsNew || !this.Contains(warranty))
