@@ -29,7 +29,7 @@ namespace FASTER.Business.Asset
         {
             // Every new cycle has the default ID 0 and compares equal to other unsaved cycles,
             // so a new cycle is added without the Contains check.
-            var item = AssetWarrantyCycleFromTemplate.NewAssetWarrantyCycle();
+            var item = AssetWarrantyCycleFromTemplate.NewChildAssetWarrantyCycle();
             if (item.IsNew || !Contains(item))
             {
                 Add(item);
