@@ -148,6 +148,15 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void WarrantyIsEditedFromTheInstanceThatInsertedIt()
+        {
+            var warranty = NewWarranty(NewAssetID()).Save();
+            warranty.AssetWarrantyCost = 1500m;
+            warranty.Save();
+            Assert.Equal(1500m, AssetWarrantyInfo.GetInfo(warranty.AssetWarrantyID).AssetWarrantyCost);
+        }
+
+        [Fact]
         public void SecondWarrantyOfTheSameTypeAndCategoryIsRefused()
         {
             int assetID = NewAssetID();

@@ -352,6 +352,26 @@ namespace FASTER.Tests
             Assert.Equal(StringResources.EntityExist, ex.BusinessException.Message);
         }
 
+        [Fact]
+        public void SaScheduleIsSavedTwiceFromTheSameInstance()
+        {
+            var asset = NewAsset();
+            var meter = NewOdometer(asset.AssetID);
+
+            var sa = AssetSa.NewAssetSa();
+            sa.AssetID = asset.AssetID;
+            sa.SaID = 1;
+            sa.AssetMeterID = meter.MeterID;
+            sa.SaPrevious = 1000;
+            sa.SaLength = 20000;
+            sa = sa.Save();
+            sa.SaPrevious = 1800;
+            sa = sa.Save();
+
+            Assert.Equal(21800, sa.SaNext);
+            Assert.Equal(21800, AssetSa.GetSaWithMeterInterval(sa.AssetSaID).SaNext);
+        }
+
         /// <summary>
         /// A new SA code with its repair code: group SA, a component under the SA's ID tied to the
         /// SA (TLRepairComponent.SaID), action RPL.
