@@ -171,6 +171,8 @@ namespace FASTER.Business.Asset
                     // CheckRowsAffected receives the row count from the procedure together with a
                     // resource message for a failed insert.
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.AssetUsageNew, this);
+                    LoadProperty(AssetIDProperty, assetID);
+                    MarkOld();
                 }
             }
         }
