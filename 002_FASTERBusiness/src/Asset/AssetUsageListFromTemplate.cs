@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections;
+using System.Linq;
 using Csla;
 using Csla.Validation;
 using FASTER.Application.Resources;
@@ -22,13 +23,13 @@ namespace FASTER.Business.Asset
         #region Methods
 
         /// <summary>
-        /// Duplicates are rejected through Contains, which relies on the "AssetID:AssetUsage"
-        /// identity of each item.
+        /// Duplicates are rejected by usage code, with or without an asset ID on the items already
+        /// in the list.
         /// </summary>
         public void AddAssetUsageFromTemplate(string assetUsage)
         {
             var item = AssetUsageFromTemplate.NewAssetUsageFromTemplate(assetUsage);
-            if (!Contains(item))
+            if (!this.Any(u => u.AssetUsage == item.AssetUsage))
             {
                 Add(item);
             }
