@@ -186,6 +186,7 @@ namespace FASTER.Business.Asset
 		[RunLocal]
 		protected override void DataPortal_Create()
 		{
+			MarkAsChild();
 			CheckObjectRules();
 		}
 
