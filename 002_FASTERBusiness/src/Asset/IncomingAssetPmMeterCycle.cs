@@ -181,6 +181,7 @@ namespace FASTER.Business.Asset
         [RunLocal]
         protected override void DataPortal_Create()
         {
+            MarkAsChild();
             CheckObjectRules();
         }
 
@@ -205,6 +206,7 @@ namespace FASTER.Business.Asset
                     vCmd.Parameters.Add(vCm.CreateParameter("@p_PmNext", ReadProperty<int?>(PmPreviousProperty) + ReadProperty(PmLengthProperty)));
 
                     Function.CheckRowsAffected(vCmd.ExecuteNonQuery(), true, ExceptionResources.AssetPmMeterCycleNew, this);
+                    MarkOld();
                 }
             }
                 
