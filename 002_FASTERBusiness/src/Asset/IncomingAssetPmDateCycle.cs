@@ -154,6 +154,7 @@ namespace FASTER.Business.Asset
                     cmd.Parameters.Add(ctx.CreateParameter("@p_ContextInfo", ApplicationContext.User.Identity.Name));
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.AssetPmDateCycleNew, this);
+                    MarkOld();
                 }
             }
         }
