@@ -331,6 +331,7 @@ namespace FASTER.Business.Asset
                     }
                 }
             }
+            MarkOld();
         }
 
         /// <summary>
