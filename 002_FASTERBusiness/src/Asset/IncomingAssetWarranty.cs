@@ -294,6 +294,7 @@ namespace FASTER.Business.Asset
                     // run.
                     LoadProperty(AssetWarrantyIDProperty, (int)cmd.Parameters["@p_AssetWarrantyID"].Value);
                     ReadProperty(AssetWarrantyCycleListProperty).Insert(ReadProperty(AssetWarrantyIDProperty), incomingAssetMeterList);
+                    MarkOld();
                 }
             }
         }
