@@ -300,6 +300,7 @@ namespace FASTER.Business.Asset
                     // Each role opens its own connection through the connection manager, so the
                     // contact and its roles are written by separate commands.
                     ReadProperty(AssetContactRoleListProperty).Insert(ReadProperty(ContactIDProperty));
+                    MarkOld();
                 }
             }
         }
