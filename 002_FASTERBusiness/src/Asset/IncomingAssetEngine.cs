@@ -324,6 +324,7 @@ namespace FASTER.Business.Asset
                 // LoadProperty stores the key without running rules or marking the object dirty.
                 // The cast fails if the procedure returns no value.
                 this.LoadProperty<int>(AssetEngineIDProperty, (int)cmd.Parameters["@p_AssetEngineID"].Value);
+                MarkOld();
             }
         }
 
