@@ -373,6 +373,7 @@ namespace FASTER.Business.Asset
                     // The output parameter holds the key the database gave the new row; the cast
                     // to int throws if the value came back null.
                     this.LoadProperty(AssetTransmissionIDProperty, (int)command.Parameters["@p_AssetTransmissionID"].Value);
+                    MarkOld();
                 }
             }
         }
