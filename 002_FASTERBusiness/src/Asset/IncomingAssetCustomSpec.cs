@@ -305,6 +305,7 @@ namespace FASTER.Business.Asset
                     // LoadProperty stores the new key without running rules or marking the object
                     // dirty. The cast throws if the procedure returns a null ID.
                     LoadProperty(CustomSpecIDProperty, (int)cmd.Parameters["@p_CustomSpecID"].Value);
+                    MarkOld();
                 }
             }
         }
