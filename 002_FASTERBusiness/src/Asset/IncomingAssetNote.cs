@@ -301,6 +301,7 @@ namespace FASTER.Business.Asset
                 LoadProperty<int>(AssetNoteIDProperty, (int)cmd.Parameters["@p_AssetNoteID"].Value);
                 LoadProperty<DateTime>(CreatedDateProperty, (DateTime)cmd.Parameters["@p_CreatedDate"].Value);
                 LoadProperty<DateTime>(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                MarkOld();
             }
         }
 
