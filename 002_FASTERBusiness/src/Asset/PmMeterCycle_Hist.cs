@@ -96,6 +96,7 @@ namespace FASTER.Business.Asset
             // must never return null in this column.
             LoadProperty(PreviousDueProperty, rdr.GetInt32("PreviousDue"));
             LoadProperty(NextDueProperty, rdr.GetInt32("NextDue"));
+            LoadProperty(DoneAtProperty, rdr.GetNullableInt32("DoneAt"));
             MarkOld();
         }
 
@@ -139,8 +140,7 @@ namespace FASTER.Business.Asset
             cmd.Parameters.Add(ctx.CreateParameter("@p_CycleLength", ReadProperty(CycleLengthProperty)));
             cmd.Parameters.Add(ctx.CreateParameter("@p_PreviousDue", ReadProperty(PreviousDueProperty)));
             cmd.Parameters.Add(ctx.CreateParameter("@p_NextDue", ReadProperty(NextDueProperty)));
-            // DoneAt is sent as it stands and may be null. Fetch never reads it, so a loaded entry
-            // keeps its default value.
+            // DoneAt is sent as it stands and may be null.
             cmd.Parameters.Add(ctx.CreateParameter("@p_DoneAt", ReadProperty(DoneAtProperty)));
         }
 
