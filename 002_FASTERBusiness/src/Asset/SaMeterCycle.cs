@@ -239,9 +239,9 @@ namespace FASTER.Business.Asset
         /// </summary>
         public int CalculateNextDue()
         {
-            // This throws when PreviousDue is null, so call it only after a completion has been
-            // recorded. For example, 8000 plus a length of 2000 gives 10000.
-            return PreviousDue.Value + CycleLength;
+            // A cycle with no previous value yet counts from zero. For example, 8000 plus a
+            // length of 2000 gives 10000.
+            return PreviousDue.GetValueOrDefault() + CycleLength;
         }
         #endregion
 
