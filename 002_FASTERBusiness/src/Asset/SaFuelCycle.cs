@@ -200,12 +200,12 @@ namespace FASTER.Business.Asset
         #region Functions
 
         /// <summary>
-        /// Example: PreviousDue 12000 and CycleLength 3000 give 15000. PreviousDue must have a
-        /// value, or reading Value throws.
+        /// Example: PreviousDue 12000 and CycleLength 3000 give 15000. A cycle with no previous
+        /// value yet counts from zero.
         /// </summary>
         public Int32 CalculateNextDue()
         {
-            return this.PreviousDue.Value + this.CycleLength;
+            return this.PreviousDue.GetValueOrDefault() + this.CycleLength;
         }
         #endregion
     }
