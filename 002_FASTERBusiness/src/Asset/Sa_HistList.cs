@@ -48,7 +48,11 @@ namespace FASTER.Business.Asset
 
         public Sa_HistList Save()
         {
-            DataPortal.UpdateChild(this, this);
+            using (var scope = new System.Transactions.TransactionScope())
+            {
+                DataPortal.UpdateChild(this, this);
+                scope.Complete();
+            }
             return this;
         }
 
