@@ -36,6 +36,20 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void TemplateIsSavedAgainAfterItsInsert()
+        {
+            var template = NewIncoming(false);
+            template.AssetIdentification.TemplateName = "Tpl " + Code(8);
+            template = template.Save();
+
+            // The same object edited and saved again updates the row it inserted.
+            template.AssetIdentification.Year = 2021;
+            template = template.Save();
+
+            Assert.Equal(2021, AssetTemplateInfo.GetInfo(template.AssetIdentification.AssetID).Year);
+        }
+
+        [Fact]
         public void IncomingAssetGoesLiveAndIsNoTemplate()
         {
             var incoming = NewIncoming(true).Save();
