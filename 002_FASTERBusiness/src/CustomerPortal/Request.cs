@@ -754,7 +754,7 @@ namespace FASTER.Business.CustomerPortal
             // A repair already present in the scheduled list for the asset is not added again, and
             // the method returns false. A null repairRequestID skips this check and is always
             // added.
-            if (repairRequestID.HasValue && (from requestService in ReadProperty(ScheduledRequestServiceListProperty) where requestService.RepairRequestID == repairRequestID select repairRequestID).Any())
+            if (repairRequestID.HasValue && ReadProperty(ScheduledRequestServiceListProperty) != null && (from requestService in ReadProperty(ScheduledRequestServiceListProperty) where requestService.RepairRequestID == repairRequestID select repairRequestID).Any())
                 return false;
             // On a new request RequestID is still 0 here; the real key exists only after
             // DataPortal_Insert.
