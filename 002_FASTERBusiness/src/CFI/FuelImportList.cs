@@ -797,7 +797,7 @@ namespace FASTER.Business.CFI
                                             {
                                                 if (File.Exists(processfolderpath + fileItems))
                                                     sharedFolderWebClient.DownloadFile(ftpPath + @localServerPath + _forwardSlash + fileItems,
-                                                    processfolderpath + Path.GetFileNameWithoutExtension(fileItems) + string.Format("{0:yyyy-MM-dd_hh-mm-ss}", DateTime.Now) + Path.GetExtension(fileItems));
+                                                    processfolderpath + fileItems);
                                                 else
                                                     sharedFolderWebClient.DownloadFile(ftpPath + @localServerPath + _forwardSlash + fileItems,
                                                     processfolderpath + fileItems);
