@@ -23,6 +23,7 @@ namespace FASTER.Business
     private const int _codeMaxLength = 25;
     private const int _nameMaxLength = 40;
     private AssetAcquire _assetAcquire;
+    private readonly object _executeLock = new object();
 
     public AcquireVendorIsExistsRule(IPropertyInfo vendorCodeProperty, IPropertyInfo vendorNameProperty, int priority)
       : base((IPropertyInfo)vendorNameProperty)
@@ -42,6 +43,8 @@ namespace FASTER.Business
 
     protected override void Execute(IRuleContext context)
     {
+      lock (_executeLock)
+      {
       // A target that is not an AssetAcquire gives null and throws on the next access.
       this._assetAcquire = context.Target as AssetAcquire;
       string vendorCode = string.Empty;
@@ -159,6 +162,7 @@ namespace FASTER.Business
           // placeholder removed.
           context.AddErrorResult(ex.GetBaseException().Message.Replace(" [{0}]", ""));
         }
+      }
       }
     }
   }
