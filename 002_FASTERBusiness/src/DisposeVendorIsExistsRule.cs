@@ -22,6 +22,7 @@ namespace FASTER.Business
     private const int _codeMaxLength = 25;
     private const int _nameMaxLength = 40;
     private AssetDispose _assetDispose;
+    private readonly object _executeLock = new object();
 
     public DisposeVendorIsExistsRule(IPropertyInfo vendorNameProperty, int priority)
       : base((IPropertyInfo)vendorNameProperty)
@@ -36,6 +37,8 @@ namespace FASTER.Business
 
     protected override void Execute(IRuleContext context)
     {
+      lock (_executeLock)
+      {
       // Reads and writes the target directly. A target that is not an AssetDispose gives null and
       // throws on the next read.
       this._assetDispose = context.Target as AssetDispose;
@@ -156,6 +159,7 @@ namespace FASTER.Business
       }
       else
         this._assetDispose.PurchaseOrderID = new int?();
+      }
     }
   }
 }
