@@ -162,6 +162,23 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void UserSettingFetchedAloneIsChanged()
+        {
+            int individualID = KpiIndividualSettingsInfo.GetInfo((int)Kpi.AssetAvailability, (int)KpiSetting.TimeFrame).KpiIndividualSettingsID;
+            Scalar("DELETE FROM dashboard.KpiSettings WHERE UserID = @p_0 AND KpiIndividualSettingsID = @p_1", Function.GetCurrentUserID(), individualID);
+            var setting = KpiSettings.NewKpiSettings();
+            setting.KpiIndividualSettingsID = individualID;
+            setting.Value = "60";
+            setting.Type = "Int";
+            setting.Save();
+
+            var fetched = KpiSettings.Get(individualID);
+            fetched.Value = "45";
+            fetched.Save();
+            Assert.Equal("45", KpiSettings.Get(individualID).Value);
+        }
+
+        [Fact]
         public void EveryIndicatorHasDefaultsAndUtilizationRunsWithItsOwn()
         {
             Assert.All(Enum.GetValues(typeof(Kpi)).Cast<Kpi>(), kpi => Assert.True(KpiDefaultSettingsInfo.IsKpiExists((int)kpi)));

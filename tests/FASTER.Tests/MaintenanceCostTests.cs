@@ -295,6 +295,16 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void ServiceIsAddedToAFetchedRequest()
+        {
+            var request = NewRequest(NewAsset().AssetID).Save();
+            var fetched = Request.Get(request.RequestID);
+            Assert.True(fetched.AddRequestService(OilChange, false));
+            fetched.Save();
+            Assert.Equal(OilChange, Request.Get(request.RequestID).RequestServiceList.Single().RepairRequestID);
+        }
+
+        [Fact]
         public void ServiceTheAssetHasOpenIsRefused()
         {
             var asset = NewAsset();
