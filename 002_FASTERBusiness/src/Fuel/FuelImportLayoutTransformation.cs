@@ -230,9 +230,9 @@ namespace FASTER.Business.Fuel
                     // nothing does not go unnoticed.
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.FuelImportConfigurationNew, this);
                     LoadProperty(FuelImportLayoutTransformationIDProperty, (int)cmd.Parameters["@p_FuelImportLayoutTransformationID"].Value);
-                    // The checksum is recomputed after saving so that a later update compares
-                    // against the values now in the database.
-                    LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+                    // The stored row is read back so that the field, its description, the
+                    // leading-zero setting and the checksum match what a later update compares.
+                    DataPortal_Fetch(new FuelImportTransformationCriteria(null, ReadProperty(FuelImportLayoutTransformationIDProperty), null));
                 }
             }
 
@@ -256,9 +256,9 @@ namespace FASTER.Business.Fuel
                     SetValues(ctx, cmd);
                     cmd.Parameters.Add(ctx.CreateParameter("@p_FuelImportLayoutTransformationID", ReadProperty(FuelImportLayoutTransformationIDProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.FuelImportConfigurationUpdate, this);
-                    // Refreshed so that a second save of the same instance passes
+                    // Read back so that a second save of the same instance passes
                     // CheckConcurrency.
-                    LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+                    DataPortal_Fetch(new FuelImportTransformationCriteria(null, ReadProperty(FuelImportLayoutTransformationIDProperty), null));
                 }
             }
 
