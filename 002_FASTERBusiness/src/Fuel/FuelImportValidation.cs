@@ -396,9 +396,10 @@ namespace FASTER.Business.Fuel
                     LoadProperty(OriginalFromValueProperty, ReadProperty(FromValueProperty));
                     LoadProperty(OriginalToValueProperty, ReadProperty(ToValueProperty));
                     LoadProperty(OriginalFuelImportOperatorIDProperty, ReadProperty(FuelImportOperatorIDProperty));
-                    // Recomputed after the generated values are loaded, so a later update's
-                    // concurrency check matches the newly stored row.
-                    LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
+                    // Reloaded from the stored row (operator description included) after the
+                    // generated values are loaded, so a later update's concurrency check matches
+                    // the newly stored row.
+                    DataPortal_Fetch(ReadProperty(FuelImportValidationIDProperty));
                 }
             }
         }
@@ -440,9 +441,9 @@ namespace FASTER.Business.Fuel
                     LoadProperty(OriginalFromValueProperty, ReadProperty(FromValueProperty));
                     LoadProperty(OriginalToValueProperty, ReadProperty(ToValueProperty));
                     LoadProperty(OriginalFuelImportOperatorIDProperty, ReadProperty(FuelImportOperatorIDProperty));
-                    // Refreshing the checksum keeps the object usable for a further save without a
-                    // false concurrency failure.
-                    LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
+                    // Reloading the stored row (operator description included) keeps the object
+                    // usable for a further save without a false concurrency failure.
+                    DataPortal_Fetch(ReadProperty(FuelImportValidationIDProperty));
                 }
             }
         }
