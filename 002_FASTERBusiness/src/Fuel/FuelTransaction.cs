@@ -1380,8 +1380,8 @@ namespace FASTER.Business.Fuel
                         int accountChargeTypeID = BillingInfo.GetInfo(AssetOrganization, FuelAccountingChargeOrganization).AccountChargeTypeID;
                         // The reason text shows the pre-edit quantity, with unit cost derived as
                         // Cost / OriginalQty (Cost 30.000 over OriginalQty 10 gives "3.00000"); a
-                        // transaction loaded with a zero quantity makes this division throw.
-                        string fuelAdjustmentReason = string.Format(isDelete ? AdjustmentReasonFuelIssueDeleted : AdjustmentReasonFuelIssueEdited, TransactionID, StatementID, TransactionNumber, Fuel, FuelSite, OriginalQty, string.Format("{0:0.00000}", Cost / OriginalQty), Tax, Convert.ToDecimal(OriginalMarkup), !string.IsNullOrWhiteSpace(PartNumber) ? PartNumber : "N/A");
+                        // transaction loaded with a zero quantity shows a unit cost of zero.
+                        string fuelAdjustmentReason = string.Format(isDelete ? AdjustmentReasonFuelIssueDeleted : AdjustmentReasonFuelIssueEdited, TransactionID, StatementID, TransactionNumber, Fuel, FuelSite, OriginalQty, string.Format("{0:0.00000}", OriginalQty != 0M ? Cost / OriginalQty : 0M), Tax, Convert.ToDecimal(OriginalMarkup), !string.IsNullOrWhiteSpace(PartNumber) ? PartNumber : "N/A");
                         BusinessHelper.FillAdjustmentDetails(Convert.ToInt32(AdjustmentDocumentType.FuelTransaction), DepartmentID, AssetOrganization, AssetID, accountChargeTypeID, fuelAdjustmentReason, fuelCostAdjustment).Save();
                     }
                 }
