@@ -90,7 +90,7 @@ namespace FASTER.Business.ImportExport
 
         /// <summary>
         /// Snapshot of the file name as loaded, used by CheckUpdate to tell whether the duplicate
-        /// key changed. It is not exposed for setting and is only written in Fetch.
+        /// key changed. It is not exposed for setting and is written in Fetch and after each save.
         /// </summary>
         private static readonly PropertyInfo<string> OriginalIefFileNameProperty = RegisterProperty<string>(c => c.OriginalIefFileName);
         public string OriginalIefFileName
