@@ -548,14 +548,15 @@ namespace FASTER.Business.Import
             }
             catch (Exception ex)
             {                
-                // A Csla.Rules.ValidationException from saving the labor entry is neither logged
-                // nor rethrown, so this insert returns normally for it. Any other exception is
-                // logged and rethrown, which lets the TransactionScope roll back.
+                // A Csla.Rules.ValidationException from saving the labor entry is rethrown without
+                // logging, so this insert fails for it. Any other exception is logged and
+                // rethrown, which lets the TransactionScope roll back.
                 if (!(ex is Csla.Rules.ValidationException))
                 {
                     FASTER.Application.Common.Logger.Error(ex);
                     throw;
                 }
+                throw;
             }
         }
 
