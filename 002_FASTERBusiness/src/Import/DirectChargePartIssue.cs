@@ -703,13 +703,14 @@ namespace FASTER.Business.Import
             }
             catch (Exception ex)
             {
-                // Validation exceptions are swallowed without logging, so the insert ends quietly.
+                // Validation exceptions are rethrown without logging, so the error reaches the caller.
                 // All other exceptions are logged and rethrown, which aborts the transaction.
                 if (!(ex is Csla.Rules.ValidationException))
                 {
                     Logger.Error(ex);
                     throw;
                 }
+                throw;
             }
         }
 
