@@ -421,13 +421,14 @@ namespace FASTER.Business.Import
             }
             catch (Exception ex)
             {
-                // Only exceptions other than ValidationException are logged and rethrown, which
+                // Only exceptions other than ValidationException are logged; all are rethrown, which
                 // aborts the transaction.
                 if (!(ex is ValidationException))
                 {
                     Logger.Error(ex);
                     throw;
                 }
+                throw;
             }
 
 
