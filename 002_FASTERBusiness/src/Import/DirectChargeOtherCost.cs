@@ -449,14 +449,15 @@ namespace FASTER.Business.Import
             }
             catch (Exception exception)
             {
-                // A ValidationException from saving the cost record is swallowed here without
-                // logging, so this insert returns normally and the row is not persisted. Any other
-                // exception is logged and rethrown so the transaction scope rolls back.
+                // A ValidationException from saving the cost record is rethrown without logging,
+                // so the row's insert fails rather than returning normally. Any other exception is
+                // logged and rethrown so the transaction scope rolls back.
                 if (!(exception is ValidationException))
                 {
                     Logger.Error(exception);
                     throw;
                 }
+                throw;
             }
         }
 
