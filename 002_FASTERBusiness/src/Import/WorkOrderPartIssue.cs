@@ -780,14 +780,15 @@ namespace FASTER.Business.Import
             }
             catch (Exception ex)
             {
-                // Validation exceptions are swallowed here, so broken rules surface through the
-                // object's rule results instead. All other errors are logged and rethrown, which
-                // rolls back the transaction.
+                // Validation exceptions are rethrown without logging, so broken rules reach the
+                // caller. All other errors are logged and rethrown, which rolls back the
+                // transaction.
                 if (!(ex is Csla.Rules.ValidationException))
                 {
                     Application.Common.Logger.Error(ex);
                     throw;
                 }
+                throw;
             }
         }
 
