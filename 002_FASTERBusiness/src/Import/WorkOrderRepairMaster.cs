@@ -383,6 +383,7 @@ namespace FASTER.Business.Import
                     Logger.Error(ex);
                     throw;
                 }
+                throw;
             }
         }
 
