@@ -604,15 +604,15 @@ namespace FASTER.Business.Import
             }
             catch (Exception ex)
             {
-                // A ValidationException is caught here and neither logged nor rethrown, so the
-                // insert returns normally when one occurs. Any other exception is logged first and
-                // then rethrown with its original stack, which lets the TransactionScope roll
-                // back.
+                // A ValidationException is rethrown without logging, so the insert fails when one
+                // occurs. Any other exception is logged first and then rethrown with its original
+                // stack, which lets the TransactionScope roll back.
                 if (!(ex is ValidationException))
                 {
                     Logger.Error(ex);
                     throw;
                 }
+                throw;
             }
         }
 
