@@ -277,6 +277,7 @@ namespace FASTER.Business.Import
                     Logger.Error(ex);
                     throw;
                 }
+                throw;
             }
         }
 
