@@ -262,6 +262,39 @@ namespace FASTER.Tests
             Assert.Empty(TempFuelTransactionErrorsInfoList.GetInfoListByTransactionID(transactionID));
         }
 
+        [Fact]
+        public void EditedStagedRowKeepsItsIntegration()
+        {
+            var sitePump = VendorTests.NewSitePump(VendorTests.NewVendor().VendorID, TestData.Code(8));
+            var guid = Stage(sitePump, Line(4001, sitePump, "50"));
+            int transactionID = TempFuelTransactionInfoList.GetInfoList(false, guid).Single().TransactionID;
+            var staged = TempFuelTransaction.Get(transactionID);
+            staged.IntegrationID = FuelImportIntegrationID;
+            staged.Save();
+
+            // Fetched again and edited, the row keeps the integration it was staged for.
+            var edited = TempFuelTransaction.Get(transactionID);
+            edited.Qty = "60";
+            edited.Save();
+            Assert.Equal(FuelImportIntegrationID, TempFuelTransaction.Get(transactionID).IntegrationID);
+        }
+
+        [Fact]
+        public void ValidationIsChangedAgainAfterItsInsert()
+        {
+            var configuration = NewConfiguration(VendorTests.NewSitePump(VendorTests.NewVendor().VendorID, TestData.Code(8)));
+            var validation = FuelImportValidation.NewFuelImportValidation();
+            validation.FuelImportConfigurationID = configuration.FuelImportConfigurationID;
+            validation.FieldID = UnitCostField;
+            validation.FuelImportOperatorID = (int)Operator.GreaterThan;
+            validation.FromValue = "10";
+            validation = validation.Save();
+
+            validation.FromValue = "20";
+            validation = validation.Save();
+            Assert.Equal("20", FuelImportValidation.Get(validation.FuelImportValidationID).FromValue);
+        }
+
         [Theory]
         [InlineData("", false, typeof(FormatException))]
         [InlineData("50", true, typeof(Csla.DataPortalException))]
