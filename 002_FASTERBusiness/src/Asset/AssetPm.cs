@@ -316,7 +316,7 @@ namespace FASTER.Business.Asset
                 LoadProperty(OriginalPmProperty, ReadProperty(PmProperty));
                 // Taken from the stored row, as CheckConcurrency reads it, so a later update or
                 // delete of this same instance passes CheckConcurrency without being reloaded.
-                LoadProperty(Crc32Property, GetStoredChecksum(ReadProperty(AssetPmIDProperty)));
+                LoadProperty(Crc32Property, Get(ReadProperty(AssetPmIDProperty)).Crc32);
             }
         }
 
@@ -348,7 +348,7 @@ namespace FASTER.Business.Asset
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.AssetPmUpdate, this);
                     LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
                     LoadProperty(OriginalPmProperty, ReadProperty(PmProperty));
-                    this.LoadProperty(Crc32Property, GetStoredChecksum(ReadProperty(AssetPmIDProperty)));
+                    this.LoadProperty(Crc32Property, Get(ReadProperty(AssetPmIDProperty)).Crc32);
                 }
             }
         }
@@ -389,23 +389,6 @@ namespace FASTER.Business.Asset
                 pmHists.Clear();
                 pmHists.Save();
             }
-        }
-
-        private UInt32 GetStoredChecksum(int assetPmID)
-        {
-            using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager())
-            {
-                using (var cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.AssetPmGet"))
-                {
-                    cmd.Parameters.Add(ctx.CreateParameter("@p_AssetPmID", assetPmID));
-
-                    using (var rdr = new NullableDataReader(cmd.ExecuteReader()))
-                        if (rdr.Read())
-                            return new AssetPm(rdr).Crc32;
-                }
-            }
-
-            throw new DataPortalException(string.Format(StringResources.EntityNotExist, "AssetPm"), this);
         }
 
         private void CheckConcurrency(int assetPmID)

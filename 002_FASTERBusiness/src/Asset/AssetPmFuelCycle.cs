@@ -301,7 +301,7 @@ namespace FASTER.Business.Asset
                     // The checksum is taken from the row just written so that a later update or
                     // delete of this same instance passes CheckConcurrency. Without it the stored
                     // checksum would describe the old values.
-                    LoadProperty(Crc32Property, GetStoredChecksum());
+                    LoadProperty(Crc32Property, GetFuelCycle(ReadProperty(AssetPmIDProperty), ReadProperty(AssetIDProperty), ReadProperty(FuelIDProperty)).Crc32);
                 }
             }
         }
@@ -346,7 +346,7 @@ namespace FASTER.Business.Asset
                     LoadProperty(OriginalFuelIDProperty, ReadProperty(FuelIDProperty));
                     // Refreshing the checksum from the row just written lets the same instance be
                     // saved again without a false concurrency failure.
-                    LoadProperty(Crc32Property, GetStoredChecksum());
+                    LoadProperty(Crc32Property, GetFuelCycle(ReadProperty(AssetPmIDProperty), ReadProperty(AssetIDProperty), ReadProperty(FuelIDProperty)).Crc32);
                 }
             }
         }
@@ -397,25 +397,6 @@ namespace FASTER.Business.Asset
             }
             if (entityExists)
                 throw new DataPortalException(StringResources.EntityExist, this);
-        }
-
-        private uint GetStoredChecksum()
-        {
-            using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager())
-            {
-                using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.AssetPmFuelCycleGet"))
-                {
-                    cmd.Parameters.Add(ctx.CreateParameter("@p_AssetPmID", ReadProperty(AssetPmIDProperty)));
-                    cmd.Parameters.Add(ctx.CreateParameter("@p_AssetID", ReadProperty(AssetIDProperty)));
-                    cmd.Parameters.Add(ctx.CreateParameter("@p_FuelID", ReadProperty(FuelIDProperty)));
-                    using (NullableDataReader rdr = new NullableDataReader(cmd.ExecuteReader(true)))
-                    {
-                        if (rdr.Read())
-                            return new AssetPmFuelCycle(rdr).Crc32;
-                    }
-                }
-            }
-            throw new DataPortalException(string.Format(StringResources.EntityNotExist, "AssetPmFuelCycle"), this);
         }
 
         private void CheckConcurrency(int assetPmID, int assetID, int fuelID)

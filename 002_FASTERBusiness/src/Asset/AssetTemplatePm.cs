@@ -413,7 +413,7 @@ namespace FASTER.Business.Asset
                 LoadProperty(OriginalPmProperty, ReadProperty(PmProperty));
                 // Taken from a fresh read of the new row, so the checksum matches what a fetch
                 // yields; the cycle fields a fetch never loads stay out of it.
-                LoadProperty(Crc32Property, GetStoredChecksum(ReadProperty(AssetPmIDProperty)));
+                LoadProperty(Crc32Property, Get(ReadProperty(AssetPmIDProperty)).Crc32);
             }
         }
 
@@ -455,7 +455,7 @@ namespace FASTER.Business.Asset
                     LoadProperty(OriginalPmProperty, ReadProperty(PmProperty));
                     // The checksum is refreshed from the stored row after a successful update so
                     // that a later save or delete of this same instance passes CheckConcurrency.
-                    LoadProperty(Crc32Property, GetStoredChecksum(ReadProperty(AssetPmIDProperty)));
+                    LoadProperty(Crc32Property, Get(ReadProperty(AssetPmIDProperty)).Crc32);
                 }
             }
         }
@@ -500,26 +500,6 @@ namespace FASTER.Business.Asset
         #endregion
 
         #region Check Methods
-
-        /// <summary>
-        /// The checksum of the stored row, built through the same Fetch as CheckConcurrency's copy.
-        /// </summary>
-        private uint GetStoredChecksum(int assetPmID)
-        {
-            using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager())
-            {
-                using (var cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.AssetTemplatePmGet"))
-                {
-                    cmd.Parameters.Add(ctx.CreateParameter("@p_AssetPmID", assetPmID));
-                    using (var rdr = new NullableDataReader(cmd.ExecuteReader()))
-                    {
-                        if (rdr.Read())
-                            return new AssetTemplatePm(rdr).Crc32;
-                    }
-                }
-            }
-            return Function.GetChecksum(FieldManager);
-        }
 
         /// <summary>
         /// Check concurrent  task that modify the concurrent task information.

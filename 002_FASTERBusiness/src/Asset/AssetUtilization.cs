@@ -492,7 +492,7 @@ namespace FASTER.Business.Asset
             UtilizationID = (int)cmd.Parameters["@p_UtilizationID"].Value;
             // The checksum is refreshed after insert from the stored row, so the first later
             // update of this object is compared against what was just written.
-            Crc32 = GetStoredChecksum(UtilizationID);
+            Crc32 = Get(UtilizationID).Crc32;
           }
         }
       }
@@ -517,7 +517,7 @@ namespace FASTER.Business.Asset
             Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.AssetUtilizationUpdate, this);
             // The checksum is taken again from the stored row after a successful write, so a
             // second save from this same object passes the concurrency check.
-            Crc32 = GetStoredChecksum(UtilizationID);
+            Crc32 = Get(UtilizationID).Crc32;
 
             // The rejection mail goes out only on the move from a requested use to a rejected one.
             // AssetUtilizationStatus is set only in Fetch, so it still holds the status text as
@@ -629,27 +629,6 @@ namespace FASTER.Business.Asset
         if (Crc32.Equals(dataBaseValue.Crc32).Equals(false))
           throw new DataPortalException(string.Format(StringResources.ConcurrencyException, "AssetUtilization"), this);
       }
-    }
-
-    /// <summary>
-    /// This re-reads the row and returns its checksum, made the same way as in CheckConcurrency.
-    /// The current checksum is kept when no row comes back.
-    /// </summary>
-    private UInt32 GetStoredChecksum(int utilizationID)
-    {
-      using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager())
-      {
-        using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "asset.UtilizationGet"))
-        {
-          cmd.Parameters.Add(ctx.CreateParameter("@p_UtilizationID", utilizationID));
-          using (NullableDataReader reader = new NullableDataReader(cmd.ExecuteReader(true)))
-          {
-            if (reader.Read())
-              return new AssetUtilization(reader).Crc32;
-          }
-        }
-      }
-      return Crc32;
     }
 
     /// <summary>

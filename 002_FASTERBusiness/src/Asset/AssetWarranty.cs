@@ -393,7 +393,7 @@ namespace FASTER.Business.Asset
                         // taken from a fetch of the new row, so the term fields a fetch never
                         // loads stay out of it.
                         LoadProperty(AssetWarrantyIDProperty, (int)cmd.Parameters["@p_AssetWarrantyID"].Value);
-                        LoadProperty(Crc32Property, GetStoredCrc32(ReadProperty(AssetWarrantyIDProperty)));
+                        LoadProperty(Crc32Property, Get(ReadProperty(AssetWarrantyIDProperty)).Crc32);
                     }
                 }
                 else if (ReadProperty(DateCycleIDProperty) != null)
@@ -409,7 +409,7 @@ namespace FASTER.Business.Asset
                         cmd.ExecuteNonQuery(true).CheckRowsAffected(false, ExceptionResources.AssetWarrantyNew, this);
 
                         LoadProperty(AssetWarrantyIDProperty, (int)cmd.Parameters["@p_AssetWarrantyID"].Value);
-                        LoadProperty(Crc32Property, GetStoredCrc32(ReadProperty(AssetWarrantyIDProperty)));
+                        LoadProperty(Crc32Property, Get(ReadProperty(AssetWarrantyIDProperty)).Crc32);
                     }
                 }
                 else
@@ -450,7 +450,7 @@ namespace FASTER.Business.Asset
 					LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
 					LoadProperty(OriginalAssetWarrantyCategoryIDProperty, ReadProperty(AssetWarrantyCategoryIDProperty));
 					LoadProperty(OriginalAssetWarrantyTypeIDProperty, ReadProperty(AssetWarrantyTypeIDProperty));
-					LoadProperty(Crc32Property, GetStoredCrc32(ReadProperty(AssetWarrantyIDProperty)));
+					LoadProperty(Crc32Property, Get(ReadProperty(AssetWarrantyIDProperty)).Crc32);
 				}
 			}
 		}
@@ -510,26 +510,6 @@ namespace FASTER.Business.Asset
 		/// Crc32 is computed by the same Fetch, so both checksums are taken over the same set of
 		/// fields.
 		/// </summary>
-		/// <summary>
-		/// The checksum of the stored row, built by the same Fetch as CheckConcurrency's copy.
-		/// </summary>
-		private uint GetStoredCrc32(int assetWarrantyID)
-		{
-			using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager())
-			{
-				using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.AssetWarrantyGet"))
-				{
-					cmd.Parameters.Add(ctx.CreateParameter("@p_AssetWarrantyID", assetWarrantyID));
-					using (NullableDataReader rdr = new NullableDataReader(cmd.ExecuteReader(true)))
-					{
-						if (rdr.Read())
-							return new AssetWarranty(rdr).Crc32;
-					}
-				}
-			}
-			return FieldManager.GetChecksum();
-		}
-
 		private void CheckConcurrency(int assetWarrantyID)
 		{
 			AssetWarranty current = null;
