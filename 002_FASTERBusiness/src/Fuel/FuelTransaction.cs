@@ -576,12 +576,7 @@ namespace FASTER.Business.Fuel
                     // The modified-date output parameter is added by SetParameters, so it is
                     // available here although not declared in this method.
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
-                    LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
-                    LoadProperty(OriginalFuelIDProperty, ReadProperty(FuelIDProperty));
-                    LoadProperty(OriginalVendorFuelSitePumpIDProperty, ReadProperty(VendorFuelSitePumpIDProperty));
-                    LoadProperty(OriginalTransactionDateProperty, ReadProperty(TransactionDateProperty));
-                    LoadProperty(OriginalQtyProperty, ReadProperty(QtyProperty));
-                    LoadProperty(OriginalMarkupProperty, ReadProperty(MarkupProperty));
+                    LoadOriginalValues();
                     // The checksum is taken after the generated ID and dates are loaded so a later
                     // concurrency check compares against the saved state.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
@@ -624,12 +619,7 @@ namespace FASTER.Business.Fuel
                     LoadProperty(TransactionIDProperty, Convert.ToInt32(cmd.Parameters["@p_TransactionID"].Value));
                     LoadProperty(CreatedDateProperty, (DateTime)cmd.Parameters["@p_CreatedDate"].Value);
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
-                    LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
-                    LoadProperty(OriginalFuelIDProperty, ReadProperty(FuelIDProperty));
-                    LoadProperty(OriginalVendorFuelSitePumpIDProperty, ReadProperty(VendorFuelSitePumpIDProperty));
-                    LoadProperty(OriginalTransactionDateProperty, ReadProperty(TransactionDateProperty));
-                    LoadProperty(OriginalQtyProperty, ReadProperty(QtyProperty));
-                    LoadProperty(OriginalMarkupProperty, ReadProperty(MarkupProperty));
+                    LoadOriginalValues();
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                     UpdateChildren();
                     if (ReadProperty(PartIDProperty) > 0)
@@ -734,17 +724,26 @@ namespace FASTER.Business.Fuel
                     }
                     InsertFuelAdjustment(false, oldFuelCost);
                     EditHistoryTransaction();
-                    LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
-                    LoadProperty(OriginalFuelIDProperty, ReadProperty(FuelIDProperty));
-                    LoadProperty(OriginalVendorFuelSitePumpIDProperty, ReadProperty(VendorFuelSitePumpIDProperty));
-                    LoadProperty(OriginalTransactionDateProperty, ReadProperty(TransactionDateProperty));
-                    LoadProperty(OriginalQtyProperty, ReadProperty(QtyProperty));
-                    LoadProperty(OriginalMarkupProperty, ReadProperty(MarkupProperty));
+                    LoadOriginalValues();
                     // The checksum is refreshed after the update so a further save from this same
                     // instance passes the concurrency check.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
+        }
+
+        /// <summary>
+        /// Takes the values just saved as the originals that CheckUpdate and the fuel adjustment
+        /// compare against.
+        /// </summary>
+        private void LoadOriginalValues()
+        {
+            LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
+            LoadProperty(OriginalFuelIDProperty, ReadProperty(FuelIDProperty));
+            LoadProperty(OriginalVendorFuelSitePumpIDProperty, ReadProperty(VendorFuelSitePumpIDProperty));
+            LoadProperty(OriginalTransactionDateProperty, ReadProperty(TransactionDateProperty));
+            LoadProperty(OriginalQtyProperty, ReadProperty(QtyProperty));
+            LoadProperty(OriginalMarkupProperty, ReadProperty(MarkupProperty));
         }
 
         #endregion
