@@ -49,6 +49,18 @@ namespace FASTER.Tests
             return meter.Save();
         }
 
+        /// <summary>Service 1 on the meter, last done at 1000, every 20000.</summary>
+        private static AssetSa NewMeterSa(AssetMeter meter)
+        {
+            var sa = AssetSa.NewAssetSa();
+            sa.AssetID = meter.AssetID;
+            sa.SaID = 1;
+            sa.AssetMeterID = meter.MeterID;
+            sa.SaPrevious = 1000;
+            sa.SaLength = 20000;
+            return sa.Save();
+        }
+
         private static AssetMeterTransaction Reading(AssetMeter meter, int reading, DateTime date)
         {
             var transaction = AssetMeterTransaction.NewAssetMeterTransaction();
@@ -327,14 +339,7 @@ namespace FASTER.Tests
         {
             var asset = NewAsset();
             var meter = NewOdometer(asset.AssetID);
-
-            var sa = AssetSa.NewAssetSa();
-            sa.AssetID = asset.AssetID;
-            sa.SaID = 1;
-            sa.AssetMeterID = meter.MeterID;
-            sa.SaPrevious = 1000;
-            sa.SaLength = 20000;
-            sa = sa.Save();
+            var sa = NewMeterSa(meter);
 
             var saved = AssetSa.GetSaWithMeterInterval(sa.AssetSaID);
             Assert.Equal(21000, saved.SaNext);
@@ -357,14 +362,7 @@ namespace FASTER.Tests
         {
             var asset = NewAsset();
             var meter = NewOdometer(asset.AssetID);
-
-            var sa = AssetSa.NewAssetSa();
-            sa.AssetID = asset.AssetID;
-            sa.SaID = 1;
-            sa.AssetMeterID = meter.MeterID;
-            sa.SaPrevious = 1000;
-            sa.SaLength = 20000;
-            sa = sa.Save();
+            var sa = NewMeterSa(meter);
             sa.SaPrevious = 1800;
             sa = sa.Save();
 

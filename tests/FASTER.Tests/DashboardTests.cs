@@ -42,6 +42,22 @@ namespace FASTER.Tests
         }
 
         /// <summary>An asset of the class, down for downtimeDays of the last 30 days.</summary>
+        /// <summary>
+        /// The signed-in user's asset-availability time frame, set anew to 60; returns its setting ID.
+        /// </summary>
+        private static int NewTimeFrameSetting()
+        {
+            int individualID = KpiIndividualSettingsInfo.GetInfo((int)Kpi.AssetAvailability, (int)KpiSetting.TimeFrame).KpiIndividualSettingsID;
+            Scalar("DELETE FROM dashboard.KpiSettings WHERE UserID = @p_0 AND KpiIndividualSettingsID = @p_1", Function.GetCurrentUserID(), individualID);
+
+            var setting = KpiSettings.NewKpiSettings();
+            setting.KpiIndividualSettingsID = individualID;
+            setting.Value = "60";
+            setting.Type = "Int";
+            setting.Save();
+            return individualID;
+        }
+
         private static void NewAsset(string classCode, int downtimeDays)
         {
             int assetID = Convert.ToInt32(Scalar(
@@ -134,14 +150,7 @@ namespace FASTER.Tests
         [Fact]
         public void UserSettingIsSavedChangedAndRemoved()
         {
-            int individualID = KpiIndividualSettingsInfo.GetInfo((int)Kpi.AssetAvailability, (int)KpiSetting.TimeFrame).KpiIndividualSettingsID;
-            Scalar("DELETE FROM dashboard.KpiSettings WHERE UserID = @p_0 AND KpiIndividualSettingsID = @p_1", Function.GetCurrentUserID(), individualID);
-
-            var setting = KpiSettings.NewKpiSettings();
-            setting.KpiIndividualSettingsID = individualID;
-            setting.Value = "60";
-            setting.Type = "Int";
-            setting.Save();
+            int individualID = NewTimeFrameSetting();
 
             var duplicate = KpiSettings.NewKpiSettings();
             duplicate.KpiIndividualSettingsID = individualID;
@@ -164,13 +173,7 @@ namespace FASTER.Tests
         [Fact]
         public void UserSettingFetchedAloneIsChanged()
         {
-            int individualID = KpiIndividualSettingsInfo.GetInfo((int)Kpi.AssetAvailability, (int)KpiSetting.TimeFrame).KpiIndividualSettingsID;
-            Scalar("DELETE FROM dashboard.KpiSettings WHERE UserID = @p_0 AND KpiIndividualSettingsID = @p_1", Function.GetCurrentUserID(), individualID);
-            var setting = KpiSettings.NewKpiSettings();
-            setting.KpiIndividualSettingsID = individualID;
-            setting.Value = "60";
-            setting.Type = "Int";
-            setting.Save();
+            int individualID = NewTimeFrameSetting();
 
             var fetched = KpiSettings.Get(individualID);
             fetched.Value = "45";

@@ -154,18 +154,7 @@ namespace FASTER.Tests
         [Fact]
         public void MeterReadingOfAWorkOrderIsReadBack()
         {
-            var asset = TestData.NewAsset();
-            var meter = Business.Asset.AssetMeter.NewAssetMeter();
-            meter.AssetID = asset.AssetID;
-            meter.MeterTypeID = 1;
-            meter.Digit = 6;
-            meter.ActualReading = 41000;
-            meter.TransactionDate = DateTime.Today.AddDays(-10);
-            meter = meter.Save();
-
-            var workOrder = OpenWorkOrder(asset.AssetID);
-            workOrder.AddMeterReading(41650, meter.MeterID, 0, true, false, 1, (int)MeterSource.WorkOrder, false, string.Empty);
-            workOrder = workOrder.Save();
+            var workOrder = WorkOrderWithAReading(out var meter);
 
             var reading = Assert.Single(WorkOrderMeterInfoList.GetInfoList(workOrder.DocumentID));
             Assert.Equal(41650, reading.Reading);
@@ -197,17 +186,7 @@ namespace FASTER.Tests
         [Fact]
         public void DeletedWorkOrderTakesItsMeterReadingAlong()
         {
-            var asset = TestData.NewAsset();
-            var meter = Business.Asset.AssetMeter.NewAssetMeter();
-            meter.AssetID = asset.AssetID;
-            meter.MeterTypeID = 1;
-            meter.Digit = 6;
-            meter.ActualReading = 41000;
-            meter.TransactionDate = DateTime.Today.AddDays(-10);
-            meter = meter.Save();
-            var workOrder = OpenWorkOrder(asset.AssetID);
-            workOrder.AddMeterReading(41650, meter.MeterID, 0, true, false, 1, (int)MeterSource.WorkOrder, false, string.Empty);
-            workOrder = workOrder.Save();
+            var workOrder = WorkOrderWithAReading(out var meter);
             Assert.Equal(41650, Business.Asset.AssetMeter.Get(meter.MeterID).ActualReading);
 
             workOrder = WorkOrder.GetWorkOrder(workOrder.DocumentID);
@@ -218,6 +197,25 @@ namespace FASTER.Tests
             var reading = Assert.Single(BusinessInfo.Asset.AssetMeterTransactionInfoList.GetInfoList(meter.MeterID));
             Assert.Equal(41000, reading.Reading);
             Assert.Equal(41000, Business.Asset.AssetMeter.Get(meter.MeterID).ActualReading);
+        }
+
+        /// <summary>
+        /// A work order on a new asset whose odometer, read 41000 ten days ago, it reads at 41650.
+        /// </summary>
+        private static WorkOrder WorkOrderWithAReading(out Business.Asset.AssetMeter meter)
+        {
+            var asset = TestData.NewAsset();
+            meter = Business.Asset.AssetMeter.NewAssetMeter();
+            meter.AssetID = asset.AssetID;
+            meter.MeterTypeID = 1;
+            meter.Digit = 6;
+            meter.ActualReading = 41000;
+            meter.TransactionDate = DateTime.Today.AddDays(-10);
+            meter = meter.Save();
+
+            var workOrder = OpenWorkOrder(asset.AssetID);
+            workOrder.AddMeterReading(41650, meter.MeterID, 0, true, false, 1, (int)MeterSource.WorkOrder, false, string.Empty);
+            return workOrder.Save();
         }
 
         private static void AddOtherCost(int documentID)
