@@ -270,15 +270,11 @@ namespace FASTER.Business.Asset
                 {
                     this.SetValues(ctx, cmd);
                     // The entered start date goes in and the procedure returns the start date it
-                    // stored, which may have been computed by the database. The value is read back
-                    // below, before the checksum is taken.
+                    // stored, which may have been computed by the database. The row, that date
+                    // included, is read back below.
                     cmd.Parameters.Add(ctx.CreateParameter("@p_WarrantyDateStartDate", System.Data.DbType.DateTime, System.Data.ParameterDirection.InputOutput, 0, this.ReadProperty(WarrantyDateStartDateProperty)));
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.AssetWarrantyDateCycleNew, this);
-
-                    // The output value is loaded directly and not passed through the UTC
-                    // conversion, so it is kept exactly as the database returned it.
-                    LoadProperty(WarrantyDateStartDateProperty, (DateTime?)cmd.Parameters["@p_WarrantyDateStartDate"].Value);
                     this.Reload();
                 }
             }
