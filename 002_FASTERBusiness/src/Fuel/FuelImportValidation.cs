@@ -393,9 +393,6 @@ namespace FASTER.Business.Fuel
                     LoadProperty(CreatedDateProperty, (DateTime)cmd.Parameters["@p_CreatedDate"].Value);
                     // @p_ModifiedDate is an output parameter added in SetValues.
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
-                    LoadProperty(OriginalFromValueProperty, ReadProperty(FromValueProperty));
-                    LoadProperty(OriginalToValueProperty, ReadProperty(ToValueProperty));
-                    LoadProperty(OriginalFuelImportOperatorIDProperty, ReadProperty(FuelImportOperatorIDProperty));
                     // Reloaded from the stored row (operator description included) after the
                     // generated values are loaded, so a later update's concurrency check matches
                     // the newly stored row.
@@ -438,9 +435,6 @@ namespace FASTER.Business.Fuel
 
                     //*** Update local properties if needed
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
-                    LoadProperty(OriginalFromValueProperty, ReadProperty(FromValueProperty));
-                    LoadProperty(OriginalToValueProperty, ReadProperty(ToValueProperty));
-                    LoadProperty(OriginalFuelImportOperatorIDProperty, ReadProperty(FuelImportOperatorIDProperty));
                     // Reloading the stored row (operator description included) keeps the object
                     // usable for a further save without a false concurrency failure.
                     DataPortal_Fetch(ReadProperty(FuelImportValidationIDProperty));

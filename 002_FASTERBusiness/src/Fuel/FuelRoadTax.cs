@@ -290,9 +290,6 @@ namespace FASTER.Business.Fuel
                         FuelRoadTaxID = (int)cmd.Parameters["@p_FuelRoadTaxID"].Value;
                         CreatedDate = (DateTime)cmd.Parameters["@p_CreatedDate"].Value;
                         ModifiedDate = (DateTime)cmd.Parameters["@p_ModifiedDate"].Value;
-                        // The checksum is taken only after the database values are loaded, so a
-                        // later CheckConcurrency matches the stored row.
-                        Crc32 = Function.GetChecksum(this.FieldManager);
                     }
 
                     // Reload the stored row so display fields and the checksum match a fresh read.
@@ -325,9 +322,6 @@ namespace FASTER.Business.Fuel
                     using (this.BypassPropertyChecks)
                     {
                         ModifiedDate = (DateTime) cmd.Parameters["@p_ModifiedDate"].Value;
-                        // Refreshed so a second save from this same instance still passes the
-                        // concurrency check.
-                        Crc32 = Function.GetChecksum(this.FieldManager);
                     }
 
                     // Reload the stored row so display fields and the checksum match a fresh read.
