@@ -771,11 +771,10 @@ namespace FASTER.Business.Asset
                     ReadProperty(AcquisitionEmailNotificationListProperty).Update(ReadProperty(AcquisitionIDProperty));
                     LoadProperty(OriginalAcquisitionNumberProperty, ReadProperty(AcquisitionNumberProperty));
                     LoadProperty(OriginalAcquisitionOrganizationProperty, ReadProperty(AcquisitionOrganizationProperty));
-                    // The saved row is read back, refreshing the descriptions, and the checksum is
-                    // recomputed so that a later update or delete through this same instance
-                    // matches the stored row and passes CheckConcurrency.
+                    // The saved row is read back, refreshing the descriptions and the checksum, so
+                    // that a later update or delete through this same instance matches the stored
+                    // row and passes CheckConcurrency.
                     DataPortal_Fetch(ReadProperty(AcquisitionIDProperty));
-                    LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
         }
@@ -809,7 +808,6 @@ namespace FASTER.Business.Asset
                     // The row is read back and the checksum refreshed for the same reason as on
                     // insert: the next save through this instance compares against it.
                     DataPortal_Fetch(ReadProperty(AcquisitionIDProperty));
-                    LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
         }

@@ -422,7 +422,6 @@ namespace FASTER.Business.Asset
                     // it (DepartmentDesc, DepartmentDescEx, ...), so the next Save compares
                     // against that row rather than the row first fetched.
                     DataPortal_Fetch(ReadProperty(AssetIDProperty));
-                    LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
         }
