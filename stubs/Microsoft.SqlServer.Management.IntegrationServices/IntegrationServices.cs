@@ -105,6 +105,11 @@ namespace Microsoft.SqlServer.Management.IntegrationServices
 
         public SsisCollection<ProjectInfo> Projects { get; }
 
+        /// <summary>Nothing to reload: the collections are read from the folder tree when used.</summary>
+        public void Refresh()
+        {
+        }
+
         public void Create()
         {
             if (Directory.Exists(this.Path))

@@ -272,11 +272,9 @@ namespace FASTER.Business.Integration
                         //  deploy the selected file to the SSIS catalog database folder
                         catalogFolder.DeployProject(projectName, File.ReadAllBytes(SsisProjectDeploymentFile));
 
-                        // Get deployed project if fresh deploy caused collection reset
-                        if (project == null || (project != null && project.Packages.Count == 0))
-                        {
-                            project = catalogFolder.Projects[projectName];
-                        }
+                        // Reload the folder so the newly deployed project is read from the server
+                        catalogFolder.Refresh();
+                        project = catalogFolder.Projects[projectName];
 
                         // Create the first package path available in the deployed project
                         SsisPackagePath = string.Format("{0}\\{1}\\{2}\\{3}",
