@@ -169,8 +169,8 @@ namespace FASTER.Business.Inventory
         }
 
         /// <summary>
-        /// Quantity of the incoming transaction; CreateOrUpdatePartHistory divides by it, so it
-        /// must be non-zero when IsFromPriceAdjustment is set.
+        /// Quantity of the incoming transaction; CreateOrUpdatePartHistory divides by it when
+        /// TotalQty is zero, so it must be non-zero when IsFromPriceAdjustment is set.
         /// </summary>
         private static readonly PropertyInfo<decimal> QtyProperty = RegisterProperty<decimal>(averageCost => averageCost.Qty);
         /// <summary>
@@ -871,13 +871,14 @@ namespace FASTER.Business.Inventory
                 partHistory.Month = month;
             }
 
-            decimal qty = ReadProperty(QtyProperty);
+            // With nothing averaged (TotalQty of zero) the adjustment's own Qty is used.
+            decimal qty = ReadProperty(TotalQtyProperty) > 0m ? ReadProperty(TotalQtyProperty) : ReadProperty(QtyProperty);
             partHistory.UnitCost = ReadProperty(UnitCostProperty);
-            // Converts the stored totals back to per-unit amounts; a Qty of zero makes these
-            // divisions throw.
+            // Converts the stored totals back to per-unit amounts; a zero qty makes these divisions
+            // throw.
             partHistory.TaxCost = ReadProperty(TaxCostProperty) / qty;
             partHistory.ShippingCost = ReadProperty(ShippingProperty) / qty;
-            // Example: unit cost 4.00, tax 6.00 and shipping 3.00 over Qty 3 give 4 + 2 + 1 =
+            // Example: unit cost 4.00, tax 6.00 and shipping 3.00 over TotalQty 3 give 4 + 2 + 1 =
             // 7.000, rounded to three decimals.
             partHistory.ExtendedCost = Math.Round(ReadProperty(UnitCostProperty) + ReadProperty(TaxCostProperty) / qty + ReadProperty(ShippingProperty) / qty, 3);
             partHistory.Save();
