@@ -657,10 +657,9 @@ namespace FASTER.Business.Inventory
                     item.ExtendedCost = Math.Round(partCostInfo.UnitCost + partCostInfo.ShippingCost + partCostInfo.TaxCost, 3);
                     break;
                 case InventoryTransactionType.Return:
-                    // Unlike the other branches this subtraction does not default null to zero, so
-                    // if Received is null the result stays null and the check below treats it as
-                    // zero.
-                    item.Received = item.Received - ReadProperty(QtyProperty);
+                    // As in the other branches, a null Received counts as zero before the
+                    // subtraction.
+                    item.Received = (item.Received ?? 0) - ReadProperty(QtyProperty);
 
                     // When every movement bucket of the month nets to zero, costs are cleared to
                     // zero instead of being copied from the last receipt.
@@ -697,7 +696,7 @@ namespace FASTER.Business.Inventory
                     item.IssuedReturn = (item.IssuedReturn ?? 0) + ReadProperty(QtyProperty);
                     break;
                 case InventoryTransactionType.IssuedReturnReverse:
-                    item.ReceivedReturn = (item.ReceivedReturn ?? 0) - ReadProperty(QtyProperty);
+                    item.IssuedReturn = (item.IssuedReturn ?? 0) - ReadProperty(QtyProperty);
                     break;
                 case InventoryTransactionType.Shipped:
                     item.TransferOut = (item.TransferOut ?? 0) + ReadProperty(QtyProperty);
@@ -732,10 +731,11 @@ namespace FASTER.Business.Inventory
                     item.ExtendedCost = Math.Round(partCostInfo.UnitCost + partCostInfo.ShippingCost + partCostInfo.TaxCost, 3);
                     break;
                 case InventoryTransactionType.ShippedReverse:
-                case InventoryTransactionType.ReceivedReverse:
-                    // Both reversal types reduce TransferOut; ReceivedReverse does not touch
-                    // TransferIn.
+                    // Each reversal type reduces the total that its forward entry increased.
                     item.TransferOut = (item.TransferOut ?? 0) - ReadProperty(QtyProperty);
+                    break;
+                case InventoryTransactionType.ReceivedReverse:
+                    item.TransferIn = (item.TransferIn ?? 0) - ReadProperty(QtyProperty);
                     break;
                 case InventoryTransactionType.IssuedReturnTransfer:
                     item.IssuedReturn = (item.IssuedReturn ?? 0) + ReadProperty(QtyProperty);
