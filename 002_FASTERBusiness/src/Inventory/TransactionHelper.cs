@@ -776,6 +776,7 @@ namespace FASTER.Business.Inventory
                             transactionOtherChargeInfoList = TransactionOtherChargeInfoList.GetInfoList(transactionInfo.ReceiptTransactionID.Value);
                         }
                         else {
+                            qtyForIn = transactionInfo.Qty;
                             transactionOtherChargeInfoList = TransactionOtherChargeInfoList.GetInfoList(transactionInfo.TransactionID);
                         }
 
@@ -784,8 +785,8 @@ namespace FASTER.Business.Inventory
                             foreach (TransactionOtherChargeInfo transactionOtherChargeInfo in transactionOtherChargeInfoList)
                             {
                                 // Charge tax is prorated by the transferred quantity over the
-                                // receipt quantity; qtyForIn stays 0 when there is no receipt
-                                // link.
+                                // receipt quantity; with no receipt link the row's own
+                                // quantity is used.
                                 otherChargesCost = otherChargesCost + ((transactionOtherChargeInfo.UnitCost * transactionInfo.Qty) + ((transactionOtherChargeInfo.TaxCost / qtyForIn) * transactionInfo.Qty));
                                 otherChargesCostWithoutTax = otherChargesCostWithoutTax + transactionOtherChargeInfo.UnitCost;
                             }
@@ -979,15 +980,18 @@ namespace FASTER.Business.Inventory
 
                 if (insertInventoryTransactionStatus == InventoryTransactionStatus.In)
                 {
+                    shipping = transaction.Shipping * remainingQty / transaction.Qty;
+                    taxCost = transaction.TaxCost * remainingQty / transaction.Qty;
+
                     if (costingMethod == CostingMethodType.MovingAverage)
                     {
-                        // For the In path the full layer shipping and tax are passed, not a
-                        // prorated share, unlike the Out path below.
-                        AddAvgInTransaction(insertInventoryTransactionType, partID, referenceID, remainingQty, transaction.UnitCost, transaction.Shipping, transaction.TaxCost, transaction.TransactionID, transaction.ReceiptTransactionID, utcTransactionDate);
+                        // For the In path the prorated share of the row's shipping and tax is
+                        // passed, as on the Out path below.
+                        AddAvgInTransaction(insertInventoryTransactionType, partID, referenceID, remainingQty, transaction.UnitCost, shipping, taxCost, transaction.TransactionID, transaction.ReceiptTransactionID, utcTransactionDate);
                     }
                     else
                     {
-                        newTransactionList.AddTransaction(insertInventoryTransactionType, partID, referenceID, remainingQty, transaction.UnitCost, transaction.Shipping, transaction.TaxCost, insertInventoryTransactionStatus, transaction.TransactionID, transaction.ReceiptTransactionID == null ? transaction.TransactionID : transaction.ReceiptTransactionID, utcTransactionDate);
+                        newTransactionList.AddTransaction(insertInventoryTransactionType, partID, referenceID, remainingQty, transaction.UnitCost, shipping, taxCost, insertInventoryTransactionStatus, transaction.TransactionID, transaction.ReceiptTransactionID == null ? transaction.TransactionID : transaction.ReceiptTransactionID, utcTransactionDate);
                     }
                 }
                 else
@@ -1053,9 +1057,9 @@ namespace FASTER.Business.Inventory
                 }
                 else
                 {
-                    // The Out path records the full layer shipping and tax; the prorated values
-                    // worked out above are used only for In.
-                    newTransactionList.AddTransaction(insertInventoryTransactionType, partID, referenceID, remainingQty, transaction.UnitCost, transaction.Shipping, transaction.TaxCost, insertInventoryTransactionStatus, transaction.TransactionID, transaction.ReceiptTransactionID == null ? transaction.TransactionID : transaction.ReceiptTransactionID, utcTransactionDate);
+                    // The Out path records the prorated values worked out above, as the In path
+                    // does.
+                    newTransactionList.AddTransaction(insertInventoryTransactionType, partID, referenceID, remainingQty, transaction.UnitCost, shipping, taxCost, insertInventoryTransactionStatus, transaction.TransactionID, transaction.ReceiptTransactionID == null ? transaction.TransactionID : transaction.ReceiptTransactionID, utcTransactionDate);
                 }
 
                 if (adjustQty == 0)
@@ -1305,7 +1309,7 @@ namespace FASTER.Business.Inventory
                             }
                             else
                             {
-                                foreach (TransactionOtherCharge transactionOtherCharge in transactionOtherChargeList)
+                                foreach (TransactionOtherCharge transactionOtherCharge in transactionOtherChargeList.ToList())
                                 {
                                     bool isUpdated = false;
                                     foreach (TransactionOtherCharge avgTransactionOtherCharge in avgTransactionOtherChargeList)
@@ -1323,10 +1327,8 @@ namespace FASTER.Business.Inventory
                                     if (!isUpdated)
                                     {
                                         transactionOtherChargeList.Remove(transactionOtherCharge);
-                                        // Stops after the first removal, because a CSLA list
-                                        // cannot be modified while it is being enumerated; any
-                                        // later unmatched entry stays.
-                                        break;
+                                        // The loop walks a copy of the list, so every
+                                        // unmatched entry can be removed here.
                                     }
                                 }
                             }
@@ -1943,12 +1945,13 @@ namespace FASTER.Business.Inventory
                     // ReturnQuantity must be non-zero; the unit-price difference is spread over
                     // it.
                     returnInventory.UnitPrice += GetDifferenceInCost(oldUnitCost, newUnitCost) / returnInventory.ReturnQuantity;
-                    // The accumulators are reset per return record; oldUnitCost and newUnitCost
-                    // are not reset and keep growing across records.
+                    // The accumulators are reset per return record.
                     newShippingCost = 0.00M;
                     newTaxCost = 0.00M;
                     oldShippingCost = 0.00M;
                     oldTaxCost = 0.00M;
+                    oldUnitCost = 0.00M;
+                    newUnitCost = 0.00M;
                 }
             }
             returnInventoryList.Save();
@@ -2517,7 +2520,8 @@ namespace FASTER.Business.Inventory
                         // separately and appended after the existing types have been normalised.
                         if (localTransactionOtherChargeList.Any(item => item.TransactionID == transactionID && item.OtherChargeTypeID == transactionOtherCharge.OtherChargeTypeID))
                         {
-                            localTransactionOtherChargeList[0].UnitCost = localTransactionOtherChargeList[0].UnitCost + (transactionOtherCharge.UnitCost * averageTransaction.Qty) / totalOtherChargeQty;
+                            TransactionOtherCharge localTransactionOtherCharge = localTransactionOtherChargeList.First(item => item.TransactionID == transactionID && item.OtherChargeTypeID == transactionOtherCharge.OtherChargeTypeID);
+                            localTransactionOtherCharge.UnitCost = localTransactionOtherCharge.UnitCost + (transactionOtherCharge.UnitCost * averageTransaction.Qty) / totalOtherChargeQty;
                         }
                         else
                         {
@@ -2799,8 +2803,7 @@ namespace FASTER.Business.Inventory
                 }
                 else
                 {
-                    // A backward loop, so removing by index is safe; still, only the first
-                    // unmatched charge is removed.
+                    // A backward loop, so removing by index is safe.
                     for (int i = receiveLineitemTransactionOtherChargeList.Count - 1; i >= 0; i--)
                     {
                         isUpdated = false;
@@ -2819,7 +2822,6 @@ namespace FASTER.Business.Inventory
                         if (!isUpdated)
                         {
                             receiveLineitemTransactionOtherChargeList.Remove(receiveLineitemTransactionOtherChargeList[i]);
-                            break;
                         }
                     }
                 }
