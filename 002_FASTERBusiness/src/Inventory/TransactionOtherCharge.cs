@@ -300,6 +300,7 @@ namespace FASTER.Business.Inventory
             cmd.Parameters.Add(ctx.CreateParameter("@p_OtherChargeTypeID", ReadProperty(OtherChargeTypeIDProperty)));
             cmd.Parameters.Add(ctx.CreateParameter("@p_UnitCost", ReadProperty(UnitCostProperty)));
             cmd.Parameters.Add(ctx.CreateParameter("@p_TaxCost", ReadProperty(TaxCostProperty)));
+            cmd.Parameters.Add(ctx.CreateParameter("@p_Qty", ReadProperty(QtyProperty)));
         }
 
         #endregion
