@@ -30,9 +30,12 @@ namespace FASTER.Business
                 if (labHours >= 0 && startDateTime != DateTime.MinValue && endDateTime != DateTime.MinValue)
                 {
                     TimeSpan ts = endDateTime.Subtract(startDateTime);
-                    // An exact decimal comparison: 08:00 to 09:30 gives 1.5 hours, and 1.5 passes
-                    // while 1.50001 fails.
-                    if (labHours != (decimal)ts.TotalHours)
+                    // The span is rounded to the decimal places entered (at least two), then
+                    // compared exactly: 08:00 to 09:30 gives 1.5 hours, and 1.5 passes while
+                    // 1.50001 fails; 08:00 to 09:20 gives 1.33, so 1.33 passes while 1 fails.
+                    int scale = Math.Max((decimal.GetBits(labHours)[3] >> 16) & 0xFF, 2);
+                    decimal spanHours = Math.Round((decimal)ts.Ticks / TimeSpan.TicksPerHour, scale, MidpointRounding.AwayFromZero);
+                    if (labHours != spanHours)
                     {
                         context.AddErrorResult(InputProperties[0], ImportStringResources.LaborHoursValidation);
                     }
