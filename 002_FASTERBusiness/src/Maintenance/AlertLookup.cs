@@ -299,6 +299,8 @@ namespace FASTER.Business.Maintenance
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.AlertLookupNew, this);
 
                     LoadProperty(AlertCodeIDProperty, (int)cmd.Parameters["@p_AlertCodeID"].Value);
+                    LoadProperty(CreatedDateProperty, (DateTime)cmd.Parameters["@p_CreatedDate"].Value);
+                    LoadProperty(ModifiedDateProperty, ReadProperty(CreatedDateProperty));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
