@@ -310,11 +310,12 @@ END //
 
 CREATE PROCEDURE AlertNotificationMessageUpdate(
     IN p_AlertNotificationMessageID INT, IN p_AlertCodeID INT, IN p_AutoEmailTemplateBodyID INT, IN p_Message LONGTEXT,
-    IN p_ModifiedUserID INT, IN p_ModifiedDate DATETIME)
+    IN p_ModifiedUserID INT, INOUT p_ModifiedDate DATETIME)
 BEGIN
+    SET p_ModifiedDate = UTC_TIMESTAMP();
     UPDATE maint.AlertNotificationMessage
        SET AlertCodeID = p_AlertCodeID, AutoEmailTemplateBodyID = NULLIF(p_AutoEmailTemplateBodyID, 0),
-           Message = p_Message, ModifiedUserID = COALESCE(p_ModifiedUserID, 0), ModifiedDate = UTC_TIMESTAMP()
+           Message = p_Message, ModifiedUserID = COALESCE(p_ModifiedUserID, 0), ModifiedDate = p_ModifiedDate
      WHERE AlertNotificationMessageID = p_AlertNotificationMessageID;
 END //
 

@@ -243,6 +243,9 @@ namespace FASTER.Business.Maintenance
                     this.SetParameters(cm, cmd);
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.AlertNotificationMessageNew, this);
 
+                    this.LoadProperty(AlertNotificationMessageIDProperty, (int)cmd.Parameters["@p_AlertNotificationMessageID"].Value);
+                    this.LoadProperty(CreatedDateProperty, (DateTime)cmd.Parameters["@p_CreatedDate"].Value);
+                    this.LoadProperty(ModifiedDateProperty, this.ReadProperty(CreatedDateProperty));
                     this.LoadProperty(AlertCodeIDProperty, (int)cmd.Parameters["@p_AlertCodeID"].Value);
                     // Taken after the insert's fields are loaded, for the same reason as in
                     // update.
@@ -266,6 +269,7 @@ namespace FASTER.Business.Maintenance
                     this.LoadProperty(ModifiedUserIDProperty, (((ZENNOTIAIdentity)Csla.ApplicationContext.User.Identity).UserId));
                     cmd.Parameters.Add(cm.CreateParameter("@p_AlertNotificationMessageID", this.ReadProperty(AlertNotificationMessageIDProperty)));
                     this.SetParameters(cm, cmd);
+                    cmd.Parameters["@p_ModifiedDate"].Direction = ParameterDirection.InputOutput;
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.AlertNotificationMessageUpdate, this);
 
                     // The update procedure hands back the modified date through this parameter. It
