@@ -169,7 +169,7 @@ END //
 CREATE PROCEDURE AlertRepairMappingUpdate(
     IN p_AlertMappingID INT, IN p_ContextInfo VARCHAR(255), IN p_AlertCodeID INT, IN p_RepairGroupID INT,
     IN p_RepairGroupComponentID INT, IN p_RepairGroupComponentActionID INT, IN p_RepairReasonID INT,
-    IN p_RepairScheduleID INT, IN p_IsBillable BOOLEAN, IN p_ModifiedUserID INT, IN p_ModifiedDate DATETIME)
+    IN p_RepairScheduleID INT, IN p_IsBillable BOOLEAN, IN p_ModifiedUserID INT, INOUT p_ModifiedDate DATETIME)
 BEGIN
     SET p_ModifiedDate = UTC_TIMESTAMP();
     UPDATE maint.AlertRepairMapping

@@ -403,6 +403,8 @@ namespace FASTER.Business.Maintenance
                 Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.AlertMappingNew, this);
 
                 LoadProperty<int>(AlertMappingIDProperty, (int)cmd.Parameters["@p_AlertMappingID"].Value);
+                LoadProperty<DateTime>(CreatedDateProperty, (DateTime)cmd.Parameters["@p_CreatedDate"].Value);
+                LoadProperty<DateTime>(ModifiedDateProperty, ReadProperty<DateTime>(CreatedDateProperty));
 
                 // Update Crc Token.
                 LoadProperty<uint>(Crc32Property, Function.GetChecksum(this.FieldManager));
@@ -429,6 +431,7 @@ namespace FASTER.Business.Maintenance
                     cmd.Parameters.Add(ctx.CreateParameter("@p_ContextInfo", Csla.ApplicationContext.User.Identity.Name));
 
                     SetParameters(ctx, cmd);
+                    cmd.Parameters["@p_ModifiedDate"].Direction = ParameterDirection.InputOutput;
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.AlertMappingUpdate, this);
 
