@@ -886,7 +886,7 @@ namespace FASTER.Business.Maintenance
                                     // When every issued unit has come back, the warranty and its
                                     // date cycle are deleted. Otherwise the warranty's InQty is
                                     // reduced by this save's returns.
-                                    if (Qty == TotalReturnToInventoryQty + TotalReturnToVendorQty)
+                                    if (Qty == TotalReturnToInventoryQty + CurrentReturnToInventoryQty + TotalReturnToVendorQty + CurrentReturnToVendorQty)
                                     {
                                         IssueWarranty.Delete();
 
@@ -1139,10 +1139,9 @@ namespace FASTER.Business.Maintenance
                     // for VendorReturn we set ReturnID Instead of RepairId
                     if (ReadProperty<int>(ReturnIDProperty) > 0)
                     {
-                        // This branch moves CurrentReturnToVendorQty even though it was entered on
-                        // an inventory return.
+                        // This branch moves CurrentReturnToInventoryQty and records the ReturnID.
                         TransactionHelper.UpdateOutTransactionQty(ReadProperty<int>(PartsIssueIDProperty), ReadProperty<int>(PartIDProperty),
-                    ReadProperty<decimal>(CurrentReturnToVendorQtyProperty), InventoryTransactionType.PartIssue, InventoryTransactionType.PartIssueReturned,
+                    ReadProperty<decimal>(CurrentReturnToInventoryQtyProperty), InventoryTransactionType.PartIssue, InventoryTransactionType.PartIssueReturned,
                     InventoryTransactionStatus.Complete, ReadProperty<DateTime>(ReturnedDateProperty),
                     ReadProperty<int>(ReturnIDProperty));
                     }
