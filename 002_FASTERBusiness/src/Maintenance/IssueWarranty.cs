@@ -368,10 +368,10 @@ namespace FASTER.Business.Maintenance
                         // The new key comes back through the output parameter. It must be loaded
                         // before UpdateChildren so that the children are saved against the new ID.
                         LoadProperty(IssueWarrantyIDProperty, (int)cmd.Parameters["@p_IssueWarrantyID"].Value);
-                        // The checksum is recomputed before the children are saved, so it reflects
+                        // The checksum is recomputed after the children are saved, so it reflects
                         // the state right after the insert.
-                        LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                         UpdateChildren();
+                        LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                     }
                 }
             }
@@ -507,6 +507,7 @@ namespace FASTER.Business.Maintenance
                     cmd.Parameters.Add(ctx.CreateParameter("@p_ContextInfo", ApplicationContext.User.Identity.Name));
                     SetParameters(ctx, cmd);
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.IssueWarrantyUpdate, this);
+                    UpdateChildren();
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
@@ -696,9 +697,8 @@ namespace FASTER.Business.Maintenance
                         cmd.Parameters.Add(ctx.CreateParameter("@p_VendorID", _VendorID));
                         cmd.Parameters.Add(ctx.CreateParameter("@p_PartID", _PartID));
                         var tmp = cmd.ExecuteScalar();
-                        // A null scalar leaves the default date in place. A DBNull result is not
-                        // null, so the cast below would throw on it.
-                        if (tmp != null)
+                        // A null or DBNull scalar leaves the default date in place.
+                        if (tmp != null && tmp != DBNull.Value)
                             _ExpireDate = (DateTime)tmp;
                     }
                 }
