@@ -90,7 +90,8 @@ namespace FASTER.Business.Maintenance
                 {
                     using (BypassPropertyChecks)
                     {
-                        cmd.Parameters.Add(ctx.CreateOutParameter("@p_PartRequestIssueID", System.Data.DbType.Int32));
+                        var idParameter = ctx.CreateOutParameter("@p_PartRequestIssueID", System.Data.DbType.Int32);
+                        cmd.Parameters.Add(idParameter);
                         cmd.Parameters.Add(ctx.CreateParameter("@p_PartRequestID", PartRequestID));
                         cmd.Parameters.Add(ctx.CreateParameter("@p_PartIssueID", PartsIssueID));
                         // ReadProperty passes PartFillID as it stands, null included.
@@ -99,6 +100,7 @@ namespace FASTER.Business.Maintenance
                         // The failure message is MaintNoteNew, not a message specific to this
                         // object.
                         Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.MaintNoteNew, this);
+                        PartRequestIssueID = Convert.ToInt32(idParameter.Value);
                     }
                 }
             }
