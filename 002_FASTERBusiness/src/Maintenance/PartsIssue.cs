@@ -1150,7 +1150,8 @@ namespace FASTER.Business.Maintenance
                                     // date and meter cycles are deleted. Otherwise the warranty
                                     // quantity drops by this save's returns. For example, InQty 5
                                     // with 2 returned now gives 3.
-                                    if (ReadProperty(QtyProperty) == (ReadProperty(TotalReturnToInventoryQtyProperty) + ReadProperty(TotalReturnToVendorQtyProperty)))
+                                    if (ReadProperty(QtyProperty) == (ReadProperty(TotalReturnToInventoryQtyProperty) + ReadProperty(CurrentReturnToInventoryQtyProperty)
+                                        + ReadProperty(TotalReturnToVendorQtyProperty) + ReadProperty(CurrentReturnToVendorQtyProperty)))
                                     {
                                         ReadProperty(IssueWarrantyProperty).Delete();
 
