@@ -136,7 +136,7 @@ namespace FASTER.Business.Maintenance
         #region Save Override
         public new RepairRelation Save()
         {
-            if (IsNew && !CanAddObject())
+            if (!CanAddObject())
                 throw new SecurityException(string.Format(ExceptionResources.ObjectAddNotAllowed, typeof(RepairRelation).Name));
             return base.Save();
         }
