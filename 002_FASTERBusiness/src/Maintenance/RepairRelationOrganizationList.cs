@@ -91,8 +91,8 @@ namespace FASTER.Business.Maintenance
             {
                 if (string.Equals(repairRelationOrganization.Organization, organization))
                 {
-                    // Delete marks the item; the database row goes only when the list is saved.
-                    repairRelationOrganization.Delete();
+                    // Removing marks the item deleted; the database row goes only when the list is saved.
+                    base.Remove(repairRelationOrganization);
                     break;
                 }
             }
