@@ -452,6 +452,7 @@ namespace FASTER.Business.Maintenance.ServicePlanner
                     // Contacts are saved only after the new ID is known, because each contact row
                     // is keyed by the appointment ID.
                     ReadProperty(CustomerAppointmentContactListProperty).Update(ReadProperty(CustomerAppointmentIDProperty));
+                    RefreshCrc32();
                 }
             }
         }
@@ -495,6 +496,7 @@ namespace FASTER.Business.Maintenance.ServicePlanner
                     // Pending contact adds, edits and deletes are written with the same
                     // appointment ID, inside the same transaction.
                     ReadProperty(CustomerAppointmentContactListProperty).Update(ReadProperty(CustomerAppointmentIDProperty));
+                    RefreshCrc32();
                 }
             }
         }
@@ -562,13 +564,33 @@ namespace FASTER.Business.Maintenance.ServicePlanner
         }
 
         /// <summary>
+        /// Takes the checksum of the stored row, computed the same way as on load.
+        /// </summary>
+        private void RefreshCrc32()
+        {
+            using (var cn = ZennotiaConnectionManager.GetMultiTennantManager(null))
+            {
+                using (var cmd = cn.CreateCommand(System.Data.CommandType.StoredProcedure, "maint.CustomerAppointmentGet"))
+                {
+                    cmd.Parameters.Add(cn.CreateParameter("@p_CustomerAppointmentID", ReadProperty(CustomerAppointmentIDProperty)));
+
+                    using (var rdr = new SafeDataReader(cmd.ExecuteReader(true)))
+                    {
+                        if (rdr.Read())
+                            LoadProperty(Crc32Property, new CustomerAppointment(rdr).Crc32);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
         /// Rejects a change of date, shop or status when the vehicle already has another
         /// appointment overlapping the new time window.
         /// </summary>
         private void CheckUpdate()
         {
-            ChangeState changeState = Function.GetChangeState(ReadProperty(OriginalCustomerAppointmentDateTimeProperty), CustomerAppointmentDateTime,
-                                                               ReadProperty(OriginalMaintShopIDProperty), MaintShop,
+            ChangeState changeState = Function.GetChangeState(ReadProperty(OriginalCustomerAppointmentDateTimeProperty), ReadProperty(CustomerAppointmentDateTimeProperty),
+                                                               ReadProperty(OriginalMaintShopIDProperty), ReadProperty(MaintShopIDProperty),
                                                                ReadProperty(OriginalCustomerAppointmentStatusIDProperty), CustomerAppointmentStatusID);
 
             // An unchanged appointment is never checked for overlap, so saving it again cannot
@@ -611,9 +633,9 @@ namespace FASTER.Business.Maintenance.ServicePlanner
             LoadProperty(OrganizationDescExProperty, string.Format("{0} [{1}]", ReadProperty(OrganizationDescProperty), ReadProperty(AssetOrganizationProperty)));
             LoadProperty(MaintShopDescExProperty, string.Format("{0} [{1}]", ReadProperty(MaintShopDescProperty), ReadProperty(MaintShopProperty)));
 
-            LoadProperty(OriginalCustomerAppointmentDateTimeProperty, ReadProperty(OriginalCustomerAppointmentDateTimeProperty));
-            LoadProperty(OriginalCustomerAppointmentStatusIDProperty, ReadProperty(OriginalCustomerAppointmentStatusIDProperty));
-            LoadProperty(OriginalMaintShopIDProperty, ReadProperty(OriginalMaintShopIDProperty));
+            LoadProperty(OriginalCustomerAppointmentDateTimeProperty, ReadProperty(CustomerAppointmentDateTimeProperty));
+            LoadProperty(OriginalCustomerAppointmentStatusIDProperty, ReadProperty(CustomerAppointmentStatusIDProperty));
+            LoadProperty(OriginalMaintShopIDProperty, ReadProperty(MaintShopIDProperty));
             LoadProperty(LastNotifiedDateProperty, rdr.GetDateTime("LastNotifiedDate"));
 
             // Loading the contacts runs a separate query for every appointment that is read,
