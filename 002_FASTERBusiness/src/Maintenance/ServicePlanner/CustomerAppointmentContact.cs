@@ -111,6 +111,9 @@ namespace FASTER.Business.Maintenance.ServicePlanner
           // CheckRowsAffected is given the result of the insert together with this object, so the
           // failure can name it.
           Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.CustomerAppointmentContactNew, this);
+
+          LoadProperty(CustomerAppointmentIDProperty, customerAppointmentID);
+          MarkOld();
         }
           
       }
