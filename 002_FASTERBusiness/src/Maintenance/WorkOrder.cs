@@ -850,10 +850,11 @@ namespace FASTER.Business.Maintenance
                     // of the next concurrency comparison.
                     LoadProperty(ModifiedDateProperty, (DateTime)(cmd.Parameters["@p_ModifiedDate"].Value));
                     UpdateChildren();
-                    LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                     // Must follow the main update. It relies on OriginalStatus still holding the
-                    // loaded value, since nothing here refreshes it.
+                    // loaded value, which is refreshed only after the downtime is updated.
                     UpdateDowntime();
+                    LoadProperty(OriginalStatusProperty, ReadProperty(StatusProperty));
+                    LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
                 // Clears the connection cached under "conn" so a later operation does not reuse
                 // it.
