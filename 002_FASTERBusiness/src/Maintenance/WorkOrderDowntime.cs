@@ -273,6 +273,7 @@ namespace FASTER.Business.Maintenance
                 using (var cmd = ctx.CreateCommand(CommandType.StoredProcedure, "Maint.WorkOrderDowntimeUpdate"))
                 {
                     cmd.Parameters.Add(ctx.CreateParameter("@p_WorkOrderDowntimeID", ReadProperty(WorkOrderDowntimeIDProperty)));
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_WorkOrderStatusID", ReadProperty(WorkOrderStatusIDProperty)));
 
                     SetParameters(ctx, cmd);
 
