@@ -172,6 +172,7 @@ namespace FASTER.Business.Maintenance
             LoadProperty(MaxLimitProperty, rdr.GetInt32("MaxLimit"));
             LoadProperty(AssetMeterIDProperty, rdr.GetInt32("MeterID"));
             LoadProperty(NewReadingProperty, rdr.GetInt32("Reading"));
+            LoadProperty(NewTransactionDateProperty, rdr.GetDateTime("TransactionDate"));
             LoadProperty(MeterTransactionIDProperty, rdr.GetInt32("MeterTransactionID"));
             LoadProperty(MeterSourceIDProperty, rdr.GetInt32("MeterSourceID"));
             LoadProperty(TransactionDateProperty, rdr.GetDateTime("TransactionDate"));
