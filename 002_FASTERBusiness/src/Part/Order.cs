@@ -627,11 +627,13 @@ namespace FASTER.Business.Part
                     // The new ID comes back as an output parameter. It must be loaded before
                     // UpdateChildren, so line items are saved against the new order.
                     LoadProperty<int>(OrderIDProperty, (int)cmd.Parameters["@p_OrderID"].Value);
+                    LoadProperty<DateTime>(CreatedDateProperty, (DateTime)cmd.Parameters["@p_CreatedDate"].Value);
+                    LoadProperty<DateTime>(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
 
                     // Line items are saved inside the same transaction scope as the order row, so
                     // a failure in either rolls back both.
                     UpdateChildren();
-                    LoadProperty<UInt32>(Crc32Property, Function.GetChecksum(FieldManager));
+                    LoadProperty<UInt32>(Crc32Property, GetStoredChecksum());
                     Logger.Bug("Update Crc32: {0}", ReadProperty(Crc32Property));
 
                 }
@@ -665,9 +667,11 @@ namespace FASTER.Business.Part
                         SetValues(CCGconnection, cmd);
                         cmd.Parameters.Add(CCGconnection.CreateParameter("@p_OrderID", OrderID));
                         Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.PartOrderUpdate, this);
-                        // The checksum is taken again after the save, so this instance can be
-                        // saved again without failing its own concurrency check.
-                        LoadProperty<UInt32>(Crc32Property, Function.GetChecksum(FieldManager));
+                        LoadProperty<DateTime>(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                        // The checksum is taken again after the save, from the stored order as the
+                        // concurrency check reads it, so this instance can be saved again without
+                        // failing its own concurrency check.
+                        LoadProperty<UInt32>(Crc32Property, GetStoredChecksum());
                         Logger.Bug("Update Crc32: {0}", Crc32);
                     }
                 }
@@ -710,6 +714,8 @@ namespace FASTER.Business.Part
         {
             using (ZennotiaConnectionManager CCGconnection = ZennotiaConnectionManager.GetMultiTennantManager())
             {
+                if (ReadProperty<OrderLineItemList>(OrderLineItemListProperty) == null)
+                    DataPortal_Fetch(new DoubleCriteria<int, bool>(criteria, true));
                 CheckConcurrency(criteria);
                 // Line items are removed first, because the order row cannot be deleted while
                 // child rows still refer to it. The concurrency check comes before both.
@@ -740,6 +746,28 @@ namespace FASTER.Business.Part
 
         private void CheckUpdate()
         {
+        }
+
+        /// <summary>
+        /// The checksum of the stored order and its line items, built as CheckConcurrency builds
+        /// it, so names, dates and line item values filled in by the database are covered.
+        /// </summary>
+        private UInt32 GetStoredChecksum()
+        {
+            using (ZennotiaConnectionManager CCGconnection = ZennotiaConnectionManager.GetMultiTennantManager())
+            {
+                using (CommandWrapper cmd = CCGconnection.CreateCommand(CommandType.StoredProcedure, "Inventory.OrderGet"))
+                {
+                    cmd.Parameters.Add(CCGconnection.CreateParameter("@p_OrderID", ReadProperty<int>(OrderIDProperty)));
+
+                    using (NullableDataReader rdr = new NullableDataReader(cmd.ExecuteReader()))
+                    {
+                        if (rdr.Read())
+                            return new Order(rdr).Crc32;
+                    }
+                }
+            }
+            return ReadProperty<UInt32>(Crc32Property);
         }
         
         private void CheckExists(Boolean exists, DbConnection conn, int orderID)
