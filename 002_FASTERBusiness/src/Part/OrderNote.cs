@@ -302,6 +302,15 @@ namespace FASTER.Business.Part
         {
             using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager())
             {
+                using (CommandWrapper getCmd = ctx.CreateCommand(CommandType.StoredProcedure, "Inventory.OrderNoteGet"))
+                {
+                    getCmd.Parameters.Add(ctx.CreateParameter("@p_OrderNoteID", criteria));
+                    using (NullableDataReader dr = new NullableDataReader(getCmd.ExecuteReader()))
+                    {
+                        if (dr.Read())
+                            LoadProperty(OrderIDProperty, dr.GetInt32("OrderID"));
+                    }
+                }
                 using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "Inventory.OrderNoteDelete"))
                 {
                     cmd.Parameters.Add(ctx.CreateParameter("@p_OrderNoteID", criteria));
