@@ -113,7 +113,7 @@ namespace FASTER.Business.Part
         }
 
         /// <summary>
-        /// The charge's total as loaded, rounded to 3 places: qty 2 at 10.00 plus 1.50 tax gives
+        /// The charge's total as loaded or last saved, rounded to 3 places: qty 2 at 10.00 plus 1.50 tax gives
         /// 21.500. Saves and deletes take this amount back off the account before adding the new
         /// one.
         /// </summary>
@@ -371,6 +371,7 @@ namespace FASTER.Business.Part
                                 cc = cc.Save();
                             }
                         }                                            
+                        LoadProperty<decimal>(OldOrderOtherChargeTotalProperty, GetOtherChargeTotal(parent));
                     }
                 }
             }
@@ -441,6 +442,8 @@ namespace FASTER.Business.Part
                             cc = cc.Save();
                         }
                     }
+
+                    LoadProperty<decimal>(OldOrderOtherChargeTotalProperty, GetOtherChargeTotal(parent));
                     
                 }
             }
@@ -642,7 +645,7 @@ namespace FASTER.Business.Part
                 if (OldOrderQtyTotal != 0M && OldOtherChargeTaxCost != 0M)
                 {
                     // Get 1 qty tax amount.
-                    decimal singleItemTaxCost = TaxCost / OldOrderQtyTotal;
+                    decimal singleItemTaxCost = OldOtherChargeTaxCost / OldOrderQtyTotal;
                     // Scales the tax to the new quantity. Loaded tax 1.50 on qty 2 gives 0.75
                     // each, so qty 3 gives 2.250. The old quantity stays the same, so calling this
                     // again gives the same result.
