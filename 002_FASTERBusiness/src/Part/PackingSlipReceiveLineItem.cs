@@ -338,7 +338,7 @@ namespace FASTER.Business.Part
             Logger.Bug("this: {0} {1} {2}", this, ReceiveLineItemID, Crc32);
             // A checksum mismatch means the stored row no longer matches the values this object
             // loaded, so the delete is refused with a ConcurrencyException.
-            if (ReadProperty(Crc32Property).Equals(current.Crc32).Equals(false))
+            if (!IsNew && ReadProperty(Crc32Property).Equals(current.Crc32).Equals(false))
             {
                 throw new DataPortalException(string.Format(StringResources.ConcurrencyException, "PackingSlip ReceiveLineItem"), this);
             }
