@@ -598,6 +598,9 @@ namespace FASTER.Business.Part {
             LoadProperty(PartNameProperty, rdr.GetString("PartName"));
             LoadProperty(PartTypeIDProperty, rdr.GetInt32("PartTypeID"));
             LoadProperty(PartStockTypeIDProperty, rdr.GetInt32("PartStockTypeID"));
+            LoadProperty(UnitOfOrderProperty, rdr.GetInt32("UnitOfOrder"));
+            LoadProperty(UnitOfIssueProperty, rdr.GetInt32("UnitOfIssue"));
+            LoadProperty(UnitMultiplierProperty, rdr.GetInt32("UnitMultiplier"));
             LoadProperty(PartCategoryProperty, rdr.GetNullableString("PartCategory"));
             LoadProperty(VendorIDProperty, rdr.GetNullableInt32("VendorID"));
             LoadProperty(AccountIDProperty, rdr.GetNullableInt32("AccountID"));
@@ -608,6 +611,7 @@ namespace FASTER.Business.Part {
             LoadProperty(IsCycleDoneProperty, rdr.GetBoolean("IsCycleDone"));
             LoadProperty(BinLocationProperty, rdr.GetNullableString("BinLocation"));
             LoadProperty(AlternateLocationProperty, rdr.GetNullableString("AlternateLocation"));
+            LoadProperty(MarkupProperty, rdr.GetDecimal("Markup"));
             // Crc32 is computed only after every other field is loaded, so the checksum covers the
             // values just read. Moving this line up would hash a half-filled object, and the
             // delete-time concurrency check would then always fail.
