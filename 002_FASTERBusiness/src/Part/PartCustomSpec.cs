@@ -558,13 +558,16 @@ namespace FASTER.Business.Part
         {
             // Move all items to deleted queue
             foreach (PartCustomSpec item in this)
+            {
+                item.Delete();
                 DeletedList.Add(item);
-     
-            DeletedList.Clear();
+            }
 
             // Save all items
-            foreach (PartCustomSpec item in this)
+            foreach (PartCustomSpec item in DeletedList)
                 item.Save();
+     
+            DeletedList.Clear();
         }
 
     }
