@@ -577,10 +577,19 @@ namespace FASTER.Business.Part
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.PartIdentificationUpdate, this);
 
-                    // The checksum is recomputed from the saved field values so that a second save
-                    // of this same object passes the concurrency check against the row it has just
-                    // written.
-                    this.LoadProperty<uint>(Crc32Property, Function.GetChecksum(this.FieldManager));
+                    // The checksum is taken from a fresh read of the saved row, built the same way
+                    // as in the concurrency check, so that a second save of this same object passes
+                    // the concurrency check against the row it has just written.
+                    using (var getCmd = ctx.CreateCommand(CommandType.StoredProcedure, "Inventory.PartIdentificationGet"))
+                    {
+                        getCmd.Parameters.Add(ctx.CreateParameter("@p_PartID", ReadProperty(PartIDProperty)));
+                        using (var dr = new FASTER.Application.Common.NullableDataReader(getCmd.ExecuteReader(true)))
+                        {
+                            if (dr.Read()) { this.LoadProperty<uint>(Crc32Property, new PartIdentification(dr).Crc32); }
+                        }
+                    }
+                    LoadProperty<string>(OriginalPartNumberProperty, ReadProperty(PartNumberProperty));
+                    LoadProperty<string>(OriginalStoreroomProperty, ReadProperty(StoreroomProperty));
                     
                     // Usage rows are saved after the part row, inside the same transaction, so a
                     // failure in either rolls back both.
@@ -667,8 +676,8 @@ namespace FASTER.Business.Part
             LoadProperty<bool>(IsCycleDoneProperty, dr.GetBoolean("IsCycleDone"));
             LoadProperty<int>(CycleNumberProperty, dr.GetInt32("CycleNumber"));
             // The original part number and storeroom are captured here, after the current values
-            // are loaded, and never set again; they are the baseline for the duplicate check on
-            // save.
+            // are loaded, and refreshed after each successful update; they are the baseline for
+            // the duplicate check on save.
             LoadProperty<string>(OriginalPartNumberProperty, ReadProperty(PartNumberProperty));
             LoadProperty<string>(OriginalStoreroomProperty, ReadProperty(StoreroomProperty));
             LoadProperty<string>(FileNameProperty, dr.GetNullableString("FileName"));
