@@ -173,7 +173,7 @@ namespace FASTER.Business.Part
         public new PartList Save()
         {
             // The checks run in order: delete, then add, then edit. The edit check applies to
-            // every save, so deleting or inserting also needs the add permission that
+            // every save except a delete, so inserting also needs the add permission that
             // CanEditObject checks.
             if (IsDeleted && !CanDeleteObject())
             {
@@ -185,7 +185,7 @@ namespace FASTER.Business.Part
                 throw new SecurityException(string.Format(ExceptionResources.ObjectAddNotAllowed, "PartList"));
             }
 
-            if (!CanEditObject())
+            if (!IsDeleted && !CanEditObject())
             {
                 throw new SecurityException(string.Format(ExceptionResources.ObjectUpdateNotAllowed, "PartList"));
             }
