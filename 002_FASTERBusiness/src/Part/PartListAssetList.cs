@@ -136,7 +136,7 @@ namespace FASTER.Business.Part
         #endregion
         /// <summary>
         /// Returns an empty string on success, or a message when the pair already exists in the
-        /// database for this component and association type, or in the saved part list.
+        /// database for this component and association type, or in the part list, saved or not.
         /// </summary>
         public string Add(int partListID, int assetID, int repairGroupComponentID, int associationTypeID)
         {
@@ -149,7 +149,8 @@ namespace FASTER.Business.Part
             // the two flags is ever true.
             if (!itemExistsInDatabase)
             {
-                itemExistsOnThisList =  CheckInsert(partListID, assetID);
+                itemExistsOnThisList =  CheckInsert(partListID, assetID)
+                    || this.Any(partAsset => Object.Equals(partAsset.PartListID, partListID) && Object.Equals(partAsset.AssetID, assetID));
                 if (!itemExistsOnThisList)
                 {
                     PartListAsset item = PartListAsset.NewChildPartListAsset();
