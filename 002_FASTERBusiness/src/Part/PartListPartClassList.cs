@@ -140,7 +140,7 @@ namespace FASTER.Business.Part
             exist =CheckInsert(partListID, classID, repairGroupComponentID, associationTypeID);
             if (!exist)
             {
-                singleItemlistExist = this.CheckInsert(partListID, classID);
+                singleItemlistExist = this.CheckInsert(partListID, classID) || this.Any(item => item.PartListID == partListID && item.ClassID == classID);
                 // The class is only added when neither check finds a row; otherwise the list is
                 // unchanged and a message says why.
                 if(!singleItemlistExist)
