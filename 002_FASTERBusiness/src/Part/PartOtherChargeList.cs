@@ -47,7 +47,7 @@ namespace FASTER.Business.Part
 
         /// <summary>
         /// Each charge is moved to the deleted list, that list is cleared, and then every item
-        /// still in the list is saved one at a time.
+        /// still in the list is marked for deletion and saved one at a time.
         /// </summary>
         internal void Delete()
         {
@@ -59,6 +59,7 @@ namespace FASTER.Business.Part
 
             foreach (FASTER.Business.Parts.PartDetail.PartOtherCharge tool in this)
             {
+                tool.Delete();
                 tool.Save();
             }
         }
