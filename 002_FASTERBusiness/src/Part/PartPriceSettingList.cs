@@ -65,8 +65,8 @@ namespace FASTER.Business.Part
         }
 
         /// <summary>
-        /// Moves every item into the deleted list, clears that list, then saves each item still
-        /// held in this list.
+        /// Moves every item into the deleted list, clears that list, then marks each item still
+        /// held in this list for deletion and saves it.
         /// </summary>
         internal void Delete()
         {
@@ -77,6 +77,7 @@ namespace FASTER.Business.Part
             DeletedList.Clear();
             foreach (PartPriceSetting item in this)
             {
+                item.Delete();
                 item.Save();
             }
         }
