@@ -216,7 +216,7 @@ namespace FASTER.Business.Part
             // Each rule is attached to one property, so it runs when that property changes or when
             // the whole object is checked. Changing LowLevel alone does not rerun this HighLevel
             // rule.
-            new CommonRules.Lambda(HighLevelProperty,
+            BusinessRules.AddRule(new CommonRules.Lambda(HighLevelProperty,
                 context =>
                 {
                     PartStockSetting target = (PartStockSetting)context.Target;
@@ -228,8 +228,9 @@ namespace FASTER.Business.Part
                     {
                         context.AddErrorResult(StringResources.ItemStockHighLevelValidate);
                     }
-                });
+                }));
 
+            // Built but not registered: with no reorder point (0) it would refuse every low level.
             new CommonRules.Lambda(LowLevelProperty,
                 context =>
                 {
@@ -244,7 +245,7 @@ namespace FASTER.Business.Part
                     }
                 });
 
-            new CommonRules.Lambda(AutoOrderProperty,
+            BusinessRules.AddRule(new CommonRules.Lambda(AutoOrderProperty,
                 context =>
                 {
                     PartStockSetting target = (PartStockSetting)context.Target;
@@ -255,9 +256,9 @@ namespace FASTER.Business.Part
                     {
                         context.AddErrorResult("The Stock High Level must be > 0.Auto Order is set to True.");
                     }
-                });
+                }));
 
-            new CommonRules.Lambda(OrderLeadTimeProperty, context =>
+            BusinessRules.AddRule(new CommonRules.Lambda(OrderLeadTimeProperty, context =>
             {
                 PartStockSetting target = (PartStockSetting)context.Target;
                 // A lead time of null or zero needs no unit. Any other value, including a negative
@@ -265,10 +266,10 @@ namespace FASTER.Business.Part
                 // with cycle ID 0 fails, and OrderLeadTime 0 with cycle ID 0 passes.
                 if (target.OrderLeadTime != null && target.OrderLeadTime != 0 && (target.OrderLeadTimeDateCycleID == null || target.OrderLeadTimeDateCycleID == 0))
                     context.AddErrorResult("Order lead time type is required.");
-            });
+            }));
 
 
-            new CommonRules.Lambda(MeanTimeFailureProperty, context =>
+            BusinessRules.AddRule(new CommonRules.Lambda(MeanTimeFailureProperty, context =>
             {
                 PartStockSetting target = (PartStockSetting)context.Target;
                 // This follows the same pattern as the lead time rule. A non-zero MeanTimeFailure
@@ -276,7 +277,7 @@ namespace FASTER.Business.Part
                 // in.
                 if (target.MeanTimeFailure != null && target.MeanTimeFailure != 0 && (target.MeanTimeFailureDateCycleID == null || target.MeanTimeFailureDateCycleID == 0))
                     context.AddErrorResult("Mean time failure type is required.");
-            });
+            }));
         }
         #endregion
 
