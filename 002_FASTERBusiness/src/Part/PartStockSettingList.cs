@@ -64,7 +64,7 @@ namespace FASTER.Business.Part
                 DeletedList.Add(wg);
             DeletedList.Clear();
 
-            foreach (PartStockSetting wg in this) wg.Save();
+            foreach (PartStockSetting wg in this) { wg.Delete(); wg.Save(); }
         }
         #endregion
 
