@@ -372,7 +372,7 @@ namespace FASTER.Business.Part
 
                     // Refreshes the checksum so a later delete of this same instance compares
                     // against the values just written.
-                    LoadProperty(Crc32Property, FieldManager.GetChecksum());
+                    LoadStoredChecksum(ReadProperty(PartIDProperty), ReadProperty(PartSubstituteIDProperty));
                 }
             }
         }
@@ -429,7 +429,7 @@ namespace FASTER.Business.Part
                     cmd.ExecuteNonQuery(true).CheckRowsAffected(true,
                         ExceptionResources.PartSubstituteUpdate, this);
 
-                    LoadProperty(Crc32Property, FieldManager.GetChecksum());
+                    LoadStoredChecksum(ReadProperty(PartIDProperty), ReadProperty(PartSubstituteIDProperty));
                 }
             }
         }
@@ -567,6 +567,27 @@ namespace FASTER.Business.Part
             if (!ReadProperty(Crc32Property).Equals(data.Crc32))
                 throw new DataPortalException(string.Format(StringResources.ConcurrencyException,
                     typeof(PartSubstitute).Name), this);
+        }
+
+        /// <summary>
+        /// Loads the checksum of the stored row, computed the same way as the concurrency check.
+        /// </summary>
+        private void LoadStoredChecksum(int partID, int partSubstituteID)
+        {
+            using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager(null))
+            {
+                using (var cmd = ctx.CreateCommand(CommandType.StoredProcedure, "Inventory.PartSubstituteGet"))
+                {
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_PartID", partID));
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_PartSubstituteID", partSubstituteID));
+
+                    using (var rdr = new NullableDataReader(cmd.ExecuteReader(true)))
+                    {
+                        if (rdr.Read())
+                            LoadProperty(Crc32Property, new PartSubstitute(rdr).Crc32);
+                    }
+                }
+            }
         }
 
         #endregion
