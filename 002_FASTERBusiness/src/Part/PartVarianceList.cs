@@ -51,7 +51,7 @@ namespace FASTER.Business.Part
 
             DeletedList.Clear();
 
-            foreach (PartVariance c in this) c.Save();
+            foreach (PartVariance c in this) { c.Delete(); c.Save(); }
         }
     }
 }
