@@ -663,9 +663,8 @@ namespace FASTER.Business.Part
         protected override void DataPortal_Update()
         {
                 LoadProperty(ModifiedUserIDProperty, Function.GetCurrentUserID());
-                // Holds the ReceiveQty value as it is on this object at entry, before the update
-                // is saved.
-                decimal oldReceiveQty = ReadProperty(ReceiveQtyProperty);
+                // Holds the ReceiveQty value as it was loaded, before the update is saved.
+                decimal oldReceiveQty = ReadProperty(OriginalReceiveQtyProperty);
 
                 using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager())
                 {
@@ -852,7 +851,7 @@ namespace FASTER.Business.Part
                             {
                                 var infoPol = PurchaseOrderAccount.Get((int)orderLineItemInfo.PurchaseOrderAccountID, true);
 
-                                if (currentExpended >= currentReceivingTotal)
+                                if (OldReceiveLineItemTotal > currentReceivingTotal)
                                 {
                                     infoPol.Encumbered += OldReceiveLineItemTotal - currentReceivingTotal;
                                     polAcctInfo.Expended += currentReceivingTotal - OrgExpended;
