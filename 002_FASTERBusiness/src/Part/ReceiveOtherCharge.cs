@@ -358,9 +358,11 @@ namespace FASTER.Business.Part
 					// Extended cost is recalculated last, after every cost change on the line has
 					// been applied.
 					ReceiveLineItem.UpdateExtendedCost(ReadProperty(ReceiveLineItemIDProperty));
+					LoadProperty(OldReceiveOtherChargeTotalProperty, otherChargeTotal);
+					LoadProperty(OriginalOtherChargeTypeIDProperty, ReadProperty(OtherChargeTypeIDProperty));
 					// Checksum is refreshed so a later delete's concurrency check compares against
 					// the saved state.
-					LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
+					LoadStoredChecksum(ReadProperty(ReceiveOtherChargeIDProperty));
 					Logger.Bug("Update Crc32: {0}", ReadProperty(Crc32Property));
 				}
 			}
@@ -447,6 +449,8 @@ namespace FASTER.Business.Part
 							}
 						}
 						ReceiveLineItem.UpdateExtendedCost(ReadProperty(ReceiveLineItemIDProperty));
+						LoadProperty(OldReceiveOtherChargeTotalProperty, otherChargeTotal);
+						LoadProperty(OriginalOtherChargeTypeIDProperty, ReadProperty(OtherChargeTypeIDProperty));
 						LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
 						Logger.Bug("Update Crc32: {0}", this.Crc32);
 					}
@@ -549,6 +553,27 @@ namespace FASTER.Business.Part
 			// refused rather than reversing amounts that may have changed.
 			if (ReadProperty(Crc32Property).Equals(temp.Crc32).Equals(false))
 				throw new DataPortalException(string.Format(StringResources.ConcurrencyException, "ReceiveOtherCharge"), this);
+		}
+
+		private void LoadStoredChecksum(int receiveOtherChargeID)
+		{
+			using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager(null))
+			{
+				using (var cmd = ctx.CreateCommand(CommandType.StoredProcedure, "Inventory.ReceiveOtherChargeGet"))
+				{
+					cmd.Parameters.Add(ctx.CreateParameter("@p_ReceiveOtherChargeID", receiveOtherChargeID));
+
+					using (NullableDataReader reader = new NullableDataReader(cmd.ExecuteReader()))
+					{
+						if (reader.Read())
+						{
+							LoadProperty(Crc32Property, new ReceiveOtherCharge(reader).Crc32);
+							return;
+						}
+					}
+				}
+			}
+			LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
 		}
 		#endregion
 
