@@ -537,13 +537,13 @@ namespace FASTER.Business.Part
             LoadProperty(ModifiedDateProperty, rdr.GetDateTime("ModifiedDate"));
             LoadProperty(RmaRgaNumberProperty, rdr.GetNullableString("RmaNumber"));
             LoadProperty(CreditIDProperty, rdr.GetNullableInt32("CreditID"));
-            // The checksum is taken before the four cost fields below are loaded.
-            LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
 			// These go through the public setters rather than LoadProperty.
 			ShippingCost = rdr.GetDecimal("Shipping");
 			TaxCost = rdr.GetDecimal("TaxCost");
 			OtherChargesUnitPrice = rdr.GetDecimal("OtherChargesUnitPrice");
 			OtherChargesTaxCost = rdr.GetDecimal("OtherChargesTaxCost");
+            // The checksum is taken after the four cost fields above are loaded.
+            LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
 		}
 
         /// <summary>
@@ -584,12 +584,13 @@ namespace FASTER.Business.Part
                     DateTime modifiedDate = (DateTime)cmd.Parameters["@p_ModifiedDate"].Value;
                     LoadProperty(ModifiedDateProperty, modifiedDate);
                     LoadProperty(ReturnWarrantyIDProperty, (int)cmd.Parameters["@p_ReturnWarrantyID"].Value);
-                    // The checksum is taken again from the saved values so the next
-                    // CheckConcurrency compares against the row as it now stands.
-                    LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
                     // On a new object OriginalReturnQuantity is still 0, so the full
                     // ReturnQuantity is added to the warranty's OutQty.
                     UpdateIssueWarranty(ReadProperty(IssueWarrantyIDProperty), ReadProperty(ReturnQuantityProperty));
+                    LoadProperty(OriginalReturnQuantityProperty, ReadProperty(ReturnQuantityProperty));
+                    // The checksum is taken again from the saved values so the next
+                    // CheckConcurrency compares against the row as it now stands.
+                    LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
                     // The issue record needs the ReturnWarrantyID that was loaded from the out
                     // parameter above, so it must be created after that load.
                     this.CreateReturnWarrantyIssueRecord();
@@ -722,10 +723,11 @@ namespace FASTER.Business.Part
 
                         DateTime modifiedDate = (DateTime)cmd.Parameters["@p_ModifiedDate"].Value;
                         LoadProperty(ModifiedDateProperty, modifiedDate);
-                        LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
                         // Keeps the warranty's OutQty in step with the saved quantity. This runs
                         // inside the same transaction scope as the update.
                         UpdateIssueWarranty(ReadProperty(IssueWarrantyIDProperty), ReadProperty(ReturnQuantityProperty));
+                        LoadProperty(OriginalReturnQuantityProperty, ReadProperty(ReturnQuantityProperty));
+                        LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
                     }
                 }
             }
@@ -758,6 +760,8 @@ namespace FASTER.Business.Part
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.ReturnWarrantyUpdate, this);
                     DateTime modifiedDate = (DateTime)cmd.Parameters["@p_ModifiedDate"].Value;
                     LoadProperty(ModifiedDateProperty, modifiedDate);
+                    UpdateIssueWarranty(ReadProperty(IssueWarrantyIDProperty), ReadProperty(ReturnQuantityProperty));
+                    LoadProperty(OriginalReturnQuantityProperty, ReadProperty(ReturnQuantityProperty));
                     LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
