@@ -72,9 +72,12 @@ namespace Csla
         private static object Fetch(Type objectType, object[] args)
         {
             var obj = NewObject(objectType);
-            Run("DataPortal.Fetch", obj, "DataPortal_Fetch", args, true);
+            // Marked old first, as CSLA does, so a fetch that finds no row may mark it new.
             var bb = obj as Core.BusinessBase;
             if (bb != null)
+                bb.MarkOldInternal();
+            Run("DataPortal.Fetch", obj, "DataPortal_Fetch", args, true);
+            if (bb != null && !bb.IsNew)
                 bb.MarkOldInternal();
             return obj;
         }

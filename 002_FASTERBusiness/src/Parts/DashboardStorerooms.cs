@@ -85,11 +85,15 @@ namespace FASTER.Business.Parts
           using (var rdr = new SafeDataReader(cmd.ExecuteReader()))
           {
             // Only the first row is read. If the user has no saved row, the object keeps its
-            // default values and is still returned, so callers cannot tell a missing row from an
-            // empty one.
+            // default values, takes the user's ID and is returned as new, so saving it inserts.
             if (rdr.Read())
             {
               Fetch(rdr);
+            }
+            else
+            {
+              LoadProperty(UserIDProperty, userID);
+              MarkNew();
             }
           }
         }
