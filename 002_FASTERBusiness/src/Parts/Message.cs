@@ -604,6 +604,7 @@ namespace FASTER.Business.Parts
 
             // NotificationCount stays null when the column is null.
             LoadProperty(NotificationCountProperty, rdr.GetNullableInt32("NotificationCount"));
+            LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
         }
 
         #endregion
@@ -1015,7 +1016,7 @@ namespace FASTER.Business.Parts
                     message.MessageType = 4;
                     // Saving with "WebApi" applies the item request rule instead of the Default
                     // minimum value rules.
-                    message.Save("WebApi");
+                    message = message.Save("WebApi");
                 }
                 catch (ValidationException)
                 {
