@@ -330,6 +330,8 @@ namespace FASTER.Business.Parts.PartDetail
 
                 using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "Inventory.PartOtherChargeUpdate"))
                 {
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_OtherChargeID", ReadProperty(OtherChargeIDProperty)));
+
                     SetParameters(ctx, cmd);
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.PartOtherChargeUpdate, this);
