@@ -297,6 +297,10 @@ namespace FASTER.Business.Parts
                             {
                                 cmd.Parameters.Add(ctx.CreateParameter("@p_PartSubstituteID", Convert.ToInt32(fieldValues[i])));
                             }
+                            else
+                            {
+                                cmd.Parameters.Add(ctx.CreateParameter("@p_PartSubstituteID", null));
+                            }
                             break;
 
                         case (int)Fields.PartNumber:
@@ -366,6 +370,10 @@ namespace FASTER.Business.Parts
 
                         case (int)Fields.Storeroom:
                             cmd.Parameters.Add(ctx.CreateParameter("@p_Storeroom", fieldValues[i]));
+                            break;
+
+                        case (int)Fields.StoreroomDescription:
+                            cmd.Parameters.Add(ctx.CreateParameter("@p_StoreroomDesc", fieldValues[i]));
                             break;
 
                         case (int)Fields.IssueUnitID:
@@ -544,7 +552,10 @@ namespace FASTER.Business.Parts
                             break;
 
                         case (int)Fields.PartSubstituteID:
-                            query.Append(" Inventory.PartSubstitute SET PartSubstituteID = @p_PartSubstituteID ");
+                            if (IsDelete)
+                                query.Append(" Inventory.PartSubstitute ");
+                            else
+                                query.Append(" Inventory.PartSubstitute SET PartSubstituteID = @p_PartSubstituteID ");
                             break;
 
                         case (int)Fields.PartStockTypeID:
@@ -641,6 +652,10 @@ namespace FASTER.Business.Parts
                         query.Append(advanceQuery.Substring(0, advanceQuery.IndexOf("WHERE ") - 1));
                         string advanceParamList = advanceQuery.Substring(advanceQuery.IndexOf("WHERE ")) + " AND ";
                         GetParameters(advanceParamList, ref query);
+                    }
+                    else
+                    {
+                        GetParameters(" WHERE ", ref query);
                     }
 
                     query.Append(" = P.Value");
@@ -1022,6 +1037,11 @@ namespace FASTER.Business.Parts
                                 query.Append(" LEFT OUTER JOIN Inventory.PartPriceSetting ON Inventory.PartPriceSetting.PartID = Inventory.Part.PartID ");
                             }
                             whereQuery.Append(" (Inventory.PartPriceSetting.UnitMultiplier = @p_CurrentUnitMultiplier) AND Inventory.Part.PartID ");
+                            break;
+
+                        case (int)Fields.Storeroom:
+                        case (int)Fields.StoreroomDescription:
+                            whereQuery.Append(" Inventory.Part.PartID ");
                             break;
                     }
                 }                
