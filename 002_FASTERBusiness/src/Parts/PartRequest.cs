@@ -438,16 +438,19 @@ namespace FASTER.Business.Parts
                 // A request whose issued quantity equals its requested quantity is sent with
                 // status 2, even when the object holds another status, unless the current status
                 // is 10. For example, requested 4 and issued 4 with status 1 is saved as 2. The
-                // property itself is left unchanged, so the object and the row can differ until
-                // the next fetch.
+                // property is set to the same value, so the object and the row agree.
                 if (RequestedQty == IssuedQty && RequestPartStatusID != 10)
                 {
+                    LoadProperty(RequestPartStatusIDProperty, 2);
                     cmd.Parameters.Add(ctx.CreateParameter("@p_RequestPartStatusID", 2));
                 }
                 else
                 {
                     cmd.Parameters.Add(ctx.CreateParameter("@p_RequestPartStatusID", this.RequestPartStatusID));
                 }
+                // The row gives the net issued quantity as issued less returned; it is set the
+                // same way, so the checksum taken after the save matches the row.
+                LoadProperty(NetIssuedQtyProperty, IssuedQty - ReturnedQty);
                 cmd.Parameters.Add(ctx.CreateParameter("@p_ModifiedUserID", this.ModifiedUserID));
                 cmd.Parameters.Add(ctx.CreateOutParameter("@p_ModifiedDate", DbType.DateTime));
                 cmd.Parameters.Add(ctx.CreateParameter("@p_PartID", this.PartID));
