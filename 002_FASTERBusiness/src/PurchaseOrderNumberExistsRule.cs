@@ -64,8 +64,11 @@ namespace FASTER.Business
             }
             catch
             {
-                // On any exception the order is only marked as not existing; no error is reported.
+                // An order not found throws here; it is marked as not existing, the values of an
+                // earlier match are cleared, and no error is reported.
                 context.AddOutValue(AffectedProperties[1], false);
+                context.AddOutValue(AffectedProperties[2], false);
+                context.AddOutValue(AffectedProperties[3], 0);
             }
         }
     }    
