@@ -763,6 +763,7 @@ namespace FASTER.Business.Reports
                 CreatedUserID = rdr.GetInt32("CreatedUserID");
                 ModifiedDate = Function.ToLocalTime(rdr.GetDateTime("ModifiedDate"));
                 ModifiedUserID = rdr.GetInt32("ModifiedUserID");
+                Crc32 = Function.GetChecksum(FieldManager);
             }
         }
         #endregion
@@ -796,6 +797,18 @@ namespace FASTER.Business.Reports
 
                         int Result = cmd.ExecuteNonQuery();
                         Function.CheckRowsAffected(Result, ExceptionResources.ReportScheduleNew, this);
+
+                        using (var idCmd = ctx.CreateCommand(CommandType.StoredProcedure, "report.ScheduleGet"))
+                        {
+                            idCmd.Parameters.Add(ctx.CreateParameter("@p_ExportAndScheduleID", ReadProperty(ExportAndScheduleIDProperty)));
+                            using (var rdr = new SafeDataReader(idCmd.ExecuteReader()))
+                            {
+                                if (rdr.Read())
+                                {
+                                    ScheduleID = rdr.GetInt32("ScheduleID");
+                                }
+                            }
+                        }
 
                         // Both output times are converted from UTC to local time, in the same way
                         // Fetch treats stored dates.
