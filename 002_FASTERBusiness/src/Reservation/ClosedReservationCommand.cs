@@ -544,6 +544,11 @@ namespace FASTER.Business.Reservation
                 string methodName = "Api";
                 // Check BRs i.e. validations
                 reservationdetail.CheckBusinessRules(methodName);
+                if (reservationdetail.BrokenRulesCollection.Count > 0)
+                {
+                    String brokenRule = string.Join(",", reservationdetail.BrokenRulesCollection);
+                    ErrorMessages = brokenRule.Split(',').ToList(); return;
+                }
                 // Notes are stored only when both subject and body are given. ValidateModel
                 // already rejects having just one of them.
                 if (!string.IsNullOrEmpty(NoteSubject) && !string.IsNullOrEmpty(NoteBody))
@@ -631,6 +636,7 @@ namespace FASTER.Business.Reservation
         private void MarkMeterTransactionAsInvalid(ReservationDetail reservationdetail, Exception ex)
         {
             string exTemp = string.Empty;
+            bool isSaved = false;
 
             if (reservationdetail.ReservationMeterReadingDetailList != null && reservationdetail.ReservationMeterReadingDetailList.Count > 0)
             {
@@ -671,21 +677,29 @@ namespace FASTER.Business.Reservation
                                 {
                                     ReservationNumber = updatedReservationDetail.Reservation.ReservationNumber;
                                 }
+                                isSaved = true;
+                                // The reported message becomes the matched meter text. If the save
+                                // above threw, the catch keeps that newer exception's message instead.
+                                ex = new Exception(exTemp);
                             }
-                            // The reported message becomes the matched meter text. If the save
-                            // above threw, the catch keeps that newer exception's message instead.
-                            ex = new Exception(exTemp);
                             break;
                         }
                         catch (Exception e1)
                         {
                             ex = e1;
                             FASTER.Application.Common.Logger.Error(e1);
+                            break;
                         }
                     }
-                    // This is reported as a warning, not an error, even when no known message
-                    // matched.
-                    SuccessWithWarningMessages.Add(ex.Message);
+                    // This is reported as a warning only when the save above succeeded.
+                    if (isSaved)
+                    {
+                        SuccessWithWarningMessages.Add(ex.Message);
+                    }
+                    else
+                    {
+                        ErrorMessages.Add(ex.Message);
+                    }
                 }
                 else
                 {
