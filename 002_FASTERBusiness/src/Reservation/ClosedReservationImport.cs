@@ -122,7 +122,7 @@ namespace FASTER.Business.Reservation
                                             // cell counts only when it is non-blank at each
                                             // expected position. The header text itself is never
                                             // compared with the column names.
-                                            if (!string.IsNullOrWhiteSpace(Convert.ToString(headerList[Convert.ToInt32(invers)])))
+                                            if (Convert.ToInt32(invers) < headerList.Length && !string.IsNullOrWhiteSpace(Convert.ToString(headerList[Convert.ToInt32(invers)])))
                                             {
                                                 count++;
                                             }
@@ -135,6 +135,7 @@ namespace FASTER.Business.Reservation
                                         {
                                             //create a records for closed reservation command creation
                                             var records = new List<ClosedReservationCommand>();
+                                            var reservationNumbers = new List<string>();
 
                                             // These are declared outside the row loop, so after
                                             // the loop they still hold the values from the last
@@ -274,6 +275,7 @@ namespace FASTER.Business.Reservation
                                                         if (isRecordValidForImport)
                                                         {
                                                             records.Add(command);
+                                                            reservationNumbers.Add(column_B_ResReservationNo);
                                                         }
                                                     }
                                                 }
@@ -290,11 +292,12 @@ namespace FASTER.Business.Reservation
                                             //Create closed reservation command and invokes ClosedReservationCommand Execute
                                             if (records != null && records.Count > 0)
                                             {
+                                                int recordIndex = 0;
                                                 foreach (ClosedReservationCommand archiveRecord in records)
                                                 {
                                                     WriteIntegrationLog(integrationID, Application.Common.IntegrationLogLevel.Information, IntegrationLogMessageType.Import, string.Format(StringResources.ClosedReservationCreateText, archiveRecord.NoteSubject), string.Empty);
 
-                                                    archiveRecord.NoteSubject = string.Format(StringResources.NoteSubjectText, column_B_ResReservationNo);
+                                                    archiveRecord.NoteSubject = string.Format(StringResources.NoteSubjectText, reservationNumbers[recordIndex++]);
                                                     // Every imported record is created with Completed
                                                     // status.
                                                     archiveRecord.ReservationStatus = MotorPool.Common.Enumeration.ReservationStatus.Completed.ToString();
@@ -752,10 +755,10 @@ namespace FASTER.Business.Reservation
                 // server. An unknown id throws, and the row is rejected with the exception message
                 // logged.
                 TimeZoneInfo timeZoneInfo = TimeZoneInfo.FindSystemTimeZoneById(timeZoneKeyName);
-                // The offset applied is the zone's BaseUtcOffset, the same for every date of the
-                // year. For example, a zone with a base offset of -5 hours turns 14:30 into 14:30
-                // -05:00.
-                dateTimeOffSet = new DateTimeOffset(dateTimeToConvert, timeZoneInfo.BaseUtcOffset);
+                // The offset applied is the zone's offset for that date, including daylight saving
+                // time. For example, a zone with a base offset of -5 hours turns 14:30 in winter
+                // into 14:30 -05:00.
+                dateTimeOffSet = new DateTimeOffset(dateTimeToConvert, timeZoneInfo.GetUtcOffset(dateTimeToConvert));
             }
             catch (Exception exception)
             {
