@@ -121,8 +121,10 @@ namespace FASTER.Business.Services
                 {
                     SetParameters(sqlManager, command);
                     FASTER.Application.Common.Function.CheckRowsAffected(command.ExecuteNonQuery(), true, FASTER.Application.Common.ExceptionResources.AssetLogNew, this);
-                    // The checksum is taken from the fields in memory; the ID and transaction date
-                    // the procedure returns are not loaded back.
+                    // The ID and transaction date the procedure returns are loaded back before the
+                    // checksum is taken from the fields in memory.
+                    LoadProperty(AssetLogIDProperty, Convert.ToInt32(((IDataParameter)command.Parameters["@p_AssetLogID"]).Value));
+                    LoadProperty(TransactionDateProperty, Convert.ToDateTime(((IDataParameter)command.Parameters["@p_TransactionDate"]).Value));
                     LoadProperty(Crc32Property, FASTER.Application.Common.Function.GetChecksum(this.FieldManager));
                 }
             }
