@@ -218,6 +218,7 @@ namespace FASTER.Business.Services
                 LoadProperty(DoNotImportIfMappingNotFoundProperty, dr.GetBoolean("DoNotImportIfMappingNotFound"));
                 LoadProperty(DoNotImportIfMoreFieldLengthProperty, dr.GetBoolean("DoNotImportIfMoreFieldLength"));
                 LoadProperty(TruncateIfMoreFieldLengthProperty, dr.GetBoolean("TruncateIfMoreFieldLength"));
+                LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
         }
 
 
