@@ -269,9 +269,8 @@ namespace FASTER.Business.Services
             LoadProperty(ErrorCodeProperty, dr.GetInt32("ErrorCode"));
             LoadProperty(CreatedByUserIDProperty, dr.GetInt32("CreatedByUserID"));
             LoadProperty(TransactionDateProperty, dr.GetDateTime("TransactionDate"));
-            // The column is read as "ErrorMessageProperty", not "ErrorMessage", so the result set
-            // must return that name.
-            LoadProperty(ErrorMessageProperty, dr.GetNullableString("ErrorMessageProperty"));
+            // The column is read as "ErrorMessage", like the other plain column names.
+            LoadProperty(ErrorMessageProperty, dr.GetNullableString("ErrorMessage"));
             // Checksum over the freshly loaded fields, the baseline for later concurrency
             // comparison.
             LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
