@@ -170,8 +170,12 @@ namespace FASTER.Business.Services
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.PartRequestNew,
                                                                          this);
 
-                    // The checksum is taken after insert; the output parameters for date and ID
-                    // are not read back into the properties first.
+                    // The checksum is taken after insert, once the output parameters for date and ID
+                    // have been read back into the properties.
+                    LoadProperty(AuthenticationLogIDProperty,
+                                 Convert.ToInt32(((System.Data.IDataParameter)cmd.Parameters["@p_AuthenticationLogID"]).Value));
+                    LoadProperty(TransactionDateTimeProperty,
+                                 Convert.ToDateTime(((System.Data.IDataParameter)cmd.Parameters["@p_TransactionDateTime"]).Value));
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
@@ -202,7 +206,7 @@ namespace FASTER.Business.Services
             cmd.Parameters.Add(ctx.CreateParameter("@p_IpAddress", ReadProperty(IpAddressProperty)));
             cmd.Parameters.Add(ctx.CreateParameter("@p_WebServiceID", ReadProperty(WebServiceIDProperty)));
             cmd.Parameters.Add(ctx.CreateParameter("@p_IsFailed", ReadProperty(IsFailedProperty)));
-            // Output parameter for the new ID; the returned value is not copied into
+            // Output parameter for the new ID; the insert copies the returned value into
             // AuthenticationLogID.
             cmd.Parameters.Add(ctx.CreateOutParameter("@p_AuthenticationLogID", System.Data.DbType.Int32));
         }
