@@ -878,11 +878,11 @@ namespace FASTER.Business.TMI
       if (!_isProcessRunning)
       {
         _configurations = configurations;
-        _isProcessRunning = true;
         IntegrationExecutionHist integrationExecutionHistItem = FASTER.Business.Integration.IntegrationExecutionHist.NewIntegrationExecutionHist(null);
         integrationExecutionHistItem.IntegrationID = integrationID;
         _isManualProcess = true;
         WriteIntegrationLog(integrationID, IntegrationLogLevel.Information, IntegrationLogMessageType.Process, StringResources.ManualProcessStarted, string.Empty);
+        _isProcessRunning = true;
 
         try
         {
@@ -1128,7 +1128,14 @@ namespace FASTER.Business.TMI
           {
             // Each file is processed even after earlier ones fail. The returned errorMessage ends
             // up holding the last file's result.
-            errorMessage = ProcessFile(integrationID, useVinSerial, file);
+            try
+            {
+              errorMessage = ProcessFile(integrationID, useVinSerial, file);
+            }
+            catch (XmlException ex)
+            {
+              errorMessage = ex.Message;
+            }
             if (errorMessage.Equals(StringResources.ProcessCompletedSuccessfully))
             {
               IntegrationExecutionStatusIDList.Add(Convert.ToInt32(IntegrationExecutionStatus.Success));
