@@ -162,10 +162,10 @@ namespace FASTER.Business.Telematics
             {
                 // A null value passes here and is left to the Required rules; a cast of any other
                 // value assumes the property holds a decimal. Example: latitude -91.5 against
-                // limit 90 gives an information result, which does not make the object invalid.
+                // limit 90 gives an error result, which makes the object invalid.
                 if (context.InputPropertyValues[this.PrimaryProperty] != null && Math.Abs(((Decimal)context.InputPropertyValues[this.PrimaryProperty])) > this.limit)
                 {
-                    context.AddInformationResult(string.Format("{1} can only be between -{0} and {0}", this.limit, this.coordinateType));
+                    context.AddErrorResult(string.Format("{1} can only be between -{0} and {0}", this.limit, this.coordinateType));
                 }
             }
         }
