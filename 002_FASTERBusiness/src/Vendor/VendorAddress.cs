@@ -337,6 +337,7 @@ namespace FASTER.Business.Vendor
 
 				    // Must run after the generated ID has been loaded, because the ID is one of
 				    // the fields the checksum covers.
+				    ReloadCountryName(ctx);
 				    LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 			    }
             }
@@ -355,6 +356,19 @@ namespace FASTER.Business.Vendor
 			cmd.Parameters.Add(ctx.CreateParameter("@p_VendorState", ReadProperty(VendorStateProperty)));
 			cmd.Parameters.Add(ctx.CreateParameter("@p_VendorCity", ReadProperty(VendorCityProperty)));
 			cmd.Parameters.Add(ctx.CreateParameter("@p_VendorZip", ReadProperty(VendorZipProperty)));
+		}
+
+		/// <summary>
+		/// Reads the country name stored for this address, so the checksum covers the stored value.
+		/// </summary>
+		private void ReloadCountryName(ZennotiaConnectionManager ctx) {
+			using (CommandWrapper getCmd = ctx.CreateCommand(System.Data.CommandType.StoredProcedure, "Vendor.VendorAddressGet")) {
+				getCmd.Parameters.Add(ctx.CreateParameter("@p_VendorAddressID", ReadProperty(VendorAddressIDProperty)));
+				using (NullableDataReader rdr = new NullableDataReader(getCmd.ExecuteReader(true))) {
+					if (rdr.Read())
+						LoadProperty(CountryNameProperty, rdr.GetNullableString("CountryName"));
+				}
+			}
 		}
 
 		/// <summary>
@@ -380,6 +394,7 @@ namespace FASTER.Business.Vendor
 
 				    // Recomputed after a successful update so that the next save compares against
 				    // the values just written.
+				    ReloadCountryName(ctx);
 				    LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 
                 }
