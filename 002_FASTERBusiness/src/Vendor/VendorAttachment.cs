@@ -489,6 +489,7 @@ namespace FASTER.Business.Vendor
                     // @p_ModifiedDate is the output parameter added in SetParameters; insert and
                     // update both read it back from there.
                     LoadProperty<DateTime>(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadDerivedNames();
                     // The checksum is recomputed from the values just written and the dates
                     // returned, so the next save of this same object passes CheckConcurrency
                     // against the stored row.
@@ -515,12 +516,20 @@ namespace FASTER.Business.Vendor
                     cmd.Parameters.Add(ctx.CreateParameter("@p_AttachmentID", ReadProperty<int>(AttachmentIDProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.VendorAttachmentUpdate, this);
                     LoadProperty<DateTime>(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadDerivedNames();
                     // The new ModifiedDate and ModifiedUserID are part of the checksum, so it must
                     // be recomputed after the update or the next save from this object would fail
                     // the concurrency check.
                     LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
+        }
+
+        private void LoadDerivedNames()
+        {
+            LoadProperty<string>(FileNameWithExtensionProperty, string.Format("{0}.{1}", ReadProperty<string>(FileNameProperty), ReadProperty<string>(FileExtensionProperty)));
+            if (ReadProperty<string>(FileGuidNameProperty) != null)
+                LoadProperty<string>(FileGuidNameWithExtensionProperty, string.Format("{0}.{1}", ReadProperty<string>(FileGuidNameProperty), ReadProperty<string>(FileExtensionProperty)));
         }
 
         private void SetParameters(ZennotiaConnectionManager ctx, CommandWrapper cmd)
