@@ -191,6 +191,8 @@ namespace FASTER.Business.Vendor
                     cmd.Parameters.Add(ctx.CreateParameter("@p_VendorRoleID", ReadProperty(VendorRoleIDProperty )));
                     FASTER.Application.Common.Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true,
                             FASTER.Application.Common.ExceptionResources.VendorContactRoleNew, this);
+                    LoadProperty(VendorContactIDProperty, vendorContactID);
+                    MarkOld();
                 }
             }
         }
