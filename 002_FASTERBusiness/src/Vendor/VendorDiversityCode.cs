@@ -234,6 +234,8 @@ namespace FASTER.Business.Vendor
                     // The insert must report affected rows; CheckRowsAffected is given the
                     // VendorDiversityCodeNew message for when it does not.
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.VendorDiversityCodeNew, this);
+                    LoadProperty<Int32?>(VendorIDProperty, vendorID);
+                    MarkOld();
                 }
             }
         }
