@@ -44,7 +44,7 @@ namespace FASTER.Business.Vendor
             // enumerating would otherwise fail on the next step.
             foreach (VendorDiversityCode item in this)
             {
-                if (item.VendorID == vendorID && item.DiversityCodeID == diversityCodeID)
+                if ((item.VendorID == vendorID || item.VendorID == null) && item.DiversityCodeID == diversityCodeID)
                 {
                     // For a loaded item, Remove moves it to DeletedList, so it is deleted from the
                     // database on the next Update.
