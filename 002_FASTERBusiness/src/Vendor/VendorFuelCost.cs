@@ -252,6 +252,7 @@ namespace FASTER.Business.Vendor
 			LoadProperty(FuelSiteProperty, rdr.GetString("FuelSite"));
 			LoadProperty(FuelPumpProperty, rdr.GetString("FuelPump"));
 			LoadProperty(UnitMeasureProperty, rdr.GetString("UnitMeasure"));
+			LoadProperty<uint>(Crc32Property, Function.GetChecksum(this.FieldManager));
 		}
 			
 
