@@ -22,8 +22,8 @@ namespace FASTER.BusinessInfo.Accounting
         /// <value>The Statement Start Date.</value>
         public DateTime StatementStartDate
         {
-            // Function.ToLocalTime is applied here on every read, and also to the stored value
-            // when FetchWebService loads it.
+            // Function.ToLocalTime is applied here on every read; FetchWebService stores
+            // the value as read.
             get { return Function.ToLocalTime(GetProperty(StatementStartDateProperty)); }
         }
 
@@ -120,8 +120,8 @@ namespace FASTER.BusinessInfo.Accounting
         private void FetchWebService(NullableDataReader dr)
         {
             LoadProperty(StatementIDProperty, dr.GetInt32("StatementID"));
-            LoadProperty(StatementStartDateProperty, Function.ToLocalTime(dr.GetDateTime("StatementStartDate")));
-            LoadProperty(StatementEndDateProperty, Function.ToLocalTime(dr.GetDateTime("StatementEndDate")));
+            LoadProperty(StatementStartDateProperty, dr.GetDateTime("StatementStartDate"));
+            LoadProperty(StatementEndDateProperty, dr.GetDateTime("StatementEndDate"));
             LoadProperty(BillableLineItemsProperty, dr.GetInt32("BillableLineItems"));
             LoadProperty(NonBillableLineItemsProperty, dr.GetInt32("NonBillableLineItems"));
             LoadProperty(TotalLineItemsProperty, dr.GetInt32("TotalLineItems"));
