@@ -154,8 +154,7 @@ namespace FASTER.BusinessInfo.Accounting
         #endregion
         #region Factory Methods
         /// <summary>
-        /// Guarded by the AdjustmentGet accounting permission, unlike the list, which allows
-        /// everyone.
+        /// Guarded by the AdjustmentGet accounting permission, as is the list.
         /// </summary>
         public static bool CanGetObject()
         {

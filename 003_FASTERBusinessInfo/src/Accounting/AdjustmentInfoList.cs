@@ -26,9 +26,8 @@ namespace FASTER.BusinessInfo.Accounting
 
         public static bool CanGetObject()
         {
-            // No permission check on the list, although AdjustmentInfo.CanGetObject requires the
-            // AdjustmentGet permission.
-            return true;
+            // The list requires the same AdjustmentGet permission as AdjustmentInfo.CanGetObject.
+            return AdjustmentInfo.CanGetObject();
         }
         public static AdjustmentInfoList GetInfoList()
         {
