@@ -152,8 +152,8 @@ namespace FASTER.BusinessInfo.Accounting
 		/// <param name="dr">The NullableDataReader to use.</param>
 		private void Fetch(NullableDataReader dr)
         {
-            // CreatedUserID is not loaded here, so it keeps the default for its type.
             LoadProperty(PartCloseoutIDProperty, dr.GetInt32("PartCloseoutID"));
+            LoadProperty(CreatedUserIDProperty, dr.GetInt32("CreatedUserID"));
             LoadProperty(PartCloseoutDaysProperty, dr.GetInt32("PartCloseoutDays"));
             // Both dates are stored as the procedure returns them. Converting them here too would
             // shift them twice, because the getters already convert.
