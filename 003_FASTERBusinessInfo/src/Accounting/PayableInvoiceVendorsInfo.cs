@@ -106,7 +106,7 @@ namespace FASTER.BusinessInfo.Accounting
             if (payablePaidInvoiceSearchCriteria.IsWebApi)
             {
                 LoadProperty<PayableInvoiceNumberInfoList>(PayableInvoiceNumberListProperty
-                    , PayableInvoiceNumberInfoList.GetInfoList(payablePaidInvoiceSearchCriteria.VendorID, payablePaidInvoiceSearchCriteria.InvoiceNumber
+                    , PayableInvoiceNumberInfoList.GetInfoList(this.VendorID, payablePaidInvoiceSearchCriteria.InvoiceNumber
                     , payablePaidInvoiceSearchCriteria.AccountID, payablePaidInvoiceSearchCriteria.PayableID, payablePaidInvoiceSearchCriteria.StartDate
                     , payablePaidInvoiceSearchCriteria.EndDate, payablePaidInvoiceSearchCriteria.ExactMatch, payablePaidInvoiceSearchCriteria.IsPaidInvoice
                     , payablePaidInvoiceSearchCriteria.IsWebApi));
