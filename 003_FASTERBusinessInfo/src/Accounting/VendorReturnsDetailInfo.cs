@@ -691,10 +691,9 @@ namespace FASTER.BusinessInfo.Accounting
             LoadProperty(ReturnQuantityProperty, dr.GetDecimal("ReturnQty"));
             LoadProperty(UnitPriceProperty, dr.GetDecimal("UnitPrice"));
             LoadProperty(OtherChargesUnitPriceProperty, dr.GetDecimal("OtherChargesUnitPrice"));
-            // The sign is flipped by formatting the value behind a leading "-" and parsing it
-            // back. A negative database value, such as -5, would produce "--5", which
-            // Convert.ToDecimal cannot parse. A zero value becomes "-0" and parses to 0.
-            LoadProperty(EstimatedCreditProperty, Convert.ToDecimal(string.Format("-{0}", dr.GetDecimal("EstCredit"))));
+            // The sign is flipped by negating the database value, so a negative database value,
+            // such as -5, becomes 5.
+            LoadProperty(EstimatedCreditProperty, -dr.GetDecimal("EstCredit"));
             // Dates are stored exactly as read. Conversion to local time happens only in the
             // getters.
             LoadProperty(ReturnedDateProperty, dr.GetDateTime("ReturnedDate"));
