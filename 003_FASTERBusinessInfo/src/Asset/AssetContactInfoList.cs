@@ -655,8 +655,8 @@ namespace FASTER.BusinessInfo.Asset
             {
                 // The operator is trimmed and upper-cased before it is matched against
                 // AllowedOperators. For example, " like " becomes "LIKE". Anything not on the
-                // list, including null, is written as "=". This method only runs when a value is
-                // given.
+                // list, including null, is written as "=". This method runs when a value is given,
+                // and for a flag filter whose value is blank.
                 string normalized = filterOperator.Trim().ToUpperInvariant();
                 if (Array.IndexOf(AllowedOperators, normalized) >= 0)
                 {
@@ -682,6 +682,17 @@ namespace FASTER.BusinessInfo.Asset
             }
 
             return " AND ";
+        }
+
+        /// <summary>
+        /// Gets the clause that completes a flag filter whose value is blank.
+        /// </summary>
+        /// <param name="filterOperator">Indicates the requested operator.</param>
+        /// <returns>Returns a null check that closes the open parenthesis.</returns>
+        private static string GetBlankFlagClause(string filterOperator)
+        {
+            string safeOperator = GetSafeOperator(filterOperator);
+            return (safeOperator == "<>" || safeOperator == "!=") ? " IS NOT NULL)" : " IS NULL)";
         }
 
         /// <summary>
@@ -804,6 +815,10 @@ namespace FASTER.BusinessInfo.Asset
                                 parameters.Append(GetSafeOperator(assetContactCriteria.AssetContactFieldsFiltersOperatorList[index]));
                                 parameters.Append(string.Format(" @p_CanEmailService{0} )", index));
                             }
+                            else
+                            {
+                                parameters.Append(GetBlankFlagClause(assetContactCriteria.AssetContactFieldsFiltersOperatorList[index]));
+                            }
 
                             break;
 
@@ -813,6 +828,10 @@ namespace FASTER.BusinessInfo.Asset
                             {
                                 parameters.Append(GetSafeOperator(assetContactCriteria.AssetContactFieldsFiltersOperatorList[index]));
                                 parameters.Append(string.Format(" @p_CanEmailAlerts{0} )", index));
+                            }
+                            else
+                            {
+                                parameters.Append(GetBlankFlagClause(assetContactCriteria.AssetContactFieldsFiltersOperatorList[index]));
                             }
 
                             break;
@@ -824,6 +843,10 @@ namespace FASTER.BusinessInfo.Asset
                                 parameters.Append(GetSafeOperator(assetContactCriteria.AssetContactFieldsFiltersOperatorList[index]));
                                 parameters.Append(string.Format(" @p_CanEmailPM{0} )", index));
                             }
+                            else
+                            {
+                                parameters.Append(GetBlankFlagClause(assetContactCriteria.AssetContactFieldsFiltersOperatorList[index]));
+                            }
 
                             break;
 
@@ -833,6 +856,10 @@ namespace FASTER.BusinessInfo.Asset
                             {
                                 parameters.Append(GetSafeOperator(assetContactCriteria.AssetContactFieldsFiltersOperatorList[index]));
                                 parameters.Append(string.Format(" @p_CanEmailAppointment{0} )", index));
+                            }
+                            else
+                            {
+                                parameters.Append(GetBlankFlagClause(assetContactCriteria.AssetContactFieldsFiltersOperatorList[index]));
                             }
 
                             break;
@@ -844,6 +871,10 @@ namespace FASTER.BusinessInfo.Asset
                                 parameters.Append(GetSafeOperator(assetContactCriteria.AssetContactFieldsFiltersOperatorList[index]));
                                 parameters.Append(string.Format(" @p_CanTextService{0} )", index));
                             }
+                            else
+                            {
+                                parameters.Append(GetBlankFlagClause(assetContactCriteria.AssetContactFieldsFiltersOperatorList[index]));
+                            }
 
                             break;
 
@@ -853,6 +884,10 @@ namespace FASTER.BusinessInfo.Asset
                             {
                                 parameters.Append(GetSafeOperator(assetContactCriteria.AssetContactFieldsFiltersOperatorList[index]));
                                 parameters.Append(string.Format(" @p_CanTextAlerts{0} )", index));
+                            }
+                            else
+                            {
+                                parameters.Append(GetBlankFlagClause(assetContactCriteria.AssetContactFieldsFiltersOperatorList[index]));
                             }
 
                             break;
