@@ -546,6 +546,7 @@ namespace FASTER.BusinessInfo.Asset
             LoadProperty(CreatedDateProperty, rdr.GetDateTime("CreatedDate"));
             LoadProperty(ModifiedDateProperty, rdr.GetDateTime("ModifiedDate"));
             LoadProperty(CreatedUserIDProperty, rdr.GetInt32("CreatedUserID"));
+            LoadProperty(ModifiedUserIDProperty, rdr.GetInt32("ModifiedUserID"));
             // The Department property comes from the AssetDepartment column, not from a column
             // named Department.
             LoadProperty(DepartmentProperty, rdr.GetString("AssetDepartment"));
