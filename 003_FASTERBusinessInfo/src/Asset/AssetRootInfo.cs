@@ -677,6 +677,7 @@ namespace FASTER.BusinessInfo.Asset
 			LoadProperty(ModifiedDateProperty, dr.GetDateTime("ModifiedDate"));
 			LoadProperty(ModifiedUserIDProperty, dr.GetInt32("ModifiedUserID"));
 			LoadProperty(AssetNumberProperty, dr.GetString("AssetNumber"));
+			LoadProperty(PriorityIDProperty, dr.GetNullableInt32("PriorityID"));
 			LoadProperty(AssetShopProperty, dr.GetString("AssetShop"));
 			LoadProperty(AssetStatusProperty, dr.GetString("AssetStatus"));
 			LoadProperty(AvailabilityProperty, dr.GetString("Availability"));
