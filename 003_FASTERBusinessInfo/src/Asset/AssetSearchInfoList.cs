@@ -200,12 +200,11 @@ namespace FASTER.BusinessInfo.Asset
                     {
                         cmd.Parameters.Add(ccgm.CreateParameter("@p_AssetDepartment", assetSearchCriteria.AssetDepartment));
                     }
-                    // Parameters for the "other" attribute are added only when text is present.
-                    // This mirrors the query builder, which also skips its predicate for empty
-                    // text in the lookup cases. For the free-text cases, the builder emits the
-                    // predicate even when the text is empty, which would then have no parameter to
-                    // bind.
-                    if (!string.IsNullOrEmpty(assetSearchCriteria.OtherValueText))
+                    // Parameters for the "other" attribute are added whenever text is set, even
+                    // when it is empty, because the builder emits the free-text predicates for
+                    // empty text. The ID-based cases skip empty or prompt text, as the builder
+                    // skips its predicate for them.
+                    if (assetSearchCriteria.OtherValueText != null)
                     {
                         switch (assetSearchCriteria.OtherType)
                         {
@@ -214,10 +213,12 @@ namespace FASTER.BusinessInfo.Asset
                                 // This means ID-based attributes depend on the caller sending the
                                 // selected ID, not its display text. The same applies to every
                                 // case below that uses Convert.ToInt32.
-                                cmd.Parameters.Add(ccgm.CreateParameter("@p_AcquireTypeID", Convert.ToInt32(assetSearchCriteria.OtherValueText)));
+                                if (assetSearchCriteria.OtherValueText != "Select Acquire Type" && assetSearchCriteria.OtherValueText != string.Empty)
+                                    cmd.Parameters.Add(ccgm.CreateParameter("@p_AcquireTypeID", Convert.ToInt32(assetSearchCriteria.OtherValueText)));
                                 break;
                             case "Acquire Vendor":
-                                cmd.Parameters.Add(ccgm.CreateParameter("@p_AcquireVendorID", Convert.ToInt32(assetSearchCriteria.OtherValueText)));
+                                if (assetSearchCriteria.OtherValueText != "Select Acquire Vendor" && assetSearchCriteria.OtherValueText != string.Empty)
+                                    cmd.Parameters.Add(ccgm.CreateParameter("@p_AcquireVendorID", Convert.ToInt32(assetSearchCriteria.OtherValueText)));
                                 break;
                             case "Acquisition PO":
                                 cmd.Parameters.Add(ccgm.CreateParameter("@p_AcquisitionPONumber", assetSearchCriteria.OtherValueText));
@@ -226,7 +227,8 @@ namespace FASTER.BusinessInfo.Asset
                                 cmd.Parameters.Add(ccgm.CreateParameter("@p_AssetStatus", assetSearchCriteria.OtherValueText));
                                 break;
                             case "Attachments Category":
-                                cmd.Parameters.Add(ccgm.CreateParameter("@p_AttachCategoryID", Convert.ToInt32(assetSearchCriteria.OtherValueText)));
+                                if (assetSearchCriteria.OtherValueText != "Select Attach Category Type" && assetSearchCriteria.OtherValueText != string.Empty)
+                                    cmd.Parameters.Add(ccgm.CreateParameter("@p_AttachCategoryID", Convert.ToInt32(assetSearchCriteria.OtherValueText)));
                                 break;
                             case "Availability":
                                 cmd.Parameters.Add(ccgm.CreateParameter("@p_Availability", assetSearchCriteria.OtherValueText));
@@ -238,20 +240,23 @@ namespace FASTER.BusinessInfo.Asset
                                 cmd.Parameters.Add(ccgm.CreateParameter("@p_BodySerialNumber", assetSearchCriteria.OtherValueText));
                                 break;
                             case "Color":
-                                cmd.Parameters.Add(ccgm.CreateParameter("@p_ColorID", Convert.ToInt32(assetSearchCriteria.OtherValueText)));
+                                if (assetSearchCriteria.OtherValueText != "Select Color" && assetSearchCriteria.OtherValueText != string.Empty)
+                                    cmd.Parameters.Add(ccgm.CreateParameter("@p_ColorID", Convert.ToInt32(assetSearchCriteria.OtherValueText)));
                                 break;
 
                             case "Disposal Status":
                                 cmd.Parameters.Add(ccgm.CreateParameter("@p_DisposeStatus", assetSearchCriteria.OtherValueText));
                                 break;
                             case "Disposal Vendor":
-                                cmd.Parameters.Add(ccgm.CreateParameter("@p_DisposeVendorID", Convert.ToInt32(assetSearchCriteria.OtherValueText)));
+                                if (assetSearchCriteria.OtherValueText != "Select Dispose Vendor" && assetSearchCriteria.OtherValueText != string.Empty)
+                                    cmd.Parameters.Add(ccgm.CreateParameter("@p_DisposeVendorID", Convert.ToInt32(assetSearchCriteria.OtherValueText)));
                                 break;
                             case "Drive Train":
                                 cmd.Parameters.Add(ccgm.CreateParameter("@p_DriveTrain", assetSearchCriteria.OtherValueText));
                                 break;
                             case "Engine":
-                                cmd.Parameters.Add(ccgm.CreateParameter("@p_EngineID", Convert.ToInt32(assetSearchCriteria.OtherValueText)));
+                                if (assetSearchCriteria.OtherValueText != "Select Engine" && assetSearchCriteria.OtherValueText != string.Empty)
+                                    cmd.Parameters.Add(ccgm.CreateParameter("@p_EngineID", Convert.ToInt32(assetSearchCriteria.OtherValueText)));
                                 break;
                             case "Fuel":
                                 cmd.Parameters.Add(ccgm.CreateParameter("@p_FuelID", assetSearchCriteria.OtherValueText));
@@ -269,10 +274,12 @@ namespace FASTER.BusinessInfo.Asset
                                 break;
 
                             case "State":
-                                cmd.Parameters.Add(ccgm.CreateParameter("@p_StateID", Convert.ToInt32(assetSearchCriteria.OtherValueText)));
+                                if (assetSearchCriteria.OtherValueText != "Select State" && assetSearchCriteria.OtherValueText != string.Empty)
+                                    cmd.Parameters.Add(ccgm.CreateParameter("@p_StateID", Convert.ToInt32(assetSearchCriteria.OtherValueText)));
                                 break;
                             case "Tire":
-                                cmd.Parameters.Add(ccgm.CreateParameter("@p_TireID", Convert.ToInt32(assetSearchCriteria.OtherValueText)));
+                                if (assetSearchCriteria.OtherValueText != "Select Tire" && assetSearchCriteria.OtherValueText != string.Empty)
+                                    cmd.Parameters.Add(ccgm.CreateParameter("@p_TireID", Convert.ToInt32(assetSearchCriteria.OtherValueText)));
                                 break;
                             case "Transmission":
                                 cmd.Parameters.Add(ccgm.CreateParameter("@p_Transmission", assetSearchCriteria.OtherValueText));
@@ -296,7 +303,7 @@ namespace FASTER.BusinessInfo.Asset
                                 // The text is split on single spaces. "Jane Doe" gives first name
                                 // Jane and last name Doe. "Doe" alone is sent as both first and
                                 // last name. Three or more words, such as "Mary Ann Lee", send
-                                // only Mary as first name and an empty last name. String.Split
+                                // Mary as first name and Lee as last name. String.Split
                                 // always returns at least one element, so the FirstName branch
                                 // always reads element zero.
                                 string[] contactPersonName = new string[2];
@@ -309,9 +316,9 @@ namespace FASTER.BusinessInfo.Asset
                                 {
                                     cmd.Parameters.Add(ccgm.CreateParameter("@p_FirstName", string.Empty));
                                 }
-                                if (contactPersonName.Length == 2)
+                                if (contactPersonName.Length >= 2)
                                 {
-                                    cmd.Parameters.Add(ccgm.CreateParameter("@p_LastName", contactPersonName[1].ToString()));
+                                    cmd.Parameters.Add(ccgm.CreateParameter("@p_LastName", contactPersonName[contactPersonName.Length - 1].ToString()));
                                 }
                                 else if (contactPersonName.Length == 1)
                                 {
@@ -332,9 +339,9 @@ namespace FASTER.BusinessInfo.Asset
                                 {
                                     cmd.Parameters.Add(ccgm.CreateParameter("@p_FirstName", string.Empty));
                                 }
-                                if (contactPersonNameCurrent.Length == 2)
+                                if (contactPersonNameCurrent.Length >= 2)
                                 {
-                                    cmd.Parameters.Add(ccgm.CreateParameter("@p_LastName", contactPersonNameCurrent[1].ToString()));
+                                    cmd.Parameters.Add(ccgm.CreateParameter("@p_LastName", contactPersonNameCurrent[contactPersonNameCurrent.Length - 1].ToString()));
                                 }
                                 else if (contactPersonNameCurrent.Length == 1)
                                 {
@@ -355,9 +362,9 @@ namespace FASTER.BusinessInfo.Asset
                                 {
                                     cmd.Parameters.Add(ccgm.CreateParameter("@p_FirstName", string.Empty));
                                 }
-                                if (contactPersonNamePast.Length == 2)
+                                if (contactPersonNamePast.Length >= 2)
                                 {
-                                    cmd.Parameters.Add(ccgm.CreateParameter("@p_LastName", contactPersonNamePast[1].ToString()));
+                                    cmd.Parameters.Add(ccgm.CreateParameter("@p_LastName", contactPersonNamePast[contactPersonNamePast.Length - 1].ToString()));
                                 }
                                 else if (contactPersonNamePast.Length == 1)
                                 {
