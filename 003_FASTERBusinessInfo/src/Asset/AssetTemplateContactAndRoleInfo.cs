@@ -319,13 +319,14 @@ namespace FASTER.BusinessInfo.Asset
         private void Fetch(NullableDataReader dr)
         {
             // GetInt32, GetString and GetBoolean are used for columns that are treated as always
-            // present. Only the phone, fax, email and date columns are read as nullable.
+            // present. Only the middle initial, phone, fax, email and date columns are read as nullable.
             LoadProperty(ContactIDProperty, dr.GetInt32("ContactID"));
             LoadProperty(AssetIDProperty, dr.GetInt32("AssetID"));
             LoadProperty(PersonIDProperty, dr.GetInt32("PersonID"));
             LoadProperty(AssetRoleDescProperty, dr.GetString("AssetRoleDesc"));
             LoadProperty(FirstNameProperty, dr.GetString("FirstName"));
             LoadProperty(LastNameProperty, dr.GetString("LastName"));
+            LoadProperty(MiddleInitialProperty, dr.GetNullableString("MiddleInitial"));
             LoadProperty(PrimaryPhoneProperty, dr.GetNullableString("PrimaryPhone"));
             LoadProperty(AlternatePhoneProperty, dr.GetNullableString("AlternatePhone"));
             LoadProperty(FaxProperty, dr.GetNullableString("Fax"));
