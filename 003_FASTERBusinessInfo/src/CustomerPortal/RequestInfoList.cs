@@ -239,6 +239,7 @@ namespace FASTER.BusinessInfo.CustomerPortal
 		/// Holds the shop, range and pending filter. The dates default to DateTime.MinValue, which
 		/// the fetch reads as no range.
 		/// </summary>
+		[Serializable]
 		private class MaintShopIDStartDateAndEndDateCriteria
 		{
 			private readonly int _maintShopID;
