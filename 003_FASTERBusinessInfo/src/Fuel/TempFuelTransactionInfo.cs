@@ -545,7 +545,7 @@ namespace FASTER.BusinessInfo.Fuel
             using (ZennotiaConnectionManager mgr = ZennotiaConnectionManager.GetMultiTennantManager(null))
             {
                 using (CommandWrapper cmd = mgr.CreateCommand(CommandType.StoredProcedure,
-                                                               "Inventory.OrderGet"))
+                                                               "Inventory.TempFuelTransactionGet"))
                 {
                     cmd.Parameters.Add(mgr.CreateParameter("@p_TransactionID", criteria.TransactionID));
                     using (NullableDataReader dr = new NullableDataReader(cmd.ExecuteReader(true)))
