@@ -416,7 +416,7 @@ namespace FASTER.BusinessInfo.Maintenance
         public static bool DirectChargeIsValidStatus(int documentID, bool includeObsoleteDocument = false)
         {
             DirectChargeIsValidStatusCommand command = DataPortal.Execute<DirectChargeIsValidStatusCommand>(new DirectChargeIsValidStatusCommand(documentID, includeObsoleteDocument));
-            return !command.DirectChargeStatus.Equals(DirectChargeStatus.Closed.ToString());
+            return command.DirectChargeStatus != null && !command.DirectChargeStatus.Equals(DirectChargeStatus.Closed.ToString());
         }
         #endregion
         #region DirectChargeGetInfo
