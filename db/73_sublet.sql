@@ -214,7 +214,8 @@ END //
 -- (the duplicate check reads the first column as a scalar), or the repairs of the shops (a comma
 -- list of IDs) starting (estimated start, else created) from p_StartDate until before p_EndDate,
 -- complete (status 3, 6) with p_IsRepairStatusComplete, else open (not 3, 5, 6, 8); each filter
--- when given. With the asset, its organization, department, serial number and license.
+-- when given. With the asset, its organization, department, serial number and license, and the
+-- technician's first and last name.
 CREATE PROCEDURE RepairDirectChargeGet(
     IN p_RepairID INT, IN p_IsFromRepairHistory BOOLEAN, IN p_DocumentID INT, IN p_RepairReasonID INT,
     IN p_RepairGroupComponentActionID INT, IN p_MaintShopID VARCHAR(4000), IN p_StartDate DATETIME,
@@ -227,7 +228,7 @@ BEGIN
            r.ModifiedUserID, dc.AssetID, COALESCE(rs.Status, '') AS Status, COALESCE(rr.Reason, '') AS Reason,
            COALESCE(sch.Schedule, '') AS Schedule, a.AssetNumber, a.AssetOrganization AS Organization,
            o.OrganizationDesc, COALESCE(ms.MaintShopDesc, '') AS MaintShopDesc, a.AssetDepartment, a.SerialNumber,
-           a.License, r.EstimatedStartDate
+           a.License, r.EstimatedStartDate, p.FirstName AS PersonFirstName, p.LastName AS PersonLastName
       FROM maint.Repair r
       JOIN maint.DirectCharge dc ON dc.DocumentID = r.DocumentID
       LEFT JOIN maint.vRepairGroupComponentAction gca ON gca.RepairGroupComponentActionID = r.RepairGroupComponentActionID
@@ -237,6 +238,8 @@ BEGIN
       LEFT JOIN asset.Asset a ON a.AssetID = dc.AssetID
       LEFT JOIN faster.TLOrganization o ON o.Organization = a.AssetOrganization
       LEFT JOIN faster.TLMaintShop ms ON ms.MaintShopID = r.MaintShopID
+      LEFT JOIN faster.TLTechnician t ON t.TechnicianID = r.TechnicianID
+      LEFT JOIN faster.Person p ON p.PersonID = t.PersonID
      WHERE (p_RepairID IS NULL OR r.RepairID = p_RepairID)
        AND (p_DocumentID IS NULL OR r.DocumentID = p_DocumentID)
        AND (p_RepairReasonID IS NULL OR r.RepairReasonID = p_RepairReasonID)

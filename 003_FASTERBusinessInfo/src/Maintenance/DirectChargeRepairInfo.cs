@@ -329,6 +329,8 @@ namespace FASTER.BusinessInfo.Maintenance
             LoadProperty(GroupDescProperty, rdr.GetString("GroupDesc"));
             LoadProperty(ActionDescProperty, rdr.GetString("ActionDesc"));
             LoadProperty(ComponentDescProperty, rdr.GetString("ComponentDesc"));
+            LoadProperty(PersonFirstNameProperty, rdr.GetNullableString("PersonFirstName"));
+            LoadProperty(PersonLastNameProperty, rdr.GetNullableString("PersonLastName"));
             // PersonFullName is the first name and the last name joined by one space. It is built
             // from the values already loaded into PersonFirstName and PersonLastName, not from
             // reader columns.
