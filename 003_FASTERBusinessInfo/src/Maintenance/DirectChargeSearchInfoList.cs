@@ -216,13 +216,14 @@ namespace FASTER.BusinessInfo.Maintenance
 
 					switch (directChargeSearchCriteria.OtherType)
 					{
-						// Both the UTC and the "local" parameter receive the same converted value.
-						// The SQL prefix derives the day offset from the difference between them.
+						// The UTC parameter receives the converted value and the "local" parameter the
+						// same time in the user's time zone. The SQL prefix derives the day offset
+						// from the difference between them.
 						case "Date In":
 							cmd.Parameters.Add(cm.CreateParameter("@p_DateFrom", directChargeSearchCriteria.OtherDateFrom.ToUtc()));
-							cmd.Parameters.Add(cm.CreateParameter("@p_LocalDateFrom", directChargeSearchCriteria.OtherDateFrom.ToUtc()));
+							cmd.Parameters.Add(cm.CreateParameter("@p_LocalDateFrom", directChargeSearchCriteria.OtherDateFrom.ToUtc().ToLocalTime()));
 							cmd.Parameters.Add(cm.CreateParameter("@p_DateTo", directChargeSearchCriteria.OtherDateTo.ToUtc()));
-							cmd.Parameters.Add(cm.CreateParameter("@p_LocalDateTo", directChargeSearchCriteria.OtherDateTo.ToUtc()));
+							cmd.Parameters.Add(cm.CreateParameter("@p_LocalDateTo", directChargeSearchCriteria.OtherDateTo.ToUtc().ToLocalTime()));
 							break;
 						case "Department":
 							// When a search string is present, @p_Department has already been
@@ -762,20 +763,20 @@ namespace FASTER.BusinessInfo.Maintenance
 				case "Vendor Part Number":
 					if (directChargeSearchCriteria.OtherValueText != string.Empty)
 					{
-						conditionalParameters = " INNER JOIN Maint.PartsIssue ON Maint.PartsIssue.DocumentID = PartIssueTable.DocumentID ";
+						conditionalParameters = " WHERE EXISTS (SELECT 1 FROM Maint.PartsIssue ";
 					}
 					if (directChargeSearchCriteria.ExactMatchFlag)
 					{
 						if (directChargeSearchCriteria.OtherValueText != string.Empty)
 						{
-							conditionalParameters += " INNER JOIN Inventory.VendorPart ON Inventory.VendorPart.PartID = Maint.PartsIssue.PartID WHERE Inventory.VendorPart.VendorPartNumber = @p_VendorPartNumber ";
+							conditionalParameters += " INNER JOIN Inventory.VendorPart ON Inventory.VendorPart.PartID = Maint.PartsIssue.PartID WHERE Maint.PartsIssue.DocumentID = PartIssueTable.DocumentID AND Inventory.VendorPart.VendorPartNumber = @p_VendorPartNumber) ";
 						}
 					}
 					else
 					{
 						if (directChargeSearchCriteria.OtherValueText != string.Empty)
 						{
-							conditionalParameters += " INNER JOIN Inventory.VendorPart ON Inventory.VendorPart.PartID = Maint.PartsIssue.PartID WHERE Inventory.VendorPart.VendorPartNumber LIKE '%' + @p_VendorPartNumber + '%' ";
+							conditionalParameters += " INNER JOIN Inventory.VendorPart ON Inventory.VendorPart.PartID = Maint.PartsIssue.PartID WHERE Maint.PartsIssue.DocumentID = PartIssueTable.DocumentID AND Inventory.VendorPart.VendorPartNumber LIKE '%' + @p_VendorPartNumber + '%') ";
 						}
 					}
 					// When a part-number filter is given, documents without a matching issued part
@@ -787,20 +788,20 @@ namespace FASTER.BusinessInfo.Maintenance
 				case "FASTER Part Number":
 					if (directChargeSearchCriteria.OtherValueText != string.Empty)
 					{
-						conditionalParameters = " INNER JOIN Maint.PartsIssue ON Maint.PartsIssue.DocumentID = PartIssueTable.DocumentID ";
+						conditionalParameters = " WHERE EXISTS (SELECT 1 FROM Maint.PartsIssue ";
 					}
 					if (directChargeSearchCriteria.ExactMatchFlag)
 					{
 						if (directChargeSearchCriteria.OtherValueText != string.Empty)
 						{
-							conditionalParameters += " INNER JOIN Inventory.Part ON Inventory.Part.PartID = Maint.PartsIssue.PartID WHERE Inventory.Part.PartNumber = @p_PartNumber ";
+							conditionalParameters += " INNER JOIN Inventory.Part ON Inventory.Part.PartID = Maint.PartsIssue.PartID WHERE Maint.PartsIssue.DocumentID = PartIssueTable.DocumentID AND Inventory.Part.PartNumber = @p_PartNumber) ";
 						}
 					}
 					else
 					{
 						if (directChargeSearchCriteria.OtherValueText != string.Empty)
 						{
-							conditionalParameters += " INNER JOIN Inventory.Part ON Inventory.Part.PartID = Maint.PartsIssue.PartID WHERE Inventory.Part.PartNumber LIKE '%' + @p_PartNumber + '%' ";
+							conditionalParameters += " INNER JOIN Inventory.Part ON Inventory.Part.PartID = Maint.PartsIssue.PartID WHERE Maint.PartsIssue.DocumentID = PartIssueTable.DocumentID AND Inventory.Part.PartNumber LIKE '%' + @p_PartNumber + '%') ";
 						}
 					}
 					useInnerJoin = true;
