@@ -166,7 +166,7 @@ namespace FASTER.BusinessInfo.Maintenance
 
         /// <summary>
         /// Merge constructor. The first argument is the newly read charge and the second is the
-        /// charge already in the list. Identity fields and quantity come from the second. Created
+        /// charge already in the list. Identity fields come from the second and quantity is the sum of both. Created
         /// and modified fields are never set and keep their defaults.
         /// </summary>
         internal PartIssueOtherChargeInfo(PartIssueOtherChargeInfo newPartIssueOtherChargeInfo
@@ -277,7 +277,7 @@ namespace FASTER.BusinessInfo.Maintenance
             // each cost with its quantity.
             taxCost = (newPartIssueOtherChargeInfo.TaxCost * newPartIssueOtherChargeInfo.Qty + partIssueOtherChargeInfo.TaxCost * partIssueOtherChargeInfo.Qty) / (newPartIssueOtherChargeInfo.Qty + partIssueOtherChargeInfo.Qty);
 
-            // Everything except the two averaged costs is taken from the existing list entry, not
+            // Everything except the two averaged costs and the summed quantity is taken from the existing list entry, not
             // from the newly read row.
             LoadProperty(PartIssueOtherChargeIDProperty, partIssueOtherChargeInfo.PartIssueOtherChargeID);
             LoadProperty(PartIssueIDProperty, partIssueOtherChargeInfo.PartIssueID);
@@ -286,8 +286,8 @@ namespace FASTER.BusinessInfo.Maintenance
             LoadProperty(IsCoreDepositProperty, partIssueOtherChargeInfo.IsCoreDeposit);
             LoadProperty(UnitCostProperty, unitCost);
             LoadProperty(TaxCostProperty, taxCost);
-            // The quantity is the existing entry's quantity as it stands.
-            LoadProperty(QtyProperty, partIssueOtherChargeInfo.Qty);
+            // The quantity is the sum of both entries' quantities.
+            LoadProperty(QtyProperty, newPartIssueOtherChargeInfo.Qty + partIssueOtherChargeInfo.Qty);
         }
 
         #endregion
