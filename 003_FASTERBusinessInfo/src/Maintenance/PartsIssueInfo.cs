@@ -795,7 +795,7 @@ namespace FASTER.BusinessInfo.Maintenance
             var result = cmd.ExecuteScalar();
             // A null check alone does not catch a database null; ExecuteScalar returns
             // DBNull.Value for a null first column, and Convert.ToInt32 would reject that.
-            if (result != null)
+            if (result != null && result != DBNull.Value)
             {
               _partIssueID = Convert.ToInt32(result);
             }
