@@ -109,6 +109,8 @@ namespace FASTER.BusinessInfo.Maintenance
                     }
                 }
             }
+            IsReadOnly = true;
+            RaiseListChangedEvents = true;
         }
 
         private string GetStoredProcedure(Boolean exactMatchFlag)
