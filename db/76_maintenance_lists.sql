@@ -346,7 +346,8 @@ BEGIN
 END //
 
 -- The repair grid of a work order or direct charge: its repairs with technician, status,
--- priority, cost (labor, parts, sublets) and alert; one page in the order asked, or the count.
+-- priority, cost (labor, parts, sublets), billable flag and alert; one page in the order asked,
+-- or the count.
 CREATE PROCEDURE RepairGridGet(
     IN p_DocumentID INT, IN p_PageSize INT, IN p_PageNum INT, IN p_SortExpression VARCHAR(200), IN p_GetTotalRecords BOOLEAN)
 BEGIN
@@ -356,8 +357,8 @@ BEGIN
         DROP TEMPORARY TABLE IF EXISTS tmpRepairGrid;
         CREATE TEMPORARY TABLE tmpRepairGrid AS
         SELECT v.TechnicianName, v.RepairID, v.DocumentID, v.CreatedDate, v.RepairDesc, v.Status, v.PriorityDesc,
-               CAST(c.LaborCost + c.PartsIssueCost + c.SubletCost AS DECIMAL(18,4)) AS RepairCost, v.Alert AS AlertCode,
-               v.Description AS AlertDescription
+               CAST(c.LaborCost + c.PartsIssueCost + c.SubletCost AS DECIMAL(18,4)) AS RepairCost, v.IsBillable,
+               v.Alert AS AlertCode, v.Description AS AlertDescription
           FROM maint.vRepairDetail v
           JOIN maint.vRepairCost c ON c.RepairID = v.RepairID
          WHERE v.DocumentID = p_DocumentID;

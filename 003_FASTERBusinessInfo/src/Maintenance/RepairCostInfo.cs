@@ -477,6 +477,7 @@ namespace FASTER.BusinessInfo.Maintenance
             LoadProperty(StatusProperty, rdr.GetString("Status"));
             LoadProperty(PriorityDescProperty, rdr.GetNullableString("PriorityDesc"));
             LoadProperty(RepairCostProperty, rdr.GetDecimal("RepairCost"));
+            LoadProperty(IsBillableProperty, rdr.GetBoolean("IsBillable"));
             LoadProperty(AlertCodeProperty, rdr.GetNullableString("AlertCode"));
             LoadProperty(AlertDescriptionProperty, rdr.GetNullableString("AlertDescription"));
         }
