@@ -234,7 +234,7 @@ namespace FASTER.BusinessInfo.Part
                                 sqlQuery.Append(" AND (DATEDIFF(SS, [Inventory].[ReceiveLineItem].[ReceiveDate], @p_ReceiveDateEndRange) >= -86399) ");
                         }
                         if (partReceiveSearchCriteria.ReceiveDateStartRange != null && partReceiveSearchCriteria.ReceiveDateEndRange == null)
-                            sqlQuery.Append(" AND (DATEDIFF(SS, @p_ReceiveDateStartRange, [Inventory].[ReceiveLineItem].[ReceiveDate]) >= -86399) ");
+                            sqlQuery.Append(" AND (DATEDIFF(SS, @p_ReceiveDateStartRange, [Inventory].[ReceiveLineItem].[ReceiveDate]) >= 0) ");
                     }
                     else
                     {
