@@ -382,7 +382,7 @@ namespace FASTER.BusinessInfo.Part
             LoadProperty(InvoiceIDProperty, rdr.GetNullableInt32("InvoiceID"));
             LoadProperty(VendorPartIDProperty, rdr.GetNullableInt32("VendorPartID"));
             LoadProperty(StoreroomProperty, rdr.GetString("Storeroom"));
-            // CreatedUserID is not loaded here, so it stays at 0 for every fetched item.
+            LoadProperty(CreatedUserIDProperty, rdr.GetInt32("CreatedUserID"));
             LoadProperty(CreatedDateProperty, rdr.GetDateTime("CreatedDate"));
             LoadProperty(ModifiedUserIDProperty, rdr.GetInt32("ModifiedUserID"));
             LoadProperty(ModifiedDateProperty, rdr.GetDateTime("ModifiedDate"));
