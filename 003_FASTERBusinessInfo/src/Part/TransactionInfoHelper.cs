@@ -140,9 +140,9 @@ namespace FASTER.BusinessInfo.Part
                     if (ReceiveLineItemInfo.IsExist(transactionInfo.ReferenceID))
                     {
                         info.UnitCost = transactionInfo.UnitCost;
-                        // In this fallback, shipping and tax are copied without dividing by Qty.
-                        info.ShippingCost = transactionInfo.Shipping;
-                        info.TaxCost = transactionInfo.TaxCost;
+                        // In this fallback, shipping and tax are also divided by Qty to give per-unit values.
+                        info.ShippingCost = transactionInfo.Shipping / transactionInfo.Qty;
+                        info.TaxCost = transactionInfo.TaxCost / transactionInfo.Qty;
                         int transactionID = transactionInfo.TransactionID;
                         if (transactionInfo.InventoryTransactionTypeID == (int)InventoryTransactionType.Receive)
                         {
@@ -202,8 +202,8 @@ namespace FASTER.BusinessInfo.Part
                     partCostInfo.VendorID = receiveLineItemInfo.VendorID;
                     partCostInfo.UnitCost = receiveLineItemInfo.UnitPrice;
                     partCostInfo.ShippingCost = Math.Round((receiveLineItemInfo.Shipping / receiveLineItemInfo.ReceiveQty), 3);
-                    // The applied tax rate is spread over the received quantity and rounded to 3
-                    // decimals.
+                    // The line's tax amount (AppliedTaxRate is read from the TaxCost column) is
+                    // spread over the received quantity and rounded to 3 decimals.
                     partCostInfo.TaxCost = Math.Round((receiveLineItemInfo.AppliedTaxRate / receiveLineItemInfo.ReceiveQty), 3);
                     partCostInfo.OtherChargeCost = 0;
 
@@ -553,10 +553,10 @@ namespace FASTER.BusinessInfo.Part
                     TransactionInfo lastTransInfo = TransactionInfo.GetLastMovingAverageTransactionInfo(partID, (int)InventoryTransactionType.StockReturn);
                     TransactionInfoList issueInfoList = TransactionInfoList.GetInfoList(partID, referenceID, (int)InventoryTransactionType.StockIssue, (int)TransactionReversalType.Returned);
 
-                    if (!Object.Equals(lastTransInfo, null) && !Object.Equals(issueInfoList, null))
+                    if (!Object.Equals(lastTransInfo, null) && !Object.Equals(issueInfoList, null) && issueInfoList.Count > 0)
                     {
-                        // Only element [0] of the issue list is used. An empty but non-null list
-                        // makes this indexer throw.
+                        // Only element [0] of the issue list is used. An empty list skips this
+                        // block.
                         totalQty = lastTransInfo.QtyLeft + issueInfoList[0].QtyLeft;
                         totalValue = lastTransInfo.UnitCost * lastTransInfo.QtyLeft + issueInfoList[0].UnitCost * issueInfoList[0].QtyLeft;
                         totalShippingValue = ((lastTransInfo.Shipping / lastTransInfo.Qty) * lastTransInfo.QtyLeft) + ((issueInfoList[0].Shipping / issueInfoList[0].Qty) * issueInfoList[0].QtyLeft);
