@@ -501,6 +501,7 @@ namespace FASTER.BusinessInfo.Part
         /// DataPortal_Fetch(ReceiveInTransactionCriteria) checks first. The three-argument
         /// constructor leaves _referenceID at 0, which selects the part-based filter.
         /// </summary>
+        [Serializable]
         private class ReceiveInTransactionCriteria
         {
             private readonly int _partID;
