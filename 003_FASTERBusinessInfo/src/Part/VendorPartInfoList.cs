@@ -124,13 +124,17 @@ namespace FASTER.BusinessInfo.Part
                 using (var cm = mgr.CreateCommand(CommandType.StoredProcedure, "Inventory.VendorPartNumberGet"))
                 {
                     // PartID decides which parameter set goes to the procedure. Nonzero sends part
-                    // and vendor, and zero sends the three search strings. Both sets are never
-                    // sent together.
+                    // and vendor. Zero with a vendor sends the vendor alone, and otherwise the
+                    // three search strings. Both sets are never sent together.
                     if (criteria.PartID != 0)
                     {
                         cm.Parameters.Add(mgr.CreateParameter("@p_PartID", criteria.PartID));
                         // VendorID may be null when the criteria came from the part-only
                         // constructor.
+                        cm.Parameters.Add(mgr.CreateParameter("@p_VendorID", criteria.VendorID));
+                    }
+                    else if (criteria.VendorID != null)
+                    {
                         cm.Parameters.Add(mgr.CreateParameter("@p_VendorID", criteria.VendorID));
                     }
                     else
@@ -291,7 +295,7 @@ namespace FASTER.BusinessInfo.Part
             }
 
             /// <summary>
-            /// PartID is left at 0, which sends this criteria down the search-string branch of the
+            /// PartID is left at 0, which sends this criteria down the vendor-only branch of the
             /// fetch.
             /// </summary>
             public PartCriteria(int vendorID, bool? isObsolete)
