@@ -121,7 +121,7 @@ namespace FASTER.BusinessInfo.Reports.Custom_Reports
         #region "Factory Methods"
         public static ReportDeploymentLogDetailInfo NewReportDeploymentLogDetail()
         {
-            return DataPortal.Create<ReportDeploymentLogDetailInfo>();
+            return new ReportDeploymentLogDetailInfo();
         }
         #endregion
 
