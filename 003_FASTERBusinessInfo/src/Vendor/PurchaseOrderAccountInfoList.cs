@@ -88,6 +88,7 @@ namespace FASTER.BusinessInfo.Vendor
         /// Kept as a separate type so the data portal routes to the matching DataPortal_Fetch
         /// overload by criteria type.
         /// </summary>
+        [Serializable()]
         private class BudgetStatusCriteria
         {
             private readonly int _purchaseOrderID;
