@@ -103,12 +103,11 @@ namespace FASTER.BusinessInfo.Vendor
         }
 
         /// <summary>
-        /// The identity is the address type, not VendorAddressID, so two addresses of the same type
-        /// compare as the same object, and all untyped addresses share a null identity.
+        /// The identity is VendorAddressID, so each address row has its own identity.
         /// </summary>
         protected override object GetIdValue()
         {
-            return ReadProperty(AddressTypeIDProperty);
+            return ReadProperty(VendorAddressIDProperty);
         }
 
         #endregion
