@@ -1381,7 +1381,7 @@ namespace FASTER.Business.Inventory
                             }
                             else
                             {
-                                foreach (TransactionOtherCharge transactionOtherCharge in transactionOtherChargeList)
+                                foreach (TransactionOtherCharge transactionOtherCharge in transactionOtherChargeList.ToList())
                                 {
                                     bool isUpdated = false;
                                     foreach (TransactionOtherCharge avgTransactionOtherCharge in avgTransactionOtherChargeList)
@@ -1397,7 +1397,6 @@ namespace FASTER.Business.Inventory
                                     if (!isUpdated)
                                     {
                                         transactionOtherChargeList.Remove(transactionOtherCharge);
-                                        break;
                                     }
                                 }
                             }
@@ -1449,7 +1448,7 @@ namespace FASTER.Business.Inventory
                         }
                         else
                         {
-                            foreach (TransactionOtherCharge transactionOtherCharge in transactionOtherChargeList)
+                            foreach (TransactionOtherCharge transactionOtherCharge in transactionOtherChargeList.ToList())
                             {
                                 bool isUpdated = false;
                                 foreach (TransactionOtherCharge avgTransactionOtherCharge in avgTransactionOtherChargeList)
@@ -1465,7 +1464,6 @@ namespace FASTER.Business.Inventory
                                 if (!isUpdated)
                                 {
                                     transactionOtherChargeList.Remove(transactionOtherCharge);
-                                    break;
                                 }
                             }
                         }
