@@ -286,6 +286,7 @@ namespace FASTER.Business.Inventory
         /// Unlike the other criteria, this one uses CSLA registered properties, so its values
         /// travel through the data portal as managed fields.
         /// </summary>
+        [Serializable]
         private class InTransactionCriteria : CriteriaBase<InTransactionCriteria>
         {
             public static readonly PropertyInfo<int> PartIDProperty = RegisterProperty<int>(c => c.PartID);

@@ -42,6 +42,7 @@ namespace FASTER.BusinessInfo.Maintenance
         /// This criteria class carries three filters through the data portal together, because
         /// DataPortal_Fetch takes a single argument.
         /// </summary>
+        [Serializable()]
         public class ActiveWorkOrderCriteria
         {
             private readonly int _maintShopID;

@@ -652,6 +652,7 @@ namespace FASTER.BusinessInfo.Maintenance
         /// Carries the pending repair number and the asset number together for the two-argument
         /// fetch. Both fields are readonly and set only by the constructor.
         /// </summary>
+        [Serializable()]
         private class Criteria
         {
             private readonly int _pendingRepairID;

@@ -74,6 +74,7 @@ namespace FASTER.BusinessInfo.Maintenance
         }
 
 
+        [Serializable]
         private class Criteria : CriteriaBase<Criteria>
         {
             public static readonly PropertyInfo<int?> TechnicianIDProperty = RegisterProperty<int?>(c => c.TechnicianID);

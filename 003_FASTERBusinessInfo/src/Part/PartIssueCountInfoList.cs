@@ -75,9 +75,9 @@ namespace FASTER.BusinessInfo.Part
 
         #region Criteria
         /// <summary>
-        /// Not marked Serializable, unlike the other criteria classes, so it can only be used where
-        /// the data portal does not serialize the criteria.
+        /// Serializable, like the other criteria classes, so the data portal can send it.
         /// </summary>
+        [Serializable]
         public class PartIssueCriteria
         {
             private readonly DateTime? _startDate;

@@ -86,6 +86,7 @@ namespace FASTER.BusinessInfo.Part
         }
 
         #region Criteria
+        [Serializable]
         public class PartCriteria
         {
 

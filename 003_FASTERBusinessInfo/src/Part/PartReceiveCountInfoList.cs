@@ -94,6 +94,7 @@ namespace FASTER.BusinessInfo.Part
         /// <summary>
         /// Represents a Part Received Info criteria
         /// </summary>
+        [Serializable]
         public class PartReceiveCriteria
         {
             #region variabelen
