@@ -120,6 +120,38 @@ namespace FASTER.Tests
             Assert.Equal("Vendor raised the price", PartPriceAdjustmentList.GetList(part.PartID).Single().AdditionalComments);
         }
 
+        [Fact]
+        public void ReversedTransferInTakesBackItsTransferIn()
+        {
+            var part = ReceivedPart();
+            var reversal = Transaction.NewTransaction();
+            reversal.InventoryTransactionTypeID = (int)InventoryTransactionType.ReceivedReverse;
+            reversal.PartID = part.PartID;
+            reversal.Qty = 2m;
+            reversal.InOutStatus = (int)InventoryTransactionStatus.OUT;
+            reversal.TransactionDate = DateTime.Now;
+            reversal.Save();
+
+            // The month history takes the 2 off what came in by transfer, not off what went out.
+            var history = PartHistory.Get(part.PartID, reversal.TransactionDate.Year, reversal.TransactionDate.Month);
+            Assert.Equal(-2m, history.TransferIn);
+            Assert.Equal(0m, history.TransferOut ?? 0m);
+        }
+
+        [Fact]
+        public void OtherChargeKeepsItsQuantity()
+        {
+            var part = ReceivedPart();
+            var charge = TransactionOtherCharge.NewTransactionOtherCharge();
+            charge.TransactionID = TransactionInfoList.GetInfoList(part.PartID, 1, (int)InventoryTransactionType.StockReceive).Single().TransactionID;
+            charge.OtherChargeTypeID = 1;
+            charge.Qty = 5m;
+            charge.UnitCost = 15m;
+            charge = charge.Save();
+
+            Assert.Equal(5m, TransactionOtherCharge.GetTransactionOtherCharge(charge.TransactionOtherChargeID).Qty);
+        }
+
         [Theory]
         [InlineData(3)]
         [InlineData(8)]
