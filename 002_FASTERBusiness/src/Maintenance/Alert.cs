@@ -907,7 +907,7 @@ namespace FASTER.Business.Maintenance
                             if (generalMessage.Any())
                             {
                                 alertEmailBody = string.Format("{0} {1}.", generalMessage[0].Trim(), tokenAssetNumber);
-                                alertWebNotification = generalMessage[1];
+                                alertWebNotification = generalMessage.Length > 1 ? generalMessage[1] : string.Empty;
                                 alertSmsNotification = alertNotification.Message;
                             }
 
