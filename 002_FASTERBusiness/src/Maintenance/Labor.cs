@@ -707,6 +707,7 @@ namespace FASTER.Business.Maintenance {
                     // cost after the row is removed.
                     DeleteHistoryTransaction();
                     UpdateAssetAcquireCapitalizedCost();
+                    BusinessHelper.CalculateAndUpdateOtherCost(RepairInfo.GetInfo(ReadProperty(RepairIDProperty)).DocumentID, OtherCostCategory.Labor);
                 }
             }
         }
