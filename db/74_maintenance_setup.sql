@@ -121,7 +121,7 @@ END //
 CREATE PROCEDURE AlertLookupUpdate(
     IN p_AlertCodeID INT, IN p_ContextInfo VARCHAR(255), IN p_AlertDescription LONGTEXT, IN p_MakeID INT,
     IN p_RequestUrgencyID INT, IN p_PriorityID INT, IN p_IsAutoCreateRepair BOOLEAN, IN p_IsServiceItem BOOLEAN,
-    IN p_IsHistoryItem BOOLEAN, IN p_ModifiedUserID INT, IN p_ModifiedDate DATETIME)
+    IN p_IsHistoryItem BOOLEAN, IN p_ModifiedUserID INT, INOUT p_ModifiedDate DATETIME)
 BEGIN
     SET p_ModifiedDate = UTC_TIMESTAMP();
     UPDATE maint.AlertLookup

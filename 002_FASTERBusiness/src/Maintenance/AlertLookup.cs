@@ -323,6 +323,7 @@ namespace FASTER.Business.Maintenance
                     cmd.Parameters.Add(ctx.CreateParameter("@p_AlertCodeID", ReadProperty(AlertCodeIDProperty)));
                     cmd.Parameters.Add(ctx.CreateParameter("@p_ContextInfo", ApplicationContext.User.Identity.Name));
                     SetParameters(ctx, cmd);
+                    cmd.Parameters["@p_ModifiedDate"].Direction = ParameterDirection.InputOutput;
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.AlertLookupUpdate, this);
 
