@@ -393,11 +393,11 @@ namespace FASTER.Business.Maintenance
                         SetParameters(ctx, cmd);
                         Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.IssueWarrantyNew, this);
                         LoadProperty(IssueWarrantyIDProperty, (int)cmd.Parameters["@p_IssueWarrantyID"].Value);
-                        LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                         // Writes the generated ID back to the parent issue so that the parent row
                         // can reference this warranty.
                         parent.IssueWarrantyID = Convert.ToInt32(ReadProperty(IssueWarrantyIDProperty));
                         UpdateChildren();
+                        LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                     }
                 }
             }
@@ -421,9 +421,9 @@ namespace FASTER.Business.Maintenance
                         SetParameters(ctx, cmd);
                         Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.IssueWarrantyNew, this);
                         LoadProperty(IssueWarrantyIDProperty, (int)cmd.Parameters["@p_IssueWarrantyID"].Value);
-                        LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                         parent.IssueWarrantyID = Convert.ToInt32(ReadProperty(IssueWarrantyIDProperty));
                         UpdateChildren();
+                        LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                     }
                 }
             }
@@ -534,6 +534,7 @@ namespace FASTER.Business.Maintenance
                     cmd.Parameters.Add(ctx.CreateParameter("@p_ContextInfo", ApplicationContext.User.Identity.Name));
                     SetParameters(ctx, cmd);
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.IssueWarrantyUpdate, this);
+                    UpdateChildren();
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
@@ -558,6 +559,7 @@ namespace FASTER.Business.Maintenance
                     cmd.Parameters.Add(ctx.CreateParameter("@p_ContextInfo", ApplicationContext.User.Identity.Name));
                     SetParameters(ctx, cmd);
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.IssueWarrantyUpdate, this);
+                    UpdateChildren();
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
                 }
             }
