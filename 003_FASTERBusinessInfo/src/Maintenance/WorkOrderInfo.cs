@@ -612,9 +612,9 @@ namespace FASTER.BusinessInfo.Maintenance
         public static bool GetWorkOrderIsValidStatus(int documentID)
         {
             var result = DataPortal.Execute(new GetWorkOrderIsValidStatusCommand(documentID));
-            // The Cancelled status is the only one that makes this return false. Its text must
-            // match WorkOrderStatus.Cancelled.ToString() exactly, case included.
-            return !result.WorkOrderStatus.Equals(WorkOrderStatus.Cancelled.ToString());
+            // The Cancelled status, or no work order found, makes this return false. The status
+            // text must match WorkOrderStatus.Cancelled.ToString() exactly, case included.
+            return result.WorkOrderStatus != null && !result.WorkOrderStatus.Equals(WorkOrderStatus.Cancelled.ToString());
           
         }
 
