@@ -313,9 +313,9 @@ namespace FASTER.Business.Maintenance
 
                     LoadProperty<int>(OriginalRepairReasonIDProperty, RepairReasonID);
                     LoadProperty<int>(OriginalRepairGroupComponentActionIDProperty, RepairGroupComponentActionID);
-                    // The checksum is recomputed after the database-assigned values are loaded, so
-                    // a later update compares against the saved state.
-                    LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+                    // The saved row is read back so the derived values and checksum match a fresh
+                    // copy, and a later update compares against the saved state.
+                    DataPortal_Fetch(ReadProperty<int>(RepairIDProperty));
                 }
             }
         }
@@ -341,9 +341,9 @@ namespace FASTER.Business.Maintenance
                     LoadProperty<DateTime>(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
                     LoadProperty<int>(OriginalRepairReasonIDProperty, RepairReasonID);
                     LoadProperty<int>(OriginalRepairGroupComponentActionIDProperty, RepairGroupComponentActionID);
-                    // Refreshing the checksum with the new ModifiedDate lets a second save from
-                    // this same object pass the concurrency check.
-                    LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
+                    // Reading the saved row back refreshes the derived values, originals and
+                    // checksum, so a second save from this same object passes the concurrency check.
+                    DataPortal_Fetch(ReadProperty<int>(RepairIDProperty));
                 }
                 // Runs after the row is updated and inside the same transaction scope, so the
                 // capitalized cost is recomputed from the saved values and rolls back with them.
