@@ -123,6 +123,20 @@ namespace FASTER.Tests
             Assert.Equal(reason, alert.ErrorReason);
             Assert.Equal(0L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM maint.Alert WHERE AssetID = @p_0", asset.AssetID)));
         }
+
+        [Fact]
+        public void NotificationMessageIsEditedFromTheInstanceThatInsertedIt()
+        {
+            var code = NewAlertCode();
+            var message = AlertNotificationMessage.NewAlertNotificationMessage();
+            message.AlertCodeID = code.AlertCodeID;
+            message.Message = "Brake pads on [Asset Number]. need replacing";
+            message = message.Save();
+
+            message.Message = "Brake pads on [Asset Number]. are worn";
+            message.Save();
+            Assert.Equal("Brake pads on [Asset Number]. are worn", AlertNotificationMessage.Get(code.AlertCodeID).Message);
+        }
         [Fact]
         public void SaRepairComponentIsDeletedWithItsLinks()
         {
@@ -284,6 +298,40 @@ namespace FASTER.Tests
                     break;
                 }
             }
+        }
+
+        [Fact]
+        public void DirectChargePartNumberSearchCountsEachIssueOnce()
+        {
+            var asset = NewAsset();
+            var directCharge = DirectCharge.NewDirectCharge();
+            directCharge.AssetID = asset.AssetID;
+            directCharge.DepartmentID = 1;
+            directCharge.MaintShopID = 1;
+            directCharge.InDate = DateTime.Now.AddHours(-1);
+            directCharge.BillCode = "STD";
+            directCharge.Status = "A";
+            directCharge.Description = "Searched";
+            directCharge = directCharge.Save();
+            var repair = DirectChargeRepair.NewRepair();
+            repair.DocumentID = directCharge.DocumentID;
+            repair.MaintShopID = 1;
+            repair.RepairStatusID = (int)RepairStatus.Open;
+            repair.RepairReasonID = 1;
+            repair.RepairScheduleID = 1;
+            repair.RepairGroupComponentActionID = BrakePads;
+            repair = repair.Save();
+            var part = ActivePart("Brake pad").Save();
+            // Two issues of the part, 2 at 10.00 each: 40.00 in all.
+            for (int i = 0; i < 2; i++)
+                Scalar("INSERT INTO maint.PartsIssue (RepairID, DocumentID, PartID, Qty, TransactionDate, MaintShopID, UnitCost, " +
+                    "Markup, CreatedDate, ModifiedDate) VALUES (@p_0, @p_1, @p_2, 2, UTC_TIMESTAMP(), 1, 10, 0, UTC_TIMESTAMP(), " +
+                    "UTC_TIMESTAMP())", repair.RepairID, directCharge.DocumentID, part.PartID);
+
+            var found = DirectChargeSearchInfoList.GetInfoList(new DirectChargeSearchCriteria(string.Empty, true, false, string.Empty,
+                string.Empty, null, asset.AssetNumber, 0, "FASTER Part Number", part.PartNumber, null, null, false)).Single();
+            Assert.Equal(directCharge.DocumentID, found.DocumentID);
+            Assert.Equal(40m, found.TotalCost);
         }
 
         [Fact]

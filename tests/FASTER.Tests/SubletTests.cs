@@ -144,6 +144,15 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void DirectChargeRepairIsEditedFromTheInstanceThatInsertedIt()
+        {
+            var repair = NewDirectChargeRepair(NewDirectCharge(TestData.NewAsset().AssetID));
+            repair.IsBillable = false;
+            repair.Save();
+            Assert.False(DirectChargeRepair.GetRepair(repair.RepairID).IsBillable);
+        }
+
+        [Fact]
         public void AssetsOpenDirectChargeIsFound()
         {
             NewDirectCharge(TestData.NewAsset().AssetID);
