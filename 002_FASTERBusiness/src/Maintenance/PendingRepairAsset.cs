@@ -449,6 +449,8 @@ namespace FASTER.Business.Maintenance
                 // CreatedDate is stored as local time, unlike EstimatedStartDate, which is kept as
                 // UTC internally.
                 CreatedDate = rdr.GetDateTime("CreatedDate").ToLocalTime();
+                // Loaded as a save leaves it, so the checksum after a save matches a fresh read.
+                ModifiedDate = rdr.GetDateTime("ModifiedDate").ToLocalTime();
             }
             // The checksum is taken after every field is loaded, as it is after a save.
             // CheckConcurrency compares this stored value with one rebuilt by this same Fetch.
