@@ -340,8 +340,7 @@ namespace FASTER.Business.Maintenance
 
         /// <summary>
         /// Rule checking is suppressed while loading rows from the list reader, so partly filled
-        /// properties do not raise broken rules. Child_Insert switches it back on before it
-        /// validates.
+        /// properties do not raise broken rules. It is switched back on once the row is loaded.
         /// </summary>
         private void Child_Create(NullableDataReader rdr)
         {
@@ -351,6 +350,7 @@ namespace FASTER.Business.Maintenance
             // updates it instead of inserting it again.
             MarkOld();
             Fetch(rdr);
+            BusinessRules.SuppressRuleChecking = false;
         }
 
         #endregion Child_Create Methods
@@ -412,8 +412,7 @@ namespace FASTER.Business.Maintenance
 
         private void Child_Insert()
         {
-            // Turns rule checking back on, since Child_Create from a reader left it suppressed,
-            // and validates before anything is written.
+            // Turns rule checking back on and validates before anything is written.
             BusinessRules.SuppressRuleChecking = false;
             CheckObjectRules();
             LoadProperty(CreatedUserIDProperty, ((ZENNOTIAIdentity)ApplicationContext.User.Identity).UserId);
