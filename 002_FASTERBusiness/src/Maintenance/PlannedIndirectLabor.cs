@@ -543,6 +543,7 @@ namespace FASTER.Business.Maintenance
                         CreatedDate = (DateTime)cmd.Parameters["@p_CreatedDate"].Value;
                         ModifiedDate = (DateTime)cmd.Parameters["@p_ModifiedDate"].Value;
 
+                        OccurrnaceType = IsRecurring ? "Recurring" : "Single";
                         OriginalIndirectRepairID = IndirectRepairID;
                         OriginalTransactionStartDate = TransactionStartDate;
                         OriginalTransactionEndDate = TransactionEndDate;
@@ -578,6 +579,7 @@ namespace FASTER.Business.Maintenance
                         this.SetParameters(ctx, cmd);
                         Function.CheckRowsAffected(cmd.ExecuteNonQuery(this.EnableDeadlockRetry), true, ExceptionResources.PlannedIndirectLaborUpdate, this);
                         ModifiedDate = (DateTime)cmd.Parameters["@p_ModifiedDate"].Value;
+                        OccurrnaceType = IsRecurring ? "Recurring" : "Single";
                         OriginalIndirectRepairID = IndirectRepairID;
                         OriginalTransactionStartDate = TransactionStartDate;
                         OriginalTransactionEndDate = TransactionEndDate;
