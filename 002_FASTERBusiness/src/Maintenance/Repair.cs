@@ -977,8 +977,8 @@ namespace FASTER.Business.Maintenance
                     }
                 }
 
-                // The pending-repair link is handled after the repair row is gone. The .Value
-                // throws when AssetID is null.
+                // The pending-repair link is handled after the repair row is gone. Repairs
+                // without an asset have no link to handle.
                 DeletePendingRepairAsset();
             }
         }
@@ -2076,6 +2076,8 @@ namespace FASTER.Business.Maintenance
         private void DeletePendingRepairAsset()
         {
             // Looked up by repair and asset. A missing entry is ignored.
+            if (this.ReadProperty(AssetIDProperty) == null)
+                return;
             var pendingRepairasset = PendingRepairAsset.Get(null, this.ReadProperty(RepairIDProperty), this.ReadProperty(AssetIDProperty).Value);
             if (pendingRepairasset != null)
             {
