@@ -137,9 +137,10 @@ namespace FASTER.Business.Maintenance
 
         protected override object GetIdValue()
         {
-            // Reading the identity also sets CreatedUserID from the current user, and fails if
-            // that identity is not a ZENNOTIAIdentity.
-            LoadProperty(CreatedUserIDProperty, ((ZENNOTIAIdentity)ApplicationContext.User.Identity).UserId);
+            // Reading the identity of a new object also sets CreatedUserID from the current user, and
+            // fails if that identity is not a ZENNOTIAIdentity.
+            if (IsNew)
+                LoadProperty(CreatedUserIDProperty, ((ZENNOTIAIdentity)ApplicationContext.User.Identity).UserId);
             // Identity is relation ID and task ID, e.g. "7:12".
             return string.Format("{0}:{1}", ReadProperty(RepairRelationIDProperty), ReadProperty(RepairRelationTaskIDProperty));
         }
