@@ -58,7 +58,7 @@ namespace FASTER.Business.Maintenance
         
         /// <summary>
         /// Holds the key as it was loaded so CheckUpdate can tell whether IssueWarrantyID was moved
-        /// to another warranty. It has no setter and is set only in Fetch.
+        /// to another warranty. It has no setter and is set in Fetch, insert and update.
         /// </summary>
         private static readonly PropertyInfo<int> OriginalIssueWarrantyIDProperty = RegisterProperty<int>(new PropertyInfo<int>("OriginalIssueWarrantyID", "Original Issue Warranty ID"));
 
