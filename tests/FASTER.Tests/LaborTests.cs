@@ -200,6 +200,26 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void PlannedIndirectLaborIsSavedTwice()
+        {
+            var start = DateTime.Today.AddDays(9).AddHours(8);
+            var planned = PlannedIndirectLabor.NewPlannedIndirectLabor();
+            planned.IndirectRepairID = NewIndirectRepair().IndirectRepairID;
+            planned.TechnicianID = NewTechnician();
+            planned.MaintShopID = ShopID();
+            planned.LaborShiftID = 1;
+            planned.Hours = 4m;
+            planned.TransactionStartDate = start;
+            planned.TransactionEndDate = start.AddHours(4);
+            planned = planned.Save();
+
+            // The returned object saves again without a false concurrency error.
+            planned.Hours = 3m;
+            planned = planned.Save();
+            Assert.Equal(3m, PlannedIndirectLabor.Get(planned.PlannedIndirectLaborID).Hours);
+        }
+
+        [Fact]
         public void TechnicianProductivityListsTheClockedDirectAndIndirectLabor()
         {
             var repair = NewRepair();

@@ -371,6 +371,28 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void AppointmentWithAContactIsSavedTwice()
+        {
+            var asset = NewAsset();
+            var shop = NewShop();
+            var appointment = CustomerAppointment.NewCustomerAppointment();
+            appointment.AssetID = asset.AssetID;
+            appointment.MaintShopID = shop.MaintShopID;
+            appointment.CustomerAppointmentStatusID = (int)CustomerAppointmentStatus.Confirmed;
+            appointment.CustomerAppointmentDateTime = DateTime.Today.AddDays(4).AddHours(10);
+            appointment.CustomerAppointmentNote = "Brakes squeal";
+            appointment.CustomerAppointmentContactList.AddCustomerAppointmentContactItem(1);
+            appointment = appointment.Save();
+
+            // The returned object saves again: no false concurrency error, no second contact insert.
+            appointment.CustomerAppointmentNote = "Brakes squeal loudly";
+            appointment = appointment.Save();
+            var saved = CustomerAppointment.Get(appointment.CustomerAppointmentID);
+            Assert.Equal("Brakes squeal loudly", saved.CustomerAppointmentNote);
+            Assert.Equal(1, saved.CustomerAppointmentContactList.Single().PersonID);
+        }
+
+        [Fact]
         public void OverlappingAppointmentOfTheAssetIsRefused()
         {
             var asset = NewAsset();
