@@ -354,6 +354,7 @@ namespace FASTER.Business.Part
                     // has run. The checksum is then refreshed so a later update's concurrency
                     // check matches the row just written.
                     LoadProperty(PartHistoryIDProperty, (int)cmd.Parameters["@p_PartHistoryID"].Value);
+                    LoadProperty(EndOfPeriodQtyProperty, GetEndOfPeriodQty());
                     LoadProperty(OriginalPartIDProperty, ReadProperty(PartIDProperty));
                     LoadProperty(OriginalYearProperty, ReadProperty(YearProperty));
                     LoadProperty(OriginalMonthProperty, ReadProperty(MonthProperty));
@@ -405,6 +406,7 @@ namespace FASTER.Business.Part
                     // inserts.
                     cmd.Parameters.Add(connManager.CreateParameter("@p_ContextInfo", Csla.ApplicationContext.User.Identity.Name));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.PartHistoryUpdate, this);
+                    LoadProperty(EndOfPeriodQtyProperty, GetEndOfPeriodQty());
                     LoadProperty(OriginalPartIDProperty, ReadProperty(PartIDProperty));
                     LoadProperty(OriginalYearProperty, ReadProperty(YearProperty));
                     LoadProperty(OriginalMonthProperty, ReadProperty(MonthProperty));
