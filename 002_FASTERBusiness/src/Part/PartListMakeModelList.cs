@@ -124,7 +124,7 @@ namespace FASTER.Business.Part
         #endregion
         /// <summary>
         /// Returns an empty string when the item is added, otherwise a message saying the
-        /// combination already exists in the database or in the saved list.
+        /// combination already exists in the database or in the list, saved or not.
         /// </summary>
         public string Add(int partListID, int makeID, int modelID, int? engineID, short year, int repairGroupComponentID, int associationTypeID)
         {
@@ -140,7 +140,8 @@ namespace FASTER.Business.Part
                 {
                     // Reached only when the database check found nothing, so at most one flag ends
                     // up true.
-                    itemExistsOnThisList = CheckInsert(partListID, makeID, modelID, year);
+                    itemExistsOnThisList = CheckInsert(partListID, makeID, modelID, year)
+                        || this.Any(item => item.PartListID == partListID && item.MakeID == makeID && item.ModelID == modelID && item.Year == year);
                     if (!itemExistsOnThisList)
                     {
                         var newItem = PartListMakeModel.NewChildPartListMakeModel();
