@@ -859,6 +859,10 @@ namespace FASTER.Business.Part
         {
             using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager(null))
             {
+                //Step:  Load the invoice when deleted by ID, so its checksum and packing slips are known.
+                if (IsNew)
+                    DataPortal_Fetch(new DoubleCriteria<int, bool>(criteria, true));
+
                 //Step:  Check if the object has been modified since the last fetch.
                 CheckConcurrency(criteria);
 
