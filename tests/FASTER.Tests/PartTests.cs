@@ -99,6 +99,17 @@ namespace FASTER.Tests
             Assert.Equal(string.Format(StringResources.ConcurrencyException, "PartIdentification"), ex.BusinessException.Message);
         }
 
+        [Fact]
+        public void PartIdentificationCanBeSavedAgain()
+        {
+            var identification = PartIdentification.Get(NewPart().PartID);
+            identification.PartName = "Air filter";
+            identification = identification.Save();
+            identification.PartName = "Fuel filter";
+            identification.Save();
+            Assert.Equal("Fuel filter", PartIdentification.Get(identification.PartID).PartName);
+        }
+
         [Theory]
         [InlineData("", 1, "Part Name required")]
         [InlineData("Oil filter", 0, "Part Stock Type")]

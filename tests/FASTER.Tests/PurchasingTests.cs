@@ -230,6 +230,33 @@ namespace FASTER.Tests
             Assert.Equal(0m, PurchaseOrderAccount.Get(purchaseOrder.NewPurchaseOrderAccount.PurchaseOrderAccountID).Encumbered);
         }
 
+        [Fact]
+        public void NewOrderCanBeSavedAgain()
+        {
+            var order = NewOrder(NewPurchaseOrder(400m, 100m), 4m, 2.5m);
+            order.DeliveryDate = DateTime.Today.AddDays(9);
+            order = order.Save();
+            order.DeliveryDate = DateTime.Today.AddDays(10);
+            order.Save();
+            Assert.Equal(DateTime.Today.AddDays(10), Order.GetOrder(order.OrderID).DeliveryDate);
+        }
+
+        [Fact]
+        public void OrderOtherChargeSavedAgainIsEncumberedOnce()
+        {
+            var purchaseOrder = NewPurchaseOrder(400m, 100m);
+            var order = Order.GetOrder(NewOrder(purchaseOrder, 4m, 2.5m).OrderID);
+            order.OrderLineItemList.Single().AddOrderOtherCharge(1, 5m, 0m, 0m, 4m);
+            order = Order.GetOrder(order.Save().OrderID);
+            // Raised twice on the same order, to 4 x 7.00: 11.80 for the line and 28.00 for the charge.
+            var charge = order.OrderLineItemList.Single().OrderOtherChargeList.Single();
+            charge.UnitPrice = 6m;
+            order = order.Save();
+            charge.UnitPrice = 7m;
+            order.Save();
+            Assert.Equal(39.8m, PurchaseOrderAccount.Get(purchaseOrder.NewPurchaseOrderAccount.PurchaseOrderAccountID).Encumbered);
+        }
+
         [Theory]
         [InlineData(100, 50, "PurchaseOrderAmountExceedsMaxPurchaseLimit")]
         [InlineData(400, 200, "POInsufficientFunds")]
