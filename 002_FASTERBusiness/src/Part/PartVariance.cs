@@ -509,10 +509,20 @@ namespace FASTER.Business.Part
                     CreatePerpetualLayer();
                 }
                 LoadProperty(OriginalVarianceProperty, ReadProperty(VarianceProperty));
-                // The checksum is recomputed after the server-assigned ID and created date are
-                // loaded, so it reflects the stored row's identity. Otherwise a delete on this
-                // same instance would compare against stale values.
+                // The checksum is taken from the stored row as a fresh fetch computes it, so a
+                // delete on this same instance compares against matching values.
                 LoadProperty(Crc32Property, FASTER.Application.Common.Function.GetChecksum(FieldManager));
+                using (FASTER.Application.Common.CommandWrapper getCmd = cmp.CreateCommand(System.Data.CommandType.StoredProcedure, "Inventory.PartVarianceGet"))
+                {
+                    getCmd.Parameters.Add(cmp.CreateParameter("@p_PartVarianceID", ReadProperty(PartVarianceIDProperty)));
+                    using (FASTER.Application.Common.NullableDataReader rdr = new FASTER.Application.Common.NullableDataReader(getCmd.ExecuteReader(true)))
+                    {
+                        if (rdr.Read())
+                        {
+                            LoadProperty(Crc32Property, new PartVariance(rdr).Crc32);
+                        }
+                    }
+                }
             }
         }
 
