@@ -536,7 +536,7 @@ namespace FASTER.Business.Part
                     {
                         while (dr.Read())
                         {
-                            this.Add(new VendorPart(dr));
+                            this.Add(new VendorPart(dr, true));
                         }
                     }
                 }
