@@ -388,5 +388,22 @@ namespace FASTER.Tests
             Assert.Equal(ExceptionResources.ReturnWarrantyIssueGet, ex.BusinessException.Message);
             Assert.Equal(2m, IssueWarrantyInfo.GetInfo(issueWarrantyID).AvailableQty);
         }
+
+        [Fact]
+        public void WarrantyReturnSavedTwiceCountsItsQuantityOnce()
+        {
+            int issueWarrantyID;
+            var vendorReturn = NewWarrantyReturn(out issueWarrantyID);
+
+            // The second part goes back too, then the same return is saved again with an RMA number.
+            var editing = ReturnWarranty.Get(vendorReturn.ReturnWarrantyID);
+            editing.ReturnQuantity = 2m;
+            editing = editing.Save();
+            editing.RmaRgaNumber = "RMA-1";
+            editing.Save();
+
+            Assert.Equal("RMA-1", ReturnWarranty.Get(vendorReturn.ReturnWarrantyID).RmaRgaNumber);
+            Assert.Equal(0m, IssueWarrantyInfo.GetInfo(issueWarrantyID).AvailableQty);
+        }
     }
 }

@@ -110,6 +110,23 @@ namespace FASTER.Tests
             Assert.Equal("Fuel filter", PartIdentification.Get(identification.PartID).PartName);
         }
 
+        [Fact]
+        public void NewSubstituteCanBeDeletedAtOnce()
+        {
+            var part = NewPart();
+            var substitute = NewPart();
+            var link = PartSubstitute.NewPartSubstitute();
+            link.PartID = part.PartID;
+            link.PartNumber = substitute.PartNumber;
+            link.Storeroom = "MSR";
+            link = link.Save();
+            Assert.Equal(substitute.PartID, link.PartSubstituteID);
+
+            link.Delete();
+            link.Save();
+            Assert.Empty(PartSubstituteList.GetPartSubstituteList(part.PartID));
+        }
+
         [Theory]
         [InlineData("", 1, "Part Name required")]
         [InlineData("Oil filter", 0, "Part Stock Type")]

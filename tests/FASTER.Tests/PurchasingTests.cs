@@ -219,6 +219,40 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void ReceiptChargeEditedAfterItsInsertPostsOnlyTheChange()
+        {
+            var purchaseOrder = NewPurchaseOrder(400m, 100m);
+            var lineID = purchaseOrder.NewPurchaseOrderAccount.PurchaseOrderAccountID;
+            var order = NewOrder(purchaseOrder, 4m, 2.5m);
+            var invoice = Invoice.NewInvoice();
+            invoice.VendorID = order.VendorID;
+            invoice.PurchaseOrderID = order.PurchaseOrderID;
+            invoice.InvoiceNumber = "INV-" + VendorTests.Code(8);
+            invoice.InvoiceType = InvoiceType.Final.ToString();
+            invoice.OrderReceiveStatusID = (int)OrderReceiveStatus.Open;
+            invoice.InvoiceDate = DateTime.Today;
+            invoice = invoice.Save();
+            order = Order.GetOrder(order.OrderID);
+            order.OrderLineItemList.AddReceiveLineItem(order.OrderLineItemList.Single().OrderLineItemID, invoice.InvoiceID, null, 4m, 2.5m,
+                1m, 0m, 0.8m, 0.8m, DateTime.Today, false, 0, lineID, null, 0m, null);
+            order.Save();
+            var receipt = Order.GetOrder(order.OrderID).OrderLineItemList.Single().ReceiveLineItemList.Single();
+
+            // A charge of 4 x 0.50 on the receipt, raised to 4 x 0.75 on the same object.
+            var charge = ReceiveOtherCharge.NewReceiveOtherCharge2();
+            charge.ReceiveLineItemID = receipt.ReceiveLineItemID;
+            charge.OtherChargeTypeID = 1;
+            charge.ReceiveQty = 4m;
+            charge.UnitPrice = 0.5m;
+            charge = charge.Save();
+            charge.UnitPrice = 0.75m;
+            charge.Save();
+
+            // 11.80 for the parts and 3.00 for the charge.
+            Assert.Equal(14.8m, PurchaseOrderAccount.Get(lineID).Expended);
+        }
+
+        [Fact]
         public void CancellingAnOrderReleasesItsEncumbrance()
         {
             var purchaseOrder = NewPurchaseOrder(400m, 100m);
