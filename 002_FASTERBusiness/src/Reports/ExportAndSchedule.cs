@@ -410,6 +410,8 @@ namespace FASTER.Business.Reports
             }
         }
 
+        private bool _useUserTimezone = true;
+
         /// <summary>
         /// All fields are loaded before the checksum is taken, so Crc32 reflects the complete row.
         /// The concurrency check builds its own object through this same method, which means both
@@ -417,6 +419,7 @@ namespace FASTER.Business.Reports
         /// </summary>
         private void Fetch(Csla.Data.SafeDataReader reader, bool useUserTimezone = true)
         {
+            _useUserTimezone = useUserTimezone;
             using (BypassPropertyChecks)
             {
                 ExportAndScheduleID = reader.GetInt32("ExportAndScheduleID");
@@ -514,7 +517,7 @@ namespace FASTER.Business.Reports
 
                         // Only ModifiedDate comes back from an update. CreatedDate and the ID stay
                         // as they were.
-                        ModifiedDate = Application.Common.Function.ToLocalTime((DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                        ModifiedDate = _useUserTimezone ? Application.Common.Function.ToLocalTime((DateTime)cmd.Parameters["@p_ModifiedDate"].Value) : (DateTime)cmd.Parameters["@p_ModifiedDate"].Value;
 
                         OriginalExportAndScheduleName = ExportAndScheduleName;
                         Crc32 = CSBLO.Function.GetChecksum(FieldManager);
@@ -583,8 +586,8 @@ namespace FASTER.Business.Reports
         /// <param name="exportAndScheduleID">The identifier of the export and schedule being edited.</param>
         private void CheckConcurrency(int exportAndScheduleID)
         {
-            // The comparison object is created through the reader constructor, so its checksum is
-            // computed exactly as it would be on a normal fetch.
+            // The comparison object is filled through Fetch with this object's time zone setting,
+            // so its checksum is computed exactly as it would be on a normal fetch.
             ExportAndSchedule current = null;
 
             //Looks up the current information in the database.
@@ -599,7 +602,9 @@ namespace FASTER.Business.Reports
                         //If found, populates the current object.
                         if (dataReader.Read())
                         {
-                            current = new ExportAndSchedule(dataReader);
+                            current = new ExportAndSchedule();
+                            current.MarkOld();
+                            current.Fetch(dataReader, _useUserTimezone);
                         }
                     }
                 }
