@@ -480,6 +480,8 @@ namespace FASTER.Business.Reports
                         ModifiedDate = Application.Common.Function.ToLocalTime((DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
 
                         OriginalExportAndScheduleName = ExportAndScheduleName;
+                        // The stored row names its creator, the current user.
+                        UserName = ApplicationContext.User.Identity.Name;
                         // The checksum is recomputed after the ID and dates change, so a later
                         // update from this same instance passes the concurrency check.
                         Crc32 = CSBLO.Function.GetChecksum(FieldManager);
