@@ -293,6 +293,16 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void DashboardStoreroomsOfAUserWithoutARowAreInserted()
+        {
+            int userID = Convert.ToInt32(Scalar("SELECT COALESCE(MAX(UserID), 0) + 1 FROM inventory.DashboardStorerooms"));
+            var storerooms = DashboardStorerooms.Get(userID);
+            storerooms.InventoryIssueStoreroomID = "1,2";
+            storerooms.Save();
+            Assert.Equal("1,2", DashboardStorerooms.Get(userID).InventoryIssueStoreroomID);
+        }
+
+        [Fact]
         public void MassUpdateChangesTheListedPartsOnly()
         {
             // The advanced search by name finds three parts in bin A-01; two of them are listed for bin C-07.
@@ -464,6 +474,19 @@ namespace FASTER.Tests
             request.RequestPartStatusID = (int)status;
             request.Save();
             Assert.Equal((int)saved, PartRequest.GetPartRequest(request.PartRequestID).RequestPartStatusID);
+        }
+
+        [Fact]
+        public void RequestSavedAsIssuedIsSavedAgain()
+        {
+            var request = PartRequest.GetPartRequest(NewPartRequest(NewPart(storeroom: "PTS"), 4m).PartRequestID);
+            request.IssuedQty = 4m;
+            request = request.Save();
+
+            // The same object, saved again, passes the concurrency check.
+            request.AssigneeID = request.TechnicianID;
+            request.Save();
+            Assert.Equal(request.TechnicianID, PartRequest.GetPartRequest(request.PartRequestID).AssigneeID);
         }
 
         [Theory]

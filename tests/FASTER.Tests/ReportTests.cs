@@ -100,6 +100,24 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void ScheduleIsSavedAgainAfterItsInsert()
+        {
+            var export = NewExport("Weekly " + Guid.NewGuid().ToString("N"));
+            var schedule = ReportSchedule.NewReportSchedule();
+            schedule.ExportAndScheduleID = export.ExportAndScheduleID;
+            schedule.CronExpression = "0 0 6 ? * MON";
+            schedule.SchedulerFrequency = "Weekly";
+            schedule.SchedulerTime = DateTime.Today.AddHours(6);
+            schedule.IsScheduledMon = true;
+            schedule = schedule.Save();
+
+            // The same object, edited, updates its own row.
+            schedule.IsScheduledTue = true;
+            schedule.Save();
+            Assert.True(ReportSchedule.Get(export.ExportAndScheduleID).IsScheduledTue);
+        }
+
+        [Fact]
         public void DuplicateNameAndStaleConfigurationAreRefused()
         {
             var export = NewExport("Weekly " + Guid.NewGuid().ToString("N"));
