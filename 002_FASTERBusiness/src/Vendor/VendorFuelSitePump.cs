@@ -572,6 +572,8 @@ namespace FASTER.Business.Vendor
                 // When the flag is set, the site is linked to the current user only if the user's
                 // site list does not already hold it, which avoids a duplicate link.
                 if (AssignSiteToCurrentUser) {
+                    if (UserFuelSite == null)
+                        LoadProperty(UserFuelSiteProperty, UserFuelSite.NewUserFuelSite());
                     UserFuelSite.UserID = ((ZENNOTIAIdentity)ApplicationContext.User.Identity).UserId;
                     UserFuelSite.VendorFuelSiteID = VendorFuelSiteID;
                     bool record_exists = FASTER.Application.Security.UserInfo.GetUserInfo(UserFuelSite.UserID).UserFuelSiteList.Any(x => x.VendorFuelSiteID == UserFuelSite.VendorFuelSiteID);
