@@ -156,6 +156,8 @@ namespace FASTER.Business.Vendor
                     // The insert must affect a row; otherwise CheckRowsAffected raises
                     // VendorCategoryNew.
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.VendorCategoryNew, this);
+                    LoadProperty<int?>(VendorIDProperty, vendorID);
+                    MarkOld();
 
                 }
             }
