@@ -286,10 +286,10 @@ namespace FASTER.BusinessInfo.Accounting
 
             LoadProperty(StoreroomProperty, dr.GetString("Storeroom"));
             LoadProperty(ReturnQuantityProperty, dr.GetDecimal("ReturnQty"));
-            // EstCredit is negated by formatting it with a leading minus sign and parsing the text
-            // back, so the list shows credits as negative amounts. For example, 12.50 from the
-            // reader becomes -12.50. CreditEstimatedCredit keeps the same kind of value unnegated.
-            LoadProperty(EstimatedCreditProperty, Convert.ToDecimal(string.Format("-{0}", dr.GetDecimal("EstCredit"))));
+            // EstCredit is negated, so the list shows credits as negative amounts. For example,
+            // 12.50 from the reader becomes -12.50. CreditEstimatedCredit keeps the same kind of
+            // value unnegated.
+            LoadProperty(EstimatedCreditProperty, -dr.GetDecimal("EstCredit"));
             LoadProperty(ReturnReasonDescProperty, dr.GetString("ReturnReasonDesc"));
             LoadProperty(CreatedDateProperty, dr.GetDateTime("CreatedDate"));
             LoadProperty(SourceRecordIDProperty, dr.GetInt32("SourceRecordID"));
