@@ -16,6 +16,7 @@ namespace FASTER.BusinessInfo.Accounting
         /// Carries the fetch arguments through the data portal. Only BillType is fixed once
         /// constructed; the three ints stay settable.
         /// </summary>
+        [Serializable()]
         private class Criteria
         {
             private readonly string _billType;

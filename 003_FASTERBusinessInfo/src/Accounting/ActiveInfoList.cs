@@ -32,6 +32,7 @@ namespace FASTER.BusinessInfo.Accounting
 		/// <summary>
 		/// DataPortal Criteria object
 		/// </summary>
+        [Serializable()]
         private class Criteria
 		{
 			private readonly bool _isObsolete;

@@ -212,6 +212,7 @@ namespace FASTER.BusinessInfo.Vendor
 		}
 
 
+		[Serializable]
 		private class PurchaseOrderCriteria : CriteriaBase<PurchaseOrderCriteria>
 		{
 			public static readonly PropertyInfo<int> PurchaseOrderIDProperty = RegisterProperty<int>(c => c.PurchaseOrderID);

@@ -39,6 +39,7 @@ namespace FASTER.BusinessInfo.Vendor
 			return DataPortal.Fetch<VendorsPOGetInfoList>(new PurchaseOrderCriteria(vendorName, vendorCode));
 		}
 
+		[Serializable]
 		public class PurchaseOrderCriteria
 		{
 			private readonly string _vendorName = string.Empty;
