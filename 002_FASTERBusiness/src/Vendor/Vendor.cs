@@ -532,9 +532,27 @@ namespace FASTER.Business.Vendor
                     this.ReadProperty(DiversityCodeListProperty).Update(this.ReadProperty(VendorIDProperty));
                     LoadProperty(OriginalVendorCodeProperty, ReadProperty(VendorCodeProperty));
                     LoadProperty(OriginalVendorNameProperty, ReadProperty(VendorNameProperty));
+                    Reload(ctx);
                     // Same reason as after an update: without a fresh checksum, the first edit
                     // after insert would be seen as a concurrent change.
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+                }
+            }
+        }
+
+        /// <summary>
+        /// Reads the saved vendor back through the procedure Fetch uses, so the names it joins in
+        /// and the child lists hold the stored values that CheckConcurrency compares with.
+        /// </summary>
+        private void Reload(ZennotiaConnectionManager ctx)
+        {
+            using (var cmd = ctx.CreateCommand(CommandType.StoredProcedure, "vendor.VendorIdentificationGet"))
+            {
+                cmd.Parameters.Add(ctx.CreateParameter("@p_VendorID", ReadProperty(VendorIDProperty)));
+                using (var rdr = new NullableDataReader(cmd.ExecuteReader()))
+                {
+                    if (rdr.Read())
+                        Fetch(rdr);
                 }
             }
         }
@@ -592,6 +610,7 @@ namespace FASTER.Business.Vendor
                     this.ReadProperty(DiversityCodeListProperty).Update(this.ReadProperty(VendorIDProperty));
                     LoadProperty(OriginalVendorCodeProperty, ReadProperty(VendorCodeProperty));
                     LoadProperty(OriginalVendorNameProperty, ReadProperty(VendorNameProperty));
+                    Reload(ctx);
                     // The checksum is refreshed after the child lists are written so that a second
                     // save of this same instance passes CheckConcurrency instead of clashing with
                     // its own earlier write.

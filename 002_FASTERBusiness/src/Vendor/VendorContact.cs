@@ -474,9 +474,27 @@ namespace FASTER.Business.Vendor
                     LoadProperty(OriginalVendorIDProperty, ReadProperty(VendorIDProperty));
                     LoadProperty(OriginalContactFirstNameProperty, ReadProperty(ContactFirstNameProperty));
                     LoadProperty(OriginalContactLastNameProperty, ReadProperty(ContactLastNameProperty));
+                    Reload(ctx);
                     // Rebuilt after saving so a later update compares against the state just
                     // written rather than the loaded state.
                     LoadProperty(Crc32Property, FASTER.Application.Common.Function.GetChecksum(this.FieldManager));
+                }
+            }
+        }
+
+        /// <summary>
+        /// Reads the saved contact back through the procedure Fetch uses, so its roles hold the
+        /// stored values, role names included, that CheckConcurrency compares with.
+        /// </summary>
+        private void Reload(FASTER.Application.Common.ZennotiaConnectionManager ctx)
+        {
+            using (var cmd = ctx.CreateCommand(CommandType.StoredProcedure, "Vendor.VendorContactGet"))
+            {
+                cmd.Parameters.Add(ctx.CreateParameter("@p_VendorContactID", ReadProperty(VendorContactIDProperty)));
+                using (NullableDataReader rdr = new NullableDataReader(cmd.ExecuteReader()))
+                {
+                    if (rdr.Read())
+                        this.Fetch(rdr);
                 }
             }
         }
@@ -522,6 +540,7 @@ namespace FASTER.Business.Vendor
                     LoadProperty(OriginalVendorIDProperty, ReadProperty(VendorIDProperty));
                     LoadProperty(OriginalContactFirstNameProperty, ReadProperty(ContactFirstNameProperty));
                     LoadProperty(OriginalContactLastNameProperty, ReadProperty(ContactLastNameProperty));
+                    Reload(ctx);
                     LoadProperty(Crc32Property, FASTER.Application.Common.Function.GetChecksum(this.FieldManager));
                 }
             }
