@@ -329,5 +329,42 @@ namespace FASTER.Tests
             ex = Assert.Throws<DataPortalException>(() => line.Save());
             Assert.Equal(StringResources.MaxPurchaseLimitExceedsFundedAmount, ex.BusinessException.Message);
         }
+
+        [Fact]
+        public void NewVendorCanBeSavedAgain()
+        {
+            var vendor = NewVendor();
+            vendor.VendorPhone = "555-0105";
+            vendor.Save();
+            Assert.Equal("555-0105", Vendor.Get(vendor.VendorID).VendorPhone);
+        }
+
+        [Fact]
+        public void NewAddressCanBeSavedAgain()
+        {
+            var address = VendorAddress.NewVendorAddress();
+            address.VendorID = NewVendor().VendorID;
+            address.AddressTypeID = 2;
+            address.CountryID = 2;
+            address = address.Save();
+            address.VendorCity = "Toronto";
+            address.Save();
+            Assert.Equal("Toronto", VendorAddress.Get(address.VendorAddressID).VendorCity);
+        }
+
+        [Fact]
+        public void FuelCostCanBeSavedTwice()
+        {
+            var sitePump = NewSitePump(NewVendor().VendorID, Code(8));
+            var costs = FuelCostList.NewFuelCostList();
+            costs.AddFuelCost(sitePump.VendorFuelID, 3.199m, DateTime.Today, 3, sitePump.VendorFuelSitePumpID);
+            costs.Update();
+            var cost = VendorFuelCost.Get(VendorFuelSitePumpInfo.GetInfo(sitePump.VendorFuelSitePumpID).VendorFuelCostID.Value);
+            cost.IsObsolete = true;
+            cost = cost.Save();
+            cost.IsObsolete = false;
+            cost.Save();
+            Assert.Equal(3.199m, VendorFuelSitePumpInfo.GetInfo(sitePump.VendorFuelSitePumpID).FuelCost);
+        }
     }
 }
