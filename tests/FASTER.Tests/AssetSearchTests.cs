@@ -75,6 +75,19 @@ namespace FASTER.Tests
             Assert.Equal(current, Assert.Single(found).AssetID);
         }
 
+        /// <summary>
+        /// The advanced search whose "other" picker still shows its prompt searches without that
+        /// filter.
+        /// </summary>
+        [Fact]
+        public void AdvancedSearchWithThePickerPromptIgnoresTheOtherFilter()
+        {
+            var asset = NewAsset();
+
+            var found = AssetSearchInfoList.GetInfoList(new AssetSearchCriteria(asset.AssetNumber, true, false, "", 0, 0, 0, "", "", "", "Color", "Select Color", 0, false, ""));
+            Assert.Equal(asset.AssetID, Assert.Single(found).AssetID);
+        }
+
         [Fact]
         public void PartListSearchKeepsToItsOrganizations()
         {
@@ -167,6 +180,20 @@ namespace FASTER.Tests
             Assert.Equal(current, contact.ContactID);
             // STUFF(.., 1, 1, '') takes the first character off ", Driver, Supervisor".
             Assert.Equal(" Driver, Supervisor", contact.AssetRoleDesc);
+        }
+
+        /// <summary>
+        /// The mass contact search with a blank e-mail choice and "<>" finds the asset's contact.
+        /// </summary>
+        [Fact]
+        public void MassContactSearchWithABlankChoiceFindsTheContact()
+        {
+            int assetID = NewAsset().AssetID;
+            int contactID = AssetRecordTests.NewContact(assetID, AssetRecordTests.NewPerson().PersonID, AssetRecordTests.DriverRoleID).ContactID;
+
+            var found = AssetContactInfoList.GetAssetContactDetailInfoList(assetID, new List<string>(), new List<int> { (int)Fields.CanEmailPM },
+                new List<string> { "<>" }, new List<string> { "" });
+            Assert.Equal(contactID, Assert.Single(found).ContactID);
         }
 
         /// <summary>

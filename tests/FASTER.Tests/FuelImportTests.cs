@@ -263,6 +263,18 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void RejectedRowIsFetchedWithItsErrors()
+        {
+            var sitePump = VendorTests.NewSitePump(VendorTests.NewVendor().VendorID, TestData.Code(8));
+            var guid = Stage(sitePump, Line(5001, sitePump, "500"));
+            int transactionID = TempFuelTransactionInfoList.GetInfoList(true, guid).Single().TransactionID;
+
+            var rejected = TempFuelTransactionInfo.GetInfo(transactionID, true);
+            Assert.Equal("500", rejected.Qty);
+            Assert.Equal(QuantityField, rejected.TempFuelTransactionErrorsInfoList.Single().ColumnID);
+        }
+
+        [Fact]
         public void EditedStagedRowKeepsItsIntegration()
         {
             var sitePump = VendorTests.NewSitePump(VendorTests.NewVendor().VendorID, TestData.Code(8));
