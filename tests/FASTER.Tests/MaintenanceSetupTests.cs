@@ -304,23 +304,8 @@ namespace FASTER.Tests
         public void DirectChargePartNumberSearchCountsEachIssueOnce()
         {
             var asset = NewAsset();
-            var directCharge = DirectCharge.NewDirectCharge();
-            directCharge.AssetID = asset.AssetID;
-            directCharge.DepartmentID = 1;
-            directCharge.MaintShopID = 1;
-            directCharge.InDate = DateTime.Now.AddHours(-1);
-            directCharge.BillCode = "STD";
-            directCharge.Status = "A";
-            directCharge.Description = "Searched";
-            directCharge = directCharge.Save();
-            var repair = DirectChargeRepair.NewRepair();
-            repair.DocumentID = directCharge.DocumentID;
-            repair.MaintShopID = 1;
-            repair.RepairStatusID = (int)RepairStatus.Open;
-            repair.RepairReasonID = 1;
-            repair.RepairScheduleID = 1;
-            repair.RepairGroupComponentActionID = BrakePads;
-            repair = repair.Save();
+            var directCharge = SubletTests.NewDirectCharge(asset.AssetID);
+            var repair = SubletTests.NewDirectChargeRepair(directCharge);
             var part = ActivePart("Brake pad").Save();
             // Two issues of the part, 2 at 10.00 each: 40.00 in all.
             for (int i = 0; i < 2; i++)

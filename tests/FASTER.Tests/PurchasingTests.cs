@@ -138,18 +138,7 @@ namespace FASTER.Tests
             Assert.Equal(0m, expended());
             Assert.Equal(388.2m, FASTER.BusinessInfo.Vendor.PurchaseOrderAccountInfo.GetTotalAvailable(vendorID, purchaseOrder.PurchaseOrderID));
 
-            var invoice = Invoice.NewInvoice();
-            invoice.VendorID = vendorID;
-            invoice.PurchaseOrderID = purchaseOrder.PurchaseOrderID;
-            invoice.InvoiceNumber = "INV-" + VendorTests.Code(8);
-            invoice.InvoiceType = InvoiceType.Final.ToString();
-            invoice.OrderReceiveStatusID = (int)OrderReceiveStatus.Open;
-            invoice.InvoiceDate = DateTime.Today;
-            invoice = invoice.Save();
-            order = Order.GetOrder(order.OrderID);
-            order.OrderLineItemList.AddReceiveLineItem(order.OrderLineItemList.Single().OrderLineItemID, invoice.InvoiceID, null, 4m, 2.5m,
-                1m, 0m, 0.8m, 0.8m, DateTime.Today, false, 0, purchaseOrder.NewPurchaseOrderAccount.PurchaseOrderAccountID, null, 0m, null);
-            order.Save();
+            ReceiveOnInvoice(order, purchaseOrder.NewPurchaseOrderAccount.PurchaseOrderAccountID);
 
             // Received on the invoice: spent instead of held; the same 388.20 left, also on the
             // vendor's purchase order list. A purchase order not expiring within 30 days is not
@@ -162,6 +151,26 @@ namespace FASTER.Tests
             var line = Assert.Single(FASTER.BusinessInfo.Vendor.VendorsPOGetInfoList.GetVendorsPOInfoList(vendor.VendorName, vendor.VendorCode));
             Assert.Equal(11.8m, line.Expended);
             Assert.Equal(388.2m, line.AvailableAmount);
+        }
+
+        /// <summary>
+        /// Receives the order's one line (4 at 2.50, tax 0.80) on a new final invoice, charged to
+        /// the given purchase order line.
+        /// </summary>
+        private static void ReceiveOnInvoice(Order order, int purchaseOrderAccountID)
+        {
+            var invoice = Invoice.NewInvoice();
+            invoice.VendorID = order.VendorID;
+            invoice.PurchaseOrderID = order.PurchaseOrderID;
+            invoice.InvoiceNumber = "INV-" + VendorTests.Code(8);
+            invoice.InvoiceType = InvoiceType.Final.ToString();
+            invoice.OrderReceiveStatusID = (int)OrderReceiveStatus.Open;
+            invoice.InvoiceDate = DateTime.Today;
+            invoice = invoice.Save();
+            order = Order.GetOrder(order.OrderID);
+            order.OrderLineItemList.AddReceiveLineItem(order.OrderLineItemList.Single().OrderLineItemID, invoice.InvoiceID, null, 4m, 2.5m,
+                1m, 0m, 0.8m, 0.8m, DateTime.Today, false, 0, purchaseOrderAccountID, null, 0m, null);
+            order.Save();
         }
 
         [Fact]
@@ -224,18 +233,7 @@ namespace FASTER.Tests
             var purchaseOrder = NewPurchaseOrder(400m, 100m);
             var lineID = purchaseOrder.NewPurchaseOrderAccount.PurchaseOrderAccountID;
             var order = NewOrder(purchaseOrder, 4m, 2.5m);
-            var invoice = Invoice.NewInvoice();
-            invoice.VendorID = order.VendorID;
-            invoice.PurchaseOrderID = order.PurchaseOrderID;
-            invoice.InvoiceNumber = "INV-" + VendorTests.Code(8);
-            invoice.InvoiceType = InvoiceType.Final.ToString();
-            invoice.OrderReceiveStatusID = (int)OrderReceiveStatus.Open;
-            invoice.InvoiceDate = DateTime.Today;
-            invoice = invoice.Save();
-            order = Order.GetOrder(order.OrderID);
-            order.OrderLineItemList.AddReceiveLineItem(order.OrderLineItemList.Single().OrderLineItemID, invoice.InvoiceID, null, 4m, 2.5m,
-                1m, 0m, 0.8m, 0.8m, DateTime.Today, false, 0, lineID, null, 0m, null);
-            order.Save();
+            ReceiveOnInvoice(order, lineID);
             var receipt = Order.GetOrder(order.OrderID).OrderLineItemList.Single().ReceiveLineItemList.Single();
 
             // A charge of 4 x 0.50 on the receipt, raised to 4 x 0.75 on the same object.

@@ -57,7 +57,7 @@ namespace FASTER.Tests
             return Convert.ToDecimal(Scalar("SELECT COALESCE(SUM(SubletCost), 0) FROM asset.History WHERE AssetID = @p_0", assetID));
         }
 
-        private static DirectCharge NewDirectCharge(int assetID)
+        internal static DirectCharge NewDirectCharge(int assetID)
         {
             var directCharge = DirectCharge.NewDirectCharge();
             directCharge.AssetID = assetID;
@@ -70,7 +70,7 @@ namespace FASTER.Tests
             return directCharge.Save();
         }
 
-        private static DirectChargeRepair NewDirectChargeRepair(DirectCharge directCharge)
+        internal static DirectChargeRepair NewDirectChargeRepair(DirectCharge directCharge)
         {
             var repair = DirectChargeRepair.NewRepair();
             repair.DocumentID = directCharge.DocumentID;
