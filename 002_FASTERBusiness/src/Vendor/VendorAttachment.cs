@@ -460,13 +460,7 @@ namespace FASTER.Business.Vendor
             LoadProperty<bool>(IsStoredOnFileSystemProperty, rdr.GetBoolean("IsStoredOnFileSystem"));
             LoadProperty<long>(FileSizeProperty, rdr.GetInt64("FileSize"));
             LoadProperty<string>(FileGuidNameProperty, rdr.GetNullableString("GuidName"));
-            // Derived rather than read, e.g. FileName "report" and FileExtension "pdf" give
-            // "report.pdf"; with a null extension the result is "report." with a trailing dot.
-            LoadProperty<string>(FileNameWithExtensionProperty, string.Format("{0}.{1}", ReadProperty<string>(FileNameProperty), ReadProperty<string>(FileExtensionProperty)));
-            // The GUID-based name is only built when the row has a GuidName; otherwise it stays
-            // unset instead of becoming ".pdf".
-            if (rdr["GuidName"] != DBNull.Value)
-                LoadProperty<string>(FileGuidNameWithExtensionProperty, string.Format("{0}.{1}", ReadProperty<string>(FileGuidNameProperty), ReadProperty<string>(FileExtensionProperty)));
+            LoadDerivedNames();
             // The checksum is taken after every field, including the two derived names, has been
             // loaded, so that CheckConcurrency compares like with like on a later save.
             LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
@@ -527,7 +521,11 @@ namespace FASTER.Business.Vendor
 
         private void LoadDerivedNames()
         {
+            // Derived rather than read, e.g. FileName "report" and FileExtension "pdf" give
+            // "report.pdf"; with a null extension the result is "report." with a trailing dot.
             LoadProperty<string>(FileNameWithExtensionProperty, string.Format("{0}.{1}", ReadProperty<string>(FileNameProperty), ReadProperty<string>(FileExtensionProperty)));
+            // The GUID-based name is only built when there is a GuidName; otherwise it stays
+            // unset instead of becoming ".pdf".
             if (ReadProperty<string>(FileGuidNameProperty) != null)
                 LoadProperty<string>(FileGuidNameWithExtensionProperty, string.Format("{0}.{1}", ReadProperty<string>(FileGuidNameProperty), ReadProperty<string>(FileExtensionProperty)));
         }
