@@ -523,24 +523,7 @@ namespace FASTER.Business.Maintenance.ServicePlanner
         /// </summary>
         private void CheckConcurrency()
         {
-            CustomerAppointment current = null;
-            using (var cn = ZennotiaConnectionManager.GetMultiTennantManager(null))
-            {
-                using (var cmd = cn.CreateCommand(System.Data.CommandType.StoredProcedure, "maint.CustomerAppointmentGet"))
-                {
-                    cmd.Parameters.Add(cn.CreateParameter("@p_CustomerAppointmentID", CustomerAppointmentID));
-
-                    using (var rdr = new SafeDataReader(cmd.ExecuteReader(true)))
-                    {
-                        if (rdr.Read())
-                        {
-                            // The reader constructor calls Fetch, so the current row gets its
-                            // checksum computed the same way as this object's.
-                            current = new CustomerAppointment(rdr);
-                        }
-                    }
-                }
-            }
+            CustomerAppointment current = GetStored(CustomerAppointmentID);
 
             // The row may have been deleted since this object was loaded. That case gets its own
             // "does not exist" error instead of a concurrency error.
@@ -568,19 +551,32 @@ namespace FASTER.Business.Maintenance.ServicePlanner
         /// </summary>
         private void RefreshCrc32()
         {
+            CustomerAppointment stored = GetStored(ReadProperty(CustomerAppointmentIDProperty));
+            if (stored != null)
+                LoadProperty(Crc32Property, stored.Crc32);
+        }
+
+        /// <summary>
+        /// The stored row for the ID, or null when there is none.
+        /// </summary>
+        private CustomerAppointment GetStored(Int32 customerAppointmentID)
+        {
             using (var cn = ZennotiaConnectionManager.GetMultiTennantManager(null))
             {
                 using (var cmd = cn.CreateCommand(System.Data.CommandType.StoredProcedure, "maint.CustomerAppointmentGet"))
                 {
-                    cmd.Parameters.Add(cn.CreateParameter("@p_CustomerAppointmentID", ReadProperty(CustomerAppointmentIDProperty)));
+                    cmd.Parameters.Add(cn.CreateParameter("@p_CustomerAppointmentID", customerAppointmentID));
 
                     using (var rdr = new SafeDataReader(cmd.ExecuteReader(true)))
                     {
+                        // The reader constructor calls Fetch, so the stored row gets its checksum
+                        // computed the same way as this object's.
                         if (rdr.Read())
-                            LoadProperty(Crc32Property, new CustomerAppointment(rdr).Crc32);
+                            return new CustomerAppointment(rdr);
                     }
                 }
             }
+            return null;
         }
 
         /// <summary>
