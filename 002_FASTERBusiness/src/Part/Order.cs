@@ -754,20 +754,29 @@ namespace FASTER.Business.Part
         /// </summary>
         private UInt32 GetStoredChecksum()
         {
+            Order stored = GetStored(ReadProperty<int>(OrderIDProperty));
+            return Object.Equals(stored, null) ? ReadProperty<UInt32>(Crc32Property) : stored.Crc32;
+        }
+
+        /// <summary>
+        /// The stored order with its line items, or null when there is no row for the ID.
+        /// </summary>
+        private Order GetStored(int orderID)
+        {
             using (ZennotiaConnectionManager CCGconnection = ZennotiaConnectionManager.GetMultiTennantManager())
             {
                 using (CommandWrapper cmd = CCGconnection.CreateCommand(CommandType.StoredProcedure, "Inventory.OrderGet"))
                 {
-                    cmd.Parameters.Add(CCGconnection.CreateParameter("@p_OrderID", ReadProperty<int>(OrderIDProperty)));
+                    cmd.Parameters.Add(CCGconnection.CreateParameter("@p_OrderID", orderID));
 
                     using (NullableDataReader rdr = new NullableDataReader(cmd.ExecuteReader()))
                     {
                         if (rdr.Read())
-                            return new Order(rdr).Crc32;
+                            return new Order(rdr);
                     }
                 }
             }
-            return ReadProperty<UInt32>(Crc32Property);
+            return null;
         }
         
         private void CheckExists(Boolean exists, DbConnection conn, int orderID)
@@ -810,21 +819,7 @@ namespace FASTER.Business.Part
         /// </summary>
         private void CheckConcurrency(int orderID)
         {
-            Order temp = null;
-
-            using (ZennotiaConnectionManager CCGconnection = ZennotiaConnectionManager.GetMultiTennantManager())
-            {
-                using (CommandWrapper cmd = CCGconnection.CreateCommand(CommandType.StoredProcedure, "Inventory.OrderGet"))
-                {
-                    cmd.Parameters.Add(CCGconnection.CreateParameter("@p_OrderID", orderID));
-
-                    using (NullableDataReader rdr = new NullableDataReader(cmd.ExecuteReader()))
-                    {
-                        if (rdr.Read())
-                            temp = new Order(rdr);
-                    }
-                }
-            }
+            Order temp = GetStored(orderID);
 
             // No row means the order was deleted after it was loaded, so the save stops here
             // before any child rows are written.
