@@ -539,24 +539,8 @@ namespace FASTER.Business.Part
         /// <param name="partSubstituteID"></param>
         private void CheckConcurrency(int partID, int partSubstituteID)
         {
-            /* existing data */
-            PartSubstitute data = null;
-            using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager(null))
-            {
-                using (var cmd = ctx.CreateCommand(CommandType.StoredProcedure, "Inventory.PartSubstituteGet"))
-                {
-                    cmd.Parameters.Add(ctx.CreateParameter("@p_PartID", partID));
-                    cmd.Parameters.Add(ctx.CreateParameter("@p_PartSubstituteID", partSubstituteID));
-
-                    // Only the first row is used; without a row the data stays null and the next
-                    // check throws EntityNotExist.
-                    using (var rdr = new NullableDataReader(cmd.ExecuteReader(true)))
-                    {
-                        if (rdr.Read())
-                            data = new PartSubstitute(rdr);
-                    }
-                }
-            }
+            /* existing data; without a row it is null and the next check throws EntityNotExist */
+            var data = GetStored(partID, partSubstituteID);
 
             /* data bulunamadý */
             if (object.Equals(data, null))
@@ -570,9 +554,19 @@ namespace FASTER.Business.Part
         }
 
         /// <summary>
-        /// Loads the checksum of the stored row, computed the same way as the concurrency check.
+        /// Loads the checksum of the stored row, read as the concurrency check reads it.
         /// </summary>
         private void LoadStoredChecksum(int partID, int partSubstituteID)
+        {
+            var data = GetStored(partID, partSubstituteID);
+            if (!object.Equals(data, null))
+                LoadProperty(Crc32Property, data.Crc32);
+        }
+
+        /// <summary>
+        /// The stored row for the pair, or null when there is none. Only the first row is used.
+        /// </summary>
+        private PartSubstitute GetStored(int partID, int partSubstituteID)
         {
             using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager(null))
             {
@@ -584,10 +578,11 @@ namespace FASTER.Business.Part
                     using (var rdr = new NullableDataReader(cmd.ExecuteReader(true)))
                     {
                         if (rdr.Read())
-                            LoadProperty(Crc32Property, new PartSubstitute(rdr).Crc32);
+                            return new PartSubstitute(rdr);
                     }
                 }
             }
+            return null;
         }
 
         #endregion
