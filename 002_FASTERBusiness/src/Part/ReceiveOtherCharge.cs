@@ -251,30 +251,14 @@ namespace FASTER.Business.Part
 		}
 
 		/// <summary>
-		/// Loads a <see cref="ReceiveOtherCharge" /> object from the database.
+		/// Loads a <see cref="ReceiveOtherCharge" /> object from the database: the child fetch's
+		/// read, followed by the checksum.
 		/// </summary>
 		private void DataPortal_Fetch(int criteria)
 		{
-
-			using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager(null))
-			{
-				using (var cmd = ctx.CreateCommand(CommandType.StoredProcedure, "Inventory.ReceiveOtherChargeGet"))
-				{
-					cmd.Parameters.Add(ctx.CreateParameter("@p_ReceiveOtherChargeID", criteria));
-
-					using (NullableDataReader reader = new NullableDataReader(cmd.ExecuteReader()))
-					{
-						if (reader.Read())
-						{
-							Fetch(reader);
-							LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
-							Logger.Bug("Fetch Crc32: {0}", ReadProperty(Crc32Property));
-						}
-						else
-							throw new DataPortalException(ExceptionResources.ReceiveOtherChargeGet, this);
-					}
-				}
-			}
+			Child_Fetch(criteria);
+			LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
+			Logger.Bug("Fetch Crc32: {0}", ReadProperty(Crc32Property));
 		}
 
 		/// <summary>
@@ -525,22 +509,7 @@ namespace FASTER.Business.Part
 
 		private void CheckConcurrency(int receiveOtherChargeID)
 		{
-			ReceiveOtherCharge temp = null;
-			using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager(null))
-			{
-				using (var cmd = ctx.CreateCommand(CommandType.StoredProcedure, "Inventory.ReceiveOtherChargeGet"))
-				{
-					cmd.Parameters.Add(ctx.CreateParameter("@p_ReceiveOtherChargeID", receiveOtherChargeID));
-
-					using (NullableDataReader reader = new NullableDataReader(cmd.ExecuteReader()))
-					{
-						if (reader.Read())
-						{
-							temp = new ReceiveOtherCharge(reader);
-						}
-					}
-				}
-			}
+			ReceiveOtherCharge temp = GetStored(receiveOtherChargeID);
 
 			if (object.Equals(temp, null))
 				throw new DataPortalException(string.Format(StringResources.EntityNotExist, "ReceiveOtherCharge"), this);
@@ -557,6 +526,15 @@ namespace FASTER.Business.Part
 
 		private void LoadStoredChecksum(int receiveOtherChargeID)
 		{
+			ReceiveOtherCharge stored = GetStored(receiveOtherChargeID);
+			LoadProperty(Crc32Property, object.Equals(stored, null) ? Function.GetChecksum(this.FieldManager) : stored.Crc32);
+		}
+
+		/// <summary>
+		/// The stored row for the ID, built by the reader constructor, or null when there is none.
+		/// </summary>
+		private ReceiveOtherCharge GetStored(int receiveOtherChargeID)
+		{
 			using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager(null))
 			{
 				using (var cmd = ctx.CreateCommand(CommandType.StoredProcedure, "Inventory.ReceiveOtherChargeGet"))
@@ -567,13 +545,12 @@ namespace FASTER.Business.Part
 					{
 						if (reader.Read())
 						{
-							LoadProperty(Crc32Property, new ReceiveOtherCharge(reader).Crc32);
-							return;
+							return new ReceiveOtherCharge(reader);
 						}
 					}
 				}
 			}
-			LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
+			return null;
 		}
 		#endregion
 
