@@ -302,15 +302,9 @@ namespace FASTER.Business.Part
         {
             using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager())
             {
-                using (CommandWrapper getCmd = ctx.CreateCommand(CommandType.StoredProcedure, "Inventory.OrderNoteGet"))
-                {
-                    getCmd.Parameters.Add(ctx.CreateParameter("@p_OrderNoteID", criteria));
-                    using (NullableDataReader dr = new NullableDataReader(getCmd.ExecuteReader()))
-                    {
-                        if (dr.Read())
-                            LoadProperty(OrderIDProperty, dr.GetInt32("OrderID"));
-                    }
-                }
+                OrderNote stored = GetStored(criteria);
+                if (!Equals(stored, null))
+                    LoadProperty(OrderIDProperty, stored.ReadProperty(OrderIDProperty));
                 using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "Inventory.OrderNoteDelete"))
                 {
                     cmd.Parameters.Add(ctx.CreateParameter("@p_OrderNoteID", criteria));
@@ -338,19 +332,7 @@ namespace FASTER.Business.Part
         /// </summary>
         private void CheckConcurrency(int orderNoteID)
         {
-            OrderNote temp = null;
-            using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager())
-            {
-                using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "Inventory.OrderNoteGet"))
-                {
-                    cmd.Parameters.Add(ctx.CreateParameter("@p_OrderNoteID", orderNoteID));
-                    using (NullableDataReader dr = new NullableDataReader(cmd.ExecuteReader()))
-                    {
-                        if (dr.Read())
-                            temp = new OrderNote(dr);
-                    }
-                }
-            }
+            OrderNote temp = GetStored(orderNoteID);
             // check if the object has been deleted
             if (Equals(temp, null))
                 throw new DataPortalException(String.Format(StringResources.EntityNotExist, "OrderNote"), this);
@@ -361,6 +343,23 @@ namespace FASTER.Business.Part
             // current edits, so the user's own unsaved changes do not cause a mismatch.
             if (ReadProperty(Crc32Property).Equals(temp.Crc32).Equals(false))
                 throw new DataPortalException(String.Format(StringResources.ConcurrencyException, "OrderNote"), this);
+        }
+
+        private OrderNote GetStored(int orderNoteID)
+        {
+            using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager())
+            {
+                using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "Inventory.OrderNoteGet"))
+                {
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_OrderNoteID", orderNoteID));
+                    using (NullableDataReader dr = new NullableDataReader(cmd.ExecuteReader()))
+                    {
+                        if (dr.Read())
+                            return new OrderNote(dr);
+                    }
+                }
+            }
+            return null;
         }
 
         #endregion
