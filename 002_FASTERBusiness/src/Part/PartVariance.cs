@@ -511,18 +511,8 @@ namespace FASTER.Business.Part
                 LoadProperty(OriginalVarianceProperty, ReadProperty(VarianceProperty));
                 // The checksum is taken from the stored row as a fresh fetch computes it, so a
                 // delete on this same instance compares against matching values.
-                LoadProperty(Crc32Property, FASTER.Application.Common.Function.GetChecksum(FieldManager));
-                using (FASTER.Application.Common.CommandWrapper getCmd = cmp.CreateCommand(System.Data.CommandType.StoredProcedure, "Inventory.PartVarianceGet"))
-                {
-                    getCmd.Parameters.Add(cmp.CreateParameter("@p_PartVarianceID", ReadProperty(PartVarianceIDProperty)));
-                    using (FASTER.Application.Common.NullableDataReader rdr = new FASTER.Application.Common.NullableDataReader(getCmd.ExecuteReader(true)))
-                    {
-                        if (rdr.Read())
-                        {
-                            LoadProperty(Crc32Property, new PartVariance(rdr).Crc32);
-                        }
-                    }
-                }
+                PartVariance stored = GetStored(ReadProperty(PartVarianceIDProperty));
+                LoadProperty(Crc32Property, stored != null ? stored.Crc32 : FASTER.Application.Common.Function.GetChecksum(FieldManager));
             }
         }
 
@@ -635,22 +625,7 @@ namespace FASTER.Business.Part
         /// <param name="partVarianceID">The part variance ID.</param>
         private void CheckConcurrency(int partVarianceID)
         {
-            PartVariance checkObj = null;
-
-            using (FASTER.Application.Common.ZennotiaConnectionManager cmp = FASTER.Application.Common.ZennotiaConnectionManager.GetMultiTennantManager(null))
-            using (FASTER.Application.Common.CommandWrapper cmd = cmp.CreateCommand(System.Data.CommandType.StoredProcedure, "Inventory.PartVarianceGet"))
-            {
-                cmd.Parameters.Add(cmp.CreateParameter("@p_PartVarianceID", partVarianceID));
-                using (FASTER.Application.Common.NullableDataReader rdr = new FASTER.Application.Common.NullableDataReader(cmd.ExecuteReader(true)))
-                {
-                    if (rdr.Read())
-                    {
-                        // The fresh copy goes through Fetch, so its checksum is computed the same
-                        // way as the one loaded into this instance.
-                        checkObj = new PartVariance(rdr);
-                    }
-                }
-            }
+            PartVariance checkObj = GetStored(partVarianceID);
 
             // A missing row means the variance was already deleted, so this reports that the
             // entity does not exist rather than a concurrency error.
@@ -665,6 +640,26 @@ namespace FASTER.Business.Part
             {
                 throw new DataPortalException(
                     string.Format(FASTER.Application.Common.StringResources.ConcurrencyException, "PartVariance"), this);
+            }
+        }
+
+        /// <summary>
+        /// Reads the stored row of a part variance.
+        /// </summary>
+        /// <param name="partVarianceID">The part variance ID.</param>
+        /// <returns>The stored <see cref="PartVariance"/>, or null when no row is found.</returns>
+        private static PartVariance GetStored(int partVarianceID)
+        {
+            using (FASTER.Application.Common.ZennotiaConnectionManager cmp = FASTER.Application.Common.ZennotiaConnectionManager.GetMultiTennantManager(null))
+            using (FASTER.Application.Common.CommandWrapper cmd = cmp.CreateCommand(System.Data.CommandType.StoredProcedure, "Inventory.PartVarianceGet"))
+            {
+                cmd.Parameters.Add(cmp.CreateParameter("@p_PartVarianceID", partVarianceID));
+                using (FASTER.Application.Common.NullableDataReader rdr = new FASTER.Application.Common.NullableDataReader(cmd.ExecuteReader(true)))
+                {
+                    // The fresh copy goes through Fetch, so its checksum is computed the same
+                    // way as the one loaded into an instance.
+                    return rdr.Read() ? new PartVariance(rdr) : null;
+                }
             }
         }
 
