@@ -580,14 +580,8 @@ namespace FASTER.Business.Part
                     // The checksum is taken from a fresh read of the saved row, built the same way
                     // as in the concurrency check, so that a second save of this same object passes
                     // the concurrency check against the row it has just written.
-                    using (var getCmd = ctx.CreateCommand(CommandType.StoredProcedure, "Inventory.PartIdentificationGet"))
-                    {
-                        getCmd.Parameters.Add(ctx.CreateParameter("@p_PartID", ReadProperty(PartIDProperty)));
-                        using (var dr = new FASTER.Application.Common.NullableDataReader(getCmd.ExecuteReader(true)))
-                        {
-                            if (dr.Read()) { this.LoadProperty<uint>(Crc32Property, new PartIdentification(dr).Crc32); }
-                        }
-                    }
+                    var stored = GetStored(ReadProperty(PartIDProperty));
+                    if (stored != null) { this.LoadProperty<uint>(Crc32Property, stored.Crc32); }
                     LoadProperty<string>(OriginalPartNumberProperty, ReadProperty(PartNumberProperty));
                     LoadProperty<string>(OriginalStoreroomProperty, ReadProperty(StoreroomProperty));
                     
@@ -778,10 +772,11 @@ namespace FASTER.Business.Part
             AlternateLocation = text;
         }
 
-        private void CheckConcurrency(int partID)
+        /// <summary>
+        /// Reads the stored row of a part, or returns null when there is none.
+        /// </summary>
+        private static PartIdentification GetStored(int partID)
         {
-
-            PartIdentification current = null;
             using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager(null))
             {
                 using (var cmd = ctx.CreateCommand(CommandType.StoredProcedure, "Inventory.PartIdentificationGet"))
@@ -790,13 +785,18 @@ namespace FASTER.Business.Part
 
                     using (var dr = new FASTER.Application.Common.NullableDataReader(cmd.ExecuteReader(true)))
                     {
-                        // The comparison object is built through the data-reader constructor,
-                        // which marks it old and computes its checksum by the same Fetch used for
-                        // this object, so both checksums come from the same field set.
-                        if (dr.Read()) { current = new PartIdentification(dr); }
+                        // The stored object is built through the data-reader constructor, which
+                        // marks it old and computes its checksum by the same Fetch used for this
+                        // object, so both checksums come from the same field set.
+                        return dr.Read() ? new PartIdentification(dr) : null;
                     }
                 }
             }
+        }
+
+        private void CheckConcurrency(int partID)
+        {
+            PartIdentification current = GetStored(partID);
 
             // A missing row means the part was removed after this object was loaded, which is
             // reported separately from a concurrency conflict.
