@@ -337,7 +337,7 @@ namespace FASTER.Business.Vendor
 
 				    // Must run after the generated ID has been loaded, because the ID is one of
 				    // the fields the checksum covers.
-				    ReloadCountryName(ctx);
+				    ReloadCountryName();
 				    LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 			    }
             }
@@ -361,14 +361,10 @@ namespace FASTER.Business.Vendor
 		/// <summary>
 		/// Reads the country name stored for this address, so the checksum covers the stored value.
 		/// </summary>
-		private void ReloadCountryName(ZennotiaConnectionManager ctx) {
-			using (CommandWrapper getCmd = ctx.CreateCommand(System.Data.CommandType.StoredProcedure, "Vendor.VendorAddressGet")) {
-				getCmd.Parameters.Add(ctx.CreateParameter("@p_VendorAddressID", ReadProperty(VendorAddressIDProperty)));
-				using (NullableDataReader rdr = new NullableDataReader(getCmd.ExecuteReader(true))) {
-					if (rdr.Read())
-						LoadProperty(CountryNameProperty, rdr.GetNullableString("CountryName"));
-				}
-			}
+		private void ReloadCountryName() {
+			VendorAddress stored = GetStored(ReadProperty(VendorAddressIDProperty));
+			if (stored != null)
+				LoadProperty(CountryNameProperty, stored.ReadProperty(CountryNameProperty));
 		}
 
 		/// <summary>
@@ -394,7 +390,7 @@ namespace FASTER.Business.Vendor
 
 				    // Recomputed after a successful update so that the next save compares against
 				    // the values just written.
-				    ReloadCountryName(ctx);
+				    ReloadCountryName();
 				    LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 
                 }
@@ -444,20 +440,8 @@ namespace FASTER.Business.Vendor
 		/// is gone and when the checksums differ, and both cases abort the surrounding transaction.
 		/// </summary>
 		private void CheckConcurrency(int vendorAddressID) {
-			VendorAddress current = null;
-
 			// get current values from database and compare them to values in memory.
-			using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager(null)) {
-                using (CommandWrapper cmd = ctx.CreateCommand(System.Data.CommandType.StoredProcedure, "Vendor.VendorAddressGet")) {
-
-				    cmd.Parameters.Add(ctx.CreateParameter("@p_VendorAddressID", vendorAddressID));
-				    using (NullableDataReader rdr = new NullableDataReader(cmd.ExecuteReader(true))) {
-					    if (rdr.Read()) {
-						    current = new VendorAddress(rdr);
-					    }
-				    }
-			    }
-			}
+			VendorAddress current = GetStored(vendorAddressID);
 
 			// A missing row is reported separately from a checksum mismatch.
 			if (object.Equals(current, null))
@@ -469,6 +453,21 @@ namespace FASTER.Business.Vendor
 			// was loaded from.
 			if (!ReadProperty(Crc32Property).Equals(current.Crc32))
 				throw new Csla.DataPortalException(string.Format(StringResources.ConcurrencyException, "VendorAddress"), this);
+		}
+
+
+		/// <summary>
+		/// Reads the stored address through the reader constructor, or null when no row is found.
+		/// </summary>
+		private static VendorAddress GetStored(int vendorAddressID) {
+			using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager(null)) {
+                using (CommandWrapper cmd = ctx.CreateCommand(System.Data.CommandType.StoredProcedure, "Vendor.VendorAddressGet")) {
+				    cmd.Parameters.Add(ctx.CreateParameter("@p_VendorAddressID", vendorAddressID));
+				    using (NullableDataReader rdr = new NullableDataReader(cmd.ExecuteReader(true))) {
+					    return rdr.Read() ? new VendorAddress(rdr) : null;
+				    }
+			    }
+			}
 		}
 
 
