@@ -299,8 +299,9 @@ namespace FASTER.Business.Maintenance
 
                     cmd.Parameters.Add((object)ctx.CreateParameter("@p_AlertID", System.DBNull.Value));
                     cmd.Parameters.Add((object)ctx.CreateParameter("@p_CreatedUserID", ReadProperty<int>(CreatedUserIDProperty)));
-                    // The database supplies the new RepairID and CreatedDate as outputs. They are
-                    // loaded only after the row count check passes.
+                    // The database supplies the new RepairID and CreatedDate as outputs. Only the
+                    // RepairID is loaded, after the row count check passes; the rest comes from the
+                    // row read back below.
                     cmd.Parameters.Add((object)ctx.CreateOutParameter("@p_CreatedDate", DbType.DateTime));
                     cmd.Parameters.Add((object)ctx.CreateOutParameter("@p_RepairID", DbType.Int32));
                     cmd.Parameters.Add((object)ctx.CreateParameter("@p_DocumentID", ReadProperty<int>(DocumentIDProperty)));
@@ -308,13 +309,9 @@ namespace FASTER.Business.Maintenance
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.RepairNew, this);
 
                     LoadProperty<int>(RepairIDProperty, (int)cmd.Parameters["@p_RepairID"].Value);
-                    LoadProperty<DateTime>(CreatedDateProperty, (DateTime)cmd.Parameters["@p_CreatedDate"].Value);
-                    LoadProperty<DateTime>(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
-
-                    LoadProperty<int>(OriginalRepairReasonIDProperty, RepairReasonID);
-                    LoadProperty<int>(OriginalRepairGroupComponentActionIDProperty, RepairGroupComponentActionID);
-                    // The saved row is read back so the derived values and checksum match a fresh
-                    // copy, and a later update compares against the saved state.
+                    // The saved row is read back so the dates, derived values, originals and
+                    // checksum match a fresh copy, and a later update compares against the saved
+                    // state.
                     DataPortal_Fetch(ReadProperty<int>(RepairIDProperty));
                 }
             }
@@ -338,11 +335,9 @@ namespace FASTER.Business.Maintenance
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.RepairUpdate, this);
 
-                    LoadProperty<DateTime>(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
-                    LoadProperty<int>(OriginalRepairReasonIDProperty, RepairReasonID);
-                    LoadProperty<int>(OriginalRepairGroupComponentActionIDProperty, RepairGroupComponentActionID);
-                    // Reading the saved row back refreshes the derived values, originals and
-                    // checksum, so a second save from this same object passes the concurrency check.
+                    // Reading the saved row back refreshes the modified date, derived values,
+                    // originals and checksum, so a second save from this same object passes the
+                    // concurrency check.
                     DataPortal_Fetch(ReadProperty<int>(RepairIDProperty));
                 }
                 // Runs after the row is updated and inside the same transaction scope, so the
@@ -398,8 +393,8 @@ namespace FASTER.Business.Maintenance
             cmd.Parameters.Add((object)ctx.CreateParameter("@p_IsBillable", ReadProperty<bool>(IsBillableProperty)));
             cmd.Parameters.Add((object)ctx.CreateParameter("@p_LaborStandardID", ReadProperty<int?>(LaborStandardIDProperty)));
             cmd.Parameters.Add((object)ctx.CreateParameter("@p_ModifiedUserID", ReadProperty<int>(ModifiedUserIDProperty)));
-            // SetParameters adds the @p_ModifiedDate output, which both Insert and Update read
-            // back after executing.
+            // SetParameters adds the @p_ModifiedDate output the procedures set; Insert and Update
+            // take the stored ModifiedDate from the row they read back instead.
             cmd.Parameters.Add((object)ctx.CreateOutParameter("@p_ModifiedDate", DbType.DateTime));
             cmd.Parameters.Add((object)ctx.CreateParameter("@p_WarrantyClaimID", ReadProperty<int?>(WarrantyClaimIDProperty)));
             cmd.Parameters.Add((object)ctx.CreateParameter("@p_ContextInfo", ApplicationContext.User.Identity.Name));
