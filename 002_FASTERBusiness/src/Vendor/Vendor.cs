@@ -530,29 +530,10 @@ namespace FASTER.Business.Vendor
                     // scope, so a failure in either list rolls back the vendor row as well.
                     this.ReadProperty(CategoryListProperty).Update(this.ReadProperty(VendorIDProperty));
                     this.ReadProperty(DiversityCodeListProperty).Update(this.ReadProperty(VendorIDProperty));
-                    LoadProperty(OriginalVendorCodeProperty, ReadProperty(VendorCodeProperty));
-                    LoadProperty(OriginalVendorNameProperty, ReadProperty(VendorNameProperty));
-                    Reload(ctx);
-                    // Same reason as after an update: without a fresh checksum, the first edit
-                    // after insert would be seen as a concurrent change.
-                    LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
-                }
-            }
-        }
-
-        /// <summary>
-        /// Reads the saved vendor back through the procedure Fetch uses, so the names it joins in
-        /// and the child lists hold the stored values that CheckConcurrency compares with.
-        /// </summary>
-        private void Reload(ZennotiaConnectionManager ctx)
-        {
-            using (var cmd = ctx.CreateCommand(CommandType.StoredProcedure, "vendor.VendorIdentificationGet"))
-            {
-                cmd.Parameters.Add(ctx.CreateParameter("@p_VendorID", ReadProperty(VendorIDProperty)));
-                using (var rdr = new NullableDataReader(cmd.ExecuteReader()))
-                {
-                    if (rdr.Read())
-                        Fetch(rdr);
+                    // The saved vendor is read back, its joined names, child lists, originals and
+                    // checksum included; without a fresh checksum, the first edit after insert would
+                    // be seen as a concurrent change.
+                    DataPortal_Fetch(ReadProperty(VendorIDProperty));
                 }
             }
         }
@@ -608,13 +589,10 @@ namespace FASTER.Business.Vendor
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), false, ExceptionResources.VendorUpdate, this);
                     this.ReadProperty(CategoryListProperty).Update(this.ReadProperty(VendorIDProperty));
                     this.ReadProperty(DiversityCodeListProperty).Update(this.ReadProperty(VendorIDProperty));
-                    LoadProperty(OriginalVendorCodeProperty, ReadProperty(VendorCodeProperty));
-                    LoadProperty(OriginalVendorNameProperty, ReadProperty(VendorNameProperty));
-                    Reload(ctx);
-                    // The checksum is refreshed after the child lists are written so that a second
-                    // save of this same instance passes CheckConcurrency instead of clashing with
-                    // its own earlier write.
-                    LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+                    // The saved vendor is read back after the child lists are written so that a
+                    // second save of this same instance passes CheckConcurrency instead of clashing
+                    // with its own earlier write.
+                    DataPortal_Fetch(ReadProperty(VendorIDProperty));
                 }
             }
         }

@@ -471,30 +471,9 @@ namespace FASTER.Business.Vendor
 					// Roles are written only after the contact id exists, because each role row
 					// needs it.
 					ReadProperty(ContactRoleListProperty).Update(ReadProperty(VendorContactIDProperty));
-                    LoadProperty(OriginalVendorIDProperty, ReadProperty(VendorIDProperty));
-                    LoadProperty(OriginalContactFirstNameProperty, ReadProperty(ContactFirstNameProperty));
-                    LoadProperty(OriginalContactLastNameProperty, ReadProperty(ContactLastNameProperty));
-                    Reload(ctx);
-                    // Rebuilt after saving so a later update compares against the state just
-                    // written rather than the loaded state.
-                    LoadProperty(Crc32Property, FASTER.Application.Common.Function.GetChecksum(this.FieldManager));
-                }
-            }
-        }
-
-        /// <summary>
-        /// Reads the saved contact back through the procedure Fetch uses, so its roles hold the
-        /// stored values, role names included, that CheckConcurrency compares with.
-        /// </summary>
-        private void Reload(FASTER.Application.Common.ZennotiaConnectionManager ctx)
-        {
-            using (var cmd = ctx.CreateCommand(CommandType.StoredProcedure, "Vendor.VendorContactGet"))
-            {
-                cmd.Parameters.Add(ctx.CreateParameter("@p_VendorContactID", ReadProperty(VendorContactIDProperty)));
-                using (NullableDataReader rdr = new NullableDataReader(cmd.ExecuteReader()))
-                {
-                    if (rdr.Read())
-                        this.Fetch(rdr);
+                    // Read back after saving, roles, originals and checksum included, so a later
+                    // update compares against the state just written rather than the loaded state.
+                    DataPortal_Fetch(ReadProperty(VendorContactIDProperty));
                 }
             }
         }
@@ -537,11 +516,7 @@ namespace FASTER.Business.Vendor
 					// Role changes are saved in the same transaction scope as the contact, so a
 					// failed role write undoes the contact update.
 					ReadProperty(ContactRoleListProperty).Update(ReadProperty(VendorContactIDProperty));
-                    LoadProperty(OriginalVendorIDProperty, ReadProperty(VendorIDProperty));
-                    LoadProperty(OriginalContactFirstNameProperty, ReadProperty(ContactFirstNameProperty));
-                    LoadProperty(OriginalContactLastNameProperty, ReadProperty(ContactLastNameProperty));
-                    Reload(ctx);
-                    LoadProperty(Crc32Property, FASTER.Application.Common.Function.GetChecksum(this.FieldManager));
+                    DataPortal_Fetch(ReadProperty(VendorContactIDProperty));
                 }
             }
 			
