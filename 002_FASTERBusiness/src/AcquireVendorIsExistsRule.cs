@@ -26,7 +26,7 @@ namespace FASTER.Business
     private readonly object _executeLock = new object();
 
     public AcquireVendorIsExistsRule(IPropertyInfo vendorCodeProperty, IPropertyInfo vendorNameProperty, int priority)
-      : base((IPropertyInfo)vendorNameProperty)
+      : base(vendorNameProperty)
     {
       this.InputProperties = new List<IPropertyInfo>()
       {
@@ -59,14 +59,14 @@ namespace FASTER.Business
         bool nameLength = Function.CheckLength(name, 40);
         if (!codeLength && !nameLength)
         {
-          context.AddErrorResult(string.Format(StringResources.MaxLengthValidationMessage, (object) "VendorName", (object) 40));
-          context.AddErrorResult(string.Format(StringResources.MaxLengthValidationMessage, (object) "VendorCode", (object) 25));
+          context.AddErrorResult(string.Format(StringResources.MaxLengthValidationMessage, "VendorName", 40));
+          context.AddErrorResult(string.Format(StringResources.MaxLengthValidationMessage, "VendorCode", 25));
           return;
         }
         if (!codeLength)
-          context.AddErrorResult(string.Format(StringResources.MaxLengthValidationMessage, (object) "VendorCode", (object) 25));
+          context.AddErrorResult(string.Format(StringResources.MaxLengthValidationMessage, "VendorCode", 25));
         else if (!nameLength)
-          context.AddErrorResult(string.Format(StringResources.MaxLengthValidationMessage, (object) "VendorName", (object) 40));
+          context.AddErrorResult(string.Format(StringResources.MaxLengthValidationMessage, "VendorName", 40));
         // An overlong field is blanked so that the lookup uses only the other field.
         if (!codeLength)
           vendorCode = string.Empty;
@@ -81,7 +81,7 @@ namespace FASTER.Business
           }
           else
           {
-            VendorInfo firstItemFromDB = list.Select<VendorInfo, VendorInfo>((Func<VendorInfo, VendorInfo>) (item => item)).FirstOrDefault<VendorInfo>();
+            VendorInfo firstItemFromDB = list.Select<VendorInfo, VendorInfo>(item => item).FirstOrDefault<VendorInfo>();
             this._assetAcquire.VendorID = new int?(firstItemFromDB.VendorID);
           }
         }
@@ -91,7 +91,7 @@ namespace FASTER.Business
       // A null PurchaseOrderNumber throws here, so the property must hold a string.
       if (this._assetAcquire.PurchaseOrderNumber.Length > 15)
       {
-        context.AddErrorResult(string.Format(StringResources.MaxLengthValidationMessage, (object) "VendorPO", (object) 15));
+        context.AddErrorResult(string.Format(StringResources.MaxLengthValidationMessage, "VendorPO", 15));
       }
       else
       {

@@ -16,7 +16,7 @@ namespace FASTER.Business
     public class BudgetYearIsValidRule : BusinessRule
     {
         public BudgetYearIsValidRule(IPropertyInfo budgetYearProperty, IPropertyInfo budgetYearIDProperty, int priority)
-          : base((IPropertyInfo)budgetYearProperty)
+          : base(budgetYearProperty)
         {
             this.InputProperties = new List<IPropertyInfo>()
             {
@@ -25,7 +25,7 @@ namespace FASTER.Business
             this.Priority = priority;
             // Only one property is added here. The base constructor puts the primary property at
             // index 0, so the ID property sits at index 1, which Execute relies on.
-            this.AffectedProperties.Add((IPropertyInfo)budgetYearIDProperty);
+            this.AffectedProperties.Add(budgetYearIDProperty);
             this.RuleUri.AddQueryParameter("DisplayMessage", StringResources.BudgetYearNotExistOrExpired);
         }
 
@@ -41,7 +41,7 @@ namespace FASTER.Business
                     // Expiration is compared by date, so a year that expires today is still valid.
                     if (budgetYearInfo.ExpirationDate >= DateTime.Now.Date)
                     {
-                        context.AddOutValue(this.AffectedProperties[1], (object)budgetYearInfo.BudgetYearID);
+                        context.AddOutValue(this.AffectedProperties[1], budgetYearInfo.BudgetYearID);
                         return;
                     }
                 }

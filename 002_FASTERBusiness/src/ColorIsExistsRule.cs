@@ -16,12 +16,12 @@ namespace FASTER.Business
     public class ColorIsExistsRule : BusinessRule
     {
         public ColorIsExistsRule(IPropertyInfo primaryProperty, IPropertyInfo secondaryProperty, int priority)
-          : base((IPropertyInfo)primaryProperty)
+          : base(primaryProperty)
         {
             this.InputProperties = new List<IPropertyInfo>()
             {
-                (IPropertyInfo)primaryProperty,
-                (IPropertyInfo)secondaryProperty
+                primaryProperty,
+                secondaryProperty
             };
             // AffectedProperties already holds the primary property at index 0, so the ID property
             // is index 1.
@@ -43,9 +43,9 @@ namespace FASTER.Business
                     FASTER.Application.TableLookup.TLColorInfo TLColorInfo = FASTER.Application.TableLookup.TLColorInfo.GetInfo(Color);
                     // The ID is written even when the colour is obsolete, and the obsolete error
                     // is raised alongside it.
-                    context.AddOutValue(this.AffectedProperties[1], (object)TLColorInfo.ColorID);
+                    context.AddOutValue(this.AffectedProperties[1], TLColorInfo.ColorID);
                     if (TLColorInfo.IsObsolete)
-                        context.AddErrorResult(string.Format(FASTER.WebApi.Models.Common.StringResource.ObjectIsObsolete, (object)"Color"));
+                        context.AddErrorResult(string.Format(FASTER.WebApi.Models.Common.StringResource.ObjectIsObsolete, "Color"));
                 }
                 catch (Exception ex)
                 {

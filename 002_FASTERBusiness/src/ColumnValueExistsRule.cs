@@ -17,11 +17,11 @@ namespace FASTER.Business
 
         public ColumnValueExistsRule(IPropertyInfo integrationIDProperty,
             IPropertyInfo tableSchemaProperty, IPropertyInfo tableNameProperty, IPropertyInfo columnNameProperty,IPropertyInfo columnValueProperty)
-          : base((Csla.Core.IPropertyInfo)integrationIDProperty)
+          : base(integrationIDProperty)
         {
-            this.InputProperties = new List<Csla.Core.IPropertyInfo>() { (Csla.Core.IPropertyInfo)integrationIDProperty,
-                (Csla.Core.IPropertyInfo)tableSchemaProperty,(Csla.Core.IPropertyInfo)tableNameProperty,
-                (Csla.Core.IPropertyInfo)columnNameProperty,(Csla.Core.IPropertyInfo)columnValueProperty };
+            this.InputProperties = new List<Csla.Core.IPropertyInfo>() { integrationIDProperty,
+                tableSchemaProperty,tableNameProperty,
+                columnNameProperty,columnValueProperty };
         }
 
         protected override void Execute(IRuleContext context)
@@ -35,7 +35,7 @@ namespace FASTER.Business
             // The lookup runs if any one part is set, not only when all parts are set.
             if (integrationID > 0 || tableSchemaName.Length > 0 || tableName.Length > 0 || columnName.Length > 0 || columnValue.Length > 0)
             {
-                DataMapInfo infoExists = DataMapInfo.GetInfo(integrationID, tableSchemaName, tableName, columnName, columnValue, (string)null);
+                DataMapInfo infoExists = DataMapInfo.GetInfo(integrationID, tableSchemaName, tableName, columnName, columnValue, null);
                 // A positive DatamapID means an existing mapping matched.
                 if (infoExists.DatamapID > 0)
                     context.AddErrorResult($"Mapping for {infoExists}:{infoExists.ColumnValue} already exists");

@@ -15,9 +15,9 @@ namespace FASTER.Business
     {
         private bool isUtc = true;
         public DateTimeValidationRule(IPropertyInfo dateProperty, bool isUtc = true)
-            : base((Csla.Core.IPropertyInfo)dateProperty)
+            : base(dateProperty)
         {
-            this.InputProperties = new List<Csla.Core.IPropertyInfo>() { (Csla.Core.IPropertyInfo)dateProperty };
+            this.InputProperties = new List<Csla.Core.IPropertyInfo>() { dateProperty };
             this.RuleUri.AddQueryParameter("DisplayMessage", "Required Lca");
             this.isUtc = isUtc;
         }

@@ -25,7 +25,7 @@ namespace FASTER.Business
     private readonly object _executeLock = new object();
 
     public DisposeVendorIsExistsRule(IPropertyInfo vendorNameProperty, int priority)
-      : base((IPropertyInfo)vendorNameProperty)
+      : base(vendorNameProperty)
     {
       this.InputProperties = new List<IPropertyInfo>()
       {
@@ -59,14 +59,14 @@ namespace FASTER.Business
         // after reporting both errors.
         if (!codeLength && !nameLength)
         {
-          context.AddErrorResult(string.Format(StringResources.MaxLengthValidationMessage, (object)"VendorName", (object)40));
-          context.AddErrorResult(string.Format(StringResources.MaxLengthValidationMessage, (object)"VendorCode", (object)25));
+          context.AddErrorResult(string.Format(StringResources.MaxLengthValidationMessage, "VendorName", 40));
+          context.AddErrorResult(string.Format(StringResources.MaxLengthValidationMessage, "VendorCode", 25));
           return;
         }
         if (!codeLength)
-          context.AddErrorResult(string.Format(StringResources.MaxLengthValidationMessage, (object)"VendorCode", (object)25));
+          context.AddErrorResult(string.Format(StringResources.MaxLengthValidationMessage, "VendorCode", 25));
         else if (!nameLength)
-          context.AddErrorResult(string.Format(StringResources.MaxLengthValidationMessage, (object)"VendorName", (object)40));
+          context.AddErrorResult(string.Format(StringResources.MaxLengthValidationMessage, "VendorName", 40));
         // An overlong field is blanked so that the lookup runs on the other field alone.
         if (!codeLength)
           vendorCode = string.Empty;
@@ -82,7 +82,7 @@ namespace FASTER.Business
           }
           else
           {
-            VendorInfo firstItemFromDB = list.Select<VendorInfo, VendorInfo>((Func<VendorInfo, VendorInfo>)(item => item)).FirstOrDefault<VendorInfo>();
+            VendorInfo firstItemFromDB = list.Select<VendorInfo, VendorInfo>(item => item).FirstOrDefault<VendorInfo>();
             this._assetDispose.DisposeVendorID = new int?(firstItemFromDB.VendorID);
           }
         }
@@ -105,11 +105,11 @@ namespace FASTER.Business
           // before any lookup.
           if (this._assetDispose.DisposePurchaseOrder.Length > 15)
           {
-            context.AddErrorResult(string.Format(StringResources.MaxLengthValidationMessage, (object)"VendorPO", (object)15));
+            context.AddErrorResult(string.Format(StringResources.MaxLengthValidationMessage, "VendorPO", 15));
           }
           else
           {
-            PurchaseOrderNumberInfoList tlPurchaseOrderNumberList = (PurchaseOrderNumberInfoList)null;
+            PurchaseOrderNumberInfoList tlPurchaseOrderNumberList = null;
             try
             {
               // The lookup uses the target's original code and name, not the blanked copies.

@@ -15,10 +15,10 @@ namespace FASTER.Business
     {
 
         public InformationSchemaExistsRule(IPropertyInfo tableSchemaProperty, IPropertyInfo tableNameProperty, IPropertyInfo columnNameProperty)
-          : base((Csla.Core.IPropertyInfo)tableSchemaProperty)
+          : base(tableSchemaProperty)
         {
-            this.InputProperties = new List<Csla.Core.IPropertyInfo>() { (Csla.Core.IPropertyInfo)tableSchemaProperty,
-                (Csla.Core.IPropertyInfo)tableNameProperty, (Csla.Core.IPropertyInfo)columnNameProperty };
+            this.InputProperties = new List<Csla.Core.IPropertyInfo>() { tableSchemaProperty,
+                tableNameProperty, columnNameProperty };
         }
 
         protected override void Execute(IRuleContext context)

@@ -16,9 +16,9 @@ namespace FASTER.Business
         private string _primaryPropertyNameToDisplay { get; set; }
 
         public IntegrationLogMaxLenghtValidationRule(IPropertyInfo primaryProperty, string primaryPropertyNameToDisplay)
-          : base((Csla.Core.IPropertyInfo)primaryProperty)
+          : base(primaryProperty)
         {
-            this.InputProperties = new List<Csla.Core.IPropertyInfo>() { (Csla.Core.IPropertyInfo)primaryProperty };
+            this.InputProperties = new List<Csla.Core.IPropertyInfo>() { primaryProperty };
             this._primaryPropertyNameToDisplay = primaryPropertyNameToDisplay;
         }
 

@@ -49,7 +49,7 @@ namespace FASTER.Business
                     }
                     //Get integration info
                     BusinessInfo.Integration.IntegrationInfo integrationInfo 
-                            = BusinessInfo.Integration.IntegrationInfo.GetInfo((string)null, input, true);
+                            = BusinessInfo.Integration.IntegrationInfo.GetInfo(null, input, true);
 
                     // Writing the ID here means the ID rule then sees a positive value rather than
                     // 0.

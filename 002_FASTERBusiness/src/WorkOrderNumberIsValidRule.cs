@@ -20,12 +20,12 @@ namespace FASTER.Business
         public bool IncludeClosedStatusCheck { get; set; }
 
         public WorkOrderNumberIsValidRule(IPropertyInfo workOrderNumberProperty, bool includeClosedStatusCheck, int priority)
-          : base((Csla.Core.IPropertyInfo)workOrderNumberProperty)
+          : base(workOrderNumberProperty)
         {
             this.IncludeClosedStatusCheck = includeClosedStatusCheck;
             this.InputProperties = new List<IPropertyInfo>()
               {
-                (IPropertyInfo) workOrderNumberProperty
+                workOrderNumberProperty
               };
             this.Priority = priority;
         }
@@ -45,19 +45,19 @@ namespace FASTER.Business
                     // Obsolete is checked first, so an obsolete closed work order reports only the
                     // obsolete message.
                     if (workOder.IsObsolete)
-                        context.AddErrorResult(string.Format(StringResources.IsObsoleteMessage, (object)StringResources.WorkOrderNumberDisplayText));
+                        context.AddErrorResult(string.Format(StringResources.IsObsoleteMessage, StringResources.WorkOrderNumberDisplayText));
                     else if (this.IncludeClosedStatusCheck && workOder.Status.Equals(WorkOrderStatus.Closed.ToString(), StringComparison.OrdinalIgnoreCase))
                         context.AddErrorResult(StringResources.WorkOrderIsClosedMessage);
                 }
                 else
-                    context.AddErrorResult(string.Format(StringResources.DoesNotExistMessage, (object)StringResources.WorkOrderNumberDisplayText));
+                    context.AddErrorResult(string.Format(StringResources.DoesNotExistMessage, StringResources.WorkOrderNumberDisplayText));
             }
             catch (Exception ex)
             {
                 // Any lookup failure is logged and then reported as "does not exist", so it does
                 // not propagate to the caller.
                 Logger.Error(ex);
-                context.AddErrorResult(string.Format(StringResources.DoesNotExistMessage, (object)StringResources.WorkOrderNumberDisplayText));
+                context.AddErrorResult(string.Format(StringResources.DoesNotExistMessage, StringResources.WorkOrderNumberDisplayText));
             }
         }
     }

@@ -319,7 +319,7 @@ namespace FASTER.Tests
             // Another type is added; the organization-wide add refuses an organization that has billing.
             BusinessHelper.AddOrganizationAndBillingType(2, organization, "Maintenance");
             Assert.Equal(2, BillingInfoList.GetInfoList(organization).Count);
-            ex = Assert.Throws<DataPortalException>(() => BusinessHelper.AddOrganizationAndBillingType((FASTER.Application.TableLookup.IXLATOAccountBillingTypeInfoList)null, 1, organization));
+            ex = Assert.Throws<DataPortalException>(() => BusinessHelper.AddOrganizationAndBillingType(null, 1, organization));
             Assert.Equal(StringResources.EntityExist, ex.BusinessException.Message);
         }
 

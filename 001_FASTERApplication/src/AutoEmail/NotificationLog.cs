@@ -430,7 +430,7 @@ namespace FASTER.Application.AutoEmail {
                         cmd.Parameters.Add(ctx.CreateParameter("@p_NotificationLogs", this.NotificationLogs));
                         // Passing false means the row count is not checked as strictly as for
                         // single inserts and deletes, which pass true.
-                        Function.CheckRowsAffected(cmd.ExecuteNonQuery(), false, ExceptionResources.NotificationLogsMarkAsDeleted, (object)this);
+                        Function.CheckRowsAffected(cmd.ExecuteNonQuery(), false, ExceptionResources.NotificationLogsMarkAsDeleted, this);
                     }
                 }
             }

@@ -191,13 +191,13 @@ namespace FASTER.Application.Security
         public static int GetForeignKeyCount(String columnName, String tablename, Object keyValue)
         {
             // A null result from the portal is reported as 0 references.
-            var temp = Csla.DataPortal.Execute(new GetForeignKeyCountCommand(columnName, tablename, keyValue)) as GetForeignKeyCountCommand;
+            var temp = Csla.DataPortal.Execute(new GetForeignKeyCountCommand(columnName, tablename, keyValue));
             return temp != null ? temp.GetForeignKeyCount : 0;
         }
 
         public static int GetForeignKeyCount(String columnName, Object keyValue)
         {
-            var temp = Csla.DataPortal.Execute(new GetForeignKeyCountCommand(columnName, keyValue)) as GetForeignKeyCountCommand;
+            var temp = Csla.DataPortal.Execute(new GetForeignKeyCountCommand(columnName, keyValue));
             return temp != null ? temp.GetForeignKeyCount : 0;
         }
 
@@ -315,7 +315,7 @@ namespace FASTER.Application.Security
 
         public static int GetMeterForeignKeyCount(int keyValue)
         {
-            var temp = Csla.DataPortal.Execute(new GetMeterForeignKeyCountCommand(keyValue)) as GetMeterForeignKeyCountCommand;
+            var temp = Csla.DataPortal.Execute(new GetMeterForeignKeyCountCommand(keyValue));
             return temp != null ? temp.GetForeignKeyCount : 0;
         }
 
@@ -382,7 +382,7 @@ namespace FASTER.Application.Security
 
         public static bool CheckTLRepairGroupComponentActionIDForeignKeyCount(int groupComponentID)
         {
-            var temp = Csla.DataPortal.Execute(new CheckTLRepairGroupComponentActionIDForeignKeyCountCommand(groupComponentID)) as CheckTLRepairGroupComponentActionIDForeignKeyCountCommand;
+            var temp = Csla.DataPortal.Execute(new CheckTLRepairGroupComponentActionIDForeignKeyCountCommand(groupComponentID));
             return temp != null && temp.ForeignKeyCount;
         }
 
@@ -443,7 +443,7 @@ namespace FASTER.Application.Security
 
         public static bool CheckFKCountTLRepairGroupComponentActionIDScript(int groupID)
         {
-            var temp = Csla.DataPortal.Execute(new CheckFKCountTLRepairGroupComponentActionIDScriptCommand(groupID)) as CheckFKCountTLRepairGroupComponentActionIDScriptCommand;
+            var temp = Csla.DataPortal.Execute(new CheckFKCountTLRepairGroupComponentActionIDScriptCommand(groupID));
             return temp != null && temp.ForeignKeyCount;
         }
 

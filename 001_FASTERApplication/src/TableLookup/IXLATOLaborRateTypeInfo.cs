@@ -131,7 +131,7 @@ namespace FASTER.Application.TableLookup
                     // Only the ID parameter is sent; the same stored procedure is called with only
                     // @p_RateType by the string overload, so it must accept either parameter
                     // alone.
-                    cmd.Parameters.Add(mgr.CreateParameter("@p_RateTypeID", (int)criteria));
+                    cmd.Parameters.Add(mgr.CreateParameter("@p_RateTypeID", criteria));
                     using (var dr = new FASTER.Application.Common.NullableDataReader(cmd.ExecuteReader(true)))
                     {
                         // Only the first row is read; if the procedure returns several matches,
@@ -170,7 +170,7 @@ namespace FASTER.Application.TableLookup
                 {
                     // Lookup by description sends only @p_RateType; whether the match is exact or
                     // case-insensitive is decided by the stored procedure, not here.
-                    cmd.Parameters.Add(mgr.CreateParameter("@p_RateType", (string)criteria));
+                    cmd.Parameters.Add(mgr.CreateParameter("@p_RateType", criteria));
                     using (var dr = new FASTER.Application.Common.NullableDataReader(cmd.ExecuteReader(true)))
                     {
                         // An unmatched description throws a DataPortalException instead of

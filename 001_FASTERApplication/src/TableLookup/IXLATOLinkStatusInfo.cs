@@ -136,7 +136,7 @@ namespace FASTER.Application.TableLookup
                     // Only the ID parameter is sent; the list fetch calls the same procedure with
                     // no parameters, so the procedure must treat a missing ID as "return all
                     // rows".
-                    cmd.Parameters.Add(mgr.CreateParameter("@p_LinkStatusID", (int)criteria));
+                    cmd.Parameters.Add(mgr.CreateParameter("@p_LinkStatusID", criteria));
                     using (var dr = new FASTER.Application.Common.NullableDataReader(cmd.ExecuteReader(true)))
                     {
                         // Only the first returned row is used; an ID with no row raises a

@@ -48,7 +48,7 @@ namespace FASTER.Application.TableLookup
             // The list is served through DataPortalCache, so repeated calls may return the same
             // cached instance; changes to the link status table are only seen once that cache
             // entry is refreshed.
-            return (IXLATOLinkStatusInfoList)DataPortalCache.DataPortalFetch<IXLATOLinkStatusInfoList>();
+            return DataPortalCache.DataPortalFetch<IXLATOLinkStatusInfoList>();
         }
         #endregion
         #region Data Access

@@ -129,7 +129,7 @@ namespace FASTER.Application.TableLookup
                 {
                     // Only the ID parameter is sent; the string overload and
                     // GetMeterSourceIDCommand call the same procedure with only @p_SourceDesc.
-                    cmd.Parameters.Add(mgr.CreateParameter("@p_MeterSourceID",(int)criteria));
+                    cmd.Parameters.Add(mgr.CreateParameter("@p_MeterSourceID",criteria));
                     using (var dr = new FASTER.Application.Common.NullableDataReader(cmd.ExecuteReader(true)))
                     {
                         // Only the first row is read, and no row is reported as a
@@ -165,7 +165,7 @@ namespace FASTER.Application.TableLookup
                 {
                     // Description lookup sends only @p_SourceDesc; the matching rule belongs to
                     // the stored procedure.
-                    cmd.Parameters.Add(mgr.CreateParameter("@p_SourceDesc", (string)criteria));
+                    cmd.Parameters.Add(mgr.CreateParameter("@p_SourceDesc", criteria));
                     using (var dr = new FASTER.Application.Common.NullableDataReader(cmd.ExecuteReader(true)))
                     {
                         if (dr.Read())

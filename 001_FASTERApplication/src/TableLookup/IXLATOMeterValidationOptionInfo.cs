@@ -124,7 +124,7 @@ namespace FASTER.Application.TableLookup
                 {
                     // Only @p_ValidationID is sent; the list fetch calls this procedure with no
                     // parameters, so an absent ID must mean "all rows".
-                    cmd.Parameters.Add(mgr.CreateParameter("@p_ValidationID", (int)criteria));
+                    cmd.Parameters.Add(mgr.CreateParameter("@p_ValidationID", criteria));
                     using (var dr = new FASTER.Application.Common.NullableDataReader(cmd.ExecuteReader(true)))
                     {
                         // Only the first row is used; no row is an error, not an empty object.
@@ -162,7 +162,7 @@ namespace FASTER.Application.TableLookup
                 {
                     // Only @p_ValidationDescription is sent; how the description is matched is
                     // decided by the stored procedure.
-                    cmd.Parameters.Add(mgr.CreateParameter("@p_ValidationDescription", (string)criteria));
+                    cmd.Parameters.Add(mgr.CreateParameter("@p_ValidationDescription", criteria));
                     using (var dr = new FASTER.Application.Common.NullableDataReader(cmd.ExecuteReader(true)))
                     {
                         if (dr.Read())

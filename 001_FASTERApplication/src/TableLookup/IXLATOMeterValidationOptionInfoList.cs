@@ -47,7 +47,7 @@ namespace FASTER.Application.TableLookup
 
             // Served through DataPortalCache, so callers may share one cached instance; table
             // changes appear only after that cache entry is refreshed.
-            return (IXLATOMeterValidationOptionInfoList)DataPortalCache.DataPortalFetch<IXLATOMeterValidationOptionInfoList>();
+            return DataPortalCache.DataPortalFetch<IXLATOMeterValidationOptionInfoList>();
         }
         #endregion
         #region Data Access

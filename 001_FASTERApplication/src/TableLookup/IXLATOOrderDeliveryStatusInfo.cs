@@ -134,7 +134,7 @@ namespace FASTER.Application.TableLookup
                 {
                     // Only the ID parameter is sent; the list fetch calls the same procedure with
                     // none, so a missing ID must return every row.
-                    cmd.Parameters.Add(mgr.CreateParameter("@p_OrderDeliveryStatusID", (int)criteria));
+                    cmd.Parameters.Add(mgr.CreateParameter("@p_OrderDeliveryStatusID", criteria));
                     using (var dr = new FASTER.Application.Common.NullableDataReader(cmd.ExecuteReader(true)))
                     {
                         // Only the first row is read; an unknown ID raises a DataPortalException.

@@ -47,7 +47,7 @@ namespace FASTER.Application.TableLookup
 
             // Served through DataPortalCache, so repeated calls may return one shared instance;
             // changes to the table are seen only after the cache is refreshed.
-            return (IXLATOOrderDeliveryStatusInfoList)DataPortalCache.DataPortalFetch<IXLATOOrderDeliveryStatusInfoList>();
+            return DataPortalCache.DataPortalFetch<IXLATOOrderDeliveryStatusInfoList>();
         }
         #endregion
         #region Data Access

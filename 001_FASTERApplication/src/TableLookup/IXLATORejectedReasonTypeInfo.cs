@@ -55,7 +55,7 @@ namespace FASTER.Application.TableLookup
         {
             // The ID is the identity CSLA uses for equality and indexers, so two instances with
             // the same ReasonID compare as the same object.
-            return (int)ReadProperty(ReasonIDProperty);
+            return ReadProperty(ReasonIDProperty);
         }
 
         /// <summary>

@@ -65,7 +65,7 @@ namespace FASTER.Application.TableLookup
         /// </summary>
         protected override object GetIdValue()
         {
-            return (int)ReadProperty(RelationByIDProperty);
+            return ReadProperty(RelationByIDProperty);
         }
 
         public static bool CanGetObject()

@@ -521,7 +521,7 @@ namespace FASTER.Application.TableLookup
                             // The short cast selects the PersonInfo constructor that takes a load
                             // type. Zero is the same value the criteria fetch uses when
                             // includeMotorPool is false.
-                            Add(new PersonInfo(isMotorPoolIntegrated, dr, (short)0));
+                            Add(new PersonInfo(isMotorPoolIntegrated, dr, 0));
                         }
                     }
                 }
@@ -554,7 +554,7 @@ namespace FASTER.Application.TableLookup
                     {
                         while (dr.Read())
                         {
-                            Add(new PersonInfo(isMotorPoolIntegrated, dr, (short)0));
+                            Add(new PersonInfo(isMotorPoolIntegrated, dr, 0));
                         }
                     }
                 }

@@ -159,8 +159,8 @@ namespace FASTER.Application.TableLookup
                         // The new key comes back through this output parameter and is loaded after
                         // the insert succeeds.
                         cmd.Parameters.Add(cm.CreateOutParameter("@p_PersonNotificationAssignmentID", DbType.Int32));
-                        cmd.Parameters.Add(cm.CreateParameter("@p_PersonNotificationSettingsID", (int)ReadProperty(PersonNotificationSettingsIDProperty)));                        
-                        cmd.Parameters.Add(cm.CreateParameter("@p_ReferenceID", (string)ReadProperty(ReferenceIDProperty)));
+                        cmd.Parameters.Add(cm.CreateParameter("@p_PersonNotificationSettingsID", ReadProperty(PersonNotificationSettingsIDProperty)));                        
+                        cmd.Parameters.Add(cm.CreateParameter("@p_ReferenceID", ReadProperty(ReferenceIDProperty)));
                         // Created and modified user are both the current user on insert;
                         // ContextInfo passes the login name to the stored procedure.
                         cmd.Parameters.Add(cm.CreateParameter("@p_CreatedUserID", ((ZENNOTIAIdentity)ApplicationContext.User.Identity).UserId));

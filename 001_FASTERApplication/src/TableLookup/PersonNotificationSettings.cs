@@ -149,9 +149,9 @@ namespace FASTER.Application.TableLookup
             {
                 using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.PersonNotificationSettingsGet"))
                 {
-                    cmd.Parameters.Add(ctx.CreateParameter("@p_PersonID", ((NotificationCriteria)criteria).PersonID));
-                    cmd.Parameters.Add(ctx.CreateParameter("@p_NotificationCategoryID", ((NotificationCriteria)criteria).NotificationCategoryID));
-                    cmd.Parameters.Add(ctx.CreateParameter("@p_PersonNotificationSettingsID", ((NotificationCriteria)criteria).PersonNotificationSettingsID));
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_PersonID", criteria.PersonID));
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_NotificationCategoryID", criteria.NotificationCategoryID));
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_PersonNotificationSettingsID", criteria.PersonNotificationSettingsID));
 
                     using (var dr = new SafeDataReader(cmd.ExecuteReader(true)))
                     {

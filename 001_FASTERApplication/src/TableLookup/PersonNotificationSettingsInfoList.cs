@@ -61,9 +61,9 @@ namespace FASTER.Application.TableLookup
                 {
                     // All three criteria values are passed as they are, null values included; the
                     // stored procedure decides how each one filters.
-                    cmd.Parameters.Add(ctx.CreateParameter("@p_PersonID", ((NotificationCriteria)criteria).PersonID));
-                    cmd.Parameters.Add(ctx.CreateParameter("@p_NotificationCategoryID", ((NotificationCriteria)criteria).NotificationCategoryID));
-                    cmd.Parameters.Add(ctx.CreateParameter("@p_PersonNotificationSettingsID", ((NotificationCriteria)criteria).PersonNotificationSettingsID));
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_PersonID", criteria.PersonID));
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_NotificationCategoryID", criteria.NotificationCategoryID));
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_PersonNotificationSettingsID", criteria.PersonNotificationSettingsID));
 
                     using (SafeDataReader dr = new SafeDataReader(cmd.ExecuteReader(true)))
                     {

@@ -167,7 +167,7 @@ RegisterProperty<bool>(typeof(TLBillCodeInfo), new PropertyInfo<bool>("IsObsolet
             if (!CanGetObject())
                 throw new System.Security.SecurityException(string.Format(ExceptionResources.ObjectViewNotAllowed, "TLBillCodeInfo"));
 
-            return (TLBillCodeInfo)DataPortal.Fetch<TLBillCodeInfo>(billCode);
+            return DataPortal.Fetch<TLBillCodeInfo>(billCode);
         }
         
         /// <summary>

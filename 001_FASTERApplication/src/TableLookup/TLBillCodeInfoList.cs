@@ -26,14 +26,14 @@ namespace FASTER.Application.TableLookup
         {
             if (!CanGetObject())
                 throw new System.Security.SecurityException(string.Format(ExceptionResources.ObjectViewNotAllowed, "TLBillCodeInfoList"));
-            return (TLBillCodeInfoList)DataPortal.Fetch<TLBillCodeInfoList>();
+            return DataPortal.Fetch<TLBillCodeInfoList>();
         }
 
         public static TLBillCodeInfoList GetInfoList(bool isObsolete)
         {
             if (!CanGetObject())
                 throw new System.Security.SecurityException(string.Format(ExceptionResources.ObjectViewNotAllowed, "TLBillCodeInfoList"));
-            return (TLBillCodeInfoList)DataPortal.Fetch<TLBillCodeInfoList>(isObsolete);
+            return DataPortal.Fetch<TLBillCodeInfoList>(isObsolete);
         }
 
         /// <summary>

@@ -545,7 +545,7 @@ namespace FASTER.Application.TableLookup
 		{
 			// Deleting this object goes through the same concurrency and in-use checks as a delete
 			// by id.
-			DataPortal_Delete((int)ReadProperty(OtherCostTypeIDProperty));
+			DataPortal_Delete(ReadProperty(OtherCostTypeIDProperty));
 		}
 
 		/// <summary>

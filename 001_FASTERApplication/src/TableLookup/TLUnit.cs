@@ -253,7 +253,7 @@ namespace FASTER.Application.TableLookup
             {
                 using (CommandWrapper cmd = mgr.CreateCommand(CommandType.StoredProcedure, "faster.TLUnitGet"))
                 {
-                    cmd.Parameters.Add((object)mgr.CreateParameter("@p_UnitID", criteria));
+                    cmd.Parameters.Add(mgr.CreateParameter("@p_UnitID", criteria));
 
                     using (NullableDataReader dr = new NullableDataReader(cmd.ExecuteReader(true)))
                     {

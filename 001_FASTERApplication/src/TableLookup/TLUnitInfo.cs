@@ -146,7 +146,7 @@ namespace FASTER.Application.TableLookup
             {
                 using (CommandWrapper cmd = mgr.CreateCommand(CommandType.StoredProcedure, "faster.TLUnitGet"))
                 {
-                    cmd.Parameters.Add(mgr.CreateParameter("@p_UnitID", (object)criteria));
+                    cmd.Parameters.Add(mgr.CreateParameter("@p_UnitID", criteria));
                     using (NullableDataReader dr = new NullableDataReader(cmd.ExecuteReader(true)))
                     {
 
@@ -167,7 +167,7 @@ namespace FASTER.Application.TableLookup
             {
                 using (CommandWrapper cmd = mgr.CreateCommand(CommandType.StoredProcedure, "faster.TLUnitGet"))
                 {
-                    cmd.Parameters.Add(mgr.CreateParameter("@p_UnitMeasure", (object)criteria.Value1));
+                    cmd.Parameters.Add(mgr.CreateParameter("@p_UnitMeasure", criteria.Value1));
 
                     using (NullableDataReader dr = new NullableDataReader(cmd.ExecuteReader(true)))
                     {
@@ -193,7 +193,7 @@ namespace FASTER.Application.TableLookup
             {
                 using (CommandWrapper cmd = mgr.CreateCommand(CommandType.StoredProcedure, "faster.TLUnitGet"))
                 {
-                    cmd.Parameters.Add(mgr.CreateParameter("@p_UnitMeasure", (object)criteria.UnitMeasure));
+                    cmd.Parameters.Add(mgr.CreateParameter("@p_UnitMeasure", criteria.UnitMeasure));
 
                     using (NullableDataReader dr = new NullableDataReader(cmd.ExecuteReader(true)))
                     {

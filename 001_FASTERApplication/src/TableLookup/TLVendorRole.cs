@@ -356,7 +356,7 @@ namespace FASTER.Application.TableLookup
                     cmd.Parameters.Add(ctx.CreateParameter("@p_VendorRole", vendorRole));                    
                         // ExecuteScalar gives null when the procedure returns no rows, so only an
                         // empty result counts as not existing.
-                        isExist = !(cmd.ExecuteScalar()==(object)null);
+                        isExist = !(cmd.ExecuteScalar()==null);
                 }
             }
             if (isExist)

@@ -59,7 +59,7 @@ namespace FASTER.Application.TableLookup
         private static readonly PropertyInfo<Int32> WorkOrderStatusIDProperty = RegisterProperty<Int32>(typeof(TLWorkOrderStatus), new PropertyInfo<Int32>("WorkOrderStatusID","ID"));
         public Int32 WorkOrderStatusID
         {
-            get { return (Int32)GetProperty(WorkOrderStatusIDProperty); }
+            get { return GetProperty(WorkOrderStatusIDProperty); }
         }
         /// <summary>
         /// Status of the current object.
@@ -67,7 +67,7 @@ namespace FASTER.Application.TableLookup
         public static readonly PropertyInfo<String> StatusProperty = RegisterProperty<String>(typeof(TLWorkOrderStatus), new PropertyInfo<String>("Status","Status"));
         public String Status
         {
-            get { return (String)GetProperty(StatusProperty); }
+            get { return GetProperty(StatusProperty); }
             set { SetProperty(StatusProperty, value); }
         }
         /// <summary>
@@ -76,7 +76,7 @@ namespace FASTER.Application.TableLookup
         public static readonly PropertyInfo<String> StatusDescProperty = RegisterProperty<String>(typeof(TLWorkOrderStatus), new PropertyInfo<String>("StatusDesc","Status Description"));
         public String StatusDesc
         {
-            get { return (String)GetProperty(StatusDescProperty); }
+            get { return GetProperty(StatusDescProperty); }
             set { SetProperty(StatusDescProperty, value); }
         }
         /// <summary>
@@ -85,7 +85,7 @@ namespace FASTER.Application.TableLookup
         public static readonly PropertyInfo<Boolean> IsObsoleteProperty = RegisterProperty<Boolean>(typeof(TLWorkOrderStatus), new PropertyInfo<Boolean>("IsObsolete","Is Obsolete"));
         public Boolean IsObsolete
         {
-            get { return (Boolean)GetProperty(IsObsoleteProperty); }
+            get { return GetProperty(IsObsoleteProperty); }
             set { SetProperty(IsObsoleteProperty, value); }
         }
         /// <summary>
@@ -94,7 +94,7 @@ namespace FASTER.Application.TableLookup
         public static readonly PropertyInfo<Boolean> IsEmailStatusProperty = RegisterProperty<Boolean>(typeof(TLWorkOrderStatus), new PropertyInfo<Boolean>("IsEmailStatus","Is Email Status"));
         public Boolean IsEmailStatus
         {
-            get { return (Boolean)GetProperty(IsEmailStatusProperty); }
+            get { return GetProperty(IsEmailStatusProperty); }
             set { SetProperty(IsEmailStatusProperty, value); }
         }
 
@@ -105,7 +105,7 @@ namespace FASTER.Application.TableLookup
         public static readonly PropertyInfo<Boolean> IsClearDateOutProperty = RegisterProperty<Boolean>(c => c.IsClearDateOut);
         public Boolean IsClearDateOut
         {
-            get { return (Boolean)GetProperty(IsClearDateOutProperty); }
+            get { return GetProperty(IsClearDateOutProperty); }
             set { SetProperty(IsClearDateOutProperty, value); }
         }
 
@@ -115,7 +115,7 @@ namespace FASTER.Application.TableLookup
         public static readonly PropertyInfo<Boolean> IsDowntimeProperty = RegisterProperty<Boolean>(typeof(TLWorkOrderStatus), new PropertyInfo<Boolean>("IsDowntime","Is Downtime"));
         public Boolean IsDowntime
         {
-            get { return (Boolean)GetProperty(IsDowntimeProperty); }
+            get { return GetProperty(IsDowntimeProperty); }
             set { SetProperty(IsDowntimeProperty, value); }
         }
        /// <summary>
@@ -125,7 +125,7 @@ namespace FASTER.Application.TableLookup
         private static readonly PropertyInfo<UInt32> Crc32Property = RegisterProperty<UInt32>(typeof(TLWorkOrderStatus), new PropertyInfo<UInt32>("Crc32","Checksum"));
         public UInt32 Crc32
         {
-            get { return (UInt32)GetProperty(Crc32Property); }
+            get { return GetProperty(Crc32Property); }
         }
         /// <summary>
         /// Original Status.
@@ -133,7 +133,7 @@ namespace FASTER.Application.TableLookup
         private static readonly PropertyInfo<String> OriginalStatusProperty = RegisterProperty<String>(typeof(TLWorkOrderStatus), new PropertyInfo<String>("OriginalStatus","Original Status"));
         public String OriginalStatus
         {
-            get { return (String)GetProperty(OriginalStatusProperty); }
+            get { return GetProperty(OriginalStatusProperty); }
         }
         /// <summary>
         /// Original Status Desc.
@@ -141,7 +141,7 @@ namespace FASTER.Application.TableLookup
         private static readonly PropertyInfo<String> OriginalStatusDescProperty = RegisterProperty<String>(typeof(TLWorkOrderStatus), new PropertyInfo<String>("OriginalStatusDesc","Original Status Desc"));
         public String OriginalStatusDesc
         {
-            get { return (String)GetProperty(OriginalStatusDescProperty); }
+            get { return GetProperty(OriginalStatusDescProperty); }
         }
         /// <summary>
         /// Identity is the one-character Status code, not the numeric ID, so two objects with the

@@ -57,7 +57,7 @@ namespace FASTER.Application.TableLookup
         private static readonly PropertyInfo<Int32> WorkOrderStatusIDProperty = RegisterProperty<Int32>(c => c.WorkOrderStatusID);
         public Int32 WorkOrderStatusID
         {
-            get { return (Int32)GetProperty(WorkOrderStatusIDProperty); }
+            get { return GetProperty(WorkOrderStatusIDProperty); }
         }
         /// <summary>
         /// Status of the current object.
@@ -65,7 +65,7 @@ namespace FASTER.Application.TableLookup
         public static readonly PropertyInfo<String> StatusProperty = RegisterProperty<String>(c => c.Status);
         public String Status
         {
-            get { return (String)GetProperty(StatusProperty); }
+            get { return GetProperty(StatusProperty); }
         }
         /// <summary>
         /// Status Description of the current object.
@@ -73,7 +73,7 @@ namespace FASTER.Application.TableLookup
         public static readonly PropertyInfo<String> StatusDescProperty = RegisterProperty<String>(c => c.StatusDesc);
         public String StatusDesc
         {
-            get { return (String)GetProperty(StatusDescProperty); }
+            get { return GetProperty(StatusDescProperty); }
         }
         /// <summary>
         /// Is Obsolete
@@ -81,7 +81,7 @@ namespace FASTER.Application.TableLookup
         public static readonly PropertyInfo<Boolean> IsObsoleteProperty = RegisterProperty<Boolean>(c => c.IsObsolete);
         public Boolean IsObsolete
         {
-            get { return (Boolean)GetProperty(IsObsoleteProperty); }
+            get { return GetProperty(IsObsoleteProperty); }
         }
         /// <summary>
         /// Is Downtime
@@ -89,7 +89,7 @@ namespace FASTER.Application.TableLookup
         public static readonly PropertyInfo<Boolean> IsDowntimeProperty = RegisterProperty<Boolean>(c => c.IsDowntime);
         public Boolean IsDowntime
         {
-            get { return (Boolean)GetProperty(IsDowntimeProperty); }
+            get { return GetProperty(IsDowntimeProperty); }
         }
         /// <summary>
         /// Is Email Status
@@ -97,7 +97,7 @@ namespace FASTER.Application.TableLookup
         public static readonly PropertyInfo<Boolean> IsEmailStatusProperty = RegisterProperty<Boolean>(c => c.IsEmailStatus);
         public Boolean IsEmailStatus
         {
-            get { return (Boolean)GetProperty(IsEmailStatusProperty); }
+            get { return GetProperty(IsEmailStatusProperty); }
         }
         /// <summary>
         /// Is DateOut Status
@@ -105,7 +105,7 @@ namespace FASTER.Application.TableLookup
         public static readonly PropertyInfo<Boolean> IsClearDateOutProperty = RegisterProperty<Boolean>(c => c.IsClearDateOut);
         public Boolean IsClearDateOut
         {
-            get { return (Boolean)GetProperty(IsClearDateOutProperty); }
+            get { return GetProperty(IsClearDateOutProperty); }
         }
 
         /// <summary>
@@ -115,7 +115,7 @@ namespace FASTER.Application.TableLookup
         public static readonly PropertyInfo<String> StatusDescExProperty = RegisterProperty<String>(c => c.StatusDescEx);
         public String StatusDescEx
         {
-            get { return (String)GetProperty(StatusDescExProperty); }
+            get { return GetProperty(StatusDescExProperty); }
         }
         #endregion Property Declarations
 

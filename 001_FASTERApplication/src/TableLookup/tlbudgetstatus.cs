@@ -175,14 +175,14 @@ namespace FASTER.Application.TableLookup
         {
             if (!CanAddObject())
                 throw new SecurityException(string.Format(ExceptionResources.ObjectAddNotAllowed, "TLBudgetStatus"));
-            return (TLBudgetStatus)DataPortal.Create<TLBudgetStatus>();
+            return DataPortal.Create<TLBudgetStatus>();
         }
 
         public static TLBudgetStatus Get(int budgetStatusID)
         {
             if (!CanGetObject())
                 throw new SecurityException(string.Format(ExceptionResources.ObjectViewNotAllowed, "TLBudgetStatus"));
-            return (TLBudgetStatus)DataPortal.Fetch<TLBudgetStatus>(budgetStatusID);
+            return DataPortal.Fetch<TLBudgetStatus>(budgetStatusID);
         }
 
         [Obsolete("Invoke Delete_Self() instead", true)]

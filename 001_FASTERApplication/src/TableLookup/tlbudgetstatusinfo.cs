@@ -87,7 +87,7 @@ namespace FASTER.Application.TableLookup
         {
             if (!CanGetObject())
                 throw new SecurityException(string.Format(ExceptionResources.ObjectViewNotAllowed, "TLBudgetStatusInfo"));
-            return (TLBudgetStatusInfo)DataPortal.Fetch<TLBudgetStatusInfo>(budgetStatusID);
+            return DataPortal.Fetch<TLBudgetStatusInfo>(budgetStatusID);
         }
 
         #endregion

@@ -30,14 +30,14 @@ namespace FASTER.Application.TableLookup
         {
             if (!CanGetObject())
                 throw new SecurityException(string.Format(ExceptionResources.ObjectViewNotAllowed, "TLBudgetStatusInfoList"));
-            return (TLBudgetStatusInfoList)DataPortal.Fetch<TLBudgetStatusInfoList>();
+            return DataPortal.Fetch<TLBudgetStatusInfoList>();
         }
 
         public static TLBudgetStatusInfoList GetInfoList(bool isObsolete)
         {
             if (!CanGetObject())
                 throw new SecurityException(string.Format(ExceptionResources.ObjectViewNotAllowed, "TLBudgetStatusInfoList"));
-            return (TLBudgetStatusInfoList)DataPortal.Fetch<TLBudgetStatusInfoList>(isObsolete);
+            return DataPortal.Fetch<TLBudgetStatusInfoList>(isObsolete);
         }
 
         #endregion

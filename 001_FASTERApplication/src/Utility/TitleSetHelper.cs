@@ -152,7 +152,7 @@ namespace FASTER.Application.Utility
                 {
                     foreach (var gridTableColumn in detailTable.Columns)
                     {
-                        SetGridColumnHeaderText((GridColumn)gridTableColumn);
+                        SetGridColumnHeaderText(gridTableColumn);
                     }
                 }
             }

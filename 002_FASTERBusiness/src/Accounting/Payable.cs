@@ -219,7 +219,7 @@ namespace FASTER.Business.Accounting
 
             for (int index = 0; index < invoiceNumberDictonary.Count; index++)
             {
-                foreach (Part.Invoice parInvoice in Part.InvoiceList.GetInvoiceList((int)invoiceIDs[index], invoiceNumbers[index], recordTypes[index], paymentMethodList[index]))
+                foreach (Part.Invoice parInvoice in Part.InvoiceList.GetInvoiceList(invoiceIDs[index], invoiceNumbers[index], recordTypes[index], paymentMethodList[index]))
                 {
                     parInvoice.OrderReceiveStatusID = !payableID.HasValue ? 2 : 3;
                     parInvoice.PayableID = payableID;
@@ -231,7 +231,7 @@ namespace FASTER.Business.Accounting
                     }
                 }
 
-                foreach (Maintenance.Sublet subInvoice in Maintenance.SubletList.GetSubletList((int)invoiceIDs[index], invoiceNumbers[index], recordTypes[index], paymentMethodList[index]))
+                foreach (Maintenance.Sublet subInvoice in Maintenance.SubletList.GetSubletList(invoiceIDs[index], invoiceNumbers[index], recordTypes[index], paymentMethodList[index]))
                 {
                     subInvoice.PayableID = payableID;
                     subletList.Add(subInvoice);

@@ -167,7 +167,7 @@ namespace FASTER.Business.Asset
 			BusinessRules.AddRule(new MaxLength(CustomSpecDescProperty, 500));
 			// The limit is 999999 scaled by 2 decimal places, which is 9999.99. A null quantity is
 			// not range-checked.
-			BusinessRules.AddRule(new MaxValue<Decimal>(CustomSpecQtyProperty, new Decimal(999999, 0, 0, false, (Byte)2)));
+			BusinessRules.AddRule(new MaxValue<Decimal>(CustomSpecQtyProperty, new Decimal(999999, 0, 0, false, 2)));
 		}
 
 		#endregion Base overrides

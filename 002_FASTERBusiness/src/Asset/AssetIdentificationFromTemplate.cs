@@ -611,7 +611,7 @@ namespace FASTER.Business.Asset
                     string.Format(ExceptionResources.ObjectAddNotAllowed, "AssetIdentificationFromTemplate"));
             // The create runs locally because DataPortal_Create is marked RunLocal, so the current
             // principal is read in the calling process.
-            return DataPortal.Create<AssetIdentificationFromTemplate>() as AssetIdentificationFromTemplate;
+            return DataPortal.Create<AssetIdentificationFromTemplate>();
         }
 
         [RunLocal]

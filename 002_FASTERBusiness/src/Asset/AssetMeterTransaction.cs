@@ -460,7 +460,7 @@ namespace FASTER.Business.Asset
         
         private void DataPortal_Fetch(Int32 criteria)
         {
-            using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager((object)null))
+            using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager(null))
             {
                 using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.AssetMeterTransactionGet"))
                 {
@@ -484,7 +484,7 @@ namespace FASTER.Business.Asset
 
         private void DataPortal_Fetch(Criteria criteria)
         {
-            using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager((object)null))
+            using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager(null))
             {
                 using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.AssetMeterTransactionLastGet"))
                 {
@@ -534,7 +534,7 @@ namespace FASTER.Business.Asset
         [Transactional(TransactionalTypes.TransactionScope)]
         protected override void DataPortal_Insert()
         {
-            using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager((object)null))
+            using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager(null))
             {
                 using (BypassPropertyChecks)
                 {
@@ -606,7 +606,7 @@ namespace FASTER.Business.Asset
         [Transactional(TransactionalTypes.TransactionScope)]
         protected override void DataPortal_Update()
         {
-            using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager((object)null))
+            using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager(null))
             {
                 // The concurrency check runs before validation and the write. It reloads the
                 // stored row and compares checksums, so any field change made since this object
@@ -684,7 +684,7 @@ namespace FASTER.Business.Asset
         {
             AssetMeterTransaction current = null;
 
-            using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager((object)null))
+            using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager(null))
             {
                 using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.AssetMeterTransactionGet"))
                 {
@@ -1215,7 +1215,7 @@ namespace FASTER.Business.Asset
 
             protected override void DataPortal_Execute()
             {
-                using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager((object)null))
+                using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager(null))
                 {
                     using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.AssetMeterTransactionIsExists"))
                     {

@@ -543,8 +543,8 @@ namespace FASTER.Business.Asset
 		/// </summary>
 		private void CheckUpdate(int assetID, int assetWarrantyCategoryID, int assetWarrantyTypeID)
 		{
-			ChangeState assetAndCategoryChangeState = Function.GetChangeState((object)ReadProperty(OriginalAssetIDProperty), (object)assetID, (object)ReadProperty(OriginalAssetWarrantyCategoryIDProperty), (object)assetWarrantyCategoryID);
-			ChangeState assetWarrantyTypeIDChangeState = Function.GetChangeState((object)ReadProperty(OriginalAssetWarrantyTypeIDProperty), (object)assetWarrantyTypeID);
+			ChangeState assetAndCategoryChangeState = Function.GetChangeState(ReadProperty(OriginalAssetIDProperty), assetID, ReadProperty(OriginalAssetWarrantyCategoryIDProperty), assetWarrantyCategoryID);
+			ChangeState assetWarrantyTypeIDChangeState = Function.GetChangeState(ReadProperty(OriginalAssetWarrantyTypeIDProperty), assetWarrantyTypeID);
 			if (assetAndCategoryChangeState.Equals(ChangeState.NoChange) && assetWarrantyTypeIDChangeState.Equals(ChangeState.NoChange))
 				return;
 			CheckInsert(assetID, assetWarrantyCategoryID, assetWarrantyTypeID);

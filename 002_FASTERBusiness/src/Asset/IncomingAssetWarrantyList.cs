@@ -84,7 +84,7 @@ public class IncomingAssetWarrantyList
         RaiseListChangedEvents = false;
 
         // The cast depends on CSLA exposing DeletedList as a List of the child type.
-        List<IncomingAssetWarranty> deletedList = (List<IncomingAssetWarranty>)DeletedList;
+        List<IncomingAssetWarranty> deletedList = DeletedList;
 
         // Removed warranties are deleted before the remaining ones are written.
         foreach (IncomingAssetWarranty child in deletedList)

@@ -454,7 +454,7 @@ namespace FASTER.Business.Asset
                             UpdatePmFuelCycleHistDoneAt(pmHistList, pm.PmType, pmFuelCycle.FuelID, doneAt);
                             UpdateCompletionDate(pmHistList, pm.PmType, transactionDate);
                             pmFuelCycle.PreviousDue = doneAt;
-                            pmFuelCycle.NextDue = (int) pmFuelCycle.CalculateNextDue();
+                            pmFuelCycle.NextDue = pmFuelCycle.CalculateNextDue();
                         }
 
                         foreach (PmMeterCycle pmMeterCycle in pm.PmMeterCycleList)
@@ -484,7 +484,7 @@ namespace FASTER.Business.Asset
                             UpdatePmMeterCycleHistDoneAt(pmHistList, pm.PmType, pmMeterCycle.AssetMeterID, doneAt);
                             UpdateCompletionDate(pmHistList, pm.PmType, transactionDate);
                             pmMeterCycle.PreviousDue = doneAt;
-                            pmMeterCycle.NextDue = (int) pmMeterCycle.CalculateNextDue();
+                            pmMeterCycle.NextDue = pmMeterCycle.CalculateNextDue();
                         }
                     }
                 }
@@ -1268,7 +1268,7 @@ namespace FASTER.Business.Asset
                 pmHist.AddFuelCycleHist(pmFuelCycle.FuelID, (int) pmFuelCycle.PreviousDue,
                     pmFuelCycle.NextDue, pmFuelCycle.CycleLength, doneAt);
                 pmFuelCycle.PreviousDue = doneAt;
-                pmFuelCycle.NextDue = (int) pmFuelCycle.CalculateNextDue(); 
+                pmFuelCycle.NextDue = pmFuelCycle.CalculateNextDue(); 
             }
 
             foreach (PmMeterCycle pmMeterCycle in pm.PmMeterCycleList)
@@ -1295,7 +1295,7 @@ namespace FASTER.Business.Asset
                     pmMeterCycle.NextDue, pmMeterCycle.CycleLength, doneAt);
                 
                 pmMeterCycle.PreviousDue = doneAt;
-                pmMeterCycle.NextDue = (int) pmMeterCycle.CalculateNextDue();
+                pmMeterCycle.NextDue = pmMeterCycle.CalculateNextDue();
             }
 
             // Set on the PM so the later save uses the caller's deadlock retry choice.
@@ -1327,7 +1327,7 @@ namespace FASTER.Business.Asset
                 pmHist.AddFuelCycleHist(pmFuelCycle.FuelID, (int) pmFuelCycle.PreviousDue,
                     pmFuelCycle.NextDue, pmFuelCycle.CycleLength, doneAt);
                 pmFuelCycle.PreviousDue = pmFuelCycle.NextDue;
-                pmFuelCycle.NextDue = (int) pmFuelCycle.CalculateNextDue();
+                pmFuelCycle.NextDue = pmFuelCycle.CalculateNextDue();
             }
 
             foreach (PmMeterCycle pmMeterCycle in pm.PmMeterCycleList)
@@ -1345,7 +1345,7 @@ namespace FASTER.Business.Asset
                 pmHist.AddMeterCycleHist(pmMeterCycle.AssetMeterID, (int) pmMeterCycle.PreviousDue,
                     pmMeterCycle.NextDue, pmMeterCycle.CycleLength, doneAt);
                 pmMeterCycle.PreviousDue = pmMeterCycle.NextDue;
-                pmMeterCycle.NextDue = (int) pmMeterCycle.CalculateNextDue();
+                pmMeterCycle.NextDue = pmMeterCycle.CalculateNextDue();
             }
 
             pm.EnableDeadlockRetry = enableDeadlockRetry;

@@ -1172,7 +1172,7 @@ namespace FASTER.Business.Fuel
                                     // A cycle is flagged due once the month's quantity reaches 91%
                                     // of its next due value: with NextDue 1000, 910 or more sets
                                     // the flag.
-                                    if(assetHistoryInfo.QtyFuel1.HasValue && (assetHistoryInfo.QtyFuel1 >= ((Decimal)pmFuelCycle.NextDue * Convert.ToDecimal(0.91))))
+                                    if(assetHistoryInfo.QtyFuel1.HasValue && (assetHistoryInfo.QtyFuel1 >= (pmFuelCycle.NextDue * Convert.ToDecimal(0.91))))
                                     {
                                         pmFuelCycle.IsPmFuelCycleDue = true;
                                     }
@@ -1184,7 +1184,7 @@ namespace FASTER.Business.Fuel
                             {
                                 foreach (var pmFuelCycle in pmFuelCycleList)
                                 {
-                                    if (assetHistoryInfo.QtyFuel2.HasValue && (assetHistoryInfo.QtyFuel2 >= ((Decimal)pmFuelCycle.NextDue * Convert.ToDecimal(0.91))))
+                                    if (assetHistoryInfo.QtyFuel2.HasValue && (assetHistoryInfo.QtyFuel2 >= (pmFuelCycle.NextDue * Convert.ToDecimal(0.91))))
                                     {
                                         pmFuelCycle.IsPmFuelCycleDue = true;
                                     }
@@ -1196,7 +1196,7 @@ namespace FASTER.Business.Fuel
                             {
                                 foreach (var pmFuelCycle in pmFuelCycleList)
                                 {
-                                    if (assetHistoryInfo.QtyFuel3.HasValue && (assetHistoryInfo.QtyFuel3 >= ((Decimal)pmFuelCycle.NextDue * Convert.ToDecimal(0.91))))
+                                    if (assetHistoryInfo.QtyFuel3.HasValue && (assetHistoryInfo.QtyFuel3 >= (pmFuelCycle.NextDue * Convert.ToDecimal(0.91))))
                                     {
                                         pmFuelCycle.IsPmFuelCycleDue = true;
                                     }

@@ -2565,7 +2565,7 @@ namespace FASTER.Business.Helper
                         {
                             // The fill transaction is dated from the saved fill's modified time in
                             // UTC. A zero fill writes none.
-                            TransactionHelper.CreateInventoryFillTransaction(InventoryTransactionType.FillTransaction, partFill.PartID, partFill.PartFillID, _message.FillQty, (DateTime)partFill.ModifiedDate.ToUtc());
+                            TransactionHelper.CreateInventoryFillTransaction(InventoryTransactionType.FillTransaction, partFill.PartID, partFill.PartFillID, _message.FillQty, partFill.ModifiedDate.ToUtc());
                         }
                     }
                     else if (_message.MessageType == (int)MessageType.Remove)

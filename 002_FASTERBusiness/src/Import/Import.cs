@@ -382,7 +382,7 @@ namespace FASTER.Business.Import
 
                 // ImportFiles is cast to object so the parameter is created from the value even
                 // when it is null.
-                cmd.Parameters.Add(ctx.CreateParameter("@p_ImportFiles", (object)ImportFiles));
+                cmd.Parameters.Add(ctx.CreateParameter("@p_ImportFiles", ImportFiles));
 
             }
 

@@ -142,7 +142,7 @@ namespace FASTER.Business.Import
         /// </summary>
         protected override object GetIdValue()
         {
-            return (int)ReadProperty(ImportHistoryIDProperty);
+            return ReadProperty(ImportHistoryIDProperty);
         }
         #endregion
         

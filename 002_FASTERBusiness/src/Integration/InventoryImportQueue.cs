@@ -210,8 +210,8 @@ namespace FASTER.Business.Integration
                         // Enum values travel as their underlying int.
                         cmd.Parameters.Add(ctx.CreateParameter("@p_InventoryImportTypeID", (int)this.InventoryImportTypeID));
                         
-                        cmd.Parameters.Add(ctx.CreateParameter("@p_Payload", (string)this.Payload));
-                        cmd.Parameters.Add(ctx.CreateParameter("@p_SAPStoreRoom", (string)this.SapStoreRoom));
+                        cmd.Parameters.Add(ctx.CreateParameter("@p_Payload", this.Payload));
+                        cmd.Parameters.Add(ctx.CreateParameter("@p_SAPStoreRoom", this.SapStoreRoom));
 						cmd.Parameters.Add(ctx.CreateOutParameter("@p_CreatedDate", System.Data.DbType.DateTime));
 						cmd.Parameters.Add(ctx.CreateOutParameter("@p_QueueID", System.Data.DbType.Int32));
 
@@ -243,7 +243,7 @@ namespace FASTER.Business.Integration
 						this.SetParameters(ctx, cmd);
 						// Only status and error text are sent with the key, so changes to the
 						// store room, payload or type are not saved here.
-						cmd.Parameters.Add(ctx.CreateParameter("@p_QueueID", (int)this.QueueID));
+						cmd.Parameters.Add(ctx.CreateParameter("@p_QueueID", this.QueueID));
 						
 						Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.InventoryImportQueueUpdate, this);
 						// @p_ModifiedDate exists because SetParameters added it as an output.
@@ -286,7 +286,7 @@ namespace FASTER.Business.Integration
             using (BypassPropertyChecks)
             {
                 cmd.Parameters.Add(ctx.CreateParameter("@p_InventoryImportStatusId", (int)this.InventoryImportStatusID));
-                cmd.Parameters.Add(ctx.CreateParameter("@p_ErrorMessage", (string)this.ErrorMessage));
+                cmd.Parameters.Add(ctx.CreateParameter("@p_ErrorMessage", this.ErrorMessage));
 				cmd.Parameters.Add(ctx.CreateOutParameter("@p_ModifiedDate", System.Data.DbType.DateTime));
 
             }

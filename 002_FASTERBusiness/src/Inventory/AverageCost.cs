@@ -787,7 +787,7 @@ namespace FASTER.Business.Inventory
             // The first open receipt becomes the reference transaction of the adjustment.
             if (this.TransactionList != null && this.TransactionList.Count > 0)
             {
-                LoadProperty(ReferenceTransactionIDProperty, (int?)this.TransactionList[0].TransactionID);
+                LoadProperty(ReferenceTransactionIDProperty, this.TransactionList[0].TransactionID);
             }
 
             // Shipping and tax are given per unit here and turned into totals by multiplying by

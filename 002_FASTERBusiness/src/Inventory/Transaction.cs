@@ -380,7 +380,7 @@ namespace FASTER.Business.Inventory
             if (!CanEditObject())
                 throw new SecurityException(string.Format(ExceptionResources.ObjectUpdateNotAllowed, "Transaction"));
 
-            return base.Save() as Transaction;
+            return base.Save();
         }
 
         #region Data Access Portal

@@ -2830,7 +2830,7 @@ namespace FASTER.Business.Inventory
                         TransactionOtherCharge newTransactionOtherCharge = TransactionOtherCharge.NewChildTransactionOtherCharge();
                         newTransactionOtherCharge.TransactionID = receiveLineitemTransactionInfo.TransactionID;
                         newTransactionOtherCharge.OtherChargeTypeID = recieveOtherChargeInfo.OtherChargeTypeID;
-                        newTransactionOtherCharge.UnitCost = recieveOtherChargeInfo.UnitPrice / (decimal)(recieveOtherChargeInfo.UnitMultiplier);
+                        newTransactionOtherCharge.UnitCost = recieveOtherChargeInfo.UnitPrice / recieveOtherChargeInfo.UnitMultiplier;
                         newTransactionOtherCharge.TaxCost = recieveOtherChargeInfo.AppliedTaxRate;
                         receiveLineitemTransactionOtherChargeList.Add(newTransactionOtherCharge);
                     }
@@ -3232,7 +3232,7 @@ namespace FASTER.Business.Inventory
                         {
                             if (receiptTransactionID == transactionInfo.ReceiptTransactionID)
                             {
-                                otherChargesCost = otherChargesCostDifference * (decimal)transactionInfo.QtyLeft * (1 + directChargePartsIssue.Markup);
+                                otherChargesCost = otherChargesCostDifference * transactionInfo.QtyLeft * (1 + directChargePartsIssue.Markup);
                                 decimal adjustmentBillingAmount = (previousPartIssueCost * (1 + directChargePartsIssue.Markup)) - otherChargesCost;
                                 string adjustmentReason = string.Format(StringResources.AdjustmentReasonReceiptEdited, directChargePartsIssue.DocumentID, directChargePartsIssue.StatementID.Value, string.Format("{0:0.00000}", adjustmentBillingAmount), directChargePartsIssue.PartNumber, directChargePartsIssue.PartsIssueID);
                                 BusinessHelper.AddAdjustment(directChargePartsIssue.DocumentID, string.Format("{0} | {1}", adjustmentReason, ReceiveLineItemInfo.GetAccountingAdjustmentReason(referenceID)), otherChargesCost, null, false);

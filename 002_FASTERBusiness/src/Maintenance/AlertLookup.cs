@@ -127,7 +127,7 @@ namespace FASTER.Business.Maintenance
 
         public static AlertLookup NewAlertLookup()
         {
-            return (AlertLookup)DataPortal.Create<AlertLookup>();
+            return DataPortal.Create<AlertLookup>();
         }
 
         public static AlertLookup Get(int alertCodeID)
@@ -135,7 +135,7 @@ namespace FASTER.Business.Maintenance
             if (!CanGetObject())
                 throw new SecurityException(string.Format(ExceptionResources.ObjectViewNotAllowed, "AlertLookup"));
 
-            return (AlertLookup)DataPortal.Fetch<AlertLookup>(alertCodeID);
+            return DataPortal.Fetch<AlertLookup>(alertCodeID);
         }
 
         public static AlertLookup Get(string alertCode)
@@ -143,7 +143,7 @@ namespace FASTER.Business.Maintenance
             if (!CanGetObject())
                 throw new SecurityException(string.Format(ExceptionResources.ObjectViewNotAllowed, "AlertLookup"));
 
-            return (AlertLookup)DataPortal.Fetch<AlertLookup>(alertCode);
+            return DataPortal.Fetch<AlertLookup>(alertCode);
         }
 
         internal new void MarkAsChild()

@@ -21,13 +21,13 @@ namespace FASTER.Business.Maintenance
         /// </summary>
         public static AlertLookupList GetAlertLookup()
         {
-            return (AlertLookupList)DataPortal.Fetch<AlertLookupList>();
+            return DataPortal.Fetch<AlertLookupList>();
         }
 
         public static AlertLookupList GetAlertLookup(string alertCode)
 
         {
-            return (AlertLookupList)DataPortal.Fetch<AlertLookupList>(alertCode);
+            return DataPortal.Fetch<AlertLookupList>(alertCode);
         }
 
         #endregion

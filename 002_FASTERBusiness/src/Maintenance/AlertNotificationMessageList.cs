@@ -21,13 +21,13 @@ namespace FASTER.Business.Maintenance
         /// </summary>
         public static AlertNotificationMessageList GetAlertNotificationMessages()
         {
-            return (AlertNotificationMessageList)DataPortal.Fetch<AlertNotificationMessageList>();
+            return DataPortal.Fetch<AlertNotificationMessageList>();
         }
 
         public static AlertNotificationMessageList GetAlertNotificationMessages(string alertCode)
 
         {
-            return (AlertNotificationMessageList)DataPortal.Fetch<AlertNotificationMessageList>(alertCode);
+            return DataPortal.Fetch<AlertNotificationMessageList>(alertCode);
         }
 
         #endregion

@@ -202,7 +202,7 @@ namespace FASTER.Business.Maintenance
             {
                 using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "Maint.RepairDirectChargeGet"))
                 {
-                    cmd.Parameters.Add((object)ctx.CreateParameter("@p_RepairID", criteria));
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_RepairID", criteria));
 
                     using (NullableDataReader rdr = new NullableDataReader(cmd.ExecuteReader()))
                     {
@@ -226,8 +226,8 @@ namespace FASTER.Business.Maintenance
             {
                 using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "Maint.RepairDirectChargeGet"))
                 {
-                    cmd.Parameters.Add((object)ctx.CreateParameter("@p_RepairID", criteria.RepairID));
-                    cmd.Parameters.Add((object)ctx.CreateParameter("@p_IsFromRepairHistory", criteria.IsFromRepairHistory));
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_RepairID", criteria.RepairID));
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_IsFromRepairHistory", criteria.IsFromRepairHistory));
 
                     using (NullableDataReader rdr = new NullableDataReader(cmd.ExecuteReader()))
                     {
@@ -297,14 +297,14 @@ namespace FASTER.Business.Maintenance
                 {
                     SetParameters(ctx, cmd);
 
-                    cmd.Parameters.Add((object)ctx.CreateParameter("@p_AlertID", System.DBNull.Value));
-                    cmd.Parameters.Add((object)ctx.CreateParameter("@p_CreatedUserID", ReadProperty<int>(CreatedUserIDProperty)));
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_AlertID", System.DBNull.Value));
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_CreatedUserID", ReadProperty<int>(CreatedUserIDProperty)));
                     // The database supplies the new RepairID and CreatedDate as outputs. Only the
                     // RepairID is loaded, after the row count check passes; the rest comes from the
                     // row read back below.
-                    cmd.Parameters.Add((object)ctx.CreateOutParameter("@p_CreatedDate", DbType.DateTime));
-                    cmd.Parameters.Add((object)ctx.CreateOutParameter("@p_RepairID", DbType.Int32));
-                    cmd.Parameters.Add((object)ctx.CreateParameter("@p_DocumentID", ReadProperty<int>(DocumentIDProperty)));
+                    cmd.Parameters.Add(ctx.CreateOutParameter("@p_CreatedDate", DbType.DateTime));
+                    cmd.Parameters.Add(ctx.CreateOutParameter("@p_RepairID", DbType.Int32));
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_DocumentID", ReadProperty<int>(DocumentIDProperty)));
                     
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.RepairNew, this);
 
@@ -330,8 +330,8 @@ namespace FASTER.Business.Maintenance
                 {
                     SetParameters(ctx, cmd);
 
-                    cmd.Parameters.Add((object)ctx.CreateParameter("@p_RepairID", ReadProperty<int>(RepairIDProperty)));
-                    cmd.Parameters.Add((object)ctx.CreateParameter("@p_CreatedDate", ReadProperty<DateTime>(CreatedDateProperty)));
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_RepairID", ReadProperty<int>(RepairIDProperty)));
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_CreatedDate", ReadProperty<DateTime>(CreatedDateProperty)));
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.RepairUpdate, this);
 
@@ -371,8 +371,8 @@ namespace FASTER.Business.Maintenance
 
                 using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "Maint.RepairDelete"))
                 {
-                    cmd.Parameters.Add((object)ctx.CreateParameter("@p_RepairID", criteria));
-                    cmd.Parameters.Add((object)ctx.CreateParameter("@p_ContextInfo", ApplicationContext.User.Identity.Name));
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_RepairID", criteria));
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_ContextInfo", ApplicationContext.User.Identity.Name));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.RepairDelete, this);
                 }
             }
@@ -383,21 +383,21 @@ namespace FASTER.Business.Maintenance
             // The modifying user is always the current identity, stamped on every insert and
             // update. That value is also what gets sent as @p_ModifiedUserID.
             LoadProperty<int>(ModifiedUserIDProperty, ((ZENNOTIAIdentity)ApplicationContext.User.Identity).UserId);
-            cmd.Parameters.Add((object)ctx.CreateParameter("@p_RepairStatusID", ReadProperty<int>(RepairStatusIDProperty)));
-            cmd.Parameters.Add((object)ctx.CreateParameter("@p_TechnicianID", ReadProperty<int?>(TechnicianIDProperty)));
-            cmd.Parameters.Add((object)ctx.CreateParameter("@p_MaintShopID", ReadProperty<int>(MaintShopIDProperty)));
-            cmd.Parameters.Add((object)ctx.CreateParameter("@p_PriorityID", ReadProperty<int?>(PriorityIDProperty)));
-            cmd.Parameters.Add((object)ctx.CreateParameter("@p_RepairReasonID", ReadProperty<int>(RepairReasonIDProperty)));
-            cmd.Parameters.Add((object)ctx.CreateParameter("@p_RepairScheduleID", ReadProperty<int>(RepairScheduleIDProperty)));
-            cmd.Parameters.Add((object)ctx.CreateParameter("@p_RepairGroupComponentActionID", ReadProperty<int>(RepairGroupComponentActionIDProperty)));
-            cmd.Parameters.Add((object)ctx.CreateParameter("@p_IsBillable", ReadProperty<bool>(IsBillableProperty)));
-            cmd.Parameters.Add((object)ctx.CreateParameter("@p_LaborStandardID", ReadProperty<int?>(LaborStandardIDProperty)));
-            cmd.Parameters.Add((object)ctx.CreateParameter("@p_ModifiedUserID", ReadProperty<int>(ModifiedUserIDProperty)));
+            cmd.Parameters.Add(ctx.CreateParameter("@p_RepairStatusID", ReadProperty<int>(RepairStatusIDProperty)));
+            cmd.Parameters.Add(ctx.CreateParameter("@p_TechnicianID", ReadProperty<int?>(TechnicianIDProperty)));
+            cmd.Parameters.Add(ctx.CreateParameter("@p_MaintShopID", ReadProperty<int>(MaintShopIDProperty)));
+            cmd.Parameters.Add(ctx.CreateParameter("@p_PriorityID", ReadProperty<int?>(PriorityIDProperty)));
+            cmd.Parameters.Add(ctx.CreateParameter("@p_RepairReasonID", ReadProperty<int>(RepairReasonIDProperty)));
+            cmd.Parameters.Add(ctx.CreateParameter("@p_RepairScheduleID", ReadProperty<int>(RepairScheduleIDProperty)));
+            cmd.Parameters.Add(ctx.CreateParameter("@p_RepairGroupComponentActionID", ReadProperty<int>(RepairGroupComponentActionIDProperty)));
+            cmd.Parameters.Add(ctx.CreateParameter("@p_IsBillable", ReadProperty<bool>(IsBillableProperty)));
+            cmd.Parameters.Add(ctx.CreateParameter("@p_LaborStandardID", ReadProperty<int?>(LaborStandardIDProperty)));
+            cmd.Parameters.Add(ctx.CreateParameter("@p_ModifiedUserID", ReadProperty<int>(ModifiedUserIDProperty)));
             // SetParameters adds the @p_ModifiedDate output the procedures set; Insert and Update
             // take the stored ModifiedDate from the row they read back instead.
-            cmd.Parameters.Add((object)ctx.CreateOutParameter("@p_ModifiedDate", DbType.DateTime));
-            cmd.Parameters.Add((object)ctx.CreateParameter("@p_WarrantyClaimID", ReadProperty<int?>(WarrantyClaimIDProperty)));
-            cmd.Parameters.Add((object)ctx.CreateParameter("@p_ContextInfo", ApplicationContext.User.Identity.Name));
+            cmd.Parameters.Add(ctx.CreateOutParameter("@p_ModifiedDate", DbType.DateTime));
+            cmd.Parameters.Add(ctx.CreateParameter("@p_WarrantyClaimID", ReadProperty<int?>(WarrantyClaimIDProperty)));
+            cmd.Parameters.Add(ctx.CreateParameter("@p_ContextInfo", ApplicationContext.User.Identity.Name));
         }
 
         #region Check
@@ -408,7 +408,7 @@ namespace FASTER.Business.Maintenance
             {
                 using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "Maint.RepairDirectChargeGet"))
                 {
-                    cmd.Parameters.Add((object)ctx.CreateParameter("@p_RepairID", repairID));
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_RepairID", repairID));
 
                     using (NullableDataReader rdr = new NullableDataReader(cmd.ExecuteReader()))
                     {
@@ -449,9 +449,9 @@ namespace FASTER.Business.Maintenance
             {
                 using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "Maint.RepairDirectChargeGet"))
                 {
-                    cmd.Parameters.Add((object)ctx.CreateParameter("@p_DocumentID", documentID));
-                    cmd.Parameters.Add((object)ctx.CreateParameter("@p_RepairReasonID", repairReasonID));
-                    cmd.Parameters.Add((object)ctx.CreateParameter("@p_RepairGroupComponentActionID", repairGroupComponentActionID));
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_DocumentID", documentID));
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_RepairReasonID", repairReasonID));
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_RepairGroupComponentActionID", repairGroupComponentActionID));
 
                     // ExecuteScalar returns null when the lookup yields no rows, so only a
                     // returned value counts as a duplicate.

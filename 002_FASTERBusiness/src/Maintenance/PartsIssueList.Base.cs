@@ -273,7 +273,7 @@ namespace FASTER.Business.Maintenance
 
         public DateTime TransactionDate
         {
-            set { _transactionDate = Faster.Function.ToUtc((DateTime)value); }
+            set { _transactionDate = Faster.Function.ToUtc(value); }
             get { return Faster.Function.ToLocalTime(_transactionDate); }
         }
 

@@ -668,7 +668,7 @@ namespace FASTER.Business.Maintenance
                             // Notes are copied before the source repair may be deleted, because
                             // DeleteRepair also removes that repair's notes.
                             CopyRepairNoteToPendingRepair((int)RepairID);
-                            if ((bool)IsDeleteRepair)
+                            if (IsDeleteRepair)
                             {
                                 DeleteRepair();
                             }

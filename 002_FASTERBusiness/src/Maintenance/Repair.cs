@@ -779,8 +779,8 @@ namespace FASTER.Business.Maintenance
         /// </summary>
         private bool IsNumericPM(string pmType)
         {
-            int uperBound = (int)'9'; //57
-            int lowerBound = (int)'0'; //48
+            int uperBound = '9'; //57
+            int lowerBound = '0'; //48
             int pmAscii = FASTER.Application.Common.Function.GetAsciiValue(pmType);
 
             if (pmAscii >= lowerBound && pmAscii <= uperBound)
@@ -1814,7 +1814,7 @@ namespace FASTER.Business.Maintenance
                         cmd.Parameters.Add((ctx.CreateParameter("@p_EstimatedStartDate", dr.GetNullableDateTime("EstimatedStartDate"))));
                         cmd.Parameters.Add((ctx.CreateParameter("@p_EstimatedHours", dr.GetNullableDecimal("EstimatedHours"))));
                         cmd.Parameters.Add((ctx.CreateParameter("@p_ShiftID", dr.GetNullableInt32("ShiftID"))));
-                        cmd.Parameters.Add((ctx.CreateParameter("@p_WarrantyClaimID", (int?)null)));
+                        cmd.Parameters.Add((ctx.CreateParameter("@p_WarrantyClaimID", null)));
 
                         cmd.Parameters.Add((ctx.CreateParameter("@p_AlertID", dr.GetNullableInt32("AlertID"))));
                         cmd.Parameters.Add((ctx.CreateParameter("@p_ContextInfo", Csla.ApplicationContext.User.Identity.Name)));

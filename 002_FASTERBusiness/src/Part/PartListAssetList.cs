@@ -116,7 +116,7 @@ namespace FASTER.Business.Part
                 
                 using (CommandWrapper command = conn.CreateCommand(CommandType.StoredProcedure, "Inventory.PartListAssetGet"))
                 {
-                    command.Parameters.Add(conn.CreateParameter("@p_PartListID", (int)criteria));
+                    command.Parameters.Add(conn.CreateParameter("@p_PartListID", criteria));
                     
                     using (NullableDataReader rdr = new NullableDataReader(command.ExecuteReader(true)))
                     {
@@ -192,8 +192,8 @@ namespace FASTER.Business.Part
 
                 using (CommandWrapper command = conn.CreateCommand(CommandType.StoredProcedure, "Inventory.PartListAssetGet"))
                 {
-                    command.Parameters.Add(conn.CreateParameter("@p_PartListID", (int)partListID));
-                    command.Parameters.Add(conn.CreateParameter("@p_AssetID", (int)assetID));
+                    command.Parameters.Add(conn.CreateParameter("@p_PartListID", partListID));
+                    command.Parameters.Add(conn.CreateParameter("@p_AssetID", assetID));
                     // Any non-null first column of the first row counts as a match; an empty
                     // result gives null.
                     exists = (!Object.Equals(command.ExecuteScalar(), null));
@@ -212,8 +212,8 @@ namespace FASTER.Business.Part
 
                 using (CommandWrapper command = conn.CreateCommand(CommandType.StoredProcedure, "Inventory.PartListAssetIsExists"))
                 {
-                    command.Parameters.Add(conn.CreateParameter("@p_PartListID", (int)partListID));
-                    command.Parameters.Add(conn.CreateParameter("@p_AssetID", (int)assetID));
+                    command.Parameters.Add(conn.CreateParameter("@p_PartListID", partListID));
+                    command.Parameters.Add(conn.CreateParameter("@p_AssetID", assetID));
                     command.Parameters.Add(conn.CreateParameter("@p_RepairGroupComponentID", repairGroupComponentID));
                     command.Parameters.Add(conn.CreateParameter("@P_AssociationTypeID", associationTypeID));
                     exists = (!Object.Equals(command.ExecuteScalar(), null));

@@ -105,7 +105,7 @@ namespace FASTER.Business.Part
                 
                 using (CommandWrapper command = conn.CreateCommand(CommandType.StoredProcedure, "Inventory.PartListMakeModelGet"))
                 {
-                    command.Parameters.Add(conn.CreateParameter("@p_PartListID", (int)criteria));
+                    command.Parameters.Add(conn.CreateParameter("@p_PartListID", criteria));
                     
                     using (NullableDataReader rdr = new NullableDataReader(command.ExecuteReader(true)))
                     {
@@ -184,7 +184,7 @@ namespace FASTER.Business.Part
 
                 using (CommandWrapper command = conn.CreateCommand(CommandType.StoredProcedure, "Inventory.PartListMakeModelIsExists"))
                 {
-                    command.Parameters.Add(conn.CreateParameter("@p_PartListID", (int)partListID));
+                    command.Parameters.Add(conn.CreateParameter("@p_PartListID", partListID));
                     command.Parameters.Add(conn.CreateParameter("@p_Year", year));
                     command.Parameters.Add(conn.CreateParameter("@p_MakeID", makeID));
                     command.Parameters.Add(conn.CreateParameter("@p_ModelID", modelID));
@@ -208,7 +208,7 @@ namespace FASTER.Business.Part
                 // are not found.
                 using (CommandWrapper command = conn.CreateCommand(CommandType.StoredProcedure, "Inventory.PartListMakeModelGet"))
                 {
-                    command.Parameters.Add(conn.CreateParameter("@p_PartListID", (int)partListID));
+                    command.Parameters.Add(conn.CreateParameter("@p_PartListID", partListID));
                     command.Parameters.Add(conn.CreateParameter("@p_Year", year));
                     command.Parameters.Add(conn.CreateParameter("@p_MakeID", makeID));
                     command.Parameters.Add(conn.CreateParameter("@p_ModelID", modelID));

@@ -463,7 +463,7 @@ namespace FASTER.Business.Part
 
         protected override void Child_Create()
         {
-            LoadProperty(ReceiveLineItemIDProperty, (int)0);
+            LoadProperty(ReceiveLineItemIDProperty, 0);
             LoadProperty(ReceiveOtherChargeListProperty, ReceiveOtherChargeList.NewReceiveOtherChargeList());
             base.Child_Create();
         }
@@ -1666,8 +1666,8 @@ namespace FASTER.Business.Part
                 {
                     using (var cmd = ctx.CreateCommand(CommandType.StoredProcedure, "Inventory.ReceiveLineItemExtendedCostUpdate"))
                     {
-                        cmd.Parameters.Add(ctx.CreateParameter("@p_ReceiveLineItemID", (int)this._receiveLineItemID));
-                        cmd.Parameters.Add(ctx.CreateParameter("@p_ExtendedCost", (decimal)receiveLineItem.Extended));
+                        cmd.Parameters.Add(ctx.CreateParameter("@p_ReceiveLineItemID", this._receiveLineItemID));
+                        cmd.Parameters.Add(ctx.CreateParameter("@p_ExtendedCost", receiveLineItem.Extended));
                         cmd.ExecuteNonQuery(true);
                     }
                 }

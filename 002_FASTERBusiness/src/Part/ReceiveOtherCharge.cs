@@ -415,7 +415,7 @@ namespace FASTER.Business.Part
 									// charge shrank, positive when it grew.
 									if (OldReceiveOtherChargeTotal > otherChargeTotal)
 									{
-										ccAccount.LineItemCost = (decimal)-1 * (OldReceiveOtherChargeTotal - otherChargeTotal);
+										ccAccount.LineItemCost = -1 * (OldReceiveOtherChargeTotal - otherChargeTotal);
 									}
 									else
 									{
@@ -480,7 +480,7 @@ namespace FASTER.Business.Part
 						// Uses the loaded total, not a recalculation, so edits made after fetch do
 						// not change the amount reversed.
 						ccAccount.Expended -= ReadProperty(OldReceiveOtherChargeTotalProperty);
-						ccAccount.LineItemCost = ((decimal)-1 * ReadProperty(OldReceiveOtherChargeTotalProperty));
+						ccAccount.LineItemCost = (-1 * ReadProperty(OldReceiveOtherChargeTotalProperty));
 						ccAccount.Save();
 					}
 					else if (poAccountID.HasValue)
@@ -922,7 +922,7 @@ namespace FASTER.Business.Part
 							{
 								using (BypassPropertyChecks)
 								{
-									ccAccount.LineItemCost = ((decimal)-1 * OldReceiveOtherChargeTotal);
+									ccAccount.LineItemCost = (-1 * OldReceiveOtherChargeTotal);
 								}
 							}
 							ccAccount.Expended -= ReadProperty(OldReceiveOtherChargeTotalProperty);

@@ -224,9 +224,9 @@ namespace FASTER.Business.Vendor
             BusinessRules.AddRule(new MinValue<Int32>(BudgetIDProperty, 1));            
             BusinessRules.AddRule(new MaxValue<Decimal>(EncumberedProperty, (Decimal)999999999999.99));
             BusinessRules.AddRule(new MaxValue<Decimal>(ExpendedProperty, (Decimal)999999999999.99));
-            BusinessRules.AddRule(new MinValue<Decimal>(FundedAmountProperty, (Decimal)0));
+            BusinessRules.AddRule(new MinValue<Decimal>(FundedAmountProperty, 0));
             BusinessRules.AddRule(new MaxValue<Decimal>(FundedAmountProperty, (Decimal)999999999999.99));
-            BusinessRules.AddRule(new MinValue<Decimal>(MaxPurchaseLimitProperty, (Decimal)0));
+            BusinessRules.AddRule(new MinValue<Decimal>(MaxPurchaseLimitProperty, 0));
             BusinessRules.AddRule(new MaxValue<Decimal>(MaxPurchaseLimitProperty, (Decimal)999999999999.99));            
 
             // The WebApi set and the PurchaseOrderAccount set both require amounts of at least

@@ -34,7 +34,7 @@ namespace FASTER.BusinessInfo.Accounting
 
         public string StatementIDEx
         {
-            get { return (string)GetProperty(StatementIDExProperty); }
+            get { return GetProperty(StatementIDExProperty); }
 
         }
 

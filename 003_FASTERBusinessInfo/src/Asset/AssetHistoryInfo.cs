@@ -303,8 +303,8 @@ namespace FASTER.BusinessInfo.Asset
                 LoadProperty<Int32>(HistoryIDProperty, dr.GetInt32("HistoryID"));
                 LoadProperty<Int32>(AssetIDProperty, dr.GetInt32("AssetID"));
                 LoadProperty<string>(AssetDepartmentProperty, dr.GetNullableString("AssetDepartment"));
-                LoadProperty<Int32>(YearProperty, (int)dr.GetInt32("Year"));
-                LoadProperty<Int32>(MonthProperty, (int)dr.GetInt32("Month"));
+                LoadProperty<Int32>(YearProperty, dr.GetInt32("Year"));
+                LoadProperty<Int32>(MonthProperty, dr.GetInt32("Month"));
             }
 
             LoadProperty<decimal?>(AccidentCostProperty, dr.GetNullableDecimal("AccidentCost"));

@@ -251,8 +251,8 @@ namespace FASTER.BusinessInfo.Asset
             decimal maintenancevalue = ReadProperty(MaintenanceProperty) != null ? ReadProperty(MaintenanceProperty).Value : 0;
             // Maintenance points are capped at 10. A zero capitalized cost gives the full 10
             // points.
-            if (maintNotEntered) LoadProperty(MaintenanceProperty, ((decimal?)0));
-            else if (maintenancevalue > 10 || aquireCost == 0) LoadProperty(MaintenanceProperty, (decimal?)maintenanceMin);
+            if (maintNotEntered) LoadProperty(MaintenanceProperty, 0);
+            else if (maintenancevalue > 10 || aquireCost == 0) LoadProperty(MaintenanceProperty, maintenanceMin);
             maintenancevalue = ReadProperty(MaintenanceProperty) != null ? ReadProperty(MaintenanceProperty).Value : 0;
 
             DateTime? assetDate = dr.GetNullableDateTime("InServiceDate");
@@ -293,7 +293,7 @@ namespace FASTER.BusinessInfo.Asset
             // Age points are capped at 5.
             LoadProperty(AgeProperty, (decimal.Round(Convert.ToDecimal(currentLife) / Convert.ToDecimal(usefulLife) * Convert.ToDecimal(replaceRollMin), 1, MidpointRounding.AwayFromZero)));
             decimal ageValue = ReadProperty(AgeProperty) != null ? ReadProperty(AgeProperty).Value : 0;
-            if (ageValue > replaceRollMin) LoadProperty(AgeProperty, ((decimal?)replaceRollMin));
+            if (ageValue > replaceRollMin) LoadProperty(AgeProperty, replaceRollMin);
 
             //Calculated Life and Monthly Reserve
             decimal meterValue = ReadProperty(ReplacementMeterProperty) != null ? ReadProperty(ReplacementMeterProperty).Value : 0;
@@ -305,12 +305,12 @@ namespace FASTER.BusinessInfo.Asset
             if (ReadProperty(PointScaleProperty) == maintenanceMax)
             {
                 if (ReadProperty(TotalPointsProperty) > maintenanceMax)
-                    LoadProperty(TotalPointsProperty, ((decimal?)maintenanceMax));
+                    LoadProperty(TotalPointsProperty, maintenanceMax);
             }
             else if (ReadProperty(PointScaleProperty) == maintenanceMin)
             {
                 if (ReadProperty(TotalPointsProperty) > maintenanceMin)
-                    LoadProperty(TotalPointsProperty, ((decimal?)maintenanceMin));
+                    LoadProperty(TotalPointsProperty, maintenanceMin);
             }
 
             LoadProperty(OriginalRemainingLifeProperty, (usefulLife - currentLife));
@@ -319,9 +319,9 @@ namespace FASTER.BusinessInfo.Asset
             // (15 - 6) / 15 * 120 = 72. It can be 0 but never negative, since the total points are
             // capped at the scale.
             if ((ReadProperty(PointScaleProperty)).Equals(maintenanceMax))
-                LoadProperty(AdjustedRemainingLifeProperty, decimal.Round(((decimal)maintenanceMax - ReadProperty(TotalPointsProperty).Value) / (decimal)maintenanceMax * ((decimal)usefulLife), 0, MidpointRounding.AwayFromZero));
+                LoadProperty(AdjustedRemainingLifeProperty, decimal.Round((maintenanceMax - ReadProperty(TotalPointsProperty).Value) / maintenanceMax * usefulLife, 0, MidpointRounding.AwayFromZero));
             else
-                LoadProperty(AdjustedRemainingLifeProperty, decimal.Round(((decimal)maintenanceMin - ReadProperty(TotalPointsProperty).Value) / ((decimal)maintenanceMin) * ((decimal)usefulLife), 0, MidpointRounding.AwayFromZero));
+                LoadProperty(AdjustedRemainingLifeProperty, decimal.Round((maintenanceMin - ReadProperty(TotalPointsProperty).Value) / maintenanceMin * usefulLife, 0, MidpointRounding.AwayFromZero));
 
             // The original replace date is the life start date plus the useful life in months.
             LoadProperty(OriginalReplaceDateProperty, (Convert.ToDateTime(assetDate)).AddMonths(usefulLife));
@@ -353,7 +353,7 @@ namespace FASTER.BusinessInfo.Asset
             // 1.0025^120 is about 26,988, rounded to cents.
             LoadProperty(OriginalReplacementCostProperty, Math.Round((double)aquireCost * revMonthly, 2));
             revMonthly = monthlyFactor;
-            decimal adjLife = (decimal)currentLife + ReadProperty(AdjustedRemainingLifeProperty).Value;
+            decimal adjLife = currentLife + ReadProperty(AdjustedRemainingLifeProperty).Value;
             for (int yr = 1; yr < adjLife; yr++)
                 revMonthly = revMonthly * monthlyFactor;
 

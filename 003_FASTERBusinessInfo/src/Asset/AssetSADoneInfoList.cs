@@ -37,7 +37,7 @@ namespace FASTER.BusinessInfo.Asset
             if (!CanGetObject())
                 throw new System.Security.SecurityException(string.Format(ExceptionResources.ObjectViewNotAllowed, "AssetSADoneInfoList"));
 
-            return (AssetSADoneInfoList)DataPortal.Fetch<AssetSADoneInfoList>(assetID);
+            return DataPortal.Fetch<AssetSADoneInfoList>(assetID);
         }
         #endregion
 

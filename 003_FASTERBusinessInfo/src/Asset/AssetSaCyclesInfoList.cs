@@ -41,7 +41,7 @@ namespace FASTER.BusinessInfo.Asset
             if (!AssetSaCyclesInfoList.CanGetObject())
                 throw new System.Security.SecurityException(string.Format(ExceptionResources.ObjectViewNotAllowed, "AssetSaCyclesInfoList"));
 
-            return (AssetSaCyclesInfoList)DataPortal.Fetch<AssetSaCyclesInfoList>(assetID);
+            return DataPortal.Fetch<AssetSaCyclesInfoList>(assetID);
         }
 
         #endregion

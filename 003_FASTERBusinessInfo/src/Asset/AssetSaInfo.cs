@@ -86,7 +86,7 @@ namespace FASTER.BusinessInfo.Asset
             if (!CanGetObject())
                 throw new System.Security.SecurityException(string.Format(ExceptionResources.ObjectViewNotAllowed, "AssetSaInfo"));
 
-            return (AssetSaInfo)DataPortal.Fetch<AssetSaInfo>(assetSaID);
+            return DataPortal.Fetch<AssetSaInfo>(assetSaID);
         }
 
         #endregion

@@ -40,7 +40,7 @@ namespace FASTER.BusinessInfo.Asset
             if (!AssetSaInfoList.CanGetObject())
                 throw new System.Security.SecurityException(string.Format(ExceptionResources.ObjectViewNotAllowed, "AssetSaInfoList"));
 
-            return (AssetSaInfoList)DataPortal.Fetch<AssetSaInfoList>(assetID);
+            return DataPortal.Fetch<AssetSaInfoList>(assetID);
         }
 
         #endregion

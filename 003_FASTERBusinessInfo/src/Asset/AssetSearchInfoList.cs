@@ -536,7 +536,7 @@ namespace FASTER.BusinessInfo.Asset
             // rows beyond the display limit. With a limit of 500, at most 510 rows land in
             // #TempAssetSearch. Any count above 500 tells the caller more records exist, without
             // the query having to count every match.
-            var searchQuery = new StringBuilder(string.Format("SET ROWCOUNT {0} ", (int)(numberOfRecordToDisplay + 10)));
+            var searchQuery = new StringBuilder(string.Format("SET ROWCOUNT {0} ", (numberOfRecordToDisplay + 10)));
             // DISTINCT is needed because several "other" joins are one-to-many, such as
             // attachments, contacts, notes and custom specs. Without it, an asset with three
             // matching notes would appear three times and use up three slots of the row cap.

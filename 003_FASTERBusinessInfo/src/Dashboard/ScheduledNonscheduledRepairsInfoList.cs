@@ -131,7 +131,7 @@ namespace FASTER.BusinessInfo.Dashboard
 
             public decimal? ThresholdValue
             {
-                get { return (decimal?)_thresholdValue; }
+                get { return _thresholdValue; }
             }
 
             public bool ShowOnlyBelowThreshold

@@ -126,7 +126,7 @@ namespace FASTER.BusinessInfo.Dashboard
 
             public int? TimeFrameEndHours
             {
-                get { return (int?)_timeFrameEndHours; }
+                get { return _timeFrameEndHours; }
             }
 
             public int TimeFrame

@@ -221,7 +221,7 @@ namespace FASTER.BusinessInfo.Fuel
                             Fetch(dr);
                         }
                         else
-                            throw new DataPortalException(ExceptionResources.FieldFormatGet, (object)this);
+                            throw new DataPortalException(ExceptionResources.FieldFormatGet, this);
                     }
                 }
             }

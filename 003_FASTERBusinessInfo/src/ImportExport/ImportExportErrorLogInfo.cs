@@ -124,7 +124,7 @@ namespace FASTER.BusinessInfo.ImportExport
         {
             // Identity is the log ID alone, so two entries with the same ID count as equal
             // whatever their other fields hold.
-            return (int)ReadProperty(ImportExportErrorLogIDProperty);
+            return ReadProperty(ImportExportErrorLogIDProperty);
         }
 
         #endregion

@@ -187,7 +187,7 @@ namespace FASTER.BusinessInfo.Maintenance
             {
                 decimal hrs = GetDailyHours(workOrderInfo);
 
-                totalHrs += ((decimal)endMidnight.Subtract(startPlusOne).Days * hrs);
+                totalHrs += (endMidnight.Subtract(startPlusOne).Days * hrs);
 
                 for (DateTime dt = startPlusOne; dt < endMidnight; dt = dt.AddDays(1))
                 {

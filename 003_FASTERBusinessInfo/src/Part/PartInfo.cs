@@ -530,7 +530,7 @@ namespace FASTER.BusinessInfo.Part {
     
                         // Unlike the other lookups, this one reads through SafeDataReader. Each
                         // row contributes only its PartID column.
-                        using (var dr = new SafeDataReader((IDataReader) cmd.ExecuteReader(true))) {
+                        using (var dr = new SafeDataReader(cmd.ExecuteReader(true))) {
                             while (dr.Read()) {
                                 PartIDs.Add(dr.GetInt32("PartID"));
                             }

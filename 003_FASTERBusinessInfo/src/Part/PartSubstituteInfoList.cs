@@ -56,7 +56,7 @@ namespace FASTER.BusinessInfo.Part
                     cmd.Parameters.Add(mngr.CreateParameter("@p_PartID", criteria));
                     // A null substitute ID asks the procedure for all substitutes of the part
                     // rather than a single one.
-                    cmd.Parameters.Add(mngr.CreateParameter("@p_PartSubstituteID", (object)null));
+                    cmd.Parameters.Add(mngr.CreateParameter("@p_PartSubstituteID", null));
                     using (NullableDataReader dr = new NullableDataReader(cmd.ExecuteReader(true)))
                     {
                         // No rows leave an empty list instead of throwing, unlike the single-item

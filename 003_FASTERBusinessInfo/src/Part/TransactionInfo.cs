@@ -304,7 +304,7 @@ namespace FASTER.BusinessInfo.Part
 
         private void DataPortal_Fetch(int criteria)
         {
-            using (ZennotiaConnectionManager cmd = ZennotiaConnectionManager.GetMultiTennantManager((object)null))
+            using (ZennotiaConnectionManager cmd = ZennotiaConnectionManager.GetMultiTennantManager(null))
             {
                 using (CommandWrapper cwrapper = cmd.CreateCommand(System.Data.CommandType.StoredProcedure, "Inventory.TransactionGet"))
                 {
@@ -327,7 +327,7 @@ namespace FASTER.BusinessInfo.Part
 
         private void DataPortal_Fetch(InTransactionCriteria inTransactionCriteria)
         {
-            using (ZennotiaConnectionManager cmd = ZennotiaConnectionManager.GetMultiTennantManager((object)null))
+            using (ZennotiaConnectionManager cmd = ZennotiaConnectionManager.GetMultiTennantManager(null))
             {
                 using (CommandWrapper cwrapper = cmd.CreateCommand(System.Data.CommandType.StoredProcedure, "Inventory.TransactionGet"))
                 {
@@ -352,7 +352,7 @@ namespace FASTER.BusinessInfo.Part
 
         private void DataPortal_Fetch(LastInTransactionIncludingZeroQtyLeftCriteria inTransactionCriteria)
         {
-            using (ZennotiaConnectionManager cmd = ZennotiaConnectionManager.GetMultiTennantManager((object)null))
+            using (ZennotiaConnectionManager cmd = ZennotiaConnectionManager.GetMultiTennantManager(null))
             {
                 using (CommandWrapper cwrapper = cmd.CreateCommand(System.Data.CommandType.StoredProcedure, "Inventory.TransactionGet"))
                 {
@@ -376,7 +376,7 @@ namespace FASTER.BusinessInfo.Part
 
         private void DataPortal_Fetch(LastInTransactionCriteria criteria)
         {
-            using (ZennotiaConnectionManager cmd = ZennotiaConnectionManager.GetMultiTennantManager((object)null))
+            using (ZennotiaConnectionManager cmd = ZennotiaConnectionManager.GetMultiTennantManager(null))
             {
                 using (CommandWrapper cwrapper = cmd.CreateCommand(System.Data.CommandType.StoredProcedure, "Inventory.TransactionGet"))
                 {
@@ -420,7 +420,7 @@ namespace FASTER.BusinessInfo.Part
 
         private void DataPortal_Fetch(ReceiveInTransactionCriteria receiveInTransactionCriteria)
         {
-            using (ZennotiaConnectionManager cmd = ZennotiaConnectionManager.GetMultiTennantManager((object)null))
+            using (ZennotiaConnectionManager cmd = ZennotiaConnectionManager.GetMultiTennantManager(null))
             {
                 using (CommandWrapper cwrapper = cmd.CreateCommand(System.Data.CommandType.StoredProcedure, "Inventory.ReceiveInTransactionGet"))
                 {
@@ -448,7 +448,7 @@ namespace FASTER.BusinessInfo.Part
         [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, 600)]
         private void DataPortal_Fetch(TransactionCriteria transactionCriteria)
         {
-            using (ZennotiaConnectionManager cmd = ZennotiaConnectionManager.GetMultiTennantManager((object)null))
+            using (ZennotiaConnectionManager cmd = ZennotiaConnectionManager.GetMultiTennantManager(null))
             {
                 using (CommandWrapper cwrapper = cmd.CreateCommand(System.Data.CommandType.StoredProcedure, "Inventory.TransactionGet"))
                 {
@@ -713,7 +713,7 @@ namespace FASTER.BusinessInfo.Part
 
             protected override void DataPortal_Execute()
             {
-                using (ZennotiaConnectionManager cmd = ZennotiaConnectionManager.GetMultiTennantManager((object)null))
+                using (ZennotiaConnectionManager cmd = ZennotiaConnectionManager.GetMultiTennantManager(null))
                 {
                     using (CommandWrapper cwrapper = cmd.CreateCommand(System.Data.CommandType.StoredProcedure, "Inventory.TransactionPurchasedQtyGet"))
                     {
@@ -750,7 +750,7 @@ namespace FASTER.BusinessInfo.Part
 
             protected override void DataPortal_Execute()
             {
-                using (ZennotiaConnectionManager cmd = ZennotiaConnectionManager.GetMultiTennantManager((object)null))
+                using (ZennotiaConnectionManager cmd = ZennotiaConnectionManager.GetMultiTennantManager(null))
                 {
                     using (CommandWrapper cwrapper = cmd.CreateCommand(System.Data.CommandType.StoredProcedure, "Inventory.TransactionIssuedQtyGet"))
                     {
@@ -839,7 +839,7 @@ namespace FASTER.BusinessInfo.Part
 
             protected override void DataPortal_Execute()
             {
-                using (ZennotiaConnectionManager cmd = ZennotiaConnectionManager.GetMultiTennantManager((object)null))
+                using (ZennotiaConnectionManager cmd = ZennotiaConnectionManager.GetMultiTennantManager(null))
                 {
                     using (CommandWrapper cwrapper = cmd.CreateCommand(System.Data.CommandType.StoredProcedure, "Inventory.TransactionQtyGet"))
                     {
@@ -893,7 +893,7 @@ namespace FASTER.BusinessInfo.Part
 
             protected override void DataPortal_Execute()
             {
-                using (ZennotiaConnectionManager cmd = ZennotiaConnectionManager.GetMultiTennantManager((object)null))
+                using (ZennotiaConnectionManager cmd = ZennotiaConnectionManager.GetMultiTennantManager(null))
                 {
                     using (CommandWrapper cwrapper = cmd.CreateCommand(System.Data.CommandType.StoredProcedure, "Inventory.TransactionGet"))
                     {

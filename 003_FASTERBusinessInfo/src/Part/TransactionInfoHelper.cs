@@ -221,13 +221,13 @@ namespace FASTER.BusinessInfo.Part
                             // tax is spread over the received quantity.
                             partCostInfo.OtherChargeInfoList.Add(new OtherChargeInfo(otherChargeType.OtherChargeType, 
                                        otherChargeType.IsCoreDeposit, 
-                                       transactionOtherChargeInfo.UnitCost * (decimal)part.UnitMultiplier,
+                                       transactionOtherChargeInfo.UnitCost * part.UnitMultiplier,
                                        transactionOtherChargeInfo.TaxCost / receiveLineItemInfo.ReceiveQty,
                                        transactionOtherChargeInfo.OtherChargeTypeID,
                                        transactionOtherChargeInfo.Qty
                                 ));
                             partCostInfo.OtherChargeCost = partCostInfo.OtherChargeCost +
-                                transactionOtherChargeInfo.UnitCost * (decimal)part.UnitMultiplier +
+                                transactionOtherChargeInfo.UnitCost * part.UnitMultiplier +
                                 transactionOtherChargeInfo.TaxCost / receiveLineItemInfo.ReceiveQty;
                             // Qty and OtherChargeTypeID keep only the values from the last charge
                             // in the loop.
@@ -298,14 +298,14 @@ namespace FASTER.BusinessInfo.Part
                             otherChargeType = TLOtherChargeType.Get(transactionOtherChargeInfo.OtherChargeTypeID);
                             partCostInfo.OtherChargeInfoList.Add(new OtherChargeInfo(otherChargeType.OtherChargeType,
                                         otherChargeType.IsCoreDeposit,
-                                        transactionOtherChargeInfo.UnitCost * (decimal)part.UnitMultiplier,
-                                        transactionOtherChargeInfo.TaxCost / tranInfo.Qty * (decimal)part.UnitMultiplier,
+                                        transactionOtherChargeInfo.UnitCost * part.UnitMultiplier,
+                                        transactionOtherChargeInfo.TaxCost / tranInfo.Qty * part.UnitMultiplier,
                                         transactionOtherChargeInfo.OtherChargeTypeID,
                                         transactionOtherChargeInfo.Qty
                                         ));
                             partCostInfo.OtherChargeCost = partCostInfo.OtherChargeCost +
-                                transactionOtherChargeInfo.UnitCost * (decimal)part.UnitMultiplier +
-                                transactionOtherChargeInfo.TaxCost / tranInfo.Qty * (decimal)part.UnitMultiplier;
+                                transactionOtherChargeInfo.UnitCost * part.UnitMultiplier +
+                                transactionOtherChargeInfo.TaxCost / tranInfo.Qty * part.UnitMultiplier;
                         }
                     }
                 }

@@ -377,7 +377,7 @@ namespace FASTER.BusinessInfo.Part
         /// </summary>
         public static decimal GetAvailableQty(int partID, int costingMethod)
         {
-            return ((GetAvailableQtyCommand)(DataPortal.Execute(new GetAvailableQtyCommand(partID,costingMethod)))).QtyLeft;
+            return ((DataPortal.Execute(new GetAvailableQtyCommand(partID,costingMethod)))).QtyLeft;
         }
 		#endregion
 

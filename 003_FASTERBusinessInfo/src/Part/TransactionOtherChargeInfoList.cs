@@ -102,7 +102,7 @@ namespace FASTER.BusinessInfo.Part
         /// </summary>
         public static decimal GetOtherChargeCost(int transactionID, decimal quantity)
         {
-            return ((GetOtherChargeCostCommand)(DataPortal.Execute(new GetOtherChargeCostCommand(transactionID, quantity)))).OtherChargeCost;
+            return ((DataPortal.Execute(new GetOtherChargeCostCommand(transactionID, quantity)))).OtherChargeCost;
         }
 
 		#endregion

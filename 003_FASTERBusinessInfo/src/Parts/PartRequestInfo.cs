@@ -693,7 +693,7 @@ namespace FASTER.BusinessInfo.Parts
             SerialNumber = checkCuPermission ? CheckCuPermisson(dr) : dr.GetString("SerialNumber");
             // The Year column is read as a 16-bit value and widened to int. A wider column type
             // would fail here.
-            LoadProperty(YearProperty, (int)dr.GetInt16("Year"));
+            LoadProperty(YearProperty, dr.GetInt16("Year"));
             LoadProperty(MakeProperty, dr.GetString("Make"));
             LoadProperty(ModelProperty, dr.GetString("Model"));
             LoadProperty(LastNotifiedDateProperty, dr.GetNullableDateTime("LastNotifiedDate"));

@@ -68,7 +68,7 @@ namespace FASTER.Application.Grid.BusinessEntities
         public static readonly PropertyInfo<uint> Crc32Property = RegisterProperty<uint>(c => c.Crc32);
         public uint Crc32
         {
-            get { return (uint)GetProperty(Crc32Property); }
+            get { return GetProperty(Crc32Property); }
             private set { LoadProperty(Crc32Property, value); }
         }
 

@@ -47,7 +47,7 @@ namespace FASTER.Application.TableLookup.M
         /// </summary>
         public TLMaintenanceHistoryList Save()
         {
-              return (TLMaintenanceHistoryList)base.Save();
+              return base.Save();
         }
 
         #endregion

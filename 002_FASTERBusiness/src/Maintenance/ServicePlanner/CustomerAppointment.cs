@@ -534,7 +534,7 @@ namespace FASTER.Business.Maintenance.ServicePlanner
             }
 
             // A stored checksum of zero turns the comparison off, so any edit is then accepted.
-            if (!current.Crc32.Equals((uint)0))
+            if (!current.Crc32.Equals(0))
             {
                 // The checksum covers the field values as they were after loading, so both sides
                 // must be computed over the same set of fields in the same order.

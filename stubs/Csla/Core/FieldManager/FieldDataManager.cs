@@ -196,10 +196,9 @@ namespace Csla.Core.FieldManager
         {
             foreach (var data in _fields.Values)
             {
-                var fd = data as IFieldData;
                 if (data.Value is ITrackStatus)
                     continue;
-                if (fd.IsDirty)
+                if (data.IsDirty)
                     return true;
             }
             return false;
