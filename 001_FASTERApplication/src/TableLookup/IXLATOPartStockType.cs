@@ -8,7 +8,7 @@ namespace FASTER.Application.TableLookup
     using Csla.Data;
     using Csla.Security;
     using Csla.Silverlight;
-    using CommonApp = FASTER.Application.Common;
+    using Common = FASTER.Application.Common;
 
     /// <summary>
     /// Editable part stock type record. An update is rejected if the stored row's checksum has
@@ -110,7 +110,7 @@ namespace FASTER.Application.TableLookup
         public static IXLATOPartStockType Get(int partStockTypeID)
         {
             if (!CanGetObject())
-                throw new System.Security.SecurityException(string.Format(CommonApp.ExceptionResources.ObjectViewNotAllowed, "IXLATOPartStockType"));
+                throw new System.Security.SecurityException(string.Format(Common.ExceptionResources.ObjectViewNotAllowed, "IXLATOPartStockType"));
 
             return DataPortal.Fetch<IXLATOPartStockType>(partStockTypeID);
         }
@@ -138,9 +138,9 @@ namespace FASTER.Application.TableLookup
         /// </summary>
         private void DataPortal_Fetch(int criteria)
         {
-            using (CommonApp.ZennotiaConnectionManager mgr = CommonApp.ZennotiaConnectionManager.GetMultiTennantManager(null))
+            using (Common.ZennotiaConnectionManager mgr = Common.ZennotiaConnectionManager.GetMultiTennantManager(null))
             {
-                using (CommonApp.CommandWrapper cmd = mgr.CreateCommand(CommandType.StoredProcedure, "faster.IXLATOPartStockTypeGet"))
+                using (Common.CommandWrapper cmd = mgr.CreateCommand(CommandType.StoredProcedure, "faster.IXLATOPartStockTypeGet"))
                 {
                     cmd.Parameters.Add(mgr.CreateParameter("@p_PartStockTypeID", criteria));
                     using (SafeDataReader dr = new SafeDataReader(cmd.ExecuteReader(true)))
@@ -169,7 +169,7 @@ namespace FASTER.Application.TableLookup
                 this.SpecialUse3 = rdr.GetString("SpecialUse3");
                 this.SpecialUse4 = rdr.GetString("SpecialUse4");
 
-                this.Crc32 = CommonApp.Function.GetChecksum(this.FieldManager);
+                this.Crc32 = Common.Function.GetChecksum(this.FieldManager);
             }
         }
 
@@ -181,14 +181,14 @@ namespace FASTER.Application.TableLookup
         [Transactional(TransactionalTypes.TransactionScope)]
         protected override void DataPortal_Update()
         {
-            using (CommonApp.ZennotiaConnectionManager mgr = CommonApp.ZennotiaConnectionManager.GetMultiTennantManager(null))
+            using (Common.ZennotiaConnectionManager mgr = Common.ZennotiaConnectionManager.GetMultiTennantManager(null))
             {
                 using (BypassPropertyChecks)
                 {
                     // Perform the optimistic locking check.
                     CheckConcurrency(PartStockTypeID);
 
-                    using (CommonApp.CommandWrapper cmd = mgr.CreateCommand(CommandType.StoredProcedure, "faster.IXLATOPartStockTypeUpdate"))
+                    using (Common.CommandWrapper cmd = mgr.CreateCommand(CommandType.StoredProcedure, "faster.IXLATOPartStockTypeUpdate"))
                     {
                         // Only the SpecialUse fields are sent to the procedure, so changes to
                         // PartStockTypeDesc are not saved here.
@@ -198,10 +198,10 @@ namespace FASTER.Application.TableLookup
                         int rowsAffected = cmd.ExecuteNonQuery(true);
                         // The true argument makes CheckRowsAffected enforce a row count on the
                         // update, using the IXLATOPartStockTypeUpdate message and this object.
-                        CommonApp.Function.CheckRowsAffected(
+                        Common.Function.CheckRowsAffected(
                             rowsAffected,
                             true,
-                            CommonApp.ExceptionResources.IXLATOPartStockTypeUpdate,
+                            Common.ExceptionResources.IXLATOPartStockTypeUpdate,
                             this);
 
                         // The checksum is read back from the stored row, so a following save
@@ -212,7 +212,7 @@ namespace FASTER.Application.TableLookup
             }
         }
 
-        private void SetValues(CommonApp.ZennotiaConnectionManager ctx, CommonApp.CommandWrapper cmd)
+        private void SetValues(Common.ZennotiaConnectionManager ctx, Common.CommandWrapper cmd)
         {
             using (BypassPropertyChecks)
             {
@@ -231,9 +231,9 @@ namespace FASTER.Application.TableLookup
         {
             IXLATOPartStockType current = null;
 
-            using (CommonApp.ZennotiaConnectionManager mgr = CommonApp.ZennotiaConnectionManager.GetMultiTennantManager(null))
+            using (Common.ZennotiaConnectionManager mgr = Common.ZennotiaConnectionManager.GetMultiTennantManager(null))
             {
-                using (CommonApp.CommandWrapper cmd = mgr.CreateCommand(CommandType.StoredProcedure, "faster.IXLATOPartStockTypeGet"))
+                using (Common.CommandWrapper cmd = mgr.CreateCommand(CommandType.StoredProcedure, "faster.IXLATOPartStockTypeGet"))
                 {
                     cmd.Parameters.Add(mgr.CreateParameter("@p_PartStockTypeID", partStockTypeID));
                     using (SafeDataReader dr = new SafeDataReader(cmd.ExecuteReader(true)))
@@ -249,13 +249,13 @@ namespace FASTER.Application.TableLookup
             // A missing row is reported as EntityNotExist rather than as a concurrency conflict.
             if (object.Equals(current, null))
                 throw new DataPortalException(
-                    string.Format(CommonApp.StringResources.EntityNotExist, "IXLATOPartStockType"), this);
+                    string.Format(Common.StringResources.EntityNotExist, "IXLATOPartStockType"), this);
 
             // Any difference in checksum, including one caused by another user's edit, throws
             // ConcurrencyException and blocks the update.
             if (this.ReadProperty<uint>(Crc32Property).Equals(current.Crc32).Equals(false))
                 throw new DataPortalException(
-                    string.Format(CommonApp.StringResources.ConcurrencyException, "IXLATOPartStockType"), this);
+                    string.Format(Common.StringResources.ConcurrencyException, "IXLATOPartStockType"), this);
         }
 
         #endregion

@@ -6,7 +6,7 @@ using System.Security.Principal;
 using Csla;
 using System.Security;
 using FASTER.Application.Common;
-using CslaEx = FASTER.Application.Common;
+using Common = FASTER.Application.Common;
 using System.Xml.Serialization;
 
 

@@ -5,7 +5,7 @@ using System.Security;
 using System.Data.SqlClient;
 using System.Data;
 using System.Xml.Serialization;
-using CslaEx = FASTER.Application.Common;
+using Common = FASTER.Application.Common;
 using FASTER.Application.Common;
 
 namespace FASTER.Application.TableLookup

@@ -5,7 +5,7 @@ using System.Security;
 using System.Data.SqlClient;
 using System.Data;
 using System.Xml.Serialization;
-using CslaEx = FASTER.Application.Common;
+using Common = FASTER.Application.Common;
 using FASTER.Application.Common;
 
 namespace FASTER.Application.TableLookup
@@ -34,7 +34,7 @@ namespace FASTER.Application.TableLookup
 
             // Goes through the shared data portal cache, so callers may get a list loaded earlier,
             // and new or changed database rows may not show until that cached entry is replaced.
-            return CslaEx.DataPortalCache.DataPortalFetch<IXLATOSnapshotTypeInfoList>();
+            return Common.DataPortalCache.DataPortalFetch<IXLATOSnapshotTypeInfoList>();
 
         }
 

@@ -5,7 +5,7 @@ using System.Security;
 using System.Data.SqlClient;
 using System.Data;
 using System.Xml.Serialization;
-using CslaEx = FASTER.Application.Common;
+using Common = FASTER.Application.Common;
 using FASTER.Application.Common;
 
 namespace FASTER.Application.TableLookup
@@ -32,7 +32,7 @@ namespace FASTER.Application.TableLookup
 
             // The unfiltered list comes from the shared cache, so repeated calls can return the
             // same loaded list.
-            return CslaEx.DataPortalCache.DataPortalFetch<IXLATOStateInfoList>();
+            return Common.DataPortalCache.DataPortalFetch<IXLATOStateInfoList>();
         }
 
         /// <summary>
@@ -47,7 +47,7 @@ namespace FASTER.Application.TableLookup
 
 
             // The int criterion sends the fetch to the filtered DataPortal_Fetch overload.
-            return CslaEx.DataPortalCache.DataPortalFetch<IXLATOStateInfoList, int>(countryID);
+            return Common.DataPortalCache.DataPortalFetch<IXLATOStateInfoList, int>(countryID);
 
         }
 

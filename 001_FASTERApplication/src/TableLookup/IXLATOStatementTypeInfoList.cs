@@ -5,7 +5,7 @@ using System.Security;
 using System.Data.SqlClient;
 using System.Data;
 using System.Xml.Serialization;
-using CslaEx = FASTER.Application.Common;
+using Common = FASTER.Application.Common;
 using FASTER.Application.Common;
 
 namespace FASTER.Application.TableLookup
@@ -33,7 +33,7 @@ namespace FASTER.Application.TableLookup
 
             // Results come from the shared cache, so later database changes may not appear until
             // that entry is replaced.
-            return CslaEx.DataPortalCache.DataPortalFetch<IXLATOStatementTypeInfoList>();
+            return Common.DataPortalCache.DataPortalFetch<IXLATOStatementTypeInfoList>();
         }
 
         #endregion

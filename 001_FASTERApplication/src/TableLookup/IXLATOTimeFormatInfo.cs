@@ -6,7 +6,7 @@ using Csla;
 using Csla.Data;
 using System.Security.Principal;
 using FASTER.Application.Common;
-using CslaEx = FASTER.Application.Common;
+using Common = FASTER.Application.Common;
 using Csla.Serialization;
 using System.Xml.Serialization;
 

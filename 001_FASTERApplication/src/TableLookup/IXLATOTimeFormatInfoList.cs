@@ -3,7 +3,7 @@ using System.Data;
 using Csla;
 using Csla.Data;
 using FASTER.Application.Common;
-using CslaEx = FASTER.Application.Common;
+using Common = FASTER.Application.Common;
 
 
 namespace FASTER.Application.TableLookup

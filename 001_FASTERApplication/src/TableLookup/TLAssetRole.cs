@@ -9,7 +9,7 @@ using Csla.Rules.CommonRules;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
 
-using AppResources = FASTER.Application.Common.ExceptionResources;
+using ExceptionResources = FASTER.Application.Common.ExceptionResources;
 namespace FASTER.Application.TableLookup
 {
 	#region TLAssetRole
@@ -144,7 +144,7 @@ namespace FASTER.Application.TableLookup
 		public static TLAssetRole NewTLAssetRole()
 		{
 			if (!CanAddObject())
-				throw new System.Security.SecurityException(string.Format(AppResources.ObjectAddNotAllowed, "TLAssetRole"));
+				throw new System.Security.SecurityException(string.Format(ExceptionResources.ObjectAddNotAllowed, "TLAssetRole"));
 			return DataPortal.Create<TLAssetRole>();
 		}
 
@@ -156,7 +156,7 @@ namespace FASTER.Application.TableLookup
 		public static TLAssetRole Get(int assetRoleID)
 		{
 			if (!CanGetObject())
-				throw new System.Security.SecurityException(string.Format(AppResources.ObjectViewNotAllowed, "TLAssetRole"));
+				throw new System.Security.SecurityException(string.Format(ExceptionResources.ObjectViewNotAllowed, "TLAssetRole"));
 			return DataPortal.Fetch<TLAssetRole>(assetRoleID);
 		}
 
@@ -168,7 +168,7 @@ namespace FASTER.Application.TableLookup
 		public static void Delete(int assetRoleID)
 		{
 			if (!CanDeleteObject())
-				throw new System.Security.SecurityException(string.Format(AppResources.ObjectDeleteNotAllowed, "TLAssetRole"));
+				throw new System.Security.SecurityException(string.Format(ExceptionResources.ObjectDeleteNotAllowed, "TLAssetRole"));
 			DataPortal.Delete<TLAssetRole>(new SingleCriteria<TLAssetRole, int>(assetRoleID));
 		}
 
@@ -178,11 +178,11 @@ namespace FASTER.Application.TableLookup
 		public TLAssetRole Save()
 		{
 			if (IsDeleted && !CanDeleteObject())
-				throw new System.Security.SecurityException(string.Format(AppResources.ObjectDeleteNotAllowed, "TLAssetRole"));
+				throw new System.Security.SecurityException(string.Format(ExceptionResources.ObjectDeleteNotAllowed, "TLAssetRole"));
 			if (IsNew && !CanAddObject())
-				throw new System.Security.SecurityException(string.Format(AppResources.ObjectAddNotAllowed, "TLAssetRole"));
+				throw new System.Security.SecurityException(string.Format(ExceptionResources.ObjectAddNotAllowed, "TLAssetRole"));
 			if (!CanEditObject())
-				throw new System.Security.SecurityException(string.Format(AppResources.ObjectUpdateNotAllowed, "TLAssetRole"));
+				throw new System.Security.SecurityException(string.Format(ExceptionResources.ObjectUpdateNotAllowed, "TLAssetRole"));
 			return base.Save();
 		}
 
@@ -236,7 +236,7 @@ namespace FASTER.Application.TableLookup
 							Fetch(dr);
 						}
 						else
-							throw new DataPortalException(AppResources.TLAssetRoleGet, this);
+							throw new DataPortalException(ExceptionResources.TLAssetRoleGet, this);
 					}
 				}
 			}
@@ -274,7 +274,7 @@ namespace FASTER.Application.TableLookup
 				{
 					SetParameters(ctx, cmd);
 					cmd.Parameters.Add(ctx.CreateOutParameter("@p_AssetRoleID", DbType.Int32));
-					Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, AppResources.TLAssetRoleNew, this);
+					Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLAssetRoleNew, this);
 					// The new key exists only after the procedure runs, so it is read back from
 					// the output parameter.
 					LoadProperty(AssetRoleIDProperty, (int)cmd.Parameters["@p_AssetRoleID"].Value);
@@ -311,7 +311,7 @@ namespace FASTER.Application.TableLookup
 				{
 					SetParameters(ctx, cmd);
 					cmd.Parameters.Add(ctx.CreateParameter("@p_AssetRoleID", ReadProperty(AssetRoleIDProperty)));
-					Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, AppResources.TLAssetRoleUpdate, this);
+					Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLAssetRoleUpdate, this);
 					LoadProperty(OriginalAssetRoleProperty, ReadProperty(AssetRoleDescProperty));
 					// Refreshed so a second save of the same object still passes the concurrency
 					// check.
@@ -342,12 +342,12 @@ namespace FASTER.Application.TableLookup
 
 				// A role still referenced under AssetRoleID is refused instead of being removed.
 				if (ForeignKeyInfoList.GetForeignKeyCount("AssetRoleID", criteria) > 0)
-					throw new DataPortalException(AppResources.DatabaseForeignKeyError, this);
+					throw new DataPortalException(ExceptionResources.DatabaseForeignKeyError, this);
 
 				using (var cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.TLAssetRoleDelete"))
 				{
 					cmd.Parameters.Add(ctx.CreateParameter("@p_AssetRoleID", criteria));
-					Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, AppResources.TLAssetRoleDelete, this);
+					Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.TLAssetRoleDelete, this);
 				}
 			}
 		}

@@ -7,7 +7,7 @@ using Csla;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
 
-using AppResources = FASTER.Application.Common.ExceptionResources;
+using ExceptionResources = FASTER.Application.Common.ExceptionResources;
 namespace FASTER.Application.TableLookup
 {
 	#region TLAssetRoleInfo
@@ -92,7 +92,7 @@ namespace FASTER.Application.TableLookup
 		public static TLAssetRoleInfo GetInfo(int assetRoleID)
 		{
 			if (!CanGetObject())
-				throw new System.Security.SecurityException(string.Format(AppResources.ObjectViewNotAllowed, "TLAssetRoleInfo"));
+				throw new System.Security.SecurityException(string.Format(ExceptionResources.ObjectViewNotAllowed, "TLAssetRoleInfo"));
 			return DataPortal.Fetch<TLAssetRoleInfo>(assetRoleID);
 		}
 
@@ -138,7 +138,7 @@ namespace FASTER.Application.TableLookup
 							Fetch(dr);
 						}
 						else
-							throw new DataPortalException(AppResources.TLAssetRoleInfoGet, this);
+							throw new DataPortalException(ExceptionResources.TLAssetRoleInfoGet, this);
 					}
 				}
 			}

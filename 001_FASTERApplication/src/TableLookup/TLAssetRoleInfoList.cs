@@ -5,7 +5,7 @@ using Csla;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
 
-using AppResources = FASTER.Application.Common.ExceptionResources;
+using ExceptionResources = FASTER.Application.Common.ExceptionResources;
 namespace FASTER.Application.TableLookup
 {
 	#region TLAssetRoleInfoList
@@ -38,7 +38,7 @@ namespace FASTER.Application.TableLookup
 		public static TLAssetRoleInfoList GetInfoList()
 		{
 			if (!CanGetObject())
-				throw new System.Security.SecurityException(string.Format(AppResources.ObjectViewNotAllowed, "TLAssetRoleInfoList"));
+				throw new System.Security.SecurityException(string.Format(ExceptionResources.ObjectViewNotAllowed, "TLAssetRoleInfoList"));
 			return DataPortal.Fetch<TLAssetRoleInfoList>();
 		}
 
@@ -49,7 +49,7 @@ namespace FASTER.Application.TableLookup
 		public static TLAssetRoleInfoList GetInfoList(bool isObsolete)
 		{
 			if (!CanGetObject())
-				throw new System.Security.SecurityException(string.Format(AppResources.ObjectViewNotAllowed, "TLAssetRoleInfoList"));
+				throw new System.Security.SecurityException(string.Format(ExceptionResources.ObjectViewNotAllowed, "TLAssetRoleInfoList"));
 			return DataPortal.Fetch<TLAssetRoleInfoList>(isObsolete);
 		}
 		#endregion

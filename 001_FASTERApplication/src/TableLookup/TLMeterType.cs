@@ -2,8 +2,8 @@ using System;
 using Csla;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
-using ErrorDescriptions = FASTER.Application.Common.ExceptionResources;
-using StringDescriptions = FASTER.Application.Common.StringResources;
+using ExceptionResources = FASTER.Application.Common.ExceptionResources;
+using StringResources = FASTER.Application.Common.StringResources;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
 using System.Security;
@@ -164,14 +164,14 @@ namespace FASTER.Application.TableLookup
     public static TLMeterType NewTLMeter()
     {
       if (!CanAddObject())
-        throw new SecurityException(string.Format(ErrorDescriptions.ObjectAddNotAllowed, "TLMeterType"));
+        throw new SecurityException(string.Format(ExceptionResources.ObjectAddNotAllowed, "TLMeterType"));
       return DataPortal.Create<TLMeterType>();
     }
 
     public static TLMeterType Get(int meterTypeID)
     {
       if (!CanGetObject())
-        throw new SecurityException(string.Format(ErrorDescriptions.ObjectViewNotAllowed, "TLMeterType"));
+        throw new SecurityException(string.Format(ExceptionResources.ObjectViewNotAllowed, "TLMeterType"));
       return DataPortal.Fetch<TLMeterType>(meterTypeID);
     }
 
@@ -183,7 +183,7 @@ namespace FASTER.Application.TableLookup
     public static void Delete(int meterTypeID)
     {
       if (!CanDeleteObject())
-        throw new SecurityException(string.Format(ErrorDescriptions.ObjectDeleteNotAllowed, "TLMeterType"));
+        throw new SecurityException(string.Format(ExceptionResources.ObjectDeleteNotAllowed, "TLMeterType"));
       DataPortal.Delete<TLMeterType>(new SingleCriteria<TLMeterType, Int32>(meterTypeID));
     }
 
@@ -194,11 +194,11 @@ namespace FASTER.Application.TableLookup
     public TLMeterType Save()
     {
       if (IsDeleted && !CanDeleteObject())
-        throw new System.Security.SecurityException(string.Format(ErrorDescriptions.ObjectDeleteNotAllowed, "TLMeterType"));
+        throw new System.Security.SecurityException(string.Format(ExceptionResources.ObjectDeleteNotAllowed, "TLMeterType"));
       else if (IsNew && !CanAddObject())
-        throw new System.Security.SecurityException(string.Format(ErrorDescriptions.ObjectAddNotAllowed, "TLMeterType"));
+        throw new System.Security.SecurityException(string.Format(ExceptionResources.ObjectAddNotAllowed, "TLMeterType"));
       else if (!CanEditObject())
-        throw new System.Security.SecurityException(string.Format(ErrorDescriptions.ObjectUpdateNotAllowed, "TLMeterType"));
+        throw new System.Security.SecurityException(string.Format(ExceptionResources.ObjectUpdateNotAllowed, "TLMeterType"));
       return base.Save();
     }
 
@@ -250,7 +250,7 @@ namespace FASTER.Application.TableLookup
               Fetch(rdr);
             }
             else
-              throw new DataPortalException(ErrorDescriptions.TLMeterTypeGet, this);
+              throw new DataPortalException(ExceptionResources.TLMeterTypeGet, this);
           }
         }
       }
@@ -298,7 +298,7 @@ namespace FASTER.Application.TableLookup
 
           cmd.Parameters.Add(ctx.CreateOutParameter("@p_MeterTypeID", DbType.Int32));
           // The insert must affect rows, or the save is rejected.
-          Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ErrorDescriptions.TLMeterTypeGet, this);
+          Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLMeterTypeGet, this);
 
           // The new key is only available from the output parameter after the procedure runs.
           LoadProperty(MeterTypeIDProperty, (Int32)cmd.Parameters["@p_MeterTypeID"].Value);
@@ -327,7 +327,7 @@ namespace FASTER.Application.TableLookup
           SetParameters(ctx, cmd);
 
           cmd.Parameters.Add(ctx.CreateParameter("@p_MeterTypeID", ReadProperty(MeterTypeIDProperty)));
-          Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ErrorDescriptions.TLMeterTypeUpdate, this);
+          Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLMeterTypeUpdate, this);
           LoadProperty(OriginalMeterDescProperty, ReadProperty(MeterDescProperty));
           LoadProperty(OriginalRepairGroupComponentActionIDProperty, ReadProperty(RepairGroupComponentActionIDProperty));
 
@@ -375,12 +375,12 @@ namespace FASTER.Application.TableLookup
         CheckConcurrency(meterTypeID);
         // Deletion is refused while any other record still references this meter type ID.
         if (ForeignKeyInfoList.GetForeignKeyCount("MeterTypeID", meterTypeID) > 0)
-          throw new DataPortalException(ErrorDescriptions.DatabaseForeignKeyError, this);
+          throw new DataPortalException(ExceptionResources.DatabaseForeignKeyError, this);
 
         using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.TLMeterTypeDelete"))
         {
           cmd.Parameters.Add(ctx.CreateParameter("@p_MeterTypeID", meterTypeID));
-          Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ErrorDescriptions.TLMeterTypeDelete, this);
+          Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.TLMeterTypeDelete, this);
         }
       }
     }
@@ -414,7 +414,7 @@ namespace FASTER.Application.TableLookup
 
       // Non-short-circuit OR; both queries have already run, and either match rejects the save.
       if (bolMeterDesc | bolRepairGroupComponentActionID)
-        throw new DataPortalException(StringDescriptions.EntityExist, this);
+        throw new DataPortalException(StringResources.EntityExist, this);
     }
 
     /// <summary>
@@ -445,9 +445,9 @@ namespace FASTER.Application.TableLookup
 
       // No row means another user deleted it after it was loaded.
       if (object.Equals(rdr, null))
-        throw new DataPortalException(string.Format(StringDescriptions.EntityNotExist, "TLMeterType"), this);
+        throw new DataPortalException(string.Format(StringResources.EntityNotExist, "TLMeterType"), this);
       else if (ReadProperty(Crc32Property).Equals(rdr.Crc32).Equals(false))
-        throw new DataPortalException(string.Format(StringDescriptions.ConcurrencyException, "TLMeterType"), this);
+        throw new DataPortalException(string.Format(StringResources.ConcurrencyException, "TLMeterType"), this);
     }
 
     /// <summary>

@@ -3,8 +3,8 @@ namespace FASTER.Application.TableLookup
     using System;
     using Csla;
     using Csla.Data;
-    using CommonApp = FASTER.Application.Common;
-    using Logger = FASTER.Application.Common.CommonExceptionLogger;
+    using Common = FASTER.Application.Common;
+    using CommonExceptionLogger = FASTER.Application.Common.CommonExceptionLogger;
     using System.Data;
     using System.Security;
     using Csla.Security;
@@ -122,7 +122,7 @@ namespace FASTER.Application.TableLookup
         public static TLUserDefinedInfo GetInfo(int userDefinedID)
         {
             if (!CanGetObject())
-                throw new System.Security.SecurityException(string.Format(CommonApp.ExceptionResources.ObjectViewNotAllowed, "TLUserDefinedInfo"));
+                throw new System.Security.SecurityException(string.Format(Common.ExceptionResources.ObjectViewNotAllowed, "TLUserDefinedInfo"));
 
             return DataPortal.Fetch<TLUserDefinedInfo>(userDefinedID);
         }
@@ -134,9 +134,9 @@ namespace FASTER.Application.TableLookup
         /// </summary>
         private void DataPortal_Fetch(int criteria)
         {
-            using (CommonApp.ZennotiaConnectionManager mgr = CommonApp.ZennotiaConnectionManager.GetMultiTennantManager(null))
+            using (Common.ZennotiaConnectionManager mgr = Common.ZennotiaConnectionManager.GetMultiTennantManager(null))
             {
-                using (CommonApp.CommandWrapper cmd = mgr.CreateCommand(CommandType.StoredProcedure, "faster.TLUserDefinedGetAll"))
+                using (Common.CommandWrapper cmd = mgr.CreateCommand(CommandType.StoredProcedure, "faster.TLUserDefinedGetAll"))
                 {
                     cmd.Parameters.Add(mgr.CreateParameter("@p_UserDefinedID", criteria));
                     using (SafeDataReader dr = new SafeDataReader(cmd.ExecuteReader(true)))

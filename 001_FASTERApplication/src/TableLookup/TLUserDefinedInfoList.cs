@@ -6,8 +6,8 @@ namespace FASTER.Application.TableLookup
     using Csla;
     using Csla.Silverlight;
     using Csla.Data;
-    using CommonApp = FASTER.Application.Common;
-    using Logger = FASTER.Application.Common.CommonExceptionLogger;
+    using Common = FASTER.Application.Common;
+    using CommonExceptionLogger = FASTER.Application.Common.CommonExceptionLogger;
 
     /// <summary>
     /// Read-only list holding every user-defined lookup entry, in the order the procedure returns
@@ -28,7 +28,7 @@ namespace FASTER.Application.TableLookup
         public static TLUserDefinedInfoList GetInfoList()
         {
             if (!CanGetObject())
-                throw new System.Security.SecurityException(string.Format(CommonApp.ExceptionResources.ObjectViewNotAllowed, "TLUserDefinedInfoList"));
+                throw new System.Security.SecurityException(string.Format(Common.ExceptionResources.ObjectViewNotAllowed, "TLUserDefinedInfoList"));
 
             return DataPortal.Fetch<TLUserDefinedInfoList>();
         }
@@ -42,9 +42,9 @@ namespace FASTER.Application.TableLookup
             // The list is unlocked only while loading, so Add can run, and is locked again once
             // loading is done.
             IsReadOnly = false;
-            using (CommonApp.ZennotiaConnectionManager mgr = CommonApp.ZennotiaConnectionManager.GetMultiTennantManager(null))
+            using (Common.ZennotiaConnectionManager mgr = Common.ZennotiaConnectionManager.GetMultiTennantManager(null))
             {
-                using (CommonApp.CommandWrapper cmd = mgr.CreateCommand(CommandType.StoredProcedure, "faster.TLUserDefinedGetAll"))
+                using (Common.CommandWrapper cmd = mgr.CreateCommand(CommandType.StoredProcedure, "faster.TLUserDefinedGetAll"))
                 {
                     using (SafeDataReader dr = new SafeDataReader(cmd.ExecuteReader(true)))
                     {

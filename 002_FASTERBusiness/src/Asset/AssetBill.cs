@@ -3,7 +3,7 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using CSLA = Csla;
-using Utility = FASTER.Application;
+using Application = FASTER.Application;
 
 namespace FASTER.Business.Asset
 {
@@ -420,7 +420,7 @@ namespace FASTER.Business.Asset
         private AssetBill()
         { /* require use of factory methods */ }
 
-        internal AssetBill(Utility.Common.NullableDataReader rdr)
+        internal AssetBill(Application.Common.NullableDataReader rdr)
         {
             MarkOld();
             Fetch(rdr);
@@ -439,7 +439,7 @@ namespace FASTER.Business.Asset
         public static bool CanAddObject()
         {
             ///Verify if the user have soft permission to add new Asset
-            return Utility.Security.AssetPermission.Check(Utility.Security.AssetPerm.AssetUpdate);
+            return Application.Security.AssetPermission.Check(Application.Security.AssetPerm.AssetUpdate);
         }
 
         /// <summary>
@@ -449,7 +449,7 @@ namespace FASTER.Business.Asset
         public static bool CanGetObject()
         {
             ///Verify if the user have soft permission to get Asset
-            return Utility.Security.AssetPermission.Check(Utility.Security.AssetPerm.AssetSummaryView);
+            return Application.Security.AssetPermission.Check(Application.Security.AssetPerm.AssetSummaryView);
         }
 
         /// <summary>
@@ -468,7 +468,7 @@ namespace FASTER.Business.Asset
         public static bool CanEditObject()
         {
             ///Verify if the user have soft permission to update Asset
-            return Utility.Security.AssetPermission.Check(Utility.Security.AssetPerm.AssetUpdate);
+            return Application.Security.AssetPermission.Check(Application.Security.AssetPerm.AssetUpdate);
         }
 
         /// <summary>
@@ -477,7 +477,7 @@ namespace FASTER.Business.Asset
         public static AssetBill NewAssetBill()
         {
             if (!CanAddObject())
-                throw new System.Security.SecurityException(string.Format(Utility.Common.ExceptionResources.ObjectAddNotAllowed, "AssetBill"));
+                throw new System.Security.SecurityException(string.Format(Application.Common.ExceptionResources.ObjectAddNotAllowed, "AssetBill"));
 
             return CSLA.DataPortal.Create<AssetBill>();
         }
@@ -490,7 +490,7 @@ namespace FASTER.Business.Asset
         public static AssetBill Get(int assetID)
         {
             if (!CanGetObject())
-                throw new System.Security.SecurityException(string.Format(Utility.Common.ExceptionResources.ObjectViewNotAllowed, "AssetBill"));
+                throw new System.Security.SecurityException(string.Format(Application.Common.ExceptionResources.ObjectViewNotAllowed, "AssetBill"));
 
             return CSLA.DataPortal.Fetch<AssetBill>(assetID);
         }
@@ -502,7 +502,7 @@ namespace FASTER.Business.Asset
         public static void Delete(int assetID)
         {
             if (!CanDeleteObject())
-                throw new System.Security.SecurityException(string.Format(Utility.Common.ExceptionResources.ObjectDeleteNotAllowed, "AssetBill"));
+                throw new System.Security.SecurityException(string.Format(Application.Common.ExceptionResources.ObjectDeleteNotAllowed, "AssetBill"));
 
             CSLA.DataPortal.Delete<AssetBill>(new CSLA.SingleCriteria<AssetTire, int>(assetID));
         }
@@ -514,13 +514,13 @@ namespace FASTER.Business.Asset
         public new AssetBill Save()
         {
             if (IsDeleted && !CanDeleteObject())
-                throw new System.Security.SecurityException(string.Format(Utility.Common.ExceptionResources.ObjectDeleteNotAllowed, "AssetBill"));
+                throw new System.Security.SecurityException(string.Format(Application.Common.ExceptionResources.ObjectDeleteNotAllowed, "AssetBill"));
 
             else if (IsNew && !CanAddObject())
-                throw new System.Security.SecurityException(string.Format(Utility.Common.ExceptionResources.ObjectAddNotAllowed, "AssetBill"));
+                throw new System.Security.SecurityException(string.Format(Application.Common.ExceptionResources.ObjectAddNotAllowed, "AssetBill"));
 
             else if (!CanEditObject())
-                throw new System.Security.SecurityException(string.Format(Utility.Common.ExceptionResources.ObjectUpdateNotAllowed, "AssetBill"));
+                throw new System.Security.SecurityException(string.Format(Application.Common.ExceptionResources.ObjectUpdateNotAllowed, "AssetBill"));
 
             return base.Save();
         }
@@ -539,17 +539,17 @@ namespace FASTER.Business.Asset
         /// </summary>
         private void DataPortal_Fetch(int criteria)
         {
-            using (Utility.Common.ZennotiaConnectionManager ctx = Utility.Common.ZennotiaConnectionManager.GetMultiTennantManager())
+            using (Application.Common.ZennotiaConnectionManager ctx = Application.Common.ZennotiaConnectionManager.GetMultiTennantManager())
             {
-                using (Utility.Common.CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.AssetBillGet"))
+                using (Application.Common.CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.AssetBillGet"))
                 {
                     cmd.Parameters.Add(ctx.CreateParameter("@p_AssetID", criteria));
-                    using (Utility.Common.NullableDataReader rdr = new FASTER.Application.Common.NullableDataReader(cmd.ExecuteReader()))
+                    using (Application.Common.NullableDataReader rdr = new FASTER.Application.Common.NullableDataReader(cmd.ExecuteReader()))
                     {
                         if (rdr.Read())
                             Fetch(rdr);
                         else
-                            throw new CSLA.DataPortalException(Utility.Common.ExceptionResources.AssetBillGet, this);
+                            throw new CSLA.DataPortalException(Application.Common.ExceptionResources.AssetBillGet, this);
                     }
                 }
             }
@@ -558,7 +558,7 @@ namespace FASTER.Business.Asset
         /// <summary>
         /// Fetch the data with column name 
         /// </summary>
-        private void Fetch(Utility.Common.NullableDataReader rdr)
+        private void Fetch(Application.Common.NullableDataReader rdr)
         {
             LoadProperty(AssetIDProperty, rdr.GetInt32("AssetID"));
             LoadProperty(BaseRateProperty, rdr.GetDecimal("BaseRate"));
@@ -776,14 +776,14 @@ namespace FASTER.Business.Asset
         [CSLA.Transactional(CSLA.TransactionalTypes.TransactionScope)]
         protected override void DataPortal_Insert()
         {
-            using (Utility.Common.ZennotiaConnectionManager ctx = Utility.Common.ZennotiaConnectionManager.GetMultiTennantManager())
+            using (Application.Common.ZennotiaConnectionManager ctx = Application.Common.ZennotiaConnectionManager.GetMultiTennantManager())
             {
-                using (Utility.Common.CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.AssetBillInsert"))
+                using (Application.Common.CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.AssetBillInsert"))
                 {
                     SetValues(ctx, cmd);
-                    Utility.Common.Function.CheckRowsAffected(
+                    Application.Common.Function.CheckRowsAffected(
                         cmd.ExecuteNonQuery(), true,
-                        Utility.Common.ExceptionResources.AssetBillNew, this);
+                        Application.Common.ExceptionResources.AssetBillNew, this);
 
                     LoadProperty(Crc32Property, FASTER.Application.Common.Function.GetChecksum(FieldManager));
                 }
@@ -796,22 +796,22 @@ namespace FASTER.Business.Asset
         [CSLA.Transactional(CSLA.TransactionalTypes.TransactionScope)]
         protected override void DataPortal_Update()
         {
-            using (Utility.Common.ZennotiaConnectionManager ctx = Utility.Common.ZennotiaConnectionManager.GetMultiTennantManager())
+            using (Application.Common.ZennotiaConnectionManager ctx = Application.Common.ZennotiaConnectionManager.GetMultiTennantManager())
             {
                 CheckConcurrency(ReadProperty(AssetIDProperty));
-                using (Utility.Common.CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.AssetBillUpdate"))
+                using (Application.Common.CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.AssetBillUpdate"))
                 {
                     SetValues(ctx, cmd);
-                    Utility.Common.Function.CheckRowsAffected(
+                    Application.Common.Function.CheckRowsAffected(
                         cmd.ExecuteNonQuery(), true,
-                        Utility.Common.ExceptionResources.AssetBillUpdate, this);
+                        Application.Common.ExceptionResources.AssetBillUpdate, this);
 
                     LoadProperty(Crc32Property, FASTER.Application.Common.Function.GetChecksum(FieldManager));
                 }
             }
         }
 
-        private void SetValues(Utility.Common.ZennotiaConnectionManager ctx, Utility.Common.CommandWrapper cmd)
+        private void SetValues(Application.Common.ZennotiaConnectionManager ctx, Application.Common.CommandWrapper cmd)
         {
             cmd.Parameters.Add(ctx.CreateParameter("@p_AssetID", ReadProperty(AssetIDProperty)));
             cmd.Parameters.Add(ctx.CreateParameter("@p_BaseRate", ReadProperty(BaseRateProperty)));
@@ -857,17 +857,17 @@ namespace FASTER.Business.Asset
         [CSLA.Transactional(CSLA.TransactionalTypes.TransactionScope)]
         private void DataPortal_Delete(int criteria)
         {
-            using (Utility.Common.ZennotiaConnectionManager ctx = Utility.Common.ZennotiaConnectionManager.GetMultiTennantManager())
+            using (Application.Common.ZennotiaConnectionManager ctx = Application.Common.ZennotiaConnectionManager.GetMultiTennantManager())
             {
                 CheckConcurrency(criteria);
-                using (Utility.Common.CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.AssetBillDelete"))
+                using (Application.Common.CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.AssetBillDelete"))
                 {
                     cmd.Parameters.Add(ctx.CreateParameter("@p_AssetID", criteria));
                     cmd.Parameters.Add(ctx.CreateParameter("@p_ContextInfo", CSLA.ApplicationContext.User.Identity.Name));
 
-                    Utility.Common.Function.CheckRowsAffected(
+                    Application.Common.Function.CheckRowsAffected(
                         cmd.ExecuteNonQuery(), true,
-                        Utility.Common.ExceptionResources.AssetBillDelete, this);
+                        Application.Common.ExceptionResources.AssetBillDelete, this);
                 }
             }
         }
@@ -878,12 +878,12 @@ namespace FASTER.Business.Asset
         private void CheckConcurrency(int assetID)
         {
             AssetBill current = null;
-            using (Utility.Common.ZennotiaConnectionManager ctx = Utility.Common.ZennotiaConnectionManager.GetMultiTennantManager())
+            using (Application.Common.ZennotiaConnectionManager ctx = Application.Common.ZennotiaConnectionManager.GetMultiTennantManager())
             {
-                using (Utility.Common.CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.AssetBillGet"))
+                using (Application.Common.CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.AssetBillGet"))
                 {
                     cmd.Parameters.Add(ctx.CreateParameter("@p_AssetID", assetID));
-                    using (Utility.Common.NullableDataReader rdr = new Utility.Common.NullableDataReader(cmd.ExecuteReader()))
+                    using (Application.Common.NullableDataReader rdr = new Application.Common.NullableDataReader(cmd.ExecuteReader()))
                     {
                         if (rdr.Read())
                             current = new AssetBill(rdr);
@@ -893,11 +893,11 @@ namespace FASTER.Business.Asset
 
             if (object.Equals(current, null))
                 throw new CSLA.DataPortalException(
-                  string.Format(Utility.Common.StringResources.EntityNotExist, "AssetBill"), this);
+                  string.Format(Application.Common.StringResources.EntityNotExist, "AssetBill"), this);
 
             if (!ReadProperty(Crc32Property).Equals(current.Crc32))
                 throw new CSLA.DataPortalException(
-                  string.Format(Utility.Common.StringResources.ConcurrencyException, "AssetBill"), this);
+                  string.Format(Application.Common.StringResources.ConcurrencyException, "AssetBill"), this);
         }
         #endregion
 

@@ -2,14 +2,14 @@ using System;
 using Csla;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
-using NetTrim = FASTER.Application.Common.Function;
-using Res = FASTER.MotorPool.Resource.ExceptionHandling;
-using ExcMsg = FASTER.Application.Common.ExceptionResources;
+using Function = FASTER.Application.Common.Function;
+using ExceptionHandlingResource = FASTER.MotorPool.Resource.ExceptionHandling;
+using ExceptionResources = FASTER.Application.Common.ExceptionResources;
 using System.Security;
-using Neo = FASTER.Application.Common.NullableDataReader;
-using CPM = FASTER.Application.Common.ZennotiaConnectionManager;
-using CW = FASTER.Application.Common.CommandWrapper;
-using Data = System.Data.SqlClient;
+using NullableDataReader = FASTER.Application.Common.NullableDataReader;
+using ZennotiaConnectionManager = FASTER.Application.Common.ZennotiaConnectionManager;
+using CommandWrapper = FASTER.Application.Common.CommandWrapper;
+using SqlClient = System.Data.SqlClient;
 using Csla.Server;
 
 namespace FASTER.Business.Asset
@@ -187,7 +187,7 @@ namespace FASTER.Business.Asset
         /// <summary>
         /// Creates an existing child <see cref="IncomingAssetEngine"/> object.
         /// </summary>
-        internal IncomingAssetEngine(Neo rdr)
+        internal IncomingAssetEngine(NullableDataReader rdr)
         {
             // An object built from a reader counts as an existing child. It is marked old so that
             // Insert, which runs only for new items, skips it. None of the reader's values are
@@ -255,7 +255,7 @@ namespace FASTER.Business.Asset
             // CanAddObject always returns true, so this check never throws as written. It only
             // applies once CanAddObject enforces rights.
             if (!CanAddObject())
-                throw new System.Security.SecurityException(string.Format(ExcMsg.ObjectAddNotAllowed, "IncomingAssetEngine"));
+                throw new System.Security.SecurityException(string.Format(ExceptionResources.ObjectAddNotAllowed, "IncomingAssetEngine"));
                 
             return Csla.DataPortal.Create<IncomingAssetEngine>();
         }
@@ -268,7 +268,7 @@ namespace FASTER.Business.Asset
         public static IncomingAssetEngine NewChildAssetEngine()
         {
             if (!CanAddObject())
-                throw new SecurityException(String.Format(ExcMsg.ObjectAddNotAllowed, "IncomingAssetEngine"));
+                throw new SecurityException(String.Format(ExceptionResources.ObjectAddNotAllowed, "IncomingAssetEngine"));
             // This is created as a child, so it is saved through its parent list and not on its
             // own.
             return Csla.DataPortal.CreateChild<IncomingAssetEngine>();
@@ -300,7 +300,7 @@ namespace FASTER.Business.Asset
         {
             // A new connection manager and command are opened for each engine. Each insert
             // therefore runs on its own, with no shared transaction across the list.
-            using (var dm = CPM.GetMultiTennantManager(null))
+            using (var dm = ZennotiaConnectionManager.GetMultiTennantManager(null))
             using (var cmd = dm.CreateCommand(System.Data.CommandType.StoredProcedure,
                                                         "faster.AssetEngineInsert"))
             {
@@ -318,8 +318,8 @@ namespace FASTER.Business.Asset
                 cmd.Parameters.Add(dm.CreateParameter("@p_OilUnitID", (ReadProperty(OilUnitIDProperty))));
 
                 // The affected-row count is checked before the key is read, so a failed insert
-                // throws ExcMsg.AssetEngineNew and never reaches the cast below.
-                NetTrim.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExcMsg.AssetEngineNew, this);
+                // throws ExceptionResources.AssetEngineNew and never reaches the cast below.
+                Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.AssetEngineNew, this);
 
                 // LoadProperty stores the key without running rules or marking the object dirty.
                 // The cast fails if the procedure returns no value.

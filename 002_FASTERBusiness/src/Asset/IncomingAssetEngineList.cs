@@ -1,7 +1,7 @@
 using System;
 using Csla;
-using Neo = FASTER.Application.Common.NullableDataReader;
-using ExcMsg = FASTER.Application.Common.ExceptionResources;
+using NullableDataReader = FASTER.Application.Common.NullableDataReader;
+using ExceptionResources = FASTER.Application.Common.ExceptionResources;
 
 namespace FASTER.Business.Asset
 {

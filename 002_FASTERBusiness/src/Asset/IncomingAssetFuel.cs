@@ -2,14 +2,14 @@ using System;
 using Csla;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
-using NetTrim = FASTER.Application.Common.Function;
-using Res = FASTER.MotorPool.Resource.ExceptionHandling;
-using ExcMsg = FASTER.Application.Common.ExceptionResources;
+using Function = FASTER.Application.Common.Function;
+using ExceptionHandlingResource = FASTER.MotorPool.Resource.ExceptionHandling;
+using ExceptionResources = FASTER.Application.Common.ExceptionResources;
 using System.Security;
-using Neo = FASTER.Application.Common.NullableDataReader;
-using CPM = FASTER.Application.Common.ZennotiaConnectionManager;
-using CW = FASTER.Application.Common.CommandWrapper;
-using Data = System.Data.SqlClient;
+using NullableDataReader = FASTER.Application.Common.NullableDataReader;
+using ZennotiaConnectionManager = FASTER.Application.Common.ZennotiaConnectionManager;
+using CommandWrapper = FASTER.Application.Common.CommandWrapper;
+using SqlClient = System.Data.SqlClient;
 using Csla.Server;
 
 namespace FASTER.Business.Asset
@@ -126,7 +126,7 @@ namespace FASTER.Business.Asset
         /// <summary>
         /// Creates an existing child <see cref="IncomingAssetFuel"/> object.
         /// </summary>
-        internal IncomingAssetFuel(Neo rdr)
+        internal IncomingAssetFuel(NullableDataReader rdr)
         {
             // Objects built from a reader are old children, so the list's Insert skips them. No
             // reader values are loaded.
@@ -192,7 +192,7 @@ namespace FASTER.Business.Asset
         public static IncomingAssetFuel NewAssetFuel()
         {
             if (!CanAddObject())
-                throw new System.Security.SecurityException(string.Format(ExcMsg.ObjectAddNotAllowed, "IncomingAssetFuel"));
+                throw new System.Security.SecurityException(string.Format(ExceptionResources.ObjectAddNotAllowed, "IncomingAssetFuel"));
                 
             // CanAddObject always returns true, so this path never throws as written.
             return Csla.DataPortal.Create<IncomingAssetFuel>();
@@ -206,7 +206,7 @@ namespace FASTER.Business.Asset
         public static IncomingAssetFuel NewChildAssetFuel()
         {
             if (!CanAddObject())
-                throw new SecurityException(String.Format(ExcMsg.ObjectAddNotAllowed, "IncomingAssetFuel"));
+                throw new SecurityException(String.Format(ExceptionResources.ObjectAddNotAllowed, "IncomingAssetFuel"));
             return Csla.DataPortal.CreateChild<IncomingAssetFuel>();
         }
 
@@ -235,7 +235,7 @@ namespace FASTER.Business.Asset
         {
             // Each fuel gets its own connection and command, and no transaction covers the whole
             // list.
-            using (var dm = CPM.GetMultiTennantManager(null))
+            using (var dm = ZennotiaConnectionManager.GetMultiTennantManager(null))
             using (var cmd = dm.CreateCommand(System.Data.CommandType.StoredProcedure,
                                                         "faster.AssetFuelInsert"))
             {
@@ -248,8 +248,8 @@ namespace FASTER.Business.Asset
                 cmd.Parameters.Add(dm.CreateParameter("@p_HistoryQtyReference", (ReadProperty(HistoryQtyReferenceProperty))));
 
                 // If the affected-row count does not match what is expected, this throws
-                // ExcMsg.AssetFuelNew, and the loop in the list stops at this item.
-                NetTrim.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExcMsg.AssetFuelNew, this);
+                // ExceptionResources.AssetFuelNew, and the loop in the list stops at this item.
+                Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.AssetFuelNew, this);
                 MarkOld();
             }
         }

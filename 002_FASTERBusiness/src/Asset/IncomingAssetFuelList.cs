@@ -2,10 +2,10 @@ using System;
 using Csla;
 using System.Data.SqlClient;
 using ExceptionHandlingResource = FASTER.MotorPool.Resource.ExceptionHandling;
-using Neo = FASTER.Application.Common.NullableDataReader;
-using ExcMsg = FASTER.Application.Common.ExceptionResources;
-using CPM = FASTER.Application.Common.ZennotiaConnectionManager;
-using CW = FASTER.Application.Common.CommandWrapper;
+using NullableDataReader = FASTER.Application.Common.NullableDataReader;
+using ExceptionResources = FASTER.Application.Common.ExceptionResources;
+using ZennotiaConnectionManager = FASTER.Application.Common.ZennotiaConnectionManager;
+using CommandWrapper = FASTER.Application.Common.CommandWrapper;
 
 namespace FASTER.Business.Asset
 {

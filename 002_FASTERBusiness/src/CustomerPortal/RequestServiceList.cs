@@ -1,5 +1,5 @@
 using FASTER.Application.Common;
-using Res = FASTER.Application.Common.ExceptionResources;
+using ExceptionResources = FASTER.Application.Common.ExceptionResources;
 using Csla;
 using System;
 using System.Security;
@@ -71,7 +71,7 @@ namespace FASTER.Business.CustomerPortal
         {
             Logger.Info("RequestServiceList GetRequestServiceList");
             // CanGetObject always returns true, so this check never throws as written.
-            if (!CanGetObject()) throw new SecurityException(string.Format(Res.ObjectViewNotAllowed, "RequestServiceList"));
+            if (!CanGetObject()) throw new SecurityException(string.Format(ExceptionResources.ObjectViewNotAllowed, "RequestServiceList"));
             return DataPortal.Fetch<RequestServiceList>(new Criteria(requestID, repairRequestID, assetID, isPending));
         }
 

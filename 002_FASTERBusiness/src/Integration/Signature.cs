@@ -3,7 +3,7 @@
 using Csla;
 using Csla.Data;
 using SD = System.Data;
-using CS = Csla.Rules.CommonRules;
+using CommonRules = Csla.Rules.CommonRules;
 using System;
 using System.Security;
 using FASTER.Application.Common;

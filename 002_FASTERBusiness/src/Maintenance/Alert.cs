@@ -5,7 +5,7 @@ using Csla;
 using Csla.Data;
 using Csla.Rules;
 using Csla.Rules.CommonRules;
-using SD=FASTER.Application.Common;
+using Common=FASTER.Application.Common;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
 using FASTER.Business.Helper;
@@ -562,7 +562,7 @@ namespace FASTER.Business.Maintenance
             catch (DataPortalException ex)
             {
                 var exceptionHandler = new Application.Common.ExceptionHandler();
-                exceptionHandler.HandleException(ex, SD.StringResources.GeneralException);
+                exceptionHandler.HandleException(ex, Common.StringResources.GeneralException);
             }
 
             DoInsert();
@@ -579,7 +579,7 @@ namespace FASTER.Business.Maintenance
                 catch (Exception ex)
                 {
                     var exceptionHandler = new Application.Common.ExceptionHandler();
-                    exceptionHandler.HandleException(ex, SD.StringResources.GeneralException);
+                    exceptionHandler.HandleException(ex, Common.StringResources.GeneralException);
                 }
             }
         }
@@ -679,11 +679,11 @@ namespace FASTER.Business.Maintenance
             Alert alert = DataPortal.Fetch<Alert>(alertCriteria);
             if (object.Equals(alert, null))
             {
-                throw new DataPortalException(String.Format(SD.StringResources.EntityNotExist, "Alert"), this);
+                throw new DataPortalException(String.Format(Common.StringResources.EntityNotExist, "Alert"), this);
             }
 
             if (!ReadProperty(Crc32Property).Equals(alert.Crc32))
-                throw new DataPortalException(String.Format(SD.StringResources.ConcurrencyException, "Alert"), this);
+                throw new DataPortalException(String.Format(Common.StringResources.ConcurrencyException, "Alert"), this);
         }
 
         #endregion
@@ -734,7 +734,7 @@ namespace FASTER.Business.Maintenance
             catch (Exception ex)
             {
                 var exceptionHandler = new Application.Common.ExceptionHandler();
-                exceptionHandler.HandleException(ex, SD.StringResources.GeneralException);
+                exceptionHandler.HandleException(ex, Common.StringResources.GeneralException);
             }
         }
 
@@ -836,7 +836,7 @@ namespace FASTER.Business.Maintenance
                 catch (Exception ex)
                 {
                     var exceptionHandler = new Application.Common.ExceptionHandler();
-                    exceptionHandler.HandleException(ex, SD.StringResources.GeneralException);
+                    exceptionHandler.HandleException(ex, Common.StringResources.GeneralException);
                 }
 
                 if (alertRepairMappingInfo != null && alertRepairMappingInfo.AlertCodeID > 0 && alertRepairMappingInfo.RepairGroupComponentActionID > 0)
@@ -942,8 +942,8 @@ namespace FASTER.Business.Maintenance
                                                     AssetID,
                                                     AssetNumber,
                                                     AssetOrganization,
-                                                    SD.NotificationCategory.Asset,
-                                                    SD.NotificationCategoryType.SMS,
+                                                    Common.NotificationCategory.Asset,
+                                                    Common.NotificationCategoryType.SMS,
                                                     autoEmailTemplateBody.AutoEmailTemplateID,
                                                     alertSmsNotification,
                                                     autoEmailTemplateBody.EmailFrom);
@@ -953,8 +953,8 @@ namespace FASTER.Business.Maintenance
                         AssetID,
                         AssetNumber,
                         AssetOrganization,
-                        SD.NotificationCategory.Asset,
-                        SD.NotificationCategoryType.Email,
+                        Common.NotificationCategory.Asset,
+                        Common.NotificationCategoryType.Email,
                         autoEmailTemplateBody.AutoEmailTemplateID,
                         alertWebNotification,
                         autoEmailTemplateBody.EmailFrom,
@@ -964,7 +964,7 @@ namespace FASTER.Business.Maintenance
             catch (Exception ex)
             {
                 var exceptionHandler = new Application.Common.ExceptionHandler();
-                exceptionHandler.HandleException(ex, SD.StringResources.GeneralException);
+                exceptionHandler.HandleException(ex, Common.StringResources.GeneralException);
             }
         }
 
@@ -1002,7 +1002,7 @@ namespace FASTER.Business.Maintenance
             catch (Exception ex)
             {
                 var exceptionHandler = new Application.Common.ExceptionHandler();
-                exceptionHandler.HandleException(ex, SD.StringResources.GeneralException);
+                exceptionHandler.HandleException(ex, Common.StringResources.GeneralException);
             }
 
             pendingRepair.RepairReasonID = repairReasonID;
@@ -1072,7 +1072,7 @@ namespace FASTER.Business.Maintenance
             catch (Exception ex)
             {
                 var exceptionHandler = new Application.Common.ExceptionHandler();
-                exceptionHandler.HandleException(ex, SD.StringResources.GeneralException);
+                exceptionHandler.HandleException(ex, Common.StringResources.GeneralException);
             }
 
             request.RequestDate = Function.GetCurrentLocalDate();

@@ -11,7 +11,7 @@ using FASTER.Application;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
 using FASTER.BusinessInfo.Maintenance;
-using FR = FASTER.Application.Common.ExceptionResources;
+using ExceptionResources = FASTER.Application.Common.ExceptionResources;
 using System.Data.Common;
 
 namespace FASTER.Business.Maintenance
@@ -374,7 +374,7 @@ namespace FASTER.Business.Maintenance
                         {
                             // A missing row is an error instead of an empty object, so callers
                             // never get an attachment whose ID is 0.
-                            throw new DataPortalException(FR.WorkOrderAttachmentGet, this);
+                            throw new DataPortalException(ExceptionResources.WorkOrderAttachmentGet, this);
                         }
                     }
                 }
@@ -441,7 +441,7 @@ namespace FASTER.Business.Maintenance
                     cmd.Parameters.Add(ctx.CreateOutParameter("@p_CreatedDate", DbType.DateTime));
 
                     // Execute the insert.
-                    Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, FR.WorkOrderAttachmentNew, this);
+                    Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.WorkOrderAttachmentNew, this);
 
                     // Get the out parameters and load them.
                     LoadProperty(AttachmentIDProperty, (int)cmd.Parameters["@p_AttachmentID"].Value);

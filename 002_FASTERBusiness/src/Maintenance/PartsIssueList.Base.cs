@@ -9,7 +9,7 @@ using System;
 using Csla;
 using Csla.Data;
 
-using Faster = FASTER.Application.Common;
+using Common = FASTER.Application.Common;
 
 
 namespace FASTER.Business.Maintenance
@@ -52,7 +52,7 @@ namespace FASTER.Business.Maintenance
         public static PartsIssueList NewPartsIssueList()
         {
             if (!CanAddObject())
-                throw new System.Security.SecurityException(string.Format(Faster.ExceptionResources.ObjectAddNotAllowed, "PartsIssueList"));
+                throw new System.Security.SecurityException(string.Format(Common.ExceptionResources.ObjectAddNotAllowed, "PartsIssueList"));
 
             return DataPortal.Create<PartsIssueList>();
         }
@@ -100,12 +100,12 @@ namespace FASTER.Business.Maintenance
 
         private void DataPortal_Fetch(int criteria)
         {
-            using (var connMgr = Faster.ZennotiaConnectionManager.GetMultiTennantManager())
+            using (var connMgr = Common.ZennotiaConnectionManager.GetMultiTennantManager())
             using (var command = connMgr.CreateCommand(System.Data.CommandType.StoredProcedure, "Maint.PartsIssueGet"))
             {
                 command.Parameters.Add(connMgr.CreateParameter("@p_PartID", criteria));
 
-                using (var dr = new Faster.NullableDataReader(command.ExecuteReader()))
+                using (var dr = new Common.NullableDataReader(command.ExecuteReader()))
                 {
                     while (dr.Read())
                     {
@@ -120,13 +120,13 @@ namespace FASTER.Business.Maintenance
         {
             RaiseListChangedEvents = false;
 
-            using (var connMgr = Faster.ZennotiaConnectionManager.GetMultiTennantManager())
+            using (var connMgr = Common.ZennotiaConnectionManager.GetMultiTennantManager())
             using (var command = connMgr.CreateCommand(System.Data.CommandType.StoredProcedure, "Maint.PartsIssueGet"))
             {
                 command.Parameters.Add(connMgr.CreateParameter("@p_InventoryTransactionTypeID", criteria.InventoryTransactionTypeID));
                 command.Parameters.Add(connMgr.CreateParameter("@p_TransactionID", criteria.TransactionID));
 
-                using (var dr = new Faster.NullableDataReader(command.ExecuteReader()))
+                using (var dr = new Common.NullableDataReader(command.ExecuteReader()))
                 {
                     while (dr.Read())
                     {
@@ -273,8 +273,8 @@ namespace FASTER.Business.Maintenance
 
         public DateTime TransactionDate
         {
-            set { _transactionDate = Faster.Function.ToUtc(value); }
-            get { return Faster.Function.ToLocalTime(_transactionDate); }
+            set { _transactionDate = Common.Function.ToUtc(value); }
+            get { return Common.Function.ToLocalTime(_transactionDate); }
         }
 
         public int MaintShopID

@@ -8,7 +8,7 @@ using Csla.Rules;
 
 using FASTER.Application.Common;
 
-using BusinessRule = Csla.Rules.CommonRules;
+using CommonRules = Csla.Rules.CommonRules;
 
 namespace FASTER.Business.Part
 {
@@ -47,11 +47,11 @@ namespace FASTER.Business.Part
             base.AddBusinessRules();
             // A new object starts with PartListID 0, so it stays invalid until a real list ID of
             // at least 1 is set.
-            BusinessRules.AddRule(new BusinessRule.MinValue<Int32>(PartListIDProperty, 1));
-            BusinessRules.AddRule(new BusinessRule.Required(OrganizationProperty));
+            BusinessRules.AddRule(new CommonRules.MinValue<Int32>(PartListIDProperty, 1));
+            BusinessRules.AddRule(new CommonRules.Required(OrganizationProperty));
             // Organization codes are limited to three characters; a longer code breaks this rule
             // before any insert is tried.
-            BusinessRules.AddRule(new BusinessRule.MaxLength(OrganizationProperty, 3));
+            BusinessRules.AddRule(new CommonRules.MaxLength(OrganizationProperty, 3));
         }
         #endregion  //Business Rules
         #region Factory Methods

@@ -7,7 +7,7 @@ using Csla.Rules;
 
 using FASTER.Application.Common;
 
-using BusinessRule = Csla.Rules.CommonRules;
+using CommonRules = Csla.Rules.CommonRules;
 
 namespace FASTER.Business.Part
 {
@@ -59,12 +59,12 @@ namespace FASTER.Business.Part
         protected override void AddBusinessRules()
         {
             base.AddBusinessRules();
-            BusinessRules.AddRule(new BusinessRule.MinValue<Int32>(PartListIDProperty, 1));
-            BusinessRules.AddRule(new BusinessRule.MinValue<Int32>(PartIDProperty, 1));
+            BusinessRules.AddRule(new CommonRules.MinValue<Int32>(PartListIDProperty, 1));
+            BusinessRules.AddRule(new CommonRules.MinValue<Int32>(PartIDProperty, 1));
             // Quantity may be zero but not negative, and at most 9999999.9999, for example 12.5 is
             // valid and -1 breaks the rule.
-            BusinessRules.AddRule(new BusinessRule.MinValue<Decimal>(QtyProperty, 0));
-            BusinessRules.AddRule(new BusinessRule.MaxValue<Decimal>(QtyProperty, 9999999.9999m));
+            BusinessRules.AddRule(new CommonRules.MinValue<Decimal>(QtyProperty, 0));
+            BusinessRules.AddRule(new CommonRules.MaxValue<Decimal>(QtyProperty, 9999999.9999m));
         }
 
         #endregion  //Business Rules

@@ -6,7 +6,7 @@ using Csla.Data;
 using Csla.Rules;
 using FASTER.Application.Common;
 
-using BusinessRule = Csla.Rules.CommonRules;
+using CommonRules = Csla.Rules.CommonRules;
 namespace FASTER.Business.Part
 {
     /// <summary>

@@ -2,7 +2,7 @@ using System;
 using System.ServiceModel;
 using System.Linq;
 using Csla;
-using CSBLO = FASTER.Application.Common;
+using Common = FASTER.Application.Common;
 using FASTER.Application.Security;
 
 namespace FASTER.Business.Reports
@@ -377,7 +377,7 @@ namespace FASTER.Business.Reports
         {
             // This overload sends no ID parameter, so the stored procedure decides which row comes
             // back. If no row is read, the object keeps its default values.
-            using (var ctx = CSBLO.ZennotiaConnectionManager.GetMultiTennantManager(null))
+            using (var ctx = Common.ZennotiaConnectionManager.GetMultiTennantManager(null))
             {
                 using (var cmd = ctx.CreateCommand(System.Data.CommandType.StoredProcedure, "report.ExportAndScheduleGet"))
                 {
@@ -394,7 +394,7 @@ namespace FASTER.Business.Reports
 
         private void DataPortal_Fetch(Application.Common.DoubleCriteria<int, bool> doubleCriteria)
         {
-            using (var ctx = CSBLO.ZennotiaConnectionManager.GetMultiTennantManager(null))
+            using (var ctx = Common.ZennotiaConnectionManager.GetMultiTennantManager(null))
             {
                 using (var cmd = ctx.CreateCommand(System.Data.CommandType.StoredProcedure, "report.ExportAndScheduleGet"))
                 {
@@ -453,7 +453,7 @@ namespace FASTER.Business.Reports
         [Transactional(TransactionalTypes.TransactionScope)]
         protected override void DataPortal_Insert()
         {
-            using (var ctx = CSBLO.ZennotiaConnectionManager.GetMultiTennantManager(null))
+            using (var ctx = Common.ZennotiaConnectionManager.GetMultiTennantManager(null))
             {
                 using (BypassPropertyChecks)
                 {
@@ -470,8 +470,8 @@ namespace FASTER.Business.Reports
                         cmd.Parameters.Add(ctx.CreateParameter("@p_CreatedUserID", CreatedUserID));
 
                         //Actually do the insert
-                        CSBLO.Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true,
-                            CSBLO.ExceptionResources.ExportAndScheduleNew, this);
+                        Common.Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true,
+                            Common.ExceptionResources.ExportAndScheduleNew, this);
 
                         // The new ID and the timestamps are only available after ExecuteNonQuery,
                         // which is why they are read from the output parameters afterwards.
@@ -484,7 +484,7 @@ namespace FASTER.Business.Reports
                         UserName = ApplicationContext.User.Identity.Name;
                         // The checksum is recomputed after the ID and dates change, so a later
                         // update from this same instance passes the concurrency check.
-                        Crc32 = CSBLO.Function.GetChecksum(FieldManager);
+                        Crc32 = Common.Function.GetChecksum(FieldManager);
                     }
                 }
             }
@@ -496,7 +496,7 @@ namespace FASTER.Business.Reports
         [Transactional(TransactionalTypes.TransactionScope)]
         protected override void DataPortal_Update()
         {
-            using (var ctx = CSBLO.ZennotiaConnectionManager.GetMultiTennantManager(null))
+            using (var ctx = Common.ZennotiaConnectionManager.GetMultiTennantManager(null))
             {
                 using (BypassPropertyChecks)
                 {
@@ -514,15 +514,15 @@ namespace FASTER.Business.Reports
 
                         cmd.Parameters.Add(ctx.CreateParameter("@p_ExportAndScheduleID", ExportAndScheduleID));
 
-                        CSBLO.Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true,
-                            CSBLO.ExceptionResources.ExportAndScheduleUpdate, this);
+                        Common.Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true,
+                            Common.ExceptionResources.ExportAndScheduleUpdate, this);
 
                         // Only ModifiedDate comes back from an update. CreatedDate and the ID stay
                         // as they were.
                         ModifiedDate = _useUserTimezone ? Application.Common.Function.ToLocalTime((DateTime)cmd.Parameters["@p_ModifiedDate"].Value) : (DateTime)cmd.Parameters["@p_ModifiedDate"].Value;
 
                         OriginalExportAndScheduleName = ExportAndScheduleName;
-                        Crc32 = CSBLO.Function.GetChecksum(FieldManager);
+                        Crc32 = Common.Function.GetChecksum(FieldManager);
                     }
                 }
             }
@@ -542,7 +542,7 @@ namespace FASTER.Business.Reports
         [Transactional(TransactionalTypes.TransactionScope)]
         private void DataPortal_Delete(int exportAndScheduleID)
         {
-            using (var ctx = CSBLO.ZennotiaConnectionManager.GetMultiTennantManager(null))
+            using (var ctx = Common.ZennotiaConnectionManager.GetMultiTennantManager(null))
             {
                 // Validation check if this record is not being edited by another user
                 CheckConcurrency(exportAndScheduleID);
@@ -550,8 +550,8 @@ namespace FASTER.Business.Reports
                 {
                     cmd.Parameters.Add(ctx.CreateParameter("@p_ExportAndScheduleID", exportAndScheduleID));
 
-                    CSBLO.Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true,
-                        CSBLO.ExceptionResources.ExportAndScheduleDelete, this);
+                    Common.Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true,
+                        Common.ExceptionResources.ExportAndScheduleDelete, this);
                 }
             }
         }
@@ -561,7 +561,7 @@ namespace FASTER.Business.Reports
         /// </summary>
         /// <param name="ctx"></param>
         /// <param name="cmd"></param>
-        private void SetParameters(CSBLO.ZennotiaConnectionManager ctx, CSBLO.CommandWrapper cmd)
+        private void SetParameters(Common.ZennotiaConnectionManager ctx, Common.CommandWrapper cmd)
         {
             using (BypassPropertyChecks)
             {
@@ -593,7 +593,7 @@ namespace FASTER.Business.Reports
             ExportAndSchedule current = null;
 
             //Looks up the current information in the database.
-            using (var ctx = CSBLO.ZennotiaConnectionManager.GetMultiTennantManager(null))
+            using (var ctx = Common.ZennotiaConnectionManager.GetMultiTennantManager(null))
             {
                 using (var cmd = ctx.CreateCommand(System.Data.CommandType.StoredProcedure, "report.ExportAndScheduleGet"))
                 {
@@ -642,7 +642,7 @@ namespace FASTER.Business.Reports
             bool doesExists = false;
 
             //Checks if duplicate record exists in the database.
-            using (var ctx = CSBLO.ZennotiaConnectionManager.GetMultiTennantManager(null))
+            using (var ctx = Common.ZennotiaConnectionManager.GetMultiTennantManager(null))
             {
                 using (var cmd = ctx.CreateCommand(System.Data.CommandType.StoredProcedure, "report.ExportAndScheduleGet"))
                 {
@@ -659,7 +659,7 @@ namespace FASTER.Business.Reports
 
             if (doesExists)
             {
-                throw new DataPortalException(CSBLO.StringResources.EntityExist, this);
+                throw new DataPortalException(Common.StringResources.EntityExist, this);
             }
 
             #endregion

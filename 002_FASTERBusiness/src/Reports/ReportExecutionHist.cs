@@ -2,7 +2,7 @@ using System;
 using System.ServiceModel;
 using System.Linq;
 using Csla;
-using CSBLO = FASTER.Application.Common;
+using Common = FASTER.Application.Common;
 using FASTER.Application.Security;
 
 namespace FASTER.Business.Reports
@@ -161,7 +161,7 @@ namespace FASTER.Business.Reports
         {
             // Insert is the only data access defined here. The object has no fetch, update or
             // delete, so saving an existing or deleted instance has no data portal method to run.
-            using (var ctx = CSBLO.ZennotiaConnectionManager.GetMultiTennantManager(null))
+            using (var ctx = Common.ZennotiaConnectionManager.GetMultiTennantManager(null))
             {
                 using (var cmd = ctx.CreateCommand(System.Data.CommandType.StoredProcedure, "report.ReportExecutionHistInsert"))
                 {

@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Security.Principal;
 using SqlDbType = System.Data.SqlDbType;
-using CskaDataPortal = Csla.DataPortal;
+using DataPortal = Csla.DataPortal;
 using FASTER.Application.Common;
 using Csla;
 
@@ -40,7 +40,7 @@ namespace FASTER.BusinessInfo.Asset
 		{
             // The view check comes first, so no query runs for a caller who may not view the list.
             if (!CanGetObject()) throw new System.Security.SecurityException(string.Format(ExceptionResources.ObjectViewNotAllowed, "WarrantyClaimInfoList"));
-            return CskaDataPortal.Fetch<WarrantyClaimInfoList>();
+            return DataPortal.Fetch<WarrantyClaimInfoList>();
 		}
 
 		#endregion

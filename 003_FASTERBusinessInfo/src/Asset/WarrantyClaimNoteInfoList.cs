@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Security.Principal;
 using SqlDbType = System.Data.SqlDbType;
-using CskaDataPortal = Csla.DataPortal;
+using DataPortal = Csla.DataPortal;
 using FASTER.Application.Common;
 using Csla;
 
@@ -37,7 +37,7 @@ namespace FASTER.BusinessInfo.Asset
         public static WarrantyClaimNoteInfoList GetInfoList()
         {
             if (!CanGetObject()) throw new System.Security.SecurityException(string.Format(ExceptionResources.ObjectViewNotAllowed, "WarrantyClaimNoteInfoList"));
-            return CskaDataPortal.Fetch<WarrantyClaimNoteInfoList>();
+            return DataPortal.Fetch<WarrantyClaimNoteInfoList>();
         }
 
         /// <summary>

@@ -1,5 +1,5 @@
 using System;
-using C = FASTER.Application.Common;
+using Common = FASTER.Application.Common;
 
 namespace FASTER.BusinessInfo.Maintenance
 {
@@ -98,7 +98,7 @@ namespace FASTER.BusinessInfo.Maintenance
 			{
 				// The UTC form is for comparison in the database and the local form keeps the
 				// caller's original value, e.g. a local midnight and its UTC equivalent.
-				_expirationDate = C.Function.ToUtc(expirationDate);
+				_expirationDate = Common.Function.ToUtc(expirationDate);
 				_localExpirationDate = expirationDate;
 			}
 

@@ -2,7 +2,7 @@ using System;
 using Csla;
 using Csla.Data;
 using FASTER.Application.TableLookup;
-using C = FASTER.Application.Common;
+using Common = FASTER.Application.Common;
 using FASTER.Data.Caching;
 using FASTER.Application;
 
@@ -74,7 +74,7 @@ namespace FASTER.BusinessInfo.Maintenance
 		{
 			// Converts on every read; callers always see local time while the loaded value stays
 			// unconverted.
-			get { return C.Function.ToLocalTime(GetProperty(CertificationDateProperty)); }
+			get { return Common.Function.ToLocalTime(GetProperty(CertificationDateProperty)); }
 		}
 
 		public string FileExtension
@@ -99,7 +99,7 @@ namespace FASTER.BusinessInfo.Maintenance
 		{
 			// A null expiry date means the certification has no expiry and is passed through to
 			// the local-time conversion as null.
-			get { return C.Function.ToLocalTime(GetProperty(ExpiryDateProperty)); }
+			get { return Common.Function.ToLocalTime(GetProperty(ExpiryDateProperty)); }
 		}
 		#endregion
 
@@ -117,7 +117,7 @@ namespace FASTER.BusinessInfo.Maintenance
 		/// Initialize a new instance of the <see cref="PersonCertificationSearchInfo"/> class.
 		/// </summary>
 		/// <param name="rdr">Reader.</param>
-		internal PersonCertificationSearchInfo(C.NullableDataReader rdr)
+		internal PersonCertificationSearchInfo(Common.NullableDataReader rdr)
 		{
 			// Expects the reader positioned on a row that has every column Fetch reads; a missing
 			// column throws.
@@ -145,9 +145,9 @@ namespace FASTER.BusinessInfo.Maintenance
 		/// Loads properties from the current data reader.
 		/// </summary>
 		/// <param name="dr">
-		/// The open <see cref="C.NullableDataReader"/>.
+		/// The open <see cref="Common.NullableDataReader"/>.
 		/// </param>
-		private void Fetch(C.NullableDataReader dr)
+		private void Fetch(Common.NullableDataReader dr)
 		{
 			LoadProperty<int>(PersonCertificationIDProperty, dr.GetInt32("PersonCertificationID"));
 			LoadProperty<int>(CertificationIDProperty, dr.GetInt32("CertificationID"));

@@ -3,8 +3,8 @@ using System.Security;
 using Csla;
 using Csla.Data;
 using FASTER.Data.Caching;
-using A = FASTER.Application;
-using C = FASTER.Application.Common;
+using Application = FASTER.Application;
+using Common = FASTER.Application.Common;
 
 namespace FASTER.BusinessInfo.Maintenance
 {
@@ -43,7 +43,7 @@ namespace FASTER.BusinessInfo.Maintenance
 		public static PersonCertificationSearchInfoList GetInfoList(CertificationSearchCriteria certificationSearchCriteria)
 		{
 			if (!CanGetObject())
-				throw new SecurityException(string.Format(C.ExceptionResources.ObjectViewNotAllowed, "PersonCertificationSearchInfoList"));
+				throw new SecurityException(string.Format(Common.ExceptionResources.ObjectViewNotAllowed, "PersonCertificationSearchInfoList"));
 
 			// Runs DataPortal_Fetch with these criteria; a null criteria object fails there when
 			// its properties are read.
@@ -67,7 +67,7 @@ namespace FASTER.BusinessInfo.Maintenance
 
 			// The connection and command are disposed when the block exits, including when the
 			// reader throws.
-			using (var zennotia = C.ZennotiaConnectionManager.GetMultiTennantManager(null))
+			using (var zennotia = Common.ZennotiaConnectionManager.GetMultiTennantManager(null))
 			{
 
 				using (var cmd = zennotia.CreateCommand(System.Data.CommandType.StoredProcedure, "Maint.CertificationSearchGet"))
@@ -82,7 +82,7 @@ namespace FASTER.BusinessInfo.Maintenance
 					cmd.Parameters.Add(zennotia.CreateParameter("@p_ExpirationDate", certificationSearchCriteria.ExpirationDate));
 					cmd.Parameters.Add(zennotia.CreateParameter("@p_LocalExpirationDate", certificationSearchCriteria.LocalExpirationDate));
 					cmd.Parameters.Add(zennotia.CreateParameter("@p_IsShowExpiredCertifications", certificationSearchCriteria.ShowExpiredCertifications));
-					using (C.NullableDataReader dr = new C.NullableDataReader(cmd.ExecuteReader(true)))
+					using (Common.NullableDataReader dr = new Common.NullableDataReader(cmd.ExecuteReader(true)))
 					{
 						// An empty result leaves the list empty rather than null.
 						while (dr.Read())

@@ -3,8 +3,8 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using FASTER.Application.TableLookup;
-using A = FASTER.Application;
-using C = FASTER.Application.Common;
+using Application = FASTER.Application;
+using Common = FASTER.Application.Common;
 using Csla;
 
 namespace FASTER.BusinessInfo.Maintenance
@@ -41,23 +41,23 @@ namespace FASTER.BusinessInfo.Maintenance
 		{
 			// When no shift loaded, the date properties hold their default value, and that is what
 			// gets converted.
-			get { return C.Function.ToLocalTime(GetProperty(WorkDayProperty)); }
+			get { return Common.Function.ToLocalTime(GetProperty(WorkDayProperty)); }
 		}
 		public DateTime LaborStartDateTime
 		{
-			get { return C.Function.ToLocalTime(GetProperty(LaborStartDateTimeProperty)); }
+			get { return Common.Function.ToLocalTime(GetProperty(LaborStartDateTimeProperty)); }
 		}
 		public DateTime IndirectLaborStartDateTime
 		{
-			get { return C.Function.ToLocalTime(GetProperty(IndirectLaborStartDateTimeProperty)); }
+			get { return Common.Function.ToLocalTime(GetProperty(IndirectLaborStartDateTimeProperty)); }
 		}
 		public DateTime LaborEndDateTime
 		{
-			get { return C.Function.ToLocalTime(GetProperty(LaborEndDateTimeProperty)); }
+			get { return Common.Function.ToLocalTime(GetProperty(LaborEndDateTimeProperty)); }
 		}
 		public DateTime IndirectLaborEndDateTime
 		{
-			get { return C.Function.ToLocalTime(GetProperty(IndirectLaborEndDateTimeProperty)); }
+			get { return Common.Function.ToLocalTime(GetProperty(IndirectLaborEndDateTimeProperty)); }
 		}
 		public int? LaborShiftID
 		{
@@ -120,7 +120,7 @@ namespace FASTER.BusinessInfo.Maintenance
 		/// Initialize a new instance of the <see cref="TechnicianProductivityInfo"/> class.
 		/// </summary>
 		/// <param name="dr">Reader.</param>
-		internal TechnicianProductivityInfo(C.NullableDataReader dr, DateTime startDate, DateTime endDate)
+		internal TechnicianProductivityInfo(Common.NullableDataReader dr, DateTime startDate, DateTime endDate)
 		{
 			// Dates are passed so each row can be clamped to the search range.
 			Fetch(dr, startDate, endDate);
@@ -145,7 +145,7 @@ namespace FASTER.BusinessInfo.Maintenance
 		public static TechnicianProductivityInfo GetInfo(TechnicianProductivitySearchCriteria technicianProductivitySearchCriteria)
 		{
 			if (!CanGetObject())
-				throw new System.Security.SecurityException(string.Format(C.ExceptionResources.ObjectViewNotAllowed, "TechnicianProductivityInfo"));
+				throw new System.Security.SecurityException(string.Format(Common.ExceptionResources.ObjectViewNotAllowed, "TechnicianProductivityInfo"));
 
 			// Requires a DataPortal_Fetch for this type that takes the criteria; none appears in
 			// this class.
@@ -159,9 +159,9 @@ namespace FASTER.BusinessInfo.Maintenance
 		/// Loads properties from the current data reader.
 		/// </summary>
 		/// <param name="dr">
-		/// The open <see cref="C.NullableDataReader"/>.
+		/// The open <see cref="Common.NullableDataReader"/>.
 		/// </param>
-		private void Fetch(C.NullableDataReader dr, DateTime startDate, DateTime endDate)
+		private void Fetch(Common.NullableDataReader dr, DateTime startDate, DateTime endDate)
 		{
 
 			// One row can carry a direct labor shift, an indirect labor shift, or both; each half

@@ -1,8 +1,8 @@
 using System;
 using System.Data;
 using FASTER.Data.Caching;
-using A = FASTER.Application;
-using C = FASTER.Application.Common;
+using Application = FASTER.Application;
+using Common = FASTER.Application.Common;
 using Csla;
 
 namespace FASTER.BusinessInfo.Maintenance
@@ -55,7 +55,7 @@ namespace FASTER.BusinessInfo.Maintenance
 		public static TechnicianProductivityInfoList GetInfoList(TechnicianProductivitySearchCriteria technicianProductivitySearchCriteria)
 		{
 			if (!CanGetObject())
-				throw new System.Security.SecurityException(string.Format(C.ExceptionResources.ObjectViewNotAllowed, "TechnicianProductivityInfoList"));
+				throw new System.Security.SecurityException(string.Format(Common.ExceptionResources.ObjectViewNotAllowed, "TechnicianProductivityInfoList"));
 
 			return DataPortal.Fetch<TechnicianProductivityInfoList>(technicianProductivitySearchCriteria);
 		}
@@ -70,7 +70,7 @@ namespace FASTER.BusinessInfo.Maintenance
 		{
 			RaiseListChangedEvents = false;
 			IsReadOnly = false;
-			using (var zennotia = C.ZennotiaConnectionManager.GetMultiTennantManager(null))
+			using (var zennotia = Common.ZennotiaConnectionManager.GetMultiTennantManager(null))
 			{
 				using (var cmd = zennotia.CreateCommand(CommandType.StoredProcedure, "Maint.TechnicianProductivityGet"))
 				{
@@ -83,10 +83,10 @@ namespace FASTER.BusinessInfo.Maintenance
 
 					// The same limit is sent to the procedure and used to judge overflow, so they
 					// must match.
-					int recordDisplayCount = C.Function.GetSearchMaxCount(C.SearchMaxLimitKeys.TechnicianProductivitySearch.ToString());
+					int recordDisplayCount = Common.Function.GetSearchMaxCount(Common.SearchMaxLimitKeys.TechnicianProductivitySearch.ToString());
 					cmd.Parameters.Add(zennotia.CreateParameter("@p_NoOfRecordsToDisplay", recordDisplayCount));
 
-					using (C.NullableDataReader dr = new C.NullableDataReader(cmd.ExecuteReader(true)))
+					using (Common.NullableDataReader dr = new Common.NullableDataReader(cmd.ExecuteReader(true)))
 					{
 						// The first result set holds one total-count row; rows follow in the next
 						// set, so the order of reads must match the procedure's output.

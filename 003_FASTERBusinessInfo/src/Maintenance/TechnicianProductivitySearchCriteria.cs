@@ -1,5 +1,5 @@
 using System;
-using C = FASTER.Application.Common;
+using Common = FASTER.Application.Common;
 
 namespace FASTER.BusinessInfo.Maintenance
 {
@@ -62,8 +62,8 @@ namespace FASTER.BusinessInfo.Maintenance
 			_shiftID = shiftID;
 			// Dates are converted to UTC on construction; the originals are not kept, and the
 			// clamped row times rely on these UTC values.
-			_startingDate = C.Function.ToUtc(startingDate);
-			_endingDate = C.Function.ToUtc(endingDate);
+			_startingDate = Common.Function.ToUtc(startingDate);
+			_endingDate = Common.Function.ToUtc(endingDate);
 			_includeObsoleteTechnician = includeObsoleteTechnician;
 		}
 	}

@@ -6,7 +6,7 @@ using System.Data;
 using System.Data.SqlClient;
 
 using FASTER.Data;
-using eSWS = FASTER.Application;
+using Application = FASTER.Application;
 
 namespace FASTER.BusinessInfo.Maintenance
 {
@@ -169,7 +169,7 @@ namespace FASTER.BusinessInfo.Maintenance
                 // field keeps the value exactly as fetched and conversion happens at display time.
                 // Code that needs the raw database value must use ReadProperty on InDateProperty
                 // instead of this getter, or it will convert twice.
-                return eSWS.Common.Function.ToLocalTime(GetProperty<DateTime?>(InDateProperty));
+                return Application.Common.Function.ToLocalTime(GetProperty<DateTime?>(InDateProperty));
             }
         }
 
@@ -187,7 +187,7 @@ namespace FASTER.BusinessInfo.Maintenance
             {
                 // Same read-time conversion as InDate; a null OutDate is passed to ToLocalTime as
                 // null.
-                return eSWS.Common.Function.ToLocalTime(GetProperty<DateTime?>(OutDateProperty));
+                return Application.Common.Function.ToLocalTime(GetProperty<DateTime?>(OutDateProperty));
             }
         }
 
@@ -256,7 +256,7 @@ namespace FASTER.BusinessInfo.Maintenance
         /// Factory method. Loads a <see cref="WorkOrderSearchInfo"/> object from the given DataReader.
         /// </summary>
         /// <param name="dr">The NullableDataReader to use.</param>
-        internal WorkOrderSearchInfo(eSWS.Common.NullableDataReader dr)
+        internal WorkOrderSearchInfo(Application.Common.NullableDataReader dr)
         {
             // All values are loaded once here; the object exposes getters only and is not changed
             // after fetch.
@@ -282,7 +282,7 @@ namespace FASTER.BusinessInfo.Maintenance
         /// Loads a <see cref="WorkOrderSearchInfo"/> object from the given NullableDataReader.
         /// </summary>
         /// <param name="dr">The NullableDataReader to use.</param>
-        private void Fetch(eSWS.Common.NullableDataReader dr)
+        private void Fetch(Application.Common.NullableDataReader dr)
         {
             // Value properties    
             LoadProperty<string>(AssetNumberProperty, dr.GetString("AssetNumber"));

@@ -5,7 +5,7 @@ using System.Data.SqlClient;
 using System.Security;
 using FASTER.Application.Common;
 using FASTER.Application.Security;
-using csla = FASTER.Application.Common;
+using Common = FASTER.Application.Common;
 
 namespace FASTER.BusinessInfo.Part
 {
