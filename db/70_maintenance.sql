@@ -291,7 +291,7 @@ SELECT gca.RepairGroupComponentActionID, gc.RepairGroupComponentID, g.RepairGrou
 
 USE maint;
 
--- A technician clocked on to a repair (job 17 writes it; the work order and repair read it).
+-- A technician clocked on to a repair (labor writes it; the work order and repair read it).
 CREATE TABLE TechnicianDirect (
     DirectID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
     RepairID INT NOT NULL,

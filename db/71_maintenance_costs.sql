@@ -1,4 +1,4 @@
--- Maintenance costs, setup and the customer portal: other costs of a work order and parts issued onto its repairs (job 18), the
+-- Maintenance costs, setup and the customer portal: other costs of a work order and parts issued onto its repairs, the
 -- portal configuration (faster schema), task templates, repair rules and their task list
 -- search, person certifications, parts under warranty, the work order quick search, portal
 -- requests with their services and customer appointments (maint schema). Tables of other areas
@@ -1339,7 +1339,7 @@ END //
 DELIMITER ;
 
 -- ---------------------------------------------------------------------------------------------
--- Parts issued onto a repair of a work order (PartsIssue, job 18): the stock leaves through
+-- Parts issued onto a repair of a work order (PartsIssue): the stock leaves through
 -- inventory.Transaction (IssueTransaction Out rows, posted by the code); ReturnToInventory and
 -- ReturnToVendor add up what came back. The other charges of the receipts it drew from (a core
 -- deposit, ...) follow the issue (PartIssueOtherCharge).

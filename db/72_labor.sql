@@ -1,4 +1,4 @@
--- Labor (job 17): direct labor on a repair with its flat rate, technicians clocked on to a repair
+-- Labor: direct labor on a repair with its flat rate, technicians clocked on to a repair
 -- (maint.TechnicianDirect, made by the maintenance file) and clocked off into labor, indirect
 -- repairs with their indirect labor, and planned indirect labor. The labor code tables (rate
 -- types, rate overrides, flat rates) and the asset's capitalized cost update are made here only

@@ -1,4 +1,4 @@
--- Sublet and direct charge (job 18): work sent out to a vendor on a work order's repair, with
+-- Sublet and direct charge: work sent out to a vendor on a work order's repair, with
 -- its costs, payment (purchase order or credit card account) and the asset history it posts as
 -- Sublet; direct charge documents with their repairs.
 

@@ -1,4 +1,4 @@
--- Maintenance setup and searches (job 19): alert codes and what an imported alert leads to (a
+-- Maintenance setup and searches: alert codes and what an imported alert leads to (a
 -- pending repair, a service request or an asset history entry), the alerts themselves, pending
 -- repairs, and the maintenance searches that run through stored procedures. The alert table and
 -- the requests are the portal area's (db/71_maintenance_costs.sql); work orders, repairs and
@@ -412,7 +412,7 @@ END //
 DELIMITER ;
 
 -- ---------------------------------------------------------------------------------------------
--- Searches of job 19 that run through stored procedures: completed repairs (potential repairs),
+-- Maintenance searches that run through stored procedures: completed repairs (potential repairs),
 -- part issues, the direct charge quick search, person certifications and the shop floor's
 -- outstanding repairs. Each search but the certification one gives a count row, then the rows up
 -- to the display limit.

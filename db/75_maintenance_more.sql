@@ -1,4 +1,4 @@
--- Maintenance, further (jobs 16-20): repair notes, technicians clocked on to indirect repairs,
+-- Maintenance, further: repair notes, technicians clocked on to indirect repairs,
 -- outsourced part issues, the shop floor views (clocked-on technicians, work in progress, planned
 -- indirect labor), technician productivity, the work order / repair / labor / part issue grids
 -- with their paging, the cost totals of repairs, work orders and direct charges, and the

@@ -1,4 +1,4 @@
--- Maintenance lists and checks (jobs 16-20): active work orders by status and time in shop, an
+-- Maintenance lists and checks: active work orders by status and time in shop, an
 -- asset's work orders, pending repair assets, the work order / repair / labor / part issue grids,
 -- the costs of repairs, work orders and direct charges, and the existence checks asked before a
 -- work order, repair, labor, sublet, pending repair or vendor is changed. The views and paging

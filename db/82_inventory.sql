@@ -1,4 +1,4 @@
--- Inventory movements (job 23): part transfers between storerooms, price adjustments, counts and
+-- Inventory movements: part transfers between storerooms, price adjustments, counts and
 -- their variances, cyclical counts, and stock returned to the vendor. Every movement posts its
 -- stock layers through inventory.Transaction (db/80_part.sql); these tables hold the documents.
 

@@ -1,4 +1,4 @@
--- Part master, continued (job 21): what hangs off a part (attachments, notes, substitutes,
+-- Part master, continued: what hangs off a part (attachments, notes, substitutes,
 -- custom specs, other charges, warranties, cycle number, barcode print jobs), the associations of
 -- part lists (kits) with assets, classes and year/make/model, the stock quantities and costs read
 -- from the inventory transactions (db/80_part.sql), the monthly part history, the counts

@@ -1,4 +1,4 @@
--- Purchasing and receiving, continued (job 22): notes on part orders, the order lines still to
+-- Purchasing and receiving, continued: notes on part orders, the order lines still to
 -- receive, the receipts of a packing slip, invoice look-ups and search, parts issued back to the
 -- vendor (ReturnPartIssue) and the returns searches, and the web-service order and receipt lists.
 -- The tables are those of db/81_purchasing.sql and db/82_inventory.sql.

@@ -1,4 +1,4 @@
--- Accounting schema (job 28): accounts and their sub-accounts, activities (Active) with their
+-- Accounting schema: accounts and their sub-accounts, activities (Active) with their
 -- elements, charges, budgets with amendments, credit cards with their budget lines and vendors.
 -- The code tables these read (account status, budget year and status, credit card type) are made
 -- here when no earlier file has made them.

@@ -1,4 +1,4 @@
--- Billing (job 28): the billing types of each organization with their charge type (Billing,
+-- Billing: the billing types of each organization with their charge type (Billing,
 -- BillingInfo(List)), and billing statements (ProcessBilling, ProcessStatement, StatementInfo(List)):
 -- a statement run bills the adjustments not yet billed that were made within its range and, when
 -- receivables are posted, posts what each department owes as a receivable (ReceivableInfo(List)),

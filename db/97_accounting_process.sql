@@ -1,4 +1,4 @@
--- Accounting processes (job 28): part closeout (ProcessPartCloseout, PartCloseoutInfo(List)),
+-- Accounting processes: part closeout (ProcessPartCloseout, PartCloseoutInfo(List)),
 -- the change of the inventory costing method (ProcessCostingMethodChange) and the vehicle
 -- equivalency (VEU) analysis (VeuAnalysisSchedule.PerformAnalysis, VeuAnalysisHistoryInfo(List),
 -- VeuAnalysisHistoryDetailsInfoList, BussinessInfoHelper). They work on the stock the inventory

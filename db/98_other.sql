@@ -1,4 +1,4 @@
--- Odds and ends the application layer and the helpers call (jobs 4, 5, 29-33): the database's UTC
+-- Odds and ends the application layer and the helpers call: the database's UTC
 -- clock (DbUtcDate), the installer's run log (InstallerExecutionDetail), the grid layout a user
 -- saves (UserGridSavePosition(Info)), the reference check of a repair group's actions through the
 -- database's own foreign keys (ForeignKeyInfoList), and the BusinessHelper /

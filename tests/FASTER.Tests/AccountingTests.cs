@@ -13,7 +13,7 @@ using static FASTER.Tests.TestData;
 namespace FASTER.Tests
 {
     /// <summary>
-    /// Job 28, accounting: accounts with their budgets and amendments, activities with their
+    /// Accounting: accounts with their budgets and amendments, activities with their
     /// charges, credit cards with their budget lines, billing types and statement runs, against
     /// the loaded database (db/start).
     /// Each test makes its own rows under fresh account numbers, card holders and organizations.

@@ -13,7 +13,7 @@ using Xunit;
 namespace FASTER.Tests
 {
     /// <summary>
-    /// Application settings (job 5) through the FieldConfiguration classes against the database,
+    /// Application settings through the FieldConfiguration classes against the database,
     /// signed in as the program does. Seeded settings that other paths read are put back.
     /// </summary>
     [Collection("Database")]

@@ -11,7 +11,7 @@ using static FASTER.Tests.TestData;
 namespace FASTER.Tests
 {
     /// <summary>
-    /// Job 15 against the loaded database (db/62_asset_history.sql): work order and fuel postings
+    /// Asset history against the loaded database (db/62_asset_history.sql): work order and fuel postings
     /// through AssetHistory's commands into the asset's month row (asset.History, logged in
     /// asset.HistoryDetail so edits and deletes take them back), read through AssetHistoryInfo;
     /// warranties with a date term; warranty claims with notes, attachments and search;

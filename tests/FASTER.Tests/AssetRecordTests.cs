@@ -12,7 +12,7 @@ using static FASTER.Tests.TestData;
 namespace FASTER.Tests
 {
     /// <summary>
-    /// Job 10, asset sub-records: contacts with their roles (one by one and for many assets at
+    /// Asset sub-records: contacts with their roles (one by one and for many assets at
     /// once), engines, attachments, transmissions, tires, fuels and custom specs of an asset, and
     /// its parent/child links, against the loaded database (db/start, codes seeded in
     /// db/63_asset_records.sql). Each test makes its own asset (as AssetTests does) and person.
@@ -25,7 +25,7 @@ namespace FASTER.Tests
 
         public AssetRecordTests()
         {
-            // Signed in as the program signs in (job 1).
+            // Signed in as the program signs in.
             TestConfiguration.SignInAsAdmin();
         }
 

@@ -15,7 +15,7 @@ using static FASTER.Tests.TestData;
 namespace FASTER.Tests
 {
     /// <summary>
-    /// Jobs 13-14, an asset's cycles: meters and their readings (validated against the readings
+    /// An asset's cycles: meters and their readings (validated against the readings
     /// before and after them), the begin-FY reset, engine idle hours, and PM and SA schedules with
     /// their cycles and due list, against the loaded database (db/start, db/61_asset_cycles.sql).
     /// Each test makes its own asset (organization and shop FLT, codes of db/60_asset.sql) under a
@@ -31,7 +31,7 @@ namespace FASTER.Tests
 
         public AssetScheduleTests()
         {
-            // Signed in as the program signs in (job 1).
+            // Signed in as the program signs in.
             TestConfiguration.SignInAsAdmin();
         }
 

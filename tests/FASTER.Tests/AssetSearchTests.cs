@@ -11,7 +11,7 @@ using static FASTER.Tests.TestData;
 namespace FASTER.Tests
 {
     /// <summary>
-    /// Job 12, search and mass update: the quick asset search (exact and contains), the advanced
+    /// Search and mass update: the quick asset search (exact and contains), the advanced
     /// search with an "other" filter, the part-list asset search, the asset look-ups, the mass update
     /// list by asset IDs and by search, the mass update itself and the mass contact search, against
     /// the loaded database (db/start). The advanced, mass update and mass contact searches are
@@ -22,7 +22,7 @@ namespace FASTER.Tests
     {
         public AssetSearchTests()
         {
-            // Signed in as the program signs in (job 1).
+            // Signed in as the program signs in.
             TestConfiguration.SignInAsAdmin();
         }
 

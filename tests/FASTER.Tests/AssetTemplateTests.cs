@@ -8,7 +8,7 @@ using static FASTER.Tests.TestData;
 namespace FASTER.Tests
 {
     /// <summary>
-    /// Job 11, templates and incoming assets: both saved through IncomingAsset (a named row that is
+    /// Templates and incoming assets: both saved through IncomingAsset (a named row that is
     /// not incoming is a template, read back with AssetTemplateInfo); an incoming asset is put into
     /// service with IncomingAsset.IncomingAssetGoLive; against the loaded database (db/start).
     /// </summary>
@@ -17,7 +17,7 @@ namespace FASTER.Tests
     {
         public AssetTemplateTests()
         {
-            // Signed in as the program signs in (job 1).
+            // Signed in as the program signs in.
             TestConfiguration.SignInAsAdmin();
         }
 

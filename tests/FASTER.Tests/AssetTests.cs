@@ -10,7 +10,7 @@ using static FASTER.Tests.TestData;
 namespace FASTER.Tests
 {
     /// <summary>
-    /// Jobs 9-12, assets: a new asset saved and edited through its identification and its
+    /// Assets: a new asset saved and edited through its identification and its
     /// acquire, bill and dispose tabs (Asset.AssetPut), the number and serial checks, against the
     /// loaded database (db/start). Assets go into organization and shop FLT with the codes seeded
     /// in db/60_asset.sql, under fresh numbers and serials.
@@ -20,7 +20,7 @@ namespace FASTER.Tests
     {
         public AssetTests()
         {
-            // Signed in as the program signs in (job 1).
+            // Signed in as the program signs in.
             TestConfiguration.SignInAsAdmin();
         }
 

@@ -17,7 +17,7 @@ using Xunit;
 namespace FASTER.Tests
 {
     /// <summary>
-    /// Automatic e-mail and notifications (job 8) through the AutoEmail classes against the
+    /// Automatic e-mail and notifications through the AutoEmail classes against the
     /// database, signed in as the program does; mail goes to an in-process SMTP sink whose port is
     /// put into the SmtpPort setting the sender reads.
     /// </summary>
@@ -36,7 +36,7 @@ namespace FASTER.Tests
         public void TemplateBodyIsGeneratedSentLoggedAndFound()
         {
             string token = Guid.NewGuid().ToString("N");
-            string templateName = "Job 8 " + token;
+            string templateName = "Template " + token;
             int templateID = NewTemplate(templateName);
 
             AutoEmailTemplateBody body = AutoEmailTemplateBody.NewAutoEmailTemplateBody();
@@ -93,7 +93,7 @@ namespace FASTER.Tests
         public void TemplateBodyWithoutMessageForATakenTemplateOrFromAStaleCopyIsRefused()
         {
             string token = Guid.NewGuid().ToString("N");
-            int templateID = NewTemplate("Job 8 " + token);
+            int templateID = NewTemplate("Template " + token);
             AutoEmailTemplateBody body = AutoEmailTemplateBody.NewAutoEmailTemplateBody();
             body.AutoEmailTemplateID = templateID;
             body.EmailFrom = "fleet@localhost";
@@ -126,7 +126,7 @@ namespace FASTER.Tests
         public void TemplateBodyWithACalendarAppointmentIsSavedAgain()
         {
             AutoEmailTemplateBody body = AutoEmailTemplateBody.NewAutoEmailTemplateBody();
-            body.AutoEmailTemplateID = NewTemplate("Job 8 " + Guid.NewGuid().ToString("N"));
+            body.AutoEmailTemplateID = NewTemplate("Template " + Guid.NewGuid().ToString("N"));
             body.Message = "<p>first</p>";
             body.EmailFrom = "fleet@localhost";
             body.IsIncludeCalendarAppointment = true;
@@ -146,7 +146,7 @@ namespace FASTER.Tests
         public void NotificationLogListLoadsTheContactAnEntryWasSentTo()
         {
             string token = Guid.NewGuid().ToString("N");
-            int templateID = NewTemplate("Job 8 " + token);
+            int templateID = NewTemplate("Template " + token);
             NotificationLog log = NotificationLog.NewNotificationLog();
             log.AutoEmailTemplateID = templateID;
             log.AssetID = 1;

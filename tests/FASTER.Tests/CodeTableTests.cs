@@ -10,7 +10,7 @@ using static FASTER.Tests.TestData;
 namespace FASTER.Tests
 {
     /// <summary>
-    /// Job 7, code tables: TL* editable roots and their Info/InfoList readers against the loaded
+    /// Code tables: TL* editable roots and their Info/InfoList readers against the loaded
     /// database (db/start): acquire types, organizations keyed by code, maintenance shops with a
     /// time zone, technicians with their repair categories, and the in-use checks a delete runs.
     /// Each test makes its own rows under fresh codes.
@@ -20,7 +20,7 @@ namespace FASTER.Tests
     {
         public CodeTableTests()
         {
-            // Signed in as the program signs in (job 1).
+            // Signed in as the program signs in.
             TestConfiguration.SignInAsAdmin();
         }
 

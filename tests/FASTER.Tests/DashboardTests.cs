@@ -13,7 +13,7 @@ using static FASTER.Tests.TestData;
 namespace FASTER.Tests
 {
     /// <summary>
-    /// Job 29, dashboard: a user's saved views (one default at a time), every indicator's defaults,
+    /// Dashboard: a user's saved views (one default at a time), every indicator's defaults,
     /// his own value for an indicator setting, and the asset availability indicator computed from
     /// the downtime of the work orders of assets made here (in a class of their own, so no other rows
     /// count); the other indicators computed from rows made here in a department, class or shop of

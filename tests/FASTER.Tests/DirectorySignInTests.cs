@@ -16,7 +16,7 @@ using static FASTER.Tests.TestData;
 namespace FASTER.Tests
 {
     /// <summary>
-    /// Job 1's directory branch: with AuthenticationMode = MixAuthentication, a user whose person is
+    /// The sign-in's directory branch: with AuthenticationMode = MixAuthentication, a user whose person is
     /// IsActiveDirectoryPerson signs in through ValidateActiveDirectoryUser. Each test starts the
     /// directory stand-in (stubs/Directory/start: slapd on a free port of 127.0.0.1 in its own
     /// folder, with dlane in the group FASTER Users, omar outside it and the person preyes) and

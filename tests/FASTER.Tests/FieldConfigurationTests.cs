@@ -11,7 +11,7 @@ using Xunit;
 namespace FASTER.Tests
 {
     /// <summary>
-    /// Job 6, field configuration: a field's label override through FieldRelabel, read back through
+    /// Field configuration: a field's label override through FieldRelabel, read back through
     /// FieldInfo(List), FieldCategoryInfoList and the cached labels TitleSetHelper hands the screens;
     /// the schema catalogue through SysObjectInfoList. Runs against the loaded database (db/start)
     /// on the seeded asset fields lblAssetNumber and lblSerialNumber; every test removes the label
@@ -22,7 +22,7 @@ namespace FASTER.Tests
     {
         public FieldConfigurationTests()
         {
-            // Signed in as the program signs in (job 1).
+            // Signed in as the program signs in.
             TestConfiguration.SignInAsAdmin();
         }
 

@@ -17,7 +17,7 @@ using Xunit;
 namespace FASTER.Tests
 {
     /// <summary>
-    /// Jobs 26 and 27 from file servers: the automatic fuel import (FuelImportList.ImportFuelAutomatic)
+    /// Fuel and meter imports from file servers: the automatic fuel import (FuelImportList.ImportFuelAutomatic)
     /// of integration 1 over SFTP with a host-key fingerprint (the WinSCP stand-in) and without one
     /// (SSH.NET) and over FTP, and the automatic meter import (MeterImportList.ImportMeterAutomatic)
     /// over FTP: the file put on the server is imported and taken off the server; a wrong password

@@ -13,7 +13,7 @@ using Xunit;
 namespace FASTER.Tests
 {
     /// <summary>
-    /// Job 26, fuel import: a vendor's import configuration with its layout and a field validation,
+    /// Fuel import: a vendor's import configuration with its layout and a field validation,
     /// and a comma-separated file from a local folder imported by that configuration into the
     /// staging rows (inventory.TempFuelTransaction), rejected rows with their errors; the automatic
     /// run (FuelImportList.ImportFuelAutomatic) of the fuel import integration (1) over a network

@@ -13,7 +13,7 @@ using Xunit;
 namespace FASTER.Tests
 {
     /// <summary>
-    /// Job 25, fuel transactions: a fueling of an asset at a vendor's site pump with its odometer
+    /// Fuel transactions: a fueling of an asset at a vendor's site pump with its odometer
     /// reading (validated against the meter's other readings), its cost with a markup, posted to the
     /// asset's cost history; road tax of a site pump and of a fueling there; the advanced fuel
     /// search. Against the loaded database (db/start, db/85_fuel.sql); each test makes its own
@@ -272,7 +272,7 @@ namespace FASTER.Tests
             fueling = fueling.Save();
             NewFueling(Fueled.AddDays(1), 1300).Save();
 
-            // Issue 20: the search panel's inline SQL; a same-day range is that whole day.
+            // The search panel's inline SQL; a same-day range is that whole day.
             string assetNumber = AssetInfo.Get(_odometer.AssetID).AssetNumber;
             var list = FuelSearchInfoList.GetInfoList(new FuelSearchCriteria(assetNumber, true, string.Empty, 0, 0, 0,
                 Fueled.Date, Fueled.Date, string.Empty, string.Empty, string.Empty));

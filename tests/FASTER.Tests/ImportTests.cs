@@ -30,7 +30,7 @@ using static FASTER.Tests.TestData;
 namespace FASTER.Tests
 {
     /// <summary>
-    /// Job 27, imports. Meter import: an XML file of readings imported by hand (MeterImportList.
+    /// Imports. Meter import: an XML file of readings imported by hand (MeterImportList.
     /// ImportMeterManual) for the "Asset Meter Readings Import via XML" integration; its readings
     /// stored on the asset's meter, the file archived with its success, error and log output, the
     /// run recorded; rows the import checks refused with its reasons; an automatic run

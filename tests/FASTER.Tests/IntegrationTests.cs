@@ -21,7 +21,7 @@ using Xunit;
 namespace FASTER.Tests
 {
     /// <summary>
-    /// Job 31, integrations: the seeded catalogue (db/94_integration.sql), an integration's
+    /// Integrations: the seeded catalogue (db/94_integration.sql), an integration's
     /// configuration, schedule, execution history and log as the web API records them (the WebApi
     /// rule set), the inventory import queue, and the add-on registration that stays in force; data
     /// maps, signatures, stored procedure automation, on-demand e-mail, and SSIS package execution

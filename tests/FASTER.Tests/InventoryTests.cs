@@ -14,9 +14,9 @@ using static FASTER.Tests.TestData;
 namespace FASTER.Tests
 {
     /// <summary>
-    /// Job 23, inventory movements (db/82_inventory.sql): a transfer between storerooms, a price
+    /// Inventory movements (db/82_inventory.sql): a transfer between storerooms, a price
     /// adjustment, counts with their variances and the cyclical count, returns to vendors, cores
-    /// returned for their deposits and parts returned under their warranty; issue 29: the transfer
+    /// returned for their deposits and parts returned under their warranty; the transfer
     /// search filters by storeroom. Each test makes its own parts, stocked with 5 @ 10.00 under FIFO.
     /// </summary>
     [Collection("Database")]

@@ -11,7 +11,7 @@ using static FASTER.Tests.TestData;
 namespace FASTER.Tests
 {
     /// <summary>
-    /// Job 17, labor: a technician clocked on to a repair of a work order and clocked off into a
+    /// Labor: a technician clocked on to a repair of a work order and clocked off into a
     /// labor row at the technician's rate; an indirect repair with indirect labor and planned
     /// indirect labor. Refused: clocking on twice, a second labor over the same time, time that
     /// overlaps other labor of the technician, a duplicate indirect repair or plan. Each test makes

@@ -10,7 +10,7 @@ namespace FASTER.Tests
     /// <summary>
     /// Every public static parameterless list getter (GetXxxList(), GetInfoList(),
     /// GetNameValueList(), ...) of FASTER.Application, FASTER.BusinessInfo and FASTER.Business runs
-    /// on the loaded database, signed in as the program signs in (job 1). A getter that throws is
+    /// on the loaded database, signed in as the program signs in. A getter that throws is
     /// reported with its message: a procedure missing from db/, a column its reader reads that the
     /// procedure does not give, a fetch in a form that no method of the class takes.
     /// </summary>

@@ -23,10 +23,10 @@ using static FASTER.Tests.TestData;
 namespace FASTER.Tests
 {
     /// <summary>
-    /// Jobs 19 and 20 against the loaded database (db/71_maintenance_costs.sql). Job 20: the
-    /// portal configuration, portal requests with their services, customer appointments at a
-    /// shop. Job 19: repair rules and the task list search, task templates, person
-    /// certifications, parts under warranty, the work order quick search. Issue 29: a work order's
+    /// Maintenance costs against the loaded database (db/71_maintenance_costs.sql). The customer
+    /// portal: its configuration, portal requests with their services, customer appointments at a
+    /// shop. Maintenance: repair rules and the task list search, task templates, person
+    /// certifications, parts under warranty, the work order quick search. A work order's
     /// parts issues are its own. Each test makes its own
     /// rows (assets in organization FLT as seeded in db/60_asset.sql) under fresh names; portal
     /// service item 1 and certification 1 are seeded.

@@ -13,7 +13,7 @@ using static FASTER.Tests.TestData;
 namespace FASTER.Tests
 {
     /// <summary>
-    /// Job 19, maintenance setup (db/74_maintenance_setup.sql): alert codes with their repair
+    /// Maintenance setup (db/74_maintenance_setup.sql): alert codes with their repair
     /// mapping, imported alerts opening a pending repair, repeats counted on
     /// the open alert, the pending repair search, and the searches through stored procedures
     /// (potential repairs, part issues, direct charges, certifications, outstanding repairs). Each

@@ -19,7 +19,7 @@ using static FASTER.Tests.TestData;
 namespace FASTER.Tests
 {
     /// <summary>
-    /// Jobs 21 and 23, the part master and inventory: Part.NewPart -> Save with its identification,
+    /// The part master and inventory: Part.NewPart -> Save with its identification,
     /// stock and price settings, the searches, part lists (kits) and merges, the stock layers
     /// TransactionHelper keeps for a part, and part requests for a repair with their fills and
     /// messages. Each test makes its own parts under fresh part numbers in the MSR storeroom (PTS
@@ -30,7 +30,7 @@ namespace FASTER.Tests
     {
         public PartTests()
         {
-            // Signed in as the program signs in (job 1).
+            // Signed in as the program signs in.
             TestConfiguration.SignInAsAdmin();
         }
 

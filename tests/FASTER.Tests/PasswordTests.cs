@@ -10,7 +10,7 @@ using Xunit;
 namespace FASTER.Tests
 {
     /// <summary>
-    /// Password self-service (job 3) through the membership provider, ZENNOTIAPrincipal and User
+    /// Password self-service through the membership provider, ZENNOTIAPrincipal and User
     /// against the database, on a user each test creates (admin keeps its password). The provider
     /// hashes passwords and answers (passwordFormat="Hashed"), so answers are compared hashed.
     /// </summary>

@@ -11,7 +11,7 @@ using Xunit;
 namespace FASTER.Tests
 {
     /// <summary>
-    /// Job 22, purchasing and receiving: a part order whose line encumbers a purchase order's
+    /// Purchasing and receiving: a part order whose line encumbers a purchase order's
     /// budget line, an invoice with a packing slip, and the receipt that brings the parts into
     /// stock and moves the money from encumbered to expended. Each test makes its own vendor,
     /// budget, purchase order and part under fresh codes.

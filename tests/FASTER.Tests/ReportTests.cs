@@ -11,7 +11,7 @@ using Xunit;
 namespace FASTER.Tests
 {
     /// <summary>
-    /// Job 30, reports: a scheduled report export with its delivery configuration and schedule,
+    /// Reports: a scheduled report export with its delivery configuration and schedule,
     /// a run with its log line; the duplicate name and the stale configuration edit the code
     /// refuses.
     /// </summary>

@@ -12,7 +12,7 @@ using Xunit;
 namespace FASTER.Tests
 {
     /// <summary>
-    /// Job 1: signing in through the membership provider (ValidateUser -> ZENNOTIAPrincipal.Login)
+    /// Signing in through the membership provider (ValidateUser -> ZENNOTIAPrincipal.Login)
     /// with the seeded user, and a wrong password refused and counted. Needs the database
     /// (db/start) and the cache add-in in Pipeline/AddIns beside the tests. The provider is made
     /// from the configured membership section as ASP.NET makes it (System.Web.Security.Membership

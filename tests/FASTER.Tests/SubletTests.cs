@@ -11,11 +11,11 @@ using static FASTER.Tests.TestData;
 namespace FASTER.Tests
 {
     /// <summary>
-    /// Job 18, sublets: a sublet on a work order's repair saved, read back, posted to the asset's
+    /// Sublets: a sublet on a work order's repair saved, read back, posted to the asset's
     /// history as sublet cost and deleted with its history; the same repair, vendor and delivered
     /// date twice is refused. A direct charge on an asset with a repair saved, read back and
-    /// deleted; the same repair twice on it is refused. Issue 24: parts issued on a direct charge's
-    /// repair, taken from stock in storeroom PTS. Issue 29: an asset's open direct charge is its own.
+    /// deleted; the same repair twice on it is refused. Parts issued on a direct charge's
+    /// repair, taken from stock in storeroom PTS. An asset's open direct charge is its own.
     /// </summary>
     [Collection("Database")]
     public class SubletTests

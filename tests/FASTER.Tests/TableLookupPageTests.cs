@@ -14,7 +14,7 @@ using Xunit;
 namespace FASTER.Tests
 {
     /// <summary>
-    /// Job 2: the data source of the asset shop table-lookup page (web/TableLookup/VF_AssetShop.aspx),
+    /// The data source of the asset shop table-lookup page (web/TableLookup/VF_AssetShop.aspx),
     /// built from the page's markup as ASP.NET builds it, lists, inserts, updates and deletes a row
     /// through the configured provider, and refuses a duplicate.
     /// </summary>

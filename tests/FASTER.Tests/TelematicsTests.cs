@@ -15,7 +15,7 @@ using static FASTER.Tests.TestData;
 namespace FASTER.Tests
 {
     /// <summary>
-    /// Job 32, telematics: an asset's reported positions (GpsLocation, GpsLocationList,
+    /// Telematics: an asset's reported positions (GpsLocation, GpsLocationList,
     /// GpsLocationInfo(List)) against db/96_telematics.sql, reported by the program or through the web
     /// API by VIN; and the engine-status download from the Synovia API (DownloadHelper) against a
     /// local stand-in of that service (stubs/SynoviaApi) at the address the caller gives.

@@ -13,7 +13,7 @@ using Xunit;
 namespace FASTER.Tests
 {
     /// <summary>
-    /// Users, roles and permissions (job 4) through the Security classes against the database:
+    /// Users, roles and permissions through the Security classes against the database:
     /// each test signs in as the program does and makes its own uniquely named rows.
     /// </summary>
     [Collection("Database")]

@@ -13,7 +13,7 @@ using Xunit;
 namespace FASTER.Tests
 {
     /// <summary>
-    /// Job 24, vendors: a vendor with its categories and diversity codes, addresses, contacts with
+    /// Vendors: a vendor with its categories and diversity codes, addresses, contacts with
     /// roles, notes and attachments; its fuel sites, pumps and fuels joined in a site pump, with
     /// costs; its purchase orders. Against the loaded database (db/start), under fresh codes.
     /// </summary>

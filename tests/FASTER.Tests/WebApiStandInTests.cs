@@ -19,10 +19,9 @@ namespace FASTER.Tests
 {
     /// <summary>
     /// The calls the code makes to other programs' web APIs, each against its stand-in on
-    /// 127.0.0.1: the Key Box asset API on renumbering (job 15) and the system-cache reset, both
+    /// 127.0.0.1: the Key Box asset API on renumbering and the system-cache reset, both
     /// of the motor-pool web API (stubs/MotorPoolWebApi, on port 80, where the code's
-    /// http://localhost/ address goes), and the hosted sign-in provider's user operations (job 4,
-    /// stubs/SignInStandIn).
+    /// http://localhost/ address goes), and the hosted sign-in provider's user operations (stubs/SignInStandIn).
     /// </summary>
     [Collection("Database")]
     public class WebApiStandInTests

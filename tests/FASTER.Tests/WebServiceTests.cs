@@ -11,7 +11,7 @@ using Xunit;
 namespace FASTER.Tests
 {
     /// <summary>
-    /// Job 33, web-service support: a vendor's web-service account with its parts settings and
+    /// Web-service support: a vendor's web-service account with its parts settings and
     /// caller addresses, kept by an administrator, and the sign-in of a web-service caller with
     /// that account (ZENNOTIAPrincipal.WebServiceLogin), whose refusals are logged.
     /// </summary>

@@ -11,13 +11,13 @@ using static FASTER.Tests.TestData;
 namespace FASTER.Tests
 {
     /// <summary>
-    /// Job 16, work orders: a work order on an asset with its downtime and downtime statuses, a
+    /// Work orders: a work order on an asset with its downtime and downtime statuses, a
     /// repair on it, a note, an attachment and the barcode image, and the status change to
     /// closed; the duplicate repair and the stale edit the code refuses. Each test makes its own
-    /// asset (the asset table is the asset area's; a plain row is enough here). Issue 20: the
+    /// asset (the asset table is the asset area's; a plain row is enough here). The
     /// advanced searches of work orders, direct charges and pending repairs, on assets of the
-    /// user's organization (TestData.NewAsset). Issue 24: a meter reading saved with the work
-    /// order, read back from the asset's meter readings. Issue 29: an asset's repairs and work
+    /// user's organization (TestData.NewAsset). A meter reading saved with the work
+    /// order, read back from the asset's meter readings. An asset's repairs and work
     /// orders are its own; a deleted work order's meter reading goes and the meter steps back.
     /// </summary>
     [Collection("Database")]
@@ -234,7 +234,7 @@ namespace FASTER.Tests
         [Fact]
         public void AdvancedSearchFindsTheWorkOrderByTheTextOfItsNote()
         {
-            // Issue 20: the search panel's inline SQL, limited to the user's organizations and
+            // The search panel's inline SQL, limited to the user's organizations and
             // shops, totals each work order's costs (here an other cost of 80 with 10% markup).
             WorkOrder NotedWorkOrder(string noteText)
             {

@@ -137,16 +137,16 @@ namespace FASTER.Business.Accounting
       get { return GetProperty(Crc32Property); }
     }
 
-    #region Sprint 18D
+    #region Adjustment Charge Type Desc
     private static readonly PropertyInfo<string> AdjustmentChargeTypeDescProperty = RegisterProperty<string>(c => c.AdjustmentChargeTypeDesc);
     public string AdjustmentChargeTypeDesc
     {
-      get => GetProperty(AdjustmentChargeTypeDescProperty); //Sprint 18E 07/28/2020 FA-4658 CANNOT ADD ADJUSTMENTS ON CREDIT MEMO
-      set => SetProperty(AdjustmentChargeTypeDescProperty, value); //Sprint 18E 07/28/2020 FA-4658 CANNOT ADD ADJUSTMENTS ON CREDIT MEMO
+      get => GetProperty(AdjustmentChargeTypeDescProperty);
+      set => SetProperty(AdjustmentChargeTypeDescProperty, value);
     }
     #endregion
 
-    #region Sprint 18E 07/28/2020 FA-4658 CANNOT ADD ADJUSTMENTS ON CREDIT MEMO
+    #region Document Type
     private static readonly PropertyInfo<string> DocumentTypeProperty = RegisterProperty<string>(c => c.DocumentType);
     public string DocumentType
     {
@@ -170,18 +170,17 @@ namespace FASTER.Business.Accounting
       BusinessRules.AddRule(new MinValue<decimal>(AmountProperty, Convert.ToDecimal(-99999999.99)));
       BusinessRules.AddRule(new MaxValue<decimal>(AmountProperty, Convert.ToDecimal(99999999.99)));
 
-      #region FA-934
+      #region Web API Rule Set
 
-      //	18D:FA-731: DTAC: Credit Created Does Not Match Credit Memo in the UI
       BusinessRules.RuleSet = "AdjustmentOnDocumentAddWebApi";
       AccountingAdjustmentsWebApiRules(); 
-      BusinessRules.RuleSet = "Default";  //Sprint 20A|20A09
+      BusinessRules.RuleSet = "Default";
 
       #endregion
 
     }
 
-    #region Sprint 18D 
+    #region Web API Rules
 
     private void AccountingAdjustmentsWebApiRules()
     {
@@ -189,7 +188,6 @@ namespace FASTER.Business.Accounting
       BusinessRules.AddRule(new MaxLength(AdjustmentChargeTypeDescProperty, 60, string.Format(StringResources.CannotExceedMessage, StringResources.AdjustmentChargeTypeDescDisplayText,60)) { Priority = 1 });
       BusinessRules.AddRule(new AdjustmentChargeTypeDescIsExistsRule(AdjustmentChargeTypeDescProperty, 1));
 
-      //Sprint 18E 07/28/2020 FA-4658 CANNOT ADD ADJUSTMENTS ON CREDIT MEMO
       BusinessRules.AddRule(new Required(DocumentTypeProperty, string.Format(StringResources.IsRequiredMessage, StringResources.DocumentTypeDisplayText)) { Priority = 0 });
       BusinessRules.AddRule(new DocumentTypeValidationRule(DocumentTypeProperty, 1));
 
@@ -258,7 +256,6 @@ namespace FASTER.Business.Accounting
       return DataPortal.Fetch<Adjustment>(new AdjustmentCriteria(0, creditID));
     }
 
-    //Sprint-24 - FA-5065 - 11/27/2020 - Added below methods for code reusability
     public static Adjustment GetAdjustmentByID(int adjustmentID)
     {
       if (!CanGetObject())
@@ -353,7 +350,6 @@ namespace FASTER.Business.Accounting
       string organization = ReadProperty(OrganizationProperty);
       cmd.Parameters.Add(ctx.CreateParameter("@p_Organization", string.IsNullOrEmpty(organization) ? null : organization));
       cmd.Parameters.Add(ctx.CreateParameter("@p_AccountChargeTypeID", ReadProperty(AccountChargeTypeIDProperty)));
-      // sprint 15
       cmd.Parameters.Add(ctx.CreateParameter("@p_AdjustmentDocumentID", ReadProperty(AdjustmentDocumentIDProperty)));
       cmd.Parameters.Add(ctx.CreateParameter("@p_DocumentID", ReadProperty(DocumentIDProperty)));
       cmd.Parameters.Add(ctx.CreateParameter("@p_DepartmentID", ReadProperty(DepartmentIDProperty)));

@@ -784,7 +784,7 @@ namespace FASTER.Business.Part
                 // Original per-unit cost including shipping and tax spread over the ordered
                 // quantity. Example: price 10, shipping 5, tax 3, order qty 10 gives 10.8.
                 // OrderQty must be nonzero.
-                var orgUnitPrice = orderLineItemInfo.UnitPrice + (orderLineItemInfo.Shipping / orderLineItemInfo.OrderQty) + (orderLineItemInfo.TaxCost / orderLineItemInfo.OrderQty); //Issue#3749 - Start
+                var orgUnitPrice = orderLineItemInfo.UnitPrice + (orderLineItemInfo.Shipping / orderLineItemInfo.OrderQty) + (orderLineItemInfo.TaxCost / orderLineItemInfo.OrderQty);
 
                 if (PurchaseOrderAccountID != null)
                 {
@@ -808,10 +808,10 @@ namespace FASTER.Business.Part
                         // arrived, rounded to 3 places.
                         if (OriginalReceiveQty == 0) //From new
                         {
-                            polAcctInfo.Encumbered -= Math.Round(orgUnitPrice * (ReceiveQty), 3); //Issue#3749 - EditQty
+                            polAcctInfo.Encumbered -= Math.Round(orgUnitPrice * (ReceiveQty), 3);
                         }
 
-                        else if ((OriginalReceiveQty - ReceiveQty) != 0) //Issue#3749 - Start
+                        else if ((OriginalReceiveQty - ReceiveQty) != 0)
                         {
                             decimal orgOtherCost = 0;
                             foreach (var o in orderLineItemInfo.OtherChargeInfoList)
@@ -819,9 +819,9 @@ namespace FASTER.Business.Part
                                 orgOtherCost += o.UnitPrice + (o.AppliedTaxRate / orderLineItemInfo.OrderQty);
                             }
 
-                            polAcctInfo.Encumbered += Math.Round((OriginalReceiveQty - ReceiveQty) * orgOtherCost, 3); //Issue#3749 - EditQty
+                            polAcctInfo.Encumbered += Math.Round((OriginalReceiveQty - ReceiveQty) * orgOtherCost, 3);
 
-                            polAcctInfo.Encumbered += Math.Round((OriginalReceiveQty - ReceiveQty) * orgUnitPrice, 3); //Issue#3749 - EditQty
+                            polAcctInfo.Encumbered += Math.Round((OriginalReceiveQty - ReceiveQty) * orgUnitPrice, 3);
                         }
 
                         // Commitment never goes below zero, even when the receipt exceeds what was
@@ -883,7 +883,7 @@ namespace FASTER.Business.Part
             using (BypassPropertyChecks)
             {
                 var orderLineItemInfo = GetOrderLineItemInfo();
-                var orgUnitPrice = orderLineItemInfo.UnitPrice + (orderLineItemInfo.Shipping / orderLineItemInfo.OrderQty) + (orderLineItemInfo.TaxCost / orderLineItemInfo.OrderQty); //Issue#3749 - Start
+                var orgUnitPrice = orderLineItemInfo.UnitPrice + (orderLineItemInfo.Shipping / orderLineItemInfo.OrderQty) + (orderLineItemInfo.TaxCost / orderLineItemInfo.OrderQty);
 
                 if (CreditCardAccountID != null)
                 {
@@ -913,13 +913,13 @@ namespace FASTER.Business.Part
 
                         if (OriginalReceiveQty == 0) //From new
                         {
-                            ccAcctInfo.Encumbered -= (orgUnitPrice * ReceiveQty); //Issue#3749 - EditQty
+                            ccAcctInfo.Encumbered -= (orgUnitPrice * ReceiveQty);
                         }
-                        else if ((OriginalReceiveQty - ReceiveQty) != 0) //Issue#3749 - Start
+                        else if ((OriginalReceiveQty - ReceiveQty) != 0)
                         {
                             decimal orgOtherCost = 0;
                             
-                            ccAcctInfo.Encumbered += (OriginalReceiveQty - ReceiveQty) * orgUnitPrice; //Issue#3749 - EditQty
+                            ccAcctInfo.Encumbered += (OriginalReceiveQty - ReceiveQty) * orgUnitPrice;
 
                             foreach (var o in orderLineItemInfo.OtherChargeInfoList)
                             {
@@ -1064,7 +1064,7 @@ namespace FASTER.Business.Part
                         Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.ReceiveLineItemDelete, this);
 
                         var orderLineItemInfo = GetOrderLineItemInfo();
-                        var orgUnitPrice = orderLineItemInfo.UnitPrice + (orderLineItemInfo.Shipping / orderLineItemInfo.OrderQty) + (orderLineItemInfo.TaxCost / orderLineItemInfo.OrderQty); //Issue#3749 - Start
+                        var orgUnitPrice = orderLineItemInfo.UnitPrice + (orderLineItemInfo.Shipping / orderLineItemInfo.OrderQty) + (orderLineItemInfo.TaxCost / orderLineItemInfo.OrderQty);
 
                         // A purchase-order account is restored only when both the order line and
                         // the receipt have one. Otherwise the card branch is tried.
@@ -1081,14 +1081,14 @@ namespace FASTER.Business.Part
                                 // charges.
                                 infoPolA.Expended -= (OldReceiveLineItemTotal);
 
-                                infoPolA.Encumbered += Math.Round(orgUnitPrice * (ReceiveQty), 3); //Issue#3749 - EditQty
+                                infoPolA.Encumbered += Math.Round(orgUnitPrice * (ReceiveQty), 3);
 
                                 foreach (var o in orderLineItemInfo.OtherChargeInfoList)
                                 {
                                     orgOtherCost += o.UnitPrice + (o.AppliedTaxRate / orderLineItemInfo.OrderQty);
                                 }
 
-                                infoPolA.Encumbered += Math.Round(ReceiveQty * orgOtherCost, 3);//Issue#3749 - EditQty
+                                infoPolA.Encumbered += Math.Round(ReceiveQty * orgOtherCost, 3);
 
                                 infoPolA = infoPolA.Save();
                             }
@@ -1105,7 +1105,7 @@ namespace FASTER.Business.Part
                                 {
                                     orgOtherCost += o.UnitPrice + (o.AppliedTaxRate / orderLineItemInfo.OrderQty);
                                 }
-                                infoPol.Encumbered += Math.Round((orgUnitPrice + orgOtherCost) * (ReceiveQty), 3); //Issue#3749 - EditQty
+                                infoPol.Encumbered += Math.Round((orgUnitPrice + orgOtherCost) * (ReceiveQty), 3);
 
                                 infoPolA = infoPolA.Save();
 
@@ -1134,7 +1134,7 @@ namespace FASTER.Business.Part
                                     
                                     infoCcA.Expended -= (OldReceiveLineItemTotal);
 
-                                    infoCcA.Encumbered += orgUnitPrice * ReceiveQty; //Issue#3749 - EditQty
+                                    infoCcA.Encumbered += orgUnitPrice * ReceiveQty;
                                     foreach (var o in orderLineItemInfo.OtherChargeInfoList)
                                     {
                                         orgOtherCost += o.UnitPrice + (o.AppliedTaxRate / orderLineItemInfo.OrderQty);
