@@ -28,17 +28,17 @@ namespace FASTER.Application.Common
             // "Main:FASTER.Application.X.VehicleList". Each database therefore gets its own entry
             // for the same type.
             string cacheKey = new StringBuilder(ZennotiaConnectionManager.ConnectionStringName).Append(String.Format(":{0}", typeof(T))).ToString();
-            object o = cacheManager?.Get(cacheKey);
+            object cached = cacheManager?.Get(cacheKey);
 
             // A null result reads as a miss, so a fetch that returns null runs again on every
             // call. With no cache manager the fetch still runs, but nothing is stored.
-            if (o == null)
+            if (cached == null)
             {
                 T value = DataPortal.Fetch<T>();
                 cacheManager?.Add(cacheKey, value, true);
                 return value;
             }
-            return (T)o;
+            return (T)cached;
         }
         
         public static T DataPortalFetch<T, K>(K criteria) where T : class
@@ -53,15 +53,15 @@ namespace FASTER.Application.Common
             // The criteria go into the key through their ToString(), for example "Main:Type:42".
             // Two criteria that print the same share one entry.
             string cacheKey = new StringBuilder(ZennotiaConnectionManager.ConnectionStringName).Append(String.Format(":{0}:{1}", typeof(T), criteria)).ToString();
-            object o = cacheManager?.Get(cacheKey);
+            object cached = cacheManager?.Get(cacheKey);
 
-            if (o == null)
+            if (cached == null)
             {
                 T value = DataPortal.Fetch<T>(new object[] { criteria });
                 cacheManager?.Add(cacheKey, value, true);
                 return value;
             }
-            return (T)o;
+            return (T)cached;
         }
         
         public static T DataPortalFetch<T>(string cacheKey) where T : class
@@ -77,14 +77,14 @@ namespace FASTER.Application.Common
             // Invalidate and InvalidateAny can find it with the same unprefixed key.
             cacheKey = new StringBuilder(ZennotiaConnectionManager.ConnectionStringName).Append(':').Append(cacheKey).ToString();
 
-            object o = cacheManager?.Get(cacheKey);
-            if (o == null)
+            object cached = cacheManager?.Get(cacheKey);
+            if (cached == null)
             {
                 T value = DataPortal.Fetch<T>();
                 cacheManager?.Add(cacheKey, value, true);
                 return value;
             }
-            return (T)o;
+            return (T)cached;
         } 
   
         public static T DataPortalFetch<T, K>(string cacheKey, K criteria) where T : class
@@ -98,14 +98,14 @@ namespace FASTER.Application.Common
 
             cacheKey = new StringBuilder(ZennotiaConnectionManager.ConnectionStringName).Append(':').Append(cacheKey).ToString();
 
-            object o = cacheManager?.Get(cacheKey);
-            if (o == null)
+            object cached = cacheManager?.Get(cacheKey);
+            if (cached == null)
             {
                 T value = DataPortal.Fetch<T>(new object[] { criteria });
                 cacheManager?.Add(cacheKey, value, true);
                 return value;
             }
-            return (T)o;
+            return (T)cached;
         }
 
         public static bool Invalidate(string cacheKey, params object[] args)

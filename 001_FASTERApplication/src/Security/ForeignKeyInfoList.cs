@@ -191,14 +191,14 @@ namespace FASTER.Application.Security
         public static int GetForeignKeyCount(String columnName, String tablename, Object keyValue)
         {
             // A null result from the portal is reported as 0 references.
-            var temp = Csla.DataPortal.Execute(new GetForeignKeyCountCommand(columnName, tablename, keyValue));
-            return temp != null ? temp.GetForeignKeyCount : 0;
+            var command = Csla.DataPortal.Execute(new GetForeignKeyCountCommand(columnName, tablename, keyValue));
+            return command != null ? command.GetForeignKeyCount : 0;
         }
 
         public static int GetForeignKeyCount(String columnName, Object keyValue)
         {
-            var temp = Csla.DataPortal.Execute(new GetForeignKeyCountCommand(columnName, keyValue));
-            return temp != null ? temp.GetForeignKeyCount : 0;
+            var command = Csla.DataPortal.Execute(new GetForeignKeyCountCommand(columnName, keyValue));
+            return command != null ? command.GetForeignKeyCount : 0;
         }
 
         /// <summary>
@@ -315,8 +315,8 @@ namespace FASTER.Application.Security
 
         public static int GetMeterForeignKeyCount(int keyValue)
         {
-            var temp = Csla.DataPortal.Execute(new GetMeterForeignKeyCountCommand(keyValue));
-            return temp != null ? temp.GetForeignKeyCount : 0;
+            var command = Csla.DataPortal.Execute(new GetMeterForeignKeyCountCommand(keyValue));
+            return command != null ? command.GetForeignKeyCount : 0;
         }
 
 
@@ -382,8 +382,8 @@ namespace FASTER.Application.Security
 
         public static bool CheckTLRepairGroupComponentActionIDForeignKeyCount(int groupComponentID)
         {
-            var temp = Csla.DataPortal.Execute(new CheckTLRepairGroupComponentActionIDForeignKeyCountCommand(groupComponentID));
-            return temp != null && temp.ForeignKeyCount;
+            var command = Csla.DataPortal.Execute(new CheckTLRepairGroupComponentActionIDForeignKeyCountCommand(groupComponentID));
+            return command != null && command.ForeignKeyCount;
         }
 
 
@@ -443,8 +443,8 @@ namespace FASTER.Application.Security
 
         public static bool CheckFKCountTLRepairGroupComponentActionIDScript(int groupID)
         {
-            var temp = Csla.DataPortal.Execute(new CheckFKCountTLRepairGroupComponentActionIDScriptCommand(groupID));
-            return temp != null && temp.ForeignKeyCount;
+            var command = Csla.DataPortal.Execute(new CheckFKCountTLRepairGroupComponentActionIDScriptCommand(groupID));
+            return command != null && command.ForeignKeyCount;
         }
 
 

@@ -199,12 +199,12 @@ namespace FASTER.Application.Security
             // Value properties
 
 
-            var temp = rdr.GetInt32("PermissionID");
-            LoadProperty(PermissionIDProperty, temp);
+            var permissionID = rdr.GetInt32("PermissionID");
+            LoadProperty(PermissionIDProperty, permissionID);
             LoadProperty(PermissionCodeProperty, rdr.GetString("PermissionCode"));
             LoadProperty(FriendlyNameProperty, rdr.GetString("FriendlyName"));
             // Domain is worked out from the ID rather than read from a column.
-            LoadProperty(DomainProperty, Function.DomainName(temp));
+            LoadProperty(DomainProperty, Function.DomainName(permissionID));
             // The loaded code is kept so that CheckUpdate can tell whether the user renamed the
             // permission.
             LoadProperty(OriginalPermissionCodeProperty, rdr.GetString("PermissionCode"));
@@ -361,14 +361,14 @@ namespace FASTER.Application.Security
 
         public static bool IsExist(Permission newPermission)
         {
-            var temp = Csla.DataPortal.Execute(new IsExistCommand(newPermission));
-            return temp.IsExist;
+            var command = Csla.DataPortal.Execute(new IsExistCommand(newPermission));
+            return command.IsExist;
         }
 
         public static bool IsExist(Permission oldPermission, int newPermissionID, string newPermissionCode)
         {
-            var temp = Csla.DataPortal.Execute(new IsExistCommand(oldPermission, newPermissionID, newPermissionCode));
-            return temp.IsExist;
+            var command = Csla.DataPortal.Execute(new IsExistCommand(oldPermission, newPermissionID, newPermissionCode));
+            return command.IsExist;
         }
 
         [Serializable]

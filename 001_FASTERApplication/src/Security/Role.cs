@@ -695,8 +695,8 @@ namespace FASTER.Application.Security
             }
             else
             {
-                bool flag = ReadProperty(Crc32Property).Equals(checkRole.Crc32);
-                if (flag.Equals(false))
+                bool unchanged = ReadProperty(Crc32Property).Equals(checkRole.Crc32);
+                if (unchanged.Equals(false))
                 {
                     //this item has been modified
                     throw new DataPortalException(string.Format(StringResources.ConcurrencyException, "Role"), this);

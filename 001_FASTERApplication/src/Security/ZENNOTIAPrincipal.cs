@@ -182,13 +182,13 @@ namespace FASTER.Application.Security
     {
       Logout();
 
-      ZENNOTIAIdentity in1 = ZENNOTIAIdentity.GetIdentity(username, password);
-      if (in1.IsAuthenticated)
+      ZENNOTIAIdentity identity = ZENNOTIAIdentity.GetIdentity(username, password);
+      if (identity.IsAuthenticated)
       {
         // only change the thread's identity if the user is authenticated
-        Csla.ApplicationContext.User = new ZENNOTIAPrincipal(in1);
+        Csla.ApplicationContext.User = new ZENNOTIAPrincipal(identity);
       }
-      return in1.IsAuthenticated;
+      return identity.IsAuthenticated;
     }
 
     /// <summary>

@@ -45,10 +45,10 @@ namespace FASTER.Application.TableLookup
             // Both filters go into one criteria object, so each distinct pair of values is cached
             // on its own. For example, (5, null) and (null, "Fleet") are two separate entries
             // under the same cache key name.
-            var k = new DoubleCriteria<int?, string>(reportModuleID, reportApplicationName);
+            var criteria = new DoubleCriteria<int?, string>(reportModuleID, reportApplicationName);
             // Results are cached per criteria pair, so repeating the same filter does not query
             // the database again.
-            return DataPortalCache.DataPortalFetch<IXLATOReportModuleInfoList, DoubleCriteria<int?, string>>(CacheKeyResources.IXLATOReportModuleInfoList, k);
+            return DataPortalCache.DataPortalFetch<IXLATOReportModuleInfoList, DoubleCriteria<int?, string>>(CacheKeyResources.IXLATOReportModuleInfoList, criteria);
         }
 
         /// <summary>

@@ -397,17 +397,17 @@ namespace FASTER.Application.TableLookup
 
             private String GetExactInnerQuery(String tableName, String columnName)
             {
-                StringBuilder sb1 = new StringBuilder();
-                sb1.Append("SELECT DISTINCT ");
+                StringBuilder sb = new StringBuilder();
+                sb.Append("SELECT DISTINCT ");
                 // Column and table names come from the database and cannot be bound as parameters,
                 // so they are bracket-quoted. Only the compared value travels as @p_Value.
-                sb1.Append(QuoteIdentifier(columnName));
-                sb1.Append(" FROM ");
-                sb1.Append(QuoteIdentifier(tableName));
-                sb1.Append(" WHERE ");
-                sb1.Append(QuoteIdentifier(columnName));
-                sb1.Append( "=@p_Value");
-                return sb1.ToString();
+                sb.Append(QuoteIdentifier(columnName));
+                sb.Append(" FROM ");
+                sb.Append(QuoteIdentifier(tableName));
+                sb.Append(" WHERE ");
+                sb.Append(QuoteIdentifier(columnName));
+                sb.Append( "=@p_Value");
+                return sb.ToString();
             }
 
             private static String QuoteIdentifier(String name)

@@ -307,7 +307,7 @@ namespace FASTER.Application.TableLookup
     /// </summary>
     private void CheckInsert(string accountStatus, string accountStatusDesc)
     {
-      bool flag = false;
+      bool exists = false;
 
       using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager())
       {
@@ -316,20 +316,20 @@ namespace FASTER.Application.TableLookup
           cmd.Parameters.Add(ctx.CreateParameter("@p_AccountStatus", accountStatus));
           // ExecuteScalar returns null when no row matches, so a non-null result means the code is
           // already taken.
-          flag = (object.Equals(cmd.ExecuteScalar(), null).Equals(false));
+          exists = (object.Equals(cmd.ExecuteScalar(), null).Equals(false));
 
-          if (flag.Equals(false))
+          if (exists.Equals(false))
           {
             cmd.Parameters.Add(ctx.CreateParameter("@p_AccountStatusDesc", accountStatusDesc));
             // Same reuse of the command as in CheckUpdate: clearing the code makes this a
             // description-only search.
             cmd.Parameters["@p_AccountStatus"].Value = null;
-            flag = (object.Equals(cmd.ExecuteScalar(), null).Equals(false));
+            exists = (object.Equals(cmd.ExecuteScalar(), null).Equals(false));
           }
         }
       }
 
-      if (flag)
+      if (exists)
       {
         throw new DataPortalException(StringResources.EntityExist, this);
       }
@@ -375,7 +375,7 @@ namespace FASTER.Application.TableLookup
 
     private void CheckUpdate(string accountStatus, string accountStatusDesc)
     {
-      bool flag = false;
+      bool exists = false;
       // Only fields that differ from the fetched originals are checked for duplicates, so saving
       // an unchanged record never collides with itself.
       ChangeState state = Function.GetChangeState(ReadProperty<string>(OriginalAccountStatusProperty), accountStatus, ReadProperty<string>(OriginalAccountStatusDescProperty), accountStatusDesc);
@@ -393,32 +393,32 @@ namespace FASTER.Application.TableLookup
           if (state.Equals(ChangeState.ParamOneOnly))
           {
             cmd.Parameters.Add(ctx.CreateParameter("@p_AccountStatus", accountStatus));
-            flag = (object.Equals(cmd.ExecuteScalar(), null).Equals(false));
+            exists = (object.Equals(cmd.ExecuteScalar(), null).Equals(false));
           }
           else if (state.Equals(ChangeState.ParamTwoOnly))
           {
             cmd.Parameters.Add(ctx.CreateParameter("@p_AccountStatusDesc", accountStatusDesc));
-            flag = (object.Equals(cmd.ExecuteScalar(), null).Equals(false));
+            exists = (object.Equals(cmd.ExecuteScalar(), null).Equals(false));
           }
           else
           {
             cmd.Parameters.Add(ctx.CreateParameter("@p_AccountStatus", accountStatus));
-            flag = (object.Equals(cmd.ExecuteScalar(), null).Equals(false));
+            exists = (object.Equals(cmd.ExecuteScalar(), null).Equals(false));
 
-            if (flag.Equals(false))
+            if (exists.Equals(false))
             {
               cmd.Parameters.Add(ctx.CreateParameter("@p_AccountStatusDesc", accountStatusDesc));
               // The code parameter is blanked so the second lookup searches by description alone;
               // without it both filters would apply together and a description clash under another
               // code would go undetected.
               cmd.Parameters["@p_AccountStatus"].Value = null;
-              flag = (object.Equals(cmd.ExecuteScalar(), null).Equals(false));
+              exists = (object.Equals(cmd.ExecuteScalar(), null).Equals(false));
             }
           }
         }
       }
 
-      if (flag)
+      if (exists)
       {
         throw new DataPortalException(StringResources.EntityExist, this);
       }

@@ -168,10 +168,10 @@ namespace FASTER.Application.TableLookup
                             //** If IsObsolete is given the record must match it **
                             if (criteria.IsObsolete.HasValue)
                             {
-                                bool b = rdr.GetBoolean("IsObsolete");
+                                bool isObsolete = rdr.GetBoolean("IsObsolete");
                                 // An entry with the wrong obsolete state is reported as not found,
                                 // with the same error as a missing name.
-                                if (b.Equals(criteria.IsObsolete.Value)) { Fetch(rdr); }
+                                if (isObsolete.Equals(criteria.IsObsolete.Value)) { Fetch(rdr); }
                                 else { throw new Csla.DataPortalException(ExceptionResources.TLAcquireTypeInfoGet, this); }
                             }
                             else { Fetch(rdr); }

@@ -431,7 +431,7 @@ namespace FASTER.Application.TableLookup
             /// <summary><inheritdoc cref="CheckInsert" select="//member[@name='M:CheckInsert(System.String,System.Int32,System.Int32)']/summary/node()"/></summary>
             private void CheckInsert(string Organization, int MeterTypeID, int ClassID)
             {
-                bool x = false;
+                bool exists = false;
                 using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager())
                     using (CommandWrapper cmd = ctx.CreateCommand(System.Data.CommandType.StoredProcedure,
                         "faster.TLCostPerMeterGet"))
@@ -441,9 +441,9 @@ namespace FASTER.Application.TableLookup
                         cmd.Parameters.Add(ctx.CreateParameter("@p_ClassID", ClassID));
                         // Any non-null first column means a matching row already exists. A DBNull
                         // value is not null, so it also counts as a match.
-                        x = !(object.Equals(cmd.ExecuteScalar(), null));
+                        exists = !(object.Equals(cmd.ExecuteScalar(), null));
                     }
-                if(x)
+                if(exists)
                 {
                     throw new DataPortalException(StringResources.EntityExist, this);
                 }
@@ -451,7 +451,7 @@ namespace FASTER.Application.TableLookup
             /// <summary><inheritdoc cref="CheckUpdate" select="//member[@name='M:CheckUpdate(System.String,System.Int32,System.Int32)']/summary/node()"/></summary>
             private void CheckUpdate(string organization, int classID, int meterTypeID)
             {
-                bool x = false;
+                bool exists = false;
                 // When none of the three key values changed, the duplicate check is skipped,
                 // because the row would otherwise match itself.
                 if(Function.GetChangeState(ReadProperty(OriginalOrganizationProperty), organization,
@@ -469,9 +469,9 @@ namespace FASTER.Application.TableLookup
                         cmd.Parameters.Add(ctx.CreateParameter("@p_MeterTypeID", meterTypeID));
                         // Same test as in CheckInsert: any non-null scalar, including DBNull, is
                         // treated as an existing entity.
-                        x = object.Equals(cmd.ExecuteScalar(), null).Equals(false);
+                        exists = object.Equals(cmd.ExecuteScalar(), null).Equals(false);
                     }
-                if(x)
+                if(exists)
                 {
                     throw new DataPortalException(StringResources.EntityExist, this);
                 }

@@ -392,7 +392,7 @@ namespace FASTER.Application.TableLookup
 		/// </summary>
 		private void CheckInsert(string diversityCode, string diversityCodeDesc)
 		{
-			var flag = false;
+			var exists = false;
 
 			using (ZennotiaConnectionManager cm = ZennotiaConnectionManager.GetMultiTennantManager())
 			{
@@ -401,21 +401,21 @@ namespace FASTER.Application.TableLookup
 					cmd.Parameters.Add(cm.CreateParameter("@p_DiversityCode", diversityCode));
 					// Any non-null scalar means some row already carries this code, which counts
 					// as a duplicate.
-					flag = !object.Equals(cmd.ExecuteScalar(), null);
+					exists = !object.Equals(cmd.ExecuteScalar(), null);
 
-					if (flag == false)
+					if (exists == false)
 					{
 						cmd.Parameters.Add(cm.CreateParameter("@p_DiversityCodeDesc", diversityCodeDesc));
 						// The code parameter is cleared so the second lookup matches on
 						// description alone; the code was already found to be unused.
 						cmd.Parameters["@p_DiversityCode"].Value = null;
 
-						flag = !object.Equals(cmd.ExecuteScalar(), null);
+						exists = !object.Equals(cmd.ExecuteScalar(), null);
 					}
 				}
 			}
 
-			if (flag) throw new DataPortalException(StringResources.EntityExist, this);
+			if (exists) throw new DataPortalException(StringResources.EntityExist, this);
 		}
 
 		/// <summary>
@@ -423,7 +423,7 @@ namespace FASTER.Application.TableLookup
 		/// </summary>
 		private void CheckUpdate(string diversityCode, string diversityCodeDesc)
 		{
-			var flag = false;
+			var exists = false;
 			// The duplicate lookup runs only for the values that changed; an unchanged code or
 			// description would match its own row and report a false duplicate.
 			var changeState = Function.GetChangeState(ReadProperty(OriginalDiversityCodeProperty), diversityCode, ReadProperty(OriginalDiversityCodeDescProperty), diversityCodeDesc);
@@ -437,28 +437,28 @@ namespace FASTER.Application.TableLookup
 					if (changeState.Equals(ChangeState.ParamOneOnly))
 					{
 						cmd.Parameters.Add(cm.CreateParameter("@p_DiversityCode", diversityCode));
-						flag = !object.Equals(cmd.ExecuteScalar(), null);
+						exists = !object.Equals(cmd.ExecuteScalar(), null);
 					}
 					else if (changeState.Equals(ChangeState.ParamTwoOnly))
 					{
 						cmd.Parameters.Add(cm.CreateParameter("@p_DiversityCodeDesc", diversityCodeDesc));
-						flag = !object.Equals(cmd.ExecuteScalar(), null);
+						exists = !object.Equals(cmd.ExecuteScalar(), null);
 					}
 					else
 					{
 						cmd.Parameters.Add(cm.CreateParameter("@p_DiversityCode", diversityCode));
-						flag = !object.Equals(cmd.ExecuteScalar(), null);
-						if (flag == false)
+						exists = !object.Equals(cmd.ExecuteScalar(), null);
+						if (exists == false)
 						{
 							cmd.Parameters.Add(cm.CreateParameter("@p_DiversityCodeDesc", diversityCodeDesc));
 							cmd.Parameters["@p_DiversityCode"].Value = null;
 
-							flag = !object.Equals(cmd.ExecuteScalar(), null);
+							exists = !object.Equals(cmd.ExecuteScalar(), null);
 						}
 					}
 				}
 			}
-			if (flag) throw new DataPortalException(StringResources.EntityExist, this);
+			if (exists) throw new DataPortalException(StringResources.EntityExist, this);
 		}
 
 		private void CheckConcurrency(int diversityCodeID)

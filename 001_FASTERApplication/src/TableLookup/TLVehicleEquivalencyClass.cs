@@ -325,26 +325,26 @@ namespace FASTER.Application.TableLookup
 
         private void CheckInsert(string veStatus, string veDescription)
         {
-            bool flag = false;
+            bool exists = false;
             using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager())
             using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.TLVehicleEquivalencyClassGet"))
             {
                 cmd.Parameters.Add(ctx.CreateParameter("@p_VehicleEquivalencyClassCode", veStatus));
                 // A non-null scalar means a row already uses this code, so the description is only
                 // checked when the code is free.
-                flag = object.Equals(cmd.ExecuteScalar(), null).Equals(false);
-                if (flag.Equals(false))
+                exists = object.Equals(cmd.ExecuteScalar(), null).Equals(false);
+                if (exists.Equals(false))
                 {
                     cmd.Parameters.Add(ctx.CreateParameter("@p_VehicleEquivalencyClassDescription", veDescription));
                     // The same command is reused for the description lookup, so the code parameter
                     // is cleared to stop the procedure matching on both values at once.
                     cmd.Parameters["@p_VehicleEquivalencyClassCode"].Value = null;
-                    flag = object.Equals(cmd.ExecuteScalar(), null).Equals(false);
+                    exists = object.Equals(cmd.ExecuteScalar(), null).Equals(false);
                 }
             }
             // Raised after the connection is disposed; a code or description already in use blocks
             // the insert.
-            if (flag)
+            if (exists)
                 throw new DataPortalException(StringResources.EntityExist, this);
         }
 
@@ -375,7 +375,7 @@ namespace FASTER.Application.TableLookup
 
         private void CheckUpdate(string veStatus, string veDescription)
         {
-            bool flag = false;
+            bool exists = false;
             // Compares the stored originals with the new values so only the fields that actually
             // changed are checked for duplicates; an unchanged code or description would otherwise
             // match its own row.
@@ -391,29 +391,29 @@ namespace FASTER.Application.TableLookup
                 if (state.Equals(ChangeState.ParamOneOnly))
                 {
                     cmd.Parameters.Add(ctx.CreateParameter("@p_VehicleEquivalencyClassCode", veStatus));
-                    flag = object.Equals(cmd.ExecuteScalar(), null).Equals(false);
+                    exists = object.Equals(cmd.ExecuteScalar(), null).Equals(false);
                 }
                 else if (state.Equals(ChangeState.ParamTwoOnly))
                 {
                     cmd.Parameters.Add(ctx.CreateParameter("@p_VehicleEquivalencyClassDescription", veDescription));
-                    flag = object.Equals(cmd.ExecuteScalar(), null).Equals(false);
+                    exists = object.Equals(cmd.ExecuteScalar(), null).Equals(false);
                 }
                 else
                 {
                     cmd.Parameters.Add(ctx.CreateParameter("@p_VehicleEquivalencyClassCode", veStatus));
-                    flag = object.Equals(cmd.ExecuteScalar(), null).Equals(false);
-                    if (flag.Equals(false))
+                    exists = object.Equals(cmd.ExecuteScalar(), null).Equals(false);
+                    if (exists.Equals(false))
                     {
                         cmd.Parameters.Add(ctx.CreateParameter("@p_VehicleEquivalencyClassDescription", veDescription));
                         // Clears the code so the second lookup matches on description alone.
                         cmd.Parameters["@p_VehicleEquivalencyClassCode"].Value = null;
-                        flag = object.Equals(cmd.ExecuteScalar(), null).Equals(false);
+                        exists = object.Equals(cmd.ExecuteScalar(), null).Equals(false);
                     }
                 }
             }
 
             // Any hit means another row already holds the new code or description.
-            if (flag)
+            if (exists)
                 throw new DataPortalException(StringResources.EntityExist, this);
         }
         #endregion
