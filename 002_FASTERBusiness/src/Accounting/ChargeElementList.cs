@@ -134,10 +134,10 @@ namespace FASTER.Business.Accounting
         /// </summary>
         public void Add(int activeElementID, int chargePercentID)
         {
-            var tmp = ChargeElement.NewChargeElement();
-            tmp.ActiveElementID = activeElementID;
-            tmp.ChargePercentID = chargePercentID;
-            Add(tmp);
+            var element = ChargeElement.NewChargeElement();
+            element.ActiveElementID = activeElementID;
+            element.ChargePercentID = chargePercentID;
+            Add(element);
 
         }
 

@@ -762,13 +762,13 @@ namespace FASTER.Business.Inventory
                     var partQuantity = ReadProperty(QtyProperty);
                     // Finds the ReceiveAndIssue transactions for this part and reference, so the
                     // return can be charged against the month they were issued in.
-                    var item2 = TransactionInfoList.GetInfoList(partID, this.ReadProperty(ReferenceIDProperty), (int)InventoryTransactionType.ReceiveAndIssue);
+                    var issueTransactions = TransactionInfoList.GetInfoList(partID, this.ReadProperty(ReferenceIDProperty), (int)InventoryTransactionType.ReceiveAndIssue);
 
-                    if (!object.Equals(item2, null) && item2.Count > 0)
+                    if (!object.Equals(issueTransactions, null) && issueTransactions.Count > 0)
                     {
                         // The newest matching transaction by ID decides the month whose history is
                         // reduced.
-                        var trans = item2.OrderByDescending(t => t.TransactionID).FirstOrDefault().TransactionDate;
+                        var trans = issueTransactions.OrderByDescending(t => t.TransactionID).FirstOrDefault().TransactionDate;
                         var transYear = trans.Year;
                         var transMonth = trans.Month;
 

@@ -648,8 +648,8 @@ namespace FASTER.Business.Maintenance
         {
             // The lookup runs through the data portal, so the database call happens wherever the
             // portal executes commands.
-            var x = DataPortal.Execute<IssueWarrantyExpireDateGetCommand>(new IssueWarrantyExpireDateGetCommand(VendorID, PartID));
-            return x.ExpireDate;
+            var command = DataPortal.Execute<IssueWarrantyExpireDateGetCommand>(new IssueWarrantyExpireDateGetCommand(VendorID, PartID));
+            return command.ExpireDate;
         }
 
         [Serializable()]

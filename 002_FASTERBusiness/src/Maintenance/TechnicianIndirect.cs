@@ -528,12 +528,12 @@ namespace FASTER.Business.Maintenance
         {
             bool addInProgress;
 
-            using (var temp = ZennotiaConnectionManager.GetMultiTennantManager())
+            using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager())
             {
-                using (var cmd = temp.CreateCommand(CommandType.StoredProcedure, "Maint.TechnicianIndirectGet"))
+                using (var cmd = ctx.CreateCommand(CommandType.StoredProcedure, "Maint.TechnicianIndirectGet"))
                 {
-                    cmd.Parameters.Add(temp.CreateParameter("@p_IndirectRepairID", indirectRepairID));
-                    cmd.Parameters.Add(temp.CreateParameter("@p_TechnicianID", technicianID));
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_IndirectRepairID", indirectRepairID));
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_TechnicianID", technicianID));
                     // Any non-null scalar counts as an existing row. The value itself is not used.
                     addInProgress = !Equals(cmd.ExecuteScalar(), null);
                 }

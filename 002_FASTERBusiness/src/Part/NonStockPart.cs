@@ -738,30 +738,30 @@ namespace FASTER.Business.Part
                         o = o.Save();
                         // The order is reloaded after the save so the receipt lines are added to
                         // the stored state.
-                        Order o1 = Order.GetOrder((int)ReadProperty<int?>(OrderIDProperty), true);
-                        if (o1.PurchaseOrderID != null)
+                        Order reloadedOrder = Order.GetOrder((int)ReadProperty<int?>(OrderIDProperty), true);
+                        if (reloadedOrder.PurchaseOrderID != null)
                         {
                             // A purchase order receipt passes the purchase order account and the
                             // other-charge total.
-                            o1.OrderLineItemList.AddReceiveLineItem(o.CurrentOrderLineItemID, (int)ReadProperty<int?>(InvoiceIDProperty),
+                            reloadedOrder.OrderLineItemList.AddReceiveLineItem(o.CurrentOrderLineItemID, (int)ReadProperty<int?>(InvoiceIDProperty),
                                               null, ReadProperty<decimal>(QtyProperty), ReadProperty<decimal>(UnitPriceProperty),
                                               ReadProperty<decimal>(ShippingProperty),0, ReadProperty<decimal>(AppliedTaxRateProperty),
                                               ReadProperty<decimal>(TaxCostProperty), Function.GetCurrentLocalDate(), false, 0, ReadProperty<int?>(PurchaseOrderAccountIDProperty),
                                               null,otherChargeTotal, ReadProperty<OrderOtherCharge>(OrderOtherChargeProperty));
                         }
                         
-                        if (o1.CreditCardID != null)
+                        if (reloadedOrder.CreditCardID != null)
                         {
                             // A credit card receipt passes the card account and the other-charge
                             // total.
-                            o1.OrderLineItemList.AddReceiveLineItem(o.CurrentOrderLineItemID, (int)ReadProperty<int?>(InvoiceIDProperty),
+                            reloadedOrder.OrderLineItemList.AddReceiveLineItem(o.CurrentOrderLineItemID, (int)ReadProperty<int?>(InvoiceIDProperty),
                                               null, ReadProperty<decimal>(QtyProperty), ReadProperty<decimal>(UnitPriceProperty),
                                               ReadProperty<decimal>(ShippingProperty), 0, ReadProperty<decimal>(AppliedTaxRateProperty),
                                               ReadProperty<decimal>(TaxCostProperty), Function.GetCurrentLocalDate(), false, 0,
                                               null,ReadProperty<int?>(CreditCardAccountIDProperty), otherChargeTotal, ReadProperty<OrderOtherCharge>(OrderOtherChargeProperty));
                         }
 
-                        o1 = o1.Save();
+                        reloadedOrder = reloadedOrder.Save();
 
                         //Invoice update
                         Invoice i = Invoice.GetInvoice((int)ReadProperty<int?>(InvoiceIDProperty),true);
