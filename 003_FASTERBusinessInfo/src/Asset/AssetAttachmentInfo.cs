@@ -344,8 +344,8 @@ namespace FASTER.BusinessInfo.Asset
         /// <returns>True if an attachment for the asset exists otherwise returns false</returns>
         public static bool AttachmentExists(int assetID)
         {
-            AttachmentExistsCommand c = DataPortal.Execute(new AttachmentExistsCommand(assetID));
-            return c.Exists;
+            AttachmentExistsCommand command = DataPortal.Execute(new AttachmentExistsCommand(assetID));
+            return command.Exists;
         }
         #endregion
 

@@ -79,8 +79,8 @@ namespace FASTER.BusinessInfo.Asset
 
 			// The check is off, so every asset the procedure returns for the department is kept,
 			// templates or not.
-			var c = new Criteria(assetDepartment, false, false);
-	        AssetRootsInfoList list = DataPortal.Fetch<AssetRootsInfoList>(c);
+			var criteria = new Criteria(assetDepartment, false, false);
+	        AssetRootsInfoList list = DataPortal.Fetch<AssetRootsInfoList>(criteria);
 	        return list;
 		}
 
@@ -91,8 +91,8 @@ namespace FASTER.BusinessInfo.Asset
 
             // The check is on, so only rows whose template flag equals isTemplate are kept. For
             // example, passing false drops all template records.
-            var c = new Criteria(assetDepartment, isTemplate, true);
-            AssetRootsInfoList list = DataPortal.Fetch<AssetRootsInfoList>(c);
+            var criteria = new Criteria(assetDepartment, isTemplate, true);
+            AssetRootsInfoList list = DataPortal.Fetch<AssetRootsInfoList>(criteria);
             return list;
         }
 

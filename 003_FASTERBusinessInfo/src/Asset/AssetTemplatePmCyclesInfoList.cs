@@ -113,8 +113,8 @@ namespace FASTER.BusinessInfo.Asset
                     {
                         while (rdr.Read())
                         {
-                            var o = new AssetTemplatePmCyclesInfo(rdr);
-                            Add(o);
+                            var info = new AssetTemplatePmCyclesInfo(rdr);
+                            Add(info);
                         }
                     }
                 }
@@ -145,12 +145,12 @@ namespace FASTER.BusinessInfo.Asset
                     {
                         while (rdr.Read())
                         {
-                            var o = new AssetTemplatePmCyclesInfo(rdr);
+                            var info = new AssetTemplatePmCyclesInfo(rdr);
                             // The filtering happens on the client after each row is fully built,
                             // so every cycle of the asset is still read from the database.
-                            if (o.AssetPmID == criteriaPm.AssetPmID)
+                            if (info.AssetPmID == criteriaPm.AssetPmID)
                             {
-                                Add(o);
+                                Add(info);
                             }
                         }
                     }

@@ -371,7 +371,7 @@ namespace FASTER.BusinessInfo.Part
 
                 // The list order sets which layers are drawn first, because the loop below takes
                 // from the front.
-                List<TransactionInfo> transactionInfoList1 = TransactionInfoList.GetInTransactionInfoList(partID, costingMethodType).ToList();
+                List<TransactionInfo> transactionInfoList = TransactionInfoList.GetInTransactionInfoList(partID, costingMethodType).ToList();
                 
                 //Added to get old returned stock cost if user returns stock more than 1 time
                 if (isAdjustmentReturn)
@@ -387,13 +387,13 @@ namespace FASTER.BusinessInfo.Part
                             // first, so they are used only when open stock cannot cover qty.
                             for (int i = tempList.Count - 1; i >= 0; i--)
                             {
-                                transactionInfoList1.Add(tempList[i]);
+                                transactionInfoList.Add(tempList[i]);
                             }
                         }
                     }
                 }
 
-                foreach (TransactionInfo transactionInfo in transactionInfoList1)
+                foreach (TransactionInfo transactionInfo in transactionInfoList)
                 {
 
                     decimal qtyIssued = 0;

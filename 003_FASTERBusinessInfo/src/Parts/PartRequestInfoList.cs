@@ -429,13 +429,13 @@ namespace FASTER.BusinessInfo.Parts
                     {
                         cm.Parameters.Add(zennotia.CreateParameter("@p_RequestPartStatusID", this._requestPartStatusID));
                         cm.Parameters.Add(zennotia.CreateParameter("@p_UserID", FASTER.Application.Common.Function.GetCurrentUserID()));
-                        object obj2 = cm.ExecuteScalar();
+                        object count = cm.ExecuteScalar();
 
                         // A null scalar leaves the count at 0. A DBNull value or a non-int column
                         // type would make the cast below throw.
-                        if (obj2 != null)
+                        if (count != null)
                         {
-                            _totalPartRequestCount = (int)obj2;
+                            _totalPartRequestCount = (int)count;
                         }
                     }
                 }
