@@ -277,8 +277,7 @@ namespace FASTER.BusinessInfo.Maintenance
                     cmd.Parameters.Add(mgr.CreateParameter("@p_DocumentID", documentID));
 
                     object o = cmd.ExecuteScalar();
-                    bool retVal = !Object.Equals(o, null);
-                    return retVal;
+                    return !Object.Equals(o, null);
                 }
             }
         }
