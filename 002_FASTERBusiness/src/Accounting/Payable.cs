@@ -221,7 +221,7 @@ namespace FASTER.Business.Accounting
             {
                 foreach (Part.Invoice parInvoice in Part.InvoiceList.GetInvoiceList(invoiceIDs[index], invoiceNumbers[index], recordTypes[index], paymentMethodList[index]))
                 {
-                    parInvoice.OrderReceiveStatusID = !payableID.HasValue ? 2 : 3;
+                    parInvoice.OrderReceiveStatusID = !payableID.HasValue ? (int)OrderReceiveStatus.Closed : (int)OrderReceiveStatus.ClosedPaid;
                     parInvoice.PayableID = payableID;
                     // A parts invoice can come back for more than one dictionary entry, so it is
                     // added only once to avoid saving it twice; sublets get no such check.

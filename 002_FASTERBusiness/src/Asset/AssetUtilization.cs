@@ -524,7 +524,7 @@ namespace FASTER.Business.Asset
             // loaded, not the status just saved. Status ID 3 is the rejected state.
             if (string.Equals(AssetUtilizationStatus, "Requested"))
             {
-              if (AssetUtilizationStatusID.Equals(3)) // 3 - Rejected
+              if (AssetUtilizationStatusID.Equals((int)IXLATOAssetUtilizationStatus.Rejected)) // 3 - Rejected
                 SendMail();
             }
           }

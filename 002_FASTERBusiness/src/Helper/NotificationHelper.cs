@@ -309,7 +309,7 @@ namespace FASTER.Business.Helper
             string invitationType = string.Empty;
             string status = string.Empty;
             //method and status depends on the customer appointment status
-            if (customerAppointment.CustomerAppointmentStatusID == 4)
+            if (customerAppointment.CustomerAppointmentStatusID == (int)CustomerAppointmentStatus.Canceled)
             {
                 invitationType = StringResources.CalendarAppointmentCancelMethod;
                 status = "CANCELLED";

@@ -796,7 +796,7 @@ namespace FASTER.Business.Part
                     UpdateChildrenUpdate();
                     if (!ReadProperty(ReOpenInvoiceProperty))
                     {
-                        if (ReadProperty(OrderReceiveStatusIDProperty) != 3)
+                        if (ReadProperty(OrderReceiveStatusIDProperty) != (int)FASTER.Application.Common.OrderReceiveStatus.ClosedPaid)
                         {
                             //Step:  Set the invoice status by checking for the total receiving value.
                             SetInvoiceStatus();
@@ -1059,7 +1059,7 @@ namespace FASTER.Business.Part
                 decimal totalCost = ReceiveLineItemInfo.GetReceiveTotalCost(ReadProperty(InvoiceIDProperty));
                 if (Math.Round(ReadProperty(TotalAmountProperty) ?? 0m ,2).Equals( Math.Round(totalCost ,2)))
                 {
-                    LoadProperty(OrderReceiveStatusIDProperty, 2);
+                    LoadProperty(OrderReceiveStatusIDProperty, (int)FASTER.Application.Common.OrderReceiveStatus.Closed);
                 }
             }
         }
@@ -1119,7 +1119,7 @@ namespace FASTER.Business.Part
                             while (rdr.Read())
                             {
                                 int? receiveStatusID = rdr.GetNullableInt32("OrderReceiveStatusID");
-                                if (receiveStatusID == 1)
+                                if (receiveStatusID == (int)FASTER.Application.Common.OrderReceiveStatus.Open)
                                 {
                                     _simpleOrderInfo = new SimpleOrderInfo();
                                     _simpleOrderInfo.ShippingLocationID = rdr.GetNullableInt32("ShippingLocationID");

@@ -832,7 +832,7 @@ namespace FASTER.Business.Part
       // Returns that are not linked to a part issue are left as they are.
       if (ReadProperty(PartIssueIDProperty).HasValue)
       {
-        if (ReadProperty(ReturnCorePartIssueStatusProperty) == 1)
+        if (ReadProperty(ReturnCorePartIssueStatusProperty) == (int)PartIssueStatus.WorkOrder)
         {
           var partIssue = Maintenance.PartsIssue.GetPartsIssue(ReadProperty(PartIssueIDProperty).Value);
           partIssue.TotalReturnToVendorQty += ReadProperty(ReturnQuantityProperty);

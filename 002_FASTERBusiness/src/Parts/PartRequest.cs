@@ -439,10 +439,10 @@ namespace FASTER.Business.Parts
                 // status 2, even when the object holds another status, unless the current status
                 // is 10. For example, requested 4 and issued 4 with status 1 is saved as 2. The
                 // property is set to the same value, so the object and the row agree.
-                if (RequestedQty == IssuedQty && RequestPartStatusID != 10)
+                if (RequestedQty == IssuedQty && RequestPartStatusID != (int)FASTER.Application.Common.RequestPartStatus.ReturnRequested)
                 {
-                    LoadProperty(RequestPartStatusIDProperty, 2);
-                    cmd.Parameters.Add(ctx.CreateParameter("@p_RequestPartStatusID", 2));
+                    LoadProperty(RequestPartStatusIDProperty, (int)FASTER.Application.Common.RequestPartStatus.Issued);
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_RequestPartStatusID", (int)FASTER.Application.Common.RequestPartStatus.Issued));
                 }
                 else
                 {

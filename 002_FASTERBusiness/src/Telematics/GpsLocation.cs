@@ -183,7 +183,7 @@ namespace FASTER.Business.Telematics
             {
                 // 3 is used whenever the status text is blank or its lookup throws, so a bad
                 // status never blocks the save.
-                int ignitionStatusID = 3;
+                int ignitionStatusID = (int)FASTER.Application.Common.IgnitionStatus.NotAvailable;
                 if (context != null && context.InputPropertyValues.Count > 0)
                 {
                     string ignitionStatus = Convert.ToString(context.InputPropertyValues[this.InputProperties[0]]);
@@ -195,7 +195,7 @@ namespace FASTER.Business.Telematics
                         }
                         catch (Exception)
                         {
-                            ignitionStatusID = 3;
+                            ignitionStatusID = (int)FASTER.Application.Common.IgnitionStatus.NotAvailable;
                         }
 
                     }

@@ -408,7 +408,7 @@ namespace FASTER.BusinessInfo.Part
                                 // Only rows with ReturnStatusID 1 count. Each row adds its return
                                 // quantity minus what already went back to inventory. For example,
                                 // rows (5, 2) and (3, 0) give 3 + 3 = 6.
-                                if(rdr.GetInt32("ReturnStatusID") == 1)
+                                if(rdr.GetInt32("ReturnStatusID") == (int)ReturnStatus.ReturnNotShipped)
                                 {
                                      _returnQty += rdr.GetDecimal("ReturnQty") - rdr.GetDecimal("ReturnedToInventory");
                                 }
