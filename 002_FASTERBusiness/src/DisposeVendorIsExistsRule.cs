@@ -72,7 +72,7 @@ namespace FASTER.Business
           vendorCode = string.Empty;
         else if (!nameLength)
           name = string.Empty;
-        VendorInfoList list = VendorInfoList.GetInfoList(vendorCode, name, 1);
+        VendorInfoList list = VendorInfoList.GetInfoList(vendorCode, name, (int)VendorStatus.Active);
         if (list != null && list.Count != 0)
         {
           // More than one match is ambiguous, so no vendor ID is assigned.

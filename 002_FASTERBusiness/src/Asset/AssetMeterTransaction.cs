@@ -778,10 +778,9 @@ namespace FASTER.Business.Asset
                     else
                     {
                         #region MeterSourceID equals 4 : Meter Replacement
-                        // MeterSourceID 4 marks a meter replacement and gets its own message. The
-                        // check is on the literal value 4, so any change to the source ids must
-                        // keep it in step.
-                        if (ReadProperty(MeterSourceIDProperty) == 4)
+                        // MeterSourceID 4 (MeterSource.Repair) marks a meter replacement and gets
+                        // its own message.
+                        if (ReadProperty(MeterSourceIDProperty) == (int)MeterSource.Repair)
                         {
                             throw new DataPortalException(StringResources.TransactionDateBeforeAcquireReadingTransactionMeterSourceRepair, this);
                         }
@@ -882,7 +881,7 @@ namespace FASTER.Business.Asset
                 }
                 else
                 {
-                    if (ReadProperty(MeterSourceIDProperty) == 4)
+                    if (ReadProperty(MeterSourceIDProperty) == (int)MeterSource.Repair)
                     {
                         throw new DataPortalException(StringResources.ReadingAlreadyExistForDateAndTimeMeterSourceRepair, this);
                     }
@@ -936,7 +935,7 @@ namespace FASTER.Business.Asset
                     if (ReadProperty(IsOverrideProperty) == false)
                     {
                         #region MeterSourceID equals 4 : Meter Replacement
-                        if (ReadProperty(MeterSourceIDProperty) == 4)
+                        if (ReadProperty(MeterSourceIDProperty) == (int)MeterSource.Repair)
                         {
                             throw new DataPortalException(StringResources.CorrectInvalidReadingBasedOnPrevOrNextTransaction, this);
                         }
@@ -993,7 +992,7 @@ namespace FASTER.Business.Asset
                     if (ReadProperty(IsOverrideProperty) == false)
                     {
                         #region MeterSourceID equals 4 : Meter Replacement
-                        if (ReadProperty(MeterSourceIDProperty) == 4)
+                        if (ReadProperty(MeterSourceIDProperty) == (int)MeterSource.Repair)
                         {
                             throw new DataPortalException(StringResources.CorrectInvalidReadingBasedOnPrevOrNextTransaction, this);
                         }
@@ -1030,7 +1029,7 @@ namespace FASTER.Business.Asset
                     if (ReadProperty(IsOverrideProperty) == false)
                     {
                         #region MeterSourceID equals 4 : Meter Replacement
-                        if (ReadProperty(MeterSourceIDProperty) == 4)
+                        if (ReadProperty(MeterSourceIDProperty) == (int)MeterSource.Repair)
                         {
                             throw new DataPortalException(StringResources.CorrectInvalidReadingExceedMaxMeterLimit, this);
                         }
@@ -1084,7 +1083,7 @@ namespace FASTER.Business.Asset
                 // A future-dated reading is allowed only when MeterSourceID is 8 and the import
                 // setting AllowFutureTransactions equals "Yes", ignoring case. Every other
                 // combination throws.
-                if (8 != MeterSourceID
+                if ((int)MeterSource.MeterImport != MeterSourceID
                     || integrationConfig == null
                     || !integrationConfig.ConfigurationKeyValue.Equals("Yes", StringComparison.OrdinalIgnoreCase))
                 {

@@ -300,7 +300,7 @@ namespace FASTER.Business.Fuel
                     // most one general markup stays current. The clear is not in the same
                     // transaction as the insert, so if the insert then fails, the old current
                     // markup stays cleared.
-                    if (ReadProperty(FuelMarkupTypeIDProperty).Equals(4) && ReadProperty(IsCurrentProperty))
+                    if (ReadProperty(FuelMarkupTypeIDProperty).Equals((int)FuelMarkUpType.General) && ReadProperty(IsCurrentProperty))
                         ClearCurrentGeneralMarkUpValues(ReadProperty(FuelMarkupTypeIDProperty));
 
                     cmd.Parameters.Add(connMgr.CreateOutParameter("@p_FuelMarkupID", DbType.Int32));
@@ -332,7 +332,7 @@ namespace FASTER.Business.Fuel
                 // Same clear-before-save rule as Insert: making a type 4 markup current resets the
                 // previous current one first. Here the clear runs before the update command is
                 // even created.
-                if (ReadProperty(FuelMarkupTypeIDProperty).Equals(4) && ReadProperty(IsCurrentProperty))
+                if (ReadProperty(FuelMarkupTypeIDProperty).Equals((int)FuelMarkUpType.General) && ReadProperty(IsCurrentProperty))
                     ClearCurrentGeneralMarkUpValues(ReadProperty(FuelMarkupTypeIDProperty));
 
                 using (CommandWrapper cmd = connMgr.CreateCommand(CommandType.StoredProcedure, "faster.FuelMarkupUpdate"))

@@ -573,7 +573,7 @@ namespace FASTER.Business.Import
                 sublet.VenderID = VendorID;
                 // The payment type is always set to 1 for imported sublets, and IsMarkedForPayment
                 // always starts out false.
-                sublet.PaymentTypeID = 1; //Payment Type
+                sublet.PaymentTypeID = (int)PaymentType.ExistingPurchaseOrder; //Payment Type
                 sublet.PurchaseOrderID = PurchaseOrderID;
                 sublet.DeliveredDate = DateTimeDelivered;
                 sublet.ReturnDate = DateTimeReturned;

@@ -524,7 +524,7 @@ namespace FASTER.Business.Import
                 if (this.ImportBehaviour == ImportMode.AddOnly)
                 {
                     objLabor.LaborRateType = this.LaborRateID;
-                    objLabor.RateTypeID = 1;
+                    objLabor.RateTypeID = (int)RateType.Standard;
                 }
                 else if (this.ImportBehaviour == ImportMode.AddOrUpdate)
                 {

@@ -822,7 +822,7 @@ namespace FASTER.Business.Maintenance
                 // Hours supplied from outside are kept exactly as given. No split is applied.
                 if (!IsExternalHours)
                 {
-                    if (ChargeOvertime == 1)
+                    if (ChargeOvertime == (int)ChargeOvertimeOptions.BasedOnShift)
                     {
                         // A shift that does not charge overtime keeps every hour as standard,
                         // whatever the entry asks for.
@@ -858,14 +858,14 @@ namespace FASTER.Business.Maintenance
                             }
                         }
                     }
-                    else if (ChargeOvertime == 2)
+                    else if (ChargeOvertime == (int)ChargeOvertimeOptions.AllHoursAsOvertime)
                     {
                         // Mode 2 books the entire entry as overtime: Hours move to OvertimeHours
                         // and Hours become zero.
                         LoadProperty(OvertimeHoursProperty, ReadProperty(HoursProperty));
                         LoadProperty(HoursProperty, 0);
                     }
-                    else if (ChargeOvertime == 3)
+                    else if (ChargeOvertime == (int)ChargeOvertimeOptions.NoHoursAsOvertime)
                     {
                         // Mode 3 keeps only standard hours. Hours are left unchanged.
                         LoadProperty(OvertimeHoursProperty, 0);

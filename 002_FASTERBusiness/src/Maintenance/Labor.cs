@@ -551,7 +551,7 @@ namespace FASTER.Business.Maintenance {
                 // When a flat rate applies, RateTypeID is forced to 5 after SetLaborValues has
                 // chosen a rate type, so the flat rate takes priority.
                 if (CheckExistingLaborForRepair()) {
-                    LoadProperty(RateTypeIDProperty, 5);
+                    LoadProperty(RateTypeIDProperty, (int)RateType.FlatRate);
                 }
                 using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "Maint.LaborInsert")) {         
                     cmd.Parameters.Add(ctx.CreateOutParameter("@p_LaborID", DbType.Int32));
@@ -640,8 +640,8 @@ namespace FASTER.Business.Maintenance {
 
                 // A record first saved with rate type 5 keeps it on every update, even though
                 // SetLaborValues may have chosen a different rate type.
-                if (OriginalRateTypeID.Equals(5)) {
-                    LoadProperty(RateTypeIDProperty, 5);
+                if (OriginalRateTypeID.Equals((int)RateType.FlatRate)) {
+                    LoadProperty(RateTypeIDProperty, (int)RateType.FlatRate);
                 }
                 using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "Maint.LaborUpdate")) {
                     cmd.Parameters.Add(ctx.CreateParameter("@p_LaborID", ReadProperty(LaborIDProperty)));
@@ -1135,7 +1135,7 @@ namespace FASTER.Business.Maintenance {
                                                 _laborFlatRateListWithsameAsserNumberAndMaintShopInfo.First().laborFlatRate ;
                                         }
                                         else {
-                                            laborFlatRateInfo = _laborFlatRateListWithsameAsserNumberAndMaintShopInfo.First().laborFlatRate.LaborFlatRateTypeID == 1
+                                            laborFlatRateInfo = _laborFlatRateListWithsameAsserNumberAndMaintShopInfo.First().laborFlatRate.LaborFlatRateTypeID == (int)LaborFlatRateType.RateInAmount
                                                 ? _laborFlatRateListWithsameAsserNumberAndMaintShopInfo.First().laborFlatRate
                                                 : _laborFlatRateListWithsameAsserNumberAndMaintShopInfo.ElementAt(1).laborFlatRate;
                                         }
@@ -1181,7 +1181,7 @@ namespace FASTER.Business.Maintenance {
                                     _laborFlatRateListInfo.First().laborFlatRate;
                             }
                             else {
-                                laborFlatRateInfo = _laborFlatRateListInfo.First().laborFlatRate.LaborFlatRateTypeID == 1
+                                laborFlatRateInfo = _laborFlatRateListInfo.First().laborFlatRate.LaborFlatRateTypeID == (int)LaborFlatRateType.RateInAmount
                                     ? _laborFlatRateListInfo.First().laborFlatRate
                                     : _laborFlatRateListInfo.ElementAt(1).laborFlatRate;
                             }

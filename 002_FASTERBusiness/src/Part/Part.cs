@@ -680,7 +680,7 @@ namespace FASTER.Business.Part {
             // and reassign all do this.
             cmd.Parameters.Add(ctx.CreateParameter("@p_ContextInfo", ApplicationContext.User.Identity.Name));
             // @p_MarkupBy is always sent as 1, whatever the object's state.
-            cmd.Parameters.Add(ctx.CreateParameter("@p_MarkupBy", 1));
+            cmd.Parameters.Add(ctx.CreateParameter("@p_MarkupBy", (int)PartMarkupBy.Storeroom));
         }
 
         /// <summary>

@@ -90,9 +90,9 @@ namespace FASTER.BusinessInfo.Integration
                     .Where(x => string.IsNullOrWhiteSpace(x.SerialKey).Equals(false)
                            || (x.IntegrationApplicationType == IntegrationApplicationType.SSIS.ToString()
                            && x.IntegrationName.Contains(StringResources.FuelImport))
-                           || x.IntegrationApplicationTypeID.Equals(8)
-                           || x.IntegrationApplicationTypeID.Equals(9)
-                           || x.IntegrationApplicationTypeID.Equals(10)).ToList();
+                           || x.IntegrationApplicationTypeID.Equals((int)IntegrationApplicationType.Customization_Console)
+                           || x.IntegrationApplicationTypeID.Equals((int)IntegrationApplicationType.Customization_SSIS)
+                           || x.IntegrationApplicationTypeID.Equals((int)IntegrationApplicationType.Customization_Web)).ToList();
             }
         }
     }

@@ -181,7 +181,7 @@ namespace FASTER.BusinessInfo.Maintenance
                     // finished amount; any other type multiplies Rate by HourlyRate. Either way
                     // the result is rounded to 3 places, e.g. Rate 2.5 at HourlyRate 80 gives
                     // 200.000.
-                    LaborCost += item.LaborFlatRateTypeID == 1 ? Math.Round(flatRateLabor, 3) : Math.Round(item.HourlyRate * flatRateLabor, 3);
+                    LaborCost += item.LaborFlatRateTypeID == (int)LaborFlatRateType.RateInAmount ? Math.Round(flatRateLabor, 3) : Math.Round(item.HourlyRate * flatRateLabor, 3);
                     continue;
                 }
                 else if (item.OvertimeHours > 0)
