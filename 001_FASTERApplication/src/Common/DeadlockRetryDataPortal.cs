@@ -49,7 +49,7 @@ namespace FASTER.Application.Common
             for (var current = ex; current != null; current = current.InnerException)
             {
                 var sqlEx = current as SqlException;
-                if (sqlEx != null && sqlEx.Number == 1205)
+                if (sqlEx != null && sqlEx.Number == GlobalConstants.SQL_SERVER_DEADLOCK_CODE)
                 {
                     return true;
                 }

@@ -420,12 +420,12 @@ namespace FASTER.Application.Common
                     result = _command.ExecuteNonQuery();
                     break;
                 }
-                catch (SqlException sqlEx) when (enableDeadlockRetry && sqlEx.Number == 1205) // SQL Server error code for deadlock
+                catch (SqlException sqlEx) when (enableDeadlockRetry && sqlEx.Number == GlobalConstants.SQL_SERVER_DEADLOCK_CODE) // SQL Server error code for deadlock
                 {
                     retryCount++;
 
                     // Stop retrying after 3 attempts
-                    if (retryCount > 2) { throw new Csla.DataPortalException(StringResources.DeadlockErrorMessage, this); }
+                    if (retryCount > GlobalConstants.DEADLOCK_RETRY_LIMIT) { throw new Csla.DataPortalException(StringResources.DeadlockErrorMessage, this); }
                     // Retry
                     continue;
                 }
@@ -450,12 +450,12 @@ namespace FASTER.Application.Common
                     result = _command.ExecuteReader();
                     break;
                 }
-                catch (SqlException sqlEx) when (enableDeadlockRetry && sqlEx.Number == 1205) // SQL Server error code for deadlock
+                catch (SqlException sqlEx) when (enableDeadlockRetry && sqlEx.Number == GlobalConstants.SQL_SERVER_DEADLOCK_CODE) // SQL Server error code for deadlock
                 {
                     retryCount++;
 
                     // Stop retrying after 4 attempts
-                    if (retryCount > 3) { throw new Csla.DataPortalException(StringResources.DeadlockErrorMessage, this); }
+                    if (retryCount > GlobalConstants.DEADLOCK_RETRY_LIMIT_3) { throw new Csla.DataPortalException(StringResources.DeadlockErrorMessage, this); }
                     // Retry
                     continue;
                 }
