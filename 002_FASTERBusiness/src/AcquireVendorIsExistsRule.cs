@@ -55,18 +55,18 @@ namespace FASTER.Business
         this._assetAcquire.VendorID = new int?();
       else if (!string.IsNullOrWhiteSpace(vendorCode) || !string.IsNullOrWhiteSpace(name))
       {
-        bool codeLength = Function.CheckLength(vendorCode, 25);
-        bool nameLength = Function.CheckLength(name, 40);
+        bool codeLength = Function.CheckLength(vendorCode, _codeMaxLength);
+        bool nameLength = Function.CheckLength(name, _nameMaxLength);
         if (!codeLength && !nameLength)
         {
-          context.AddErrorResult(string.Format(StringResources.MaxLengthValidationMessage, "VendorName", 40));
-          context.AddErrorResult(string.Format(StringResources.MaxLengthValidationMessage, "VendorCode", 25));
+          context.AddErrorResult(string.Format(StringResources.MaxLengthValidationMessage, "VendorName", _nameMaxLength));
+          context.AddErrorResult(string.Format(StringResources.MaxLengthValidationMessage, "VendorCode", _codeMaxLength));
           return;
         }
         if (!codeLength)
-          context.AddErrorResult(string.Format(StringResources.MaxLengthValidationMessage, "VendorCode", 25));
+          context.AddErrorResult(string.Format(StringResources.MaxLengthValidationMessage, "VendorCode", _codeMaxLength));
         else if (!nameLength)
-          context.AddErrorResult(string.Format(StringResources.MaxLengthValidationMessage, "VendorName", 40));
+          context.AddErrorResult(string.Format(StringResources.MaxLengthValidationMessage, "VendorName", _nameMaxLength));
         // An overlong field is blanked so that the lookup uses only the other field.
         if (!codeLength)
           vendorCode = string.Empty;
