@@ -175,7 +175,7 @@ namespace FASTER.Business.Accounting
             LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
         }
 
-        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, 300)]
+        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, GlobalConstants.DEFAULT_TRANSACTION_TIMEOUT)]
         protected override void DataPortal_Insert()
         {
             using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager())

@@ -186,7 +186,7 @@ namespace FASTER.Business.Asset
         /// The command, the existence check and the detail log all run in a transaction scope with
         /// a 600-second timeout.
         /// </summary>
-        [Transactional(TransactionalTypes.TransactionScope, ConflictResolution = TransactionIsolationLevel.Unspecified, Timeout = 600)]
+        [Transactional(TransactionalTypes.TransactionScope, ConflictResolution = TransactionIsolationLevel.Unspecified, Timeout = GlobalConstants.TRANSACTION_TIMEOUT)]
         public static void CreateWorkOrderHistory(int assetID, DateTime transactionDate, int repaireReasonID, decimal cost, AssetHistoryCostType costType, int transactonID, bool isEdit, decimal markupCost, bool enableDeadlockRetry = true)
         {
             try
@@ -361,7 +361,7 @@ namespace FASTER.Business.Asset
                     _month = month;
                 }
 
-                [Transactional(TransactionalTypes.TransactionScope, ConflictResolution = TransactionIsolationLevel.Unspecified, Timeout = 600)]
+                [Transactional(TransactionalTypes.TransactionScope, ConflictResolution = TransactionIsolationLevel.Unspecified, Timeout = GlobalConstants.TRANSACTION_TIMEOUT)]
                 protected override void DataPortal_Execute()
                 {
                     using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager(null))
@@ -379,7 +379,7 @@ namespace FASTER.Business.Asset
                 }
             }
 
-			[Transactional(TransactionalTypes.TransactionScope, ConflictResolution = TransactionIsolationLevel.Unspecified, Timeout = 600)]
+			[Transactional(TransactionalTypes.TransactionScope, ConflictResolution = TransactionIsolationLevel.Unspecified, Timeout = GlobalConstants.TRANSACTION_TIMEOUT)]
             protected override void DataPortal_Execute()
 			{
 				// Edits and deletes first take back everything the transaction added before. An
@@ -939,7 +939,7 @@ namespace FASTER.Business.Asset
                 }
             }
 
-            [Transactional(TransactionalTypes.TransactionScope, ConflictResolution = TransactionIsolationLevel.Unspecified, Timeout = 600)]
+            [Transactional(TransactionalTypes.TransactionScope, ConflictResolution = TransactionIsolationLevel.Unspecified, Timeout = GlobalConstants.TRANSACTION_TIMEOUT)]
             protected override void DataPortal_Execute()
             {
                 if (_isEdit || _isDelete)

@@ -228,7 +228,7 @@ namespace FASTER.Business.Asset
 			LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 		}
 
-		[Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, 600)]
+		[Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, GlobalConstants.TRANSACTION_TIMEOUT)]
 		private void Child_Insert()
 		{
 			using(ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager())
@@ -274,7 +274,7 @@ namespace FASTER.Business.Asset
             cmd.Parameters.Add(ctx.CreateParameter("@p_Cost", ReadProperty(CostProperty)));
         }
 
-		[Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, 600)]
+		[Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, GlobalConstants.TRANSACTION_TIMEOUT)]
         private void Child_DeleteSelf()
         {
             Logger.Info("AssetHistoryDetail DataPortal_DeleteSelf");
@@ -283,7 +283,7 @@ namespace FASTER.Business.Asset
             DataPortal_Delete(GetProperty(HistoryDetailIDProperty));
         }
 
-        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, 600)]
+        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, GlobalConstants.TRANSACTION_TIMEOUT)]
         private void DataPortal_Delete(int criteria)
         {
             using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager())

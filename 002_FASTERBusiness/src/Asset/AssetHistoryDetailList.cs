@@ -34,7 +34,7 @@ namespace FASTER.Business.Asset
 		{
 		}
 
-		[Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, 600)]
+		[Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, GlobalConstants.TRANSACTION_TIMEOUT)]
 		protected override void DataPortal_Update()
 		{
 			// Saves each child through its own insert or delete inside the single transaction set
@@ -65,7 +65,7 @@ namespace FASTER.Business.Asset
 			}
 		}
 
-		[Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, 600)]
+		[Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, GlobalConstants.TRANSACTION_TIMEOUT)]
 		private void DataPortal_Fetch(Criteria criteria)
 		{
 			// Change events are turned off while rows are added so listeners see one finished

@@ -1715,7 +1715,7 @@ namespace FASTER.Business.Helper
             /// A merge can touch many transactions, so the scope gets 300 seconds instead of the
             /// default.
             /// </summary>
-            [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, 300)]
+            [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, GlobalConstants.DEFAULT_TRANSACTION_TIMEOUT)]
             protected override void DataPortal_Execute()
             {
                 // The part is loaded before its transactions move, so the history snapshot
@@ -2711,7 +2711,7 @@ namespace FASTER.Business.Helper
             /// <summary>
             /// The other-cost save gets a 600-second scope.
             /// </summary>
-            [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, 600)]
+            [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, GlobalConstants.TRANSACTION_TIMEOUT)]
             protected override void DataPortal_Execute()
             {
                 _otherCost.Save();

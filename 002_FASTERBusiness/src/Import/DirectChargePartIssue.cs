@@ -432,7 +432,7 @@ namespace FASTER.Business.Import
         /// authorship) runs in one TransactionScope with a 120-second timeout. A failure at any
         /// step rolls back all of the earlier saves for this row.
         /// </summary>
-        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Default, 120)]
+        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Default, GlobalConstants.IMPORT_TRANSACTION_TIMEOUT)]
         protected override void DataPortal_Insert()
         {
             try

@@ -298,7 +298,7 @@ namespace FASTER.Business.Import
         /// <summary>
         /// Inserts a new <see cref="PartInventoryLevel"/> object in the database.
         /// </summary>
-        [global::Csla.Transactional(global::Csla.TransactionalTypes.TransactionScope, global::Csla.TransactionIsolationLevel.Unspecified, 120)]
+        [global::Csla.Transactional(global::Csla.TransactionalTypes.TransactionScope, global::Csla.TransactionIsolationLevel.Unspecified, global::FASTER.Application.Common.GlobalConstants.IMPORT_TRANSACTION_TIMEOUT)]
         protected override void DataPortal_Insert()
         {
             try

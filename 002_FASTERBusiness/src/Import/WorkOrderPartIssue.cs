@@ -454,7 +454,7 @@ namespace FASTER.Business.Import
         /// throws, the price adjustment, variance, issue and return entries are all rolled back
         /// together.
         /// </summary>
-        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Default, 120)]
+        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Default, GlobalConstants.IMPORT_TRANSACTION_TIMEOUT)]
         protected override void DataPortal_Insert()
         {
             try

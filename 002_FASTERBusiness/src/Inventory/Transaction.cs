@@ -541,7 +541,7 @@ namespace FASTER.Business.Inventory
         /// <summary>
         /// The 600 second timeout covers the history reads and saves done after the row update.
         /// </summary>
-        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, 600)]
+        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, GlobalConstants.TRANSACTION_TIMEOUT)]
         protected override void DataPortal_Update()
         {
 			using (ZennotiaConnectionManager mgr = ZennotiaConnectionManager.GetMultiTennantManager())
@@ -559,7 +559,7 @@ namespace FASTER.Business.Inventory
             }
         }
 
-        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, 600)]
+        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, GlobalConstants.TRANSACTION_TIMEOUT)]
         private void UpdateChildren()
         {
             DataPortal.UpdateChild(ReadProperty(TransactionOtherChargeListProperty), this);
@@ -570,7 +570,7 @@ namespace FASTER.Business.Inventory
 			DataPortal_Insert();
 		}
 
-		[Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, 600)]
+		[Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, GlobalConstants.TRANSACTION_TIMEOUT)]
 		private void Child_Update()
 		{
 			DataPortal_Update();

@@ -766,14 +766,14 @@ namespace FASTER.Business.Maintenance
         /// The transaction list is null unless a receipt transaction id was set, so this relies on
         /// UpdateChild accepting a null child.
         /// </summary>
-        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, 600)]
+        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, GlobalConstants.TRANSACTION_TIMEOUT)]
         private void UpdateTransaction()
         {
             Logger.Info("UpdateChildren");
             DataPortal.UpdateChild(ReadProperty<TransactionList>(TransactionListProperty));
         }
 
-        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, 600)]
+        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, GlobalConstants.TRANSACTION_TIMEOUT)]
         private void UpdateChildren()
         {
             Logger.Info("DirectCharge UpdateChildren");
@@ -830,7 +830,7 @@ namespace FASTER.Business.Maintenance
             cmd.Parameters.Add(ctx.CreateParameter("@p_ReturnToVendor", ReadProperty<decimal>(TotalReturnToVendorQtyProperty) + ReadProperty<decimal>(CurrentReturnToVendorQtyProperty)));
             cmd.Parameters.Add(ctx.CreateParameter("@p_ContextInfo", Csla.ApplicationContext.User.Identity.Name));
         }
-        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, 600)]
+        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, GlobalConstants.TRANSACTION_TIMEOUT)]
         protected override void DataPortal_Update()
         {
             Logger.Info("DirectChargePartsIssue DataPortal_Update");
@@ -974,7 +974,7 @@ namespace FASTER.Business.Maintenance
         {
             DataPortal_Insert();
         }
-        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, 600)]
+        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, GlobalConstants.TRANSACTION_TIMEOUT)]
         private void Child_Update()
         {
             DataPortal_Update();

@@ -41,7 +41,7 @@ namespace FASTER.Business.Maintenance
         /// The whole save runs in one TransactionScope with a 600-second timeout, so if any child
         /// item fails to save, every change in the list is rolled back together.
         /// </summary>
-        [Csla.Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Default, 600)]
+        [Csla.Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Default, GlobalConstants.TRANSACTION_TIMEOUT)]
         protected override void DataPortal_Update()
         {
             Child_Update();

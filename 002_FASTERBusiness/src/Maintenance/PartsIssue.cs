@@ -1006,14 +1006,14 @@ namespace FASTER.Business.Maintenance
         /// Update children
         /// </summary>
 
-        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, 600)]
+        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, GlobalConstants.TRANSACTION_TIMEOUT)]
         private void UpdateChildren()
         {
             Logger.Info("WorkOrder UpdateChildren");
             Csla.DataPortal.UpdateChild(ReadProperty(IssueWarrantyProperty), this);
         }
 
-        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, 600)]
+        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, GlobalConstants.TRANSACTION_TIMEOUT)]
         private void UpdateTransaction()
         {
             Logger.Info("UpdateChildren");
@@ -1083,7 +1083,7 @@ namespace FASTER.Business.Maintenance
         /// Update method updates the database with latest values
         /// </summary>
 
-        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, 600)]
+        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, GlobalConstants.TRANSACTION_TIMEOUT)]
         protected override void DataPortal_Update()
         {
             Logger.Info("PartsIssue DataPortal_Update");
@@ -1256,7 +1256,7 @@ namespace FASTER.Business.Maintenance
         }
 
 
-        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, 600)]
+        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, GlobalConstants.TRANSACTION_TIMEOUT)]
         private void Child_Update()
         {
             DataPortal_Update();

@@ -92,7 +92,7 @@ namespace FASTER.Business.Maintenance
             }
         }
 
-        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, 600)]
+        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, Common.GlobalConstants.TRANSACTION_TIMEOUT)]
         protected override void DataPortal_Update()
         {
             Child_Update();
@@ -115,7 +115,7 @@ namespace FASTER.Business.Maintenance
             }
         }
 
-        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, 600)]
+        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, Common.GlobalConstants.TRANSACTION_TIMEOUT)]
         private void DataPortal_Fetch(Criteria criteria)
         {
             RaiseListChangedEvents = false;

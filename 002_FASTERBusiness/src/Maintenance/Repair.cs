@@ -699,7 +699,7 @@ namespace FASTER.Business.Maintenance
         /// <summary>
         /// Factory method. Inserts a new <see cref="Repair"/> object in the database.
         /// </summary>
-        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, 300)]
+        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, GlobalConstants.DEFAULT_TRANSACTION_TIMEOUT)]
         protected override void DataPortal_Insert()
         {
             var repairGroupComponentAction = string.Empty;
@@ -808,7 +808,7 @@ namespace FASTER.Business.Maintenance
         /// <summary>
         /// Factory method. Updates a <see cref="Repair"/> object in the database.
         /// </summary>
-        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, 300)]
+        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, GlobalConstants.DEFAULT_TRANSACTION_TIMEOUT)]
         protected override void DataPortal_Update()
         {
             using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager())
@@ -908,7 +908,7 @@ namespace FASTER.Business.Maintenance
             }
         }
 
-        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, 300)]
+        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, GlobalConstants.DEFAULT_TRANSACTION_TIMEOUT)]
         protected override void DataPortal_DeleteSelf()
         {
             DataPortal_Delete(this.ReadProperty(RepairIDProperty));
@@ -942,7 +942,7 @@ namespace FASTER.Business.Maintenance
             }
         }
 
-        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, 300)]
+        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, GlobalConstants.DEFAULT_TRANSACTION_TIMEOUT)]
         private void DataPortal_Delete(int criteria)
         {
             using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager())
@@ -1888,7 +1888,7 @@ namespace FASTER.Business.Maintenance
                 return BusinessHelper.GetUniqueLaborStandard(_assetID, repairGroupID, repairComponentID, repairActionID, ref isLaborStandardFound);
             }
 
-            [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, 300)]
+            [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, GlobalConstants.DEFAULT_TRANSACTION_TIMEOUT)]
             protected override void DataPortal_Execute()
             {
                 using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager())

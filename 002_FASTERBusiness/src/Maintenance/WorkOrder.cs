@@ -589,7 +589,7 @@ namespace FASTER.Business.Maintenance
         /// <summary>
         /// Called when inserting a <see cref="WorkOrder"/> object into the database.
         /// </summary>
-        [Transactional(Csla.TransactionalTypes.TransactionScope, Csla.TransactionIsolationLevel.Unspecified, 300)]
+        [Transactional(Csla.TransactionalTypes.TransactionScope, Csla.TransactionIsolationLevel.Unspecified, GlobalConstants.DEFAULT_TRANSACTION_TIMEOUT)]
         protected override void DataPortal_Insert()
         {
 

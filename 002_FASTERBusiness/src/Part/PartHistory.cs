@@ -277,7 +277,7 @@ namespace FASTER.Business.Part
         /// The lookup by part, year and month runs in a transaction scope with a 600-second
         /// timeout. The lookup by ID has no transaction attribute.
         /// </summary>
-        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, 600)]
+        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, GlobalConstants.TRANSACTION_TIMEOUT)]
         private void DataPortal_Fetch(Criteria criteria)
         {
             using (ZennotiaConnectionManager connManager = ZennotiaConnectionManager.GetMultiTennantManager())

@@ -355,7 +355,7 @@ namespace FASTER.Business.Part
 		/// <summary>
 		/// Updates a <see cref="ReceiveOtherCharge" /> object in the database.
 		/// </summary>
-		[Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, 600)]
+		[Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, GlobalConstants.TRANSACTION_TIMEOUT)]
 		protected override void DataPortal_Update()
 		{
 			using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager(null))

@@ -38,7 +38,7 @@ namespace FASTER.BusinessInfo.Maintenance
         /// <summary>
         /// The transaction scope has a timeout of 600 seconds for the fetch.
         /// </summary>
-        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, 600)]
+        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, GlobalConstants.TRANSACTION_TIMEOUT)]
         private void DataPortal_Fetch(int criteria)
         {
             // The list is made writable only while rows are added, and change events are muted so

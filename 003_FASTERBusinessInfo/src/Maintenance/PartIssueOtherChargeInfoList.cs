@@ -73,7 +73,7 @@ namespace FASTER.BusinessInfo.Maintenance
         /// This plain fetch runs in a TransactionScope with a 600-second timeout. The averaging
         /// fetch below has no transaction attribute.
         /// </summary>
-        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, 600)]
+        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, GlobalConstants.TRANSACTION_TIMEOUT)]
         private void DataPortal_Fetch(int criteria)
         {
             // Change events are suppressed and the list is unlocked only while rows are added. It

@@ -445,7 +445,7 @@ namespace FASTER.BusinessInfo.Part
         /// Runs inside a TransactionScope with a 600 second timeout, unlike the other fetches, so
         /// this read enlists in or starts an ambient transaction.
         /// </summary>
-        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, 600)]
+        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, GlobalConstants.TRANSACTION_TIMEOUT)]
         private void DataPortal_Fetch(TransactionCriteria transactionCriteria)
         {
             using (ZennotiaConnectionManager cmd = ZennotiaConnectionManager.GetMultiTennantManager(null))

@@ -229,7 +229,7 @@ namespace FASTER.BusinessInfo.Part
         /// The read runs inside a TransactionScope with a 600-second timeout, the only fetch in
         /// this class given one.
         /// </summary>
-        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, 600)]
+        [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, GlobalConstants.TRANSACTION_TIMEOUT)]
         private void DataPortal_Fetch(PartIssueCriteria partIssueCriteria)
         {
             RaiseListChangedEvents = false;
