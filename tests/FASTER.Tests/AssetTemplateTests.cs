@@ -94,6 +94,14 @@ namespace FASTER.Tests
             Assert.Equal("STD", info.BillCode);
         }
 
+        [Fact]
+        public void AssetFromTemplateIsRefusedWithoutAssetRights()
+        {
+            TestConfiguration.SignInWithoutRights();
+            var refused = Assert.Throws<System.Security.SecurityException>(() => AssetFromTemplate.NewAssetFromTemplate());
+            Assert.Equal(string.Format(ExceptionResources.ObjectAddNotAllowed, "AssetFromTemplate"), refused.Message);
+        }
+
         internal static IncomingAsset NewIncoming(bool isIncomingAsset)
         {
             var incoming = IncomingAsset.NewIncomingAsset();

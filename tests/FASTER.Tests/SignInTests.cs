@@ -109,5 +109,16 @@ namespace FASTER.Tests
         {
             Assert.True(Provider().ValidateUser("admin", "Admin123!"));
         }
+
+        /// <summary>Signs in as a new user who holds no role, so every permission check refuses.</summary>
+        public static void SignInWithoutRights()
+        {
+            SignInAsAdmin();
+            User user = User.NewUser();
+            user.UserName = "norights-" + Guid.NewGuid().ToString("N").Substring(0, 12);
+            user.UserDesc = "Test user";
+            user.PersonID = 1;
+            Assert.True(ZENNOTIAPrincipal.GetUserByName(user.Save().UserName));
+        }
     }
 }

@@ -116,22 +116,22 @@ namespace FASTER.Business.Asset
 
         public static bool CanAddObject()
         {
-            return true;
+            return Asset.CanAddObject();
         }
 
         public static bool CanGetObject()
         {
-            return true;
+            return Asset.CanGetObject();
         }
 
         public static bool CanDeleteObject()
         {
-            return true;
+            return Asset.CanDeleteObject();
         }
 
         public static bool CanEditObject()
         {
-            return true;
+            return Asset.CanEditObject();
         }
 
         /// <summary>
