@@ -292,6 +292,16 @@ namespace FASTER.Tests
             Assert.DoesNotContain(CreditCardInfoList.GetInfoList(), c => c.CreditCardID == unused.CreditCardID);
         }
 
+        [Fact]
+        public void AdjustmentIsNotChangedWithoutTheAdjustmentRight()
+        {
+            var adjustment = Adjustment.GetAdjustmentByID(NewAdjustment(-5m).AdjustmentID);
+            TestConfiguration.SignInWithoutRights();
+            adjustment.Amount = -50m;
+            var refused = Assert.Throws<System.Security.SecurityException>(() => adjustment.Save());
+            Assert.Equal(string.Format(ExceptionResources.ObjectUpdateNotAllowed, "Adjustment"), refused.Message);
+        }
+
         private static Adjustment NewAdjustment(decimal amount, int departmentID = 1)
         {
             var adjustment = Adjustment.NewAdjustment();

@@ -232,7 +232,7 @@ namespace FASTER.Business.Accounting
 
     public static bool CanEditObject()
     {
-      return true;
+      return AccountingPermission.Check(AccountingPerm.AdjustmentNew);
     }
 
     #endregion
