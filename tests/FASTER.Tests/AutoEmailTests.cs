@@ -193,6 +193,17 @@ namespace FASTER.Tests
             Assert.Equal(Dates(9, 30, new DateTime(2024, 3, 4)), schedule.GerRecurrenceDates());
         }
 
+        [Fact]
+        public void ScheduleIsNeitherMadeNorChangedWithoutTheSchedulerRights()
+        {
+            PmScheduler scheduler = PmScheduler.GetPmScheduler(SaveSchedule(RecurrenceType.Daily, 1, null, true, new DateTime(2024, 3, 8), new DateTime(2024, 3, 12), 7, 15).SchedulerID);
+            TestConfiguration.SignInWithoutRights();
+            Assert.Throws<System.Security.SecurityException>(() => PmScheduler.NewPmScheduler());
+            scheduler.RecurEvery = 3;
+            var refused = Assert.Throws<System.Security.SecurityException>(() => scheduler.Save());
+            Assert.Equal(string.Format(ExceptionResources.ObjectUpdateNotAllowed, "PM Scheduler"), refused.Message);
+        }
+
         private static PmSchedulerInfo SaveSchedule(RecurrenceType type, int? recurEvery, int? weekDays, bool? dayType,
             DateTime from, DateTime to, int hour, int minute)
         {

@@ -73,9 +73,7 @@ namespace FASTER.Application.AutoEmail
         /// <returns>True if user in role, False if user not </returns>
         public static bool CanGetObject()
         {
-            // Every permission check returns true unconditionally, so the SecurityException
-            // branches in the factory methods and in Save are never taken.
-            return true;
+            return SetupPermission.Check(SetupPerm.SetupPmSchedulerView);
         }
 
         /// <summary>
@@ -84,7 +82,7 @@ namespace FASTER.Application.AutoEmail
         /// <returns>True if user in role, False if user not </returns>
         public static bool CanAddObject()
         {
-            return true;
+            return SetupPermission.Check(SetupPerm.SetupPmSchedulerEdit);
         }
 
         /// <summary>
@@ -93,7 +91,7 @@ namespace FASTER.Application.AutoEmail
         /// <returns>True if user in role, False if user not </returns>
         public static bool CanEditObject()
         {
-            return true;
+            return SetupPermission.Check(SetupPerm.SetupPmSchedulerEdit);
         }
 
         /// <summary>
@@ -137,10 +135,11 @@ namespace FASTER.Application.AutoEmail
         /// </summary>
         public new PmScheduler Save()
         {
-            // Only new objects are checked here; edits to existing objects are not checked against
-            // CanEditObject in this method.
+            // New objects are checked for add rights, existing ones for edit rights.
             if (IsNew && !CanAddObject())
                 throw new SecurityException(string.Format(ExceptionResources.ObjectAddNotAllowed, "PM Scheduler"));
+            if (!IsNew && !CanEditObject())
+                throw new SecurityException(string.Format(ExceptionResources.ObjectUpdateNotAllowed, "PM Scheduler"));
 
             // The result of base.Save is the saved object, possibly a new instance, so callers
             // should use the returned value.
