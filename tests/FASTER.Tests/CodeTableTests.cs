@@ -101,6 +101,12 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void BillCodeNothingRefersToIsNotInUse()
+        {
+            Assert.False(TLBillCode.IsBillCodeInUse(Code(3)));
+        }
+
+        [Fact]
         public void CodeWithoutNameIsRefused()
         {
             var acquireType = TLAcquireType.NewTLAcquireType();

@@ -569,9 +569,9 @@ namespace FASTER.Application.TableLookup {
 
         public static bool IsBillCodeInUse(String billCode) {
             if (ForeignKeyInfoList.GetForeignKeyCount("BillCode", billCode) > 0) {
-                return false;
+                return true;
             }
-            return true;
+            return false;
         }
         #endregion
         #region Properties
