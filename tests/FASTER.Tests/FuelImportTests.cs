@@ -50,6 +50,12 @@ namespace FASTER.Tests
             }
             configuration.FuelImportLayoutList[2].FieldFormat = "yyyyMMddHHmm";
             configuration = configuration.Save();
+            // Edited and saved again, twice, from the copy each save gave back.
+            for (int edit = 0; edit < 2; edit++)
+            {
+                configuration.FuelImportConfigurationDesc += "+";
+                configuration = configuration.Save();
+            }
 
             var saved = FuelImportConfiguration.Get(configuration.FuelImportConfigurationID);
             Assert.Equal(vendorID, saved.VendorID);

@@ -367,7 +367,7 @@ namespace FASTER.Business.Fuel
                 LoadProperty(FuelImportConfigurationIDProperty, (int) command.Parameters["@p_FuelImportConfigurationID"].Value);
                 LoadProperty(CreatedDateProperty, (DateTime)command.Parameters["@p_CreatedDate"].Value);
                 LoadProperty(ModifiedDateProperty, (DateTime)command.Parameters["@p_ModifiedDate"].Value);
-                LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+                LoadProperty(Crc32Property, Get(ReadProperty(FuelImportConfigurationIDProperty)).Crc32);
 
                 UpdateChildren();
             }
@@ -400,7 +400,7 @@ namespace FASTER.Business.Fuel
                     Function.CheckRowsAffected(returendValue, true, ExceptionResources.FuelImportConfigurationUpdate, this);
                     LoadProperty(ModifiedDateProperty, (DateTime)command.Parameters["@p_ModifiedDate"].Value);
 
-                    LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+                    LoadProperty(Crc32Property, Get(ReadProperty(FuelImportConfigurationIDProperty)).Crc32);
                     UpdateChildren();
                 }
             }
