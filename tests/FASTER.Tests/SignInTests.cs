@@ -110,14 +110,17 @@ namespace FASTER.Tests
             Assert.True(Provider().ValidateUser("admin", "Admin123!"));
         }
 
-        /// <summary>Signs in as a new user who holds no role, so every permission check refuses.</summary>
-        public static void SignInWithoutRights()
+        /// <summary>
+        /// Signs in as a new user of the given person (the seeded one by default) who holds no role,
+        /// so every permission check refuses.
+        /// </summary>
+        public static void SignInWithoutRights(int personID = 1)
         {
             SignInAsAdmin();
             User user = User.NewUser();
             user.UserName = "norights-" + Guid.NewGuid().ToString("N").Substring(0, 12);
             user.UserDesc = "Test user";
-            user.PersonID = 1;
+            user.PersonID = personID;
             Assert.True(ZENNOTIAPrincipal.GetUserByName(user.Save().UserName));
         }
     }

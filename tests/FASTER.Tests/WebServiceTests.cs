@@ -77,6 +77,23 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void ValidityDateIsKeptAsAUserInAnotherTimeZoneGaveIt()
+        {
+            var person = FASTER.Application.TableLookup.Person.NewPerson();
+            person.FirstName = "Vendor";
+            person.LastName = "Manager";
+            person.EmployeeTitle = "Buyer";
+            person.TimeZoneID = 2;
+            person = person.Save();
+            VendorSecurity account = VendorSecurity.NewVendorSecurity();
+            TestConfiguration.SignInWithoutRights(person.PersonID);
+
+            var validTill = new DateTime(2026, 5, 1);
+            account.VendorValidTill = validTill;
+            Assert.Equal(validTill, account.VendorValidTill);
+        }
+
+        [Fact]
         public void ExpiredAccountIsRefusedAndTheRefusalLogged()
         {
             int vendorID = NewVendorID();

@@ -69,14 +69,14 @@ namespace FASTER.Business.Services
         public DateTime? VendorValidFrom
         {
             get { return Function.ToLocalTime(GetProperty(VendorValidFromProperty)); }
-            set { SetProperty(VendorValidFromProperty, value); }
+            set { SetProperty(VendorValidFromProperty, Function.ToUtc(value)); }
         }
 
         private static readonly PropertyInfo<DateTime?> VendorValidTillProperty = RegisterProperty<DateTime?>(c => c.VendorValidTill);
         public DateTime? VendorValidTill
         {
             get { return Function.ToLocalTime(GetProperty(VendorValidTillProperty)); }
-            set { SetProperty(VendorValidTillProperty, value); }
+            set { SetProperty(VendorValidTillProperty, Function.ToUtc(value)); }
         }
 
         private static readonly PropertyInfo<bool> IsObsoleteProperty = RegisterProperty<bool>(c => c.IsObsolete);
