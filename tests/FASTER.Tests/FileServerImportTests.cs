@@ -112,6 +112,32 @@ namespace FASTER.Tests
             return Path.Combine(_servers.Folder, server, "in");
         }
 
+        [Fact]
+        public void FuelFilesOfOneRunWithDifferentOutcomesAreAllImportedAndTakenOff()
+        {
+            var sitePump = VendorTests.NewSitePump(VendorTests.NewVendor().VendorID, TestData.Code(8));
+            FuelImportTests.NewConfiguration(sitePump);
+            string root = Path.Combine(Path.GetTempPath(), "fuelimport-" + TestData.Code(8)), prefix = "FUEL" + TestData.Code(6);
+            string clean = Path.Combine(ServerFolder("sftp"), prefix + "1.csv"), withError = Path.Combine(ServerFolder("sftp"), prefix + "2.csv");
+            Directory.CreateDirectory(root);
+            File.WriteAllLines(clean, new[] { FuelImportTests.Line(1001, sitePump, "12.5") });
+            File.WriteAllLines(withError, new[] { FuelImportTests.Line(1002, sitePump, "500") });
+            FuelSettings("sftp", true, _servers.Password, sitePump.VendorID, prefix, root);
+
+            try
+            {
+                Assert.Equal(StringResources.CFIProcessCompletedSuccessfully, FuelImportList.NewFuelImportList().ImportFuelAutomatic(FuelImportIntegrationID));
+                Assert.False(File.Exists(clean));
+                Assert.False(File.Exists(withError));
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+                File.Delete(clean);
+                File.Delete(withError);
+            }
+        }
+
         [Theory]
         [InlineData("sftp", true)]
         [InlineData("sftp", false)]

@@ -97,8 +97,8 @@ namespace FASTER.Business.CFI
             var _SSHHostKeyFingerprint = string.Empty;
             var serverPort = string.Empty;
             var txtMessage = string.Empty;
-            // One execution history row is shared by the whole run. Each processed file saves into
-            // it, and failures overwrite its status.
+            // One execution history item is handed through the whole run. Once saved, each later
+            // file or failure is saved as a row of its own.
             var integrationExecutionHistItem = IntegrationExecutionHist.NewIntegrationExecutionHist(null);
             integrationExecutionHistItem.IntegrationID = integrationID;
             // 0 is the starting location. If no CFIFileEvent setting matches, none of the three
@@ -1192,6 +1192,8 @@ namespace FASTER.Business.CFI
         private static void SaveIntegrationExecution(int integrationID, int rejectedTransactions,
             int successfulTransactions, int transactionsWithErrors, IntegrationExecutionHist integrationExecutionHistItem)
         {
+            if (!integrationExecutionHistItem.IsNew)
+                integrationExecutionHistItem = IntegrationExecutionHist.NewIntegrationExecutionHist(null);
             integrationExecutionHistItem.IntegrationID = integrationID;
             // Completed only when every record posted cleanly. A single rejected or errored
             // record, or zero successes, records CompletedWithErrors.
@@ -1219,8 +1221,13 @@ namespace FASTER.Business.CFI
         {
             try
             {
-                // Marks the shared history item Failed. The same item is saved again per file on
-                // success, so whichever save runs last decides the stored status.
+                // Marks the history item Failed; after an earlier save of the run it is a new row.
+                if (!integrationExecutionHistItem.IsNew)
+                {
+                    var integrationID = integrationExecutionHistItem.IntegrationID;
+                    integrationExecutionHistItem = IntegrationExecutionHist.NewIntegrationExecutionHist(null);
+                    integrationExecutionHistItem.IntegrationID = integrationID;
+                }
                 integrationExecutionHistItem.IntegrationExecutionStatusID =
                 Convert.ToInt32(IntegrationExecutionStatus.Failed);
 
