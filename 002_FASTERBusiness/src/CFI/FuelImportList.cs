@@ -1192,8 +1192,7 @@ namespace FASTER.Business.CFI
         private static void SaveIntegrationExecution(int integrationID, int rejectedTransactions,
             int successfulTransactions, int transactionsWithErrors, IntegrationExecutionHist integrationExecutionHistItem)
         {
-            if (!integrationExecutionHistItem.IsNew)
-                integrationExecutionHistItem = IntegrationExecutionHist.NewIntegrationExecutionHist(null);
+            integrationExecutionHistItem = UnsavedExecutionHist(integrationExecutionHistItem);
             integrationExecutionHistItem.IntegrationID = integrationID;
             // Completed only when every record posted cleanly. A single rejected or errored
             // record, or zero successes, records CompletedWithErrors.
@@ -1214,6 +1213,19 @@ namespace FASTER.Business.CFI
         }
 
         /// <summary>
+        /// The history item to save next: the given one, or, once it has been saved (its class only
+        /// inserts), a new one for the same integration.
+        /// </summary>
+        private static IntegrationExecutionHist UnsavedExecutionHist(IntegrationExecutionHist integrationExecutionHistItem)
+        {
+            if (integrationExecutionHistItem.IsNew)
+                return integrationExecutionHistItem;
+            var nextItem = IntegrationExecutionHist.NewIntegrationExecutionHist(null);
+            nextItem.IntegrationID = integrationExecutionHistItem.IntegrationID;
+            return nextItem;
+        }
+
+        /// <summary>
         /// Failed import list.
         /// </summary>
         /// <param name="integrationExecutionHistItem"></param>
@@ -1222,12 +1234,7 @@ namespace FASTER.Business.CFI
             try
             {
                 // Marks the history item Failed; after an earlier save of the run it is a new row.
-                if (!integrationExecutionHistItem.IsNew)
-                {
-                    var integrationID = integrationExecutionHistItem.IntegrationID;
-                    integrationExecutionHistItem = IntegrationExecutionHist.NewIntegrationExecutionHist(null);
-                    integrationExecutionHistItem.IntegrationID = integrationID;
-                }
+                integrationExecutionHistItem = UnsavedExecutionHist(integrationExecutionHistItem);
                 integrationExecutionHistItem.IntegrationExecutionStatusID =
                 Convert.ToInt32(IntegrationExecutionStatus.Failed);
 
