@@ -121,7 +121,7 @@ namespace FASTER.Tests
             string clean = Path.Combine(ServerFolder("sftp"), prefix + "1.csv"), withError = Path.Combine(ServerFolder("sftp"), prefix + "2.csv");
             Directory.CreateDirectory(root);
             File.WriteAllLines(clean, new[] { FuelImportTests.Line(1001, sitePump, "12.5") });
-            File.WriteAllLines(withError, new[] { FuelImportTests.Line(1002, sitePump, "500") });
+            File.WriteAllLines(withError, new[] { FuelImportTests.Line(1002, sitePump, "10"), FuelImportTests.Line(1003, sitePump, "500") });
             FuelSettings("sftp", true, _servers.Password, sitePump.VendorID, prefix, root);
 
             try
