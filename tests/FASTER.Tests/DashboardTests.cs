@@ -182,6 +182,26 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void DefaultSettingFetchedAloneIsChanged()
+        {
+            Scalar("DELETE FROM dashboard.KpiDefaultSettings WHERE KpiID = @p_0 AND KpiSettingsID = @p_1", (int)Kpi.Vendors, (int)KpiSetting.TimeFrame);
+            var setting = KpiDefaultSettings.NewKpiDefaultSettings();
+            setting.KpiID = (int)Kpi.Vendors;
+            setting.KpiSettingsID = (int)KpiSetting.TimeFrame;
+            setting.Value = "30";
+            setting.Type = "Int";
+            setting.Save();
+
+            var fetched = KpiDefaultSettings.Get((int)Kpi.Vendors, (int)KpiSetting.TimeFrame);
+            fetched.Value = "60";
+            fetched.Save();
+            var saved = KpiDefaultSettings.Get((int)Kpi.Vendors, (int)KpiSetting.TimeFrame);
+            Assert.Equal("60", saved.Value);
+            saved.Delete();
+            saved.Save();
+        }
+
+        [Fact]
         public void EveryIndicatorHasDefaultsAndUtilizationRunsWithItsOwn()
         {
             Assert.All(Enum.GetValues(typeof(Kpi)).Cast<Kpi>(), kpi => Assert.True(KpiDefaultSettingsInfo.IsKpiExists((int)kpi)));

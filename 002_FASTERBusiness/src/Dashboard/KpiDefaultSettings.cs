@@ -203,9 +203,6 @@ namespace FASTER.Business.Dashboard
                          if (dr.Read())
                          {
                              Fetch(dr);
-                             // The fetched object is marked as a child after loading, so a
-                             // standalone Save on it goes through the parent's rules.
-                             MarkAsChild();
                          }
                          else
                              throw new DataPortalException(ExceptionResources.KpiDefaultSettingsGet, this);
