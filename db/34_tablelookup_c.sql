@@ -767,22 +767,22 @@ BEGIN
 END //
 
 CREATE PROCEDURE TLRepairGroupInsert(
-    IN p_Group VARCHAR(10), IN p_GroupDesc VARCHAR(60), IN p_IsObsolete BOOLEAN, IN p_IsDefault BOOLEAN, IN p_RepairCategoryID INT,
-    OUT p_RepairGroupID INT)
+    IN p_Group VARCHAR(10), IN p_GroupDesc VARCHAR(60), IN p_IsObsolete BOOLEAN, IN p_IsDefault BOOLEAN, IN p_IsBillable BOOLEAN,
+    IN p_RepairCategoryID INT, OUT p_RepairGroupID INT)
 BEGIN
     SET p_RepairGroupID = (SELECT COALESCE(MAX(RepairGroupID), 0) + 1 FROM faster.TLRepairGroup);
-    INSERT INTO faster.TLRepairGroup (RepairGroupID, `Group`, GroupDesc, IsObsolete, IsDefault, RepairCategoryID)
-    VALUES (p_RepairGroupID, p_Group, p_GroupDesc, COALESCE(p_IsObsolete, 0), COALESCE(p_IsDefault, 0),
+    INSERT INTO faster.TLRepairGroup (RepairGroupID, `Group`, GroupDesc, IsObsolete, IsDefault, IsBillable, RepairCategoryID)
+    VALUES (p_RepairGroupID, p_Group, p_GroupDesc, COALESCE(p_IsObsolete, 0), COALESCE(p_IsDefault, 0), COALESCE(p_IsBillable, 0),
         COALESCE(NULLIF(p_RepairCategoryID, 0), 1));
 END //
 
 CREATE PROCEDURE TLRepairGroupUpdate(
-    IN p_Group VARCHAR(10), IN p_GroupDesc VARCHAR(60), IN p_IsObsolete BOOLEAN, IN p_IsDefault BOOLEAN, IN p_RepairCategoryID INT,
-    IN p_RepairGroupID INT)
+    IN p_Group VARCHAR(10), IN p_GroupDesc VARCHAR(60), IN p_IsObsolete BOOLEAN, IN p_IsDefault BOOLEAN, IN p_IsBillable BOOLEAN,
+    IN p_RepairCategoryID INT, IN p_RepairGroupID INT)
 BEGIN
     UPDATE faster.TLRepairGroup
        SET `Group` = p_Group, GroupDesc = p_GroupDesc, IsObsolete = COALESCE(p_IsObsolete, 0), IsDefault = COALESCE(p_IsDefault, 0),
-           RepairCategoryID = COALESCE(NULLIF(p_RepairCategoryID, 0), 1)
+           IsBillable = COALESCE(p_IsBillable, 0), RepairCategoryID = COALESCE(NULLIF(p_RepairCategoryID, 0), 1)
      WHERE RepairGroupID = p_RepairGroupID;
 END //
 

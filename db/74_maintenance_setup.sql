@@ -717,6 +717,7 @@ USE faster;
 
 ALTER TABLE TLRepairGroup ADD COLUMN IF NOT EXISTS IsDefault BOOLEAN NOT NULL DEFAULT 0;
 ALTER TABLE TLRepairGroup ADD COLUMN IF NOT EXISTS RepairCategoryID INT NOT NULL DEFAULT 1;
+ALTER TABLE TLRepairGroup ADD COLUMN IF NOT EXISTS IsBillable BOOLEAN NOT NULL DEFAULT 0;
 ALTER TABLE TLRepairAction ADD COLUMN IF NOT EXISTS IsDefault BOOLEAN NOT NULL DEFAULT 0;
 ALTER TABLE TLRepairGroupComponent ADD COLUMN IF NOT EXISTS AssetWarrantyTypeID INT NULL;
 
@@ -752,7 +753,7 @@ CREATE PROCEDURE IF NOT EXISTS TLRepairGroupGet(
     IN p_RepairGroupID INT, IN p_Group VARCHAR(10), IN p_GroupDesc VARCHAR(60), IN p_RepairCategoryID INT,
     IN p_IsExactMatch BOOLEAN, IN p_IsObsolete BOOLEAN)
 BEGIN
-    SELECT g.RepairGroupID, g.`Group`, g.GroupDesc, g.IsObsolete, g.IsDefault, g.RepairCategoryID, c.Category
+    SELECT g.RepairGroupID, g.`Group`, g.GroupDesc, g.IsObsolete, g.IsDefault, g.IsBillable, g.RepairCategoryID, c.Category
       FROM faster.TLRepairGroup g
       LEFT JOIN faster.IXLATORepairCategory c ON c.RepairCategoryID = g.RepairCategoryID
      WHERE (p_RepairGroupID IS NULL OR g.RepairGroupID = p_RepairGroupID)

@@ -335,6 +335,22 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void RepairGroupKeepsItsBillableFlag()
+        {
+            var group = TLRepairGroup.NewTLRepairGroup();
+            group.Group = Code(3);
+            group.GroupDesc = "Group " + Code(8);
+            group.RepairCategoryID = 1;
+            group.IsBillable = true;
+            group = group.Save();
+            Assert.True(TLRepairGroup.Get(group.RepairGroupID).IsBillable);
+
+            group.IsBillable = false;
+            group.Save();
+            Assert.False(TLRepairGroup.Get(group.RepairGroupID).IsBillable);
+        }
+
+        [Fact]
         public void RepairGroupKeepsItsComponents()
         {
             var group = TLRepairGroup.NewTLRepairGroup();

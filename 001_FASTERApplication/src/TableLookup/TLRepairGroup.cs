@@ -325,6 +325,7 @@ namespace FASTER.Application.TableLookup
 			this.LoadProperty(IsObsoleteProperty, rdr.GetBoolean("IsObsolete"));
 			this.LoadProperty(RepairCategoryIDProperty, rdr.GetInt32("RepairCategoryID"));
 			this.LoadProperty(IsDefaultProperty, rdr.GetBoolean("IsDefault"));
+			this.LoadProperty(IsBillableProperty, rdr.GetBoolean("IsBillable"));
 			// The values as loaded are kept so that CheckUpdate can tell which fields the user
 			// changed.
 			this.LoadProperty(OriginalGroupProperty, this.Group);
@@ -394,6 +395,7 @@ namespace FASTER.Application.TableLookup
 			cmd.Parameters.Add(ctx.CreateParameter("@p_GroupDesc", this.ReadProperty(GroupDescProperty)));
 			cmd.Parameters.Add(ctx.CreateParameter("@p_IsObsolete", this.ReadProperty(IsObsoleteProperty)));
 			cmd.Parameters.Add(ctx.CreateParameter("@p_IsDefault", this.ReadProperty(IsDefaultProperty)));
+			cmd.Parameters.Add(ctx.CreateParameter("@p_IsBillable", this.ReadProperty(IsBillableProperty)));
 			cmd.Parameters.Add(ctx.CreateParameter("@p_RepairCategoryID", this.ReadProperty(RepairCategoryIDProperty)));
 		}
 
