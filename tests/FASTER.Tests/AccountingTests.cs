@@ -204,6 +204,18 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void ElementTypeEditedAtAnEmptyPositionIsAdded()
+        {
+            var active = Active.Get(NewActivity().ActiveID);
+            active.AddOrUpdateActiveElement(1, 1, false, true);
+            active.Save();
+
+            var element = Assert.Single(Active.Get(active.ActiveID).ActiveElementList);
+            Assert.Equal(1, element.Position);
+            Assert.Equal(1, element.AccountElementTypeID);
+        }
+
+        [Fact]
         public void EditOfAStaleChargeElementIsRefused()
         {
             var active = Active.NewActive();

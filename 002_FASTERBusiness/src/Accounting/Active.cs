@@ -483,10 +483,10 @@ namespace FASTER.Business.Accounting
 			ActiveElementList activeElementList = this.ReadProperty(ActiveElementListProperty);
 			// SingleOrDefault throws if two elements of this Active share a position.
 			ActiveElement activeElement = activeElementList.Where(activeElementListItem => activeElementListItem.Position == position && activeElementListItem.ActiveID == this.ReadProperty(ActiveIDProperty)).SingleOrDefault();
-			// A missing element is added only when the type is not being edited; an existing
-			// element being edited gets the new type; in every other case the existing type is
-			// kept and only the obsolete flag changes.
-			if (activeElement == null && !isAccountElementTypeIDEdit)
+			// A missing element is added with the given type; an existing element being edited
+			// gets the new type; otherwise the existing type is kept and only the obsolete flag
+			// changes.
+			if (activeElement == null)
 				AddActiveElement(activeElementList, accountElementTypeID, position);
 			else if (activeElement != null && isAccountElementTypeIDEdit)
 				UpdateActiveElement(activeElementList, activeElement.ActiveElementID, accountElementTypeID, isObsolete);
