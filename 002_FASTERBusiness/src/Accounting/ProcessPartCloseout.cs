@@ -85,9 +85,11 @@ namespace FASTER.Business.Accounting
             #region Server-Side Code
             /// <summary>
             /// The whole closeout runs in one TransactionScope, so a failure or timeout partway
-            /// through the procedure rolls back all of its work.
+            /// through the procedure rolls back all of its work. The scope is given
+            /// TRANSACTION_TIMEOUT rather than the one-minute default, so it does not abort before
+            /// the command's own long timeout (Function.PartCloseOutTimeout) runs out.
             /// </summary>
-            [Transactional(TransactionalTypes.TransactionScope)]
+            [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, GlobalConstants.TRANSACTION_TIMEOUT)]
             protected override void DataPortal_Execute()
             {
                 using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager())
