@@ -63,6 +63,16 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void IncomingAssetIsSavedWithAReplacementMeterTypeItHasNoMeterOf()
+        {
+            var incoming = NewIncoming(true);
+            incoming.AssetReplace.MeterTypeID = 1;
+            incoming = incoming.Save();
+            Assert.True(incoming.AssetIdentification.AssetID > 0);
+            Assert.Null(incoming.AssetReplace.MeterID);
+        }
+
+        [Fact]
         public void AssetIsMadeFromTemplate()
         {
             var template = NewIncoming(false);

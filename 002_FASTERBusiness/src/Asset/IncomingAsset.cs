@@ -402,8 +402,9 @@ namespace FASTER.Business.Asset
                 {
                     // On a new record, meter IDs exist only after the meter list has been
                     // inserted, so the replacement meter's type is resolved to an ID here, between
-                    // the meter insert and the replacement insert.
-                    AssetReplace.MeterID = AssetMeterInfoList.GetInfoList(id).FirstOrDefault(x => x.MeterTypeID == AssetReplace.MeterTypeID).MeterID;
+                    // the meter insert and the replacement insert; with no meter of that type the
+                    // replacement is saved without a meter.
+                    AssetReplace.MeterID = AssetMeterInfoList.GetInfoList(id).FirstOrDefault(x => x.MeterTypeID == AssetReplace.MeterTypeID)?.MeterID;
                 }
 
                 ReadProperty(AssetReplaceProperty).Insert(id);
