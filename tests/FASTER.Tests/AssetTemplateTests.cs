@@ -73,6 +73,14 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void IncomingAssetCustomSpecQuantityAboveTheLimitIsRefused()
+        {
+            var spec = IncomingAssetCustomSpec.NewAssetCustomSpec();
+            spec.CustomSpecQty = 10000m;
+            Assert.Contains(spec.BrokenRulesCollection, r => r.Property == "CustomSpecQty");
+        }
+
+        [Fact]
         public void AssetIsMadeFromTemplate()
         {
             var template = NewIncoming(false);

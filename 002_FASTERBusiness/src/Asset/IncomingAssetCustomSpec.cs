@@ -126,15 +126,9 @@ namespace FASTER.Business.Asset
             BusinessRules.AddRule(new MaxLength(CustomSpecTextProperty, 120));
             BusinessRules.AddRule(new MaxLength(CustomSpecNumberProperty, 120));
             BusinessRules.AddRule(new MaxLength(CustomSpecDescProperty, 500));
-            // This check runs while the rules are being registered, when no property value has
-            // been loaded yet, so the quantity limit is added only if CustomSpecQty already holds
-            // a value at that point.
-            if (ReadProperty(CustomSpecQtyProperty).HasValue)
-            {
-                // Upper bound of 9999.99; the rule sets no lower bound, so negative quantities
-                // pass.
-                BusinessRules.AddRule(new MaxValue<Decimal>(CustomSpecQtyProperty, 9999.99M));
-            }
+            // Upper bound of 9999.99; a null quantity is not range-checked, and the rule sets no
+            // lower bound, so negative quantities pass.
+            BusinessRules.AddRule(new MaxValue<Decimal>(CustomSpecQtyProperty, 9999.99M));
         }
         #endregion
 
