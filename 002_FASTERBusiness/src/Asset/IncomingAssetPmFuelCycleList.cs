@@ -15,14 +15,14 @@ namespace FASTER.Business.Asset
 	{
 		#region New Methods
 		/// <summary>
-		/// Same pattern as the other cycle lists. The assetID argument is ignored, and an item
-		/// whose key equals one already in the list is not added again.
+		/// The assetID argument is ignored. New items all share the default key before they are
+		/// saved, so a new item is added without the Contains check.
 		/// </summary>
 		public void AddPmFuelCycle(int assetID)
 		{
 			IncomingAssetPmFuelCycle vAssetPmFuelCycle = IncomingAssetPmFuelCycle.NewAssetPmFuelCycle();
 
-			if (!Contains(vAssetPmFuelCycle))
+			if (vAssetPmFuelCycle.IsNew || !Contains(vAssetPmFuelCycle))
 			{
 				Add(vAssetPmFuelCycle);
 			}
