@@ -81,6 +81,22 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void IncomingAssetKeepsEveryTireAddedToIt()
+        {
+            var incoming = NewIncoming(true);
+            incoming.AssetTireList.AddTire(0);
+            incoming.AssetTireList.AddTire(0);
+            for (int i = 0; i < 2; i++)
+            {
+                Assert.True(incoming.AssetTireList[i].IsChild);
+                incoming.AssetTireList[i].TireID = 1;
+                incoming.AssetTireList[i].TirePositionID = i + 1;
+            }
+            incoming = incoming.Save();
+            Assert.Equal(2, AssetTireInfoList.GetInfoList(incoming.AssetIdentification.AssetID).Count);
+        }
+
+        [Fact]
         public void AssetIsMadeFromTemplate()
         {
             var template = NewIncoming(false);

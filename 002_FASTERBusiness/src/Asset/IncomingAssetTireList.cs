@@ -17,11 +17,12 @@ namespace FASTER.Business.Asset
         /// <param name="assetID">The asset ID.</param>
         public void AddTire(int assetID)
         {
-            // The assetID argument is not used; the item is a root object created through the data
-            // portal.
-            var item = IncomingAssetTire.NewAssetTire();
-            // The identity check uses AssetTireID, which is 0 for every new tire.
-            if (!this.Contains(item))
+            // The assetID argument is not used; the item is a child object created through the
+            // data portal, saved with the list's parent.
+            var item = IncomingAssetTire.NewChildAssetTire();
+            // The identity check uses AssetTireID, which is 0 for every new tire, so a new tire is
+            // added without the Contains check.
+            if (item.IsNew || !this.Contains(item))
             {
                 this.Add(item);
             }
