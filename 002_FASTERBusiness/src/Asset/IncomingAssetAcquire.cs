@@ -175,6 +175,23 @@ namespace FASTER.Business.Asset
       // instead of inserting.
       MarkAsChild();
       MarkOld();
+      // The row's columns are those of faster.AssetAcquireGet, as AssetAcquire reads them.
+      LoadProperty(AssetIDProperty, rdr.GetInt32("AssetID"));
+      LoadProperty(AcquisitionIDProperty, rdr.GetInt32("AcquisitionID"));
+      LoadProperty(AcquireDateProperty, rdr.GetNullableDateTime("AcquireDate"));
+      LoadProperty(InServiceDateProperty, rdr.GetNullableDateTime("InServiceDate"));
+      LoadProperty(AcquireCostProperty, rdr.GetDecimal("AcquireCost"));
+      LoadProperty(AcquireCapitalizedCostProperty, rdr.GetDecimal("AcquireCapitalizedCost"));
+      LoadProperty(PurchaseOrderIDProperty, rdr.GetNullableInt32("PurchaseOrderID"));
+      LoadProperty(PurchaseOrderNumberProperty, rdr.GetNullableString("PurchaseOrderNumber"));
+      LoadProperty(PurchaseOrderDescProperty, rdr.GetNullableString("PurchaseOrderDesc"));
+      LoadProperty(AcquireTitleProperty, rdr.GetNullableString("AcquireTitle"));
+      LoadProperty(AcquireTypeIDProperty, rdr.GetNullableInt32("AcquireTypeID"));
+      LoadProperty(AcquireTypeProperty, rdr.GetNullableString("AcquireType"));
+      LoadProperty(VendorIDProperty, rdr.GetNullableInt32("AcquireVendorID"));
+      LoadProperty(VendorNameProperty, rdr.GetNullableString("VendorName"));
+      LoadProperty(VendorCodeProperty, rdr.GetNullableString("VendorCode"));
+      LoadProperty(AcquisitionNumberProperty, rdr.GetNullableString("AcquisitionNumber"));
     }
     #endregion
 
