@@ -824,13 +824,16 @@ BEGIN
     VALUES (p_AssetID, p_FuelID, COALESCE(p_FuelCapacity, 0), p_FuelUnitID, p_HistoryQtyReference);
 END //
 
+-- The row of the original fuel and of the original asset when one is given, moved to the asset
+-- and fuel sent.
 CREATE PROCEDURE AssetFuelUpdate(IN p_AssetID INT, IN p_FuelID INT, IN p_FuelCapacity DECIMAL(18,2), IN p_FuelUnitID INT,
-    IN p_HistoryQtyReference SMALLINT, IN p_OriginalFuelID INT)
+    IN p_HistoryQtyReference SMALLINT, IN p_OriginalFuelID INT, IN p_OriginalAssetID INT)
 BEGIN
     UPDATE asset.Fuel
-       SET FuelID = p_FuelID, FuelCapacity = COALESCE(p_FuelCapacity, 0), FuelUnitID = p_FuelUnitID,
+       SET AssetID = p_AssetID, FuelID = p_FuelID, FuelCapacity = COALESCE(p_FuelCapacity, 0),
+           FuelUnitID = p_FuelUnitID,
            HistoryQtyReference = p_HistoryQtyReference
-     WHERE AssetID = p_AssetID AND FuelID = p_OriginalFuelID;
+     WHERE AssetID = COALESCE(p_OriginalAssetID, p_AssetID) AND FuelID = p_OriginalFuelID;
 END //
 
 CREATE PROCEDURE AssetFuelDelete(IN p_AssetID INT, IN p_FuelID INT)

@@ -50,6 +50,23 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void TemplateFuelIsMovedToAnotherAsset()
+        {
+            var fuel = AssetTemplateFuel.NewAssetFuel();
+            fuel.AssetID = NewAsset().AssetID;
+            fuel.FuelID = 1;
+            fuel.FuelCapacity = 20m;
+            fuel.Save();
+
+            fuel = AssetTemplateFuel.Get(fuel.AssetID, 1);
+            int otherAssetID = NewAsset().AssetID;
+            fuel.AssetID = otherAssetID;
+            fuel.Save();
+
+            Assert.Equal(20m, AssetTemplateFuel.Get(otherAssetID, 1).FuelCapacity);
+        }
+
+        [Fact]
         public void IncomingAssetGoesLiveAndIsNoTemplate()
         {
             var incoming = NewIncoming(true).Save();

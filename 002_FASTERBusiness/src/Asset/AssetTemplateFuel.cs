@@ -301,9 +301,10 @@ namespace FASTER.Business.Asset
 				using (var cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.AssetFuelUpdate"))
 				{
 					SetValues(ctx, cmd);
-					// Sends the fuel ID as last loaded so the procedure can find the row even when
-					// FuelID has been changed; there is no original asset ID parameter.
+					// Sends the asset and fuel IDs as last loaded so the procedure can find the row
+					// even when AssetID or FuelID has been changed.
 					cmd.Parameters.Add(ctx.CreateParameter("@p_OriginalFuelID", ReadProperty(OriginalFuelIDProperty)));
+					cmd.Parameters.Add(ctx.CreateParameter("@p_OriginalAssetID", ReadProperty(OriginalAssetIDProperty)));
 					Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.AssetFuelUpdate, this);
 					LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
 					LoadProperty(OriginalFuelIDProperty, ReadProperty(FuelIDProperty));
