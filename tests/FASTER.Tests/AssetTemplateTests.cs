@@ -67,6 +67,23 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void TemplateMeterIsSavedTwiceAfterItsFetch()
+        {
+            var meter = AssetTemplateMeter.NewAssetMeter();
+            meter.AssetID = NewAsset().AssetID;
+            meter.MeterTypeID = 2;
+            meter.Digit = 6;
+            meter = AssetTemplateMeter.Get(meter.Save().AssetMeterID);
+
+            meter.Digit = 7;
+            meter = meter.Save();
+            meter.Digit = 8;
+            meter = meter.Save();
+
+            Assert.Equal(8, AssetTemplateMeter.Get(meter.AssetMeterID).Digit);
+        }
+
+        [Fact]
         public void IncomingAssetGoesLiveAndIsNoTemplate()
         {
             var incoming = NewIncoming(true).Save();

@@ -275,8 +275,13 @@ namespace FASTER.Business.Asset
             LoadProperty(IsRequiredFuelProperty, rdr.GetBoolean("IsRequiredFuel"));
             LoadProperty(IsRequiredTelematicsProperty, rdr.GetBoolean("IsRequiredTelematics"));
             LoadProperty(ValidateOnImportProperty, rdr.GetBoolean("ValidateOnImport"));
-            // The checksum is taken after the four flags, as insert and update take it, so a
-            // freshly saved object and one fetched from the database agree.
+            LoadProperty(CreatedUserIDProperty, rdr.GetInt32("CreatedUserID"));
+            LoadProperty(ModifiedUserIDProperty, rdr.GetInt32("ModifiedUserID"));
+            LoadProperty(CreatedDateProperty, rdr.GetDateTime("CreatedDate"));
+            LoadProperty(ModifiedDateProperty, rdr.GetDateTime("ModifiedDate"));
+            // The checksum is taken after the four flags and the created and modified stamps, as
+            // insert and update take it, so a freshly saved object and one fetched from the
+            // database agree.
             LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
         }
 
