@@ -688,15 +688,16 @@ BEGIN
     VALUES (p_AssetPmID, p_FuelID, p_PmLength, p_PmPrevious, p_PmNext, COALESCE(p_IsPmFuelCycleDue, 0));
 END //
 
--- A rolled-on or edited fuel cycle (its due flag as the fuelings or the PM repair left it).
+-- A rolled-on or edited fuel cycle (its due flag as the fuelings or the PM repair left it),
+-- found by its original schedule and fuel when they are given (then moved to the ones sent).
 CREATE PROCEDURE AssetPmFuelCycleUpdate(
     IN p_AssetPmID INT, IN p_AssetID INT, IN p_FuelID INT, IN p_PmLength INT, IN p_PmPrevious INT, IN p_PmNext INT,
-    IN p_IsPmFuelCycleDue BOOLEAN, IN p_ContextInfo VARCHAR(100))
+    IN p_IsPmFuelCycleDue BOOLEAN, IN p_ContextInfo VARCHAR(100), IN p_OriginalAssetPmID INT, IN p_OriginalFuelID INT)
 BEGIN
     UPDATE asset.PmFuelCycle
-       SET PmFuelLength = p_PmLength, PmFuelPrevious = p_PmPrevious, PmFuelNext = p_PmNext,
-           IsPmFuelCycleDue = COALESCE(p_IsPmFuelCycleDue, 0)
-     WHERE AssetPmID = p_AssetPmID AND FuelID = p_FuelID;
+       SET AssetPmID = p_AssetPmID, FuelID = p_FuelID, PmFuelLength = p_PmLength, PmFuelPrevious = p_PmPrevious,
+           PmFuelNext = p_PmNext, IsPmFuelCycleDue = COALESCE(p_IsPmFuelCycleDue, 0)
+     WHERE AssetPmID = COALESCE(p_OriginalAssetPmID, p_AssetPmID) AND FuelID = COALESCE(p_OriginalFuelID, p_FuelID);
 END //
 
 CREATE PROCEDURE AssetPmFuelCycleDelete(IN p_AssetPmID INT, IN p_AssetID INT, IN p_FuelID INT, IN p_ContextInfo VARCHAR(100))

@@ -84,6 +84,24 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void TemplatePmFuelCycleIsMovedToAnotherFuel()
+        {
+            var pm = AssetPm.NewAssetPm();
+            pm.AssetID = NewAsset().AssetID;
+            pm.Pm = "A";
+            pm.FuelID = 1;
+            pm.PmPrevious = 0;
+            pm.PmLength = 20;
+            pm = pm.Save();
+
+            var cycle = AssetTemplatePmFuelCycle.GetFuelCycle(pm.AssetPmID, pm.AssetID, 1);
+            cycle.FuelID = 2;
+            cycle.Save();
+
+            Assert.Equal(20, AssetTemplatePmFuelCycle.GetFuelCycle(pm.AssetPmID, pm.AssetID, 2).PmLength);
+        }
+
+        [Fact]
         public void IncomingAssetGoesLiveAndIsNoTemplate()
         {
             var incoming = NewIncoming(true).Save();

@@ -298,9 +298,9 @@ namespace FASTER.Business.Asset
         {
             using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager(null))
             {
-                // Concurrency is checked against the key values now held; if the key was edited,
-                // the lookup uses the new key, not the stored one.
-                CheckConcurrency(ReadProperty(AssetPmIDProperty), ReadProperty(AssetIDProperty), ReadProperty(FuelIDProperty));
+                // Concurrency is checked against the key values as loaded, so an edited key still
+                // finds the stored row.
+                CheckConcurrency(ReadProperty(OriginalAssetPmIDProperty), ReadProperty(OriginalAssetIDProperty), ReadProperty(OriginalFuelIDProperty));
                 // A duplicate check runs only when part of the key changed, since an unchanged key
                 // would always find its own row.
                 CheckUpdate(ReadProperty(AssetPmIDProperty), ReadProperty(AssetIDProperty), ReadProperty(FuelIDProperty));
@@ -308,6 +308,9 @@ namespace FASTER.Business.Asset
                 using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.AssetPmFuelCycleUpdate"))
                 {
                     SetValues(ctx, cmd);
+                    // The loaded key lets the procedure find the row while the new key is written.
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_OriginalAssetPmID", ReadProperty(OriginalAssetPmIDProperty)));
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_OriginalFuelID", ReadProperty(OriginalFuelIDProperty)));
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true,
                                                ExceptionResources.AssetPmFuelCycleUpdate, this);
@@ -322,8 +325,8 @@ namespace FASTER.Business.Asset
         [Transactional(TransactionalTypes.TransactionScope)]
         protected override void DataPortal_DeleteSelf()
         {
-            // Self-deletion reuses the criteria delete with the object's current key values.
-            DataPortal_Delete(new CriteriaFuel(ReadProperty(AssetPmIDProperty), ReadProperty(AssetIDProperty), ReadProperty(FuelIDProperty)));
+            // Self-deletion reuses the criteria delete with the key values as loaded.
+            DataPortal_Delete(new CriteriaFuel(ReadProperty(OriginalAssetPmIDProperty), ReadProperty(OriginalAssetIDProperty), ReadProperty(OriginalFuelIDProperty)));
         }
 
         /// <summary>
