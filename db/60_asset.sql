@@ -562,18 +562,20 @@ BEGIN
         COALESCE(p_SalvageRate, 0), p_UsefulLife, p_MeterID);
 END //
 
+-- The row of the original asset when one is given, moved to the asset sent.
 CREATE PROCEDURE AssetReplaceUpdate(
     IN p_AssetID INT, IN p_ConditionFactor DECIMAL(18,4), IN p_DeprecLifeExpect INT, IN p_ExpireDate DATETIME,
     IN p_InflationRate DECIMAL(18,4), IN p_ReplaceCollected DECIMAL(18,2), IN p_ReplaceFundID INT, IN p_ReplaceGroupID INT,
     IN p_ResidualValue DECIMAL(18,2), IN p_SalvageRate DECIMAL(18,4), IN p_UsefulLife INT, IN p_ContextInfo VARCHAR(100),
-    IN p_MeterID INT)
+    IN p_MeterID INT, IN p_OriginalAssetID INT)
 BEGIN
     UPDATE asset.Replace
-       SET ConditionFactor = COALESCE(p_ConditionFactor, 0), DeprecLifeExpect = p_DeprecLifeExpect, ExpireDate = p_ExpireDate,
+       SET AssetID = p_AssetID, ConditionFactor = COALESCE(p_ConditionFactor, 0), DeprecLifeExpect = p_DeprecLifeExpect,
+           ExpireDate = p_ExpireDate,
            InflationRate = COALESCE(p_InflationRate, 0), ReplaceCollected = COALESCE(p_ReplaceCollected, 0),
            ReplaceFundID = p_ReplaceFundID, ReplaceGroupID = p_ReplaceGroupID, ResidualValue = COALESCE(p_ResidualValue, 0),
            SalvageRate = COALESCE(p_SalvageRate, 0), UsefulLife = p_UsefulLife, MeterID = p_MeterID
-     WHERE AssetID = p_AssetID;
+     WHERE AssetID = COALESCE(p_OriginalAssetID, p_AssetID);
 END //
 
 CREATE PROCEDURE AssetReplaceDelete(IN p_AssetID INT, IN p_ContextInfo VARCHAR(100))

@@ -102,6 +102,24 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void TemplateReplaceIsMovedToAnotherAsset()
+        {
+            // Each new asset has its replacement row; the other asset's is taken off first.
+            int assetID = NewAsset().AssetID;
+            int otherAssetID = NewAsset().AssetID;
+            var other = AssetTemplateReplace.Get(otherAssetID);
+            other.Delete();
+            other.Save();
+
+            var replace = AssetTemplateReplace.Get(assetID);
+            replace.AssetID = otherAssetID;
+            replace.UsefulLife = 60;
+            replace.Save();
+
+            Assert.Equal(60, AssetTemplateReplace.Get(otherAssetID).UsefulLife);
+        }
+
+        [Fact]
         public void IncomingAssetGoesLiveAndIsNoTemplate()
         {
             var incoming = NewIncoming(true).Save();

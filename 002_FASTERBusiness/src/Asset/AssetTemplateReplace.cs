@@ -486,9 +486,9 @@ namespace FASTER.Business.Asset
         {
             using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager(null))
             {                
-                // Concurrency is checked against the stored row before any write; if it throws,
-                // the update command is never run.
-                this.CheckConcurrency(ReadProperty(AssetIDProperty));
+                // Concurrency is checked against the stored row, found by the AssetID as loaded,
+                // before any write; if it throws, the update command is never run.
+                this.CheckConcurrency(ReadProperty(OriginalAssetIDProperty));
                 // Passes the current AssetID, which may differ from OriginalAssetID when the key
                 // was edited.
                 this.CheckUpdate(ReadProperty(AssetIDProperty));
@@ -500,7 +500,8 @@ namespace FASTER.Business.Asset
                     // Only the update procedure takes a meter parameter; the insert sends just the
                     // shared values from SetValues.
                     cmd.Parameters.Add(ctx.CreateParameter("@p_MeterID", ReadProperty(MeterIDProperty)));
-
+                    // The AssetID as loaded finds the row when AssetID has been edited.
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_OriginalAssetID", ReadProperty(OriginalAssetIDProperty)));
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.AssetReplaceUpdate, this);
                     LoadProperty(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
@@ -545,9 +546,9 @@ namespace FASTER.Business.Asset
         [Transactional(TransactionalTypes.TransactionScope)]
         protected override void DataPortal_DeleteSelf()
         {
-            // Deletes by the current AssetID, which goes through the same concurrency check as a
+            // Deletes by the AssetID as loaded, which goes through the same concurrency check as a
             // keyed delete.
-            this.DataPortal_Delete(ReadProperty(AssetIDProperty));
+            this.DataPortal_Delete(ReadProperty(OriginalAssetIDProperty));
         }
 
         /// <summary>
