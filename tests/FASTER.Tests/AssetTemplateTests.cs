@@ -1,4 +1,5 @@
 using System;
+using Csla;
 using FASTER.Application.Common;
 using FASTER.Business.Asset;
 using FASTER.BusinessInfo.Asset;
@@ -117,6 +118,18 @@ namespace FASTER.Tests
             replace.Save();
 
             Assert.Equal(60, AssetTemplateReplace.Get(otherAssetID).UsefulLife);
+        }
+
+        [Fact]
+        public void TemplateWarrantyWithoutATermIsRefused()
+        {
+            var warranty = AssetTemplateWarranty.NewAssetWarranty();
+            warranty.AssetID = NewAsset().AssetID;
+            warranty.AssetWarrantyTypeID = 1;
+            warranty.AssetWarrantyCategoryID = 1;
+
+            var ex = Assert.Throws<DataPortalException>(() => warranty.Save());
+            Assert.Equal(ExceptionResources.AssetWarrantyNew, ex.BusinessException.Message);
         }
 
         [Fact]

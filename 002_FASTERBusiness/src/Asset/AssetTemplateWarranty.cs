@@ -333,7 +333,7 @@ namespace FASTER.Business.Asset
 
                 // The meter cycle takes precedence: when both AssetMeterID and DateCycleID are
                 // set, only the meter procedure runs and the date cycle values are not sent. When
-                // neither is set, no insert runs, yet the checksum below is still loaded.
+                // neither is set, the insert is refused.
                 if (ReadProperty<int?>(AssetMeterIDProperty) != null)
                 {
                     using (CommandWrapper cmd = ctx.CreateCommand(System.Data.CommandType.StoredProcedure,
@@ -379,6 +379,8 @@ namespace FASTER.Business.Asset
                         LoadProperty<int>(AssetWarrantyIDProperty, (int)cmd.Parameters["@p_AssetWarrantyID"].Value);
                     }
                 }
+                else
+                    throw new DataPortalException(ExceptionResources.AssetWarrantyNew, this);
 
                 LoadProperty<int>(OriginalAssetWarrantyCategoryIDProperty, ReadProperty(AssetWarrantyCategoryIDProperty));
                 LoadProperty<int>(OriginalAssetWarrantyTypeIDProperty, ReadProperty(AssetWarrantyTypeIDProperty));
