@@ -133,6 +133,23 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void TemplateWarrantyIsSavedAgainAfterItsInsert()
+        {
+            var warranty = AssetTemplateWarranty.NewAssetWarranty();
+            warranty.AssetID = NewAsset().AssetID;
+            warranty.AssetWarrantyTypeID = 1;
+            warranty.AssetWarrantyCategoryID = 1;
+            warranty.DateCycleID = 1003;
+            warranty.WarrantyLength = 3;
+            warranty = warranty.Save();
+
+            warranty.AssetWarrantyCost = 1500m;
+            warranty.Save();
+
+            Assert.Equal(1500m, AssetTemplateWarranty.Get(warranty.AssetWarrantyID).AssetWarrantyCost);
+        }
+
+        [Fact]
         public void IncomingAssetGoesLiveAndIsNoTemplate()
         {
             var incoming = NewIncoming(true).Save();

@@ -385,9 +385,9 @@ namespace FASTER.Business.Asset
                 LoadProperty<int>(OriginalAssetWarrantyCategoryIDProperty, ReadProperty(AssetWarrantyCategoryIDProperty));
                 LoadProperty<int>(OriginalAssetWarrantyTypeIDProperty, ReadProperty(AssetWarrantyTypeIDProperty));
                 LoadProperty<int>(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
-                // Recomputed after the new ID is loaded so a later update or delete matches the
-                // checksum of the row as re-fetched.
-                LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
+                // Taken from a fetch of the new row, so the cycle fields a fetch never loads stay
+                // out of it and a later update or delete matches the row as re-fetched.
+                LoadProperty<uint>(Crc32Property, Get(ReadProperty<int>(AssetWarrantyIDProperty)).Crc32);
                 
             }
         }
@@ -428,9 +428,9 @@ namespace FASTER.Business.Asset
                     LoadProperty<int>(OriginalAssetWarrantyCategoryIDProperty, ReadProperty(AssetWarrantyCategoryIDProperty));
                     LoadProperty<int>(OriginalAssetWarrantyTypeIDProperty, ReadProperty(AssetWarrantyTypeIDProperty));
                     LoadProperty<int>(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
-                    // Refreshed so a second save on this same instance passes CheckConcurrency
-                    // against the row it just wrote.
-                    LoadProperty<uint>(Crc32Property, Function.GetChecksum(FieldManager));
+                    // Refreshed from the row just written, as a fetch reads it, so a second save on
+                    // this same instance passes CheckConcurrency.
+                    LoadProperty<uint>(Crc32Property, Get(ReadProperty<int>(AssetWarrantyIDProperty)).Crc32);
                 }
             }
             
