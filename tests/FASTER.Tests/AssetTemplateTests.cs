@@ -150,6 +150,18 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void TemplateCustomSpecQuantityAboveItsLimitIsRefused()
+        {
+            // A new spec starts without a quantity; one entered later is still held to 9999.99999.
+            var spec = AssetTemplateCustomSpec.NewAssetCustomSpec();
+            spec.CustomSpecText = "Tank " + Code(4);
+            spec.CustomSpecQty = 10000m;
+            Assert.False(spec.IsValid);
+            spec.CustomSpecQty = 9999.99999m;
+            Assert.True(spec.IsValid);
+        }
+
+        [Fact]
         public void IncomingAssetGoesLiveAndIsNoTemplate()
         {
             var incoming = NewIncoming(true).Save();

@@ -117,14 +117,9 @@ namespace FASTER.Business.Asset
             BusinessRules.AddRule(new MaxLength(CustomSpecTextProperty, 120));
             BusinessRules.AddRule(new MaxLength(CustomSpecNumberProperty, 50));
             BusinessRules.AddRule(new MaxLength(CustomSpecDescProperty, 500));
-            // This rule is added only when a quantity is already present when rules are set up. A
-            // null quantity means no upper limit is registered.
-            if (ReadProperty(CustomSpecQtyProperty).HasValue)
-            {
-                // The limit 9999.99999 allows four digits before the decimal point and five after
-                // it.
-                BusinessRules.AddRule(new MaxValue<decimal>(CustomSpecQtyProperty, 9999.99999M));
-            }
+            // The limit 9999.99999 allows four digits before the decimal point and five after it;
+            // an empty quantity is not range-checked.
+            BusinessRules.AddRule(new MaxValue<decimal>(CustomSpecQtyProperty, 9999.99999M));
         }
 
         #endregion Business Methods
