@@ -635,9 +635,10 @@ BEGIN
     SELECT VeuEmailNotificationID, PersonID FROM accounting.VeuEmailNotification WHERE VeuEmailNotificationID = p_VeuEmailNotificationID;
 END //
 
-CREATE PROCEDURE VeuEmailNotificationListInsert(IN p_PersonID INT)
+CREATE PROCEDURE VeuEmailNotificationListInsert(IN p_PersonID INT, OUT p_VeuEmailNotificationID INT)
 BEGIN
     INSERT INTO accounting.VeuEmailNotification (PersonID) VALUES (p_PersonID);
+    SET p_VeuEmailNotificationID = LAST_INSERT_ID();
 END //
 
 CREATE PROCEDURE VeuEmailNotificationListDelete(IN p_VeuEmailNotificationID INT)

@@ -596,6 +596,31 @@ namespace FASTER.Tests
             Assert.Equal(string.Format(StringResources.EntityNotExist, "VEUEmailNotification"), ex.BusinessException.Message);
         }
 
+        [Fact]
+        public void VeuRecipientIsStoredOnceAndRemovedAfterItsSave()
+        {
+            var personID = Convert.ToInt32(Scalar("INSERT INTO faster.Person (FirstName, LastName) VALUES ('Veu', @p_0); SELECT LAST_INSERT_ID();", Code(8)));
+            var schedule = VeuAnalysisSchedule.Get();
+            if (schedule.VeuAnalysisSettingsID == 0)
+            {
+                schedule = VeuAnalysisSchedule.NewVeuAnalysisSchedule();
+            }
+            schedule.VeuBasedOn = "Meter";
+            schedule.NextRunDateTime = new DateTime(2030, 1, 1, 6, 0, 0);
+            schedule.EmailFrom = "veu-" + Code(6) + "@example.org";
+            schedule.VeuEmailNotificationList.AddVeuEmailNotification(personID);
+            schedule = schedule.Save();
+
+            // The same schedule saved again keeps one row for the recipient, who can then be taken off.
+            schedule.NextRunDateTime = new DateTime(2031, 1, 1, 6, 0, 0);
+            schedule = schedule.Save();
+            Assert.Equal(1, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM accounting.VeuEmailNotification WHERE PersonID = @p_0", personID)));
+            var added = schedule.VeuEmailNotificationList.Single(n => n.PersonID == personID);
+            schedule.VeuEmailNotificationList.RemoveVeuEmailNotification(added.VeuEmailNotificationID);
+            schedule.Save();
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM accounting.VeuEmailNotification WHERE PersonID = @p_0", personID)));
+        }
+
         /// <summary>An open final parts invoice of the vendor, on the purchase order or the card given.</summary>
         private static Business.Part.Invoice NewPartsInvoice(int vendorID, int? purchaseOrderID, int? creditCardID)
         {

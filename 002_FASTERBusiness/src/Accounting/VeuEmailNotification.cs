@@ -87,8 +87,8 @@ namespace FASTER.Business.Accounting
         }
 
         /// <summary>
-        /// Takes the person as an argument and sends only that; the new row's identifier is not
-        /// read back into this item.
+        /// Takes the person as an argument and sends only that; the new row's identifier is read
+        /// back into this item, which is then saved, so a later update does not insert it again.
         /// </summary>
         internal void Insert(int personID)
         {
@@ -97,7 +97,10 @@ namespace FASTER.Business.Accounting
                 using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "Accounting.VeuEmailNotificationListInsert"))
                 {
                     cmd.Parameters.Add(ctx.CreateParameter("@p_PersonID", personID));
+                    cmd.Parameters.Add(ctx.CreateOutParameter("@p_VeuEmailNotificationID", DbType.Int32));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.VEUEmailNotificationNew, this);
+                    VeuEmailNotificationID = (int)cmd.Parameters["@p_VeuEmailNotificationID"].Value;
+                    MarkOld();
                 }
             }
         }
