@@ -139,6 +139,23 @@ namespace FASTER.Tests
             Assert.Throws<ValidationException>(() => tooLong.Save());
         }
 
+        [Fact]
+        public void AcquireGivenAnotherTypeIsSavedTwice()
+        {
+            var asset = NewAsset();
+            var acquireType = FASTER.Application.TableLookup.TLAcquireType.NewTLAcquireType();
+            acquireType.AcquireType = "Lease " + Code(8);
+            acquireType = acquireType.Save();
+            var acquire = AssetAcquire.Get(asset.AssetID);
+            acquire.AcquireTypeID = acquireType.AcquireTypeID;
+            acquire = acquire.Save();
+
+            // Saved again from the same object, whose acquire type text the first save left as read.
+            acquire.AcquireCost = 12000m;
+            acquire.Save();
+            Assert.Equal(12000m, AssetAcquire.Get(asset.AssetID).AcquireCost);
+        }
+
         [Theory]
         [InlineData(12000, 10000, 11000, 13000)]
         [InlineData(10000, 10000, 8000, 8000)]

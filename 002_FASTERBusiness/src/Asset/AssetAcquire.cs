@@ -555,8 +555,8 @@ namespace FASTER.Business.Asset
             LoadProperty(AcquisitionStatusIDProperty, rdr.GetNullableInt32("AcquisitionStatusID"));
             LoadProperty(AcquisitionNumberProperty, rdr.GetNullableString("AcquisitionNumber"));
             LoadProperty(ReplacedAssetNumberProperty, rdr.GetNullableString("ReplacedAssetNumber"));
-            // The checksum is computed from FieldManager after every field is loaded, as it is after a
-            // save, so CheckConcurrency compares like with like.
+            // The checksum is computed from FieldManager after every field is loaded; a save takes
+            // it from this same read, so CheckConcurrency compares like with like.
             LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 
         }
@@ -576,7 +576,9 @@ namespace FASTER.Business.Asset
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), false,
                         ExceptionResources.AssetAcquireNew, this);
                 
-                    LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+                    // Taken from the stored row, as CheckConcurrency reads it, so the looked-up
+                    // texts (acquire type) this object does not refresh cannot make it differ.
+                    LoadProperty(Crc32Property, Get(ReadProperty(AssetIDProperty)).Crc32);
                 }
             }
         }
@@ -626,11 +628,12 @@ namespace FASTER.Business.Asset
                     // UpdateAssetReplace go to ExceptionHandler and do not propagate out of this
                     // method.
                     UpdateAssetReplace();
-                    // The checksum is taken again after a successful save so the next
-                    // CheckConcurrency compares against the values this instance just wrote;
+                    // The checksum is taken again after a successful save, from the stored row as
+                    // CheckConcurrency reads it, so the next CheckConcurrency compares against
+                    // the row this instance just wrote, looked-up texts (acquire type) included;
                     // without it, a second save of the same object would fail the concurrency
                     // check.
-                    LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+                    LoadProperty(Crc32Property, Get(ReadProperty(AssetIDProperty)).Crc32);
                 }
             }
         }
