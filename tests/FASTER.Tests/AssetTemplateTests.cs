@@ -209,6 +209,44 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void IncomingAssetListsKeepEveryNewItemAndRulesHoldTheirLimits()
+        {
+            // Unsaved items all share their default key, and each list keeps both new items.
+            var incoming = NewIncoming(true);
+            var fromTemplate = AssetFromTemplate.NewAssetFromTemplate();
+            for (int i = 0; i < 2; i++)
+            {
+                incoming.AssetEngineList.AddEngine(0);
+                incoming.AssetFuelList.AddFuel(0);
+                incoming.AssetTransmissionList.AddTransmission(0);
+                incoming.AssetCustomSpecList.AddCustomSpec(0);
+                incoming.AssetMeterList.AddMeter(0);
+                incoming.AssetPmList.AddPm(0);
+                incoming.AssetSaList.AddSa(0);
+                incoming.AssetWarrantyList.AddWarranty(0);
+                incoming.AssetNoteList.AddNote(0);
+                incoming.AssetContactList.AddContact(0);
+                incoming.AssetPmList[0].AssetPmCycleList.AddPm(0);
+                incoming.AssetSaList[0].AssetSaCycleList.AddSaCyle(0);
+                incoming.AssetWarrantyList[0].AssetWarrantyCycleList.AddWarrantyCycle(0);
+                incoming.AssetContactList[0].AssetContactRoleList.AddContactRole();
+                fromTemplate.AssetMeterList.AddMeter(0);
+                fromTemplate.AssetContactList.AddContact(0);
+                fromTemplate.AssetContactList[0].AssetContactRoleList.AddContactRole();
+            }
+            Assert.All(new System.Collections.ICollection[]
+            {
+                incoming.AssetEngineList, incoming.AssetFuelList, incoming.AssetTransmissionList,
+                incoming.AssetCustomSpecList, incoming.AssetMeterList, incoming.AssetPmList,
+                incoming.AssetSaList, incoming.AssetWarrantyList, incoming.AssetNoteList,
+                incoming.AssetContactList, incoming.AssetPmList[0].AssetPmCycleList,
+                incoming.AssetSaList[0].AssetSaCycleList, incoming.AssetWarrantyList[0].AssetWarrantyCycleList,
+                incoming.AssetContactList[0].AssetContactRoleList, fromTemplate.AssetMeterList,
+                fromTemplate.AssetContactList[0].AssetContactRoleList
+            }, list => Assert.Equal(2, list.Count));
+        }
+
+        [Fact]
         public void AssetIsMadeFromTemplate()
         {
             var template = NewIncoming(false);

@@ -29,9 +29,9 @@ namespace FASTER.Business.Asset
 		{
 			AssetContactRoleFromTemplate assetContactRole = AssetContactRoleFromTemplate.NewAssetContactRole();
 
-			// Both IDs are null on new roles, so their keys are equal and a second new role added
-			// before IDs are set may be refused.
-			if (!Contains(assetContactRole))
+			// Both IDs are null on new roles, so their keys are equal; a new role is added without
+			// the Contains check.
+			if (assetContactRole.IsNew || !Contains(assetContactRole))
 			{
 				Add(assetContactRole);
 			}

@@ -18,9 +18,9 @@ namespace FASTER.Business.Asset
             // The new meter is a root object created through DataPortal.Create, not a child one.
             // The assetID argument is not used.
             AssetMeterFromTemplate meter = AssetMeterFromTemplate.NewAssetMeterFromTemplate();
-            // Contains compares against an object that was just created, so duplicates are only
-            // caught if equality goes by the identity value.
-            if (!this.Contains(meter))            
+            // Every unsaved meter has the identity "AssetID:MeterTypeID" of default values, so a
+            // new meter is added without the Contains check.
+            if (meter.IsNew || !this.Contains(meter))
                 this.Add(meter);            
         }
 

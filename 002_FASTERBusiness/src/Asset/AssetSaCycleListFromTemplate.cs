@@ -34,9 +34,9 @@ namespace FASTER.Business.Asset
         public void AddSaCyle(int assetID)
         {
             AssetSaCycleFromTemplate newAssetTire = AssetSaCycleFromTemplate.NewAssetSaCycle();
-            // Contains compares items through their identity, so an item matching one already in
-            // the list is not added.
-            if (!Contains(newAssetTire))
+            // Contains compares items through their identity, which is the same for every unsaved
+            // item, so a new item is added without the Contains check.
+            if (newAssetTire.IsNew || !Contains(newAssetTire))
             {
                 Add(newAssetTire);
             }

@@ -21,9 +21,9 @@ namespace FASTER.Business.Asset
         {
             IncomingAssetContact contact = IncomingAssetContact.NewAssetContact();
 
-            // Contains compares by equality; whether two unsaved contacts sharing ContactID 0
-            // count as equal depends on how the base class implements equality.
-            if (!this.Contains(contact))
+            // Contains compares by ContactID, and unsaved contacts all share ContactID 0, so a new
+            // contact is added without the Contains check.
+            if (contact.IsNew || !this.Contains(contact))
                 this.Add(contact);
         }
 

@@ -18,9 +18,9 @@ namespace FASTER.Business.Asset
         {
             IncomingAssetContactRole role = IncomingAssetContactRole.NewAssetContactRole();
 
-            // Contains compares by equality; whether two blank roles, both with id ":", count as
-            // duplicates depends on how the base class implements equality.
-            if (!this.Contains(role))
+            // Contains compares by the composite id, and two blank roles both have id ":", so a
+            // new role is added without the Contains check.
+            if (role.IsNew || !this.Contains(role))
                 this.Add(role);
         }
 

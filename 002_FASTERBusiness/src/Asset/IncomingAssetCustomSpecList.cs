@@ -26,9 +26,9 @@ namespace FASTER.Business.Asset
             // later when the list's Insert runs.
             IncomingAssetCustomSpec wkcustomSpec = IncomingAssetCustomSpec.NewAssetCustomSpec();
 
-            // Contains compares items, and a freshly created spec is not in the list yet, so in
-            // practice this test always passes.
-            if (!this.Contains(wkcustomSpec))
+            // Contains compares by CustomSpecID, which is 0 for every unsaved spec, so a new spec
+            // is added without the Contains check.
+            if (wkcustomSpec.IsNew || !this.Contains(wkcustomSpec))
             {
                 this.Add(wkcustomSpec);
             }

@@ -21,9 +21,9 @@ namespace FASTER.Business.Asset
         {
             var newAssetEngine = IncomingAssetEngine.NewAssetEngine();
 
-            // Contains compares using the object's identity. New engines all share ID zero, so
-            // this check can decide whether one is added.
-            if (!Contains(newAssetEngine))
+            // Contains compares using the object's identity. New engines all share ID zero, so a
+            // new engine is added without the Contains check.
+            if (newAssetEngine.IsNew || !Contains(newAssetEngine))
             {
                 Add(newAssetEngine);
             }

@@ -23,9 +23,9 @@ namespace FASTER.Business.Asset
         {
             var newAssetFuel = IncomingAssetFuel.NewAssetFuel();
 
-            // Contains compares by the "AssetID:FuelID" identity. A fresh fuel is "0:0", so a
-            // second add while another default fuel is still in the list is skipped.
-            if (!Contains(newAssetFuel))
+            // Contains compares by the "AssetID:FuelID" identity. A fresh fuel is "0:0", so a new
+            // fuel is added without the Contains check.
+            if (newAssetFuel.IsNew || !Contains(newAssetFuel))
             {
                 Add(newAssetFuel);
             }

@@ -26,9 +26,9 @@ namespace FASTER.Business.Asset
         public void AddMeter(int assetID)
         {
             IncomingAssetMeter assetMeter = IncomingAssetMeter.NewIncomingAssetMeter();
-            // Contains compares entries, so a meter already in the list is not added a second
-            // time.
-            if (!this.Contains(assetMeter))
+            // Contains compares by "AssetID:MeterTypeID", the same for every unsaved meter, so a
+            // new meter is added without the Contains check.
+            if (assetMeter.IsNew || !this.Contains(assetMeter))
                 this.Add(assetMeter);
         }
         // #endregion

@@ -14,13 +14,13 @@ namespace FASTER.Business.Asset
     public class IncomingAssetNoteList : BusinessListBase<IncomingAssetNoteList, IncomingAssetNote>
     {
         /// <summary>
-        /// The assetID argument is not used. Each call creates a distinct new note, so the Contains
-        /// check passes and exactly one note is added per call.
+        /// The assetID argument is not used. Unsaved notes all share ID 0, so a new note is added
+        /// without the Contains check, and exactly one note is added per call.
         /// </summary>
         public void AddNote(int assetID)
         {
             var newNote = IncomingAssetNote.NewAssetNote();
-            if (!this.Contains(newNote))
+            if (newNote.IsNew || !this.Contains(newNote))
             {
                 this.Add(newNote);
             }

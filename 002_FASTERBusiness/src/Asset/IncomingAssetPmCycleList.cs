@@ -16,10 +16,10 @@ namespace FASTER.Business.Asset
         /// <param name="assetID"> This is the primary key that uniquely identifies the object.</param>
         public void AddPm(int assetID)
         {
-            // Contains compares by identity, which is AssetPmID. A new item whose default ID
-            // matches an item already in the list is not added.
+            // Contains compares by identity, which is AssetPmID. New items all share the default
+            // ID, so a new item is added without the Contains check.
             IncomingAssetPmCycle c = IncomingAssetPmCycle.NewAssetPmCycle();
-            if (!Contains(c))
+            if (c.IsNew || !Contains(c))
             {
                 Add(c);
             }

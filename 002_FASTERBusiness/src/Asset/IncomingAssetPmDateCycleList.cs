@@ -15,15 +15,15 @@ namespace FASTER.Business.Asset
 	{
 		#region New Methods
 		/// <summary>
-		/// Builds one new cycle through the factory and adds it unless an equal item is already in
-		/// the list. The assetID argument is not used here, so the new item keeps default property
-		/// values until the caller sets them.
+		/// Builds one new cycle through the factory and adds it; new items all share the default
+		/// key, so a new item is added without the Contains check. The assetID argument is not used
+		/// here, so the new item keeps default property values until the caller sets them.
 		/// </summary>
 		public void AddPmDateCycle(int assetID)
 		{
 			IncomingAssetPmDateCycle vAssetPmDateCycle = IncomingAssetPmDateCycle.NewAssetPmDateCycle();
 
-			if (!Contains(vAssetPmDateCycle))
+			if (vAssetPmDateCycle.IsNew || !Contains(vAssetPmDateCycle))
 			{
 				Add(vAssetPmDateCycle);
 			}

@@ -17,14 +17,14 @@ namespace FASTER.Business.Asset
         #region New Methods
 
         /// <summary>
-        /// The new PM is added only if no equal item is already in the list. The assetID argument
-        /// is not used.
+        /// New PMs all share ID 0 before they are saved, so a new PM is added without the Contains
+        /// check. The assetID argument is not used.
         /// </summary>
         public void AddPm(int assetID)
         {
             IncomingAssetPm vAssetPm = IncomingAssetPm.NewAssetPm();
 
-            if (!Contains(vAssetPm))
+            if (vAssetPm.IsNew || !Contains(vAssetPm))
             {
                 Add(vAssetPm);
             }

@@ -15,14 +15,14 @@ namespace FASTER.Business.Asset
 	{
 		#region New Methods
 		/// <summary>
-		/// The assetID argument is not used. An item whose key equals one already in the list is
-		/// skipped.
+		/// The assetID argument is not used. New items all share the default key before they are
+		/// saved, so a new item is added without the Contains check.
 		/// </summary>
 		public void AddPmMeterCycle(int assetID)
 		{
 			IncomingAssetPmMeterCycle vAssetPmMeterCycle = IncomingAssetPmMeterCycle.NewAssetPmMeterCycle();
 
-			if (!Contains(vAssetPmMeterCycle))
+			if (vAssetPmMeterCycle.IsNew || !Contains(vAssetPmMeterCycle))
 			{
 				Add(vAssetPmMeterCycle);
 			}

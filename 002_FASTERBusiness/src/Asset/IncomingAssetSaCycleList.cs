@@ -26,13 +26,13 @@ namespace FASTER.Business.Asset
 
 
         /// <summary>
-        /// The assetID is not used. Contains compares against a freshly created item, so what it
-        /// finds depends on how CSLA checks equality for that new object.
+        /// The assetID is not used. Contains compares by "AssetSaID:SaCycleType", the same for every
+        /// unsaved item, so a new item is added without the Contains check.
         /// </summary>
         public void AddSaCyle(int assetID)
         {
             IncomingAssetSaCycle newIncomingAssetSaCycle = IncomingAssetSaCycle.NewAssetSaCycle();
-            if (! Contains(newIncomingAssetSaCycle)) this.Add(newIncomingAssetSaCycle);
+            if (newIncomingAssetSaCycle.IsNew || ! Contains(newIncomingAssetSaCycle)) this.Add(newIncomingAssetSaCycle);
         }
         #endregion
 

@@ -20,9 +20,9 @@ namespace FASTER.Business.Asset
             // The assetID argument is not used; each call adds one blank item created through the
             // data portal.
             var item = IncomingAssetSa.NewAssetSa();
-            // Contains compares through the item's identity, so a new blank item that matches one
-            // already in the list is not added a second time.
-            if (!this.Contains(item))
+            // Contains compares through the item's identity, which is 0 for every new blank item,
+            // so a new item is added without the Contains check.
+            if (item.IsNew || !this.Contains(item))
             {
                 this.Add(item);
             }

@@ -20,8 +20,9 @@ namespace FASTER.Business.Asset
             // The assetID argument is not used; the item is a root object created through the data
             // portal.
             var item = IncomingAssetTransmission.NewAssetTransmission();
-            // The identity check uses AssetTransmissionID, which is 0 for every new transmission.
-            if (!this.Contains(item))
+            // The identity check uses AssetTransmissionID, which is 0 for every new transmission,
+            // so a new transmission is added without the Contains check.
+            if (item.IsNew || !this.Contains(item))
             {
                 this.Add(item);
             }

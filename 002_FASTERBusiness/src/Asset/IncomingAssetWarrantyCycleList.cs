@@ -35,9 +35,9 @@ namespace FASTER.Business.Asset
             // The assetID argument is not used; the new cycle is created without it.
             IncomingAssetWarrantyCycle item = IncomingAssetWarrantyCycle.NewAssetWarrantyCycle();
                         
-            // Identity is the warranty ID, so once any item with the default ID of zero is
-            // present, Contains matches and further new cycles are not added.
-            if (!this.Contains(item))
+            // Identity is the warranty ID, which is zero for every new cycle, so a new cycle is
+            // added without the Contains check.
+            if (item.IsNew || !this.Contains(item))
                 Add(item);
         } //Add
      

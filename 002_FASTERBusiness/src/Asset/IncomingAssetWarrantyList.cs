@@ -16,13 +16,13 @@ public class IncomingAssetWarrantyList
     #region Factory Methods
 
     /// <summary>
-    /// The assetID argument is not used; every call appends a freshly created warranty, so the
-    /// Contains check only skips an instance already in the list.
+    /// The assetID argument is not used; every call appends a freshly created warranty. Unsaved
+    /// warranties all share ID 0, so a new one is added without the Contains check.
     /// </summary>
     public void AddWarranty(int assetID)
     {
         IncomingAssetWarranty warranty = IncomingAssetWarranty.NewAssetWarranty();
-        if (!this.Contains(warranty))
+        if (warranty.IsNew || !this.Contains(warranty))
         {
             this.Add(warranty);
         }
