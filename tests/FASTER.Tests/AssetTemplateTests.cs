@@ -244,6 +244,31 @@ namespace FASTER.Tests
                 incoming.AssetContactList[0].AssetContactRoleList, fromTemplate.AssetMeterList,
                 fromTemplate.AssetContactList[0].AssetContactRoleList
             }, list => Assert.Equal(2, list.Count));
+
+            // The upper limits hold for every object, not only for the blank one the rules are
+            // registered on.
+            var replace = incoming.AssetReplace;
+            replace.DeprecLifeExpect = 10000;
+            replace.UsefulLife = 10000;
+            Assert.Contains(replace.BrokenRulesCollection, r => r.Property == "DeprecLifeExpect");
+            Assert.Contains(replace.BrokenRulesCollection, r => r.Property == "UsefulLife");
+            var replaceFromTemplate = AssetReplaceFromTemplate.NewAssetReplace();
+            replaceFromTemplate.DeprecLifeExpect = 10000;
+            replaceFromTemplate.UsefulLife = 10000;
+            Assert.Contains(replaceFromTemplate.BrokenRulesCollection, r => r.Property == "DeprecLifeExpect");
+            Assert.Contains(replaceFromTemplate.BrokenRulesCollection, r => r.Property == "UsefulLife");
+            var templateBill = AssetTemplateBill.NewAssetTemplateBill();
+            templateBill.MeterRateOverride = 1000m;
+            Assert.Contains(templateBill.BrokenRulesCollection, r => r.Property == "MeterRateOverride");
+            var bill = AssetBill.NewAssetBill();
+            bill.MeterRateOverride = 1000m;
+            Assert.Contains(bill.BrokenRulesCollection, r => r.Property == "MeterRateOverride");
+            var tire = AssetTire.NewAssetTires();
+            tire.AirPressure = 1000;
+            Assert.Contains(tire.BrokenRulesCollection, r => r.Property == "AirPressure");
+            var asset = FASTER.Business.Asset.Asset.NewAsset();
+            asset.GrossVehicleWeight = 10000000;
+            Assert.Contains(asset.BrokenRulesCollection, r => r.Property == "GrossVehicleWeight");
         }
 
         [Fact]

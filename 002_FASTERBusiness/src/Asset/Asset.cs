@@ -1542,13 +1542,8 @@ namespace FASTER.Business.Asset
             // these values in from the decoded make and model before saving, to satisfy this rule.
             BusinessRules.AddRule(new Csla.Rules.CommonRules.MinValue<int>(MakeIDProperty, 1));
             BusinessRules.AddRule(new Csla.Rules.CommonRules.MinValue<int>(ModelIDProperty, 1));
-            // This runs while the rules are being registered, so the weight limit is added only if
-            // a weight is already present at that moment. Rules are normally registered once per
-            // type, so whether the limit applies may not follow later instances' values.
-            if (ReadProperty(GrossVehicleWeightProperty) != null)
-            {
-                BusinessRules.AddRule(new Csla.Rules.CommonRules.MaxValue<int>(GrossVehicleWeightProperty, 9999999));
-            }
+            // The weight limit applies to every asset; a null weight is not range-checked.
+            BusinessRules.AddRule(new Csla.Rules.CommonRules.MaxValue<int>(GrossVehicleWeightProperty, 9999999));
             BusinessRules.AddRule(new Csla.Rules.CommonRules.Required(BillCodeProperty));
             BusinessRules.AddRule(new Csla.Rules.CommonRules.MaxLength(BillCodeProperty, 3));
             BusinessRules.AddRule(new Csla.Rules.CommonRules.MaxLength(DriveTrainProperty, 4));

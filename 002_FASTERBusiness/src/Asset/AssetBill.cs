@@ -396,10 +396,7 @@ namespace FASTER.Business.Asset
             BusinessRules.AddRule(new CSLA.Rules.CommonRules.MaxValue<decimal>(ReplaceFundRateProperty, 999999.99m));
             BusinessRules.AddRule(new CSLA.Rules.CommonRules.MaxLength(RepairRateOverrideProperty, 3));
 
-            if (ReadProperty(MeterRateOverrideProperty) != null)
-            {
-                BusinessRules.AddRule(new CSLA.Rules.CommonRules.MaxValue<decimal>(MeterRateOverrideProperty, 999.999m));                
-            }         
+            BusinessRules.AddRule(new CSLA.Rules.CommonRules.MaxValue<decimal>(MeterRateOverrideProperty, 999.999m));
         }
         private void CommonRulesForAsset()
         {

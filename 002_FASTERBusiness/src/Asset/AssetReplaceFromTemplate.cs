@@ -201,10 +201,7 @@ namespace FASTER.Business.Asset
             BusinessRules.AddRule(new Csla.Rules.CommonRules.MaxValue<decimal>(ConditionFactorProperty, (decimal)2.0));
 
             // DeprecLifedExpect
-            if (ReadProperty(DeprecLifeExpectProperty) != null)
-            {
-                BusinessRules.AddRule(new Csla.Rules.CommonRules.MaxValue<int>(DeprecLifeExpectProperty, 9999));
-            }
+            BusinessRules.AddRule(new Csla.Rules.CommonRules.MaxValue<int>(DeprecLifeExpectProperty, 9999));
 
             // ReplaceCollected
             BusinessRules.AddRule(new Csla.Rules.CommonRules.MaxValue<decimal>(ReplaceCollectedProperty, (decimal)9999999.99));
@@ -219,10 +216,7 @@ namespace FASTER.Business.Asset
             BusinessRules.AddRule(new Csla.Rules.CommonRules.MaxValue<decimal>(InflationRateProperty, 999999.99999m));
 
             // UsefulLife
-            if (ReadProperty(UsefulLifeProperty) != null)
-            {
-                BusinessRules.AddRule(new Csla.Rules.CommonRules.MaxValue<int>(UsefulLifeProperty, 9999));
-            }
+            BusinessRules.AddRule(new Csla.Rules.CommonRules.MaxValue<int>(UsefulLifeProperty, 9999));
         }
 
         #endregion  // Business Methods

@@ -383,8 +383,7 @@ namespace FASTER.Business.Asset
             BusinessRules.AddRule(new MaxValue<decimal>(ReplaceFundRateProperty, 999999.99m));
             BusinessRules.AddRule(new MaxLength(RepairRateOverrideProperty, 3));
 
-            if (ReadProperty(MeterRateOverrideProperty) != null)
-                BusinessRules.AddRule(new MaxValue<decimal>(MeterRateOverrideProperty, 999.999m));
+            BusinessRules.AddRule(new MaxValue<decimal>(MeterRateOverrideProperty, 999.999m));
         }
 
         private AssetTemplateBill() { }

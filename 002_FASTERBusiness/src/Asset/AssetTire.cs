@@ -153,13 +153,8 @@ namespace FASTER.Business.Asset
             // TireID must be at least 1; the default 0 of a new object therefore fails this rule.
             BusinessRules.AddRule(new Csla.Rules.CommonRules.MinValue<int>(TireIDProperty, 1));
 
-            // The air pressure limit is added only when the value read at this point has a value;
-            // a null pressure does not get this limit.
-            if (ReadProperty(AirPressureProperty).HasValue)
-            {
-                // Air pressure may be at most 999.
-                BusinessRules.AddRule(new Csla.Rules.CommonRules.MaxValue<int>(AirPressureProperty, 999));
-            }
+            // Air pressure may be at most 999; a null pressure is not range-checked.
+            BusinessRules.AddRule(new Csla.Rules.CommonRules.MaxValue<int>(AirPressureProperty, 999));
 
             // The serial number is limited to 25 characters.
             BusinessRules.AddRule(new Csla.Rules.CommonRules.MaxLength(TireSerialNumberProperty, 25));

@@ -237,10 +237,7 @@ namespace FASTER.Business.Asset
             // example, -2.0 and 2.0 pass, but 2.01 fails.
             BusinessRules.AddRule(new MinValue<decimal>(ConditionFactorProperty, -2.0m));
             BusinessRules.AddRule(new MaxValue<decimal>(ConditionFactorProperty, 2.0m));
-            if (ReadProperty(DeprecLifeExpectProperty).HasValue)
-            {
-                BusinessRules.AddRule(new MaxValue<int>(DeprecLifeExpectProperty, 9999));
-            }
+            BusinessRules.AddRule(new MaxValue<int>(DeprecLifeExpectProperty, 9999));
             // These rules set only upper limits. Nothing here rejects a negative collected amount,
             // residual value, salvage rate or inflation rate.
             BusinessRules.AddRule(new MaxValue<decimal>(ReplaceCollectedProperty, 9999999.99m));
@@ -251,10 +248,7 @@ namespace FASTER.Business.Asset
             // The inflation rate limit is 999999.99999. It is much wider than the residual and
             // salvage limits.
             BusinessRules.AddRule(new MaxValue<decimal>(InflationRateProperty, 999999.99999m));
-            if (ReadProperty(UsefulLifeProperty).HasValue)
-            {
-                BusinessRules.AddRule(new MaxValue<int>(UsefulLifeProperty, 9999));
-            }
+            BusinessRules.AddRule(new MaxValue<int>(UsefulLifeProperty, 9999));
         }
 
         #endregion
