@@ -244,6 +244,9 @@ namespace FASTER.Tests
                 incoming.AssetContactList[0].AssetContactRoleList, fromTemplate.AssetMeterList,
                 fromTemplate.AssetContactList[0].AssetContactRoleList
             }, list => Assert.Equal(2, list.Count));
+            // The transmission and template meter lists hold child objects, as the tire list does.
+            Assert.True(incoming.AssetTransmissionList[0].IsChild);
+            Assert.True(fromTemplate.AssetMeterList[0].IsChild);
 
             // The upper limits hold for every object, not only for the blank one the rules are
             // registered on.

@@ -15,9 +15,9 @@ namespace FASTER.Business.Asset
         /// <param name="assetID">The asset ID.</param>
         public void AddMeter(int assetID)
         {
-            // The new meter is a root object created through DataPortal.Create, not a child one.
-            // The assetID argument is not used.
-            AssetMeterFromTemplate meter = AssetMeterFromTemplate.NewAssetMeterFromTemplate();
+            // The new meter is a child object created through DataPortal.CreateChild, saved with the
+            // list's parent. The assetID argument is not used.
+            AssetMeterFromTemplate meter = AssetMeterFromTemplate.NewChildAssetMeterFromTemplate();
             // Every unsaved meter has the identity "AssetID:MeterTypeID" of default values, so a
             // new meter is added without the Contains check.
             if (meter.IsNew || !this.Contains(meter))

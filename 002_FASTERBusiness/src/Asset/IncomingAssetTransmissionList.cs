@@ -17,9 +17,9 @@ namespace FASTER.Business.Asset
         /// <param name="assetID">The asset ID.</param>
         public void AddTransmission(int assetID)
         {
-            // The assetID argument is not used; the item is a root object created through the data
-            // portal.
-            var item = IncomingAssetTransmission.NewAssetTransmission();
+            // The assetID argument is not used; the item is a child object created through the
+            // data portal, saved with the list's parent.
+            var item = IncomingAssetTransmission.NewChildAssetTransmission();
             // The identity check uses AssetTransmissionID, which is 0 for every new transmission,
             // so a new transmission is added without the Contains check.
             if (item.IsNew || !this.Contains(item))
