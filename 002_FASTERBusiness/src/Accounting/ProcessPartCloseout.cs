@@ -86,8 +86,9 @@ namespace FASTER.Business.Accounting
             /// <summary>
             /// The whole closeout runs in one TransactionScope, so a failure or timeout partway
             /// through the procedure rolls back all of its work. The scope is given
-            /// TRANSACTION_TIMEOUT rather than the one-minute default, so it does not abort before
-            /// the command's own long timeout (Function.PartCloseOutTimeout) runs out.
+            /// TRANSACTION_TIMEOUT (600 seconds, the most a scope takes) rather than the one-minute
+            /// default, so it does not abort before the command's own long timeout
+            /// (Function.PartCloseOutTimeout, 300 seconds unless configured) runs out.
             /// </summary>
             [Transactional(TransactionalTypes.TransactionScope, TransactionIsolationLevel.Unspecified, GlobalConstants.TRANSACTION_TIMEOUT)]
             protected override void DataPortal_Execute()

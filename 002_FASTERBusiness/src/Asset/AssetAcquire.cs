@@ -578,7 +578,7 @@ namespace FASTER.Business.Asset
                 
                     // Taken from the stored row, as CheckConcurrency reads it, so the looked-up
                     // texts (acquire type) this object does not refresh cannot make it differ.
-                    LoadProperty(Crc32Property, Get(ReadProperty(AssetIDProperty)).Crc32);
+                    LoadProperty(Crc32Property, DataPortal.Fetch<AssetAcquire>(ReadProperty(AssetIDProperty)).Crc32);
                 }
             }
         }
@@ -633,7 +633,7 @@ namespace FASTER.Business.Asset
                     // the row this instance just wrote, looked-up texts (acquire type) included;
                     // without it, a second save of the same object would fail the concurrency
                     // check.
-                    LoadProperty(Crc32Property, Get(ReadProperty(AssetIDProperty)).Crc32);
+                    LoadProperty(Crc32Property, DataPortal.Fetch<AssetAcquire>(ReadProperty(AssetIDProperty)).Crc32);
                 }
             }
         }

@@ -387,7 +387,7 @@ namespace FASTER.Business.Asset
                 LoadProperty<int>(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
                 // Taken from a fetch of the new row, so the cycle fields a fetch never loads stay
                 // out of it and a later update or delete matches the row as re-fetched.
-                LoadProperty<uint>(Crc32Property, Get(ReadProperty<int>(AssetWarrantyIDProperty)).Crc32);
+                LoadProperty<uint>(Crc32Property, DataPortal.Fetch<AssetTemplateWarranty>(ReadProperty<int>(AssetWarrantyIDProperty)).Crc32);
                 
             }
         }
@@ -430,7 +430,7 @@ namespace FASTER.Business.Asset
                     LoadProperty<int>(OriginalAssetIDProperty, ReadProperty(AssetIDProperty));
                     // Refreshed from the row just written, as a fetch reads it, so a second save on
                     // this same instance passes CheckConcurrency.
-                    LoadProperty<uint>(Crc32Property, Get(ReadProperty<int>(AssetWarrantyIDProperty)).Crc32);
+                    LoadProperty<uint>(Crc32Property, DataPortal.Fetch<AssetTemplateWarranty>(ReadProperty<int>(AssetWarrantyIDProperty)).Crc32);
                 }
             }
             
