@@ -357,6 +357,75 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void LayoutIsChangedAndRemovedAgainAfterItsSave()
+        {
+            var configuration = FuelImportConfiguration.NewFuelImportConfiguration();
+            configuration.FuelImportConfigurationDesc = "Import " + TestData.Code(6);
+            configuration.VendorID = VendorTests.NewVendor().VendorID;
+            configuration.DelimeterID = 1;
+            configuration.FuelImportLayoutList.AddFuelImportLayoutItem(0, TransactionNumberField, null, null, null, null);
+            configuration.FuelImportLayoutList.AddFuelImportLayoutItem(0, AssetNumberField, null, null, null, null);
+            configuration.FuelImportLayoutList[1].StartValue = 1;
+            configuration = configuration.Save();
+
+            // One layout given another field and saved twice from the same object.
+            var layout = FuelImportLayout.Get(configuration.FuelImportLayoutList[0].FuelImportLayoutID);
+            layout.FieldID = QuantityField;
+            layout = layout.Save();
+            layout.FieldFormat = "B";
+            layout.Save();
+
+            // The other removed from the configuration that inserted it.
+            configuration.FuelImportLayoutList.RemoveFuelImportLayoutItem(configuration.FuelImportLayoutList[1].FuelImportLayoutID);
+            configuration.Save();
+            var kept = Assert.Single(FuelImportConfiguration.Get(configuration.FuelImportConfigurationID).FuelImportLayoutList);
+            Assert.Equal(new object[] { QuantityField, "B" }, new object[] { kept.FieldID, kept.FieldFormat });
+        }
+
+        [Fact]
+        public void LayoutSavedAloneIsKeptByTheSaveOfItsLoadedConfiguration()
+        {
+            var sitePump = VendorTests.NewSitePump(VendorTests.NewVendor().VendorID, TestData.Code(8));
+            var configuration = FuelImportConfiguration.Get(NewConfiguration(sitePump).FuelImportConfigurationID);
+            var layout = FuelImportLayout.Get(configuration.FuelImportLayoutList[0].FuelImportLayoutID);
+            layout.FieldFormat = "B";
+            layout.Save();
+
+            // The configuration, loaded before, saved with another description leaves its layouts as stored.
+            configuration.FuelImportConfigurationDesc += "+";
+            configuration.Save();
+            Assert.Equal("B", FuelImportLayout.Get(layout.FuelImportLayoutID).FieldFormat);
+        }
+
+        [Fact]
+        public void RecordValidationMovedOrResizedIsSavedAndADuplicateIsRefused()
+        {
+            var configuration = NewConfiguration(VendorTests.NewSitePump(VendorTests.NewVendor().VendorID, TestData.Code(8)));
+            var rule = FuelImportRecordValidation.NewFuelImportRecordValidation();
+            rule.FuelImportConfigurationID = configuration.FuelImportConfigurationID;
+            rule.FuelImportOperatorID = (int)Operator.EqualTo;
+            rule.Value = "X";
+            rule.StartingPosition = 1;
+            rule.Length = 2;
+            rule = rule.Save();
+
+            rule.StartingPosition = 3;
+            rule = rule.Save();
+            rule.Length = 4;
+            rule = rule.Save();
+            var saved = FuelImportRecordValidation.Get(rule.FuelImportRecordValidationID);
+            Assert.Equal(new[] { 3, 4 }, new[] { saved.StartingPosition, saved.Length });
+
+            var duplicate = FuelImportRecordValidation.NewFuelImportRecordValidation();
+            duplicate.FuelImportConfigurationID = configuration.FuelImportConfigurationID;
+            duplicate.FuelImportOperatorID = (int)Operator.EqualTo;
+            duplicate.Value = "X";
+            duplicate.StartingPosition = 5;
+            var ex = Assert.Throws<Csla.DataPortalException>(() => duplicate.Save());
+            Assert.Equal(StringResources.EntityExist, ex.BusinessException.Message);
+        }
+
+        [Fact]
         public void FieldPlacedTwiceInALayoutIsRefused()
         {
             var layouts = FuelImportConfiguration.NewFuelImportConfiguration().FuelImportLayoutList;

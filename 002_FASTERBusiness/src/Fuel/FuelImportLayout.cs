@@ -223,10 +223,10 @@ namespace FASTER.Business.Fuel
 		{
 			base.Child_Create();
 			LoadProperty(CreatedUserIDProperty, (ApplicationContext.User.Identity as ZENNOTIAIdentity).UserId);
-			// Rows read from the database are existing records and must update rather than insert
-			// on save.
-			MarkOld();
 			Fetch(rdr);
+			// Rows read from the database are existing records and must update rather than insert
+			// on save; marked old after Fetch, so the FieldDesc setter does not leave them changed.
+			MarkOld();
 		}
 
 		private void DataPortal_Fetch(int criteria)
@@ -270,8 +270,10 @@ namespace FASTER.Business.Fuel
 					// SetValues declares.
 					LoadProperty(ModifiedDateProperty, cmd.Parameters["@p_ModifiedDate"].Value);
 					// Refreshing the checksum after the save keeps the next concurrency check from
-					// failing against our own write.
-					LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+					// failing against our own write. It is taken from the stored row, as
+					// CheckConcurrency reads it, so the FieldDesc this object does not refresh (none
+					// on a new item, the old field's after a field change) cannot make it differ.
+					LoadProperty(Crc32Property, DataPortal.Fetch<FuelImportLayout>(ReadProperty(FuelImportLayoutIDProperty)).Crc32);
 				}
 			}
 		}
@@ -323,7 +325,7 @@ namespace FASTER.Business.Fuel
 					// The modified date comes from the output parameter added in SetValues, which
 					// both insert and update paths rely on.
 					LoadProperty(ModifiedDateProperty, cmd.Parameters["@p_ModifiedDate"].Value);
-					LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+					LoadProperty(Crc32Property, DataPortal.Fetch<FuelImportLayout>(ReadProperty(FuelImportLayoutIDProperty)).Crc32);
 				}
 			}
 		}
@@ -347,7 +349,7 @@ namespace FASTER.Business.Fuel
 						this);
 
 					LoadProperty(ModifiedDateProperty, cmd.Parameters["@p_ModifiedDate"].Value);
-					LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+					LoadProperty(Crc32Property, DataPortal.Fetch<FuelImportLayout>(ReadProperty(FuelImportLayoutIDProperty)).Crc32);
 				}
 			}
 		}
@@ -372,7 +374,7 @@ namespace FASTER.Business.Fuel
 					LoadProperty(FuelImportLayoutIDProperty, cmd.Parameters["@p_FuelImportLayoutID"].Value);
 					LoadProperty(CreatedDateProperty, cmd.Parameters["@p_CreatedDate"].Value);
 					LoadProperty(ModifiedDateProperty, cmd.Parameters["@p_ModifiedDate"].Value);
-					LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+					LoadProperty(Crc32Property, DataPortal.Fetch<FuelImportLayout>(ReadProperty(FuelImportLayoutIDProperty)).Crc32);
 				}
 			}
 
@@ -396,7 +398,7 @@ namespace FASTER.Business.Fuel
 						this);
 
 					LoadProperty(ModifiedDateProperty, cmd.Parameters["@p_ModifiedDate"].Value);
-					LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+					LoadProperty(Crc32Property, DataPortal.Fetch<FuelImportLayout>(ReadProperty(FuelImportLayoutIDProperty)).Crc32);
 				}
 			}
 
