@@ -423,16 +423,16 @@ namespace FASTER.Business.Fuel
         }
 
         /// <summary>
-        /// Runs the duplicate check only when value, starting position, length or operator differ
-        /// from their loaded values. This stops an unchanged rule from matching itself as a
-        /// duplicate.
+        /// Runs the duplicate check only when value or operator differ from their loaded values, or
+        /// starting position or length do for the fixed-length starting-position operator (the
+        /// fields CheckInsert matches on). This stops a rule from matching itself as a duplicate.
         /// </summary>
         private void CheckUpdate()
         {
-            ChangeState changedValue = Function.GetChangeState(ReadProperty(OriginalValueProperty), ReadProperty(ValueProperty), ReadProperty(OriginalStartingPositionProperty), ReadProperty(StartingPositionProperty));
-            ChangeState changedLength = Function.GetChangeState(ReadProperty(OriginalLengthProperty), ReadProperty(LengthProperty), ReadProperty(OriginalFuelImportOperatorIDProperty), ReadProperty(FuelImportOperatorIDProperty));
+            ChangeState changedValue = Function.GetChangeState(ReadProperty(OriginalValueProperty), ReadProperty(ValueProperty), ReadProperty(OriginalFuelImportOperatorIDProperty), ReadProperty(FuelImportOperatorIDProperty));
+            ChangeState changedLength = Function.GetChangeState(ReadProperty(OriginalLengthProperty), ReadProperty(LengthProperty), ReadProperty(OriginalStartingPositionProperty), ReadProperty(StartingPositionProperty));
 
-            if (changedValue.Equals(ChangeState.NoChange) && changedLength.Equals(ChangeState.NoChange))
+            if (changedValue.Equals(ChangeState.NoChange) && (changedLength.Equals(ChangeState.NoChange) || ReadProperty(FuelImportOperatorIDProperty) != Convert.ToInt32(Operator.fixedLengthStartingPosition)))
                 return;
 
             else
