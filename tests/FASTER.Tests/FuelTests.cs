@@ -163,6 +163,20 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void MeterEditedWithoutANewReadingKeepsItsReading()
+        {
+            int transactionID = NewFueling(Fueled, 1200).Save().TransactionID;
+
+            var fetched = FuelTransaction.Get(transactionID);
+            fetched.FuelMeterList[0].IsOverride = true;
+            fetched.Save();
+
+            var meter = Assert.Single(FuelTransaction.Get(transactionID).FuelMeterList);
+            Assert.Equal(1200, meter.Reading);
+            Assert.Equal(Fueled, meter.TransactionDate);
+        }
+
+        [Fact]
         public void SecondFuelingAtTheSamePumpAndTimeIsRefused()
         {
             NewFueling(Fueled, 1200).Save();

@@ -317,7 +317,7 @@ namespace FASTER.Business.Fuel
 
         /// <summary>
         /// Loads every column by name, so each must be present in the result set; NewReading and
-        /// NewTransactionDate are not loaded and stay at their defaults until UpdateNewReading sets
+        /// NewTransactionDate start as the stored reading and date until UpdateNewReading sets
         /// them.
         /// </summary>
         private void Fetch(NullableDataReader rdr)
@@ -329,11 +329,13 @@ namespace FASTER.Business.Fuel
             LoadProperty(MeterIDProperty, rdr.GetInt32("MeterID"));
             LoadProperty(MeterSourceIDProperty, rdr.GetInt32("MeterSourceID"));
             LoadProperty(ReadingProperty, rdr.GetInt32("Reading"));
+            LoadProperty(NewReadingProperty, rdr.GetInt32("Reading"));
             LoadProperty(ActualReadingProperty, rdr.GetInt32("ActualReading"));
             LoadProperty(MeterTypeIDProperty, rdr.GetInt32("MeterTypeID"));
             LoadProperty(MeterDescProperty, rdr.GetString("MeterDesc"));
             LoadProperty(MaxLimitProperty, rdr.GetInt32("MaxLimit"));
             LoadProperty(TransactionDateProperty, rdr.GetDateTime("TransactionDate"));
+            LoadProperty(NewTransactionDateProperty, rdr.GetDateTime("TransactionDate"));
             LoadProperty(IsValidFuelMeterProperty, rdr.GetBoolean("IsValid"));
             LoadProperty(IsOverrideProperty, rdr.GetBoolean("IsOverride"));
             LoadProperty(DepartmentIDProperty, rdr.GetInt32("DepartmentID"));
@@ -436,8 +438,7 @@ namespace FASTER.Business.Fuel
             Logger.Info("FuelMeter Child_Update");
 
             // Compares the stored reading and UTC date with the values set by UpdateNewReading; a
-            // meter never given new values compares against defaults and so is usually treated as
-            // changed.
+            // meter never given new values still holds the stored ones and so is left unchanged.
             if (!ReadProperty(ReadingProperty).Equals(ReadProperty(NewReadingProperty)) || !ReadProperty(TransactionDateProperty).Equals(ReadProperty(NewTransactionDateProperty)))
             {
                 // set FK
