@@ -323,9 +323,10 @@ BEGIN
     ON DUPLICATE KEY UPDATE ConfigurationKeyValue = p_ConfigurationKeyValue;
 END //
 
-CREATE PROCEDURE IntegrationConfigurationDelete(IN p_IntegrationID INT)
+CREATE PROCEDURE IntegrationConfigurationDelete(IN p_IntegrationID INT, IN p_ConfigurationKeyID INT)
 BEGIN
-    DELETE FROM integration.IntegrationConfiguration WHERE IntegrationID = p_IntegrationID;
+    DELETE FROM integration.IntegrationConfiguration
+     WHERE IntegrationID = p_IntegrationID AND ConfigurationKeyID = p_ConfigurationKeyID;
 END //
 
 -- Schedule ---------------------------------------------------------------------------------------

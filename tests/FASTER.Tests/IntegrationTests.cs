@@ -176,6 +176,40 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void InventoryImportListSavedUnchangedLeavesAnotherSavesChange()
+        {
+            InventoryImportQueue queued = InventoryImportQueue.NewInventoryImportQueue();
+            queued.InventoryImportTypeID = IXLATOInventoryImportType.StockAdjustment;
+            queued.SapStoreRoom = Guid.NewGuid().ToString("N").Substring(0, 10);
+            queued.Payload = "<adjustment part=\"P-2\" quantity=\"1\" />";
+            queued = queued.Save();
+
+            InventoryImportQueueList unchanged = InventoryImportQueueList.GetList(IXLATOInventoryImportStatus.Unprocessed);
+            InventoryImportQueueList edited = InventoryImportQueueList.GetList(IXLATOInventoryImportStatus.Unprocessed);
+            edited.Single(q => q.QueueID == queued.QueueID).InventoryImportStatusID = IXLATOInventoryImportStatus.Error;
+            edited.Save();
+            unchanged.Save();
+            Assert.Contains(InventoryImportQueueList.GetList(IXLATOInventoryImportStatus.Error), q => q.QueueID == queued.QueueID);
+        }
+
+        [Fact]
+        public void OneConfigurationKeyOfAnIntegrationIsRemovedAlone()
+        {
+            int integrationID = IntegrationID(WorkOrderExport);
+            int[] keys = IntegrationConfigurationList.GetList(integrationID).Select(c => c.ConfigurationKeyID).ToArray();
+            IntegrationConfiguration password = IntegrationConfiguration.NewIntegrationConfiguration();
+            password.IntegrationID = integrationID;
+            password.ConfigurationKeyID = 3;
+            password.ConfigurationKeyValue = "secret";
+            password = password.Save(true);
+            Assert.Equal("secret", IntegrationConfigurationInfo.GetInfo(integrationID, 3).ConfigurationKeyValue);
+
+            password.Delete();
+            password.Save();
+            Assert.Equal(keys, IntegrationConfigurationList.GetList(integrationID).Select(c => c.ConfigurationKeyID));
+        }
+
+        [Fact]
         public void UnregisteredAddOnOrUnknownKeyIsRefused()
         {
             string addOn = "Add-on " + Guid.NewGuid().ToString("N");

@@ -155,8 +155,8 @@ namespace FASTER.Business.Integration
         }
 
         /// <summary>
-        /// Deletes by IntegrationID alone, so every configuration row of that integration goes to
-        /// the delete procedure, not just this key.
+        /// Deletes this key's row only: the delete procedure takes the IntegrationID and this
+        /// ConfigurationKeyID.
         /// </summary>
         [Transactional(TransactionalTypes.TransactionScope)]
         protected override void DataPortal_DeleteSelf()
@@ -175,6 +175,7 @@ namespace FASTER.Business.Integration
                 using (CommandWrapper cmd = ctx.CreateCommand(System.Data.CommandType.StoredProcedure, "integration.IntegrationConfigurationDelete"))
                 {
                     cmd.Parameters.Add(ctx.CreateParameter("@p_IntegrationID", criteria));
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_ConfigurationKeyID", ReadProperty(ConfigurationKeyIDProperty)));
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.IntegrationConfigurationDelete, this);
                 }
             }

@@ -83,13 +83,14 @@ namespace FASTER.Business.Integration
         { /* require use of factory method */ }
 
         /// <summary>
-        /// Builds one list row from the reader's current record. MarkOld comes first so the loaded
-        /// values describe an existing row, and MarkAsChild lets the owning list save it.
+        /// Builds one list row from the reader's current record. MarkOld comes after Fetch so the
+        /// loaded values describe an existing, unchanged row, and MarkAsChild lets the owning list
+        /// save it.
         /// </summary>
         internal InventoryImportQueue(SafeDataReader rdr)
         {
-            MarkOld();
             Fetch(rdr);
+            MarkOld();
             MarkAsChild();
         }
         #endregion
