@@ -185,12 +185,14 @@ BEGIN
     DELETE FROM maint.AlertRepairMapping WHERE AlertMappingID = p_AlertMappingID;
 END //
 
-CREATE PROCEDURE AlertNotificationMessageGet(IN p_AlertCodeID INT)
+-- Notification messages, of one alert code by its ID or by its code's text.
+CREATE PROCEDURE AlertNotificationMessageGet(IN p_AlertCodeID INT, IN p_AlertCode VARCHAR(40))
 BEGIN
     SELECT n.AlertNotificationMessageID, n.AlertCodeID, COALESCE(n.AutoEmailTemplateBodyID, 0) AS AutoEmailTemplateBodyID,
            n.Message, n.CreatedDate, n.ModifiedDate, n.CreatedUserID, n.ModifiedUserID
       FROM maint.AlertNotificationMessage n
-     WHERE p_AlertCodeID IS NULL OR n.AlertCodeID = p_AlertCodeID;
+     WHERE (p_AlertCodeID IS NULL OR n.AlertCodeID = p_AlertCodeID)
+       AND (p_AlertCode IS NULL OR n.AlertCodeID IN (SELECT l.AlertCodeID FROM maint.AlertLookup l WHERE l.AlertCode = p_AlertCode));
 END //
 
 CREATE PROCEDURE AlertCodeMappingGet(IN p_AlertID INT, IN p_AlertCodeID INT)

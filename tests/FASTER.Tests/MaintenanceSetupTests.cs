@@ -3,6 +3,7 @@ using System.Linq;
 using Csla;
 using FASTER.Application.Common;
 using FASTER.Application.TableLookup;
+using FASTER.Business.Helper;
 using FASTER.Business.Maintenance;
 using FASTER.Business.Maintenance.ShopFloorManager;
 using FASTER.Business.Part;
@@ -136,6 +137,36 @@ namespace FASTER.Tests
             message.Message = "Brake pads on [Asset Number]. are worn";
             message.Save();
             Assert.Equal("Brake pads on [Asset Number]. are worn", AlertNotificationMessage.Get(code.AlertCodeID).Message);
+        }
+
+        [Fact]
+        public void NotificationMessagesAreListedByAlertCode()
+        {
+            var code = NewAlertCode();
+            foreach (var codeID in new[] { code.AlertCodeID, NewAlertCode().AlertCodeID })
+            {
+                var message = AlertNotificationMessage.NewAlertNotificationMessage();
+                message.AlertCodeID = codeID;
+                message.Message = "Brake pads on [Asset Number]. are worn";
+                message.Save();
+            }
+
+            var listed = AlertNotificationMessageList.GetAlertNotificationMessages(code.AlertCode).Single();
+            Assert.Equal(code.AlertCodeID, listed.AlertCodeID);
+        }
+
+        [Fact]
+        public void AlertCodeMappingIsDeletedBesideAnotherOfItsCode()
+        {
+            // Two assets' alerts of one code, each mapped to the code; the second alert's mapping goes.
+            var code = NewAlertCode();
+            var first = Import(NewAsset().AssetID, code.AlertCode, DateTime.Now);
+            var second = Import(NewAsset().AssetID, code.AlertCode, DateTime.Now);
+            var criteria = new AlertMappingCriteria { AlertCodeID = code.AlertCodeID };
+            var mappings = AlertCodeMappingList.GetAlertCodeMappingList(criteria);
+            mappings.Remove(mappings.Single(m => m.AlertID == second.AlertID));
+            BusinessHelper.DeleteAlertMappings(null, null, mappings);
+            Assert.Equal(first.AlertID, AlertCodeMappingList.GetAlertCodeMappingList(criteria).Single().AlertID);
         }
         [Fact]
         public void SaRepairComponentIsDeletedWithItsLinks()

@@ -157,8 +157,7 @@ namespace FASTER.Business.Maintenance
         }
 
         /// <summary>
-        /// Looks up by AlertCodeID only, not by the mapping's own ID; CheckConcurrency relies on
-        /// this overload.
+        /// Looks up by AlertCodeID only, not by the mapping's own ID; the first matching row wins.
         /// </summary>
         private void DataPortal_Fetch(int criteria)
         {
@@ -234,8 +233,9 @@ namespace FASTER.Business.Maintenance
         /// </summary>
         private void CheckConcurrency()
         {
-            // Get the current instance from the database.
-            AlertCodeMapping currentInstance = DataPortal.Fetch<AlertCodeMapping>(AlertCodeID);
+            // Get the current instance from the database, by its alert and its code: other alerts'
+            // mappings share the code.
+            AlertCodeMapping currentInstance = DataPortal.Fetch<AlertCodeMapping>(new AlertMappingCriteria { AlertID = AlertID, AlertCodeID = AlertCodeID });
 
             // A missing row raises DataPortalException inside the fetch first, so this null branch
             // is a secondary guard.

@@ -60,6 +60,28 @@ namespace FASTER.Business.Maintenance
 
             this.RaiseListChangedEvents = true;
         }
+
+        private void DataPortal_Fetch(string alertCode)
+        {
+
+            this.RaiseListChangedEvents = false;
+
+            using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager())
+            {
+                using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "maint.AlertNotificationMessageGet"))
+                {
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_AlertCode", alertCode));
+
+                    using (var rdr = new SafeDataReader(cmd.ExecuteReader()))
+                    {
+                        while (rdr.Read())
+                            Add(new AlertNotificationMessage(rdr));
+                    }
+                }
+            }
+
+            this.RaiseListChangedEvents = true;
+        }
         #endregion
     }
 }
