@@ -313,9 +313,13 @@ BEGIN
     VALUES (p_RepairRelationID, p_RelationByID, p_RepairGroupComponentActionID);
 END //
 
-CREATE PROCEDURE IF NOT EXISTS RepairRelationUpdate(IN p_RepairRelationID INT, IN p_IsObsolete BOOLEAN)
+CREATE PROCEDURE IF NOT EXISTS RepairRelationUpdate(
+    IN p_RepairRelationID INT, IN p_IsObsolete BOOLEAN, IN p_RelationByID INT, IN p_RepairGroupComponentActionID INT)
 BEGIN
-    UPDATE maint.RepairRelation SET IsObsolete = COALESCE(p_IsObsolete, 0) WHERE RepairRelationID = p_RepairRelationID;
+    UPDATE maint.RepairRelation
+       SET IsObsolete = COALESCE(p_IsObsolete, 0), RelationByID = p_RelationByID,
+           RepairGroupComponentActionID = p_RepairGroupComponentActionID
+     WHERE RepairRelationID = p_RepairRelationID;
 END //
 
 CREATE PROCEDURE IF NOT EXISTS RepairRelationDelete(IN p_RepairRelationID INT)

@@ -832,9 +832,11 @@ BEGIN
     SET p_PartListID = LAST_INSERT_ID();
 END //
 
-CREATE PROCEDURE PartListUpdate(IN p_PartListID INT, IN p_IsObsolete BOOLEAN)
+CREATE PROCEDURE PartListUpdate(IN p_PartListID INT, IN p_IsObsolete BOOLEAN, IN p_RelationByID INT, IN p_RepairGroupComponentID INT)
 BEGIN
-    UPDATE inventory.PartList SET IsObsolete = COALESCE(p_IsObsolete, 0) WHERE PartListID = p_PartListID;
+    UPDATE inventory.PartList
+       SET IsObsolete = COALESCE(p_IsObsolete, 0), RelationByID = p_RelationByID, RepairGroupComponentID = p_RepairGroupComponentID
+     WHERE PartListID = p_PartListID;
 END //
 
 -- Its parts and organizations go with it (keys ON DELETE CASCADE): the one row counted is the list's.

@@ -458,6 +458,29 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void RepairRuleAndPartKitKeepTheirEditedRepairAndRelation()
+        {
+            var rule = RepairRelation.Get(NewRule(NewAsset().AssetID, "Task " + Code(10)).RepairRelationID);
+            rule.RelationByID = (int)RelationBy.Class;
+            rule.RepairGroupComponentActionID = 3;
+            rule.Save();
+            var savedRule = RepairRelation.Get(rule.RepairRelationID);
+            Assert.Equal((int)RelationBy.Class, savedRule.RelationByID);
+            Assert.Equal(3, savedRule.RepairGroupComponentActionID);
+
+            var kit = PartList.NewPartList();
+            kit.RelationByID = (int)RelationBy.Asset;
+            kit.RepairGroupComponentID = 1;
+            kit = PartList.Get(kit.Save().PartListID);
+            kit.RelationByID = (int)RelationBy.Class;
+            kit.RepairGroupComponentID = 2;
+            kit.Save();
+            var savedKit = PartList.Get(kit.PartListID);
+            Assert.Equal((int)RelationBy.Class, savedKit.RelationByID);
+            Assert.Equal(2, savedKit.RepairGroupComponentID);
+        }
+
+        [Fact]
         public void PersonCertificationsGiveBackWhatWasPutIn()
         {
             var person = NewPerson();

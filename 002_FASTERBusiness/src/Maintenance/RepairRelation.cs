@@ -235,6 +235,7 @@ namespace FASTER.Business.Maintenance
                         cmd.Parameters.Add(ctx.CreateParameter("@p_RepairRelationID", RepairRelationID));
                         cmd.Parameters.Add(ctx.CreateParameter("@p_IsObsolete", IsObsolete));
                     }
+                    SetParameters(ctx, cmd);
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(true), true, ExceptionResources.RepairRelationUpdate, this);
                     UpdateChildren();

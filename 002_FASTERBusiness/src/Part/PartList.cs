@@ -256,8 +256,8 @@ namespace FASTER.Business.Part
         }
 
         /// <summary>
-        /// Used only by insert. Update sends only the ID and IsObsolete, so changes to RelationByID
-        /// or RepairGroupComponentID after insert are not written.
+        /// Used by insert and update, so changes to RelationByID or RepairGroupComponentID after
+        /// insert are written.
         /// </summary>
         private void SetParameters(ZennotiaConnectionManager ctx, CommandWrapper cmd)
         {
@@ -307,6 +307,7 @@ namespace FASTER.Business.Part
                 {
                     cmd.Parameters.Add(ZennotiaConn.CreateParameter("@p_PartListID", ReadProperty(PartListIDProperty)));
                     cmd.Parameters.Add(ZennotiaConn.CreateParameter("@p_IsObsolete", ReadProperty(IsObsoleteProperty)));
+                    SetParameters(ZennotiaConn, cmd);
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.PartListUpdate, this);
                     UpdateChildren();
                     LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
