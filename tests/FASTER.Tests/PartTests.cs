@@ -111,6 +111,21 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void UsageCodeIsSavedOnceAndRemovedAfterItsSave()
+        {
+            var identification = PartIdentification.Get(NewPart().PartID);
+            identification.UsageList.AddUsageItem("BRK");
+            identification = identification.Save();
+            identification.PartName = "Air filter";
+            identification = identification.Save();
+            Assert.Equal(new[] { "BRK" }, PartIdentification.Get(identification.PartID).UsageList.Select(u => u.PartUsageCode));
+
+            identification.UsageList.RemoveUsage("BRK");
+            identification.Save();
+            Assert.Empty(PartIdentification.Get(identification.PartID).UsageList);
+        }
+
+        [Fact]
         public void NewSubstituteCanBeDeletedAtOnce()
         {
             var part = NewPart();

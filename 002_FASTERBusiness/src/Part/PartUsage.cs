@@ -21,8 +21,8 @@ namespace FASTER.Business.Part
         #region Business Methods
 
         /// <summary>
-        /// Null until the item is loaded from the database or built by UpdatePartUsage; items made
-        /// by NewPartUsage never get one.
+        /// Null until the item is loaded from the database, built by UpdatePartUsage or inserted;
+        /// items made by NewPartUsage get one only when inserted.
         /// </summary>
         private static readonly Csla.PropertyInfo<int?> PartIDProperty = RegisterProperty<int?>(new Csla.PropertyInfo<int?>("PartID", "PartID"));
         public int? PartID
@@ -151,6 +151,10 @@ namespace FASTER.Business.Part
                     // CheckRowsAffected is given the affected-row count, a flag and a resource
                     // message; on failure it reports PartUsageNew.
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.PartUsageNew, this);
+                    // Saved under its part, so the next list save does not insert it again and a
+                    // removal deletes its own row.
+                    LoadProperty<Int32?>(PartIDProperty, partID);
+                    MarkOld();
                 }
             }
         }
