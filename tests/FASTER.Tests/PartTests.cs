@@ -126,6 +126,41 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void SubstitutesQueuedOrRemovedAreDeleted()
+        {
+            Func<Part, Part[]> linked = part =>
+            {
+                var substitutes = new[] { NewPart(), NewPart() };
+                foreach (var substitute in substitutes)
+                {
+                    var link = PartSubstitute.NewPartSubstitute();
+                    link.PartID = part.PartID;
+                    link.PartNumber = substitute.PartNumber;
+                    link.Storeroom = "MSR";
+                    link.Save();
+                }
+                return substitutes;
+            };
+
+            // Queued with Delete, then the part's links updated: the queued one is deleted.
+            var part = NewPart();
+            var two = linked(part);
+            var list = PartSubstituteList.GetPartSubstituteList(part.PartID);
+            list.Delete(list.Single(s => s.PartSubstituteID == two[0].PartID));
+            list.Update(part.PartID);
+            Assert.Equal(two[1].PartID, Assert.Single(PartSubstituteList.GetPartSubstituteList(part.PartID)).PartSubstituteID);
+
+            // Both substitutes of one part removed, then the list saved.
+            part = NewPart();
+            two = linked(part);
+            list = PartSubstituteList.GetPartSubstituteList(part.PartID);
+            list.RemovePartSubstituteItem(two[0].PartID);
+            list.RemovePartSubstituteItem(two[1].PartID);
+            list.Save();
+            Assert.Empty(PartSubstituteList.GetPartSubstituteList(part.PartID));
+        }
+
+        [Fact]
         public void NewSubstituteCanBeDeletedAtOnce()
         {
             var part = NewPart();

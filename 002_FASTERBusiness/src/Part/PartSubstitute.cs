@@ -160,12 +160,12 @@ namespace FASTER.Business.Part
         #endregion
 
         /// <summary>
-        /// Identity is PartID alone, so two links sharing a PartID but with different substitutes
-        /// report the same id value.
+        /// Identity is the link, PartID plus PartSubstituteID, so the list finds and removes the
+        /// link asked for among the substitutes of one part.
         /// </summary>
         protected override object GetIdValue()
         {
-            return ReadProperty(PartIDProperty);
+            return String.Format("{0}:{1}", ReadProperty(PartIDProperty), ReadProperty(PartSubstituteIDProperty));
         }
 
         #endregion
@@ -478,6 +478,11 @@ namespace FASTER.Business.Part
         internal void Update()
         {
             DataPortal_Update();
+        }
+
+        internal void DeleteSelf()
+        {
+            DataPortal_DeleteSelf();
         }
         #endregion
 

@@ -120,14 +120,14 @@ namespace FASTER.Business.Part
         }
 
         /// <summary>
-        /// Clears the pending deletes first, so items queued by Delete are dropped rather than
-        /// deleted; items are then updated one by one when the given id matches either side of the
-        /// link.
+        /// Deletes the items queued by Delete first; the others are then updated one by one when
+        /// the given id matches either side of the link, and the pending deletes are cleared.
         /// </summary>
         public void Update(int partID)
         {
             RaiseListChangedEvents = false;
-            DeletedList.Clear();
+            foreach (PartSubstitute item in DeletedList)
+                item.DeleteSelf();
             foreach (PartSubstitute item in this)
                 if (!DeletedList.Contains(item))
                 {
@@ -136,6 +136,7 @@ namespace FASTER.Business.Part
                     if (item.PartID == partID || item.PartSubstituteID == partID)
                         item.Update();
                 }
+            DeletedList.Clear();
 
             RaiseListChangedEvents = true;
         }
