@@ -111,6 +111,21 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void PriceSettingIsSavedAgainAfterItsUnitsChange()
+        {
+            var price = PartPriceSetting.Get(NewPart().PartID);
+            price.UnitOfOrder = 2;
+            price.UnitOfIssue = 2;
+            price.MarkupBy = 2;
+            price = price.Save();
+
+            // Saved again from the same object, whose unit texts the first save left as read.
+            price.Markup = 4m;
+            price.Save();
+            Assert.Equal(4m, PartPriceSetting.Get(price.PartID).Markup);
+        }
+
+        [Fact]
         public void UsageCodeIsSavedOnceAndRemovedAfterItsSave()
         {
             var identification = PartIdentification.Get(NewPart().PartID);

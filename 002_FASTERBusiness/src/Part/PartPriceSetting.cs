@@ -243,8 +243,8 @@ namespace FASTER.Business.Part
             LoadProperty(MarkupProperty, dr.GetDecimal("Markup"));
             LoadProperty(IsTaxExemptProperty, dr.GetBoolean("IsTaxExempt"));
             LoadProperty(MarkupByProperty, dr.GetInt16("MarkupBy"));
-            // The checksum is taken from the field manager after every field, MarkupBy included,
-            // as it is after a save; CheckConcurrency builds its side through this same method.
+            // The checksum is taken from the field manager after every field, MarkupBy included;
+            // a save and CheckConcurrency take theirs from this same method.
             LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
 
         }
@@ -273,9 +273,10 @@ namespace FASTER.Business.Part
                     // raises the update error.
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.PartPriceSettingUpdate, this);
 
-                    // The checksum is recomputed from the saved values so that a second save of
-                    // this same object passes the concurrency check.
-                    LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+                    // The checksum is taken from the stored row, as CheckConcurrency reads it, so
+                    // that a second save of this same object passes the concurrency check; the
+                    // unit texts this object does not refresh cannot make it differ.
+                    LoadProperty(Crc32Property, DataPortal.Fetch<PartPriceSetting>(ReadProperty(PartIDProperty)).Crc32);
                 }
             }
         }
