@@ -87,6 +87,24 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void TransferIsDeletedFromTheObjectItsSaveGaveBack()
+        {
+            // Deleted right after its insert.
+            var inserted = NewTransfer(ReceivedPart(), ReceivedPart("EST", 0m), 1m);
+            inserted.Delete();
+            inserted.Save();
+            Assert.Equal(0, PartTransfer.Get(inserted.PartTransferID, false).PartTransferID);
+
+            // Given a comment, saved, then deleted.
+            var commented = NewTransfer(ReceivedPart(), ReceivedPart("EST", 0m), 1m);
+            commented.TransferOutComment = "Left on the van";
+            commented = commented.Save();
+            commented.Delete();
+            commented.Save();
+            Assert.Equal(0, PartTransfer.Get(commented.PartTransferID, false).PartTransferID);
+        }
+
+        [Fact]
         public void TransferSearchByStoreroomFindsOnlyItsTransfers()
         {
             var fromParts = NewTransfer(ReceivedPart("PTS"), ReceivedPart("EST", 0m), 1m);

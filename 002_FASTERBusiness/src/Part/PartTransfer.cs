@@ -414,7 +414,9 @@ namespace FASTER.Business.Part
                     LoadProperty<DateTime?>(OriginalTransferOutDateProperty, ReadProperty<DateTime?>(TransferOutDateProperty));
                     LoadProperty<DateTime?>(OriginalTransferInDateProperty, ReadProperty<DateTime?>(TransferInDateProperty));
                     LoadProperty<decimal>(OriginalQtyProperty, ReadProperty<decimal>(QtyProperty));
-                    this.LoadProperty<uint>(Crc32Property, this.FieldManager.GetChecksum());
+                    // Taken from the stored row, as CheckConcurrency reads it, so the part name,
+                    // unit and stored dates this object does not read back cannot make it differ.
+                    this.LoadProperty<uint>(Crc32Property, DataPortal.Fetch<PartTransfer>(new DoubleCriteria<int, bool>(ReadProperty<int>(PartTransferIDProperty), true)).Crc32);
                     // The inventory out transaction needs the new PartTransferID, so it is created
                     // only after the output parameters are read.
                     AddPerpetualLayer();
@@ -483,7 +485,7 @@ namespace FASTER.Business.Part
                 LoadProperty<DateTime?>(OriginalTransferOutDateProperty, ReadProperty<DateTime?>(TransferOutDateProperty));
                 LoadProperty<DateTime?>(OriginalTransferInDateProperty, ReadProperty<DateTime?>(TransferInDateProperty));
                 LoadProperty<decimal>(OriginalQtyProperty, ReadProperty<decimal>(QtyProperty));
-                LoadProperty<uint>(Crc32Property, this.FieldManager.GetChecksum());
+                LoadProperty<uint>(Crc32Property, DataPortal.Fetch<PartTransfer>(new DoubleCriteria<int, bool>(ReadProperty<int>(PartTransferIDProperty), true)).Crc32);
             }
         }
         /// <summary>
