@@ -72,13 +72,12 @@ namespace FASTER.Business
                                 isFound = true;
                             }
                         }
+                    }
 
-                        // The not-found error is raised only when the work order has repairs; a
-                        // work order with no repairs gets no result.
-                        if(!isFound)
-                        {
-                            context.AddErrorResult(InputProperties[0], string.Format(ImportStringResources.NotFoundMessage, ImportStringResources.RepairColumnName));
-                        }
+                    // The not-found error is raised also when the work order has no repairs.
+                    if(!isFound)
+                    {
+                        context.AddErrorResult(InputProperties[0], string.Format(ImportStringResources.NotFoundMessage, ImportStringResources.RepairColumnName));
                     }
                 }
             }

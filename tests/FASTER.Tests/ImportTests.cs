@@ -319,6 +319,31 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void LaborRowForAWorkOrderWithoutRepairsIsRefused()
+        {
+            var workOrder = OpenWorkOrder(NewOdometer().AssetID).Save();
+            var row = WorkOrderLabor.NewWorkOrderLabor();
+            row.WorkOrder = workOrder.DocumentID;
+            row.GroupCode = "01";
+            row.ComponentCode = "001";
+            row.ActionCode = "RPL";
+            row.Reason = "Breakdown";
+            row.Schedule = "Unscheduled";
+            row.IsBillable = false;
+            // The first check resolves the code's ID (group, component, action), which the repair
+            // rule reads in the next one.
+            Assert.Throws<ValidationException>(() => row.Save("WorkOrderLaborImportRuleSet"));
+            var ex = Assert.Throws<ValidationException>(() => row.Save("WorkOrderLaborImportRuleSet"));
+            Assert.Contains(string.Format(ImportStringResources.NotFoundMessage, ImportStringResources.RepairColumnName), ex.Message);
+
+            // Once the work order has the repair, the row is given it.
+            var repair = OpenRepair(workOrder).Save();
+            ex = Assert.Throws<ValidationException>(() => row.Save("WorkOrderLaborImportRuleSet"));
+            Assert.DoesNotContain(string.Format(ImportStringResources.NotFoundMessage, ImportStringResources.RepairColumnName), ex.Message);
+            Assert.Equal(repair.RepairID, row.RepairID);
+        }
+
+        [Fact]
         public void WorkOrderRowIsImportedWithItsDates()
         {
             var asset = NewAsset();
