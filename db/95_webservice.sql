@@ -235,9 +235,10 @@ BEGIN
      ORDER BY IPAddressID;
 END //
 
-CREATE PROCEDURE IPAddressInsert(IN p_IPAddress VARCHAR(50), IN p_VendorSecurityID INT)
+CREATE PROCEDURE IPAddressInsert(IN p_IPAddress VARCHAR(50), IN p_VendorSecurityID INT, OUT p_IPAddressID INT)
 BEGIN
     INSERT INTO webservice.IPAddress (VendorSecurityID, IPAddress) VALUES (p_VendorSecurityID, p_IPAddress);
+    SET p_IPAddressID = LAST_INSERT_ID();
 END //
 
 CREATE PROCEDURE IPAddressUpdate(IN p_IPAddressID INT, IN p_IPAddress VARCHAR(50), IN p_VendorSecurityID INT)

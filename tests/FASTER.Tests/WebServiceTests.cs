@@ -77,6 +77,43 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void SavedAddressIsEditedAndDeleted()
+        {
+            VendorSecurity account = NewAccount(NewVendorID(), null);
+            VendorIPAddress address = VendorIPAddress.NewIPAddress();
+            address.VendorSecurityID = account.VendorSecurityID;
+            address.IPAddress = "127.0.0.1";
+            address = address.Save();
+            Assert.Equal(VendorIPAddressInfoList.GetInfoList(account.VendorSecurityID).Single().IPAddressID, address.IPAddressID);
+
+            address.IPAddress = "127.0.0.2";
+            address = address.Save();
+            Assert.Equal("127.0.0.2", VendorIPAddress.Get(address.IPAddressID).IPAddress);
+
+            // An address edited in the account's list is saved with the list.
+            VendorIPAddressList addresses = VendorIPAddressList.GetVendorIPAddressList(account.VendorSecurityID);
+            addresses.Single().IPAddress = "127.0.0.3";
+            addresses.Save();
+            address = VendorIPAddress.Get(address.IPAddressID);
+            Assert.Equal("127.0.0.3", address.IPAddress);
+            address.Delete();
+            address.Save();
+            Assert.Empty(VendorIPAddressInfoList.GetInfoList(account.VendorSecurityID));
+        }
+
+        [Fact]
+        public void TransactionIsFoundByItsGuid()
+        {
+            VendorSecurity account = NewAccount(NewVendorID(), null);
+            ServiceTransaction transaction = ServiceTransaction.NewServiceTransaction();
+            transaction.GUID = Guid.NewGuid().ToString();
+            transaction.VendorSecurityID = account.VendorSecurityID;
+            transaction.IPAddress = "127.0.0.1";
+            transaction.Save();
+            Assert.Equal(account.VendorSecurityID, ServiceTransaction.Get(transaction.GUID).VendorSecurityID);
+        }
+
+        [Fact]
         public void ValidityDateIsKeptAsAUserInAnotherTimeZoneGaveIt()
         {
             var person = FASTER.Application.TableLookup.Person.NewPerson();

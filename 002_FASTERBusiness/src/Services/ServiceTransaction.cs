@@ -136,7 +136,7 @@ namespace FASTER.Business.Services
         /// Returns the entity object if the currently logged on user has View access.
         /// </summary>
         /// <returns>A reference to the fetched entity.</returns>
-        public static ServiceTransaction Get(int guid)
+        public static ServiceTransaction Get(string guid)
         {
             if (!CanGetObject())
                 throw new System.Security.SecurityException(string.Format(ExceptionResources.ObjectViewNotAllowed, "ServiceTransaction"));
@@ -172,7 +172,7 @@ namespace FASTER.Business.Services
         /// Called by the data portal when fetching an existing entity; the database will normally
         /// be accessed.
         /// </summary>
-        private void DataPortal_Fetch(int criteria)
+        private void DataPortal_Fetch(string criteria)
         {
             /* make stored procedure/proxy call to database */
             using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager())

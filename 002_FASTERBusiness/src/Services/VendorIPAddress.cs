@@ -150,8 +150,10 @@ namespace FASTER.Business.Services
                 using (var cmd = ctx.CreateCommand(System.Data.CommandType.StoredProcedure, "WebService.IPAddressInsert"))
                 {
                     SetParameters(ctx, cmd);
+                    cmd.Parameters.Add(ctx.CreateOutParameter("@p_IPAddressID", System.Data.DbType.Int32));
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.IPAddressNew, this);
+                    LoadProperty(IPAddressIDProperty, (int)cmd.Parameters["@p_IPAddressID"].Value);
                     // The checksum is recomputed from the saved values so that the next save's
                     // concurrency check compares like with like. Without it, that check would use
                     // a stale value.
@@ -276,6 +278,11 @@ namespace FASTER.Business.Services
         private void Child_Insert()
         {
             DataPortal_Insert();
+        }
+
+        private void Child_Update()
+        {
+            DataPortal_Update();
         }
 
         #endregion
