@@ -149,6 +149,13 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void AccountSearchInfoIsFoundByItsID()
+        {
+            var account = NewAccount();
+            Assert.Equal(account.Number, AccountSearchInfo.GetInfo(account.AccountID).AccountNumber);
+        }
+
+        [Fact]
         public void DuplicatesAreRefused()
         {
             var account = NewAccount();

@@ -117,8 +117,8 @@ namespace FASTER.BusinessInfo.Accounting
 			return DataPortal.Fetch<AccountSearchInfo>(accountNumber);
 		}
 		/// <summary>
-		/// This overload passes an int, which the data portal routes to a DataPortal_Fetch taking
-		/// an int.
+		/// Looks the account up by its ID; if no row matches, the fetch throws a
+		/// DataPortalException instead of returning null.
 		/// </summary>
 		public static AccountSearchInfo GetInfo(int accountID)
 		{
@@ -150,6 +150,25 @@ namespace FASTER.BusinessInfo.Accounting
 									}
 								}
 							}
+        }
+        private void DataPortal_Fetch(int criteria)
+        {
+            using (ZennotiaConnectionManager zennotiaConnectionManager = ZennotiaConnectionManager.GetMultiTennantManager(null))
+            using (CommandWrapper cmd = zennotiaConnectionManager.CreateCommand(CommandType.StoredProcedure, "Accounting.AccountGet"))
+            {
+                cmd.Parameters.Add(zennotiaConnectionManager.CreateParameter("@p_AccountID", criteria));
+                using (NullableDataReader dr = new NullableDataReader(cmd.ExecuteReader(true)))
+                {
+                    if (dr.Read())
+                    {
+                        Fetch(dr);
+                    }
+                    else
+                    {
+                        throw new DataPortalException(ExceptionResources.AccountGet, this);
+                    }
+                }
+            }
         }
         private void Fetch(NullableDataReader dr)
         {
