@@ -121,6 +121,52 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void TemplateCyclesAreReadPerSaAndUpToTheHierarchysHighestPm()
+        {
+            int assetID = NewAsset().AssetID;
+            var meter = AssetMeter.NewAssetMeter();
+            meter.AssetID = assetID;
+            meter.MeterTypeID = 1;
+            meter.Digit = 6;
+            meter.ActualReading = 1000;
+            meter.AcquireReading = 1000;
+            meter.BeginFYReading = 1000;
+            meter.TransactionDate = new DateTime(2023, 1, 10);
+            meter = meter.Save();
+            foreach (int saID in new[] { 1, 2 })
+            {
+                var sa = AssetSa.NewAssetSa();
+                sa.AssetID = assetID;
+                sa.SaID = saID;
+                sa.AssetMeterID = meter.MeterID;
+                sa.SaPrevious = 1000;
+                sa.SaLength = 5000 * saID;
+                sa.Save();
+            }
+            foreach (string type in new[] { "A", "C" })
+            {
+                var pm = AssetPm.NewAssetPm();
+                pm.AssetID = assetID;
+                pm.Pm = type;
+                pm.FuelID = 1;
+                pm.PmPrevious = 0;
+                pm.PmLength = 20;
+                pm.Save();
+            }
+
+            // Each SA's cycle list holds that SA's cycle only.
+            var complete = AssetTemplateCompleteInfo.GetInfo(assetID);
+            Assert.Equal(2, complete.SaCycleList.Count);
+            for (int i = 0; i < 2; i++)
+            {
+                Assert.Equal(complete.TemplateSaInfoList[i].AssetSaID, Assert.Single(complete.SaCycleList[i]).AssetSaID);
+            }
+
+            // The hierarchy fetch gives the cycles of the PM types up to the highest one.
+            Assert.Equal("A", Assert.Single(AssetTemplatePmCyclesInfoList.GetInfoList(assetID, "B")).Pm);
+        }
+
+        [Fact]
         public void TemplateWarrantyWithoutATermIsRefused()
         {
             var warranty = AssetTemplateWarranty.NewAssetWarranty();

@@ -392,7 +392,7 @@ namespace FASTER.BusinessInfo.Asset
                 _templateSaInfoList = AssetTemplateSaInfoList.GetInfoList(criteria.AssetTemplateID);
                 for (int i = 0; i < _templateSaInfoList.Count; i++)
                 {
-                    _templateSaCyclesInfoList = AssetTemplateSaCyclesInfoList.GetInfoList(criteria.AssetTemplateID); //Fetch the Cycle Info For Each SA
+                    _templateSaCyclesInfoList = AssetTemplateSaCyclesInfoList.GetInfoList(criteria.AssetTemplateID, _templateSaInfoList[i].AssetSaID); //Fetch the Cycle Info For Each SA
                     _saCycleList.Add(_templateSaCyclesInfoList);
                 }
                 // The warranty list must be loaded before the loop below, because the loop reads

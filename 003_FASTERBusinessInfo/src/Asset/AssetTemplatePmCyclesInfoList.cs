@@ -65,8 +65,8 @@ namespace FASTER.BusinessInfo.Asset
         }
         
         /// <summary>
-        /// This overload passes hierarchy criteria to the data portal, but no DataPortal_Fetch in
-        /// this class takes that criteria type, so the call depends on the portal finding a match.
+        /// This overload passes hierarchy criteria to the data portal, which routes them to the
+        /// HierarchicalAssetPmCyclesCriteria overload of DataPortal_Fetch.
         /// </summary>
         public static AssetTemplatePmCyclesInfoList GetInfoList(int assetID, string hierarchyHighestPm)
         {
@@ -152,6 +152,36 @@ namespace FASTER.BusinessInfo.Asset
                             {
                                 Add(info);
                             }
+                        }
+                    }
+                }
+            }
+
+            IsReadOnly = true;
+            RaiseListChangedEvents = true;
+        }
+
+        private void DataPortal_Fetch(HierarchicalAssetPmCyclesCriteria hierarchicalAssetPmCyclesCriteria)
+        {
+            RaiseListChangedEvents = false;
+            IsReadOnly = false;
+
+            using (ZennotiaConnectionManager mgr = ZennotiaConnectionManager.GetMultiTennantManager(null))
+            {
+                using (CommandWrapper cmd = mgr.CreateCommand(CommandType.StoredProcedure, "faster.AssetPmCyclesGetAllByAssetID"))
+                {
+                    cmd.Parameters.Add(mgr.CreateParameter("@p_AssetID", hierarchicalAssetPmCyclesCriteria.AssetID));
+
+                    cmd.Parameters.Add(mgr.CreateParameter("@p_HierarchyHighestPm", hierarchicalAssetPmCyclesCriteria.HierarchyHighestPm));
+
+                    cmd.Parameters.Add(mgr.CreateParameter("@p_UserID", Function.GetCurrentUserID()));
+
+                    using (NullableDataReader rdr = new NullableDataReader(cmd.ExecuteReader(true)))
+                    {
+                        while (rdr.Read())
+                        {
+                            var info = new AssetTemplatePmCyclesInfo(rdr);
+                            Add(info);
                         }
                     }
                 }

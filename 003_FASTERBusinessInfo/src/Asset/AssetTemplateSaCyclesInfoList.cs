@@ -12,6 +12,27 @@ namespace FASTER.BusinessInfo.Asset
     [Serializable]
     public class AssetTemplateSaCyclesInfoList : ReadOnlyListBase<AssetTemplateSaCyclesInfoList, AssetTemplateSaCyclesInfo>
     {
+        #region Fetching Criteria
+
+        [Serializable]
+        private class CriteriaSa
+        {
+            private readonly int _assetSaID;
+
+            private readonly int _assetID;
+
+            public int AssetSaID { get { return _assetSaID; } }
+            public int AssetID { get { return _assetID; } }
+
+            public CriteriaSa(int assetID, int assetSaID)
+            {
+                _assetID = assetID;
+                _assetSaID = assetSaID;
+            }
+        }
+
+        #endregion
+
         #region Authorization Rules
 
         public static bool CanGetObject()
@@ -35,6 +56,14 @@ namespace FASTER.BusinessInfo.Asset
                 throw new SecurityException(string.Format(ExceptionResources.ObjectViewNotAllowed, "AssetTemplateSaCyclesInfoList"));
 
             return DataPortal.Fetch<AssetTemplateSaCyclesInfoList>(assetID);
+        }
+
+        public static AssetTemplateSaCyclesInfoList GetInfoList(int assetID, int assetSaID)
+        {
+            if (!CanGetObject())
+                throw new SecurityException(string.Format(ExceptionResources.ObjectViewNotAllowed, "AssetTemplateSaCyclesInfoList"));
+
+            return DataPortal.Fetch<AssetTemplateSaCyclesInfoList>(new CriteriaSa(assetID, assetSaID));
         }
 
         #endregion
@@ -65,6 +94,41 @@ namespace FASTER.BusinessInfo.Asset
                         {
                             var o = new AssetTemplateSaCyclesInfo(rdr);
                             Add(o);
+                        }
+                    }
+                }
+            }
+
+            IsReadOnly = true;
+            RaiseListChangedEvents = true;
+        }
+
+        /// <summary>
+        /// The procedure filters only by asset, so all of the asset's cycles are read and only rows
+        /// whose AssetSaID matches are kept; an SA without cycles gives an empty list.
+        /// </summary>
+        private void DataPortal_Fetch(CriteriaSa criteriaSa)
+        {
+            RaiseListChangedEvents = false;
+            IsReadOnly = false;
+
+            using (ZennotiaConnectionManager mgr = ZennotiaConnectionManager.GetMultiTennantManager(null))
+            {
+                using (CommandWrapper cmd = mgr.CreateCommand(CommandType.StoredProcedure, "faster.AssetSaCyclesGetAllByAssetID"))
+                {
+                    cmd.Parameters.Add(mgr.CreateParameter("@p_AssetID", criteriaSa.AssetID));
+
+                    cmd.Parameters.Add(mgr.CreateParameter("@p_UserID", Function.GetCurrentUserID()));
+
+                    using (NullableDataReader rdr = new NullableDataReader(cmd.ExecuteReader(true)))
+                    {
+                        while (rdr.Read())
+                        {
+                            var o = new AssetTemplateSaCyclesInfo(rdr);
+                            if (o.AssetSaID == criteriaSa.AssetSaID)
+                            {
+                                Add(o);
+                            }
                         }
                     }
                 }
