@@ -217,7 +217,8 @@ BEGIN
 END //
 
 -- ---------------------------------------------------------------------------------------------
--- Alerts on assets: the search (a count row, then the rows up to the display limit), the lists by
+-- Alerts on assets: the search (a count row, then the latest rows up to the display limit, the
+-- latest last, as AlertInfo and Alert keep the last row read), the lists by
 -- pending repair, request, asset or cleared flag, insert, update, delete
 -- ---------------------------------------------------------------------------------------------
 CREATE PROCEDURE AlertGet(
@@ -248,12 +249,12 @@ BEGIN
            al.OccurrenceCount, al.CreatedDate, al.ModifiedDate, al.CreatedUserID, al.ModifiedUserID,
            a.AssetOrganization AS Organization, COALESCE(o.OrganizationDesc, a.AssetOrganization) AS OrganizationDesc,
            a.SerialNumber, COALESCE(al.RequestID, 0) AS RequestID
-      FROM tmpAlertFound f
+      FROM (SELECT t.AlertID FROM tmpAlertFound t JOIN maint.Alert x ON x.AlertID = t.AlertID
+             ORDER BY x.LastOccurrenceDate DESC, x.AlertID DESC LIMIT p_NumberOfRecordToDisplay) f
       JOIN maint.Alert al ON al.AlertID = f.AlertID
       JOIN asset.Asset a ON a.AssetID = al.AssetID
       LEFT JOIN faster.TLOrganization o ON o.Organization = a.AssetOrganization
-     ORDER BY al.LastOccurrenceDate DESC, al.AlertID DESC
-     LIMIT p_NumberOfRecordToDisplay;
+     ORDER BY al.LastOccurrenceDate, al.AlertID;
     DROP TEMPORARY TABLE tmpAlertFound;
 END //
 

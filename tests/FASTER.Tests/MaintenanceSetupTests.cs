@@ -92,6 +92,21 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void AlertRepeatedAfterAClearedOneCountsOnTheOpenOne()
+        {
+            var asset = NewAsset();
+            var code = NewAlertCode();
+            var cleared = Alert.Get(new AlertCriteria { AlertID = Import(asset.AssetID, code.AlertCode, DateTime.Now.AddHours(-3)).AlertID });
+            cleared.IsCleared = true;
+            cleared.Save();
+
+            var open = Import(asset.AssetID, code.AlertCode, DateTime.Now.AddHours(-2));
+            var again = Import(asset.AssetID, code.AlertCode, DateTime.Now);
+            Assert.Equal(open.AlertID, again.AlertID);
+            Assert.Equal(2, AlertInfo.GetInfo(new AlertCriteria { AlertID = open.AlertID }).OccurrenceCount);
+        }
+
+        [Fact]
         public void PendingRepairTheAssetAlreadyWaitsForIsRefused()
         {
             var asset = NewAsset();
