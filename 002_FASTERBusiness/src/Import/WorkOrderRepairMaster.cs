@@ -339,9 +339,9 @@ namespace FASTER.Business.Import
         protected override void DataPortal_Insert()
         {
 
-            // A ValidationException is swallowed without logging, so the data portal call returns
-            // normally; every other exception is logged and rethrown, which also aborts the
-            // transaction.
+            // A ValidationException is rethrown without logging, so the row's insert fails rather
+            // than returning normally; every other exception is logged and rethrown, which also
+            // aborts the transaction.
             try
             {
              
