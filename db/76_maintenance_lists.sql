@@ -346,10 +346,11 @@ BEGIN
 END //
 
 -- The repair grid of a work order or direct charge: its repairs with technician, status,
--- priority, cost (labor, parts, sublets), billable flag and alert; one page in the order asked,
--- or the count.
+-- priority, cost (labor, parts, sublets; the parts issued only when asked), billable flag and
+-- alert; one page in the order asked, or the count.
 CREATE PROCEDURE RepairGridGet(
-    IN p_DocumentID INT, IN p_PageSize INT, IN p_PageNum INT, IN p_SortExpression VARCHAR(200), IN p_GetTotalRecords BOOLEAN)
+    IN p_DocumentID INT, IN p_PageSize INT, IN p_PageNum INT, IN p_SortExpression VARCHAR(200), IN p_GetTotalRecords BOOLEAN,
+    IN p_PartIssueCostOnly BOOLEAN)
 BEGIN
     IF COALESCE(p_GetTotalRecords, 0) = 1 THEN
         SELECT COUNT(*) AS TotalRecords FROM maint.Repair r WHERE r.DocumentID = p_DocumentID;
@@ -357,7 +358,8 @@ BEGIN
         DROP TEMPORARY TABLE IF EXISTS tmpRepairGrid;
         CREATE TEMPORARY TABLE tmpRepairGrid AS
         SELECT v.TechnicianName, v.RepairID, v.DocumentID, v.CreatedDate, v.RepairDesc, v.Status, v.PriorityDesc,
-               CAST(c.LaborCost + c.PartsIssueCost + c.SubletCost AS DECIMAL(18,4)) AS RepairCost, v.IsBillable,
+               CAST(IF(COALESCE(p_PartIssueCostOnly, 0) = 1, c.PartsIssueCost, c.LaborCost + c.PartsIssueCost + c.SubletCost)
+                    AS DECIMAL(18,4)) AS RepairCost, v.IsBillable,
                v.Alert AS AlertCode, v.Description AS AlertDescription
           FROM maint.vRepairDetail v
           JOIN maint.vRepairCost c ON c.RepairID = v.RepairID

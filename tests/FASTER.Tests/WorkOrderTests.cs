@@ -291,6 +291,28 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void DirectChargeRepairGridCostsOnlyThePartsIssued()
+        {
+            var directCharge = SubletTests.NewDirectCharge(TestData.NewAsset().AssetID);
+            var repair = SubletTests.NewDirectChargeRepair(directCharge);
+            // Parts issued: 2 at 10.00; a sublet of 100.00 on the same repair.
+            Scalar("INSERT INTO maint.PartsIssue (RepairID, DocumentID, PartID, Qty, TransactionDate, MaintShopID, UnitCost, " +
+                "Markup, CreatedDate, ModifiedDate) VALUES (@p_0, @p_1, @p_2, 2, UTC_TIMESTAMP(), 1, 10, 0, UTC_TIMESTAMP(), " +
+                "UTC_TIMESTAMP())", repair.RepairID, directCharge.DocumentID, ActivePart("Brake pad").Save().PartID);
+            var sublet = Sublet.NewSublet();
+            sublet.RepairID = repair.RepairID;
+            sublet.VenderID = VendorTests.NewVendor().VendorID;
+            sublet.PaymentTypeID = 1;
+            sublet.DeliveredDate = DateTime.Today;
+            sublet.InvoiceNumber = "INV" + Code(8);
+            sublet.SubTotalCost = 100m;
+            sublet.Save();
+
+            Assert.Equal(120m, Assert.Single(RepairGridInfoList.GetInfoListForWorkOrder(directCharge.DocumentID, 0, 10, string.Empty)).RepairCost);
+            Assert.Equal(20m, Assert.Single(RepairGridInfoList.GetInfoListForDirectCharge(directCharge.DocumentID, 0, 10, string.Empty)).RepairCost);
+        }
+
+        [Fact]
         public void PendingRepairSearchFindsTheRepairScheduledOnTheUsersLocalDay()
         {
             var asset = TestData.NewAsset();

@@ -608,6 +608,7 @@ namespace FASTER.BusinessInfo.Maintenance
                     // whatever the procedure expects.
                     commandWrapper.Parameters.Add(dalManager.CreateParameter("@p_PageNum", criteria.PageIndex));
                     commandWrapper.Parameters.Add(dalManager.CreateParameter("@p_SortExpression", criteria.SortExpression));
+                    commandWrapper.Parameters.Add(dalManager.CreateParameter("@p_PartIssueCostOnly", criteria.PartIssueCostOnly));
 
                     // The reader is wrapped so that nullable columns can be read through the
                     // Nullable helpers in RepairGridInfo.
