@@ -335,14 +335,15 @@ BEGIN
     VALUES (p_ExportAndScheduleID, p_IntegrationLogLevelID, p_IntegrationLogMessageTypeID, p_Message, UTC_TIMESTAMP());
 END //
 
--- The log lines of an export, newest first, with the level's name.
-CREATE PROCEDURE ReportScheduleLogsGet(IN p_ExportAndScheduleID INT)
+-- The log lines of an export (or the one log line by its ID), newest first, with the level's name.
+CREATE PROCEDURE ReportScheduleLogsGet(IN p_ExportAndScheduleID INT, IN p_ReportExecutionlogID INT)
 BEGIN
     SELECT l.ReportExecutionlogID, l.ExportAndScheduleID, l.LogDate,
            COALESCE(v.IntegrationLogLevel, CAST(l.IntegrationLogLevelID AS CHAR)) AS IntegrationLogLevelID, l.Message
       FROM report.ReportExecutionlog l
       LEFT JOIN integration.IXLATOIntegrationLogLevel v ON v.IntegrationLogLevelID = l.IntegrationLogLevelID
-     WHERE l.ExportAndScheduleID = p_ExportAndScheduleID
+     WHERE (p_ExportAndScheduleID IS NULL OR l.ExportAndScheduleID = p_ExportAndScheduleID)
+       AND (p_ReportExecutionlogID IS NULL OR l.ReportExecutionlogID = p_ReportExecutionlogID)
      ORDER BY l.LogDate DESC, l.ReportExecutionlogID DESC;
 END //
 

@@ -135,6 +135,23 @@ namespace FASTER.Tests
             Assert.Equal("office@example.org", ReportConfigurationInfo.GetInfo(export.ExportAndScheduleID).EmailTo);
         }
 
+        [Fact]
+        public void LogLineIsFoundByItsID()
+        {
+            var export = NewExport("Daily " + Guid.NewGuid().ToString("N"));
+            foreach (string message in new[] { "Report queued", "Report sent" })
+            {
+                var log = ReportExecutionLog.NewReportExecutionLog();
+                log.ExportAndScheduleID = export.ExportAndScheduleID;
+                log.IntegrationLogLevelID = 1;
+                log.Message = message;
+                log.Save();
+            }
+
+            var queued = ReportScheduleLogInfoList.GetInfoList(export.ExportAndScheduleID).Single(l => l.Message == "Report queued");
+            Assert.Equal("Report queued", ReportScheduleLogInfo.Get(queued.ReportExecutionlogID).Message);
+        }
+
         /// <summary>
         /// The database's own foreign keys tell whether a repair group's codes are still in use:
         /// faster.ForeignKeyCheck answers for the group once a repair names one of its actions, and

@@ -119,15 +119,14 @@ namespace FASTER.BusinessInfo.Reports
         /// <param name="criteria">The IntegrationLogID.</param>
         private void DataPortal_Fetch(int criteria)
         {
-            // This runs the same procedure as ReportScheduleLogInfoList and keeps only the first
-            // row returned.
+            // This runs the same procedure as ReportScheduleLogInfoList, filtered by the log ID
+            // instead of the schedule ID.
             using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager())
             {
                 using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "report.ReportScheduleLogsGet"))
                 {
-                    // The given ID is sent as the export-and-schedule ID, the only parameter this
-                    // procedure takes.
-                    cmd.Parameters.Add(ctx.CreateParameter("@p_ExportAndScheduleID", criteria));
+                    // The given ID is sent as the log ID; the export-and-schedule ID is left out.
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_ReportExecutionlogID", criteria));
                     
                     using (var dr = new SafeDataReader(cmd.ExecuteReader(true)))
                     {
