@@ -191,6 +191,14 @@ namespace FASTER.Tests
             Assert.Equal("Unleaded", fetched.FuelDesc);
         }
 
+        [Fact]
+        public void VendorFuelIsFoundByItsID()
+        {
+            var sitePump = NewSitePump(NewVendor().VendorID, Code(8));
+            object info = VendorFuelInfo.GetInfo(sitePump.VendorFuelID);
+            Assert.Equal(sitePump.VendorFuel.ProductCode, Assert.IsType<VendorFuelInfo>(info).ProductCode);
+        }
+
         [Theory]
         [InlineData(true, false)]
         [InlineData(false, true)]

@@ -154,7 +154,7 @@ namespace FASTER.BusinessInfo.Vendor
         /// </c>
         /// </example>
         /// <param name="vendorFuelID">A value that was provided in the end user's selection.</param>
-        public static VendorFuelSiteInfo GetInfo(int vendorFuelID)
+        public static VendorFuelInfo GetInfo(int vendorFuelID)
         {
             // The check runs before any database access.
             if (!CanGetObject())
@@ -163,7 +163,7 @@ namespace FASTER.BusinessInfo.Vendor
             // The type argument passed to the data portal decides which class's
             // DataPortal_Fetch(int) runs with this ID, and that type is also what this method
             // returns.
-            return DataPortal.Fetch<VendorFuelSiteInfo>(vendorFuelID);
+            return DataPortal.Fetch<VendorFuelInfo>(vendorFuelID);
         }
 
 
