@@ -313,6 +313,25 @@ namespace FASTER.Tests
             Assert.Equal("20", FuelImportValidation.Get(validation.FuelImportValidationID).FromValue);
         }
 
+        [Fact]
+        public void RowPostedAgainFromAnEarlierCopyIsNotPostedTwice()
+        {
+            var sitePump = VendorTests.NewSitePump(VendorTests.NewVendor().VendorID, TestData.Code(8));
+            int assetID = NewFueledAsset(), otherAssetID = NewFueledAsset();
+            var guid = Stage(sitePump, Line(6001, sitePump, "50"));
+            int transactionID = TempFuelTransactionInfoList.GetInfoList(false, guid).Single().TransactionID;
+
+            // Two screens open the staged row; the second posts it, to another asset, after the
+            // first has: the row is gone, so nothing of the second posting is kept.
+            var second = TempFuelTransaction.Get(transactionID);
+            Post(transactionID, assetID);
+            var posting = FuelTransaction.NewFuelTransaction();
+            posting.AssetID = otherAssetID;
+            posting.DepartmentID = TLDepartmentInfo.GetAssetDepartmentID(otherAssetID);
+            Assert.Throws<Csla.DataPortalException>(() => second.AddFuelTransaction(posting));
+            Assert.Empty(FuelTransactionInfoList.GetInfoList(otherAssetID));
+        }
+
         [Theory]
         [InlineData("", false, typeof(FormatException))]
         [InlineData("50", true, typeof(Csla.DataPortalException))]

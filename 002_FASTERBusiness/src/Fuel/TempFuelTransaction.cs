@@ -851,13 +851,17 @@ namespace FASTER.Business.Fuel
             // The fuel comes from the vendor fuel linked to the pump, not from the entry's
             // FuelProductID or FuelType text.
             fuelTransaction.FuelID = VendorFuel.Get(vendorFuelID).FuelID;
-            // The fuel transaction is saved before the holding entry is deleted. If that save
-            // throws, the entry stays in place.
-            fuelTransaction.Save();
-            // Delete marks the entry for deletion, and Save then runs DataPortal_DeleteSelf, which
-            // removes its error rows and then the row itself.
-            this.Delete();
-            Save();
+            // The fuel transaction is saved before the holding entry is deleted, both in one
+            // transaction scope: if either throws, nothing is kept and the entry stays in place.
+            using (var scope = new System.Transactions.TransactionScope())
+            {
+                fuelTransaction.Save();
+                // Delete marks the entry for deletion, and Save then runs DataPortal_DeleteSelf,
+                // which removes its error rows and then the row itself.
+                this.Delete();
+                Save();
+                scope.Complete();
+            }
         }
     }
 }
