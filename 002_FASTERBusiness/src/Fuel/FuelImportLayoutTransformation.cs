@@ -338,11 +338,12 @@ namespace FASTER.Business.Fuel
 
         /// <summary>
         /// Saves the leading-zero setting first, then stores its key as this transformation's type
-        /// ID and saves this object, all inside a single data portal command.
+        /// ID and saves this object, all inside a single data portal command. Returns the saved
+        /// transformation, with its ID, for the caller to use in place of the one passed in.
         /// </summary>
-        public static void SaveLeadingZeroTransformation(FuelImportLayoutTransformation fuelImportLayoutTransformation, FuelImportLeadingZeroTransformation fuelImportLeadingZeroTransformation)
+        public static FuelImportLayoutTransformation SaveLeadingZeroTransformation(FuelImportLayoutTransformation fuelImportLayoutTransformation, FuelImportLeadingZeroTransformation fuelImportLeadingZeroTransformation)
         {
-            DataPortal.Execute(new SaveLeadingZeroTransformationCommand(fuelImportLayoutTransformation, fuelImportLeadingZeroTransformation));
+            return DataPortal.Execute(new SaveLeadingZeroTransformationCommand(fuelImportLayoutTransformation, fuelImportLeadingZeroTransformation)).FuelImportLayoutTransformation;
         }
 
         [Serializable()]
@@ -359,12 +360,12 @@ namespace FASTER.Business.Fuel
 
             protected override void DataPortal_Execute()
             {
-                // The result of Save is kept because Save returns the persisted instance, which
+                // The results of Save are kept because Save returns the persisted instance, which
                 // carries the ID assigned on insert.
                 FuelImportLeadingZeroTransformation = FuelImportLeadingZeroTransformation.Save();
                 // Must follow the save above, because a new setting has no ID until it is stored.
                 FuelImportLayoutTransformation.TransformationTypeID = FuelImportLeadingZeroTransformation.FuelImportLeadingZeroTransformationID;
-                FuelImportLayoutTransformation.Save();
+                FuelImportLayoutTransformation = FuelImportLayoutTransformation.Save();
             }
         }
 
