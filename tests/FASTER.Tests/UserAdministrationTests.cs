@@ -222,6 +222,36 @@ namespace FASTER.Tests
             Assert.Equal(custom.RoleID, User.GetUser(user.UserID).UserOrganizationList.Single(o => o.Organization == MainCode).RoleID);
         }
 
+        [Fact]
+        public void NotificationSettingOrAssignmentThatIsNotStoredFailsItsSave()
+        {
+            TestConfiguration.SignInAsAdmin();
+            // The person is deleted before the setting made for it is saved.
+            Person person = NewPerson();
+            person.Delete();
+            person.Save();
+            PersonNotificationSettings setting = PersonNotificationSettings.NewPersonNotificationSettings();
+            setting.PersonID = person.PersonID;
+            setting.NotificationCategoryID = (int)NotificationCategory.Alerts;
+            Assert.Throws<DataPortalException>(() => setting.Save());
+
+            PersonNotificationAssignment assignment = PersonNotificationAssignment.NewPersonNotificationAssignment();
+            assignment.PersonNotificationSettingsID = setting.PersonNotificationSettingsID;
+            assignment.ReferenceID = MainCode;
+            var failed = Assert.Throws<DataPortalException>(() => assignment.Save());
+            Assert.Equal(ExceptionResources.PersonNotificationAssignmentNew, failed.BusinessException.Message);
+        }
+
+        private static Person NewPerson()
+        {
+            Person person = Person.NewPerson();
+            person.FirstName = "Robin";
+            person.LastName = Unique("Last");
+            person.EmployeeTitle = "Clerk";
+            person.TimeZoneID = 1;
+            return person.Save();
+        }
+
         private static Role NewRole()
         {
             Role role = Role.NewRole();

@@ -177,12 +177,13 @@ namespace FASTER.Application.TableLookup
             catch (Exception ex)
             {
                 // A duplicate key error is rethrown as a concurrency message; any other exception
-                // is caught here and not rethrown.
+                // is rethrown as it is.
                 if (ex.Message.Contains("Cannot insert duplicate key row in object"))
                 {
                     throw new DataPortalException(string.Format(StringResources.ConcurrencyException,
                         _exceptionText), this);
                 }
+                throw;
             }
         }
 

@@ -230,12 +230,13 @@ namespace FASTER.Application.TableLookup
             }
             catch (Exception ex)
             {
-                // Only duplicate-key errors are rethrown, as a concurrency error; other exceptions
-                // end here without a rethrow.
+                // Duplicate-key errors are rethrown as a concurrency error; other exceptions are
+                // rethrown as they are.
                 if (ex.Message.Contains("Cannot insert duplicate key row in object"))
                 {
                     throw new DataPortalException(string.Format(StringResources.ConcurrencyException, _exceptionText), this);
                 }
+                throw;
             }
         }
 
