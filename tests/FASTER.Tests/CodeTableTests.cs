@@ -230,6 +230,26 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void PumpEditedAndThenDeletedGoesUnderItsStoredCode()
+        {
+            var pump = TLPump.NewTLPump();
+            pump.Pump = Code(8);
+            pump.PumpDesc = "Pump " + Code(8);
+            pump = pump.Save();
+            var other = TLPump.NewTLPump();
+            other.Pump = Code(8);
+            other.PumpDesc = "Pump " + Code(8);
+            other = other.Save();
+
+            string stored = pump.Pump;
+            pump.Pump = other.Pump;
+            pump.Delete();
+            pump.Save();
+            Assert.Throws<DataPortalException>(() => TLPump.Get(stored));
+            Assert.Equal(other.PumpDesc, TLPump.Get(other.Pump).PumpDesc);
+        }
+
+        [Fact]
         public void ShopInUseCannotBeDeleted()
         {
             var shop = NewShop(1);

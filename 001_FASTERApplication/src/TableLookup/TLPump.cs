@@ -354,13 +354,13 @@ namespace FASTER.Application.TableLookup
         }
 
         /// <summary>
-        /// Deletes by the current Pump value, not OriginalPump, so an edited but unsaved code
-        /// targets the new code.
+        /// Deletes by OriginalPump, the stored code, so an edited but unsaved code still targets
+        /// the stored row.
         /// </summary>
         [Transactional(TransactionalTypes.TransactionScope)]
         protected override void DataPortal_DeleteSelf()
         {
-            DataPortal_Delete(Pump);
+            DataPortal_Delete(ReadProperty(OriginalPumpProperty));
         }
 
         [Transactional(TransactionalTypes.TransactionScope)]
