@@ -1710,12 +1710,15 @@ BEGIN
      WHERE PersonNotificationSettingsID = p_PersonNotificationSettingsID;
 END //
 
--- Every notification setting of a person, with the assignments under them.
-CREATE PROCEDURE PersonNotificationSettingsDelete(IN p_PersonID INT)
+-- A notification setting of a person, or every setting of the person when no settings ID (or 0)
+-- is given, with the assignments under them.
+CREATE PROCEDURE PersonNotificationSettingsDelete(IN p_PersonID INT, IN p_PersonNotificationSettingsID INT)
 BEGIN
     DELETE FROM faster.PersonNotificationAssignment
-     WHERE PersonNotificationSettingsID IN (SELECT PersonNotificationSettingsID FROM faster.PersonNotificationSettings WHERE PersonID = p_PersonID);
-    DELETE FROM faster.PersonNotificationSettings WHERE PersonID = p_PersonID;
+     WHERE PersonNotificationSettingsID IN (SELECT PersonNotificationSettingsID FROM faster.PersonNotificationSettings WHERE PersonID = p_PersonID
+               AND (COALESCE(p_PersonNotificationSettingsID, 0) = 0 OR PersonNotificationSettingsID = p_PersonNotificationSettingsID));
+    DELETE FROM faster.PersonNotificationSettings
+     WHERE PersonID = p_PersonID AND (COALESCE(p_PersonNotificationSettingsID, 0) = 0 OR PersonNotificationSettingsID = p_PersonNotificationSettingsID);
 END //
 
 -- An assignment of a code (organization, shop, ...) to a setting; person and category come from

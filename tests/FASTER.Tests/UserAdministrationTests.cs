@@ -242,6 +242,27 @@ namespace FASTER.Tests
             Assert.Equal(ExceptionResources.PersonNotificationAssignmentNew, failed.BusinessException.Message);
         }
 
+        [Fact]
+        public void DeletedNotificationSettingTakesOnlyItsOwnCategory()
+        {
+            TestConfiguration.SignInAsAdmin();
+            int personID = NewPerson().PersonID;
+            foreach (NotificationCategory category in new[] { NotificationCategory.Alerts, NotificationCategory.Appointment })
+            {
+                PersonNotificationSettings added = PersonNotificationSettings.NewPersonNotificationSettings();
+                added.PersonID = personID;
+                added.NotificationCategoryID = (int)category;
+                added.SendEmailNotification = true;
+                added.Save();
+            }
+
+            PersonNotificationSettings alerts = PersonNotificationSettings.Get(new NotificationCriteria { PersonID = personID, NotificationCategoryID = (int)NotificationCategory.Alerts });
+            alerts.Delete();
+            alerts.Save();
+            PersonNotificationSettings left = Assert.Single(PersonNotificationSettingsList.GetList(new NotificationCriteria { PersonID = personID }));
+            Assert.Equal((int)NotificationCategory.Appointment, left.NotificationCategoryID);
+        }
+
         private static Person NewPerson()
         {
             Person person = Person.NewPerson();

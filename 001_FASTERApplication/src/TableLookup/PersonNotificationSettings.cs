@@ -296,8 +296,7 @@ namespace FASTER.Application.TableLookup
         {
             using (ZennotiaConnectionManager ctx = ZennotiaConnectionManager.GetMultiTennantManager())
             {
-                // Only PersonID is set, so both the existence check and the delete use the person
-                // alone.
+                // Only PersonID is set, so the existence check uses the person alone.
                 var criteria = new NotificationCriteria();
 
                 criteria.PersonID = ReadProperty(PersonIDProperty);
@@ -305,7 +304,10 @@ namespace FASTER.Application.TableLookup
                 using (CommandWrapper cmd = ctx.CreateCommand(CommandType.StoredProcedure, "faster.PersonNotificationSettingsDelete"))
                 {
                     cmd.Parameters.Add(ctx.CreateParameter("@p_PersonID", criteria.PersonID));
-                    // The delete is keyed on PersonID only, not on this row's settings ID.
+                    // The delete is keyed on this row's settings ID; a settings ID of zero (a new
+                    // object carrying only the person, as the person's delete builds it) deletes
+                    // every setting of the person.
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_PersonNotificationSettingsID", ReadProperty(PersonNotificationSettingsIDProperty)));
                     cmd.ExecuteNonQuery(true);
                 }
             }
