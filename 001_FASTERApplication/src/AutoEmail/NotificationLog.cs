@@ -354,14 +354,14 @@ namespace FASTER.Application.AutoEmail {
 
             this.LoadProperty(AssetIDProperty, rdr.GetInt32("AssetID"));
             this.LoadProperty(AssetNumberProperty, rdr.GetString("AssetNumber"));
-            this.LoadProperty(ContactIDProperty, Convert.ToInt32(rdr["ContactID"]));
+            this.LoadProperty(ContactIDProperty, rdr.GetNullableInt32("ContactID"));
             this.LoadProperty(DateProperty, rdr.GetDateTime("Date"));
             this.LoadProperty(FromProperty, rdr.GetString("From"));
             this.LoadProperty(ToProperty, rdr.GetString("To"));
 
             this.LoadProperty(DescriptionProperty, rdr.GetString("Description"));
             this.LoadProperty(SubjectProperty, rdr.GetString("Subject"));
-            this.LoadProperty(PersonIDProperty, Convert.ToInt32(rdr["PersonID"]));
+            this.LoadProperty(PersonIDProperty, rdr.GetNullableInt32("PersonID"));
         }
         #endregion
 
