@@ -697,11 +697,13 @@ BEGIN
     SET p_CreditCardVendorID = LAST_INSERT_ID();
 END //
 
-CREATE PROCEDURE CreditCardVendorUpdate(IN p_IsObsolete BOOLEAN, IN p_CreditCardVendorID INT, IN p_ModifiedUserID INT, OUT p_ModifiedDate DATETIME)
+CREATE PROCEDURE CreditCardVendorUpdate(IN p_IsObsolete BOOLEAN, IN p_CreditCardVendorID INT, IN p_CreditCardID INT, IN p_VendorID INT,
+    IN p_ModifiedUserID INT, OUT p_ModifiedDate DATETIME)
 BEGIN
     SET p_ModifiedDate = UTC_TIMESTAMP();
     UPDATE accounting.CreditCardVendor
-       SET IsObsolete = COALESCE(p_IsObsolete, 0), ModifiedUserID = p_ModifiedUserID, ModifiedDate = p_ModifiedDate
+       SET IsObsolete = COALESCE(p_IsObsolete, 0), CreditCardID = COALESCE(p_CreditCardID, CreditCardID),
+           VendorID = COALESCE(p_VendorID, VendorID), ModifiedUserID = p_ModifiedUserID, ModifiedDate = p_ModifiedDate
      WHERE CreditCardVendorID = p_CreditCardVendorID;
 END //
 

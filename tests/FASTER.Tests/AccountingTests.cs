@@ -312,6 +312,26 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void CardVendorLinkMovedToAnotherVendorIsStored()
+        {
+            var card = NewCard();
+            var links = CreditCardVendorList.GetList(card.CreditCardID);
+            links.AddCreditCardVendorItem(VendorTests.NewVendor().VendorID, card.CreditCardID, false);
+            links.Save();
+
+            int otherVendorID = VendorTests.NewVendor().VendorID;
+            var edited = CreditCardVendorList.GetList(card.CreditCardID);
+            edited.Single().VendorID = otherVendorID;
+            edited = edited.Save();
+            Assert.Equal(otherVendorID, CreditCardVendorList.GetList(card.CreditCardID).Single().VendorID);
+
+            // The same list saved again after the move is not taken for a stale or duplicate link.
+            edited.Single().IsObsolete = true;
+            edited.Save();
+            Assert.True(CreditCardVendorList.GetList(card.CreditCardID).Single().IsObsolete);
+        }
+
+        [Fact]
         public void AdjustmentIsNotChangedWithoutTheAdjustmentRight()
         {
             var adjustment = Adjustment.GetAdjustmentByID(NewAdjustment(-5m).AdjustmentID);

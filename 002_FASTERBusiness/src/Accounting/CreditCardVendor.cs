@@ -410,8 +410,7 @@ namespace FASTER.Business.Accounting
             using (var ctx = ZennotiaConnectionManager.GetMultiTennantManager())
             {
                 // The duplicate check runs only when the card or vendor changed from its original
-                // values. The update procedure sends only IsObsolete, so changed ids themselves
-                // are not written here.
+                // values.
                 CheckUpdate(ReadProperty(CreditCardIDProperty), ReadProperty(VendorIDProperty));
 
                 CheckConcurrency(ReadProperty(CreditCardVendorIDProperty));
@@ -422,12 +421,16 @@ namespace FASTER.Business.Accounting
 
                     cmd.Parameters.Add(ctx.CreateParameter("@p_IsObsolete", this.ReadProperty(IsObsoleteProperty)));
                     cmd.Parameters.Add(ctx.CreateParameter("@p_CreditCardVendorID", this.ReadProperty(CreditCardVendorIDProperty)));
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_CreditCardID", this.ReadProperty(CreditCardIDProperty)));
+                    cmd.Parameters.Add(ctx.CreateParameter("@p_VendorID", this.ReadProperty(VendorIDProperty)));
                     cmd.Parameters.Add(ctx.CreateParameter("@p_ModifiedUserID", this.ReadProperty(ModifiedUserIDProperty)));
                     cmd.Parameters.Add(ctx.CreateOutParameter("@p_ModifiedDate", DbType.DateTime));
 
                     Function.CheckRowsAffected(cmd.ExecuteNonQuery(), true, ExceptionResources.CreditCardVendorUpdate, this);
 
                     LoadProperty(ModifiedDateProperty, (DateTime)cmd.Parameters["@p_ModifiedDate"].Value);
+                    LoadProperty(OriginalCreditCardIDProperty, ReadProperty(CreditCardIDProperty));
+                    LoadProperty(OriginalVendorIDProperty, ReadProperty(VendorIDProperty));
                     // The checksum is refreshed after the update so a later save of this same
                     // instance passes CheckConcurrency.
                     LoadProperty(Crc32Property, Function.GetChecksum(this.FieldManager));
