@@ -398,11 +398,15 @@ END //
 -- AssetMeterInfoList, AssetMeterTransactionInfo), engine idle hours
 -- ---------------------------------------------------------------------------------------------
 
--- Saving a child's link from the parent's side marks the parent asset changed (the caller sends
--- the parent's ID only).
-CREATE PROCEDURE AssetParentUpdate(IN p_AssetID INT)
+-- Saving a child's link from the parent's side writes the link's parent, child and status to the
+-- link row of the child it was loaded with (p_AssetID, the parent as loaded, is not needed; the
+-- caller counts the one link row as affected).
+CREATE PROCEDURE AssetParentUpdate(IN p_AssetID INT, IN p_ParentAssetID INT, IN p_ChildAssetID INT, IN p_LinkStatusID INT,
+    IN p_OriginalChildAssetID INT)
 BEGIN
-    UPDATE asset.Asset SET ModifiedDate = UTC_TIMESTAMP() WHERE AssetID = p_AssetID;
+    UPDATE asset.AssetParentChild
+       SET ParentAssetID = p_ParentAssetID, ChildAssetID = p_ChildAssetID, LinkStatusID = p_LinkStatusID
+     WHERE ChildAssetID = p_OriginalChildAssetID;
 END //
 
 -- The assets of a department that hang under no parent (templates and incoming assets included;

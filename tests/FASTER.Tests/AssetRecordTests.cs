@@ -349,6 +349,31 @@ namespace FASTER.Tests
         }
 
         [Fact]
+        public void ParentSideLinkEditsAreStored()
+        {
+            int parent = NewAssetID();
+            int child = NewAssetID();
+            NewLink(parent, child);
+
+            int other = NewAssetID();
+            var link = AssetParent.Get(child);
+            link.ParentAssetID = other;
+            link.LinkStatusID = 2;
+            link.Save();
+            var stored = AssetParentChildInfo.GetInfo(child);
+            Assert.Equal(other, stored.ParentAssetID);
+            Assert.Equal("Detached", stored.LinkStatus);
+
+            // The link moved to another child leaves the first child without one.
+            int otherChild = NewAssetID();
+            var moved = AssetParent.Get(child);
+            moved.ChildAssetID = otherChild;
+            moved.Save();
+            Assert.False(AssetParentInfo.AssetParentExists(child));
+            Assert.Equal(other, AssetParentChildInfo.GetInfo(otherChild).ParentAssetID);
+        }
+
+        [Fact]
         public void StaleLinkEditsAreRefused()
         {
             int parent = NewAssetID();

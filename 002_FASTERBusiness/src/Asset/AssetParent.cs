@@ -302,11 +302,15 @@ namespace FASTER.Business.Asset
                 // Order matters: the stale-data check runs first and the duplicate-child check
                 // second. Both run before the update command, inside the same transaction scope,
                 // so a failure writes nothing.
-                CheckConcurrency(ReadProperty(ChildAssetIDProperty));
+                CheckConcurrency(ReadProperty(OriginalChildAssetIDProperty));
                 CheckUpdate(ReadProperty(ChildAssetIDProperty));
                 using (CommandWrapper cm = cmw.CreateCommand(CommandType.StoredProcedure, "faster.AssetParentUpdate"))
                 {
                     cm.Parameters.Add(cmw.CreateParameter("@p_AssetID", ReadProperty(AssetIDProperty)));
+                    cm.Parameters.Add(cmw.CreateParameter("@p_ParentAssetID", ReadProperty(ParentAssetIDProperty)));
+                    cm.Parameters.Add(cmw.CreateParameter("@p_ChildAssetID", ReadProperty(ChildAssetIDProperty)));
+                    cm.Parameters.Add(cmw.CreateParameter("@p_LinkStatusID", ReadProperty(LinkStatusIDProperty)));
+                    cm.Parameters.Add(cmw.CreateParameter("@p_OriginalChildAssetID", ReadProperty(OriginalChildAssetIDProperty)));
                     
                     Function.CheckRowsAffected(cm.ExecuteNonQuery(), true, ExceptionResources.AssetParentUpdate, this);
                     LoadProperty(OriginalChildAssetIDProperty, ReadProperty(ChildAssetIDProperty));
