@@ -371,6 +371,13 @@ namespace FASTER.Tests
             moved.Save();
             Assert.False(AssetParentInfo.AssetParentExists(child));
             Assert.Equal(other, AssetParentChildInfo.GetInfo(otherChild).ParentAssetID);
+
+            // A link given another child and deleted unsaved goes under the child it was stored with.
+            var dropped = AssetParent.Get(otherChild);
+            dropped.ChildAssetID = child;
+            dropped.Delete();
+            dropped.Save();
+            Assert.False(AssetParentInfo.AssetParentExists(otherChild));
         }
 
         [Fact]

@@ -322,7 +322,7 @@ namespace FASTER.Business.Asset
         }
 
         [Transactional(TransactionalTypes.TransactionScope)]
-        protected override void DataPortal_DeleteSelf() { DataPortal_Delete(ReadProperty(ChildAssetIDProperty)); }
+        protected override void DataPortal_DeleteSelf() { DataPortal_Delete(ReadProperty(OriginalChildAssetIDProperty)); }
 
         [Transactional(TransactionalTypes.TransactionScope)]
         private void DataPortal_Delete(int criteria)
