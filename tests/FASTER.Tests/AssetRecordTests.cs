@@ -358,6 +358,9 @@ namespace FASTER.Tests
             int other = NewAssetID();
             var link = AssetParent.Get(child);
             link.ParentAssetID = other;
+            link.LinkStatusID = 1;
+            link.Save();
+            // Saved again from the same object, whose parent's details were not re-read.
             link.LinkStatusID = 2;
             link.Save();
             var stored = AssetParentChildInfo.GetInfo(child);

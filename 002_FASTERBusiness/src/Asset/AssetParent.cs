@@ -314,9 +314,10 @@ namespace FASTER.Business.Asset
                     
                     Function.CheckRowsAffected(cm.ExecuteNonQuery(), true, ExceptionResources.AssetParentUpdate, this);
                     LoadProperty(OriginalChildAssetIDProperty, ReadProperty(ChildAssetIDProperty));
-                    // Takes the checksum again after the write so a second Save on the same
-                    // instance passes CheckConcurrency.
-                    LoadProperty(Crc32Property, Function.GetChecksum(FieldManager));
+                    // Takes the checksum again after the write, from the stored row as
+                    // CheckConcurrency reads it (the parent's details are not re-read here), so a
+                    // second Save on the same instance passes CheckConcurrency.
+                    LoadProperty(Crc32Property, DataPortal.Fetch<AssetParent>(ReadProperty(ChildAssetIDProperty)).Crc32);
                 }
             }
         }
