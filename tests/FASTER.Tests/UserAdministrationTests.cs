@@ -227,7 +227,7 @@ namespace FASTER.Tests
         {
             TestConfiguration.SignInAsAdmin();
             // The person is deleted before the setting made for it is saved.
-            Person person = NewPerson();
+            Person person = AssetRecordTests.NewPerson();
             person.Delete();
             person.Save();
             PersonNotificationSettings setting = PersonNotificationSettings.NewPersonNotificationSettings();
@@ -246,7 +246,7 @@ namespace FASTER.Tests
         public void DeletedNotificationSettingTakesOnlyItsOwnCategory()
         {
             TestConfiguration.SignInAsAdmin();
-            int personID = NewPerson().PersonID;
+            int personID = AssetRecordTests.NewPerson().PersonID;
             foreach (NotificationCategory category in new[] { NotificationCategory.Alerts, NotificationCategory.Appointment })
             {
                 PersonNotificationSettings added = PersonNotificationSettings.NewPersonNotificationSettings();
@@ -261,16 +261,6 @@ namespace FASTER.Tests
             alerts.Save();
             PersonNotificationSettings left = Assert.Single(PersonNotificationSettingsList.GetList(new NotificationCriteria { PersonID = personID }));
             Assert.Equal((int)NotificationCategory.Appointment, left.NotificationCategoryID);
-        }
-
-        private static Person NewPerson()
-        {
-            Person person = Person.NewPerson();
-            person.FirstName = "Robin";
-            person.LastName = Unique("Last");
-            person.EmployeeTitle = "Clerk";
-            person.TimeZoneID = 1;
-            return person.Save();
         }
 
         private static Role NewRole()
